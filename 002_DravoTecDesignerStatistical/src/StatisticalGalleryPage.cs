@@ -1,0 +1,134 @@
+using System.Collections.Generic;
+using DravoTec.WinForms;
+using DravoTec.WinForms.Internal.Galleries;
+using DravoTec.WinForms.Statistical;
+using StatisticalGallery = DravoTec.WinForms.Statistical.Galleries.Gallery;
+
+namespace DravoTec.Designer.Statistical
+{
+	public class StatisticalGalleryPage
+	{
+		/// <summary>
+		/// Returns the ten statistical presets, each a delegate that reconfigures a chart's random
+		/// data and its Statistics extension.
+		/// </summary>
+		public static IEnumerable<GalleryItem> GetItems()
+		{
+			return new GalleryItem[10]
+			{
+				new StatisticalGalleryItem("BoxPlot", delegate (Chart chart)
+				{
+					chart.RandomData.Series = 10;
+					chart.RandomData.Points = 50;
+					// The cast assumes a Statistics extension is already attached; if Find returns
+					// null, the later Studies call throws.
+					Statistics statistics = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					// Each preset clears custom grid lines and studies first so nothing left by
+					// the previous preset carries over.
+					chart.AxisY.CustomGridLines.Clear();
+					statistics.Studies.Clear();
+					statistics.Gallery.Current = StatisticalGallery.Boxplot;
+				}),
+				new StatisticalGalleryItem("Regression", delegate (Chart chart)
+				{
+					// Regression switches the sample data to random Y values instead of changing
+					// series or point counts.
+					chart.RandomData.Style = RandomDataStyles.RandomY;
+					Statistics statistics2 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					chart.AxisY.CustomGridLines.Clear();
+					statistics2.Studies.Clear();
+					statistics2.Gallery.Current = StatisticalGallery.Regression;
+				}),
+				new StatisticalGalleryItem("Histogram", delegate (Chart chart)
+				{
+					chart.RandomData.Series = 1;
+					chart.RandomData.Points = 100;
+					Statistics statistics3 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					chart.AxisY.CustomGridLines.Clear();
+					statistics3.Studies.Clear();
+					statistics3.Gallery.Current = StatisticalGallery.Histogram;
+				}),
+				new StatisticalGalleryItem("LineErrorBar", delegate (Chart chart)
+				{
+					chart.RandomData.Series = 1;
+					// Error bars have no statistical gallery of their own, so this preset shows
+					// plain lines with a visible error-bar study added on top.
+					chart.Gallery = Gallery.Lines;
+					Statistics statistics4 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					chart.AxisY.CustomGridLines.Clear();
+					statistics4.Studies.Clear();
+					StudyErrorBars studyErrorBars = new StudyErrorBars();
+					studyErrorBars.Visible = true;
+					statistics4.Studies.Add(studyErrorBars);
+				}),
+				new StatisticalGalleryItem("FrequencyPolygon", delegate (Chart chart)
+				{
+					chart.RandomData.Series = 1;
+					chart.RandomData.Points = 100;
+					Statistics statistics5 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					chart.AxisY.CustomGridLines.Clear();
+					statistics5.Studies.Clear();
+					statistics5.Gallery.Current = StatisticalGallery.FrequencyPoly;
+				}),
+				new StatisticalGalleryItem("Ogive", delegate (Chart chart)
+				{
+					// Only the point count is set here, so the series count left by an earlier
+					// preset stays in effect.
+					chart.RandomData.Points = 100;
+					Statistics statistics6 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					chart.AxisY.CustomGridLines.Clear();
+					statistics6.Studies.Clear();
+					statistics6.Gallery.Current = StatisticalGallery.Ogive;
+				}),
+				new StatisticalGalleryItem("xChart", delegate (Chart chart)
+				{
+					chart.RandomData.Series = 10;
+					Statistics statistics7 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					chart.AxisY.CustomGridLines.Clear();
+					statistics7.Studies.Clear();
+					statistics7.Gallery.Current = StatisticalGallery.XChart;
+				}),
+				new StatisticalGalleryItem("RChart", delegate (Chart chart)
+				{
+					chart.RandomData.Series = 10;
+					Statistics statistics8 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					chart.AxisY.CustomGridLines.Clear();
+					statistics8.Studies.Clear();
+					statistics8.Gallery.Current = StatisticalGallery.RChart;
+				}),
+				new StatisticalGalleryItem("pChart", delegate (Chart chart)
+				{
+					// The p and np charts keep whatever random data the chart already has.
+					Statistics statistics9 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					chart.AxisY.CustomGridLines.Clear();
+					statistics9.Studies.Clear();
+					statistics9.Gallery.Current = StatisticalGallery.PChart;
+				}),
+				new StatisticalGalleryItem("npChart", delegate (Chart chart)
+				{
+					Statistics statistics10 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					chart.AxisY.CustomGridLines.Clear();
+					statistics10.Studies.Clear();
+					statistics10.Gallery.Current = StatisticalGallery.NPChart;
+				})
+			};
+		}
+		private class StatisticalGalleryItem : GalleryItem
+		{
+			/// <summary>
+			/// Every item is built with false, -1 and the Area gallery.
+			/// </summary>
+			public StatisticalGalleryItem(string name, ApplyGalleryDelegate applyGallery)
+				: base(name, false, -1, Gallery.Area, applyGallery)
+			{
+			}
+			/// <summary>
+			/// Empty override; applying a preset relies on the delegate passed to the base
+			/// constructor.
+			/// </summary>
+			public override void a(Chart chart)
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,137 @@
+namespace DravoTec.WinForms
+{
+	using System;
+	using System.Windows.Forms;
+	using DravoTec.WinForms.Internal;
+
+	internal sealed class CommandComboBox : ComboBox
+	{
+		private DravoTec.WinForms.Internal.ICommandCollection commands;
+
+		public CommandComboBox(DravoTec.WinForms.Internal.ICommandCollection A_0)
+			: base()
+		{
+			this.DrawMode = DrawMode.OwnerDrawFixed;
+			this.commands = A_0;
+		}
+
+		public void PopulateItems(int selectorIndex, int index, int count)
+		{
+			ObjectCollection items = this.Items;
+			ISubCommandList subCommands = null;
+			if (selectorIndex != -1)
+			{
+				Command selector = this.commands.GetCommandFromIndex(selectorIndex);
+				// Only a hidden selector limits the list to its sub-commands.
+				if ((selector.Style & CommandStyles.Selector) != 0 && ((Internal.ICommand)selector).State.HasFlag(Internal.CommandState.Hidden))
+				{
+					subCommands = selector.SubCommands;
+				}
+			}
+			int num = 0;
+			// With count -1, the walk runs over the group: it stops at a command that isn't in a
+			// group, or at the next group head after the first item.
+			while (true)
+			{
+				Command command = this.commands.GetCommandFromIndex(index);
+				if (count == -1)
+				{
+					if (command == null || (command.Style & CommandStyles.Group) == 0)
+					{
+						break;
+					}
+					if ((command.Style & CommandStyles.GroupHead) == CommandStyles.GroupHead && num != 0)
+					{
+						break;
+					}
+				}
+				bool matchCmd = true;
+				// Skips commands that aren't among the selector's sub-commands.
+				if (subCommands != null)
+				{
+					matchCmd = false;
+					int iD = command.ID;
+					foreach (object obj2 in subCommands)
+					{
+						int commandID = (int)obj2;
+						if (commandID == iD)
+						{
+							matchCmd = true;
+							break;
+						}
+					}
+				}
+				if (matchCmd)
+				{
+					// Items store command indices, not IDs; the checked command becomes the
+					// selection.
+					int num3 = items.Add(index);
+					if (command.Checked)
+					{
+						this.SelectedIndex = num3;
+					}
+				}
+				index++;
+				num++;
+				if (count != -1 && num >= count)
+				{
+					break;
+				}
+			}
+			if (subCommands == null)
+			{
+				return;
+			}
+			// Adds the selector's sub-commands that the walk did not reach, skipping indices
+			// already listed.
+			foreach (object obj2 in subCommands)
+			{
+				int commandID = (int)obj2;
+				int cmd = this.commands.GetCommandIndexFromID(commandID);
+				if (items.Contains(cmd))
+				{
+					continue;
+				}
+				Command command = this.commands.GetCommandFromIndex(cmd);
+				int num3 = items.Add(cmd);
+				if (command.Checked)
+				{
+					this.SelectedIndex = num3;
+				}
+			}
+		}
+
+		protected override void OnDrawItem(DrawItemEventArgs A_0)
+		{
+			CommandPaintFlags left;
+			int cmd;
+			Command command;
+			int index = A_0.Index;
+			// Index -1 comes with no item to draw.
+			if (index == -1)
+			{
+				return;
+			}
+			cmd = (int)base.Items[index];
+			command = this.commands.GetCommandFromIndex(cmd);
+			left = CommandPaintFlags.List | CommandPaintFlags.NoSelector | CommandPaintFlags.NoCheck | CommandPaintFlags.Text | CommandPaintFlags.Combo;
+			// The edit portion of the combo is painted in its own ComboEdit style.
+			if ((A_0.State & DrawItemState.ComboBoxEdit) != 0)
+			{
+				left |= CommandPaintFlags.ComboEdit;
+			}
+			this.commands.Painter.OnDrawItem(this.commands, ChartHelpers.a(A_0, null, cmd), left, command, cmd);
+		}
+
+		protected override void OnMeasureItem(MeasureItemEventArgs A_0)
+		{
+			int index = A_0.Index;
+			if (index != -1)
+			{
+				int cmd = (int)base.Items[index];
+				Command command = this.commands.GetCommandFromIndex(cmd);
+				this.commands.Painter.OnMeasureItem(this.commands, ChartHelpers.a(A_0, null, cmd, A_0.Index), CommandPaintFlags.List | CommandPaintFlags.NoSelector | CommandPaintFlags.NoCheck | CommandPaintFlags.Text, command, cmd);
+			}
+		}
+	}
+}

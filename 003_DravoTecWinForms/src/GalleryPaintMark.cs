@@ -1,0 +1,334 @@
+using System;
+using System.Drawing;
+using System.ComponentModel;
+using System.Windows.Forms;
+using DravoTec.WinForms.Internal;
+using DravoTec.WinForms.Internal.Highlight;
+
+namespace DravoTec.WinForms {
+	sealed internal partial class GalleryPaintMark : PaintMarkBase {
+		public GalleryPaintMark(IGraphicsEx gx) {
+			m_gx = gx;
+			m_wPaintBar = PaintBar.Background;
+			m_highlightState = HighlightState.Normal;
+		}
+		public GalleryPaintMark(Chart c, IGraphicsEx gx) : this(c, false, true) {
+			m_gx = gx;
+		}
+		public GalleryPaintMark(Chart c, bool bDetecting, bool bFull) {
+			ud = c;
+			uc = c;
+			m_culture = uc.Culture;
+			m_scaleInfo = uc.ScaleInfo;
+			m_engine3D = m_scaleInfo.m_engine3D;
+			m_wPaintBar = PaintBar.Background;
+			m_bDetecting = bDetecting;
+			if (m_scaleInfo.m_bUseXData)
+				m_flags |= PaintMarkFlags.UseXData;
+			m_nDepth = m_scaleInfo.m_nDepth;
+			m_nSideBySide = m_scaleInfo.m_nSideBySide;
+			m_highlightManager = c.Highlight;
+			m_highlightState = HighlightState.Normal;
+			if (!bDetecting) {
+				m_modeHighlight = m_highlightManager.Mode;
+				if ((m_modeHighlight & HighlightModes.On) != HighlightModes.None) {
+					IHighlightResolver resolver = m_highlightManager.Resolver;
+					uw = new SeriesPointInfo();
+					if (resolver.CanHighlight(HighlightType.Series, uw) != Highlightable.No) {
+						m_flags |= PaintMarkFlags.HighlightSeries;
+						m_highlightedSeries = uw.Series;
+					}
+					if (resolver.CanHighlight(HighlightType.Point, uw) != Highlightable.No)
+						m_flags |= PaintMarkFlags.HighlightPoint;
+					if (resolver.CanHighlight(HighlightType.SeriesPoint, uw) != Highlightable.No)
+						m_flags |= PaintMarkFlags.HighlightMarker;
+				}
+				else
+					m_modeHighlight = HighlightModes.None;
+			}
+			else
+				m_modeHighlight = HighlightModes.None;
+			// Everything below this check runs only while m_nValidated is 1 after the increment.
+			m_nValidated++;
+			if (m_nValidated > 1)
+				return;
+			uk = uc.GlobalAttributes.Clone();
+			ul = m_attributesThis = uk;
+			m_attributesThis.markerSize = (short) m_scaleInfo.LogicalToPhysical(m_attributesThis.markerSize);
+			m_attributesThis.pointLabels.textColor = GetColorOrDefault(ElementColor.Palette, uk.pointLabels.textColor);
+			m_nDepthVal = ud.View3D.Depth;
+			m_rotatedView = ud.View3D.Rotated;
+			m_dwTypeExVal = ud.ExtraStyle;
+			uh = uc.GlobalAttributes.multiMask;
+			m_dwMultiMask = uh;
+			this.ApplyGalleryProps(uk.typeProp);
+			// Per-pane marks are allocated only for axis galleries whose panes are serialized;
+			// otherwise uf and ug stay null.
+			uf = (ud.ShouldSerializePanes() && (m_dwTypeProp & GalleryProp.Axis) != 0) ? ud.Panes : null;
+			if (uf != null)
+				ug = new PaneMarkInfo[uf.Count];
+			if ((m_dwTypeProp & GalleryProp.Horz) == 0)
+				uk.flags &= ~AttributesFlags.Horizontal;
+			if ((m_dwTypeProp & GalleryProp.No3D) != 0)
+				uk.flags &= ~AttributesFlags.Bright;
+			Attributes3D a3d = ud.View3D;
+			// A gallery that cannot use a rotated view falls back to an enabled but unrotated
+			// renderer built from fresh attributes.
+			if ((m_dwTypeProp & GalleryProp.No3DView) != 0 && m_rotatedView) {
+				a3d = new Attributes3D(null);
+				a3d.Enabled = true;
+				m_engine3D = new Renderer3D(a3d);
+				m_rotatedView = false;
+			}
+			bool multiGallery = IsMulti(MultiFlag.Gallery);
+			if ((!IsFlag(AttributesFlags.Show3D) && (m_dwTypeProp & GalleryProp.Axis) != 0) || (m_dwTypeProp & GalleryProp.NoCluster) != 0)
+				uk.flags &= ~AttributesFlags.Cluster;
+			else if ((m_dwTypeProp & GalleryProp.MustCluster) != 0 && (!multiGallery || (m_dwTypeProp & GalleryProp.Axis) == 0)) {
+				// Clustering is forced on only for unstacked data, and never when the scale
+				// reports multi-stacked series.
+				if ((int) uk.stacked == 0 && !m_scaleInfo.m_multiStacked)
+					uk.flags |= AttributesFlags.Cluster;
+			}
+			if (!multiGallery) {
+				if ((m_dwTypeProp & GalleryProp.Stacked) == 0)
+					uk.stacked = Stacked.No;
+				if ((m_dwTypeProp & GalleryProp.AlwaysHorz) != 0)
+					uk.flags |= AttributesFlags.Horizontal;
+				// Contour is drawn as a top-down 3D view: AngleX 90, no perspective, with 3D and
+				// clustering forced on.
+				if (uk.gallery == Gallery.Contour) {
+					a3d = new Attributes3D(null);
+					a3d.Enabled = true;
+					a3d.AngleX = 90;
+					a3d.AngleY = 0;
+					a3d.Perspective = 0;
+					a3d.Rotated = m_rotatedView = true;
+					m_engine3D = new Renderer3D(a3d);
+					uk.flags |= AttributesFlags.Show3D | AttributesFlags.Cluster;
+					// The height guard skips the depth recalculation for a zero-height control,
+					// leaving the View3D depth in place.
+					if (m_scaleInfo.m_rcControl.Height != 0)
+						m_nDepthVal = ChartHelpers.a(100, m_scaleInfo.m_rcControl.Width, m_scaleInfo.m_rcControl.Height);
+					uj = true;
+				}
+			}
+			// Without 3D, any engine chosen earlier is replaced by the default one. Contour is
+			// unaffected because it sets Show3D above.
+			if ((uk.flags & AttributesFlags.Show3D) == 0) {
+				m_rotatedView = false;
+				m_engine3D = Renderer3D.CreateDefault();
+			}
+			// The detecting pass draws without shadow or multi-cluster and in monochrome, so hit
+			// shapes do not depend on visual effects.
+			if (bDetecting) {
+				if (m_engine3D.Shadow != Shadow.None) {
+					Attributes3D noShadow = a3d.e();
+					noShadow.Shadow = Shadow.None;
+					noShadow.Enabled = a3d.Enabled;
+					m_engine3D = new Renderer3D(noShadow);
+				}
+				m_dwMultiMask &= ~MultiFlag.Cluster;
+				m_dwTypeExVal |= ChartStyles.Monochrome;
+			}
+			// Apply3DLayout works with m_engine3D, so it must run after every branch above that
+			// may replace the engine.
+			if (bFull)
+				this.Apply3DLayout();
+			m_axesStyle = c.AxesStyle;
+			m_axisX = uk.axisX;
+			m_axisY = uk.axisY;
+			uu = (m_axisX.Flags & AxisFlags.NonLinear) == 0;
+			uv = (m_axisX.Flags & AxisFlags.PointAttr) != 0;
+		}
+		bool TryGetValidationError(bool A_0, out string A_1) {
+			A_1 = null;
+			if (ud.HasLicenseError) {
+				if (A_0) {
+					string bstr;
+					string key = ud.GetLicenseStatus(out bstr);
+					A_1 = uc.GetStringFromTable(key);
+					if (bstr != null)
+						A_1 = String.Format(m_culture, A_1, bstr);
+				}
+				return false;
+			}
+			if (ud.IsSerializing || m_scaleInfo.m_seriesCount == 0 || m_scaleInfo.m_pointCount == 0) {
+				if (A_0)
+					A_1 = uc.GetStringFromTable("NoData");
+				return false;
+			}
+			if ((m_scaleInfo.m_flags & ScaleFlags.InvalidGallery) != 0) {
+				if (A_0)
+					A_1 = uc.GetStringFromTable("GalleryInconsistency");
+				return false;
+			}
+			return true;
+		}
+		bool HasValidationError() {
+			string strError;
+			return TryGetValidationError(false, out strError);
+		}
+		internal void PaintGallery(IFrame frame, PaintBar wPaintBar, out int nNumMark) {
+			string strError;
+			nNumMark = 0;
+			// Returns true when nothing blocks drawing, so needMark means the data can be painted.
+			// The message is only built on this call, where the first argument is true.
+			bool needMark = TryGetValidationError(true, out strError);
+			// A mask with neither data labels nor grid is treated as a request for both.
+			if ((wPaintBar & (PaintBar.PaintDataLabels | PaintBar.PaintGrid)) == 0)
+				wPaintBar = PaintBar.PaintDataLabels | PaintBar.PaintGrid;
+			if ((m_wPaintBar & PaintBar.PaintChart) != 0)
+				this.PaintBarAdornment(m_wPaintBar, frame.Background, needMark, frame.Origin);
+			if (IsStyle(ChartStyles.PaintNoChart))
+				return;
+			// An empty or inverted chart rectangle ends painting here, after the background
+			// adornment has already been drawn.
+			if ((m_scaleInfo.m_rcChart.right <= m_scaleInfo.m_rcChart.left) || (m_scaleInfo.m_rcChart.bottom <= m_scaleInfo.m_rcChart.top))
+				return;
+			uc.PrepareGraphics(m_gx);
+			if ((wPaintBar & PaintBar.PaintUpdateRect) != 0) {
+				m_gx.Smooth = SmoothFlags.Default;
+			}
+			AxisPaint axisPaintFlag = AxisPaint.None;
+			bool plotArea = ((m_scaleInfo.m_dwTypeProp & GalleryProp.Axis) != 0);
+			bool isBright = IsFlag(AttributesFlags.Show3D);
+			bool axesPainted = false;
+			// Paint resources are only set up for valid data. The matching ReleaseResources below
+			// runs only when this returned true.
+			bool initialized = needMark ? this.InitializePaint(plotArea) : false;
+			string licenseText = ud.License.o();
+			CustomPaintEventArgs preArgs = new CustomPaintEventArgs(m_gx.Graphics, m_scaleInfo.m_rcControl.Width, m_scaleInfo.m_rcControl.Height);
+			ud.OnPrePaint(preArgs);
+			if (!preArgs.Handled) {
+				if (needMark) {
+					axisPaintFlag = PaintAxesBefore(isBright, plotArea, wPaintBar);
+					axesPainted = true;
+					if (plotArea) {
+						if ((wPaintBar & PaintBar.PaintDataLabels) != 0)
+							this.PaintAll();
+						nNumMark = m_scaleInfo.m_nNumMark + m_scaleInfo.m_nScrollPos;
+					}
+					else
+						this.PaintLabels();
+				}
+				else if (ud.CanDrawGraphics(m_gx) && !ud.License.b()) {
+					this.DrawCenteredText(ud.Font, strError);
+					// Clearing the licence text keeps the bottom notice from being drawn over the
+					// centred error message.
+					licenseText = null;
+				}
+			}
+			if (axesPainted)
+				this.PaintAxesAfter(isBright, plotArea, axisPaintFlag);
+			if (initialized)
+				this.ReleaseResources();
+			// PostPaint is always raised, even when a PrePaint handler set Handled or drawing
+			// failed validation.
+			ud.OnPostPaint(preArgs);
+			if (licenseText != null && !ud.License.b(true)) {
+				Font font = ((IAmbientDisplay) uc).AmbientFont;
+				using (Brush brush = new SolidBrush(((IAmbientDisplay) uc).GetElementColor(ElementColor.BorderLine)))
+				{
+					Rectangle rc = (Rectangle) m_scaleInfo.m_rcControl;
+					int height = font.Height;
+					// The notice sits in a strip one font-height tall along the bottom of the
+					// control. For example, a control spanning 0..300 with a 13 px font gives Y =
+					// 287 and Height = 13.
+					rc.Y = rc.Bottom - height;
+					rc.Height = height;
+					StringFormat format = new StringFormat();
+					format.Alignment = StringAlignment.Center;
+					// The current object is cleared while the notice is drawn and then restored,
+					// so the notice is not tied to whatever chart element was current.
+					object oCurrentObject = m_gx.CurrentObject;
+					m_gx.CurrentObject = null;
+					m_gx.DrawString(licenseText, font, brush, rc, format);
+					m_gx.CurrentObject = oCurrentObject;
+				}
+			}
+			if ((ud.License.f() & LicenseFlags.z) != 0)
+				DrawWatermark(m_gx, ud, 0f);
+		}
+		AxisPaint PaintAxesBefore(bool is3D, bool plotArea, PaintBar wPaintBar) {
+			AxisPaint axisPaintFlag;
+			System.Drawing.Rectangle[] marginsArray = m_scaleInfo.GetMarginsArray();
+			if (!plotArea || IsStyle(ChartStyles.OnlyChart)) {
+				axisPaintFlag = AxisPaint.None;
+			}
+			else
+			{
+				ud.Panes.a(this, ud.PlotAreaBackground, !uj);
+				ud.AxesX.a(this);
+				// In contour mode the panes get only the Before pass, and the full axis passes go
+				// to the X axes alone.
+				AxisPaint axisPaintFlag_0 = (uj ? AxisPaint.Before : (AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before));
+				AxisPaint axisPaintFlag_1 = (AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before);
+				if ((wPaintBar & PaintBar.PaintGrid) == 0)
+				{
+					axisPaintFlag_0 &= ~AxisPaint.Labels;
+					// When the grid is not requested, the X axes are given FullPaint.
+					axisPaintFlag_1 |= AxisPaint.FullPaint;
+				}
+				if ((wPaintBar & PaintBar.PaintDataLabels) == 0)
+				{
+					axisPaintFlag_0 &= ~(AxisPaint.Axis | AxisPaint.Grid);
+					axisPaintFlag_0 |= AxisPaint.NoBorder;
+					axisPaintFlag_1 &= ~(AxisPaint.Axis | AxisPaint.Grid);
+					axisPaintFlag_1 |= AxisPaint.NoBorder;
+					axisPaintFlag_1 &= ~AxisPaint.Labels;
+				}
+				axisPaintFlag = ud.Panes.a(this, marginsArray, axisPaintFlag_0);
+				axisPaintFlag |= ud.AxesX.a(this, marginsArray, axisPaintFlag_1);
+				if (is3D && IsFlag(AttributesFlags.Cluster))
+					this.DrawDepthLabels();
+				this.DrawGridFront(is3D, true);
+			}
+			if (ud.ShouldSerializeTitles()) {
+				ud.Titles.b(this, marginsArray);
+			}
+			if (ud.ShouldSerializeExtensions()) {
+				ud.Extensions.InvokeExtensionMethod((ExtensionKind) 1, IPaintXMethod.PaintBefore, new object[] { m_gx, (Rectangle) m_scaleInfo.m_rcControl, m_scaleInfo.IsPrinting, m_scaleInfo.m_nLogX, m_scaleInfo.m_nLogY });
+			}
+
+			return axisPaintFlag;
+		}
+		void PaintAxesAfter(bool is3D, bool plotArea, AxisPaint axisPaintFlag) {
+			if (plotArea) {
+				this.DrawGridFront(is3D, false);
+				// The second axis pass runs only if the first pass reported that After work is
+				// pending.
+				if ((axisPaintFlag & AxisPaint.After) != 0) {
+					System.Drawing.Rectangle[] marginsArray;
+					marginsArray = m_scaleInfo.GetMarginsArray();
+					ud.AxesX.a(this, marginsArray, axisPaintFlag);
+					ud.Panes.a(this, marginsArray, (uj) ? AxisPaint.None : axisPaintFlag);
+				}
+				this.PaintLoopMarkers();
+			}
+			if (ud.ShouldSerializeExtensions()) {
+				ud.Extensions.InvokeExtensionMethod((ExtensionKind) 1, IPaintXMethod.PaintAfter, new object[] { m_gx, (Rectangle) m_scaleInfo.m_rcControl, m_scaleInfo.IsPrinting, m_scaleInfo.m_nLogX, m_scaleInfo.m_nLogY });
+			}
+		}
+		internal Color GetColorOrDefault(ElementColor A_0, Color A_1) {
+			// An empty colour means "use the ambient colour for this element".
+			return (A_1.IsEmpty) ? ((IAmbientDisplay) uc).GetElementColor(A_0) : A_1;
+		}
+		public void Apply3DLayout() {
+			if (!IsFlag(AttributesFlags.Show3D))
+				return;
+			int rExtra = m_scaleInfo.LogicalToPhysical(m_scaleInfo.m_wallWidth);
+			// The 3D box is widened by the wall thickness at both ends of the depth range.
+			m_engine3D.Resize(ref m_scaleInfo.m_rcControl, -rExtra, m_scaleInfo.m_zMax + rExtra, 1);
+			DravoTec.WinForms.Internal.RECT rcChart = m_scaleInfo.m_rcChart;
+			if (m_scaleInfo.HasFloor)
+				rcChart.bottom += rExtra;
+			// The sign of m_x3DSig decides whether the side wall is added on the right or the left
+			// of the chart rectangle.
+			if (m_scaleInfo.m_x3DSig >= 0)
+				rcChart.right += rExtra;
+			else
+				rcChart.left -= rExtra;
+			m_engine3D.SelectView(ref m_scaleInfo.m_rcControl, ref rcChart, -rExtra, m_scaleInfo.m_zMax + rExtra);
+		}
+	}
+}

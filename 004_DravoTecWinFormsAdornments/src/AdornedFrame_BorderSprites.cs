@@ -1,0 +1,218 @@
+using System.Drawing;
+
+namespace DravoTec.WinForms.Adornments
+{
+	/// <summary>
+	/// Holds part rectangles on a border or mask bitmap, with optional per-part bitmaps after
+	/// pre-tiling.
+	/// </summary>
+	internal sealed class BorderSprites
+	{
+		#region Constructors
+
+		private BorderSprites(Rectangle[] res, Bitmap a)
+		{
+			rectangles = res;
+			this.image = this.stockImage = a;
+		}
+
+		public BorderSprites()
+		{
+		}
+
+		public BorderSprites(BorderSprites res, Bitmap pic):this((Rectangle[]) res.rectangles.Clone(), pic)
+		{
+		}
+
+		#endregion
+
+		#region Methods
+
+		/// <summary>
+		/// Layout format: total count, then entry count, then for each entry its index followed by
+		/// x, y, width, height. Indices skipped before an entry are filled with empty rectangles;
+		/// slots after the last entry stay default. Returns null when the count is -1.
+		/// </summary>
+		public static Rectangle[] ReadParts(IResourceProvider hf)
+		{
+			int blo = hf.a();
+			if (blo == -1)
+				return null;
+
+			Rectangle[] im = new Rectangle[blo];
+			int num1 = hf.a();
+			int num2 = 0;
+			for (int num3 = 0; num3 < num1; ++num3)
+			{
+				int num4 = hf.a();
+				while (num2 < num4)
+					im[num2++] = Rectangle.Empty;
+
+				int x = hf.a();
+				int y = hf.a();
+				int w = hf.a();
+				int h = hf.a();
+				im[num2++] = new Rectangle(x, y, w, h);
+			}
+
+			return im;
+		}
+
+		public static BorderSprites Build(IResourceProvider fs, Bitmap src)
+		{
+			Rectangle[] im = BorderSprites.ReadParts(fs);
+			if (im == null)
+				return null;
+
+			return new BorderSprites(im, src);
+		}
+
+		#endregion
+
+		#region Properties
+
+		public bool IsEmpty()
+		{
+			return (rectangles == null);
+		}
+
+		#endregion
+
+		#region Private Members
+
+		public void Compose(BorderImageSet img, bool useMask)
+		{
+			// Result always has 23 slots: own parts first, stock parts from index 15. The own
+			// layout must fit in 23 and the stock parts in 8, or the copy throws.
+			Rectangle[] im = new Rectangle[23];
+			System.Array.Copy(this.rectangles, 0, im, 0, this.rectangles.Length);
+			System.Array.Copy(img.Parts, 0, im, 15, img.Parts.Length);
+			this.stockImage = useMask ? img.Mask : img.Border;
+			this.rectangles = im;
+		}
+
+		#endregion
+
+		#region Internal Members
+
+		private System.Drawing.Rectangle[] rectangles;
+		private System.Drawing.Bitmap[] partImages;
+		private System.Drawing.Bitmap image;
+		private System.Drawing.Bitmap stockImage;
+
+		#endregion
+
+		#region IPainterImageSet Members
+
+		public PartImage GetPart(BorderPart fragments)
+		{
+			// The low five bits hold the slot index; higher bits are flags such as BorderPart.i.
+			int index1 = (int) fragments & 0x1f;
+
+			if (this.rectangles == null || index1 >= this.rectangles.Length)
+				return new PartImage(Rectangle.Empty, null);
+
+			Bitmap bitmap;
+			// Once parts are stored, each slot has its own bitmap and the flag bits no longer
+			// choose the source.
+			if (this.partImages != null)
+				bitmap = this.partImages[index1];
+			else if ((fragments & BorderPart.i) != 0)
+				bitmap = this.stockImage;
+			else
+				bitmap = this.image;
+
+			return new PartImage(this.rectangles[index1], bitmap);
+		}
+
+		private void CopyTiled(Bitmap isrc, Rectangle rsrc, Bitmap idst, bool horizontal)
+		{
+			int width = rsrc.Width;
+			int height = rsrc.Height;
+			int x = rsrc.X;
+			int y = rsrc.Y;
+			int dx = 0;
+			int dy = 0;
+
+			// Copies whole source tiles until the destination is covered along one axis; a last
+			// tile may run past the edge and throw from SetPixel.
+			do
+			{
+				for (int sx = 0; sx < width; ++sx)
+				{
+					for (int sy = 0; sy < height; ++sy)
+					{
+						Color pixel = isrc.GetPixel(sx + x, sy + y);
+						idst.SetPixel(dx + sx, dy + sy, pixel);
+					}
+				}
+
+				if (horizontal)
+					dx += width;
+				else
+					dy += height;
+			}
+			while (horizontal ? dx < idst.Width : dy < idst.Height);
+		}
+
+		public bool TryStorePart(BorderPart ft, bool tileboxes)
+		{
+			PartImage j = this.GetPart(ft);
+			if (j.Image == null)
+				return true;
+
+			Size sImg = j.Bounds.Size;
+			Size iTile = sImg;
+
+			if (tileboxes)
+			{
+				// Vertical strips are rounded up past 200 to a whole number of tiles: with a tile
+				// height of 30, 200 + 30 - 20 = 210, seven tiles.
+				int num1 = 200;
+				if ((ft & BorderPart.h) != 0)
+					sImg.Width = 200;
+				else if ((ft & BorderPart.d) != 0)
+					sImg.Height = num1 + iTile.Height - num1 % iTile.Height;
+				else
+					return false;
+			}
+
+			Bitmap bitmap = new Bitmap(sImg.Width, sImg.Height);
+			this.CopyTiled(j.Image, j.Bounds, bitmap, (ft & BorderPart.h) != 0);
+
+			if (this.partImages == null)
+			{
+				this.partImages = new Bitmap[this.rectangles.Length];
+				for (int index1 = 0; index1 < this.rectangles.Length; ++index1)
+				{
+					// Slots 15 to 22 are the stock parts added by Compose, so they default to the
+					// stock bitmap.
+					if (index1 >= 15 && index1 <= 22)
+						this.partImages[index1] = this.stockImage;
+					else
+						this.partImages[index1] = this.image;
+				}
+			}
+
+			int index3 = (int) ft & 0x1f;
+			// The stored bitmap holds the part at its origin, so the rectangle is rebased to 0,0.
+			this.rectangles[index3] = new Rectangle(0, 0, sImg.Width, sImg.Height);
+			this.partImages[index3] = bitmap;
+			return true;
+		}
+
+		#endregion
+	}
+
+	internal struct PartImage
+	{
+		internal Rectangle Bounds;
+		internal Bitmap Image;
+
+		public PartImage(Rectangle fragment, Bitmap image)
+		{
+			this.Bounds = fragment;
+			this.Image = image;
+		}
+	}
+}

@@ -1,0 +1,218 @@
+namespace DravoTec.WinForms.Adornments
+{
+	using System;
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+
+    using DravoTec.WinForms;
+    using DravoTec.WinForms.Adornments;
+    using DravoTec.WinForms.Internal;
+
+	/// <summary>
+	/// Base for frames whose layout is read from a text resource; derived types supply painting
+	/// state and disposal.
+	/// </summary>
+	internal abstract class Adornment : IDisposable
+	{
+		internal Rectangle ContentBounds;
+		internal Rectangle OuterBounds;
+		internal Rectangle InnerBounds;
+		internal Rectangle ClipBounds;
+		internal Rectangle Margin;
+		internal Rectangle Padding;
+		internal Rectangle TextMargin;
+		internal int BorderWidth;
+		internal int ShadowWidth;
+		internal string Description;
+		internal string Caption;
+		internal PainterFlags Flags;
+		internal AdornmentElementRenderer[] Entries;
+		internal BorderSegment[] Borders;
+		internal Rectangle LabelPadding;
+		internal Rectangle ShadowOffset;
+		internal SimpleBorderType BorderType;
+		internal BorderSegment[] Frames;
+		internal LinearGradientMode GradientMode;
+		internal ElementColor GradientColor;
+		internal Color Color;
+		internal ElementColor ColorSource;
+
+		public abstract void Dispose();
+
+		public abstract AdornmentPainter GetState();
+
+		public Adornment()
+		{
+			// Element color used when the resource has no explicit color; LoadFrom may replace it.
+			this.ColorSource = ElementColor.Window;
+        }
+
+        /// <summary>
+        /// Reads four integers in the order X, Y, Width, Height, and this order must match the
+        /// resource layout.
+        /// </summary>
+        internal static Rectangle ReadRectangle(IResourceProvider x)
+        {
+            int nX = x.ReadInt32();
+            int nY = x.ReadInt32();
+            int nWidth = x.ReadInt32();
+            int nHeight = x.ReadInt32();
+            return new Rectangle(nX, nY, nWidth, nHeight);
+        }
+
+        /// <summary>
+        /// Null or empty gives Transparent. "r,g,b" gives alpha 0 and "a,r,g,b" gives alpha first,
+        /// so "255,10,20,30" is opaque. Any other part count gives Color.Empty. A non-numeric part
+        /// makes int.Parse throw, and a value outside 0..255 makes FromArgb throw.
+        /// </summary>
+        internal static Color ParseColor(string s)
+        {
+            if (s != null)
+            {
+                if (s.Length == 0)
+                    return Color.Transparent;
+                string[] a = s.Split(',');
+                int pos;
+                int alpha;
+                if (a.Length == 3)
+                {
+                    pos = 0;
+                    alpha = 0;
+                }
+                else if (a.Length == 4)
+                {
+                    pos = 0;
+                    alpha = int.Parse(a[pos++]);
+                }
+                else
+                    return Color.Empty;
+                int r = int.Parse(a[pos++]);
+                int g = int.Parse(a[pos++]);
+                int b = int.Parse(a[pos++]);
+                return Color.FromArgb(alpha, r, g, b);
+            }
+            return Color.Transparent;
+        }
+
+        internal static Color ReadColor(IResourceProvider x)
+        {
+            string sColor = x.ReadString();
+            return ParseColor(sColor);
+        }
+
+        internal static BorderSegment[] ReadSegments(IResourceProvider x)
+        {
+            // A count of zero yields null rather than an empty array, so callers must test for
+            // null. A negative count throws when the array is allocated.
+            int nCount = x.ReadInt32();
+            if (nCount == 0)
+                return null;
+            BorderSegment[] segments = new BorderSegment[nCount];
+            for (int i = 0; i < nCount; i++)
+            {
+                // Each segment takes five integers, read as edge, X, Y, Width and Height.
+                segments[i].Edge = (BorderEdge)x.ReadInt32();
+                segments[i].X = x.ReadInt32();
+                segments[i].Y = x.ReadInt32();
+                segments[i].Width = x.ReadInt32();
+                segments[i].Height = x.ReadInt32();
+            }
+            return segments;
+        }
+
+        /// <summary>
+        /// Matching ignores case and accepts comma lists for flag enums such as "A, B". An unknown
+        /// name throws.
+        /// </summary>
+        private static Enum ParseEnum(IResourceProvider x, Type tEnum)
+        {
+            string str = x.ReadString();
+            return (Enum)Enum.Parse(tEnum, str, true);
+        }
+
+        /// <summary>
+        /// Reads run in the exact order of the resource layout, and moving or dropping any read
+        /// shifts every later field. If the key cannot be opened, all fields keep their defaults.
+        /// </summary>
+        protected void LoadFrom(IResourceProvider x, string strName, string strText)
+        {
+            if (x != null)
+            {
+                // With no text given, the resource text is looked up by name with the ".txt"
+                // suffix.
+                if (strText == null)
+                    strText = x.LoadText(null, strName, ".txt", ResourceKind.Text);
+                if (x.OpenKey(strText))
+                {
+                    Flags = (PainterFlags)ParseEnum(x, typeof(PainterFlags));
+                    if ((Flags & PainterFlags.InternalRectObj) != 0)
+                        BorderType = (SimpleBorderType)ParseEnum(x, typeof(SimpleBorderType));
+                    if ((Flags & PainterFlags.BorderColor) != 0)
+                    {
+                        string str = x.ReadString();
+                        // A comma marks an explicit color, and anything else is taken as an
+                        // element color name.
+                        if (str.IndexOf(',') != -1)
+                            Color = ParseColor(str);
+                        else
+                            ColorSource = (ElementColor)Enum.Parse(typeof(ElementColor), str, true);
+                    }
+                    Caption = x.ReadString();
+                    Description = x.ReadString();
+                    OuterBounds = ReadRectangle(x);
+                    InnerBounds = ReadRectangle(x);
+                    Margin = ReadRectangle(x);
+                    ContentBounds = ReadRectangle(x);
+                    TextMargin = ReadRectangle(x);
+                    BorderWidth = x.ReadInt32();
+                    Padding = ReadRectangle(x);
+                    ShadowWidth = x.ReadInt32();
+                    LabelPadding = ReadRectangle(x);
+                    ShadowOffset = ReadRectangle(x);
+                    Borders = ReadSegments(x);
+                    ClipBounds = ReadRectangle(x);
+                    // Entries stays null when the count is zero.
+                    int nCount = x.ReadInt32();
+                    if (nCount != 0)
+                    {
+                        Entries = new AdornmentElementRenderer[nCount];
+                        for (int i = 0; i < nCount; i++)
+                            Entries[i] = new AdornmentElementRenderer(x);
+                    }
+                    // Gradient fields are present in the resource only when this flag is set.
+                    if ((Flags & PainterFlags.GradientList) != 0)
+                    {
+                        GradientMode = (LinearGradientMode)ParseEnum(x, typeof(LinearGradientMode));
+                        GradientColor = (ElementColor)ParseEnum(x, typeof(ElementColor));
+                        Frames = ReadSegments(x);
+                    }
+                    // Runs before CloseKey so derived types keep reading from the same key.
+                    ReadExtras(x);
+                    x.CloseKey();
+                }
+            }
+        }
+
+        protected virtual void ReadExtras(IResourceProvider x)
+        {
+        }
+
+        /// <summary>
+        /// Reads only the header. The border type string is read and discarded so that the stream
+        /// position matches LoadFrom. Returns 0 if the key cannot be opened.
+        /// </summary>
+        public static PainterFlags ReadFlags(IResourceProvider x, string strName, out string strText)
+        {
+            PainterFlags f = 0;
+            strText = null;
+            if (x.OpenKey(strName))
+            {
+                f = (PainterFlags)ParseEnum(x, typeof(PainterFlags));
+                if ((f & PainterFlags.InternalRectObj) != 0)
+                    x.ReadString();
+                x.CloseKey();
+            }
+            return f;
+        }
+    }
+}

@@ -1,0 +1,275 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using DravoTec.WinForms.Internal;
+
+namespace DravoTec.WinForms.Adornments
+{
+	internal abstract class AdornmentPainter: IBorderPainter
+	{
+		#region Constructors
+
+		public AdornmentPainter(Adornment baseClass)
+		{
+			this.owner = baseClass;
+		}
+
+        #endregion
+
+		public virtual void ReleaseImages()
+		{
+			if (this.ColorAttributes != null)
+			{
+				this.ColorAttributes.Dispose();
+				this.ColorAttributes = null;
+			}
+		}
+
+		public void UseSimpleBorder(SimpleBorderType idSimple)
+		{
+			this.Border = new SimpleBorder(idSimple);
+		}
+
+		#region Internal Methods
+
+		/// <summary>
+		/// Make area rectangle fit to multiply of border sizes
+		/// </summary>
+		internal void ApplyInset(ref Rectangle r, Adornment cbi)
+		{
+			if (cbi.ContentBounds.Top > 0)
+			{
+				Size size = this.MeasurePart(BorderPart.al);
+				Size s2 = this.MeasurePart(BorderPart.an);
+				int num9 = r.Width - size.Width - s2.Width;
+				r.Width -= num9 % cbi.ContentBounds.Top;
+			}
+
+			if (cbi.ContentBounds.Left > 0)
+			{
+				Size size1 = this.MeasurePart(BorderPart.al);
+				Size size3 = this.MeasurePart(BorderPart.aq);
+				int height2 = r.Height - size1.Height - size3.Height;
+				r.Height -= height2 % cbi.ContentBounds.Left;
+			}
+		}
+
+		internal Rectangle Inset(ref Rectangle source, ref Rectangle add)
+		{
+			// Here the add rectangle's Width and Height are the right and bottom insets, not a
+			// size.
+			return new Rectangle(source.Left + add.Left, source.Top + add.Top, source.Width - add.Left - add.Width, source.Height - add.Top - add.Height);
+		}
+
+		internal Rectangle[] LayoutParts(BorderSegment[] frames, Rectangle ar)
+		{
+			if (frames == null)
+				return null;
+			int length = frames.Length;
+			if (length == 0)
+				return null;
+			Rectangle[] numArr = new Rectangle[length];
+
+			for (int index1 = 0; index1 < length; ++index1)
+			{
+				// Flag a anchors the part at the left with offset a; with flag c it stretches to c
+				// from the right, otherwise its width is c. Without a, it sits c from the right
+				// with width a.
+				if ((frames[index1].e & BorderEdge.a) != 0)
+				{
+					numArr[index1].X = frames[index1].a + ar.X;
+					if ((frames[index1].e & BorderEdge.c) != 0)
+						numArr[index1].Width = ar.Right - frames[index1].c - numArr[index1].X;
+					else
+						numArr[index1].Width = frames[index1].c;
+				}
+				else
+				{
+					numArr[index1].X = ar.Right - frames[index1].c - frames[index1].a;
+					numArr[index1].Width = frames[index1].a;
+				}
+
+				// Same rule vertically, using b, d and flags b and d.
+				if ((frames[index1].e & BorderEdge.b) != 0)
+				{
+					numArr[index1].Y = frames[index1].b + ar.Y;
+					if ((frames[index1].e & BorderEdge.d) != 0)
+						numArr[index1].Height = ar.Bottom - frames[index1].d - numArr[index1].Y;
+					else
+						numArr[index1].Height = frames[index1].d;
+				}
+				else
+				{
+					numArr[index1].Y = ar.Bottom - frames[index1].d - frames[index1].b;
+					numArr[index1].Height = frames[index1].b;
+				}
+			}
+
+			return numArr;
+		}
+
+		internal static ImageAttributes CreateColorAttributes(Color cl)
+		{
+			ImageAttributes iat = new ImageAttributes();
+			ColorMatrix cm = new ColorMatrix();
+			// Scales each channel by the tint, so white pixels take the tint color and black stays
+			// black.
+			cm.Matrix00 = (float) cl.R/(float) byte.MaxValue;
+			cm.Matrix11 = (float) cl.G/(float) byte.MaxValue;
+			cm.Matrix22 = (float) cl.B/(float) byte.MaxValue;
+			cm.Matrix33 = (float) cl.A/(float) byte.MaxValue;
+
+			// Tile wrap keeps edge sampling from blending with transparent borders when stretched.
+			iat.SetWrapMode(WrapMode.Tile);
+			iat.SetColorMatrix(cm, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
+			return iat;
+		}
+
+		/// <summary>
+		/// Create color attributes for current color
+		/// Expensive!
+		/// </summary>
+		internal void ApplyColor(Adornment ctl, Color amb)
+		{
+			Color b;
+			// MaskExternal forces the passed ambient color; else the ambient element color is used
+			// only if no base color is set.
+			if (ctl != null && (ctl.Flags & PainterFlags.MaskExternal) != 0)
+				b = amb;
+			else if (ctl != null && this.Ambient != null && this.BaseColor.IsEmpty)
+				b = this.Ambient.GetElementColor(ctl.ColorSource);
+			else
+				b = this.BaseColor;
+
+			// Attributes are rebuilt only when the tint changes, since creating them is costly.
+			if (b != this.Tint && this.ColorAttributes != null)
+			{
+				this.ColorAttributes.Dispose();
+				this.ColorAttributes = null;
+			}
+
+			if (this.ColorAttributes == null)
+			{
+				this.Tint = b;
+				this.ColorAttributes = AdornmentPainter.CreateColorAttributes(b);
+			}
+		}
+
+		#endregion
+		
+		#region Abstract Members
+
+		public abstract void Draw(IGraphicsEx gfx, BorderPart frames, ref Rectangle r);
+		public abstract void DrawTiled(IGraphicsEx gfx, BorderPart frames, ref Rectangle r, int run, bool horizontal);
+		public abstract Size MeasurePart(BorderPart frames);
+		public abstract void Paint(ref PaintInfo pi, ref Rectangle r);
+
+		#endregion
+
+		#region Public Members
+
+		public virtual bool TryPaint(ref Rectangle r, bool ml, Adornment ctl)
+		{
+			if (ml)
+				this.ApplyInset(ref r, ctl);
+
+			// A zero-width inner bounds means no content inset, so nothing is painted and r stays
+			// as trimmed.
+			if (ctl.InnerBounds.Width == 0)
+				return false;
+
+			r = this.Inset(ref r, ref ctl.InnerBounds);
+			return true;
+		}
+
+		public virtual Color GetColor()
+		{
+			if (this.Ambient != null && this.BaseColor.IsEmpty)
+				return this.Ambient.GetElementColor(this.owner.ColorSource);
+
+			return this.BaseColor;
+		}
+
+		public virtual void SetColor(Color color)
+		{
+			this.BaseColor = color;
+
+			if (this.ColorAttributes != null)
+				this.ColorAttributes.Dispose();
+
+			if (this.Border != null)
+				this.Border.Color = color;
+
+			// Cleared so the next ApplyColor rebuilds attributes for the new color.
+			this.ColorAttributes = null;
+		}
+
+		#endregion
+
+		#region IBorderPainter Members
+
+		void IBorderPainter.DrawCorner(Graphics gfx, Point pt, ContentAlignment ca)
+		{
+			BorderPart id = this.ToPart(ca);
+			Size size = this.MeasurePart(id);
+			Rectangle plr = new Rectangle(pt, size);
+
+			this.Draw(new GraphicsEx(gfx), id, ref plr);
+		}
+
+		void IBorderPainter.DrawMiddle(Graphics gfx, Rectangle pr, ContentAlignment ca)
+		{
+			bool bh = ca == ContentAlignment.TopCenter || ca == ContentAlignment.BottomCenter;
+			this.DrawTiled(new GraphicsEx(gfx), this.ToPart(ca), ref pr, 1, bh);
+		}
+
+		Size IBorderPainter.GetSize(ContentAlignment ca)
+		{
+			return this.MeasurePart(this.ToPart(ca));
+		}
+
+		#endregion
+
+		#region Private Members
+
+		private BorderPart ToPart(ContentAlignment idContent)
+		{
+			switch (idContent)
+			{
+				case ContentAlignment.TopLeft:
+					return BorderPart.al;
+				case ContentAlignment.TopCenter:
+					return BorderPart.am;
+				case ContentAlignment.TopRight:
+					return BorderPart.an;
+				case ContentAlignment.MiddleLeft:
+					return BorderPart.ao;
+				case ContentAlignment.MiddleRight:
+					return BorderPart.ap;
+				case ContentAlignment.BottomLeft:
+					return BorderPart.aq;
+				case ContentAlignment.BottomCenter:
+					return BorderPart.ar;
+				case ContentAlignment.BottomRight:
+					return BorderPart.@as;
+				default:
+					// Centre and unknown alignments map to part zero.
+					return 0;
+			}
+		}
+
+		#endregion
+
+		#region Internal Members
+
+		internal Color Tint;
+		internal ImageAttributes ColorAttributes;
+		internal Color BaseColor;
+		internal IAdornment Border;
+		internal IFrameAmbient Ambient;
+		private Adornment owner;
+
+		#endregion
+	}
+}

@@ -1,0 +1,306 @@
+using DravoTec.WinForms;
+using DravoTec.WinForms.Internal;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace DravoTec.WinForms.Annotation
+{
+    /// <summary>
+    /// Represents a group of annotation objects.
+    /// </summary>
+    public sealed class AnnotationGroup : AnnotationObject
+    {
+        internal SelectionList Members;
+
+        /// <summary>
+        /// Initializes a new instance of the AnnotationGroup class.
+        /// </summary>
+        public AnnotationGroup() => this.Members = new SelectionList(null);
+
+        /// <summary>
+        /// Initializes a new instance of the AnnotationGroup initialized with the given annotation objects list.
+        /// </summary>
+        public AnnotationGroup(AnnotationObject[] annotationObjects) : this()
+        {
+            // Members are added directly, so bounds are computed once after the loop rather than
+            // grown per member.
+            for (int num1 = 0; num1 < annotationObjects.Length; num1++)
+            {
+                AnnotationObject obj1 = annotationObjects[num1];
+                this.Members.Add(obj1);
+            }
+            this.RecalcBounds();
+        }
+
+        /// <summary>
+        /// A group paints nothing itself; its members are drawn through PaintObject.
+        /// </summary>
+        protected override void IntPaint(IGraphicsEx gx, bool hitTest, Rectangle r)
+        {
+        }
+
+        internal override bool ResizeTo(Point p1, Point p2)
+        {
+            // Every member is resized as well, even when the group's own resize reports no change;
+            // the result is true if any of them changed.
+            bool flag1 = base.ResizeTo(p1, p2);
+            foreach (AnnotationObject item in this.Members)
+                flag1 |= item.ResizeTo(p1, p2);
+            return flag1;
+        }
+
+        internal override void RestoreBounds()
+        {
+            base.RestoreBounds();
+            foreach (AnnotationObject o in Members)
+                o.RestoreBounds();
+        }
+
+        /// <summary>
+        /// Grows the group's base bounds to also cover the new member, then copies the result into
+        /// the display and reference bounds.
+        /// </summary>
+        internal void AddAnnotation(AnnotationObject obj)
+        {
+            this.Members.Add(obj);
+            Rectangle rectangle1 = obj.Bounds;
+            Rectangle rectangle2 = this.BaseBounds;
+            if (rectangle1.Left < rectangle2.Left)
+            {
+                // Moving the left edge out keeps the right edge fixed: bounds (10,10,20,20) and a
+                // member at Left 4 give X 4, Width 26.
+                rectangle2.Width += rectangle2.Left - rectangle1.Left;
+                rectangle2.X = rectangle1.Left;
+            }
+            if (rectangle1.Right > rectangle2.Right)
+            {
+                // Width is measured from the possibly already moved left edge, so the right edge
+                // lands exactly on the member's right.
+                rectangle2.Width = rectangle1.Right - rectangle2.Left;
+            }
+            if (rectangle1.Top < rectangle2.Top)
+            {
+                rectangle2.Height += rectangle2.Top - rectangle1.Top;
+                rectangle2.Y = rectangle1.Top;
+            }
+            if (rectangle1.Bottom > rectangle2.Bottom)
+            {
+                rectangle2.Height = rectangle1.Bottom - rectangle2.Top;
+            }
+            this.DisplayBounds = this.ReferenceBounds = this.BaseBounds = rectangle2;
+        }
+
+        /// <summary>
+        /// Indicates all annotation objects in the collection.
+        /// </summary>
+        public AnnotationListBase List => this.Members;
+
+        public override Line Border
+        {
+            // Shared appearance settings are read from and written to the members, not kept on the
+            // group.
+            get => (Line) this.Members.GetAttribute(StdAttr.Border, 0);
+            set => this.Members.SetAttribute(StdAttr.Border, 0, value);
+        }
+
+        public override Color Color
+        {
+            get => (Color) this.Members.GetAttribute(StdAttr.Color, 0);
+            set => this.Members.SetAttribute(StdAttr.Color, 0, value);
+        }
+
+        public override HatchStyle Pattern
+        {
+            get => (HatchStyle) this.Members.GetAttribute(StdAttr.Pattern, 0);
+            set => this.Members.SetAttribute(StdAttr.Pattern, 0, value);
+        }
+
+        public override Link Link
+        {
+            get
+            {
+                // Reading the link also pushes it to every member, so members share the group's
+                // link.
+                Link link1 = base.Link;
+                this.Members.SetAttribute(StdAttr.Link, 0, link1);
+                return link1;
+            }
+        }
+
+        [Browsable(false)]
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public override IUIObject ExternalUIObject
+        {
+            get => base.ExternalUIObject;
+            set
+            {
+                base.ExternalUIObject = value;
+                // Members get the same UI object so they report through the group.
+                this.Members.SetUIObject(value);
+            }
+        }
+
+        internal override object GetStandardAttribute(StdAttr attr, int index) => this.Members.GetAttribute(attr, index);
+        internal override void SetStandardAttribute(StdAttr attr, int index, object value) => this.Members.SetAttribute(attr, index, value);
+
+        internal override HitFlag HitTestPixels(Point cursor)
+        {
+            HitFlag flag1;
+            if (!this.IsVisible)
+            {
+                return HitFlag.NoHit;
+            }
+            foreach (AnnotationObject annotationObject in this.Members)
+            {
+                flag1 = annotationObject.HitTestPixels(cursor);
+                // The first member in list order that reports a hit wins; later members are not
+                // tested.
+                if (flag1 > HitFlag.NoHit)
+                {
+                    return flag1;
+                }
+            }
+            return HitFlag.NoHit;
+        }
+
+        internal override void PaintObject(IGraphicsEx gx)
+        {
+            object obj1 = null;
+            bool flag2 = false;
+            // The group is made the current object only while a link or event needs it, and the
+            // previous one is put back afterwards.
+            if (this.LinkInstance != null || this.OwnerCollection.HasEvent)
+            {
+                obj1 = gx.CurrentObject;
+                gx.CurrentObject = this;
+                flag2 = true;
+            }
+            if (this.IsVisible)
+            {
+                this.Members.Draw(gx);
+            }
+            if (flag2)
+            {
+                gx.CurrentObject = obj1;
+            }
+        }
+
+        internal override void DrawReversibleOutline(IGraphicsEx gx)
+        {
+            if (this.IsVisible)
+            {
+                this.Members.DrawSafe(gx);
+            }
+        }
+
+        internal override bool CanDrop() => true;
+
+        internal override void MoveBy(int x, int y, bool negCheck, bool h3)
+        {
+            base.MoveBy(x, y, negCheck, h3);
+            this.Members.SetPosition(x, y, negCheck, h3);
+        }
+
+        internal override void ResizeBy(int x, int y, bool negCheck, HitFlag flag, bool h4)
+        {
+            // When negCheck is set the group's own resize is skipped and its current base bounds
+            // are applied to the members as they are.
+            if (!negCheck)
+            {
+                base.ResizeBy(x, y, negCheck, flag, h4);
+            }
+            this.SetBounds(this.BaseBounds, negCheck);
+        }
+
+        internal override void FlipAround(bool horiz, int v)
+        {
+            Rectangle rectangle1;
+            base.FlipAround(horiz, v);
+            // A value of -1 means flip about the group's own centre, passed as twice the centre
+            // coordinate: Top 10 and Bottom 30 give 40.
+            if (v == -1)
+            {
+                rectangle1 = this.BaseBounds;
+                if (horiz)
+                {
+                    v = rectangle1.Top + rectangle1.Bottom;
+                }
+                else
+                {
+                    v = rectangle1.Left + rectangle1.Right;
+                }
+            }
+            this.Members.SetFlag(horiz, v);
+        }
+
+        internal override void RotateAround(bool start, Point position)
+        {
+            // An empty point means rotate about the centre of the base bounds: Left 10 and Right
+            // 30 give X 20.
+            if (position.IsEmpty)
+            {
+                Rectangle rectangle1 = this.BaseBounds;
+                position.X = (rectangle1.Left + rectangle1.Right) / 2;
+                position.Y = (rectangle1.Top + rectangle1.Bottom) / 2;
+            }
+
+            base.RotateAround(start, position);
+            this.Members.SetFlagAt(start, position);
+        }
+
+        internal override void SetBounds(Rectangle offsets, bool h5)
+        {
+            Size size1 = Size.Empty;
+            Point point1 = Point.Empty;
+            Rectangle rectangle3 = Rectangle.Empty;
+            // The old position and size are captured before base.SetBounds replaces them, because
+            // members are scaled from the old frame into the new one.
+            Point point2 = this.Position;
+            Size size2 = this.Size;
+            base.SetBounds(offsets, h5);
+            size1.Width = offsets.Right - offsets.Left;
+            size1.Height = offsets.Bottom - offsets.Top;
+            point1.X = offsets.Left;
+            point1.Y = offsets.Top;
+            foreach (AnnotationObject item in this.Members)
+            {
+                rectangle3 = item.Rectangle;
+                // Each edge is mapped proportionally: old X 0, width 100, new X 50, width 200,
+                // member Left 10 becomes 70. Width and Height hold the mapped right and bottom
+                // edges, not sizes. An old width or height of zero makes these divisions throw.
+                rectangle3.X = ((size1.Width * (rectangle3.Left - point2.X)) / size2.Width) + point1.X;
+                rectangle3.Width = ((size1.Width * (rectangle3.Right - point2.X)) / size2.Width) + point1.X;
+                rectangle3.Y = ((size1.Height * (rectangle3.Top - point2.Y)) / size2.Height) + point1.Y;
+                rectangle3.Height = ((size1.Height * (rectangle3.Bottom - point2.Y)) / size2.Height) + point1.Y;
+                item.SetBounds(rectangle3, h5);
+            }
+        }
+
+        internal override void SetOwner(Annotations parent)
+        {
+            base.SetOwner(parent);
+            ((AnnotationListBase) this.Members).Annotations = parent;
+            foreach (AnnotationObject obj1 in this.Members)
+            {
+                obj1.SetOwner(parent);
+            }
+        }
+
+        /// <summary>
+        /// Computes the bounds of the group automatically according to all annotations contained in it.
+        /// </summary>
+        public void RecalcBounds()
+        {
+            this.BaseBounds = this.Members.GetBounds();
+            this.RefreshBounds();
+        }
+
+        protected override void Serialize(bool saving, IPersistBase pers)
+        {
+            base.Serialize(saving, pers);
+            // The member list is saved and loaded along with the group's own state.
+            this.Members = (SelectionList) pers.Serialize("List", this.Members, null, (ObjFlags.NoPresent | ObjFlags.Persist));
+        }
+    }
+}

@@ -1,0 +1,120 @@
+using System.Drawing;
+using DravoTec.WinForms;
+using DravoTec.WinForms.Internal;
+
+namespace DravoTec.WinForms.Annotation
+{
+	/// <include file='Docs/SelectionList.xml' path='doc/type[@name="SelectionList"]/*' />
+	public class SelectionList: AnnotationListBase
+	{
+		/// <include file='Docs/SelectionList.xml' path='doc/method[@name="Constructor2"]/*' />
+		public SelectionList(Annotations annotations): base(annotations)
+		{
+		}
+
+		internal void Deselect()
+		{
+			foreach (AnnotationObject o in this)
+				o.InvalidateView();
+		}
+
+		/// <summary>
+		/// Only the first selected annotation is asked, so the list must not be empty and the value
+		/// stands for the whole selection.
+		/// </summary>
+		internal object GetAttribute(StdAttr index, int flags)
+		{
+			AnnotationObject o = this[0];
+			
+			return o.GetStandardAttribute(index, flags);
+		}
+
+		internal void SetAttribute(StdAttr type, int stateFlags, object obj)
+		{
+			foreach (AnnotationObject o in this)
+				o.SetStandardAttribute(type, stateFlags, obj);
+		}
+
+		internal void SetUIObject(IUIObject obj)
+		{
+			foreach (AnnotationObject o in this)
+				o.ExternalUIObject = obj;
+		}
+
+		/// <summary>
+		/// Hidden annotations are left out; with none visible the result is Rectangle.Empty.
+		/// </summary>
+		internal Rectangle GetBounds()
+		{
+			Rectangle r;
+			Rectangle rect = Rectangle.Empty;
+			
+			foreach (AnnotationObject o in this) {
+				if (!o.Visible)
+					continue;
+				r = o.Bounds;
+				// The first visible box starts the union, so the empty starting rectangle never
+				// widens it toward the origin.
+				if (rect.IsEmpty)
+					rect = r;
+				else
+					rect = Rectangle.Union(rect, r);
+			}
+			return rect;
+		}
+
+		internal void SetPosition(int nWidth, int nHeight, bool bRadio, bool bCheck)
+		{
+			foreach (AnnotationObject o in this)
+				o.MoveBy(nWidth, nHeight, bRadio, bCheck);
+		}
+
+		internal void Draw(IGraphicsEx gr)
+		{
+			foreach (AnnotationObject o in this)
+				o.PaintObject(gr);
+		}
+
+		/// <summary>
+		/// Drawing reversible outlines can throw a SecurityException under restricted permissions;
+		/// it is swallowed and the outlines are skipped.
+		/// </summary>
+		internal void DrawSafe(IGraphicsEx gr)
+		{
+			try {
+				foreach (AnnotationObject o in this)
+					o.DrawReversibleOutline(gr);
+			}
+			catch (System.Security.SecurityException) {
+			}
+		}
+
+		internal void SetFlag(bool visible, int hit)
+		{
+			foreach (AnnotationObject o in this)
+				o.FlipAround(visible, hit);
+		}
+
+		internal void SetFlagAt(bool visible, Point p)
+		{
+			foreach (AnnotationObject o in this)
+				o.RotateAround(visible, p);
+		}
+
+		/// <summary>
+		/// Every selected annotation gets the same hit, mask and state, so a resize applies equally
+		/// to all of them.
+		/// </summary>
+		internal void ApplyHit(int hit, int mask, bool canResize, HitFlag state)
+		{
+			foreach (AnnotationObject o in this)
+				o.ResizeBy(hit, mask, canResize, state);
+		}
+
+		internal void Attach(AttachMode attachMode)
+		{
+			foreach (AnnotationObject o in this)
+				o.SetAttach(attachMode, null);
+		}
+	}
+}

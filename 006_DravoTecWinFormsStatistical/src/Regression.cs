@@ -1,0 +1,162 @@
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.ComponentModel;
+using DravoTec.WinForms;
+using DravoTec.WinForms.Internal;
+
+namespace DravoTec.WinForms.Statistical
+{
+  /// <summary>
+  /// Regression chart
+  /// </summary>
+  [TypeConverter(typeof(ExpandableObjectConverter))]
+  public sealed class Regression: IGalleryTypeEx, IPersistable {
+
+    internal Statistics	m_sx;
+    IGalleryType	m_gallery;
+
+    /// <summary>
+    /// Creates a new Regression chart
+    /// </summary>
+    public Regression()
+    {
+      Init();
+    }
+
+    void Init()
+    {
+    }
+
+    internal void Attach( Statistics statistics)
+    {
+      m_sx = statistics;
+      m_gallery = statistics.ContainerX.GetGalleryObj( Gallery.Scatter );
+    }
+    
+    /* begin IPersistable */
+    void IPersistable.Serialize(bool A_0, IPersistBase A_1)
+    {
+    }
+    /* end IPersistable */
+
+    /* begin IGalleryType */
+    void IGalleryType.Reset()
+    {
+    }
+    int IGalleryType.GetNumSeries(int A_0)
+    {
+      return 1;
+    }
+    GalleryProp IGalleryType.GetProperties(int A_0)
+    {
+      return (GalleryProp)0x3662;
+    }
+    object IGalleryType.GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3)
+    {
+      GalleryAttrFlag	flag;
+      HitType	type;
+
+      switch ( A_1 )
+      {
+      case GalleryAttribute.Name:
+	return b.a("Regression" );
+      case GalleryAttribute.Init:
+	Init();
+	break;
+      case GalleryAttribute.Detect:
+	// The hit type is in the low byte of the flag.
+	flag = (GalleryAttrFlag)A_2;
+	type = (HitType)(((int)flag)&0xFF);
+	if ( type != HitType.Graph )
+	  return null;
+	// Tooltip format, used only for hits on the graph area. All other hit types get the default
+	// tooltip.
+	return "%s\n%v";
+      case GalleryAttribute.LabelCount:
+	return 1;
+      case GalleryAttribute.Labels:
+	string[] as2 = new string[1];
+	as2[0] = m_sx.b("regression");
+	return as2;
+      }
+      return null;
+    }
+    void IGalleryType.Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3)
+    {
+      int		currentSeries;
+      Calculator	calc;
+
+      // The points are drawn by the scatter gallery, and the regression line is drawn over them
+      // afterwards.
+      m_gallery.Paint( (int)Gallery.Scatter, A_1, out A_2, out A_3 );
+
+      // The line is drawn once per series, when the last point is painted. It is never drawn
+      // during hit detection.
+      if ( A_1.m_bDetecting || (A_1.m_currentPoint != A_1.m_lastPoint) )
+	return;
+      currentSeries = m_sx.GetRelSeries_calc( A_1.m_currentSeries );
+      // A negative value means this series has no calculator, so no line is drawn.
+      if ( currentSeries < 0 )
+	return;
+      calc = m_sx.Calculators[currentSeries];
+      // A NaN slope means no regression could be computed for the series.
+      if ( double.IsNaN( calc.Get( Analysis.LinearRegressionM )) )
+	return;
+      // Clips to the plot region, so a line whose end values fall outside the Y range is cut at
+      // the edge. The clip is cleared after drawing, so later painting is unaffected.
+      A_1.m_gx.Clip = A_1.m_regionClip;
+      // The line runs across the full X range of the axis, not just between the first and last
+      // points.
+      double leftValueX = A_1.m_minX;
+      double rightValueX = A_1.m_maxX;
+      double leftValueY = calc.CalculateRegression( leftValueX );
+      double rightValueY = calc.CalculateRegression( rightValueX );
+
+      int leftPixelX = A_1.m_axisX.ValueToPixel( leftValueX );
+      int leftPixelY = A_1.m_axisY.ValueToPixel( leftValueY );
+      int rightPixelX = A_1.m_axisX.ValueToPixel( rightValueX );
+      int rightPixelY = A_1.m_axisY.ValueToPixel( rightValueY );
+
+      // The line uses the series border pen, so it matches the color of the series.
+      A_1.m_gx.DrawLine( A_1.m_penBorder, leftPixelX, leftPixelY, rightPixelX, rightPixelY );
+      A_1.m_gx.Clip = null;
+    }
+    /* end IGalleryType */
+
+    /* begin IGalleryTypeEx */
+    void IGalleryTypeEx.Activate(int A_0, bool A_1, int A_2, IDualData A_3)
+    {
+      if ( A_1 == false )
+	return;
+      // Only activation changes the current gallery. Deactivation leaves it as it is.
+      m_sx.Gallery.CurrentGallery = Galleries.Gallery.Regression;
+    }
+    bool IGalleryTypeEx.CanActivate(int A_0, int A_1)
+    {
+      return true;
+    }
+
+    /// <summary>
+    /// This gallery keeps the source data unchanged and only draws over it.
+    /// </summary>
+    bool IGalleryTypeEx.ConvertData( int A_0)
+    {
+      return false;
+    }
+    bool IGalleryTypeEx.ScaleResize( int A_0, IGraphicsEx A_1, ref Rectangle A_2, bool A_3)
+    {
+      return	false;
+    }
+    void IGalleryTypeEx.OverrideWizardValidation(ValidationInfo A_0)
+    {
+    }
+    /* end IGalleryTypeEx */
+    /// <summary>
+    /// Overriden. Returns "Linear Regression".
+    /// </summary>
+    public override string ToString()
+    {
+      return "Linear Regression";
+    }
+  }
+}

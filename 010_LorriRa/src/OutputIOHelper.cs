@@ -1,0 +1,215 @@
+using System;
+using System.Windows.Forms;
+using System.IO;
+
+using FarPoint.Win.Spread;
+using FarPoint.Win.Spread.Model;
+
+namespace LorriRa
+{
+    /// <summary>
+    /// Opens, saves and exports the output sheet held in FpSpread1. FpSpread1 must be set before
+    /// use.
+    /// </summary>
+    public class OutputIOHelper
+    {
+        #region private members
+        VarValTable varValTable = VarValTable.CreateInstance();
+        public bool isModified = false;
+        private string fileName = null;
+        private FarPoint.Win.Spread.SheetView fpSpread1_Sheet1 = null;
+        private FarPoint.Win.Spread.FpSpread fpSpread1 = null;
+        #endregion
+        public OutputIOHelper()
+        {
+        }
+        public string FileName
+        {
+            get
+            {
+                return fileName;
+            }
+            set
+            {
+                fileName = value;
+            }
+        }
+
+        public FarPoint.Win.Spread.FpSpread FpSpread1
+        {
+            get { return fpSpread1; }
+            set { fpSpread1 = value; }
+        }
+        #region fpSpread1_Sheet1
+        public FarPoint.Win.Spread.SheetView FpSpread1_Sheet1
+        {
+            set { this.fpSpread1_Sheet1 = value; }
+        }
+        #endregion
+        #region Output I/O
+
+        public Boolean OutputLoadFile(string fileName)
+        {
+            // The name is stored before opening, so a failed load still replaces the current file
+            // name.
+            this.fileName = fileName;
+            try
+            {
+                Stream myStream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite);
+                if (this.fpSpread1.Open(myStream))
+                    LogMessage.LogInformation(this.fileName + " loaded!");
+                myStream.Close();
+                // Returns true once the stream opened, even if Open returned false.
+                return true;
+            }
+                    catch
+                    {
+                        if (this.fileName != null)
+                            LogMessage.LogInformation("Unable to open " + this.fileName + ". Check the validity of this file");
+                        else
+                            LogMessage.LogInformation("Unable to open file. Check the validity of this file");
+                        return false;
+                    }
+        }
+        public Boolean OutputSaveFile()
+        {
+            // The default "output..." name, or no name at all, forces Save As so the placeholder
+            // is never written to.
+            if (this.fileName == null || this.fileName.StartsWith("output"))
+                return (OutputSaveAsFileDialog());
+            else
+            {
+                try
+                {
+                    this.fpSpread1.Save(this.fileName, false);
+                    this.isModified = false;
+                    LogMessage.LogInformation(this.fileName + " successfully saved!");
+                    return true;
+                }
+                catch
+                {
+                    LogMessage.LogInformation(this.fileName + " was not saved!");
+                    return false;
+                }
+            }
+        }
+        public Boolean OutputSaveAsFileDialog()
+        {
+            SaveFileDialog dlg = new SaveFileDialog();
+
+            dlg.AddExtension = true;
+            dlg.OverwritePrompt = true;
+            dlg.ShowHelp = false;
+            dlg.InitialDirectory = @"c:\";
+            dlg.Filter = "output files (*.ost)|*.ost";
+            dlg.ValidateNames = true;
+            dlg.FilterIndex = 0;
+
+            Stream myStream;
+
+            if (dlg.ShowDialog() == DialogResult.OK)
+            {
+                try
+                {
+                    // The name is set before OpenFile, so a failed save still leaves the new name
+                    // recorded.
+                    this.fileName = dlg.FileName;
+                    if ((myStream = dlg.OpenFile()) != null)
+                    {
+                        this.fpSpread1.Save(myStream, false);
+                        myStream.Close();
+                        this.isModified = false;
+                        LogMessage.LogInformation(this.fileName + " successfully saved!");
+                        return true;
+                    }
+                    else
+                        return false;
+                }
+                catch
+                {
+                    LogMessage.LogInformation("Unable to save " + this.fileName);
+                    return false;
+                }
+            }
+            else
+                return false;
+        }
+        #endregion
+        #region Output Export
+        public Boolean OutputSaveAsExcelFileDialog()
+        {
+            SaveFileDialog dlg = new SaveFileDialog();
+
+            dlg.AddExtension = true;
+            dlg.OverwritePrompt = true;
+            dlg.ShowHelp = false;
+            dlg.InitialDirectory = @"c:\";
+
+            if ((bool)varValTable[VAR.b_EXCEL2003])
+            {
+                dlg.Filter = "Excel Files (.xls)|*.xls|Excel Files (.xlsx)|*.xlsx";
+            }
+            else
+            {
+                dlg.Filter = "Excel Files (.xlsx)|*.xlsx|Excel Files (.xls)|*.xls";
+            }
+
+            dlg.ValidateNames = true;
+            dlg.FilterIndex = 0;
+
+            if (dlg.ShowDialog() == DialogResult.OK)
+            {
+                try
+                {
+                    // The chosen path becomes the current file name, so a later OutputSaveFile
+                    // writes Spread format to this Excel path.
+                    this.fileName = dlg.FileName;
+                    // SaveExcel returns nothing, so an unrecognised extension still logs a
+                    // successful export.
+                    this.SaveExcel(this.fileName);
+                    LogMessage.LogInformation(this.fileName + " successfully exported!");
+                    return true;
+                }
+
+                catch
+                {
+                    LogMessage.LogInformation("Unable to export to " + this.fileName);
+                    return false;
+                }
+            }
+            else
+                return false;
+        }
+        /// <summary>
+        /// Saves the live grid directly, unprotected first, to this.fileName. The format comes from
+        /// PathFileName's extension, and the two are the same when called from
+        /// OutputSaveAsExcelFileDialog.
+        /// </summary>
+        private void SaveExcel(string PathFileName)
+        {
+            this.fpSpread1.ActiveSheet.Protect = false;
+            if (this.GetLastWordAfterDelimiter(PathFileName, '.') == "xls")
+                this.fpSpread1.SaveExcel(this.fileName, FarPoint.Excel.ExcelSaveFlags.NoFormulas | FarPoint.Excel.ExcelSaveFlags.SaveAsViewed);
+            else if (this.GetLastWordAfterDelimiter(PathFileName, '.') == "xlsx")
+                this.fpSpread1.SaveExcel(this.fileName, FarPoint.Excel.ExcelSaveFlags.UseOOXMLFormat);
+        }
+        #endregion
+        public string GetJustFileName()
+        {
+            if (this.FileName == null)
+                return "";
+            else
+            {
+                return GetLastWordAfterDelimiter(this.FileName, '\\');
+            }
+        }
+        /// <summary>
+        /// Text after the last delimiter, or the whole string when the delimiter is absent.
+        /// </summary>
+        private string GetLastWordAfterDelimiter(string word, char delimiter)
+        {
+            int delimiterPos = word.LastIndexOf(delimiter);
+            return word.Substring(delimiterPos + 1, word.Length - (delimiterPos + 1));
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+using System.Web;
+using System.Security.Permissions;
+using System.Drawing;
+
+namespace SysaVo.WebForms.Internal
+{
+	/// <summary>
+	/// System-dependent menu metrics, and whether the code runs on the client side.
+	/// </summary>
+	public interface ICommandUI
+	{
+    Font MenuFont { get; }
+    Size MenuCheckSize { get; }
+    bool IsClient { get; }
+	}
+}

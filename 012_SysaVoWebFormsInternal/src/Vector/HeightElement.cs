@@ -1,0 +1,38 @@
+namespace SysaVo.WebForms.Internal.Vector
+{
+	internal class HeightElement : VectorElement, IXamlObject
+	{
+		public HeightElement()
+		{
+		}
+
+		/// <summary>
+		/// "Height" and "H" are aliases; unknown names fall to the base parser, whose result is
+		/// returned.
+		/// </summary>
+		public override bool ParseValue(string name, string value)
+		{
+			switch (name)
+			{
+			case "Height":
+			case "H":
+				size = Unit.Parse(value);
+				break;
+			case "MinHeight":
+				minSize = VectorUtils.ParseFloat(value);
+				break;
+			default:
+				return base.ParseValue(name, value);
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Explicit interface entry that forwards to the virtual override.
+		/// </summary>
+		bool IXamlObject.ParseValue(string name, string value)
+		{
+			return ParseValue(name, value);
+		}
+	}
+}
