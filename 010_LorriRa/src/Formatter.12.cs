@@ -35,7 +35,7 @@ namespace LorriRa
             // and colLabels and groupValues run parallel to it.
             dal.GetData(colIndexes, groupColIndex, out colHeaders, out colLabels, out groupValues, true);
 
-            Output outForm = (Output)WindowGenerator.GetInstance().CreateWindow(Generic.WINDOW_TYPE.OUTPUT, "BTVsNoNDsLog");
+            Output outForm = (Output)WindowGenerator.GetInstance().CreateWindow(WINDOW_TYPE.OUTPUT, "BTVsNoNDsLog");
             IOutputFormatter outputF = outForm;
 
             // A first selected index of -1 marks incremental sampling data; only the first entry

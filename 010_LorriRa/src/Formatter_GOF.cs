@@ -1,4 +1,4 @@
-using VAR = LorriRa.VarValTable.VAR;
+using VAR = LorriRa.VAR;
 using ProLib;
 namespace LorriRa
 {

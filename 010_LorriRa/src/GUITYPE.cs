@@ -120,6 +120,10 @@ namespace LorriRa
         /// <summary>
         /// Last member, value 102; appending here leaves all earlier values unchanged.
         /// </summary>
-        UCL_WND_All
+        UCL_WND_All,
+        EntryGUI,
+        ONEVARSTAT,
+        LIGHT,
+        ALL_VAR_QUANTILE
     }
 }
