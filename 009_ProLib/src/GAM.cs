@@ -149,7 +149,9 @@ namespace ProLib
             }
             else
             {
-                return .008001 + (n - 5) * .0003;
+                // Was .008001, which gave beta(9) = 0.0092 above beta(10) = 0.0015; like every
+                // other branch this one runs into the next anchor (0.0015 at n = 10).
+                return .000001 + (n - 5) * .0003;
             }
         }
         /// <summary>
@@ -2248,13 +2250,9 @@ namespace ProLib
         /// <returns></returns>
         public static double calc_Wilson_Hilferty_Approximate_Gamma_Percentile(int n, double shape, double scale, double percentile)
         {
-            double B = scale;
-            double mu_wil_hil = calc_Approximate_Gamma_WH_Mu_Y(shape, scale);
-
-            double normalQuantile = Calc.Chi_Quantile(2, percentile);
-            double wil_hil_percentile = normalQuantile * B / 2.0 / 0.0;
-
-            return wil_hil_percentile;
+            // Was Chi_Quantile(2, percentile) * scale / 2.0 / 0.0, always infinite or NaN and blind to
+            // the shape; the Wilson-Hilferty percentile is the one of the overload above.
+            return calc_Wilson_Hilferty_Approximate_Gamma_Percentile(shape, scale, percentile);
         }
 
         /// <summary>

@@ -4798,7 +4798,8 @@ namespace ProLib
 				right = ((double)(m + n) * (m + n) * (m + n - 1));
 				sigma_r = Math.Sqrt(left / right);
 				yottan = ((double)k - (0.5) - big_r) / sigma_r;
-				return Calc.Normal_CDF(yottan);
+				// Upper tail P(K >= k), as the exact branch below; was Normal_CDF(yottan), the lower tail.
+				return 1.0 - Calc.Normal_CDF(yottan);
             }
 			else
             {
@@ -5089,6 +5090,30 @@ namespace ProLib
 				return "Reject H0, Conclude Sample 1 <> Sample 2";
             }
         }
+		/// <summary>
+		/// Two-sided conclusions under the names the reports call; true means the statistic lies
+		/// inside the acceptance band, as for get_2_Sided_Sample1_Sample2_String.
+		/// </summary>
+		public static string get_2_Sided_String(bool Test_Result)
+		{
+			return get_2_Sided_Sample1_Sample2_String(Test_Result);
+		}
+		public static string get_Two_Sided_String(bool Test_Result)
+		{
+			return get_2_Sided_Sample1_Sample2_String(Test_Result);
+		}
+		public static string get_Gehan_2_Sided_String(bool Test_Result)
+		{
+			return get_2_Sided_Sample1_Sample2_String(Test_Result);
+		}
+		public static string get_Form_3_Sample1_Sample2_String(bool Test_Result)
+		{
+			return get_2_Sided_Sample1_Sample2_String(Test_Result);
+		}
+		public static string get___n8d4473e4bf74b4d5c275f4ac(bool Test_Result)
+		{
+			return get_2_Sided_Sample1_Sample2_String(Test_Result);
+		}
 		/// <summary>
 		/// Gets the string that describes the result of the form 1 test when the result is known.
 		/// </summary>

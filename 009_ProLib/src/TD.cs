@@ -724,6 +724,24 @@ namespace ProLib
         }
 
         /// <summary>
+        /// N is the input length, n the usable count, and ObsString the 1-based positions of the
+        /// usable values (as CleanData).
+        /// </summary>
+        public static void TrendDataFix(double[] raw_data_vector, out int N, out int n, out string[] ObsString)
+        {
+            N = raw_data_vector.Length;
+            CleanData(raw_data_vector, out n, out double[] dataArray, out ObsString);
+        }
+
+        /// <summary>
+        /// The same for an events column: M events reported, m usable.
+        /// </summary>
+        public static void MK_DataFix(double[] Events, out int M, out int m, out string[] ObsString)
+        {
+            TrendDataFix(Events, out M, out m, out ObsString);
+        }
+
+        /// <summary>
         /// Checks group balance before touching the data. An unbalanced group returns BadData with
         /// null arrays and leaves N as the input length and n as 0.
         /// </summary>
