@@ -1,7 +1,15 @@
-// Scaffold: signatures only, replaced by the real class.
 using System;
 
 namespace ProLib
 {
-	public static partial class NR { public static void Narains_Slope_Intercept(int n, double[] x, double[] y, out double slope, out double intercept) => throw new NotImplementedException(); }
+	/// <summary>
+	/// The trend plots' regression line of values (y) on events (x).
+	/// </summary>
+	public static partial class NR
+	{
+		public static void Narains_Slope_Intercept(int n, double[] x, double[] y, out double slope, out double intercept)
+		{
+			OLS.OLS_Slope_Intercept(n, x, y, out slope, out intercept);
+		}
+	}
 }
