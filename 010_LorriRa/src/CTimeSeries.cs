@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using DravoTec.WinForms;
 using DravoTec.WinForms.Statistical;
 using FarPoint.Win.Spread;
-using SysaVo.WinForms;
+using SysaVo.WebForms;
 using static ProLib.MatVec;
 using static ProLib.GraphLib;
 using static ProLib.SForm;
@@ -21,8 +21,8 @@ namespace LorriRa
         private Graph graph;
         private DravoTec.WinForms.Chart chart1;
         private int nv;
-        private SysaVo.WinForms.Command labelPoints;
-        private SysaVo.WinForms.Command clearLabels;
+        private SysaVo.WebForms.Command labelPoints;
+        private SysaVo.WebForms.Command clearLabels;
 
         /// <summary>
         /// The value label is passed to the base twice. The legend study is attached before the
@@ -512,7 +512,7 @@ namespace LorriRa
         /// %L format. Only the first nv data series are touched, so fit lines added later stay
         /// unlabeled.
         /// </summary>
-        private void Label_Points(ref SysaVo.WinForms.Command labelPoints)
+        private void Label_Points(ref SysaVo.WebForms.Command labelPoints)
 
         {
             double[] x;
@@ -541,7 +541,7 @@ namespace LorriRa
         /// <summary>
         /// Only hides the labels. The point text stays set, so Label Points can show it again.
         /// </summary>
-        private void Clear_Labels(ref SysaVo.WinForms.Command clearLabels)
+        private void Clear_Labels(ref SysaVo.WebForms.Command clearLabels)
         {
             double[] x;
             double[] y;

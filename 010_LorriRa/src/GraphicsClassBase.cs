@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using DravoTec.WinForms.Statistical;
 using DravoTec.WinForms;
 using System.Drawing;
-using SysaVo.WinForms;
+using SysaVo.WebForms;
 using DravoTec.WinForms.Serialization;
 using DravoTec.WinForms.Adornments;
 
@@ -1324,9 +1324,9 @@ namespace LorriRa
         /// <param name="text">a string containing the text of newCommand</param>
         /// <param name="newCommand">a Command object</param>
         public void Add_TwoState_Context_Menu_Item(Chart chart1, int id_Number, int insertAt,
-                                                   string text, ref SysaVo.WinForms.Command newCommand)
+                                                   string text, ref SysaVo.WebForms.Command newCommand)
         {
-            newCommand = new SysaVo.WinForms.Command(id_Number);
+            newCommand = new SysaVo.WebForms.Command(id_Number);
             newCommand.Text = text;
             newCommand.Checked = false;
             // The |= keeps any style bits the new Command already had and adds the toggle and
@@ -1361,9 +1361,9 @@ namespace LorriRa
         /// <param name="text">a string containing the text of newCommand</param>
         /// <param name="newCommand">a Command object</param>
         public void Add_Text_Only_Context_Menu_Item(Chart chart1, int id_Number, int insertAt,
-                                                    string text, ref SysaVo.WinForms.Command newCommand)
+                                                    string text, ref SysaVo.WebForms.Command newCommand)
         {
-            newCommand = new SysaVo.WinForms.Command(id_Number);
+            newCommand = new SysaVo.WebForms.Command(id_Number);
             newCommand.Text = text;
             newCommand.Checked = false;
             // Plain assignment, unlike the two-state version, so only the list-item style is set.
@@ -2513,7 +2513,7 @@ namespace LorriRa
         /// </summary>
         /// <param name="regLine">the context menu item for displaying the regression line</param>
         /// <param name="sl1">the regression line study object</param>
-        public void Show_Regression_Line (ref SysaVo.WinForms.Command regLine, ref StudyLine sl1) {
+        public void Show_Regression_Line (ref SysaVo.WebForms.Command regLine, ref StudyLine sl1) {
             // Only the study's visibility is toggled; the regLine command passed in is not changed
             // here.
             if (sl1.Visible) {

@@ -26,8 +26,8 @@ namespace LorriRa
         object[] objX, objY, objDXY;
         DravoTec.WinForms.Statistical.Statistics statistics1;
 
-        SysaVo.WinForms.Command labelPoints;
-        SysaVo.WinForms.Command clearLabels;
+        SysaVo.WebForms.Command labelPoints;
+        SysaVo.WebForms.Command clearLabels;
 
         DravoTec.WinForms.Statistical.StudyLine sl1;
 
@@ -275,7 +275,7 @@ namespace LorriRa
         /// Labels each point with its Y value as text. This uses the same series count and X/Y
         /// pairing as the build, but not the cut made for detect flags.
         /// </summary>
-        private void Label_Points(ref SysaVo.WinForms.Command labelPoints)
+        private void Label_Points(ref SysaVo.WebForms.Command labelPoints)
         {
             for (int j = 0; j < nv; j++)
             {
@@ -302,7 +302,7 @@ namespace LorriRa
         /// <summary>
         /// Hides point labels over the same range that Label_Points sets them.
         /// </summary>
-        private void Clear_Labels(ref SysaVo.WinForms.Command clearLabels)
+        private void Clear_Labels(ref SysaVo.WebForms.Command clearLabels)
         {
             for (int j = 0; j < nv; j++)
             {

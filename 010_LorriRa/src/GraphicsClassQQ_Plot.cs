@@ -4,7 +4,7 @@ namespace LorriRa {
 	using DravoTec.WinForms;
 	using DravoTec.WinForms.Statistical ;
 
-	using SysaVo.WinForms;
+	using SysaVo.WebForms;
 
 	/// <summary>
 	/// Q-Q plot of one or more variables. Each variable is one chart series, with point j taken

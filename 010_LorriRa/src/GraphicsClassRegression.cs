@@ -5,7 +5,7 @@ namespace LorriRa {
 	using DravoTec.WinForms;
 	using DravoTec.WinForms.Statistical;
 
-	using SysaVo.WinForms;
+	using SysaVo.WebForms;
 
 	/// <summary>
 	/// Regression scatter plot. Fitted straight lines and curves are added later as extra series

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using DravoTec.WinForms;
 using DravoTec.WinForms.Statistical;
 using FarPoint.Win.Spread;
-using SysaVo.WinForms;
+using SysaVo.WebForms;
 using static ProLib.MatVec;
 using static ProLib.SForm;
 using static ProLib.GraphLib;
@@ -22,8 +22,8 @@ namespace LorriRa
         private bool LabelFlag;
         private DravoTec.WinForms.Statistical.Statistics statistics1;
         private int nv = 1;
-        private SysaVo.WinForms.Command labelPoints;
-        private SysaVo.WinForms.Command clearLabels;
+        private SysaVo.WebForms.Command labelPoints;
+        private SysaVo.WebForms.Command clearLabels;
 
         public GraphicsClassTrendPlot(DravoTec.WinForms.Chart chart1, string title, string EventLabel, string ValueLabel,
             string[] Observations, AnalysisStudy Legend,
@@ -449,7 +449,7 @@ namespace LorriRa
 
             return;
         }
-        private void Label_Points(ref SysaVo.WinForms.Command labelPoints)
+        private void Label_Points(ref SysaVo.WebForms.Command labelPoints)
 
         {
             double[] x;
@@ -475,7 +475,7 @@ namespace LorriRa
                 }
             }
         }
-        private void Clear_Labels(ref SysaVo.WinForms.Command clearLabels)
+        private void Clear_Labels(ref SysaVo.WebForms.Command clearLabels)
         {
             double[] x;
             double[] y;
