@@ -1,8 +1,4 @@
-using ProLib.Data;
-using ProLib.Data.Frequency;
-using ProLib.QQ;
 using System;
-using static ProLib.TableVariables;
 
 
 namespace LorriRa

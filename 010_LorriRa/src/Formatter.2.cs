@@ -2,8 +2,6 @@ using FarPoint.Excel;
 using FarPoint.Win.Spread.CellType;
 using ProLib;
 using System.Drawing;
-using static ProLib.GOFTest;
-using static LorriRa.ModalSelector;
 
 namespace LorriRa
 {

@@ -1,14 +1,9 @@
 using System;
 using System.Drawing;
 using ProLib;
-using MainGUI;
 using System.Windows.Forms;
-using DravoTec.WinForms.DataEngine;
 
 using Tools = FarPoint.Win.Spread.CellType;
-using Util = ProLib.Util;
-using Excel = ProLib.Excel;
-using Point = ProLib.Point;
 
 namespace LorriRa
 {

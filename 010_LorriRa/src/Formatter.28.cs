@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using ProLib;
-using DravoTec.WinForms.Statistics;
 using FarPoint.Excel;
 using FarPoint.Excel.Serialization;
 using System;

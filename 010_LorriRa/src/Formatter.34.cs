@@ -1,12 +1,5 @@
 using FarPoint.Win.Spread;
 using ProLib;
-using LorriRa.Choose.Statistics;
-using LorriRa.Choose.Statistics.GOF.ND;
-using LorriRa.Choose.Statistics.UCL.Basic;
-using LorriRa.Choose.Statistics.UCL.Gamma;
-using LorriRa.Choose.Statistics.UCL.Nonparametric;
-using LorriRa.Choose.Statistics.UCL.Normal;
-using LorriRa.Data;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

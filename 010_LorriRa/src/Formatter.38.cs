@@ -1,7 +1,6 @@
 using System;
 using FarPoint.Win.Spread;
 using ProLib;
-using ProLib.Exceptions;
 using System.Drawing;
 using System.Windows.Forms;
 

@@ -123,7 +123,7 @@ public partial class Formatter {
     // GoodGroup is false only when the grouped TrendDataFix found mismatched observation counts
     // across groups.
     if (!GoodGroup) {
-      _ = LogMessage.LogError("Number of observation within the groups didn't match - No Time Series Plot graphics produced!");
+      LogMessage.LogError("Number of observation within the groups didn't match - No Time Series Plot graphics produced!");
       return;
     }
 
@@ -155,7 +155,7 @@ public partial class Formatter {
       // Mann-Kendall and Theil-Sen need at least three cleaned points. This check uses the count
       // after missing values are removed.
       if (newN < 3) {
-        _ = LogMessage.LogWarning("Not enough reported values (n) to provide Time-Series Statistics!");
+        LogMessage.LogWarning("Not enough reported values (n) to provide Time-Series Statistics!");
         return;
       }
 
@@ -229,7 +229,7 @@ public partial class Formatter {
         // cleared.
         if (ProLib.TheilSen.Theil_Sen(newN, cleanDates, cleanData, out TSslope, out TSintercept, out TessD)) {
           TS_Line = false;
-          _ = LogMessage.LogWarning($"{ValueName} size too big to derive Theil-Sen Statistics!  No Theil-Sen Line will be drawn!");
+          LogMessage.LogWarning($"{ValueName} size too big to derive Theil-Sen Statistics!  No Theil-Sen Line will be drawn!");
         } else {
           SDofS = ProLib.TheilSen.SD_of_S(newN, cleanData);
           double CalpCalc1 = ProLib.TheilSen.C_Alpha(TSalpha1, SDofS);
@@ -336,7 +336,7 @@ public partial class Formatter {
           // If any group has fewer than three points, the whole grouped chart is abandoned, not
           // just that group.
           if (sn < 3) {
-            _ = LogMessage.LogWarning("Not enough reported group values (n) to provide Time-Series Statistics! No Graph will be produced");
+            LogMessage.LogWarning("Not enough reported group values (n) to provide Time-Series Statistics! No Graph will be produced");
             return;
           }
 
@@ -346,7 +346,7 @@ public partial class Formatter {
               // derived.
               UCLs[s] = double.NaN;
               LCLs[s] = double.NaN;
-              _ = LogMessage.LogWarning($"{GpsOrder[s]} size too big to derive Theil-Sen Statistics!  No Theil-Sen Lines will be drawn!");
+              LogMessage.LogWarning($"{GpsOrder[s]} size too big to derive Theil-Sen Statistics!  No Theil-Sen Lines will be drawn!");
             } else {
               // In the grouped branch, LCLs holds each group's Theil-Sen slope and UCLs holds its
               // intercept. The drawing loop passes them to draw_Trend_Line in that order, as slope
@@ -396,7 +396,7 @@ public partial class Formatter {
         CTS.Display_User_Legend_Box(chartgraph.Chart1, GS, GpsOrder);
         chartgraph.Show();
       } else {
-        _ = LogMessage.LogError("Problem with size of Group Vector and Value Vector - Please check your data!");
+        LogMessage.LogError("Problem with size of Group Vector and Value Vector - Please check your data!");
       }
     }
   }
@@ -466,19 +466,19 @@ public partial class Formatter {
     // Every value needs an event. More values than events cannot be paired, so plotting stops
     // here.
     if (n > m) {
-      _ = LogMessage.LogError("There were more values than the number of events - No Time Series Plot graphics produced!");
+      LogMessage.LogError("There were more values than the number of events - No Time Series Plot graphics produced!");
       return;
     }
 
     // Events and values are checked together before any statistics run, because a bad event
     // position would misplace points on the time axis.
     if (ProLib.TD.Bad_Events_Vector_Test(Events, Values)) {
-      _ = LogMessage.LogError("There was missing or bad event data - No Time Series Plot graphics produced!");
+      LogMessage.LogError("There was missing or bad event data - No Time Series Plot graphics produced!");
       return;
     }
 
     if (n < 3) {
-      _ = LogMessage.LogWarning("Not enough reported values (n) to provide Time-Series Statistics!");
+      LogMessage.LogWarning("Not enough reported values (n) to provide Time-Series Statistics!");
       return;
     }
 
@@ -520,7 +520,7 @@ public partial class Formatter {
 
         if (ProLib.TheilSen.Theil_Sen(n, cleanEvents, cleanData, out TS_Slope, out TS_Intercept, out double[] tess)) {
           TS_Line = false;
-          _ = LogMessage.LogWarning($"{ValueName} size too big to derive Theil-Sen Statistics!  No Theil-Sen Line will be drawn!");
+          LogMessage.LogWarning($"{ValueName} size too big to derive Theil-Sen Statistics!  No Theil-Sen Line will be drawn!");
         } else {
           _ = n * (n - 1) / 2;     //GoodN
           // The two-sided interval is checked first. Only if it excludes zero is the one-sided
@@ -594,7 +594,7 @@ public partial class Formatter {
       // Grouped event data need matching event counts in every group, which is checked before any
       // group is split out.
       if (ProLib.TD.Bad_Time_Series_Group(GroupVector)) {
-        _ = LogMessage.LogError("Number of events within the groups didn't match - No Time Series Plot graphics produced!");
+        LogMessage.LogError("Number of events within the groups didn't match - No Time Series Plot graphics produced!");
         return;
       }
 
@@ -636,7 +636,7 @@ public partial class Formatter {
             {
               LCLs[s] = double.NaN;
               UCLs[s] = double.NaN;
-              _ = LogMessage.LogWarning($"{GpsOrder[s]} size too big to derive Theil-Sen Statistics!  No Theil-Sen Lines will be drawn!");
+              LogMessage.LogWarning($"{GpsOrder[s]} size too big to derive Theil-Sen Statistics!  No Theil-Sen Lines will be drawn!");
             } else {
               // As in the data-only path, LCLs holds the slope and UCLs the intercept for each
               // group. The drawing loop reads them as slope and intercept.
@@ -661,7 +661,7 @@ public partial class Formatter {
             Ntest, test, TrendRes, crit_val, slopes, interc, LCLs, UCLs,
             SdStand, SdS, appx_p, tab_p, GpsOrder);
       } else {
-        _ = LogMessage.LogError("Problem with Data - Verify there is an event for all valid Values!");
+        LogMessage.LogError("Problem with Data - Verify there is an event for all valid Values!");
         return;
       }
 

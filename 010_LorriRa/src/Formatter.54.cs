@@ -6,19 +6,10 @@ using System.IO;
 using static ProLib.Calc;
 using static ProLib.Test;
 using static ProLib.GAM;
-using static ProLib.XL;
-using static ProLib.LogNorm;
-using static ProLib.NDs;
-using static ProLib.Multi_QQ;
-using static ProLib.Multi_Group;
 using static ProLib.GOF;
-using static ProLib.Stat_Report;
 using static ProLib.UCL;
-using static ProLib.UPL;
 using static ProLib.SForm;
 using static ProLib.Transform;
-using static ProLib.Compare;
-using static ProLib.UTPL;
 using static System.Drawing.FontStyle;
 
 namespace LorriRa

@@ -1,11 +1,6 @@
 using DravoTec.WinForms;
 using FarPoint.Win.Spread;
 using ProLib;
-using LorriRa.Queries;
-using LorriRa.Selector;
-using LorriRa.Utilities;
-using LorriRa.Windows;
-using LorriRa.Windows.Forms;
 using System;
 using System.Data;
 using System.Drawing;

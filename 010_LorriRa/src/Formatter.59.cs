@@ -1,7 +1,5 @@
 using FarPoint.Win.Spread;
 using ProLib;
-using ProLib.Exception;
-using LorriRa.Resource;
 using System;
 using System.Drawing;
 using System.IO;
@@ -64,6 +62,36 @@ namespace LorriRa
             // Empty heading closes the header with a blank separator before the statistics that
             // follow.
             outputF.PrintHeading("", 12, System.Drawing.Color.Black);
+        }
+
+        /// <summary>
+        /// All UCLs for one column with NDs: the normal, gamma, lognormal and nonparametric
+        /// reports one after another, each with its own goodness-of-fit results and
+        /// recommendation. A column without non-detects gets the full-data all-UCL report.
+        /// </summary>
+        private void UCLS_wNDs_All_Body(IOutputFormatter outF, bool fp_Flag, int nboot, string columnName, double ConfCoef, double[] raw_dataArray, double[] raw_detectArray)
+        {
+            int Total;
+            string[] Raw_Detect_Flag;
+            double[] dataArray;
+            double[] censoredArray;
+
+            DC.DataFix(raw_dataArray, raw_detectArray, out Total, out dataArray, out censoredArray, out Raw_Detect_Flag);
+            if (raw_dataArray.Length > raw_detectArray.Length)
+            {
+                LogMessage.LogError("Encountered problems with non-detects column: " + columnName + ". Check the data!");
+                return;
+            }
+            if (NDStat.get_Nondetect_Count(Total, censoredArray) == 0)
+            {
+                UCLS_NoNDs_All_Body(outF, fp_Flag, nboot, columnName, ConfCoef, raw_dataArray);
+                return;
+            }
+
+            UCLS_wNDs_Normal_Body(outF, fp_Flag, nboot, columnName, ConfCoef, raw_dataArray, raw_detectArray);
+            UCLS_wNDs_Gamma_Body(outF, fp_Flag, nboot, columnName, ConfCoef, raw_dataArray, raw_detectArray);
+            UCLS_wNDs_Lognormal_Body(outF, fp_Flag, nboot, columnName, ConfCoef, raw_dataArray, raw_detectArray);
+            UCLS_wNDs_Nonparametric_Body(outF, fp_Flag, nboot, columnName, ConfCoef, raw_dataArray, raw_detectArray);
         }
     }
 }

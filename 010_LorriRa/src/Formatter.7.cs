@@ -3,9 +3,7 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 
-using DialogLib;
 using ProLib;
-using VectorObjects;
 
 namespace LorriRa {
 	public partial class Formatter {

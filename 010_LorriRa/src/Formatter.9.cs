@@ -3,7 +3,6 @@ using DravoTec.WinForms.Statistical;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 using ProLib;
-using ProLib.CELorriRaPlugIns;
 using System;
 using System.Windows.Forms;
 

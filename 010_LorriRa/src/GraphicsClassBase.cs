@@ -5,7 +5,6 @@ using DravoTec.WinForms.Statistical;
 using DravoTec.WinForms;
 using System.Drawing;
 using SysaVo.WebForms;
-using DravoTec.WinForms.Serialization;
 using DravoTec.WinForms.Adornments;
 
 

@@ -10,6 +10,11 @@ namespace LorriRa
     {
         void PrintBlankLine(int width);
 
+        /// <summary>
+        /// A blank line across the full twelve-cell report width.
+        /// </summary>
+        void PrintBlankLine();
+
         void PrintWarningLine(string WarningStr);
 
         /// <summary>
@@ -36,6 +41,11 @@ namespace LorriRa
         void PrintLine(object[] objArray, int[] mergeCellsArray, char[] alignArray);
 
         /// <summary>
+        /// Overload with one font style, colour and alignment for every value.
+        /// </summary>
+        void PrintLine(object[] objArray, int[] mergeCellsArray, FontStyle fontStyle, Color foreColor, char align);
+
+        /// <summary>
         /// n is the row count and p the column count; dataMatrix must be at least n by p, with
         /// varNames holding p names.
         /// </summary>
@@ -53,6 +63,8 @@ namespace LorriRa
                              double[,] dataMatrix);
 
         void PrintHeading(string header, int mergeCells, Color foreColor);
+
+        void PrintHeading(string header, int mergeCells);
 
         void PrintSubHeading(string subHeader);
 

@@ -8,7 +8,12 @@ namespace LorriRa
         TITLE = 0,
         NAME_VALUE = 1,
         NAME_INT = 2,
-        MESSAGE = 3
+        MESSAGE = 3,
+        // The chart classes name the title entry differently; each is the entry AddTitle makes.
+        TEXT_ONLY = TITLE,
+        NAME = TITLE,
+        BOLD = TITLE,
+        BLANK_LINE = TITLE
     }
 
     /// <summary>

@@ -645,6 +645,15 @@ namespace LorriRa
                 IOutputFormatter outF2 = OutputTextLog2;
                 this.Mann_Kendall_Header(Full_Precision_flag, Confidence_Coefficient, outF2);
                 string[] groupNames = Extract.Group_Items(this.dal, selectedData, groupIndex);
+                // One blank group key stops the whole run after the header is printed, and no
+                // group is analysed.
+                if (Test.has_Empty_Group(groupNames))
+                {
+                    outF2.PrintBlankLine(12);
+                    outF2.PrintWarningLine("There is one or more blank or missing cells in the group column - No Anlysis will be performed!");
+                    outF2.PrintBlankLine(12);
+                    return;
+                }
                 for (int group = 0; group < groupNames.Length; ++group)
                 {
                     Extract.Group_Data_X_Vector(this.dal, selectedData, groupNames[group], out Y_Volume, out Raw_Time, out StatColumnName);

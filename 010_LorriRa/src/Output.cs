@@ -249,6 +249,11 @@ namespace LorriRa
             PrintHeading(header, 5, System.Drawing.Color.Brown);
         }
 
+        public void PrintHeading(string header, int mergeCells)
+        {
+            PrintHeading(header, mergeCells, System.Drawing.Color.Brown);
+        }
+
         public void PrintHeading(string header, int mergeCells, System.Drawing.Color foreColor)
         {
             object[] objArray = { header };
@@ -416,6 +421,11 @@ namespace LorriRa
 
             PrintLine(objArray, mergeCellsArray, fontStyleArray, foreColorArray, 
                 alignArray);
+        }
+
+        public void PrintBlankLine()
+        {
+            PrintBlankLine(12);
         }
 
         public void PrintBlankLine(int width)
@@ -1111,6 +1121,25 @@ namespace LorriRa
                 alignArray[i] = align;
             }
             PrintLine(objArray, fontStyleArray, foreColorArray, alignArray);
+        }
+
+        //---------------------------------------------------------------
+        public void PrintLine(object[] objArray, int[] mergeCellsArray, FontStyle fontStyle,
+            Color foreColor, char align)
+        {
+            // The three scalars are spread over every value; the spans go through the merged
+            // writer.
+            FontStyle[] fontStyleArray = new FontStyle[objArray.Length];
+            Color[] foreColorArray = new Color[objArray.Length];
+            char[] alignArray = new char[objArray.Length];
+
+            for (int i = 0; i < objArray.Length; i++)
+            {
+                fontStyleArray[i] = fontStyle;
+                foreColorArray[i] = foreColor;
+                alignArray[i] = align;
+            }
+            PrintLine(objArray, mergeCellsArray, fontStyleArray, foreColorArray, alignArray);
         }
 
         //---------------------------------------------------------------

@@ -4,7 +4,6 @@ using System.Data;
 using System.IO;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.Model;
-using StatPac;
 
 namespace LorriRa
 {

@@ -198,7 +198,7 @@ namespace LorriRa
         private ToolStripMenuItem graphMultiBoxplotToolStripMenuItem;
         private ToolStripMenuItem noNDsMultiBoxplotsToolStripMenuItem;
         private ToolStripMenuItem wNDsMultiBoxplotsToolStripMenuItem;
-        private ToolStripMenuItem anitaSaveToolStripMenuItem;
+        private ToolStripMenuItem lorvetiaSaveToolStripMenuItem;
         private ToolStripMenuItem multiHistogramToolStripMenuItem;
         private ToolStripMenuItem fullMultiHistogramToolStripMenuItem;
         private ToolStripMenuItem withNDsMultiHistogramToolStripMenuItem;
@@ -207,7 +207,7 @@ namespace LorriRa
         private ToolStripMenuItem gofWNDsExcludeNDsCensoredNormalToolStripMenuItem;
         private ToolStripMenuItem gofWNDsExcludeNDsCensoredGammaToolStripMenuItem;
         private ToolStripMenuItem gofWNDsExcludeNDsCensoredLognormalToolStripMenuItem;
-        private ToolStripMenuItem forAnitaOnlyToolStripMenuItem;
+        private ToolStripMenuItem forLorvetiaOnlyToolStripMenuItem;
         private ToolStripMenuItem quantiilesToolStripMenuItem;
         private ToolStripMenuItem bTVsToolStripMenuItem;
         private ToolStripMenuItem toolStripMenuItemFix;
