@@ -69,6 +69,7 @@ namespace LorriRa
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
 		private System.Windows.Forms.ToolStripMenuItem copyChartToolStripMenuItem;
         public System.Windows.Forms.ListView navigationList;
+		private System.Windows.Forms.ImageList navigationImageList;
 		private System.Windows.Forms.TableLayoutPanel navigationPanel;
 		private System.Windows.Forms.Label navigationPanelLabel;
 		private System.Windows.Forms.Splitter navPanelSplitter;
@@ -742,6 +743,7 @@ namespace LorriRa
             this.techincalSupportToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.textLog = new System.Windows.Forms.RichTextBox();
             this.navigationList = new System.Windows.Forms.ListView();
+            this.navigationImageList = new System.Windows.Forms.ImageList();
             this.navigationPanel = new System.Windows.Forms.TableLayoutPanel();
             this.navigationPanelLabel = new System.Windows.Forms.Label();
             this.navPanelSplitter = new System.Windows.Forms.Splitter();
@@ -1244,11 +1246,22 @@ namespace LorriRa
             this.navigationList.Margin = new System.Windows.Forms.Padding(2, 0, 0, 0);
             this.navigationList.Name = "navigationList";
             this.navigationList.ShowItemToolTips = true;
+            this.navigationList.SmallImageList = this.navigationImageList;
             this.navigationList.Size = new System.Drawing.Size(196, 679);
             this.navigationList.TabIndex = 3;
             this.navigationList.UseCompatibleStateImageBehavior = false;
             this.navigationList.View = System.Windows.Forms.View.List;
             this.navigationList.SelectedIndexChanged += new System.EventHandler(this.listViewNav_SelectedIndexChanged);
+            // 
+            // navigationImageList
+            // 
+            // One image per kind of child window, in the order of the ImageIndex values
+            // WindowGenerator gives them: worksheet 0, output 1, graph 2.
+            this.navigationImageList.ColorDepth = System.Windows.Forms.ColorDepth.Depth32Bit;
+            this.navigationImageList.ImageSize = new System.Drawing.Size(16, 16);
+            this.navigationImageList.Images.Add("Worksheet", ((System.Drawing.Icon)(resources.GetObject("navigationImageList.Worksheet"))));
+            this.navigationImageList.Images.Add("Output", ((System.Drawing.Icon)(resources.GetObject("navigationImageList.Output"))));
+            this.navigationImageList.Images.Add("Graph", ((System.Drawing.Icon)(resources.GetObject("navigationImageList.Graph"))));
             // 
             // navigationPanel
             // 
