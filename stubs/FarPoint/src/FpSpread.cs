@@ -103,6 +103,7 @@ namespace FarPoint.Win.Spread
             editor.BorderStyle = BorderStyle.None;
             editor.Visible = false;
             editor.Leave += delegate { CommitEdit(); };
+            editor.KeyDown += EditorKeyDown;
             Controls.Add(editor);
             Controls.Add(hScroll);
             Controls.Add(vScroll);
@@ -667,40 +668,67 @@ namespace FarPoint.Win.Spread
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
+            if (editing ? HandleEditorKey(keyData) : Focused && HandleKey(keyData))
+                return true;
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        // Keys that reach the controls without passing ProcessCmdKey (messages the toolkit does
+        // not preprocess) are handled the same way here.
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (!e.Handled && !editing && HandleKey(e.KeyData))
+                e.Handled = true;
+        }
+
+        private void EditorKeyDown(object sender, KeyEventArgs e)
+        {
+            if (!e.Handled && editing && HandleEditorKey(e.KeyData))
+            {
+                e.Handled = true;
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        /// <summary>Keys while the in-place editor is open: the ancestor map, then Escape, Enter and Tab.</summary>
+        private bool HandleEditorKey(Keys keyData)
+        {
+            if (ActiveSheet == null)
+                return false;
+            SpreadAction mapped = ancestorMap.Get(keyData);
+            if (mapped != null)
+            {
+                Perform(mapped);
+                return true;
+            }
+            switch (keyData)
+            {
+                case Keys.Escape:
+                    CancelEdit();
+                    return true;
+                case Keys.Return:
+                    CommitEdit();
+                    Move(1, 0, false);
+                    return true;
+                case Keys.Tab:
+                    CommitEdit();
+                    Move(0, 1, false);
+                    return true;
+                case Keys.Tab | Keys.Shift:
+                    CommitEdit();
+                    Move(0, -1, false);
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>Keys on the grid itself: the focused map first, then navigation and F2.</summary>
+        private bool HandleKey(Keys keyData)
+        {
             SheetView sheet = ActiveSheet;
             if (sheet == null)
-                return base.ProcessCmdKey(ref msg, keyData);
-            if (editing)
-            {
-                SpreadAction mapped = ancestorMap.Get(keyData);
-                if (mapped != null)
-                {
-                    Perform(mapped);
-                    return true;
-                }
-                switch (keyData)
-                {
-                    case Keys.Escape:
-                        CancelEdit();
-                        return true;
-                    case Keys.Return:
-                        CommitEdit();
-                        Move(1, 0, false);
-                        return true;
-                    case Keys.Tab:
-                        CommitEdit();
-                        Move(0, 1, false);
-                        return true;
-                    case Keys.Tab | Keys.Shift:
-                        CommitEdit();
-                        Move(0, -1, false);
-                        return true;
-                }
-                return base.ProcessCmdKey(ref msg, keyData);
-            }
-            if (!Focused)
-                return base.ProcessCmdKey(ref msg, keyData);
-
+                return false;
             SpreadAction action = focusedMap.Get(keyData);
             if (action != null)
             {
@@ -732,7 +760,7 @@ namespace FarPoint.Win.Spread
                     StartEdit(null);
                     return true;
             }
-            return base.ProcessCmdKey(ref msg, keyData);
+            return false;
         }
 
         protected override void OnKeyPress(KeyPressEventArgs e)
