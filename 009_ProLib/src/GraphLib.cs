@@ -352,7 +352,7 @@ namespace ProLib
 
 		//////////////////////////////////////////////////////////////////////////////
 		// sorts the dataset into ascending order
-		private static double[] get_Ordered_Data(int n, double [] data)
+		internal static double[] get_Ordered_Data(int n, double [] data)
 		{
 			int i;
 			double[] ordered_Data = new double[n];
@@ -364,7 +364,7 @@ namespace ProLib
 
 		//////////////////////////////////////////////////////////////////////////////
 		// recursive quicksort adapted from C++ code
-		private static void bobsort(double[] x, int left, int right)
+		internal static void bobsort(double[] x, int left, int right)
  		{
 			if(left >= right)
 				return;                           // trivial range, no action needed
