@@ -673,8 +673,10 @@ namespace LorriRa
             if (!Verify_Worksheet())
                 return;
             // Launch Quantification Input Form
+            // The formatter reads the detect columns, so the With-NDs form is used (it was
+            // the no-NDs form, which passes none).
             ISelectedData Selected =
-                InvokeVariableSelectionQUI(SELECTION_FORM.VAR_SELECT_NO_NDS_FORM, GUITYPE.OUTLIER_TEST_WND_ExcludeNDs);
+                InvokeVariableSelectionQUI(SELECTION_FORM.VAR_SELECT_WITH_NDS_FORM, GUITYPE.OUTLIER_TEST_WND_ExcludeNDs);
             if (Selected != null)
             {
                 Formatter Fmtr = new Formatter(dal, wioh.FileName);
@@ -687,8 +689,10 @@ namespace LorriRa
             if (!Verify_Worksheet())
                 return;
             // Launch Quantification Input Form
+            // The formatter reads the detect columns, so the With-NDs form is used (it was
+            // the no-NDs form, which passes none).
             ISelectedData Selected =
-                InvokeVariableSelectionQUI(SELECTION_FORM.VAR_SELECT_NO_NDS_FORM, GUITYPE.OUTLIER_TEST_WND_DL2);
+                InvokeVariableSelectionQUI(SELECTION_FORM.VAR_SELECT_WITH_NDS_FORM, GUITYPE.OUTLIER_TEST_WND_DL2);
             if (Selected != null)
             {
                 Formatter Fmtr = new Formatter(dal, wioh.FileName);
