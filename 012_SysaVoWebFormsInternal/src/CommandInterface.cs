@@ -26,5 +26,10 @@ namespace SysaVo.WebForms.Internal
     Click,
     GetSelectorLayout,
     GetItemsCount,
+    Up,
+    Measure,
+    Count,
+    MiscQuery,
+    Select,
 	}
 }

@@ -14,7 +14,6 @@ using System.Web.UI;
 using System.Web.UI.Design;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using System.Web.UI.UITypeEditors;
 
 using SysaVo.WebForms;
 
@@ -45,6 +44,7 @@ namespace SysaVo.WebForms.Internal
     Combo         = 0x2000,
     ForceDisabled = 0x4000,
     Title         = 0x8000,
+    SelOutline    = 0x10000,
 	}
 
   /// <summary>
@@ -56,6 +56,7 @@ namespace SysaVo.WebForms.Internal
     None     = 0x0,
     Faded    = 0x1,
     Alpha    = 0x2,
+    Modern   = 0x4,
   }
 
   /// <summary>
@@ -73,5 +74,9 @@ namespace SysaVo.WebForms.Internal
     DirtyList       = 0x0020,
     Hidden          = 0x0040,
     DirtyState      = 0x0080,
+    Pushed          = 0x0100,
+    Default         = 0x0200,
+    SubItem         = 0x0400,
+    Selector        = 0x0800,
   }
 }

@@ -61,6 +61,27 @@ namespace SysaVo.WebForms.Internal
         public bool repaintRequired;
 
         /// <summary>
+        /// The chart's names for CommandId, SubCommandId and control.
+        /// </summary>
+        public int nID
+        {
+            get { return CommandId; }
+            set { CommandId = value; }
+        }
+
+        public int nID2
+        {
+            get { return SubCommandId; }
+            set { SubCommandId = value; }
+        }
+
+        public object uiObject
+        {
+            get { return control; }
+            set { control = value; }
+        }
+
+        /// <summary>
         /// Constructs an instance of the event args supplied to commandsset user
         /// to process the event.
         /// </summary>

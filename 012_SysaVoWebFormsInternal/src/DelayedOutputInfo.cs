@@ -1,5 +1,4 @@
 using System;
-using SysaVo.WF.C1;
 
 namespace SysaVo.WebForms.Internal
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing.Design;
 using System.Security.Permissions;
-using System.Web.UI.UITypeEditors;
 
 using SysaVo.WebForms.Internal;
 

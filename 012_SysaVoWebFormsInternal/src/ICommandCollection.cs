@@ -14,7 +14,6 @@ using System.Web.UI;
 using System.Web.UI.Design;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using System.Web.UI.UITypeEditors;
 
 using SysaVo.WebForms.Internal.Ajax;
 using SysaVo.WebForms;

@@ -7,7 +7,6 @@ using System.Resources;
 using System.Security;
 using System.Web;
 using System.Web.Caching;
-using System.Web.UI.UITypeEditors;
 
 namespace SysaVo.WebForms.Internal
 {

@@ -69,6 +69,29 @@ namespace SysaVo.WebForms.Internal
         void PaintPath(Brush brush, Pen pen, GraphicsPath path);
         void DrawCurve(Pen pen, Point[] pt, int nStart, int nCount, float f);
         /// <summary>
+        /// GDI+-style single-purpose calls: Fill* paints only the interior, Draw* only the
+        /// outline, with the same geometry as the Paint* calls given a null pen or brush.
+        /// </summary>
+        void FillRectangle(Brush brush, Rectangle r);
+        void FillRectangle(Brush brush, RectangleF r);
+        void FillRectangle(Brush brush, int x, int y, int w, int h);
+        void FillRectangle(Brush brush, float x, float y, float w, float h);
+        void FillRectangles(Brush brush, Rectangle[] r);
+        void DrawRectangle(Pen pen, Rectangle r);
+        void DrawRectangle(Pen pen, int x, int y, int w, int h);
+        void DrawRectangle(Pen pen, float x, float y, float w, float h);
+        void FillPolygon(Brush brush, Point[] p);
+        void FillPolygon(Brush brush, PointF[] p);
+        void DrawPolygon(Pen pen, Point[] p);
+        void DrawPolygon(Pen pen, PointF[] p);
+        void FillPath(Brush brush, GraphicsPath path);
+        void DrawPath(Pen pen, GraphicsPath path);
+        void FillEllipse(Brush brush, int x, int y, int w, int h);
+        void FillEllipse(Brush brush, float x, float y, float w, float h);
+        void DrawEllipse(Pen pen, int x, int y, int w, int h);
+        void DrawEllipse(Pen pen, float x, float y, float w, float h);
+        void FillPie(Brush brush, Rectangle r, double startAngle, double sweepAngle);
+        /// <summary>
         /// Shifts the drawing origin; later integer coordinates are relative to it.
         /// </summary>
         void SetOrigin(int x, int y);

@@ -1,5 +1,4 @@
 using System;
-using SysaVo.WebForms.Persistence;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;

@@ -23,6 +23,16 @@ namespace SysaVo.WebForms.Internal
         /// <summary>
         /// 0x0023 is Fill, Border and TextSystem together.
         /// </summary>
-        Default       = 0x0023
+        Default       = 0x0023,
+        /// <summary>
+        /// The chart's names for the groups: SmoothingMode is the shape bits, TextRenderingHint
+        /// the text bits, TextRendering grid-fitted anti-aliased text, PixelOffset half-pixel
+        /// offsetting; All clears every smoothing choice.
+        /// </summary>
+        SmoothingMode = 0x000F,
+        TextRenderingHint = 0x00F0,
+        TextRendering = 0x0080,
+        PixelOffset   = 0x0100,
+        All           = 0x01FF
     }
 }

@@ -30,5 +30,10 @@ namespace SysaVo.WebForms
     ShowTextOnly    = 0x0200,
     NeedsDataBinding= 0x2000,
     NoUndo          = 0x4000,
+    Selector        = 0x0008,
+    Transposed      = 0x0400,
+    Text            = 0x0800,
+    AllowClicked    = 0x1000,
+    ListItem        = 0x8000,
   }
 }
