@@ -194,7 +194,7 @@ namespace SysaVo.WebForms.Internal
 				fontFamilies.Add("Arial");
 			}
 
-			FontInfo fontInfo = new FontInfo();
+			Ajax.FontInfo fontInfo = new Ajax.FontInfo();
 
 			fontInfo.fontFamilies = fontFamilies.ToArray();
 			fontInfo.family = font.Name;

@@ -33,6 +33,7 @@ namespace SysaVo.WebForms.Internal
     AjaxCore = 0x0001,
     AjaxCoreUI = 0x0002,
     AjaxMenus = 0x0004,
+    jQuery = 0x0008,
     /// <summary>
     /// Marks the top of the 16 bits kept for built-in scripts.
     /// </summary>

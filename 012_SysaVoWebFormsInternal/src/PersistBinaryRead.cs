@@ -181,6 +181,35 @@ namespace SysaVo.WebForms.Internal
 		}
 
 
+		/// <summary>
+		/// Reads what PersistBinaryWrite writes for a culture: the name, then (for a non-null
+		/// name) the group separator, negative number pattern, currency symbol and negative
+		/// currency pattern, which override the culture's defaults.
+		/// </summary>
+		public bool Read(string propertyName, ref System.Globalization.CultureInfo value)
+		{
+			string name = null;
+			Read(propertyName, ref name);
+			if (name == null)
+			{
+				value = null;
+				return true;
+			}
+			string groupSeparator = null, currencySymbol = null;
+			int negativePattern = 0, currencyNegativePattern = 0;
+			Read(propertyName, ref groupSeparator);
+			Read(propertyName, ref negativePattern);
+			Read(propertyName, ref currencySymbol);
+			Read(propertyName, ref currencyNegativePattern);
+			System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo(name);
+			culture.NumberFormat.NumberGroupSeparator = groupSeparator;
+			culture.NumberFormat.NumberNegativePattern = negativePattern;
+			culture.NumberFormat.CurrencySymbol = currencySymbol;
+			culture.NumberFormat.CurrencyNegativePattern = currencyNegativePattern;
+			value = culture;
+			return true;
+		}
+
 		/// <exclude/>
 		public bool Read(string propertyName, ref DateTime value)
 		{

@@ -19,7 +19,7 @@ namespace SysaVo.WebForms.Internal {
       FileOutputHandler fileHandler;
       PssOutputHandler pssHandler;
 
-      if(persConfig != null && persConfig.Read("DefaultHandler", out v_type) == true) {
+      if(persConfig != null && persConfig.Read("DefaultHandler", ref v_type) == true) {
         try {
           // A type name that cannot be found gives null here, so the default choice below still
           // applies.
@@ -94,7 +94,7 @@ namespace SysaVo.WebForms.Internal {
       bool tmp = false;
       IPersistReader r = GetConfigReader(null, filename);
       // The value stays false when the file is missing or has no setting.
-      if(r != null) r.Read("UsePssInFileBasedWebServer", out tmp);
+      if(r != null) r.Read("UsePssInFileBasedWebServer", ref tmp);
       return tmp;
     }
 
@@ -119,7 +119,7 @@ namespace SysaVo.WebForms.Internal {
           r = new XmlDocumentTextReader(s, System.Globalization.CultureInfo.CurrentCulture);
           r.Start(null, null);
 
-          if(r.Read("Redirect", out fileRedirect) == false) {
+          if(r.Read("Redirect", ref fileRedirect) == false) {
             // With a nodeTag, the reader is returned already opened at that element, or null when
             // the element is missing.
             if(nodeTag == null || r.OpenElement(nodeTag)) {

@@ -102,10 +102,10 @@ namespace SysaVo.WebForms.Internal
 			return null;
 		}
 
-		protected override IEnumerable GetChildNodes()
+		protected override IEnumerable Childs
 		{
 			// The enumerator is its own enumerable, so it can be walked only once without Reset.
-			return new ChildNodeEnumerator(current);
+			get { return new ChildNodeEnumerator(current); }
 		}
 
 		protected override void CloseValue(object node)
