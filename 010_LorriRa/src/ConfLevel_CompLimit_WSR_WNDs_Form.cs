@@ -1,0 +1,28 @@
+namespace LorriRa
+{
+    /// <summary>
+    /// Single sample Wilcoxon Signed Rank test, data with NDs. Its formatter compares the form code
+    /// with ENUM_HT_SS_NDS_SIGN_TEST_FORM.
+    /// </summary>
+    public class ConfLevel_CompLimit_WSR_WNDs_Form : HypothesisTestFormBase
+    {
+        public ConfLevel_CompLimit_WSR_WNDs_Form(VarValTable varValTable, GUITYPE guiType)
+            : base(varValTable, guiType)
+        {
+            this.LoadCurrentState();
+        }
+
+        private void LoadCurrentState()
+        {
+            switch (this.guiType)
+            {
+                case GUITYPE.HT_SS_WND_WSR:
+                    this.AddSingleSampleFields(VAR.d_HT_SS_WND_WSR_CC, VAR.d_HT_SS_WND_WSR_COMPLIMIT, VAR.d_HT_SS_WND_WSR_SUBDIFF,
+                        VAR.i_HT_SS_WND_WSR_FORM_CODE, "Mean/Median", NDsFormCodes);
+                    break;
+                default:
+                    throw (new System.Exception("This should never happen. Update the GUIBuilder enum!!! - Messg for developer only."));
+            }
+        }
+    }
+}
