@@ -24,6 +24,9 @@ namespace FarPoint.Win.Spread
                 document.PrintPage += printer.PrintPage;
                 try
                 {
+                    // Without a printer the preview has no page to lay out either.
+                    if (!document.PrinterSettings.IsValid)
+                        throw new InvalidPrinterException(document.PrinterSettings);
                     if (sheet.PrintInfo.Preview)
                     {
                         using (PrintPreviewDialog preview = new PrintPreviewDialog())
@@ -102,7 +105,7 @@ namespace FarPoint.Win.Spread
                 using (Pen grid = new Pen(Color.Gray))
                 {
                     format.LineAlignment = StringAlignment.Center;
-                    Rectangle area = Rectangle.FromLTRB(page.Left, page.Top, x, page.Top + headerHeight + (endRow - pageRow) * rowHeight);
+                    Rectangle area = Rectangle.FromLTRB(page.Left, page.Top, x + 1, page.Top + headerHeight + (endRow - pageRow) * rowHeight + 1);
                     g.SetClip(area);
                     for (int h = 0; h < sheet.ColumnHeaderRowCount; h++)
                         for (int c = pageColumn; c < endColumn; c++)
