@@ -33,21 +33,21 @@ namespace SysaVo.WebForms.Internal.Vector
 					// keep the existing unit.
 					if ((value is string))
 					{
-						((Shape)obj).m_location.pl = Unit.Parse((string)value);
+						((Shape)obj).m_location.offsetX = Unit.Parse((string)value);
 					}
 					else
 					{
-						((Shape)obj).m_location.pl.Value = System.Convert.ToSingle(value);
+						((Shape)obj).m_location.offsetX.Value = System.Convert.ToSingle(value);
 					}
 					break;
 				case "Top":
 					if ((value is string))
 					{
-						((Shape)obj).m_location.b = Unit.Parse((string)value);
+						((Shape)obj).m_location.offsetY = Unit.Parse((string)value);
 					}
 					else
 					{
-						((Shape)obj).m_location.b.Value = System.Convert.ToSingle(value);
+						((Shape)obj).m_location.offsetY.Value = System.Convert.ToSingle(value);
 					}
 					break;
 				default:
@@ -71,7 +71,7 @@ namespace SysaVo.WebForms.Internal.Vector
 				RectangleF layoutBounds = childBounds;
 				// The location resolves against the container size, and the margin offset is added
 				// after it.
-				PointF location = child.m_location.a(bounds.Size);
+				PointF location = child.m_location.ResolvePoint(bounds.Size);
 				childBounds.Offset(location);
 				RectangleF margin = child.Margin;
 				childBounds.Offset(margin.Location);

@@ -149,7 +149,7 @@ namespace SysaVo.WebForms.Internal.Vector
             {
                 // A zero width or height from the size leaves that dimension of the rectangle
                 // unchanged, so a size of 50 by 0 in a 200 by 100 rect paints into 50 by 100.
-                SizeF size = shape.m_size.a(rect);
+                SizeF size = shape.m_size.Resolve(rect);
                 RectangleF recttemp = rect;
                 if (size.Width != 0)
                 {

@@ -64,7 +64,7 @@ namespace SysaVo.WebForms.Internal.Vector
                 child = children[index];
                 dock = (Dock)child.m_parentData;
                 childBounds = bounds;
-                size = child.m_size.a(bounds);
+                size = child.m_size.Resolve(bounds);
                 // For example, with 100 wide remaining and a Left child 30 wide, the child gets
                 // X..X+30 and the rest moves to X+30 with width 70.
                 if ((dock & Dock.Vertical) != 0)

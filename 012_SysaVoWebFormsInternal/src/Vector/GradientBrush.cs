@@ -56,7 +56,7 @@ namespace SysaVo.WebForms.Internal.Vector
 				// swapped back before returning, so repeated calls see the same orientation.
 				if (this.Swapped)
 				{
-					VectorUtils.Swap<PointF>(ref this.CurrentStart, ref this.CurrentEnd);
+					VectorUtils.Swap(ref this.CurrentStart, ref this.CurrentEnd);
 				}
 				shift = this.Offset / this.Extent;
 				// A nonzero Offset adds a leading stop at 0 and a trailing stop at 1, which is two
@@ -126,7 +126,7 @@ namespace SysaVo.WebForms.Internal.Vector
 				blend.Positions = positions;
 				if (this.Swapped)
 				{
-					VectorUtils.Swap<PointF>(ref this.CurrentStart, ref this.CurrentEnd);
+					VectorUtils.Swap(ref this.CurrentStart, ref this.CurrentEnd);
 				}
 				return blend;
 			}
@@ -266,30 +266,30 @@ namespace SysaVo.WebForms.Internal.Vector
 				// the list is treated as ascending.
 				if (this.stops.Count > 2)
 				{
-					ascending = this.stops[0].Offset() < this.stops[1].Offset();
+					ascending = this.stops[0].Offset < this.stops[1].Offset;
 				}
 				if (ascending)
 				{
-					if (this.stops[0].Offset() != 0f)
+					if (this.stops[0].Offset != 0f)
 					{
-						this.stops.Insert(0, new ColorStop(0f, this.stops[0].Color()));
+						this.stops.Insert(0, new ColorStop(0f, this.stops[0].Color));
 					}
-					if (this.stops[this.stops.Count - 1].Offset() != 1f)
+					if (this.stops[this.stops.Count - 1].Offset != 1f)
 					{
-						this.stops.Add(new ColorStop(1f, this.stops[this.stops.Count - 1].Color()));
+						this.stops.Add(new ColorStop(1f, this.stops[this.stops.Count - 1].Color));
 					}
 				}
 				else
 				{
 					// In a descending list the padding stop at 1 is inserted at index 1, directly
 					// after the first stop, rather than at the front.
-					if (this.stops[0].Offset() != 1f)
+					if (this.stops[0].Offset != 1f)
 					{
-						this.stops.Insert(1, new ColorStop(1f, this.stops[0].Color()));
+						this.stops.Insert(1, new ColorStop(1f, this.stops[0].Color));
 					}
-					if (this.stops[this.stops.Count - 1].Offset() != 0f)
+					if (this.stops[this.stops.Count - 1].Offset != 0f)
 					{
-						this.stops.Add(new ColorStop(0f, this.stops[this.stops.Count - 1].Color()));
+						this.stops.Add(new ColorStop(0f, this.stops[this.stops.Count - 1].Color));
 					}
 				}
 				BaseBlend = this.BuildBlend(this.stops, this.Reverse, out this.StartColor, out this.EndColor);
@@ -299,7 +299,7 @@ namespace SysaVo.WebForms.Internal.Vector
 			{
 				// A stop reporting IsComplete forces the cached brush and pen to be disposed, the
 				// base blend to be rebuilt, and the alpha blend to be dropped.
-				if (stop.IsComplete())
+				if (stop.IsComplete)
 				{
 					this.Dispose();
 					BaseBlend = this.BuildBlend(this.stops, this.Reverse, out this.StartColor, out this.EndColor);

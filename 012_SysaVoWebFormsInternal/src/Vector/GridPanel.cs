@@ -104,14 +104,14 @@ namespace SysaVo.WebForms.Internal.Vector
 
 			foreach (VectorElement definition in definitions)
 			{
-				float value = definition.Size().Value;
+				float value = definition.Size.Value;
 
-				switch (definition.Size().UnitType)
+				switch (definition.Size.UnitType)
 				{
 					case UnitType.Pixel:
 					{
 						totalUsed += value;
-						definition.OffsetX(value);
+						definition.OffsetX = value;
 						break;
 					}
 
@@ -132,11 +132,11 @@ namespace SysaVo.WebForms.Internal.Vector
 							newSize = System.Math.Max(newSize, isRow ? newsize.Height : newsize.Width);
 							// MinSize is applied only inside the loop, so an Auto definition with
 							// no children in it resolves to 0.
-							newSize = System.Math.Max(definition.MinSize(), newSize);
+							newSize = System.Math.Max(definition.MinSize, newSize);
 						}
 
 						totalUsed += newSize;
-						definition.OffsetX(newSize);
+						definition.OffsetX = newSize;
 
 						calcParentData = true;
 
@@ -166,11 +166,11 @@ namespace SysaVo.WebForms.Internal.Vector
 
 			foreach (VectorElement definition in definitions)
 			{
-				if (definition.Size().UnitType == UnitType.Star)
-					definition.OffsetX(calcSize * (definition.Size().Value / toalStar));
+				if (definition.Size.UnitType == UnitType.Star)
+					definition.OffsetX = calcSize * (definition.Size.Value / toalStar);
 
-				definition.OffsetY(sum);
-				sum += definition.OffsetX();
+				definition.OffsetY = sum;
+				sum += definition.OffsetX;
 			}
 		}
 
@@ -180,13 +180,13 @@ namespace SysaVo.WebForms.Internal.Vector
 		/// </summary>
 		float CalcTotalSize(System.Collections.Generic.List<VectorElement> definitions, int index, int count, ref float used)
 		{
-			used += definitions[index].OffsetY();
+			used += definitions[index].OffsetY;
 			
 			float sum = 0;
 			for (int i = 0; i < count; i++)
 			{
 				VectorElement def = definitions[index + i];
-				sum += def.OffsetX();
+				sum += def.OffsetX;
 			}
 
 			return sum;
@@ -235,7 +235,7 @@ namespace SysaVo.WebForms.Internal.Vector
 
 				System.Drawing.RectangleF r = shape.Bounds(ref rect);
 				System.Drawing.RectangleF r2 = r;
-				System.Drawing.PointF pt = shape.m_location.ToAbsolute(rect.Size);
+				System.Drawing.PointF pt = shape.m_location.ResolvePoint(rect.Size);
 				r.Offset(pt);
 				r = VectorUtils.ApplyMargin(r, shape.m_margins);
 
@@ -286,7 +286,7 @@ namespace SysaVo.WebForms.Internal.Vector
 
 				System.Drawing.RectangleF r = shape.Bounds(ref rect);
 				System.Drawing.RectangleF r2 = r;
-				System.Drawing.PointF pt = shape.m_location.ToAbsolute(rect.Size);
+				System.Drawing.PointF pt = shape.m_location.ResolvePoint(rect.Size);
 				r.Offset(pt);
 				r = VectorUtils.ApplyMargin(r, shape.m_margins);
 

@@ -188,7 +188,7 @@ internal sealed class RoundedRectangleShape : Shape
 		// leaves 96 for the child, before the child's margins are applied.
 		childRect.Inflate(-inset, -inset);
 		childRect = VectorUtils.ApplyMargin(childRect, m_child.Margin);
-		SizeF childSize = m_child.m_size.GetSize(childRect);
+		SizeF childSize = m_child.m_size.Resolve(childRect);
 
 		// Alignment only moves the child when its size differs from the space it has. Left and
 		// Top, like any other value not listed, keep the original origin.

@@ -33,7 +33,7 @@ namespace SysaVo.WebForms.Internal.Vector {
 
 			// Получим частоту таймера
 
-			QueryPerformanceFrequency(out pu);
+			pu = System.Diagnostics.Stopwatch.Frequency;
 
 		}
 
@@ -329,7 +329,7 @@ namespace SysaVo.WebForms.Internal.Vector {
 						float flCenterY = ctrl1.Y + flH;
 
 						a = a + b;
-						a = (float)ak.b(a);
+						a = (float)(a * Math.PI / 180.0);
 						curr.X = flCenterX + (float)(flH * (Math.Cos(a)));
 						curr.Y = flCenterY + (float)(flH * (Math.Sin(a)));
 						break;
@@ -476,7 +476,7 @@ namespace SysaVo.WebForms.Internal.Vector {
 
 			// Получим время для начала
 
-			QueryPerformanceCounter(out lStart);
+			lStart = System.Diagnostics.Stopwatch.GetTimestamp();
 
 			return lStart;
 		}
@@ -491,7 +491,7 @@ namespace SysaVo.WebForms.Internal.Vector {
 
 			// Получим время окончания
 
-			QueryPerformanceCounter(out lEnd);
+			lEnd = System.Diagnostics.Stopwatch.GetTimestamp();
 
 			// Получим длительность всей операции
 
