@@ -13,8 +13,9 @@ namespace ProLib
 		//////////////////////////////////////////////////////////////////////////////
 		// Normal distribution
 
-		// Standard normal CDF (Hart 1968, algorithm 5666, as given by West 2005); the tail is
-		// computed directly, so small probabilities keep their relative accuracy.
+		// Standard normal CDF: Hart (1968, algorithm 5666, as given by West 2005) below |x| = 3,
+		// Laplace's continued fraction beyond. The tail is computed directly, so small
+		// probabilities keep their relative accuracy (about 1e-15).
 		public static double Normal_CDF(double x)
 		{
 			if (Double.IsNaN(x))
@@ -29,7 +30,7 @@ namespace ProLib
 			{
 				double e = Math.Exp(-xabs * xabs / 2.0);
 				double build;
-				if (xabs < 7.07106781186547)
+				if (xabs < 3.0)
 				{
 					build = 3.52624965998911E-02 * xabs + 0.700383064443688;
 					build = build * xabs + 6.37396220353165;
@@ -49,12 +50,10 @@ namespace ProLib
 				}
 				else
 				{
-					build = xabs + 0.65;
-					build = xabs + 4.0 / build;
-					build = xabs + 3.0 / build;
-					build = xabs + 2.0 / build;
-					build = xabs + 1.0 / build;
-					c = e / build / 2.506628274631;
+					build = xabs;
+					for (int k = 80; k >= 1; k--)
+						build = xabs + k / build;
+					c = e / build / 2.5066282746310002;
 				}
 			}
 			return (x > 0.0) ? 1.0 - c : c;
@@ -459,14 +458,14 @@ namespace ProLib
 		{
 			if (d == null || n < 3)
 				return Double.NaN;
+			double sd = GStat.calc_Standard_Deviation(n, d);
+			if (Double.IsNaN(sd) || sd == 0.0)
+				return Double.NaN;
 			double cubed = HUH.calc_Sum_Cubed(n, d);
 			if (Double.IsNaN(cubed))
 				return Double.NaN;
 			if (cubed == 0.0)
 				return 0.0;
-			double sd = GStat.calc_Standard_Deviation(n, d);
-			if (Double.IsNaN(sd) || sd == 0.0)
-				return Double.NaN;
 			return cubed / Math.Pow(sd, 3.0);
 		}
 
