@@ -22,9 +22,11 @@ namespace SysaVo.WebForms.Internal
 
         public void DrawBackground(IGraphicsEx gx, Rectangle r)
         {
-            // No painter means the background is left unpainted.
+            // A painter, when set, takes priority; otherwise the background brush fills it.
             if (painterBack != null)
                 painterBack.Paint(gx, r);
+            else
+                gx.FillRectangle(brushBack, r);
 
         }
 
