@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 
 using DravoTec.WinForms.Internal;
-using DravoTec.WinForms.Internal.Behaviors;
 using DravoTec.WinForms.Internal.Highlight;
 
 #endregion

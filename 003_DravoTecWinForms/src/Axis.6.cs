@@ -81,7 +81,7 @@ namespace DravoTec.WinForms
 
 			calculateScrollFromMinMax = false;
 			DravoTec.WinForms.Internal.ScaleInfoBase scaleInfo = paint.m_scaleInfo;
-			DravoTec.WinForms.Internal.IGraphicsEx gx = paint.m_gx;
+			IGraphicsEx gx = paint.m_gx;
 			bool show3D = paint.IsFlag(DravoTec.WinForms.Internal.AttributesFlags.Show3D);
 			DravoTec.WinForms.Internal.AxisPaintInfo info = BuildPaintInfo(scaleInfo, gx, show3D, rects);
 

@@ -541,11 +541,11 @@ namespace DravoTec.WinForms
 				gx = ChartHelpers.b(this);
 				ownsGraphics = true;
 			}
-			if ((of.m_pendingUpdates & RecalcFlags.Layout) != 0)
+			if ((of.m_pendingUpdates & RepaintFlags.Layout) != 0)
 			{
 				this.RecalculateLayout(gx, false);
 			}
-			if ((of.m_pendingUpdates & RecalcFlags.Bounds) != 0)
+			if ((of.m_pendingUpdates & RepaintFlags.Size) != 0)
 			{
 				// An empty bounds value falls back to the canvas rectangle, and the rendered
 				// result is written back through the ref argument.

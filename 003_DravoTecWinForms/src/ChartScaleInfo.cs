@@ -24,7 +24,7 @@ namespace DravoTec.WinForms
 			m_engine3D = new Renderer3D(wb.View3D);
 		}
 
-		internal void Render(DravoTec.WinForms.Internal.IGraphicsEx gx, bool printing, ref System.Drawing.Rectangle bounds)
+		internal void Render(IGraphicsEx gx, bool printing, ref System.Drawing.Rectangle bounds)
 		{
 			if ((m_pendingUpdates & DravoTec.WinForms.Internal.RepaintFlags.Size) != (DravoTec.WinForms.Internal.RepaintFlags)0)
 			{
@@ -43,7 +43,7 @@ namespace DravoTec.WinForms
 		/// Clears the Size flag first, so a second pass in Render only happens if something during
 		/// this pass sets Size again.
 		/// </summary>
-		private bool Recalculate(DravoTec.WinForms.Internal.IGraphicsEx gx, ref System.Drawing.Rectangle bounds, bool printing)
+		private bool Recalculate(IGraphicsEx gx, ref System.Drawing.Rectangle bounds, bool printing)
 		{
 			m_pendingUpdates &= ~DravoTec.WinForms.Internal.RepaintFlags.Size;
 			GlobalAttributes allSeries = wb.AllSeries;
@@ -666,7 +666,7 @@ namespace DravoTec.WinForms
 			return false;
 		}
 
-		private bool CalculateControlRect(DravoTec.WinForms.Internal.IGraphicsEx gx, ref System.Drawing.Rectangle bounds, bool printing)
+		private bool CalculateControlRect(IGraphicsEx gx, ref System.Drawing.Rectangle bounds, bool printing)
 		{
 			if (!wb.ShouldSerializeExtensions())
 			{
@@ -783,7 +783,7 @@ namespace DravoTec.WinForms
 			{
 				paint = new GalleryPaintMark(wb, false, false);
 			}
-			DravoTec.WinForms.Internal.IGraphicsEx iGraphicsEx = paint.m_gx;
+			IGraphicsEx iGraphicsEx = paint.m_gx;
 			bool flag = false;
 			// Printing or a missing graphics object requires a screen graphics object. It is
 			// disposed at the end only if it was created here.

@@ -1060,7 +1060,7 @@ namespace DravoTec.WinForms
 			EditorPageBase[] result = new EditorPageBase[3];
 			this.chart.EnsureStrings();
 			result[0] = new ChartOptionsPanel(this.chart.LoadResourceSet("UI.GeneralPage", typeof(ResourceSetOptimized)));
-			result[1] = new DravoTec.WinForms.Internal.UI.h(this.chart.LoadResourceSet("UI.SeriesPage", typeof(ResourceSetOptimized)));
+			result[1] = new SeriesEditorPage(this.chart.LoadResourceSet("UI.SeriesPage", typeof(ResourceSetOptimized)));
 			result[2] = new AxisEditorPage(this.chart.LoadResourceSet("UI.AxisPage", typeof(ResourceSetOptimized)));
 			return result;
 		}

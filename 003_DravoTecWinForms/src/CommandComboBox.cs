@@ -6,9 +6,9 @@ namespace DravoTec.WinForms
 
 	internal sealed class CommandComboBox : ComboBox
 	{
-		private DravoTec.WinForms.Internal.ICommandCollection commands;
+		private ICommandCollection commands;
 
-		public CommandComboBox(DravoTec.WinForms.Internal.ICommandCollection A_0)
+		public CommandComboBox(ICommandCollection A_0)
 			: base()
 		{
 			this.DrawMode = DrawMode.OwnerDrawFixed;
@@ -23,7 +23,7 @@ namespace DravoTec.WinForms
 			{
 				Command selector = this.commands.GetCommandFromIndex(selectorIndex);
 				// Only a hidden selector limits the list to its sub-commands.
-				if ((selector.Style & CommandStyles.Selector) != 0 && ((Internal.ICommand)selector).State.HasFlag(Internal.CommandState.Hidden))
+				if ((selector.Style & CommandStyles.Selector) != 0 && ((ICommand)selector).State.HasFlag(CommandStates.Hidden))
 				{
 					subCommands = selector.SubCommands;
 				}

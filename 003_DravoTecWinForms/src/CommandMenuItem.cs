@@ -11,12 +11,12 @@ namespace DravoTec.WinForms
 	/// </summary>
 	internal sealed class CommandMenuItem : MenuItem
 	{
-		private DravoTec.WinForms.Internal.ICommand command;
+		private ICommand command;
 		private int nID;
 		private CommandEntry entry;
 		private int depth;
 
-		internal CommandMenuItem(ICommandCollection commands, CommandEntry entry, DravoTec.WinForms.Internal.ICommand command, int nID)
+		internal CommandMenuItem(ICommandCollection commands, CommandEntry entry, ICommand command, int nID)
 			: base()
 		{
 			this.entry = entry;
@@ -63,7 +63,7 @@ namespace DravoTec.WinForms
 		/// Lays sub-commands out in a breakWidth by breakHeight grid. Any cell past the end of the
 		/// list becomes a disabled placeholder.
 		/// </summary>
-		internal static void BuildMenuItems(ICommandCollection commands, DravoTec.WinForms.Internal.ICommand command, Menu menu, CommandEventHandler clickHandler, bool useExternalHandler, CommandEventHandler externalHandler, IUIObject uiObject)
+		internal static void BuildMenuItems(ICommandCollection commands, ICommand command, Menu menu, CommandEventHandler clickHandler, bool useExternalHandler, CommandEventHandler externalHandler, IUIObject uiObject)
 		{
 			Menu.MenuItemCollection menuItems = menu.MenuItems;
 			CommandEntry entry = new CommandEntry(commands, command, clickHandler, useExternalHandler, externalHandler, uiObject);
@@ -168,7 +168,7 @@ namespace DravoTec.WinForms
 		/// <summary>
 		/// Owner-drawn entries measure against the entry's own command, not this item's.
 		/// </summary>
-		private void GetTarget(out DravoTec.WinForms.Internal.ICommand A_0, out int A_1)
+		private void GetTarget(out ICommand A_0, out int A_1)
 		{
 			if (this.entry.IsOwnerDraw)
 			{
@@ -185,7 +185,7 @@ namespace DravoTec.WinForms
 		protected override void OnMeasureItem(MeasureItemEventArgs A_0)
 		{
 			CommandPaintFlags flags;
-			DravoTec.WinForms.Internal.ICommand command;
+			ICommand command;
 			int num;
 			MeasureItemCmdEventArgs A_2;
 			this.GetTarget(out command, out num);

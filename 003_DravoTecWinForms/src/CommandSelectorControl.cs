@@ -12,15 +12,15 @@ namespace DravoTec.WinForms
 	/// </summary>
 	internal sealed class CommandSelectorControl : Control
 	{
-		private DravoTec.WinForms.Internal.ICommandCollection commands;
-		private DravoTec.WinForms.Internal.ICommand command;
+		private ICommandCollection commands;
+		private ICommand command;
 		private int commandIndex;
 		private bool dropped;
 		private int selectedId;
 		private int ownerIndex;
 		private event EventHandler commandChanged;
 
-		public CommandSelectorControl(DravoTec.WinForms.Internal.ICommandCollection A_0, int A_1, int A_2)
+		public CommandSelectorControl(ICommandCollection A_0, int A_1, int A_2)
 			: base()
 		{
 			this.commands = A_0;

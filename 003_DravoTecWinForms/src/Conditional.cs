@@ -203,7 +203,7 @@ namespace DravoTec.WinForms
     }
   }
 
-  [TypeConverter(typeof(DravoTec.WinForms.Internal.InstanceDescriptorConverter))]
+  [TypeConverter(typeof(DravoTec.WinForms.InstanceDescriptorConverter))]
   public class ConditionalAttributes : PointAttributes, DravoTec.WinForms.Internal.IPersistable, IConditionOwner, DravoTec.WinForms.Internal.ILegendItem, DravoTec.WinForms.Internal.IRequiresIndex, ICollectionOwner
   {
     public ConditionalAttributes()

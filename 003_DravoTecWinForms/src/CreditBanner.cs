@@ -22,7 +22,7 @@ namespace DravoTec.WinForms
 			Init();
 
 			m_timer = new TooltipTimer(new EventHandler(HandleTimerTimeout), initialStep);
-			m_timer.a();
+			m_timer.Start();
 		}
 
 		private void Init()
@@ -92,7 +92,7 @@ namespace DravoTec.WinForms
 			if(m_next == null)
 				m_parentControl.Refresh();
 
-			m_timer.set_Interval(80);
+			m_timer.Interval = 80;
 		}
 
 		public void Draw(System.Drawing.Graphics g)
@@ -133,7 +133,7 @@ namespace DravoTec.WinForms
 
 		public void Dispose()
 		{
-			m_timer.a(1, true);
+			m_timer.SetInterval(1, true);
 			m_timer.Dispose();
 
 			if(m_next != null)
@@ -165,7 +165,7 @@ namespace DravoTec.WinForms
 		private int m_speedX;
 		private System.Drawing.Rectangle m_bounds;
 		private string m_text;
-		private c m_timer;
+		private IToolTipTimer m_timer;
 		private int m_steps;
 		private const int SmallestSide = 100;
 		private const int BallSize = 100;

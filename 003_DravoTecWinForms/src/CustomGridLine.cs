@@ -13,7 +13,7 @@ namespace DravoTec.WinForms
     /// <summary>
     /// This class represents a custom gridline of a axis.
     /// </summary>
-    [TypeConverter(typeof(DravoTec.WinForms.Internal.InstanceDescriptorConverter))]
+    [TypeConverter(typeof(DravoTec.WinForms.InstanceDescriptorConverter))]
     public class CustomGridLine : Line, DravoTec.WinForms.Internal.IRequiresAmbient, DravoTec.WinForms.Internal.IRequiresIndex, ICollectionOwner, DravoTec.WinForms.Internal.IPersistable, DravoTec.WinForms.Internal.IUIObject, IDisposable, DravoTec.WinForms.Internal.Highlight.IHighlightObject, ILegendBoxItem
     {
         private AttributeCollection container_;
@@ -69,7 +69,7 @@ namespace DravoTec.WinForms
             this.SetAmbient(A_0);
             if (this.link_ != null)
             {
-                this.link_.Init(this, (DravoTec.WinForms.Internal.ILinkHost)A_0);
+                this.link_.Init(this, (ILinkHost)A_0);
             }
         }
 
@@ -167,7 +167,7 @@ namespace DravoTec.WinForms
         /// </summary>
         internal void DrawLabel(GalleryPaintMark A_0, Axis A_1, bool A_2)
         {
-            DravoTec.WinForms.Internal.IGraphicsEx gx;
+            IGraphicsEx gx;
             gx = A_0.m_gx;
             // A hidden gridline draws neither line nor label, and CurrentObject is left untouched
             // on this early return.
@@ -426,7 +426,7 @@ namespace DravoTec.WinForms
             return 39;
         }
 
-        void DravoTec.WinForms.Internal.IUIObject.OnCommandEvent(object sender, DravoTec.WinForms.Internal.CommandsEventArgs e, ref bool bRefresh)
+        void DravoTec.WinForms.Internal.IUIObject.OnCommandEvent(object sender, CommandsEventArgs e, ref bool bRefresh)
         {
             switch ((CommandId)e.nID)
             {
@@ -788,7 +788,7 @@ namespace DravoTec.WinForms
                 // re-initializes an existing link when the ambient changes.
                 if (this.link_ == null)
                 {
-                    this.link_ = new Link(this, (DravoTec.WinForms.Internal.ILinkHost)this.Ambient, false);
+                    this.link_ = new Link(this, (ILinkHost)this.Ambient, false);
                 }
                 return this.link_;
             }

@@ -122,7 +122,7 @@ namespace DravoTec.WinForms
             }
         }
 
-        protected Internal.IGraphicsEx CreateGraphics()
+        protected IGraphicsEx CreateGraphics()
         {
             return new Internal.GraphicsEx(this.host.CreateGraphics());
         }
@@ -192,7 +192,7 @@ namespace DravoTec.WinForms
         /// if there is one, and overrides the fields this bar controls: border, offset and the
         /// external colour.
         /// </summary>
-        private Internal.PaintInfo CreatePaintInfo(Internal.IGraphicsEx gx)
+        private Internal.PaintInfo CreatePaintInfo(IGraphicsEx gx)
         {
             Internal.PaintInfo paintInfo = new Internal.PaintInfo();
             paintInfo.gx = gx;
@@ -208,7 +208,7 @@ namespace DravoTec.WinForms
             return paintInfo;
         }
 
-        internal void PaintBackground(Internal.IGraphicsEx gx, Rectangle rect)
+        internal void PaintBackground(IGraphicsEx gx, Rectangle rect)
         {
             Internal.PaintInfo paintInfo = this.CreatePaintInfo(gx);
             paintInfo.r = rect;
@@ -224,7 +224,7 @@ namespace DravoTec.WinForms
             }
         }
 
-        internal void PaintInternal(Internal.IGraphicsEx gx, Internal.PaintBar paintBar)
+        internal void PaintInternal(IGraphicsEx gx, Internal.PaintBar paintBar)
         {
             Internal.PaintInfo paintInfo = this.CreatePaintInfo(gx);
             this.Paint(paintBar, ref paintInfo);
@@ -624,7 +624,7 @@ namespace DravoTec.WinForms
         /// Width and Height of the deflate rectangle are read as left, top, right and bottom
         /// amounts.
         /// </summary>
-        private void RecalcTitlesLayout(Internal.IGraphicsEx gx)
+        private void RecalcTitlesLayout(IGraphicsEx gx)
         {
             this.state &= ~Internal.BarState.TitlesLayoutPending;
             if (this.titles != null)
@@ -1394,7 +1394,7 @@ namespace DravoTec.WinForms
         /// places it near, centre or far. When the content does not fit, rect is left unchanged. In
         /// the horizontal case the titles are never narrower than the titles extent.
         /// </summary>
-        private void ApplyCompactLayout(Internal.IGraphicsEx gx, DockArea dockArea, ref Rectangle rect)
+        private void ApplyCompactLayout(IGraphicsEx gx, DockArea dockArea, ref Rectangle rect)
         {
             ContentLayout layout;
             Size compactDisplaySizeAndLayout = this.GetCompactDisplaySizeAndLayout(gx, rect, out layout);
@@ -1614,7 +1614,7 @@ namespace DravoTec.WinForms
             }
         }
 
-        protected virtual Size GetCompactDisplaySizeAndLayout(Internal.IGraphicsEx gx, Rectangle r, out ContentLayout layout)
+        protected virtual Size GetCompactDisplaySizeAndLayout(IGraphicsEx gx, Rectangle r, out ContentLayout layout)
         {
             layout = ContentLayout.Near;
             return Size.Empty;

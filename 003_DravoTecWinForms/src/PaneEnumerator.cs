@@ -2,8 +2,6 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using DravoTec.WinForms.Text;
-using DravoTec.WinForms.Gallery;
 using DravoTec.WinForms.Internal;
 
 namespace DravoTec.WinForms

@@ -3,9 +3,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 namespace DravoTec.WinForms
 {
-	using DravoTec.WinForms.Gallery;
 	using DravoTec.WinForms.Adornments;
-	using DravoTec.WinForms.Designer;
 	using DravoTec.WinForms.Internal;
 	internal sealed partial class GalleryPaintMark : PaintMarkBase
 	{

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 
-using DravoTec.WinForms.Resources;
 using DravoTec.WinForms.Internal;
 
 namespace DravoTec.WinForms

@@ -119,7 +119,7 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
         }
 
       /// <inheritdoc/>
-        void Internal.IUIObject.OnCommandEvent(object sender, Internal.CommandsEventArgs args, ref bool handled) {
+        void Internal.IUIObject.OnCommandEvent(object sender, CommandsEventArgs args, ref bool handled) {
             CommandId CI = (CommandId) args.nID;
             Color C;
             switch (CI) {
@@ -142,7 +142,7 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
                   case CommandId.PointLabels: this.SetAttribute(Internal.AttributeCode.PointLabels_Visible, !(bool) this.GetAttribute(Internal.AttributeCode.PointLabels_Visible)); this.chart.RequestRepaint(Internal.RepaintFlags.LegendDirty); break;
                   case CommandId.Options: handled = false; this.ambient.ShowPropertiesDialog(this, 1); break;
                   case CommandId.Gallery:
-                        if (args.nNotify == Internal.CommandEventNotify.Select)
+                        if (args.nNotify == CommandEventNotify.Select)
                               this.chart.ChangeGallery(this.seriesIndex, args.nID2);
                         break;
                   case CommandId.TextColor: {

@@ -492,7 +492,7 @@ namespace DravoTec.WinForms
 			// When only measuring (doIt false), a title flagged Free is skipped as well as a
 			// Hidden one; when actually painting, only Hidden suppresses it.
 			TitleFlags skipFlags = doIt ? TitleFlags.Hidden : (TitleFlags.Hidden | TitleFlags.Free);
-			DravoTec.WinForms.Internal.IGraphicsEx gx = t.m_gx;
+			IGraphicsEx gx = t.m_gx;
 			if ((this.flags & skipFlags) != 0)
 				return;
 			Size textSize = MeasureText(gx, true);
@@ -644,7 +644,7 @@ namespace DravoTec.WinForms
 			dt.Dispose();
 		}
 
-		private Size MeasureText(DravoTec.WinForms.Internal.IGraphicsEx gx, bool add)
+		private Size MeasureText(IGraphicsEx gx, bool add)
 		{
 			if (string.IsNullOrEmpty(this.titleString))
 				return Size.Empty;
@@ -663,12 +663,12 @@ namespace DravoTec.WinForms
 			return sz;
 		}
 
-		internal int GetTextHeight(DravoTec.WinForms.Internal.IGraphicsEx gx)
+		internal int GetTextHeight(IGraphicsEx gx)
 		{
 			return MeasureText(gx, false).Height;
 		}
 
-		internal void ArrangeTitle(DravoTec.WinForms.Internal.IGraphicsEx graphicsEx, DravoTec.WinForms.Internal.RepaintFlags rflags, ref Rectangle rect, ref int width)
+		internal void ArrangeTitle(IGraphicsEx graphicsEx, DravoTec.WinForms.Internal.RepaintFlags rflags, ref Rectangle rect, ref int width)
 		{
 			// Only titles whose dock bit is requested in rflags and that are neither Hidden nor
 			// Free reserve space. The unswapped height is the thickness appended on that side.

@@ -5,8 +5,6 @@ using System.Security.Permissions;
 using System.Windows.Forms;
 using DravoTec.WinForms;
 using DravoTec.WinForms.Internal;
-using ICommand = DravoTec.WinForms.Internal.ICommand;
-using ICommandCollection = DravoTec.WinForms.Internal.ICommandCollection;
 
 using DravoTec.WinForms.Adornments;
 

@@ -4,6 +4,7 @@ namespace DravoTec.WinForms
 	using System.IO;
 	using System.Drawing;
 	using System.Drawing.Imaging;
+	using ImageAttributes = SysaVo.WebForms.Internal.ImageAttributes;
 	using System.Windows.Forms;
 	using System.Diagnostics;
 	using System.Collections;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using DravoTec.WinForms.Designer;
 using DravoTec.WinForms.Internal;
 
 namespace DravoTec.WinForms.Adornments

@@ -218,7 +218,7 @@ namespace DravoTec.WinForms.Annotation
 			BuildAttachmentInfo();
 		}
 
-		protected override void IntPaint(Internal.IGraphicsEx gx, bool hitTest, Rectangle r)
+		protected override void IntPaint(IGraphicsEx gx, bool hitTest, Rectangle r)
 		{
 			if(useArrow)
 			{
@@ -491,7 +491,7 @@ namespace DravoTec.WinForms.Annotation
 			}
 		}
 
-		void DrawNiceBalloon(Internal.IGraphicsEx gx, Brush brush, Pen pen, Rectangle cornerRect, int radiusX, int radiusY)
+		void DrawNiceBalloon(IGraphicsEx gx, Brush brush, Pen pen, Rectangle cornerRect, int radiusX, int radiusY)
 		{
 			GraphicsPath balloonPath = new GraphicsPath();
 			balloonPath.StartFigure();

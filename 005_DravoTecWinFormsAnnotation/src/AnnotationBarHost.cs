@@ -64,7 +64,7 @@ namespace DravoTec.WinForms.Annotation
             // A toolbar read back without items gets its commands rebuilt; handlers are
             // re-attached only when flag 1 is clear or the collection object changed, so they are
             // not added twice.
-            if (!((DravoTec.WinForms.Internal.IToolBar)m_tb).HasItems)
+            if (!((IToolBar)m_tb).HasItems)
             {
                 prev = cc;
                 cc = m_tb.Commands;
@@ -94,7 +94,7 @@ namespace DravoTec.WinForms.Annotation
 
             // create the toolbar
             m_tb = new ToolBar();
-            ((DravoTec.WinForms.Internal.IToolBar)m_tb).Commands = cc;
+            ((IToolBar)m_tb).Commands = cc;
             InitToolBar();
             m_tb.Visible = false;
             m_tb.VisibleChanged += new EventHandler(VisibleChanged);
@@ -113,17 +113,17 @@ namespace DravoTec.WinForms.Annotation
         /// </summary>
         private void CreateCommands()
         {
-            ((DravoTec.WinForms.Internal.ICommandCollection)cc).CommandEvent += new CommandEventHandler(OnInternalCommand);
+            ((ICommandCollection)cc).CommandEvent += new CommandEventHandler(OnInternalCommand);
             ResourceSet rs = a.LoadResourceSet("Commands", null);
 
             // init command container
-            DravoTec.WinForms.Internal.ICommandCollection y = cc;
+            ICommandCollection y = cc;
             // The command container reads CommandEvent, DrawItem and MeasureItem, so these
             // handlers must be in place before the toolbar uses them.
             y.Init(rs, 16, (int)AnnCommandID.FirstCommand,
                 26112, 26111, (object)con as ILinkHost);
-            y.DrawItem += new DravoTec.WinForms.Internal.DrawItemCmdEventHandler(OnDrawItem);
-            y.MeasureItem += new DravoTec.WinForms.Internal.MeasureItemCmdEventHandler (OnMeasureItem);
+            y.DrawItem += new DrawItemCmdEventHandler(OnDrawItem);
+            y.MeasureItem += new MeasureItemCmdEventHandler (OnMeasureItem);
             y.Interactive = false;
         }
 
@@ -158,7 +158,7 @@ namespace DravoTec.WinForms.Annotation
                                           (int)AnnCommandID.RotateLeft
                                       };
 
-            ((DravoTec.WinForms.Internal.IToolBar)m_tb).Init(buttons);
+            ((IToolBar)m_tb).Init(buttons);
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace DravoTec.WinForms.Annotation
         /// </summary>
         internal void AddToggleCommand(CommandCollection cc)
         {
-            DravoTec.WinForms.Internal.ICommandCollection y = cc;
+            ICommandCollection y = cc;
 
             // insert launch toolbar command
             int size = 1;
@@ -195,7 +195,7 @@ namespace DravoTec.WinForms.Annotation
         {
             // If the UI read the commands before initialisation finished, the toolbar is told to
             // rebuild.
-            if (((DravoTec.WinForms.Internal.ICommandCollection)cc).DelayedInit(true))
+            if (((ICommandCollection)cc).DelayedInit(true))
             {
                 // in the case of a UI querying commands collection before we have time to do the init
                 ((DravoTec.WinForms.Internal.IDockableBar)m_tb).BarEvent((DravoTec.WinForms.Internal.BarEvent)2, null);
@@ -221,7 +221,7 @@ namespace DravoTec.WinForms.Annotation
                 return;
 
             CommandCollection c = con.Commands;
-            DravoTec.WinForms.Internal.ICommandCollection y = c;
+            ICommandCollection y = c;
             // Marks the collection as not dirty while the toggle and bar are removed, then
             // restores the previous setting.
             bool ignoreDirty = y.IgnoreDirty;
@@ -781,14 +781,14 @@ namespace DravoTec.WinForms.Annotation
                 cc[(int)AnnCommandID.LoadPicture].Enabled = current is AnnotationPicture;
             }
 
-            ((DravoTec.WinForms.Internal.ICommandCollection)cc).OnCommandChange(null, -1, -1, -1, -1);
+            ((ICommandCollection)cc).OnCommandChange(null, -1, -1, -1, -1);
         }
 
         internal void ShowContextMenu(Point pt, Mode mode)
         {
             // States are refreshed first so the menu matches the current selection.
             UpdateCommandStates();
-            ((DravoTec.WinForms.Internal.ICommandCollection)cc).ShowCommandMenu(null, 28, con.Window, pt, null, 0, null);
+            ((ICommandCollection)cc).ShowCommandMenu(null, 28, con.Window, pt, null, 0, null);
         }
     }
 }

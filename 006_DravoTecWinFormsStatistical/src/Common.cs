@@ -186,8 +186,8 @@ namespace DravoTec.WinForms.Statistical
 		/// Called before and after the chart draws. The bool result is the study's own paint
 		/// outcome.
 		/// </summary>
-		bool PaintBefore(Internal.IGraphicsEx gx, Rectangle r, bool printing, int logX, int logY);
-		bool PaintAfter(Internal.IGraphicsEx gx, Rectangle r, bool printing, int logX, int logY);
+		bool PaintBefore(IGraphicsEx gx, Rectangle r, bool printing, int logX, int logY);
+		bool PaintAfter(IGraphicsEx gx, Rectangle r, bool printing, int logX, int logY);
 	}
 
 	public delegate void StudyChangedEventHandler(object sender, StudyChangedEventArgs e);

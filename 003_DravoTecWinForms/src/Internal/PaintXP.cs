@@ -3,6 +3,7 @@ namespace DravoTec.WinForms.Internal
 	using System.Windows.Forms;
 	using System.Drawing;
 	using System.Drawing.Imaging;
+	using ImageAttributes = SysaVo.WebForms.Internal.ImageAttributes;
 	using System.Drawing.Drawing2D;
 	using System.Drawing.Text;
 
@@ -756,7 +757,7 @@ namespace DravoTec.WinForms.Internal
 
 			Bitmap bitmap = new Bitmap(wImg, imgHeight);
 			Graphics gc = Graphics.FromImage(bitmap);
-			gc.DrawImage(a, rectX, 0, 0, wImg, imgHeight, GraphicsUnit.Pixel, attr);
+			gc.DrawImage(a, rectX, 0, 0, wImg, imgHeight, GraphicsUnit.Pixel, attr.Attributes);
 			gc.Dispose();
 			return bitmap;
 		}

@@ -1,6 +1,5 @@
 using System.Drawing;
 
-using DravoTec.WinForms.Resources;
 
 namespace DravoTec.WinForms.Internal
 {

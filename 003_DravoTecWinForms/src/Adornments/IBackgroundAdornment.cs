@@ -1,0 +1,11 @@
+// chunk 4
+using System;
+using System.Drawing;
+using DravoTec.WinForms.Internal;
+
+namespace DravoTec.WinForms.Adornments
+{
+    public interface IBackgroundAdornment
+    {
+    }
+}

@@ -1,0 +1,15 @@
+// chunk 4
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms
+{
+    public enum BorderEffect
+    {
+        None,
+        Raised,
+        Opposite,
+        Dark,
+        Shadow
+    }
+}

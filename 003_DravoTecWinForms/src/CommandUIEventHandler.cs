@@ -1,0 +1,8 @@
+// chunk 4
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms
+{
+    public delegate void CommandUIEventHandler(object sender, CommandUIEventArgs e);
+}

@@ -1,0 +1,10 @@
+// chunk 2
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms
+{
+    public class CompactFormulaHandler
+    {
+    }
+}

@@ -1,0 +1,15 @@
+// chunk 2
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms
+{
+    public enum FillMode
+    {
+        Solid,
+        Gradient,
+        Winding,
+        Monochrome,
+        Pattern
+    }
+}

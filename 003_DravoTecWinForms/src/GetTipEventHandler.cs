@@ -1,0 +1,8 @@
+// chunk 1
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms
+{
+    public delegate void GetTipEventHandler(object sender, GetTipEventArgs e);
+}

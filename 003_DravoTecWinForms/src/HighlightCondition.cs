@@ -1,0 +1,15 @@
+// chunk 5
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms
+{
+    public enum HighlightCondition
+    {
+        None,
+        GreaterThan,
+        LessThan,
+        HighlightRegardless,
+        Normal
+    }
+}

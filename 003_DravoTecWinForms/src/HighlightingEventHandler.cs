@@ -1,0 +1,8 @@
+// chunk 5
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms
+{
+    public delegate void HighlightingEventHandler(object sender, HighlightingEventArgs e);
+}

@@ -1,0 +1,13 @@
+// chunk 4
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum AdornmentElement
+    {
+        ChartTitle,
+        Background,
+        Ambient
+    }
+}

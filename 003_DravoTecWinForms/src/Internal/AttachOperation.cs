@@ -1,0 +1,12 @@
+// chunk 1
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum AttachOperation
+    {
+        LogicalToPhysical,
+        PhysicalToLogical
+    }
+}

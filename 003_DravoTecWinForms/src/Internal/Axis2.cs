@@ -1,0 +1,13 @@
+// chunk 3
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum Axis2
+    {
+        c,
+        StackContinue,
+        StackStart
+    }
+}

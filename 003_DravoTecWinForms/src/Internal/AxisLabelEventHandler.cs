@@ -1,0 +1,8 @@
+// chunk 3
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public delegate void AxisLabelEventHandler(object sender, AxisLabelEventArgs e);
+}

@@ -1,0 +1,19 @@
+// chunk 4
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    [Flags]
+    public enum BorderCoreFlag
+    {
+        Left = 0x1,
+        Right = 0x2,
+        Top = 0x4,
+        Bottom = 0x8,
+        Swap = 0x10,
+        Adjust = 0x20,
+        Rect = 0x40,
+        Middle = 0x80
+    }
+}

@@ -1,0 +1,8 @@
+// chunk 5
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public delegate void ConditionalAttributesEventHandler(object sender, ConditionalAttributesEventArgs e);
+}

@@ -1,0 +1,8 @@
+// chunk 6
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public delegate void DataChangedEventHandler(object sender, DataChangedEventArgs e);
+}

@@ -1,0 +1,13 @@
+// chunk 6
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum DataElement
+    {
+        YValue,
+        XValue,
+        IniValue
+    }
+}

@@ -1,0 +1,14 @@
+// chunk 5
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum DataGridHighlightStyle
+    {
+        None,
+        Marker,
+        Auto,
+        Series
+    }
+}

@@ -1,0 +1,62 @@
+// chunk 1
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum ElementColor
+    {
+        Background,
+        AxisLine,
+        BackColor,
+        BorderColor,
+        Text,
+        GridLinesData,
+        Grid,
+        ScrollBar,
+        ForeColor,
+        GridColor,
+        TickColor,
+        AxisColor,
+        TextureColor,
+        Back,
+        NoData,
+        GridText,
+        LabelText,
+        TextLegend,
+        BackColorData,
+        TextColorData,
+        BackColorDataAlternate,
+        TextColorDataAlternate,
+        BackColorHeader,
+        TextColorHeader,
+        MultiSeriesColor,
+        GridChart,
+        Axis,
+        LightAxis,
+        Palette,
+        BorderLine,
+        ShadowText,
+        ShadowBorder,
+        Shadow,
+        LEGEND_TEXT,
+        LEGEND_BACK,
+        Pane,
+        AttributesBorder,
+        AttributesLabels_Text,
+        YAxis,
+        Title,
+        TitleBack,
+        ToolBar,
+        Foreground,
+        Line1,
+        Window,
+        LinesAndBorders,
+        eLegendFrame,
+        eLegendText,
+        eMask,
+        Study,
+        LimitsColor,
+        ControlText
+    }
+}

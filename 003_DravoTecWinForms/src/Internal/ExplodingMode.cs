@@ -1,0 +1,14 @@
+// chunk 2
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum ExplodingMode
+    {
+        None,
+        First,
+        Last,
+        All
+    }
+}

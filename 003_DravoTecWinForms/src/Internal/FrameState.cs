@@ -1,0 +1,15 @@
+// chunk 4
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    [Flags]
+    public enum FrameState
+    {
+        FullBorder = 0x1,
+        HasSize = 0x2,
+        FullBorderAdornment = 0x4,
+        LayoutPending = 0x8
+    }
+}

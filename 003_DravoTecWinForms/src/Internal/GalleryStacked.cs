@@ -1,0 +1,11 @@
+// chunk 2
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum GalleryStacked
+    {
+        None
+    }
+}

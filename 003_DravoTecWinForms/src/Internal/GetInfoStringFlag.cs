@@ -1,0 +1,13 @@
+// chunk 1
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum GetInfoStringFlag
+    {
+        None,
+        Url,
+        Title
+    }
+}

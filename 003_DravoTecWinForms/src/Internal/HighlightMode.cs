@@ -1,0 +1,12 @@
+// chunk 5
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum HighlightMode
+    {
+        None,
+        Off
+    }
+}

@@ -1,0 +1,12 @@
+// chunk 5
+using System;
+using System.Drawing;
+using DravoTec.WinForms.Internal.Highlight;
+
+namespace DravoTec.WinForms.Internal
+{
+    public interface HighlightOwner
+    {
+        void a(object sender, HighlightEventArgs args);
+    }
+}

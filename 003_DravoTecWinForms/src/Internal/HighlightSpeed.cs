@@ -1,0 +1,11 @@
+// chunk 5
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum HighlightSpeed
+    {
+        Normal
+    }
+}

@@ -1,0 +1,11 @@
+// chunk 3
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public interface ICollectionEditable
+    {
+        void EndEdit();
+    }
+}

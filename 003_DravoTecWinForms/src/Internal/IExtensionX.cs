@@ -1,0 +1,14 @@
+// chunk 1
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public interface IExtensionX
+    {
+        bool Attach(IContainerX window);
+        ExtensionInfo ExtensionInfo { get; }
+        bool InitializeCommands(CommandCollection cc);
+        IUIObject GetUIObjectFromString(string[] ss);
+    }
+}

@@ -1,0 +1,15 @@
+// chunk 2
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public interface IGalleryDesign
+    {
+        void GetRandomData(double[] p, Random generator, int seriesI, int pointI, int seriesCount, int pointCount);
+        void SetRange(double min, double max);
+        int DesiredSeries { get; }
+        int DesiredPoints { get; }
+        string GetLabel(int s);
+    }
+}

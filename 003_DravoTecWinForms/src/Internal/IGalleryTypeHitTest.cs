@@ -1,0 +1,11 @@
+// chunk 2
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public interface IGalleryTypeHitTest
+    {
+        bool HitTest(int galleryAttribute, PaintMarkBase pmb, int X, int Y, out IUIObject io);
+    }
+}

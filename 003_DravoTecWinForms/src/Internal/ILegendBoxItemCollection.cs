@@ -1,0 +1,10 @@
+// chunk 5
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public interface ILegendBoxItemCollection
+    {
+    }
+}

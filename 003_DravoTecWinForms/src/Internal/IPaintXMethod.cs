@@ -1,0 +1,14 @@
+// chunk 1
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum IPaintXMethod
+    {
+        PaintBackground,
+        PaintBefore,
+        PaintAfter,
+        PaintRecalc
+    }
+}

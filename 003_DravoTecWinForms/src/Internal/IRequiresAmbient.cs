@@ -1,0 +1,11 @@
+// chunk 1
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public interface IRequiresAmbient
+    {
+        void SetAmbient(IAmbient ambient);
+    }
+}

@@ -1,0 +1,11 @@
+// chunk 4
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public interface IRequiresFrameAmbient
+    {
+        void SetAmbient(IFrameAmbient newAmbient);
+    }
+}

@@ -1,0 +1,14 @@
+// chunk 4
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum ImageBorderType
+    {
+        Arch,
+        Solid,
+        Rounded,
+        RoundedShadow
+    }
+}

@@ -1,0 +1,11 @@
+// chunk 3
+using System;
+using System.Drawing;
+using System.ComponentModel;
+
+namespace DravoTec.WinForms.Internal
+{
+    public class MinMaxConverter : TypeConverter
+    {
+    }
+}

@@ -1,0 +1,14 @@
+// chunk 2
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum OpenHighLowClose
+    {
+        Low,
+        Open,
+        Close,
+        High
+    }
+}

@@ -1,0 +1,50 @@
+// chunk 4
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    [Flags]
+    public enum PaintBar : long
+    {
+        Client = 1L << 0,
+        Background = 1L << 1,
+        PaintDataLabels = 1L << 2,
+        PaintGrid = 1L << 3,
+        BuiltinBorder = 1L << 4,
+        Border = 1L << 5,
+        Adornment = 1L << 6,
+        UsePlotLogicalPos = 1L << 7,
+        UseBarRectangle = 1L << 8,
+        AllClipping = 1L << 9,
+        MustPaintClient = 1L << 10,
+        NoBorder = 1L << 11,
+        InFrame = 1L << 12,
+        Offset = 1L << 13,
+        NoClip = 1L << 14,
+        Pass2 = 1L << 15,
+        Antialias = 1L << 16,
+        Transparent = 1L << 17,
+        Print = 1L << 18,
+        Frame = 1L << 19,
+        InsideBar = 1L << 20,
+        RenderAll = 1L << 21,
+        RenderMask = 1L << 22,
+        RenderFull = 1L << 23,
+        NotificationEnterStats = 1L << 24,
+        Flags = 1L << 25,
+        LinesColor = 1L << 26,
+        Printing = 1L << 27,
+        PrintOnly = 1L << 28,
+        NotPrint = 1L << 29,
+        All = 1L << 30,
+        PaintChart = 1L << 31,
+        PaintUpdateRect = 1L << 32,
+        NoBars = 1L << 33,
+        Flat = 1L << 34,
+        AnyPrint = 1L << 35,
+        Intern = 1L << 36,
+        NoEvent = 1L << 37,
+        PrintPreview = 1L << 38
+    }
+}

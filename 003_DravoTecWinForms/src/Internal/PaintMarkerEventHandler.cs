@@ -1,0 +1,8 @@
+// chunk 2
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public delegate void PaintMarkerEventHandler(object sender, PaintMarkerEventArgs e);
+}

@@ -1,0 +1,16 @@
+// chunk 5
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    [Flags]
+    public enum PersonalizeFlags
+    {
+        c = 0x1,
+        d = 0x2,
+        e = 0x4,
+        g = 0x8,
+        a = 0x10
+    }
+}

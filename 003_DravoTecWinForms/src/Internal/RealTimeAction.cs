@@ -1,0 +1,11 @@
+// chunk 6
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum RealTimeAction
+    {
+        Append
+    }
+}

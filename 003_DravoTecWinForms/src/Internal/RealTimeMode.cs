@@ -1,0 +1,12 @@
+// chunk 6
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public enum RealTimeMode
+    {
+        Loop,
+        Scroll
+    }
+}

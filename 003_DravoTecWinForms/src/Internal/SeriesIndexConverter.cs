@@ -1,0 +1,11 @@
+// chunk 5
+using System;
+using System.Drawing;
+using System.ComponentModel;
+
+namespace DravoTec.WinForms.Internal
+{
+    public class SeriesIndexConverter : TypeConverter
+    {
+    }
+}

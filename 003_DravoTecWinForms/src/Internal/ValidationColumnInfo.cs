@@ -1,0 +1,10 @@
+// chunk 6
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms.Internal
+{
+    public class ValidationColumnInfo
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// chunk 2
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms
+{
+    public delegate void PointLabelEventHandler(object sender, PointLabelEventArgs e);
+}

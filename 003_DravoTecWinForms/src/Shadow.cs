@@ -1,0 +1,12 @@
+// chunk 2
+using System;
+using System.Drawing;
+
+namespace DravoTec.WinForms
+{
+    public enum Shadow
+    {
+        None,
+        Fixed
+    }
+}
