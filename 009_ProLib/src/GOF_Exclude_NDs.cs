@@ -29,9 +29,9 @@ namespace ProLib
             // detect count matches the flags.
             for (i = j = 0; i < n; ++i)
             {
-                // The position (n - k + 0.625)/(n + 0.25) runs from high to low as the rank k
-                // rises, so it expects the data in descending order; for n = 10, i = 0 gives
-                // 0.9634.
+                // The position (n - k + 0.625)/(n + 0.25) falls as the rank k rises, so its
+                // upper-tail quantile rises and pairs with data in ascending order; for n = 10,
+                // i = 0 gives the quantile of 0.9634, about -1.79.
                 zed = Calc.Normal_Quantile((n - (i + 1) + 0.625) / (n + 0.25));
                 // A flag of exactly 1.0 marks a detect; any other value is skipped.
                 if (ordered_detects[i] == 1.0)

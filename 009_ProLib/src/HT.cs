@@ -94,8 +94,8 @@ namespace ProLib
 		/// <returns>a <code>double</code></returns>
 		public static double calc_Proportion_One_Sample_Large_Critical_Value_Form1(int n, double ConfCoef)
 		{
-			// This is the lower-tail quantile at alpha. For a ConfCoef of 0.95 it is about -1.645,
-			// a negative value.
+			// Normal_Quantile gives upper-tail values: at alpha it is positive, about +1.645 for a
+			// ConfCoef of 0.95.
 			double a = 1 - ConfCoef;
 			return Calc.Normal_Quantile(a);
 		}
@@ -107,7 +107,7 @@ namespace ProLib
 		/// <returns>a <code>double</code></returns>
 		public static double calc_Proportion_One_Sample_Large_Critical_Value_Form2(int n, double ConfCoef)
 		{
-			// This is the upper quantile. For a ConfCoef of 0.95 it is about +1.645.
+			// The upper-tail quantile at ConfCoef is negative: about -1.645 for a ConfCoef of 0.95.
 			return Calc.Normal_Quantile(ConfCoef);
 		}
 		/// <summary>
@@ -118,8 +118,8 @@ namespace ProLib
 		/// <returns>a <code>double</code></returns>
 		public static double calc_Proportion_One_Sample_Large_Critical_Value_2_Sided(int n, double ConfCoef)
         {
-			// Alpha is split between the two tails. For a ConfCoef of 0.95 it gives a quantile at
-			// 0.025, about -1.96, so the caller gets the negative bound.
+			// Alpha is split between the two tails. For a ConfCoef of 0.95 it gives the upper-tail
+			// quantile at 0.025, about +1.96, so the caller gets the positive bound.
 			double a = (1 - ConfCoef) / 2;
 			return Calc.Normal_Quantile(a);
 		}
@@ -488,8 +488,8 @@ namespace ProLib
 					return double.NaN;
                 }
             }
-			// For 40 or more usable values the critical value is the normal quantile at alpha, a
-			// negative number.
+			// For 40 or more usable values the critical value is the upper-tail normal quantile at
+			// alpha, a positive number.
 			double a = 1 - ConfCoef;
 			return Calc.Normal_Quantile(a);
 		}
@@ -538,7 +538,7 @@ namespace ProLib
 					return double.NaN;
 				}
 			}
-			// This is the upper normal quantile at ConfCoef, a positive number.
+			// This is the upper-tail normal quantile at ConfCoef, a negative number.
 			return Calc.Normal_Quantile(ConfCoef);
 		}
 		/// <summary>
@@ -583,8 +583,8 @@ namespace ProLib
 					return 0.0;
 				}
 			}
-			// The quantile at alpha/2 is negative, so it is negated. The result is the positive
-			// magnitude, for example about +1.96 at 95%.
+			// The upper-tail quantile at alpha/2 is positive, so the negation gives the lower bound,
+			// for example about -1.96 at 95%.
 			return -Calc.Normal_Quantile(a);
 		}
 		/// <summary>
@@ -624,9 +624,8 @@ namespace ProLib
 					return 0.0;
 				}
 			}
-			// This returns the raw quantile at alpha/2, which is negative. The _Lower overload
-			// returns its positive negation, so the two signs are reversed from what the names
-			// suggest.
+			// This returns the upper-tail quantile at alpha/2, which is positive; the _Lower
+			// overload returns its negation.
 			return Calc.Normal_Quantile(a);
 		}
 		/// <summary>
@@ -1340,7 +1339,7 @@ namespace ProLib
 		public static double calc_Wilcoxon_Signed_Rank_Large_Critical_Value_Form1(double ConfCoef)
         {
 			double a = 1 - ConfCoef;
-			// This lower-tail normal quantile is negative for confidence levels above 0.5.
+			// This upper-tail normal quantile at alpha is positive for confidence levels above 0.5.
 			return Calc.Normal_Quantile(a);
 		}
 		/// <summary>
@@ -1360,7 +1359,7 @@ namespace ProLib
 		public static double calc_Wilcoxon_Signed_Rank_Large_Critical_Value_2_Sided(double ConfCoef)
         {
 			double a = (1 - ConfCoef) / 2.0;
-			// The alpha/2 quantile is negative; the caller mirrors it for the upper bound.
+			// The upper-tail alpha/2 quantile is positive; the caller mirrors it for the lower bound.
 			return Calc.Normal_Quantile(a);
 		}
 		/// <summary>
@@ -2524,8 +2523,8 @@ namespace ProLib
             {
 				return false;
             }
-			// The alpha quantile is negative, so for ConfCoef 0.95 a test value above about -1.645
-			// rejects.
+			// The upper-tail alpha quantile is positive, so for ConfCoef 0.95 a test value above
+			// about +1.645 rejects.
 			crit = Calc.Normal_Quantile(alpha);
 			if (double.IsNaN(crit))
             {
@@ -3856,7 +3855,7 @@ namespace ProLib
             {
 				return false;
             }
-			// The rule matches the WMW large Form_1: reject when Z is above the negative alpha
+			// The rule matches the WMW large Form_1: reject when Z is above the upper-tail alpha
 			// quantile.
 			crit = Calc.Normal_Quantile(alpha);
 			if (double.IsNaN(crit))
@@ -4613,8 +4612,8 @@ namespace ProLib
 		public static double calc_One_Sample_Upper_Tolerance_Limit(int n, double Proportion, double ConfCoef, double[] data)
         {
 			double z1, z2, topper, bottomer, K2;
-			// z1 is the lower quantile at 1 - ConfCoef. Only its square is used, so the sign does
-			// not matter.
+			// z1 is the upper-tail quantile at 1 - ConfCoef. Only its square is used, so the sign
+			// does not matter.
 			z1 = Calc.Normal_Quantile(1.0 - ConfCoef);
 			z2 = Calc.Normal_Quantile(1.0 - Proportion);
 			double mean = GStat.calc_Mean(n, data);
@@ -4623,8 +4622,8 @@ namespace ProLib
 			// z1^2/(2(n-1)) and b = z2^2 - z1^2/n.
 			topper = 1 - ((z1 * z1) / (2.0 * (n - 1)));
 			bottomer = (z2 * z2) - ((z1 * z1) / (n));
-			// K2 is (z2 + sqrt(z2^2 - a*b)) / a. z2 here is the lower quantile, which is negative
-			// for proportions above 0.5. A negative sqrt argument or a = 0 gives NaN or an
+			// K2 is (z2 + sqrt(z2^2 - a*b)) / a. z2 here is the upper-tail quantile at
+			// 1 - Proportion, which is positive for proportions above 0.5. A negative sqrt argument or a = 0 gives NaN or an
 			// infinite value.
 			K2 = (z2 + Math.Sqrt((z2 * z2) - (topper * bottomer))) / topper;
 			return mean + (K2 * stddev);
@@ -5862,8 +5861,8 @@ namespace ProLib
 		public static double Tarone_Ware_Critical_Value_2_Sided(double ConfCoef)
         {
 			double alpha = (1.0 - ConfCoef) * 0.5;
-			// Alpha is halved for two sides. The alpha/2 quantile is negative, for example -1.96
-			// at 95%.
+			// Alpha is halved for two sides. The upper-tail alpha/2 quantile is positive, for
+			// example +1.96 at 95%.
 			return Calc.Normal_Quantile(alpha);
 		}
 		/// <summary>

@@ -72,8 +72,8 @@ namespace ProLib
 			// The bounds 0 and 100 are excluded because the normal quantile is infinite there.
 			if (percent <= 0.0 || percent >= 100.0)
 				return double.NaN;
-			// percent is measured from the upper tail. For example, percent = 5 gives p = 0.95 and
-			// zn ≈ 1.645.
+			// Normal_Quantile takes an upper-tail probability, so percent is the ordinary
+			// percentile: percent = 95 gives p = 0.05 and zn ≈ +1.645.
 			double p = 1.0 - percent/100.0;
 			double zn = Calc.Normal_Quantile(p);
 			return Math.Exp(meanx + zn*stdx);

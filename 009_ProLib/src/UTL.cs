@@ -269,8 +269,8 @@ namespace ProLib
             double x3 = n * p * (1 - p);
 
             // This is a normal approximation to a binomial order position, rounded to the nearest
-            // integer by adding 0.5 and truncating. For example, n=100, p=0.9 and x2=-1.645 give
-            // 90-4.935+0.5, which becomes 85.
+            // integer by adding 0.5 and truncating. For example, n=100, p=0.9 and x2=+1.645 give
+            // 90+4.935+0.5, which becomes 95.
             return (int)(n * p + x2 * Math.Sqrt(x3) + 0.5);
         }
 

@@ -115,8 +115,8 @@ namespace LorriRa
             // with "P-Value Not Available!".
             if (formCode == 0)
             {
-                // Form 0 takes the critical value at the lower tail, lowAlpha. For cc = 0.95 the
-                // quantile at 0.05 is about -1.645.
+                // Form 0 takes the upper-tail critical value at lowAlpha. For cc = 0.95 the
+                // quantile at 0.05 is about +1.645.
                 zAlpha = Calc.Normal_Quantile(lowAlpha);
                 z = HT.calc_Gehan_Statistic((int)n1, sample1_data, sample1_detects, (int)n2, sample2_data, sample2_detects);
                 pass = HT.do_Gehan_Form_1_Test((int)n1, sample1_data, sample1_detects, (int)n2, sample2_data, sample2_detects, cc);
@@ -130,8 +130,8 @@ namespace LorriRa
             }
             if (formCode == 1)
             {
-                // Forms 1 and 2 take the quantile at cc itself. For cc = 0.95 this is about
-                // +1.645.
+                // Forms 1 and 2 take the upper-tail quantile at cc itself. For cc = 0.95 this is
+                // about -1.645.
                 zAlpha = Calc.Normal_Quantile(cc);
                 z = HT.calc_Gehan_Statistic((int)n1, sample1_data, sample1_detects, (int)n2, sample2_data, sample2_detects);
                 pass = HT.do_Gehan_Form_2_Test((int)n1, sample1_data, sample1_detects, (int)n2, sample2_data, sample2_detects, cc);
@@ -155,8 +155,8 @@ namespace LorriRa
             }
             if (formCode == 3)
             {
-                // The two-sided form splits alpha between two tails. For cc = 0.95 the quantile is
-                // taken at 0.025, about -1.96.
+                // The two-sided form splits alpha between two tails. For cc = 0.95 the upper-tail
+                // quantile is taken at 0.025, about +1.96.
                 zAlpha = Calc.Normal_Quantile(lowAlpha / 2.0);
                 z = HT.calc_Gehan_Statistic((int)n1, sample1_data, sample1_detects, (int)n2, sample2_data, sample2_detects);
                 pass = HT.do_Gehan_2_Sided_Test((int)n1, sample1_data, sample1_detects, (int)n2, sample2_data, sample2_detects, cc);

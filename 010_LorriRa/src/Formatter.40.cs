@@ -170,8 +170,8 @@ namespace LorriRa
                 {
                     // form 3
                     double cc_over2 = (1.0 - cc) / (2.0);
-                    // The quantile is taken at the lower tail probability (1 - cc) / 2, so for cc
-                    // = 0.95 it is taken at 0.025, about -1.96. It is therefore usually negative.
+                    // The upper-tail quantile is taken at (1 - cc) / 2, so for cc = 0.95 it is
+                    // about +1.96, usually positive.
                     // Both branches below form the interval between -|quantile| and +|quantile|,
                     // whatever the sign.
                     quantile = Calc.Normal_Quantile(cc_over2);
