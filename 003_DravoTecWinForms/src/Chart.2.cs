@@ -123,7 +123,7 @@ namespace DravoTec.WinForms
 			// Global attributes are bound first because the horizontal orientation and legend box
 			// are computed from them.
 			globalAttributes.BindChart (this);
-			core.m_bHorizontal = globalAttributes.ComputeHorizontal ();
+			scaleInfo.m_bHorizontal = globalAttributes.ComputeHorizontal ();
 			(this as IAmbient).ReloadLegendBox ();
 
 			AmbientUtils.SetAmbient (titles, this);
@@ -185,7 +185,7 @@ namespace DravoTec.WinForms
 			// holds no build number and FileVersion stays CurrentBuild.
 			bool bTemplate = ((int)pb.Flags & PersistTemplateFlag) != 0;
 
-			if (!pb.Start(core, "CFX7", PersFlags.None))
+			if (!pb.Start(scaleInfo, "CFX7", PersFlags.None))
 				throw new FormatException(this.LookupResource ("InvalidFileFormat"));
 
 			// Layout is suppressed while members are swapped; the matching decrement comes after
@@ -284,7 +284,7 @@ namespace DravoTec.WinForms
 					if (randomData != null)
 						randomData.Attach (dataValues);
 				}
-				core.UpdateData ();
+				scaleInfo.UpdateData ();
 			}
 
 			panes = (PaneCollection) pb.Serialize ("Panes", panes, "PaneCollection", ObjFlags.Nullable | ObjFlags.ForceLoad);

@@ -32,16 +32,16 @@ namespace DravoTec.WinForms {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public AllowChanges AllowChanges {
 			get {
-				return this.nj;
+				return this.allowChanges;
 			}
 			set {
 				// Any value that includes a bit of AllowChanges.All is stored as int.MaxValue, so
 				// every permission flag is set, not only the bits named in the value. Other values
 				// are stored exactly as given.
 				if((value & AllowChanges.All) != 0)
-					this.nj = (AllowChanges)int.MaxValue;
+					this.allowChanges = (AllowChanges)int.MaxValue;
 				else
-					this.nj = value;
+					this.allowChanges = value;
 				// Permissions affect the grid, legend, toolbar, zoom and plot area, so all of them
 				// are repainted along with the layout.
 				RepaintFor(RepaintFlags.Invalidate | RepaintFlags.DataGrid | RepaintFlags.Legend | RepaintFlags.ToolBar | RepaintFlags.Zoom | RepaintFlags.PlotArea | RepaintFlags.Layout);
@@ -54,7 +54,7 @@ namespace DravoTec.WinForms {
 		[Category("Attributes"), EldevexDescription("Chart.Attributes3D")]
 		public Attributes3D View3D {
 			get {
-				return this.nz;
+				return this.attributes3D;
 			}
 		}
 
@@ -64,7 +64,7 @@ namespace DravoTec.WinForms {
 		[Category("Layout"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), EldevexDescription("Chart.PlotAreaMargin")]
 		public Margins PlotAreaMargin {
 			get {
-				return this.nh;
+				return this.chartMargins;
 			}
 		}
 
@@ -76,13 +76,13 @@ namespace DravoTec.WinForms {
 		[Browsable(false)]
 		public override Color BackColor {
 			get {
-				return this.nm.Get(this);
+				return this.ambientBackColor.Get(this);
 			}
 			set {
 				// base.BackColor is set first and the value is then stored in nm. The getter reads
 				// nm.Get(this), so the value returned can differ from base.BackColor.
 				base.BackColor = value;
-				this.nm.Set(value);
+				this.ambientBackColor.Set(value);
 				RepaintFor(RepaintFlags.Invalidate | RepaintFlags.Colors | RepaintFlags.Text | RepaintFlags.Background | RepaintFlags.PlotArea);
 			}
 		}
@@ -93,13 +93,13 @@ namespace DravoTec.WinForms {
 		[EldevexDescription("Chart.ForeColor"), Category("Appearance") ]
 		public override Color ForeColor {
 			get {
-				return this.no.Get(this);
+				return this.ambientBorderColor.Get(this);
 			}
 			set {
 				// Follows the same order as BackColor. The remarks say an Empty color is worked
 				// out from BackColor, and nm.Get/no.Get return that resolved color.
 				base.ForeColor = value;
-				this.no.Set(value);
+				this.ambientBorderColor.Set(value);
 				RepaintFor(RepaintFlags.Invalidate | RepaintFlags.Colors | RepaintFlags.Text | RepaintFlags.Background | RepaintFlags.PlotArea);
 			}
 		}
@@ -110,12 +110,12 @@ namespace DravoTec.WinForms {
 		[Category("Appearance"), EldevexDescription("Chart.PlotAreaColor")]
 		public Color PlotAreaColor {
 			get {
-				return this.nn.Get(this);
+				return this.ambientForeColor.Get(this);
 			}
 			set {
 				// Unlike BackColor and ForeColor, this has no base property to update, and it
 				// repaints only the plot area.
-				this.nn.Set(value);
+				this.ambientForeColor.Set(value);
 				RepaintFor(RepaintFlags.PlotArea);
 			}
 		}
@@ -127,17 +127,17 @@ namespace DravoTec.WinForms {
 		[EldevexDescription("Chart.Palette"), Editor("DravoTec.Designer.ExternalEditor,DravoTec.Designer, Version=7.0.4721.17387", typeof(System.Drawing.Design.UITypeEditor))]
 		public string Palette {
 			get {
-				return this.nq.Name;
+				return this.palette.Name;
 			}
 			set {
 				// Each set builds a new Palette from the name. The getter returns that Palette's
 				// Name, which may differ from the string passed in.
-				this.nq = new Palette(value);
+				this.palette = new Palette(value);
 				RepaintFor(RepaintFlags.Invalidate | RepaintFlags.Colors | RepaintFlags.Text | RepaintFlags.Background | RepaintFlags.PlotArea);
 				// oz can be null here, so the color-change event is sent to the bars only when oz
 				// exists.
-				if (oz != null)
-					oz.SendBarEvent(BarEvent.ChangeColors, null);
+				if (frame != null)
+					frame.SendBarEvent(BarEvent.ChangeColors, null);
 			}
 		}
 		
@@ -153,13 +153,13 @@ namespace DravoTec.WinForms {
 			get {
 				// Dirty is the ChartStateRestorePending bit of ns. Setting it changes only that
 				// bit.
-				return (this.ns & ChartState.ChartStateRestorePending) != 0;
+				return (this.stateFlags & ChartState.ChartStateRestorePending) != 0;
 			}
 			set {
 				if(value)
-					this.ns |= ChartState.ChartStateRestorePending;
+					this.stateFlags |= ChartState.ChartStateRestorePending;
 				else
-					this.ns &= ~ChartState.ChartStateRestorePending;
+					this.stateFlags &= ~ChartState.ChartStateRestorePending;
 			}
 		}
 		
@@ -172,10 +172,10 @@ namespace DravoTec.WinForms {
 		]
 		public FileContents FileContents {
 			get{ 
-				return this.nu;
+				return this.dataFileContents;
 			}
 			set{ 
-				this.nu = value;
+				this.dataFileContents = value;
 			}
 		}
 
@@ -188,10 +188,10 @@ namespace DravoTec.WinForms {
 		]
 		public FileContents TemplateContents {
 			get{ 
-				return this.nv;
+				return this.templateFileContents;
 			}
 			set{ 
-				this.nv = value;
+				this.templateFileContents = value;
 			}
 		}
 		
@@ -202,7 +202,7 @@ namespace DravoTec.WinForms {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public DataSourceSettings DataSourceSettings{
 			get {
-				return this.ng ?? (this.ng = new DataSourceSettings(this));
+				return this.dataSourceConfig ?? (this.dataSourceConfig = new DataSourceSettings(this));
 			}
 		}
 		
@@ -219,7 +219,7 @@ namespace DravoTec.WinForms {
 			get {
 				// Reading DataSource never creates the settings object and returns null until one
 				// exists. Setting it creates the settings through DataSourceSettings.
-				return (this.ng != null) ? this.ng.DataSource : null;
+				return (this.dataSourceConfig != null) ? this.dataSourceConfig.DataSource : null;
 			}
 			set {
 				this.DataSourceSettings.DataSource = value;
@@ -235,9 +235,9 @@ namespace DravoTec.WinForms {
 		[Category("Data")]
 		public RandomData RandomData{ 
 			get{ 
-				if (os == null)
-					os = new RandomData(this.ne);
-				return os;
+				if (randomData == null)
+					randomData = new RandomData(this.dataValues);
+				return randomData;
 			}
 		}
 
@@ -248,7 +248,7 @@ namespace DravoTec.WinForms {
 		[Browsable(false)]
 		public DataValues Data {
 			get {
-				return ((DataValues)this.ne);
+				return ((DataValues)this.dataValues);
 			}
 		}
 		/// <summary>
@@ -258,7 +258,7 @@ namespace DravoTec.WinForms {
 		[Category("Attributes"), EldevexDescription("Chart.AllSeries")]
 		public GlobalAttributes AllSeries {
 			get {
-				return this.oj;
+				return this.globalAttributes;
 			}
 		}
 		/// <summary>
@@ -268,16 +268,16 @@ namespace DravoTec.WinForms {
 		[Category("Attributes"), EldevexDescription("Chart.Series"), Editor("DravoTec.Designer.CfxCollectionEditor,DravoTec.Designer, Version=7.0.4721.17387", typeof(System.Drawing.Design.UITypeEditor))]
 		public SeriesAttributesCollection Series {
 			get {
-				if (this.ok == null) {
-					this.ok = new SeriesAttributesCollection(this);
+				if (this.seriesAttributes == null) {
+					this.seriesAttributes = new SeriesAttributesCollection(this);
 					// SyncWithData is skipped while the chart is initializing from designer
 					// output. It runs only when the collection is first created.
 					if (!this.IsInitializingFromDesignerOutput)
-						this.ok.SyncWithData(this.nf);
+						this.seriesAttributes.SyncWithData(this.dataValues2);
 				}
 				// Runs on every read of Series, not only when the collection is created.
 				BindDataIfNeeded();
-				return this.ok;
+				return this.seriesAttributes;
 			}
 		}
 		/// <summary>
@@ -288,7 +288,7 @@ namespace DravoTec.WinForms {
 		public PointAttributesCollection Points {
 			get {
 				return (PointAttributesCollection) 
-					(this.ol ?? (this.ol = new PointAttributesCollection(this)));
+					(this.pointAttributes ?? (this.pointAttributes = new PointAttributesCollection(this)));
 			}
 		}
 		/// <summary>
@@ -297,13 +297,13 @@ namespace DravoTec.WinForms {
 		[Category("Axes And Titles"), EldevexDescription("Chart.Titles"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), Editor("DravoTec.Designer.CfxCollectionEditor,DravoTec.Designer, Version=7.0.4721.17387", typeof(System.Drawing.Design.UITypeEditor))]
 		public TitleCollection Titles {
 			get {
-				if (this.om == null) {
-					this.om = new TitleCollection();
+				if (this.titles == null) {
+					this.titles = new TitleCollection();
 					// The collection is linked to this chart as its ambient before it is first
 					// returned.
-					AmbientUtils.SetAmbient(this.om, this);
+					AmbientUtils.SetAmbient(this.titles, this);
 				}
-				return this.om;
+				return this.titles;
 			}
 		}
 		/// <summary>
@@ -315,7 +315,7 @@ namespace DravoTec.WinForms {
 			get {
 				// Creating this collection also creates Points, because it is built over the point
 				// attributes.
-				return this.oq ?? (this.oq = new ConditionalAttributesCollection(this, this.Points));
+				return this.conditionalAttributes ?? (this.conditionalAttributes = new ConditionalAttributesCollection(this, this.Points));
 			}
 		}
 		/// <summary>
@@ -324,7 +324,7 @@ namespace DravoTec.WinForms {
 		[Category("Axes And Titles"), EldevexDescription("Chart.Panes"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), Editor("DravoTec.Designer.CfxCollectionEditor,DravoTec.Designer, Version=7.0.4721.17387", typeof(System.Drawing.Design.UITypeEditor))]
 		public PaneCollection Panes {
 			get {
-				return this.oo;
+				return this.panes;
 			}
 		}
 		
@@ -337,7 +337,7 @@ namespace DravoTec.WinForms {
 			get{ 
 				// Assumes the pane collection always holds at least one pane. AxesY and AxisY
 				// depend on the same pane 0.
-				return this.oo[0];
+				return this.panes[0];
 			}
 		}
 		/// <summary>
@@ -347,7 +347,7 @@ namespace DravoTec.WinForms {
 		[Browsable(false)]
 		public AxisYCollection AxesY {
 			get {
-				return this.oo[0].Axes;
+				return this.panes[0].Axes;
 			}
 		}
 		/// <summary>
@@ -358,7 +358,7 @@ namespace DravoTec.WinForms {
 		public AxisXCollection AxesX {
 			get {
 				// Unlike AxesY, this comes from oi and not from oo[0].
-				return this.oi;
+				return this.axisXCollection;
 			}
 		}
 
@@ -369,7 +369,7 @@ namespace DravoTec.WinForms {
 		[Category("Axes And Titles"), EldevexDescription("Chart.AxisX")]
 		public AxisX AxisX {
 			get {
-				return this.oi[0];
+				return this.axisXCollection[0];
 			}
 		}
 		/// <summary>
@@ -403,10 +403,10 @@ namespace DravoTec.WinForms {
 		[DefaultValue(AxesStyle.FlatFrame), Category("Axes And Titles"), EldevexDescription("Chart.AxesStyle")]
 		public AxesStyle AxesStyle {
 			get {
-				return this.nr;
+				return this.axesLook;
 			}
 			set{
-				this.nr = value;
+				this.axesLook = value;
 				RepaintFor(RepaintFlags.PlotArea);
 			}
 		}
@@ -419,7 +419,7 @@ namespace DravoTec.WinForms {
 			get{
 				// Makes sure the command collection exists before pa is returned.
 				EnsureCommands(false, false, false);
-				return this.pa;
+				return this.commands;
 			}
 		}
 
@@ -430,16 +430,16 @@ namespace DravoTec.WinForms {
 		[Category("User Interaction"), EldevexDescription("Chart.AllowDrag")]
 		public bool AllowDrag{
 			get {
-				return !((this.nj & AllowChanges.AllowDrag) == 0);
+				return !((this.allowChanges & AllowChanges.AllowDrag) == 0);
 			}
 			set {
 				if(value)
-					this.nj |= AllowChanges.AllowDrag;
+					this.allowChanges |= AllowChanges.AllowDrag;
 				else
-					this.nj &= ~(AllowChanges.AllowDrag);
+					this.allowChanges &= ~(AllowChanges.AllowDrag);
 				// Copies the whole flag set into of.m_chartAllowChanges after the drag bit
 				// changes, so both copies stay equal.
-				this.of.m_chartAllowChanges = this.nj;
+				this.scaleInfo.m_chartAllowChanges = this.allowChanges;
 			}
 		}
 
@@ -450,7 +450,7 @@ namespace DravoTec.WinForms {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public bool Crosshairs{
 			get {
-				return !((this.ni & ChartStyles.Crosshairs) == 0);
+				return !((this.chartStyles & ChartStyles.Crosshairs) == 0);
 			}
 			set {
 				UpdateChartStyles(ChartStyles.Crosshairs, value);
@@ -463,7 +463,7 @@ namespace DravoTec.WinForms {
 		[Category("User Interaction"), EldevexDescription("Chart.ToolTips")]
 		public bool ToolTips{
 			get {
-				return !((this.ni & ChartStyles.ToolTips) == 0);
+				return !((this.chartStyles & ChartStyles.ToolTips) == 0);
 			}
 			set {
 				UpdateChartStyles(ChartStyles.ToolTips, value);
@@ -476,10 +476,10 @@ namespace DravoTec.WinForms {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public string ToolTipFormat {
 			get {
-				return this.nt;
+				return this.templateText;
 			}
 			set {
-				this.nt = value;
+				this.templateText = value;
 			}
 		}
 		/// <summary>
@@ -489,7 +489,7 @@ namespace DravoTec.WinForms {
 		[Category("User Interaction"), EldevexDescription("Chart.ContextMenus")]
 		public bool ContextMenus{
 			get {
-				return !((this.ni & ChartStyles.MenusOnDemand) == 0);
+				return !((this.chartStyles & ChartStyles.MenusOnDemand) == 0);
 			}
 			set {
 				UpdateChartStyles(ChartStyles.MenusOnDemand, value);
@@ -502,7 +502,7 @@ namespace DravoTec.WinForms {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public HighlightAttributes Highlight{
 			get {
-				return this.op;
+				return this.highlightAttributes;
 			}
 		}
 		/// <summary>
@@ -512,7 +512,7 @@ namespace DravoTec.WinForms {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public PersonalizeAttributes Personalize{
 			get {
-				return this.ot;
+				return this.personalizeAttributes;
 			}
 		}
 		/// <summary>
@@ -522,14 +522,14 @@ namespace DravoTec.WinForms {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public ToolBar ToolBar {
 			get {
-				if (this.pb == null) {
+				if (this.toolBar == null) {
 					// Created on first read. It is registered as a dockable bar and bound to the
 					// command collection, which this forces into existence.
-					this.pb = new ToolBar(this);
-					AddDockableBar(this.pb);
-					CommandBinder.b(Commands, this.pb, false, this.InteractiveImage);
+					this.toolBar = new ToolBar(this);
+					AddDockableBar(this.toolBar);
+					CommandBinder.b(Commands, this.toolBar, false, this.InteractiveImage);
 				}
-				return this.pb;
+				return this.toolBar;
 			}
 		}
 		/// <summary>
@@ -539,15 +539,15 @@ namespace DravoTec.WinForms {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public ToolBar MenuBar {
 			get {
-				if (this.pc == null) {
-					this.pc = new ToolBar(this);
+				if (this.menuBar == null) {
+					this.menuBar = new ToolBar(this);
 					// Images are turned off before the bar is registered and bound. Binding passes
 					// true for menu behaviour, where ToolBar passes false.
-					this.pc.ShowImages = false;
-					AddDockableBar(this.pc);
-					CommandBinder.b(Commands, this.pc, true, this.InteractiveImage);
+					this.menuBar.ShowImages = false;
+					AddDockableBar(this.menuBar);
+					CommandBinder.b(Commands, this.menuBar, true, this.InteractiveImage);
 				}
-				return this.pc;
+				return this.menuBar;
 			}
 		}
 
@@ -557,13 +557,13 @@ namespace DravoTec.WinForms {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content), Category("Attributes"), EldevexDescription("Chart.LegendBox")]
 		public LegendBox LegendBox{
 			get {
-				if (this.ox == null) {
+				if (this.legendBox == null) {
 					// Created and registered as a dockable bar on first read, so any read of
 					// LegendBox adds it to the bars.
-					this.ox = new LegendBox(this);
-					AddDockableBar(this.ox);
+					this.legendBox = new LegendBox(this);
+					AddDockableBar(this.legendBox);
 				}
-				return this.ox;
+				return this.legendBox;
 			}
 		}
 		/// <summary>
@@ -572,13 +572,13 @@ namespace DravoTec.WinForms {
 		[Category("Attributes"), EldevexDescription("Chart.DataEditor"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public DataGrid DataGrid{
 			get {
-				if (this.oy == null) {
+				if (this.dataGrid == null) {
 					// Created and registered as a dockable bar on first read, the same way as
 					// LegendBox.
-					this.oy = new DataGrid(this);
-					AddDockableBar(this.oy);
+					this.dataGrid = new DataGrid(this);
+					AddDockableBar(this.dataGrid);
 				}
-				return this.oy;
+				return this.dataGrid;
 			}
 		}
 		/// <summary>
@@ -588,7 +588,7 @@ namespace DravoTec.WinForms {
 		[Browsable(false)]
 		public ExtensionCollection Extensions {
 			get {
-				return this.ou ?? (this.ou = new ExtensionCollection(this));
+				return this.extensions ?? (this.extensions = new ExtensionCollection(this));
 			}
 		}
 		/// <summary>
@@ -601,7 +601,7 @@ namespace DravoTec.WinForms {
 			get{
 				// Returns null when the current border adornment does not implement
 				// IBorderAdornment.
-				return oz.Border as IBorderAdornment;
+				return frame.Border as IBorderAdornment;
 			}
 			set{
 				// A value that is not an IAdornment arrives here as null.
@@ -617,7 +617,7 @@ namespace DravoTec.WinForms {
 		[Editor("DravoTec.Designer.ExternalEditor,DravoTec.Designer, Version=7.0.4721.17387", typeof(System.Drawing.Design.UITypeEditor))]
 		public DravoTec.WinForms.Adornments.IBackgroundAdornment Background {
 			get{
-				return oz.Background as IBackgroundAdornment;
+				return frame.Background as IBackgroundAdornment;
 			}
 			set{
 				// A value that is not an IAdornment arrives here as null, the same as with Border.
@@ -633,12 +633,12 @@ namespace DravoTec.WinForms {
 		[Browsable(false)]
 		public IAdornment PlotAreaBackground {
 			get {
-				return this.oh;
+				return this.adornment;
 			}
 			set{
-				this.oh = value;
+				this.adornment = value;
 				// The new adornment is attached before the plot area is repainted.
-				AttachAdornment(this.oh);
+				AttachAdornment(this.adornment);
 				RepaintFor(RepaintFlags.PlotArea);
 			}
 		}
@@ -650,11 +650,11 @@ namespace DravoTec.WinForms {
 		[Browsable(false)]
 		public bool Zoom {
 			get {
-				return this.nl;
+				return this.zoomEnabled;
 			}
 			set {
 				if (value) {
-					this.nl = true;
+					this.zoomEnabled = true;
 					RepaintFor(RepaintFlags.Zoom);
 				} else {
 					// Turning zoom off resets every axis from GetAxes(true) and resets qb's track.
@@ -663,8 +663,8 @@ namespace DravoTec.WinForms {
 					// state.
 					foreach(Axis axis in this.GetAxes(true))
 						axis.ZoomOff();
-					this.nl = false;
-					this.qb.ResetTrack();
+					this.zoomEnabled = false;
+					this.canvas.ResetTrack();
 					RepaintFor(RepaintFlags.Zoom | RepaintFlags.PlotArea | RepaintFlags.Layout);
 				}
 			}
@@ -677,7 +677,7 @@ namespace DravoTec.WinForms {
 		[Browsable(false)]
 		public Printer Printer {
 			get {
-				return this.ov ?? (this.ov = new Printer(this));
+				return this.printer ?? (this.printer = new Printer(this));
 			}
 		}
 
@@ -688,21 +688,21 @@ namespace DravoTec.WinForms {
 		[Browsable(false)]
 		public System.Globalization.CultureInfo Culture {
 			get {
-				return this.nw.Get(null);
+				return this.ambientCulture.Get(null);
 			}
 			set {
-				this.nw.Set(value);
+				this.ambientCulture.Set(value);
 				// The cached oe is disposed and cleared when the culture changes.
-				if( this.oe != null) {
-					this.oe.Dispose();
-					this.oe = null;
+				if( this.localResources != null) {
+					this.localResources.Dispose();
+					this.localResources = null;
 				}
 				// Commands are reloaded from the "Tools.Commands" resource set only if the
 				// collection already exists. A collection created later goes through
 				// EnsureCommands instead.
-				if(this.pa != null){
+				if(this.commands != null){
 					ResourceSet resource = this.LoadResourceSet("Tools.Commands", null);
-					((ICommandCollection)this.pa).Init(resource, -1, -1, -1, -1, this);
+					((ICommandCollection)this.commands).Init(resource, -1, -1, -1, -1, this);
 				}
 				RepaintFor(RepaintFlags.Invalidate | RepaintFlags.PlotArea);
 			}
@@ -714,7 +714,7 @@ namespace DravoTec.WinForms {
 		[Browsable(false)]
 		public RealTimeSettings RealTime {
 			get {
-				return ne.RealTime;
+				return dataValues.RealTime;
 			}
 		}
 		/// <summary>
@@ -726,7 +726,7 @@ namespace DravoTec.WinForms {
 			get {
 				// The size is updated first so the rectangle matches the control's current size.
 				UpdateSizeNow();
-				return this.of.m_rcControl;
+				return this.scaleInfo.m_rcControl;
 			}
 		}
 
@@ -740,12 +740,12 @@ namespace DravoTec.WinForms {
 			get {
 				// An Empty np means the page color was never set. Setting Color.Empty therefore
 				// switches back to DefaultPageColor.
-				if(!this.np.IsEmpty)
-					return this.np;
+				if(!this.pageColor.IsEmpty)
+					return this.pageColor;
 				return this.DefaultPageColor;
 			}
 			set {
-				this.np = value;
+				this.pageColor = value;
 				RepaintFor(RepaintFlags.PlotArea);
 			}
 		}
@@ -761,8 +761,8 @@ namespace DravoTec.WinForms {
 			// The pending AxesInfoChanged flag is cleared because the scale is recalculated right
 			// here. Otherwise a later RepaintFor of the pending updates, as in EndUpdate, would
 			// recalculate it again.
-			of.m_pendingUpdates &= ~RepaintFlags.AxesInfoChanged;
-			this.nf.RecalculateScale();
+			scaleInfo.m_pendingUpdates &= ~RepaintFlags.AxesInfoChanged;
+			this.dataValues2.RecalculateScale();
 			RepaintFor(RepaintFlags.PlotArea | RepaintFlags.Layout);
 		}
 		/// <summary>
@@ -772,8 +772,8 @@ namespace DravoTec.WinForms {
 		public void BeginUpdate(){
 			// Every BeginUpdate must be matched by exactly one EndUpdate or CancelUpdate.
 			// IgnoreLayout is a counter that each of them decrements.
-			this.ns |= ChartState.ChartStateLocked;
-			this.oz.IgnoreLayout++;
+			this.stateFlags |= ChartState.ChartStateLocked;
+			this.frame.IgnoreLayout++;
 		}
 		/// <summary>
 		/// This method indicates to the object that way has completed initializing 
@@ -781,20 +781,20 @@ namespace DravoTec.WinForms {
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void EndUpdate(){
-			this.oz.IgnoreLayout--;
-			{ this.ns &= ~ChartState.ChartStateLocked;}
+			this.frame.IgnoreLayout--;
+			{ this.stateFlags &= ~ChartState.ChartStateLocked;}
 			// Flushes the updates gathered while the chart was locked.
-			RepaintFor(this.of.m_pendingUpdates);
+			RepaintFor(this.scaleInfo.m_pendingUpdates);
 		}
 		/// <summary>
 		/// Cancels pending updates.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void CancelUpdate() {
-			this.oz.IgnoreLayout--;
-			{ this.ns &= ~ChartState.ChartStateLocked;}
+			this.frame.IgnoreLayout--;
+			{ this.stateFlags &= ~ChartState.ChartStateLocked;}
 			// Unlike EndUpdate, this throws away the gathered updates without repainting.
-			this.of.m_pendingUpdates = RepaintFlags.None;
+			this.scaleInfo.m_pendingUpdates = RepaintFlags.None;
 		}
 		#endregion
 	}

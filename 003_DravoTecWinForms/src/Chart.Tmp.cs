@@ -234,7 +234,7 @@ namespace DravoTec.WinForms
 
       // Pending flags are OR-accumulated, so repeated requests merge rather than replace one
       // another. The widened flags are also written back through the ref parameter.
-      ChartScaleInfo scaleInfo = this.of;
+      ChartScaleInfo scaleInfo = this.scaleInfo;
       scaleInfo.m_pendingUpdates |= A_0;
     }
 
@@ -262,7 +262,7 @@ namespace DravoTec.WinForms
       if (e.Handled)
         return;
 
-      if (of.m_bHorizontal)
+      if (scaleInfo.m_bHorizontal)
       {
         // Horizontal charts swap the roles of the screen axes, so the rectangle's x and y values
         // are exchanged before ordering.
@@ -311,7 +311,7 @@ namespace DravoTec.WinForms
 
           // Category-style X axes without X data or date labels zoom to whole points: the minimum
           // rounds up and the maximum rounds down, so 2.3..7.8 becomes 3..7.
-          if (!of.m_bUseXData && !axis.LabelsFormat.IsDateTime)
+          if (!scaleInfo.m_bUseXData && !axis.LabelsFormat.IsDateTime)
           {
             minValue = DravoTec.WinForms.GeometryHelper.CeilingTolerant(minValue);
             maxValue = DravoTec.WinForms.GeometryHelper.FloorTolerant(maxValue);

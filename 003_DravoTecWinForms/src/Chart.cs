@@ -201,6 +201,8 @@ namespace DravoTec.WinForms
 		#region _*_ Internal members
 
 		private ChartSurface canvas;
+		private ChartScaleInfo scaleInfo;
+		private bool zoomEnabled;
 
 		#endregion
 
@@ -233,7 +235,7 @@ namespace DravoTec.WinForms
 			this.chartMargins = new Margins(this);
 			this.frame = new DockableFrame(this);
 			this.attributes3D = new Attributes3D(this);
-			of = new ChartScaleInfo(this);
+			scaleInfo = new ChartScaleInfo(this);
 
 			this.dataFileContents = FileContents.Default;
 			this.templateFileContents = FileContents.Template;
@@ -252,7 +254,7 @@ namespace DravoTec.WinForms
 			// Both data fields start out pointing at the same instance.
 			dataValues2 = dataValues = new DataValues(this);
 
-			of.RefreshData();
+			scaleInfo.RefreshData();
 			axesLook = AxesStyle.FlatFrame;
 			chartFont = null;
 
@@ -288,7 +290,7 @@ namespace DravoTec.WinForms
 			if (frame != null) { frame.Dispose(); }
 			if ((object) this.adornment != null) { ((IDisposable) this.adornment).Dispose(); this.adornment = null; }
 			ApplyChangeFlags(ChartChangeFlags.r);
-			if (of.m_engine3D != null) { ((IDisposable) of.m_engine3D).Dispose(); }
+			if (scaleInfo.m_engine3D != null) { ((IDisposable) scaleInfo.m_engine3D).Dispose(); }
 			((IDisposable) axisXCollection).Dispose();
 			((IDisposable) panes).Dispose();
 			ChartHelpers.a(toolBar);
@@ -479,7 +481,7 @@ namespace DravoTec.WinForms
 				if (extensions != null)
 				{
 					extensions.InvokeExtensionMethod(ExtensionKind.Paint, IPaintXMethod.PaintBackground,
-						new object[] { gx, (Rectangle) of.m_rcControl, of.IsPrinting, of.m_nLogX, of.m_nLogY });
+						new object[] { gx, (Rectangle) scaleInfo.m_rcControl, scaleInfo.IsPrinting, scaleInfo.m_nLogX, scaleInfo.m_nLogY });
 				}
 				// A border paint on a frame with a full border widens the request to render
 				// everything.
@@ -497,20 +499,20 @@ namespace DravoTec.WinForms
 			{
 				mark.m_fullPaint = true;
 			}
-			RECT saved = of.m_rcChart;
+			RECT saved = scaleInfo.m_rcChart;
 			if (mark.m_fullPaint)
 			{
 				Axis axis = AxisX;
 				int length = (int)((axis.ValidatedMax - axis.ValidatedMin) * axis.PixelsPerUnit);
-				if (axis.IsHorizontal(of) == false)
+				if (axis.IsHorizontal(scaleInfo) == false)
 				{
-					of.m_rcChart.bottom = of.m_rcChart.top + length;
+					scaleInfo.m_rcChart.bottom = scaleInfo.m_rcChart.top + length;
 				}
 				else
 				{
-					of.m_rcChart.right = of.m_rcChart.left + length;
+					scaleInfo.m_rcChart.right = scaleInfo.m_rcChart.left + length;
 				}
-				of.UpdatePixelMapping();
+				scaleInfo.UpdatePixelMapping();
 			}
 			mark.m_wPaintBar = paintBar;
 			mark.m_gx = gx;
@@ -520,7 +522,7 @@ namespace DravoTec.WinForms
 			mark.PaintGallery(frame, paintBar, out paintedCount);
 			if (mark.m_fullPaint)
 			{
-				of.m_rcChart = saved;
+				scaleInfo.m_rcChart = saved;
 			}
 			return mark;
 		}
@@ -541,11 +543,11 @@ namespace DravoTec.WinForms
 				gx = ChartHelpers.b(this);
 				ownsGraphics = true;
 			}
-			if ((of.m_pendingUpdates & RepaintFlags.Layout) != 0)
+			if ((scaleInfo.m_pendingUpdates & RepaintFlags.Layout) != 0)
 			{
 				this.RecalculateLayout(gx, false);
 			}
-			if ((of.m_pendingUpdates & RepaintFlags.Size) != 0)
+			if ((scaleInfo.m_pendingUpdates & RepaintFlags.Size) != 0)
 			{
 				// An empty bounds value falls back to the canvas rectangle, and the rendered
 				// result is written back through the ref argument.
@@ -553,7 +555,7 @@ namespace DravoTec.WinForms
 				{
 					bounds = GetCanvasRectangle();
 				}
-				of.Render(gx, printing, ref bounds);
+				scaleInfo.Render(gx, printing, ref bounds);
 			}
 			if (ownsGraphics)
 			{
@@ -563,7 +565,7 @@ namespace DravoTec.WinForms
 		private void ComputeDefaultBounds()
 		{
 			Rectangle bounds = Rectangle.Empty;
-			ComputeChartBounds(null, of.IsPrinting, ref bounds);
+			ComputeChartBounds(null, scaleInfo.IsPrinting, ref bounds);
 		}
 		private void ComputeBounds(IGraphicsEx gx, bool printing)
 		{
@@ -577,7 +579,7 @@ namespace DravoTec.WinForms
 		private void SetChartStyles(ChartStyles styles)
 		{
 			chartStyles = styles;
-			of.m_chartStyleMask = styles;
+			scaleInfo.m_chartStyleMask = styles;
 		}
 		/// <summary>
 		/// The style mask in the scale info must match chartStyles after every change.
@@ -588,7 +590,7 @@ namespace DravoTec.WinForms
 				chartStyles |= styles;
 			else
 				chartStyles &= ~styles;
-			of.m_chartStyleMask = chartStyles;
+			scaleInfo.m_chartStyleMask = chartStyles;
 		}
 
 		internal bool HasChartStyle(ChartStyles styles) {return ((chartStyles & styles) != 0 ? true : false);}
@@ -627,7 +629,7 @@ namespace DravoTec.WinForms
 				int start = 0;
 				count = 1;
 				first = -1;
-				while (start < of.m_seriesCount)
+				while (start < scaleInfo.m_seriesCount)
 				{
 					SeriesAttributes attributes = Series[start];
 					IGalleryType galleryType = attributes.GalleryType;

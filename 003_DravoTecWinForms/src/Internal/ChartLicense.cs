@@ -582,14 +582,57 @@ namespace DravoTec.WinForms.Internal
             return ((this.trialDays != 0) && (this.licenseType == 'S'));
         }
 
-        string ILicense.Extra
+        internal string GetExtraData()
         {
-            get { return this.extraData; }
+            return this.extraData;
         }
 
-        bool ILicense.Trial
+        string ILicense.GetExtraValue(string key)
+        {
+            return this.GetExtraField(key);
+        }
+
+        bool ILicense.Expires
         {
             get { return (this.trialDays != 0); }
+        }
+
+        DateTime ILicense.ActivationDate
+        {
+            get { return this.startDate; }
+        }
+
+        internal string GetNagMessage()
+        {
+            return this.message;
+        }
+
+        // The painting and mouse code ask for these under short names: b whether the upgrade
+        // notice covers the chart (clicks go to the upgrade dialog, the bottom notice is not
+        // drawn), d the serial text, f the active flags, o the notice line.
+        internal bool b()
+        {
+            return this.HasPersistedFlag();
+        }
+
+        internal bool b(bool notice)
+        {
+            return this.HasPersistedFlag();
+        }
+
+        internal string d()
+        {
+            return this.ComputeSerial();
+        }
+
+        internal LicenseFlags f()
+        {
+            return this.GetActiveFlags();
+        }
+
+        internal string o()
+        {
+            return this.message;
         }
 
         bool ILicense.Expired

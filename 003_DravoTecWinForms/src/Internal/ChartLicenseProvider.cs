@@ -52,7 +52,7 @@ namespace DravoTec.WinForms.Internal
 			return CurrentLicense;
 		}
 
-		string ILicenseKeySource.a(Type type, string keyName, ref LicenseFlags flags)
+		string ILicenseKeySource.GetLicenseKey(Type type, string keyName, ref LicenseFlags flags)
 		{
 			string name = LicenseHelper.GetResourceString(type, "License.txt");
 			return ChartLicenseProvider.ReadLicenseFromRegistry(name, keyName, type, ref flags);
