@@ -206,14 +206,14 @@ namespace LorriRa
                 Gamma_Mean = ProLib.UBS.calc_Gamma_Percentile(k_star, theta_star, 0.95);
                 Gamma_99 = ProLib.UBS.calc_Gamma_Percentile(k_star, theta_star, 0.99);
 
-                double[] apggawh = ProLib.GAM.calc_Wilson_Hilferty_Approximate_Gamma_Rightsided_UPL(index4, ConfCoef, Data_Array);
-                double[] apggahw = ProLib.GAM.calc_Hawkins_Wixley_Approximate_Gamma_Rightsided_UPL(index4, ConfCoef, Data_Array);
-                double[] apggawhUTL = ProLib.GAM.calc_Wilson_Hilferty_Approximate_Gamma_Rightsided_UTL(index4, ConfCoef, Coverage, Data_Array);
-                double[] apggahwUTL = ProLib.GAM.calc_Hawkins_Wixley_Approximate_Gamma_Rightsided_UTL(index4, ConfCoef, Coverage, Data_Array);
-                double[] apggawhmeanpred = ProLib.GAM.calc_Wilson_Hilferty_Approximate_Gamma_Rightsided_Next_K_Prediction_Limits(index4, next_k, ConfCoef, Data_Array);
-                double[] apggahwmeanpred = ProLib.GAM.calc_Hawkins_Wixley_Approximate_Gamma_Rightsided_Next_K_Prediction_Limits(index4, next_k, ConfCoef, Data_Array);
-                double[] apggahwUSL = ProLib.GAM.calc_Hawkins_Wixley_Gamma_USL(index4, ConfCoef, Data_Array);
-                double[] apggawhUSL = ProLib.GAM.calc_Wilson_Hilferty_Gamma_USL(index4, ConfCoef, Data_Array);
+                double apggawh = ProLib.GAM.calc_Wilson_Hilferty_Approximate_Gamma_Rightsided_UPL(index4, ConfCoef, Data_Array);
+                double apggahw = ProLib.GAM.calc_Hawkins_Wixley_Approximate_Gamma_Rightsided_UPL(index4, ConfCoef, Data_Array);
+                double apggawhUTL = ProLib.GAM.calc_Wilson_Hilferty_Approximate_Gamma_Rightsided_UTL(index4, ConfCoef, Coverage, Data_Array);
+                double apggahwUTL = ProLib.GAM.calc_Hawkins_Wixley_Approximate_Gamma_Rightsided_UTL(index4, ConfCoef, Coverage, Data_Array);
+                double apggawhmeanpred = ProLib.GAM.calc_Wilson_Hilferty_Approximate_Gamma_Rightsided_Next_K_Prediction_Limits(index4, next_k, ConfCoef, Data_Array);
+                double apggahwmeanpred = ProLib.GAM.calc_Hawkins_Wixley_Approximate_Gamma_Rightsided_Next_K_Prediction_Limits(index4, next_k, ConfCoef, Data_Array);
+                double apggahwUSL = ProLib.GAM.calc_Hawkins_Wixley_Gamma_USL(index4, ConfCoef, Data_Array);
+                double apggawhUSL = ProLib.GAM.calc_Wilson_Hilferty_Gamma_USL(index4, ConfCoef, Data_Array);
             }
 
             Boolean isGammaFlag = ProLib.Test.is_Gamma_Distribution(index4, Data_Array);

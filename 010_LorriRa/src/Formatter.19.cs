@@ -285,7 +285,7 @@ namespace LorriRa
             int nd_Order = UBS.calc_ND_Order(n, T2);
 
             int n_Minimum_UTL = UTL.calc_Minimum_UTL_Sample_Size_Largest_Value(n, Coverage, ConfCoef);
-            bool Achieved_UTL = UBS.calc_UTL_Achieve(n, Coverage, ConfCoef);
+            double Achieved_UTL = UBS.calc_UTL_Achieve(n, Coverage, ConfCoef);
             double AchievedCC = double.NaN;
             int n_Min_Sample_Exceedance = UTL.calc_Minimum_UTL_Sample_Size_Largest_Value(n, Coverage, ConfCoef);
             int ORDR = 0;

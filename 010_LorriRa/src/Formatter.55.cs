@@ -83,7 +83,7 @@ namespace LorriRa
             int distinct_ND = Calc.Distinct_Count(ND_Array.Length, ND_Array);
 
             //Data and Statistic Information
-            Test.is_Left_Censored_Dataset(Total, ROS_DataArray, ROS_CensoredArray);
+            ProLib.Test.is_Left_Censored_Dataset(Total, ROS_DataArray, ROS_CensoredArray);
 
             //Detects Information
             double Observed_Min = GStat.calc_Minimum(Observed_Count, Observed_Array);
@@ -104,7 +104,7 @@ namespace LorriRa
 
             // The log statistics below, and the log DL/2 block further on, are computed only when
             // this test passes. Otherwise their values stay NaN and the log rows are not printed.
-            bool b_LogTransformable = Test.is_Log_Transformable(Total, ROS_DataArray);
+            bool b_LogTransformable = ProLib.Test.is_Log_Transformable(Total, ROS_DataArray);
 
             if (b_LogTransformable)
             {
@@ -177,11 +177,11 @@ namespace LorriRa
                 Mean_DLOver2_Log = GStat.calc_Mean(Total, Log_DLOver2Array);
                 SD_DLOver2_Log = GStat.calc_Standard_Deviation(Total, Mean_DLOver2_Log, Log_DLOver2Array);
 
-                Test.get_Calc_Log_DL2_UCL_Info_String(Total, ConfCoef, ROS_DataArray, ROS_CensoredArray);
+                ProLib.Test.get_Calc_Log_DL2_UCL_Info_String(Total, ConfCoef, ROS_DataArray, ROS_CensoredArray);
 
                 // The H-statistic UCL is computed only when this test allows it. Otherwise NaN is
                 // kept and printed as is.
-                if (Test.can_Calc_Log_DL_Over_2_H_Stat_UCL_For_Data(Total, ConfCoef, ROS_DataArray, ROS_CensoredArray))
+                if (ProLib.Test.can_Calc_Log_DL_Over_2_H_Stat_UCL_For_Data(Total, ConfCoef, ROS_DataArray, ROS_CensoredArray))
                 {
                     H_UCL_DLOver2_Log = UCL.calc_Log_DL_Over_2_H_Stat_UCL(Total, ConfCoef, ROS_DataArray, ROS_CensoredArray);
                 }
@@ -220,13 +220,13 @@ namespace LorriRa
             //Determine suggested UCL to use.
             bool b_Normal = false, b_Can_Use_EPA_t = false, b_Use_Default_UCL = false;
 
-            bool b_Gamma = Test.is_Gamma_Distribution(Observed_Count, Observed_Array);
-            bool b_Approx_Gamma = Test.is_Approximate_Gamma_Distribution(Observed_Count, Observed_Array);
+            bool b_Gamma = ProLib.Test.is_Gamma_Distribution(Observed_Count, Observed_Array);
+            bool b_Approx_Gamma = ProLib.Test.is_Approximate_Gamma_Distribution(Observed_Count, Observed_Array);
 
             // Both lognormal tests read Log_Observed_Array, which is set only when the data are
             // log-transformable and is otherwise null.
-            bool b_Log_Dist = Test.is_Log_Distribution(Observed_Count, 0.90, Log_Observed_Array);
-            bool b_Approx_Log_Dist = Test.is_Approximate_Log_Distribution(Observed_Count, 0.90, Log_Observed_Array);
+            bool b_Log_Dist = ProLib.Test.is_Log_Distribution(Observed_Count, 0.90, Log_Observed_Array);
+            bool b_Approx_Log_Dist = ProLib.Test.is_Approximate_Log_Distribution(Observed_Count, 0.90, Log_Observed_Array);
 
             string[] UCLRecArray1 = new string[3];
             string[] UCLRecArray2 = new string[3];

@@ -283,7 +283,7 @@ namespace LorriRa
                         LogMessage.LogError(varNames[ivar] + "contains only one value - no Histogram will be produced.");
                         return;
                     }
-                    if (Test.All_Values_Same(darrLength, darrData))
+                    if (ProLib.Test.All_Values_Same(darrLength, darrData))
                     {
                         LogMessage.LogError("All values are the same - no Histogram will be produced for " +
                                             varNames[ivar]);
