@@ -126,7 +126,8 @@ namespace SysaVo.WebForms.Internal
 				long ticks;
 				if (!long.TryParse(parts[0], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out ticks))
 					return null;
-				lastModified = new DateTime(ticks);
+				// Stored in UTC; HTTP caching compares it with the local clock.
+				lastModified = new DateTime(ticks, DateTimeKind.Utc).ToLocalTime();
 				List<ResourceReference> result = new List<ResourceReference>();
 				for (int i = 1; i < parts.Length; i++)
 				{

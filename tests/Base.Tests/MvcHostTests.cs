@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Web;
+using System.Web.Mvc;
+using System.Web.Routing;
+using SysaVo.MVC;
+using SysaVo.WebForms.Internal;
+using Xunit;
+
+namespace Base.Tests
+{
+    // The MVC job (011): InstallRedirectRoutes sends "sysavo/<name>.axd" to the controller that
+    // dispatches to 012's registered handlers. The request runs in-process (no web server): the
+    // combined script URL that WebResourceManager builds for one of MVCHelper's own scripts is
+    // routed, the controller is made by the route's factory and executed, and the response must
+    // be that script.
+    public class MvcHostTests
+    {
+        // Outside a hosted application the request cannot work out its application-relative path,
+        // so routing is given it directly.
+        class AppRequest : HttpRequestWrapper
+        {
+            readonly string path;
+            public AppRequest(HttpRequest request, string path) : base(request) { this.path = path; }
+            public override string AppRelativeCurrentExecutionFilePath => path;
+            public override string PathInfo => string.Empty;
+        }
+
+        class AppContext : HttpContextWrapper
+        {
+            readonly HttpRequestBase request;
+            public AppContext(HttpContext context, string path) : base(context) { request = new AppRequest(context.Request, path); }
+            public override HttpRequestBase Request => request;
+        }
+
+        [Fact]
+        public void Resource_url_is_served_through_the_mvc_route()
+        {
+            var routes = new RouteCollection { RouteExistingFiles = true };
+            MVCHelper.InstallRedirectRoutes(routes);
+            // Handlers are registered by type name, as DispatcherHttpHandler does from its
+            // configuration.
+            Type.GetType("SysaVo.WebForms.Internal.ResourceHttpHandler, SysaVo.WebForms.Internal", true)
+                .InvokeMember("Register", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static, null, null, null);
+
+            var manager = new WebResourceManager();
+            manager.Scripts.AddReference(new WebResourceManager.DynamicReference(typeof(MVCHelper), "MicrosoftAjaxTimer"));
+            string url = manager.Scripts.GetUrl(null);
+            Assert.StartsWith("~/sysavo/GetResource.axd?id=", url);
+
+            int q = url.IndexOf('?');
+            var output = new StringWriter();
+            var context = new HttpContext(new HttpRequest("GetResource.axd", "http://localhost/" + url.Substring(2, q - 2), url.Substring(q + 1)), new HttpResponse(output));
+            HttpContext.Current = context;
+            try
+            {
+                var wrapper = new AppContext(context, url.Substring(0, q));
+                RouteData route = routes.GetRouteData(wrapper);
+                Assert.Equal("GetResource", route.Values["action"]);
+                var requestContext = new RequestContext(wrapper, route);
+                Assert.IsType<MvcRouteHandler>(route.RouteHandler);
+                IController controller = new SysaVoControllerFactory().CreateController(requestContext, (string)route.Values["controller"]);
+                controller.Execute(requestContext);
+                context.Response.Flush();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+
+            string body = output.ToString();
+            Assert.Contains("Sys.UI._Timer", body);                           // MicrosoftAjaxTimer.js
+            Assert.EndsWith("Sys.Application.notifyScriptLoaded(); }\n", body);
+        }
+    }
+}
