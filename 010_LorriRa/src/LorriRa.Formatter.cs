@@ -352,18 +352,18 @@ namespace LorriRa
                     if (Confidence_Band_Bool)
                     {
                         REG.Fit_Lower_Limit_For_Confidence_Band(n, E1_X, E1_Y, E2_X, E2_Y, E1_X, E1_Y, E2_X, E2_Y, New_MSE, W, X_New_Vec, out double[] X_P_Array_1, out double[] Y_P_Array_1, out bool LCL_Flag_Bool);
-                        gr.draw_Curved_Line(New_Graph.Chart1, X_P_Array_1, Y_P_Array_1, Color.Green, bAlign: true, ("              LCL"));
+                        gr.draw_Curved_Line(New_Graph.Chart1, X_P_Array_1, Y_P_Array_1, Color.Green, put_label: true, ("              LCL"));
 
                         REG.Fit_Upper_Limit_For_Confidence_Band(n, E1_X, E1_Y, E2_X, E2_Y, E1_X, E1_Y, E2_X, E2_Y, New_MSE, W, X_New_Vec, out double[] X_P_Array_2, out double[] Y_P_Array_2, out bool UCL_Flag_Bool);
-                        gr.draw_Curved_Line(New_Graph.Chart1, X_P_Array_2, Y_P_Array_2, Color.Green, bAlign: true, ("UCL              "));
+                        gr.draw_Curved_Line(New_Graph.Chart1, X_P_Array_2, Y_P_Array_2, Color.Green, put_label: true, ("UCL              "));
                     }
                     if (Prediction_Band_Bool)
                     {
                         REG.Fit_Lower_Limit_For_Prediction_Band(n, E1_X, E1_Y, E2_X, E2_Y, E1_X, E1_Y, E2_X, E2_Y, New_MSE, W, X_New_Vec, out double[] X_P_Array_1, out double[] Y_P_Array_1, out bool LPL_Flag_Bool);
-                        gr.draw_Curved_Line(New_Graph.Chart1, X_P_Array_1, Y_P_Array_1, Color.Red, bAlign: true, ("              LPL"));
+                        gr.draw_Curved_Line(New_Graph.Chart1, X_P_Array_1, Y_P_Array_1, Color.Red, put_label: true, ("              LPL"));
 
                         REG.Fit_Upper_Limit_For_Prediction_Band(n, E1_X, E1_Y, E2_X, E2_Y, E1_X, E1_Y, E2_X, E2_Y, New_MSE, W, X_New_Vec, out double[] X_P_Array_2, out double[] Y_P_Array_2, out bool UPL_Flag_Bool);
-                        gr.draw_Curved_Line(New_Graph.Chart1, X_P_Array_2, Y_P_Array_2, Color.Red, bAlign: true, ("UPL            "));
+                        gr.draw_Curved_Line(New_Graph.Chart1, X_P_Array_2, Y_P_Array_2, Color.Red, put_label: true, ("UPL            "));
                     }
                 }
                 else
