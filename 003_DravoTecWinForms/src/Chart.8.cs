@@ -555,7 +555,7 @@ namespace DravoTec.WinForms
          {
             IAdornment border = frame.Border;
             transparent = border == null
-               || (border.Flags & BorderAdornmentFlag.TransparentBackground) != 0;
+               || (border.Flags & AdornmentFlags.TransparentBackground) != 0;
          }
 
          SetStyle(ControlStyles.OptimizedDoubleBuffer, transparent);
@@ -591,14 +591,14 @@ namespace DravoTec.WinForms
          this.scaleInfo.RefreshAll();
          this.scaleInfo.m_pendingUpdates &= ~(RepaintFlags.SetupLayout | RepaintFlags.Layout);
 
-         LayoutFlag flags = LayoutFlag.Interactive;
+         LayoutFlag flags = Internal.LayoutFlag.Interactive;
 
          if (layoutManager.HasPersistedFlag()){
-            flags |= LayoutFlag.IgnoreBars;
+            flags |= Internal.LayoutFlag.IgnoreBars;
          }
 
          if (fullLayout)
-            flags |= LayoutFlag.FullLayout;
+            flags |= Internal.LayoutFlag.FullLayout;
 
          frame.RecalcLayout(g, flags);
       }

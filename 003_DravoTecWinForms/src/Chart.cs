@@ -203,6 +203,7 @@ namespace DravoTec.WinForms
 		private ChartSurface canvas;
 		private ChartScaleInfo scaleInfo;
 		private bool zoomEnabled;
+		private GalleryPaintMark currentPaintMark;
 
 		#endregion
 
@@ -517,7 +518,7 @@ namespace DravoTec.WinForms
 			mark.m_wPaintBar = paintBar;
 			mark.m_gx = gx;
 
-			og = mark;
+			currentPaintMark = mark;
 			int paintedCount;
 			mark.PaintGallery(frame, paintBar, out paintedCount);
 			if (mark.m_fullPaint)

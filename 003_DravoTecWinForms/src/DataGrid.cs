@@ -2613,7 +2613,7 @@ namespace DravoTec.WinForms
 		/// column for a series-wide or point-wide highlight. Global mode changes are only
 		/// forwarded.
 		/// </summary>
-		void HighlightOwner.a(object sender, HighlightEventArgs args)
+		void HighlightOwner.HandleHighlight(object sender, HighlightEventArgs args)
 		{
 			IHighlightResolver resolver;
 			SeriesPointInfo pt;

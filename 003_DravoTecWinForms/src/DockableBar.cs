@@ -124,7 +124,7 @@ namespace DravoTec.WinForms
 
         protected IGraphicsEx CreateGraphics()
         {
-            return new Internal.GraphicsEx(this.host.CreateGraphics());
+            return new GraphicsEx(this.host.CreateGraphics());
         }
 
         protected internal Control Control

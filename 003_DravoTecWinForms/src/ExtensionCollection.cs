@@ -353,7 +353,7 @@ namespace DravoTec.WinForms
 		{
 			if (ExtensionCollection.RequiresSeriesFlag(extension))
 			{
-				chart.InternalFlag |= ChartInternalFlags.HasExtensions2;
+				chart.InternalFlag |= ChartState.HasExtensions2;
 			}
 		}
 
@@ -361,7 +361,7 @@ namespace DravoTec.WinForms
 		{
 			if (chart != null)
 			{
-				chart.InternalFlag &= ~ChartInternalFlags.HasExtensions2;
+				chart.InternalFlag &= ~ChartState.HasExtensions2;
 				// The flag is cleared first and then set again if any remaining extension still
 				// needs it. This keeps it correct after removals.
 				foreach (object obj in this.MainList)
@@ -369,7 +369,7 @@ namespace DravoTec.WinForms
 					var extensionX = obj as IExtensionX;
 					if (extensionX != null && ExtensionCollection.RequiresSeriesFlag(extensionX))
 					{
-						chart.InternalFlag |= ChartInternalFlags.HasExtensions2;
+						chart.InternalFlag |= ChartState.HasExtensions2;
 						return;
 					}
 				}

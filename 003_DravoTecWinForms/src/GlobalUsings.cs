@@ -1,7 +1,8 @@
 // The base library (012) declares these types in SysaVo.WebForms(.Internal); the chart writes them
 // as DravoTec.WinForms.Internal.X. One alias per type joins the names. This file also covers the
 // adornment sources (004), which compile into this assembly.
-// IPersistable and IPersistBase are not aliased: the chart has its own (DravoTec.WinForms.Internal).
+// IPersistable, IPersistBase, ILinkHost and IPaintDCHost are not aliased: the chart has its own
+// (DravoTec.WinForms.Internal), written against its UI objects rather than 012's web hot spots.
 global using Command = SysaVo.WebForms.Command;
 global using CommandStyles = SysaVo.WebForms.CommandStyles;
 global using CommandEventHandler = SysaVo.WebForms.Internal.CommandEventHandler;
@@ -14,6 +15,7 @@ global using CommandStates = SysaVo.WebForms.Internal.CommandStates;
 global using CommandsEventArgs = SysaVo.WebForms.Internal.CommandsEventArgs;
 global using DrawItemCmdEventArgs = SysaVo.WebForms.Internal.DrawItemCmdEventArgs;
 global using DrawItemCmdEventHandler = SysaVo.WebForms.Internal.DrawItemCmdEventHandler;
+global using GraphicsEx = SysaVo.WebForms.Internal.GraphicsEx;
 global using DrawItemCmdState = SysaVo.WebForms.Internal.DrawItemCmdState;
 global using HiliteFlags = SysaVo.WebForms.Internal.HiliteFlags;
 global using ICommand = SysaVo.WebForms.Internal.ICommand;
@@ -23,10 +25,8 @@ global using ICommandUI = SysaVo.WebForms.Internal.ICommandUI;
 global using IGraphicsEx = SysaVo.WebForms.Internal.IGraphicsEx;
 global using ILicense = SysaVo.WebForms.Internal.ILicense;
 global using ILink = SysaVo.WebForms.Internal.ILink;
-global using ILinkHost = SysaVo.WebForms.Internal.ILinkHost;
 global using IListPersist = SysaVo.WebForms.Internal.IListPersist;
 global using ImageAttributes = SysaVo.WebForms.Internal.ImageAttributes;
-global using IPaintDCHost = SysaVo.WebForms.Internal.IPaintDCHost;
 global using IPainter = SysaVo.WebForms.Internal.IPainter;
 global using ISubCommandList = SysaVo.WebForms.Internal.ISubCommandList;
 global using IToolBar = SysaVo.WebForms.Internal.IToolBar;

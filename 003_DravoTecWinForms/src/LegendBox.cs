@@ -303,7 +303,7 @@ namespace DravoTec.WinForms {
 		}
 		#endregion
 		#region HighlightOwner
-		void HighlightOwner.a (object sender, HighlightEventArgs e) {
+		void HighlightOwner.HandleHighlight (object sender, HighlightEventArgs e) {
 			HighlightModes mode = e.Mode;
 			if ((mode & HighlightModes.GlobalChange) != 0) {
 				highlight.SetHighlightMode (mode);

@@ -89,7 +89,7 @@ namespace DravoTec.WinForms.Adornments
 		/// <param name="clrExternal"></param>
 		public void Draw(Graphics g, Rectangle r, Color clrExternal)
 		{
-			DravoTec.WinForms.Internal.GraphicsEx gx = new DravoTec.WinForms.Internal.GraphicsEx(g);
+			GraphicsEx gx = new GraphicsEx(g);
 			AdornmentInfo info = new AdornmentInfo();
 			info.clrExternal = clrExternal;
 

@@ -21,6 +21,7 @@ namespace DravoTec.WinForms.Internal
         Invisisble = 0x400,
         RedrawOnUpdate = 0x800,
         MaskExternal = 0x1000,
-        AdvancedDib = 0x2000
+        AdvancedDib = 0x2000,
+        TransparentBackground = 0x4000
     }
 }

@@ -22,6 +22,7 @@ namespace DravoTec.WinForms.Internal
         g = 0x1000,
         i = 0x2000,
         k = 0x4000,
-        m = 0x8000
+        m = 0x8000,
+        HasExtensions2 = 0x10000
     }
 }

@@ -7,6 +7,6 @@ namespace DravoTec.WinForms.Internal
 {
     public interface HighlightOwner
     {
-        void a(object sender, HighlightEventArgs args);
+        void HandleHighlight(object sender, HighlightEventArgs args);
     }
 }

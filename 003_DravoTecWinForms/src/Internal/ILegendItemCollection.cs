@@ -5,7 +5,7 @@ using DravoTec.WinForms.Internal.Highlight;
 
 namespace DravoTec.WinForms.Internal
 {
-    public interface ILegendItemCollection
+    public interface ILegendItemCollection : ILegendBoxItemCollection
     {
         bool ShowInLegend { get; }
         int CountVisible();

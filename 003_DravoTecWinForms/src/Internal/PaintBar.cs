@@ -4,30 +4,34 @@ using System.Drawing;
 
 namespace DravoTec.WinForms.Internal
 {
+    /// <summary>
+    /// What a paint call covers. The code reads some bits by number: Background is 4, InFrame 128
+    /// (painted from the frame origin), Pass2 256 (the off-screen pass) and InsideBar 512.
+    /// </summary>
     [Flags]
     public enum PaintBar : long
     {
         Client = 1L << 0,
-        Background = 1L << 1,
-        PaintDataLabels = 1L << 2,
-        PaintGrid = 1L << 3,
-        BuiltinBorder = 1L << 4,
-        Border = 1L << 5,
-        Adornment = 1L << 6,
-        UsePlotLogicalPos = 1L << 7,
-        UseBarRectangle = 1L << 8,
-        AllClipping = 1L << 9,
-        MustPaintClient = 1L << 10,
-        NoBorder = 1L << 11,
-        InFrame = 1L << 12,
-        Offset = 1L << 13,
-        NoClip = 1L << 14,
-        Pass2 = 1L << 15,
-        Antialias = 1L << 16,
-        Transparent = 1L << 17,
-        Print = 1L << 18,
-        Frame = 1L << 19,
-        InsideBar = 1L << 20,
+        Border = 1L << 1,
+        Background = 1L << 2,
+        BuiltinBorder = 1L << 3,
+        Adornment = 1L << 4,
+        Offset = 1L << 5,
+        NoClip = 1L << 6,
+        InFrame = 1L << 7,
+        Pass2 = 1L << 8,
+        InsideBar = 1L << 9,
+        PaintDataLabels = 1L << 10,
+        PaintGrid = 1L << 11,
+        UsePlotLogicalPos = 1L << 12,
+        UseBarRectangle = 1L << 13,
+        AllClipping = 1L << 14,
+        MustPaintClient = 1L << 15,
+        NoBorder = 1L << 16,
+        Antialias = 1L << 17,
+        Transparent = 1L << 18,
+        Print = 1L << 19,
+        Frame = 1L << 20,
         RenderAll = 1L << 21,
         RenderMask = 1L << 22,
         RenderFull = 1L << 23,

@@ -17,6 +17,7 @@ namespace DravoTec.WinForms.Internal.Highlight
         HighlightState GetState(HighlightType type, object index);
         Highlightable CanHighlight(HighlightType type, object index);
         HighlightModes Mode { get; }
+        bool Enabled { get; }
         void ApplyHighlight(AttributesBase a);
         void Ignore(IHighlightSource source);
         IUIObject GetUIObject(HighlightEventArgs e);
