@@ -64,7 +64,7 @@ namespace DravoTec.WinForms {
                 drawText = m_udtLabels;
             }
 
-            if (m_labelAdornment == null
+            if (m_pointLabelOrganizer == null
                 && (m_dwTypeProp & DravoTec.WinForms.Internal.GalleryProp.Marker) != 0
                 && m_attributesThis.markerShape != MarkerShape.None) {
                 // This moves the label clear of the marker along the label's own rotation.
@@ -135,7 +135,7 @@ namespace DravoTec.WinForms {
         public override void PaintPointLabel(DravoTec.WinForms.Internal.DrawText drawText, string text, System.Drawing.Point position) {
             // An adornment takes over all label painting. It receives the marker clearance
             // (markerSize + 1, or 0 without a marker).
-            if (m_labelAdornment != null) {
+            if (m_pointLabelOrganizer != null) {
                 int markerOffset;
                 if ((m_dwTypeProp & DravoTec.WinForms.Internal.GalleryProp.Marker) != 0
                     && m_attributesThis.markerShape != MarkerShape.None) {
@@ -143,7 +143,7 @@ namespace DravoTec.WinForms {
                 } else {
                     markerOffset = 0;
                 }
-                m_labelAdornment.PaintLabel(drawText, text, position, markerOffset, m_labelFont, m_labelBackBrush, m_labelBorderPen);
+                m_pointLabelOrganizer.AddLabel(drawText, text, position, markerOffset, m_labelFont, m_labelBackBrush, m_labelBorderPen);
                 return;
             }
 

@@ -10,6 +10,8 @@ namespace DravoTec.WinForms
 	internal sealed class ChartScaleInfo : DravoTec.WinForms.Internal.ScaleInfoBase
 	{
 		private const DravoTec.WinForms.Internal.RepaintFlags MarginFlags = DravoTec.WinForms.Internal.RepaintFlags.MarginLeft | DravoTec.WinForms.Internal.RepaintFlags.MarginTop | DravoTec.WinForms.Internal.RepaintFlags.MarginRight | DravoTec.WinForms.Internal.RepaintFlags.MarginBottom;
+		private Chart wb;
+		private DravoTec.WinForms.Internal.RECT wc; // plot-area margins: left, top, right, bottom
 
 		internal ChartScaleInfo(Chart chart)
 		{

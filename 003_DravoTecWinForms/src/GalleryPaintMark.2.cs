@@ -50,7 +50,7 @@ namespace DravoTec.WinForms
 
 			// Points left after scrolling, capped at the number of marks; an inverted X axis
 			// scrolls the other way, so the offset is added.
-			int nPointCount = Math.Min(m_scaleInfo.m_nNumMark, udt.AxisX.Inverted == true ? 
+			int nPointCount = Math.Min(m_scaleInfo.m_nNumMark, m_chart.AxisX.Inverted == true ? 
 					m_scaleInfo.m_pointCount + m_scaleInfo.m_nScrollPos : 
 					m_scaleInfo.m_pointCount - m_scaleInfo.m_nScrollPos);
 
@@ -67,7 +67,7 @@ namespace DravoTec.WinForms
 				m_firstPoint = 0;
 				m_lastPoint = nPointCount-1;
 			}
-			if(udt.AxisX.Inverted)
+			if(m_chart.AxisX.Inverted)
 			{
 				// On an inverted axis the window is pushed towards the end by the points cut off
 				// at the front.
@@ -84,7 +84,7 @@ namespace DravoTec.WinForms
 				m_pointSign = -m_pointSign;
 				// Series order is reversed as well only when nothing is stacked, since stacked
 				// series depend on their drawing order.
-				if (m_attributesThis.stacked == GalleryStacked.None && !m_scaleInfo.m_multiStacked)
+				if (m_attributesThis.stacked == Stacked.No && !m_scaleInfo.m_multiStacked)
 				{
 					m_seriesSign = -m_seriesSign;
 					ChartHelpers.Swap(ref m_firstSeries, ref m_lastSeries);
@@ -96,12 +96,12 @@ namespace DravoTec.WinForms
 			m_nSide = m_seriesSign > 0 ? 0 : m_nSideBySide - 1;
 			m_nThisCluster = GetReqSeries(m_firstSeries);
 
-			if (m_arrCluster != null)
+			if (paneMarks != null)
 			{
-				for (int pane=0; pane < m_arrCluster.Length; pane++)
+				for (int pane=0; pane < paneMarks.Length; pane++)
 				{
-					m_arrCluster[pane].nCluster = m_seriesSign > 0 ? 0 : m_scaleInfo.m_paneInfo[pane].depth - 1;
-					m_arrCluster[pane].nSide = m_seriesSign > 0 ? 0 : m_scaleInfo.m_paneInfo[pane].sideBySide - 1;
+					paneMarks[pane].nCluster = m_seriesSign > 0 ? 0 : m_scaleInfo.m_paneInfo[pane].depth - 1;
+					paneMarks[pane].nSide = m_seriesSign > 0 ? 0 : m_scaleInfo.m_paneInfo[pane].sideBySide - 1;
 				}
 			}
 
@@ -115,13 +115,13 @@ namespace DravoTec.WinForms
 			m_minXPix = m_scaleInfo.m_minXPix;
 			m_maxXPix = m_scaleInfo.m_maxXPix;
 
-			if (udt.AllSeries.PointLabels.Visible == true)
+			if (m_chart.AllSeries.PointLabels.Visible == true)
 			{
-				m_pointLabelOrganizer = udt.AllSeries.PointLabelOrganizer;
+				m_pointLabelOrganizer = m_chart.AllSeries.PointLabelOrganizer;
 				// A disabled organizer is dropped so ReleaseResources does not unregister a mark
 				// that was never registered.
 				if (m_pointLabelOrganizer.Enabled)
-					m_pointLabelOrganizer.RegisterMark();
+					m_pointLabelOrganizer.Reset();
 				else
 					m_pointLabelOrganizer = null;
 			}
@@ -201,7 +201,7 @@ namespace DravoTec.WinForms
             }
             if (m_pointLabelOrganizer != null)
             {
-                m_pointLabelOrganizer.UnregisterMark();
+                m_pointLabelOrganizer.DisposeItems();
                 m_pointLabelOrganizer = null;
             }
 		}
@@ -335,8 +335,8 @@ namespace DravoTec.WinForms
 				// When stacking or gallery varies per series, the precomputed per-series flags are
 				// used instead of first/middle/last by position.
 				if (IsMulti(MultiFlag.Stacked|MultiFlag.Gallery))
-					m_flags |= (PaintMarkFlags)m_scaleInfo.m_arrFlags[m_currentSeries];
-				else if (m_attributesThis.stacked != GalleryStacked.None)
+					m_flags |= (PaintMarkFlags)m_scaleInfo.axes[m_currentSeries];
+				else if (m_attributesThis.stacked != Stacked.No)
 				{
 					if (m_currentSeries == m_firstSeries)
 						m_flags |= PaintMarkFlags.FirstStack;
@@ -386,7 +386,7 @@ namespace DravoTec.WinForms
 			m_xyDist = m_scaleInfo.m_xyDist;
 			if (!m_bUniformSpacing)
 				m_xyDist = m_axisX.GetDistance(m_xyDist, m_currentPoint);
-			else if(m_scaleInfo.m_nRemainder != 0 && (int)(m_currentPoint * udt.AxisX.PixelsPerUnit) + m_xyDist != (int)((m_currentPoint + 1) * udt.AxisX.PixelsPerUnit + 0.5))
+			else if(m_scaleInfo.m_nRemainder != 0 && (int)(m_currentPoint * m_chart.AxisX.PixelsPerUnit) + m_xyDist != (int)((m_currentPoint + 1) * m_chart.AxisX.PixelsPerUnit + 0.5))
 				m_xyDist++;
 			m_xyWidth = m_xyDist*m_attributesThis.volume/100;
 

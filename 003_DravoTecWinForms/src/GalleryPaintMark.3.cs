@@ -41,8 +41,8 @@ namespace DravoTec.WinForms
 							m_nThisCluster = GetReqSeries(m_currentSeries);
 						}
 					}
-					SeriesAttributes seriesAttributes = ud.a(m_currentSeries);
-					if (!seriesAttributes.Visible && (IsMulti(MultiFlag.Visible) || uf != null))
+					SeriesAttributes seriesAttributes = m_chart.GetSeriesAttributes(m_currentSeries);
+					if (!seriesAttributes.Visible && (IsMulti(MultiFlag.Visible) || paneOffsets != null))
 					{
 						done = false;
 					}
@@ -93,7 +93,7 @@ namespace DravoTec.WinForms
 						m_currentSeries += m_seriesSign;
 						visible = uc.IsSeriesVisible(m_currentSeries);
 					}
-					while (m_currentSeries != m_lastSeries && (IsMulti(MultiFlag.Visible) || uf != null) && !visible);
+					while (m_currentSeries != m_lastSeries && (IsMulti(MultiFlag.Visible) || paneOffsets != null) && !visible);
 					ComputeSeriesOffsets(series);
 				}
 			}
@@ -111,10 +111,10 @@ namespace DravoTec.WinForms
 			{
 				return;
 			}
-			SeriesAttributes seriesAttributes = ud.a(series);
+			SeriesAttributes seriesAttributes = m_chart.GetSeriesAttributes(series);
 			Gallery gallery = seriesAttributes.Gallery;
 			GalleryProp typeProp = seriesAttributes.TypeProp;
-			SeriesAttributes seriesAttributes2 = ud.a(m_currentSeries);
+			SeriesAttributes seriesAttributes2 = m_chart.GetSeriesAttributes(m_currentSeries);
 			Gallery gallery2 = seriesAttributes2.Gallery;
 			GalleryProp typeProp2 = seriesAttributes2.TypeProp;
 			bool newGroup;
@@ -124,12 +124,12 @@ namespace DravoTec.WinForms
 			}
 			else if (m_seriesSign < 0)
 			{
-				bool previousStacked = ud.a(series).Stacked && (typeProp & GalleryProp.Stacked) != 0;
+				bool previousStacked = m_chart.GetSeriesAttributes(series).Stacked && (typeProp & GalleryProp.Stacked) != 0;
 				newGroup = !previousStacked || (typeProp2 & GalleryProp.Stacked) == 0 || gallery != gallery2;
 			}
 			else
 			{
-				bool currentStacked = ud.a(m_currentSeries).Stacked && (typeProp2 & GalleryProp.Stacked) != 0;
+				bool currentStacked = m_chart.GetSeriesAttributes(m_currentSeries).Stacked && (typeProp2 & GalleryProp.Stacked) != 0;
 				newGroup = !currentStacked || (typeProp & GalleryProp.Stacked) == 0 || gallery != gallery2;
 			}
 			// A new stack group restarts the running positive and negative accumulations.
@@ -216,9 +216,9 @@ namespace DravoTec.WinForms
 				ProcessPoints(out scaleY, out index);
 				EndLoop(scaleY, index);
 			}
-			if (uy != null)
+			if (m_pointLabelOrganizer != null)
 			{
-				uy.a(m_gx, m_bConnected);
+				m_pointLabelOrganizer.Draw(m_gx, m_bConnected);
 			}
 			if (!m_fullPaint)
 			{
@@ -339,7 +339,7 @@ namespace DravoTec.WinForms
 			{
 				Point markerPt = m_engine3D.Project(ref m_p3DMarker);
 				PaintMarkerEventArgs ev = new PaintMarkerEventArgs(m_gx.Graphics, m_currentSeries, m_currentPoint, markerPt);
-				ud.OnPrePaintMarker(ev);
+				m_chart.OnPrePaintMarker(ev);
 				// A handled pre-paint event stops the gallery from painting this point.
 				if (ev.Handled)
 				{
@@ -360,7 +360,7 @@ namespace DravoTec.WinForms
 			}
 			if (paintMarker)
 			{
-				ud.OnPaintMarker(new PaintMarkerEventArgs(m_gx.Graphics, m_currentSeries, m_currentPoint, midPt));
+				m_chart.OnPaintMarker(new PaintMarkerEventArgs(m_gx.Graphics, m_currentSeries, m_currentPoint, midPt));
 			}
 		}
 

@@ -113,8 +113,8 @@ namespace DravoTec.WinForms
 			if(m_scaleInfo.m_visibleSeriesCount==0)
 				return;
 
-			if(chart.av())
-				sl = chart.Series;
+			if(m_chart.HasMultiFlags())
+				sl = m_chart.Series;
 
 			if(IsStyle(ChartStyles.Monochrome))
 				color=Color.Black;
@@ -289,7 +289,7 @@ namespace DravoTec.WinForms
 
 			// When the legend shows point names, labels carry no prefix, so no extra width is
 			// added.
-			if(IsLegendBoxVisible())
+			if(LegendVisible)
 				return;
 
 			szExtra=Size.Empty;
@@ -310,14 +310,14 @@ namespace DravoTec.WinForms
 		{
 			// A custom format replaces all built-in label text, including the percentage.
 			if(m_attributesThis.pointLabels.format!=null)
-				return chart.a(m_attributesThis.pointLabels.format, HitType.Point, m_currentSeries, m_currentPoint, 0);
+				return m_chart.GetInfoString(m_attributesThis.pointLabels.format, HitType.Point, m_currentSeries, m_currentPoint, 0);
 
 			StringBuilder sb=labelInfo.m_sb;
 			// The shared builder is cleared and reused for every label, so the returned string
 			// must be taken before the next call.
 			sb.Length=0;
 
-			if(point>=0 && !IsLegendBoxVisible())
+			if(point>=0 && !LegendVisible)
 			{
 				if(labelInfo.m_nLabelCount!=0)
 					sb.Append(labelInfo.m_pLabel[point]);
@@ -351,12 +351,12 @@ namespace DravoTec.WinForms
 
 		void ApplySeriesAttributes(int seriesIndex)
 		{
-			if(chart.av())
+			if(m_chart.HasMultiFlags())
 			{
-				seriesAttributes=defaultAttributes.Clone();
-				if( chart.Series.ApplyAttributesAt(seriesIndex,seriesAttributes) )
+				m_attributesOriginal=m_attribBase.Clone();
+				if( m_chart.Series.ApplyAttributesAt(seriesIndex,m_attributesOriginal) )
 				{
-					m_attributesThis=seriesAttributes;
+					m_attributesThis=m_attributesOriginal;
 					ApplyGalleryProps(m_attributesThis.typeProp);
 				}
 			}
@@ -367,40 +367,40 @@ namespace DravoTec.WinForms
 		{
 			// The old mask is captured before seriesAttributes is replaced, so both masks are
 			// merged below.
-			MultiFlag multiMask=seriesAttributes.multiMask;
+			MultiFlag multiMask=m_attributesOriginal.multiMask;
 			bool applyColors=!IsFlag(AttributesFlags.EachBar);
 
-			if(chart.av())
+			if(m_chart.HasMultiFlags())
 			{
-				seriesAttributes=defaultAttributes.Clone();
+				m_attributesOriginal=m_attribBase.Clone();
 
 				if(applyColors)
 				{
 					int nDim=seriesIndex;
-					if(chart.Series.Count>0)
-						nDim=chart.a(seriesIndex).OriginalPosition;
-					ApplySeriesColors(seriesAttributes,nDim);
+					if(m_chart.Series.Count>0)
+						nDim=m_chart.GetSeriesAttributes(seriesIndex).OriginalPosition;
+					ApplySeriesColors(m_attributesOriginal,nDim);
 				}
 
-				chart.Series.ApplyAttributesAt(seriesIndex,seriesAttributes);
+				m_chart.Series.ApplyAttributesAt(seriesIndex,m_attributesOriginal);
 				// Marker size is stored in logical units and must become physical pixels before
 				// drawing.
-				seriesAttributes.markerSize=(short)m_scaleInfo.LogicalToPhysical(seriesAttributes.markerSize);
+				m_attributesOriginal.markerSize=(short)m_scaleInfo.LogicalToPhysical(m_attributesOriginal.markerSize);
 
-				if( (seriesAttributes.typeProp & GalleryProp.Stacked)==0)
-					seriesAttributes.stacked=Stacked.No;
+				if( (m_attributesOriginal.typeProp & GalleryProp.Stacked)==0)
+					m_attributesOriginal.stacked=Stacked.No;
 			}
 			else
 			{
 				if( (m_flags & PaintMarkFlags.HighlightSeries)!=0)
-					seriesAttributes=defaultAttributes.Clone();
+					m_attributesOriginal=m_attribBase.Clone();
 
 				if(applyColors)
-					ApplySeriesColors(seriesAttributes,seriesIndex);
+					ApplySeriesColors(m_attributesOriginal,seriesIndex);
 			}
 
-			ApplyMonochromeStyle(seriesAttributes);
-			m_attributesThis=seriesAttributes;
+			ApplyMonochromeStyle(m_attributesOriginal);
+			m_attributesThis=m_attributesOriginal;
 			m_attributesThis.seriesIndex=seriesIndex;
 
 			if( (m_flags & PaintMarkFlags.HighlightSeries)!=0)
@@ -410,7 +410,7 @@ namespace DravoTec.WinForms
 			m_axisX=m_attributesThis.axisX;
 			m_axisY=m_attributesThis.axisY;
 
-			seriesMultiMask=multiMask | seriesAttributes.multiMask;
+			seriesMultiMask=multiMask | m_attributesOriginal.multiMask;
 			m_currentSeriesAttributes=seriesIndex;
 		}
 
@@ -457,8 +457,8 @@ namespace DravoTec.WinForms
 		{
 			object pv=null;
 
-			if(chart.av())
-				pv = chart.Series.GetAttributesAt(seriesIndex);
+			if(m_chart.HasMultiFlags())
+				pv = m_chart.Series.GetAttributesAt(seriesIndex);
 
 			if(pv!=null)
 				m_gx.CurrentObject=pv;
@@ -469,8 +469,8 @@ namespace DravoTec.WinForms
 			object pv=null;
 			index = m_scaleInfo.m_data.GetPointIndex(index);
 
-			if(chart.ShouldSerializePoint())
-				pv=chart.Points.a(-1,index);
+			if(m_chart.ShouldSerializePoint())
+				pv=m_chart.Points.a(-1,index);
 			if(pv!=null)
 				m_gx.CurrentObject=pv;
 		}		

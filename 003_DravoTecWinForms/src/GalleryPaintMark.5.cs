@@ -28,7 +28,7 @@ namespace DravoTec.WinForms
 					// The cached brush is reused while mode and colors match the last ones kept in
 					// uq and up; a new brush is made only on a change, which keeps NewBrush
 					// meaning "brush really changed".
-					if (uq != FillMode.Solid || c1 != up)
+					if (uq != FillMode.Solid || c1 != clrFill)
 						br = new SolidBrush(c1);
 					break;
 				case FillMode.Monochrome:
@@ -40,11 +40,11 @@ namespace DravoTec.WinForms
 						c1 = Color.Black;
 						c3 = c2 = Color.White;
 					}
-					if (uq != FillMode.Pattern || c1 != up || c2 != ur || m_attributesThis.pattern != ut)
+					if (uq != FillMode.Pattern || c1 != clrFill || c2 != clrBorder || m_attributesThis.pattern != nHatchStyle)
 						br = CreatePatternBrush(c1,c2);
 					break;
 				case FillMode.Gradient:
-					if (uq != FillMode.Gradient || c1 != up || c2 != ur)
+					if (uq != FillMode.Gradient || c1 != clrFill || c2 != clrBorder)
 						br = CreateGradientBrush(c1,c2,rect,bRaised);
 					break;
 				default:
@@ -62,13 +62,13 @@ namespace DravoTec.WinForms
 			if (m_brushFill != null)
 				m_brushFill.Dispose ();
 			m_brushFill = br;
-			up = c1;
-			ur = c2;
+			clrFill = c1;
+			clrBorder = c2;
 			// uq keeps the mode as set, not the resolved one, so Monochrome is stored as
 			// Monochrome and compared as such on the next call; since the pattern check asks for
 			// Pattern, a Monochrome fill builds a new brush on every call.
 			uq = fillMode;
-			ut = m_attributesThis.pattern;
+			nHatchStyle = m_attributesThis.pattern;
 			m_flags |= PaintMarkFlags.NewBrush;
 		}
 
@@ -94,11 +94,11 @@ namespace DravoTec.WinForms
 				// The pen is rebuilt only when the line settings differ from the cached copy in us
 				// or no pen exists yet; this keeps the pen and the NewPen flag stable across
 				// points with equal borders.
-				if (!ln.Equals(ref us) || m_penBorder == null)		// lines pen have changed
+				if (!ln.Equals(ref line) || m_penBorder == null)		// lines pen have changed
 				{
 					pen = ln.CreatePen();
 					pen.Alignment = PenAlignment.Right; // This prevents from overlapping the fill color when applied on the Border
-					us = ln;
+					line = ln;
 				}
 			}
 			else

@@ -15,7 +15,7 @@ namespace DravoTec.WinForms {
 			m_nAccumulate = (m_dwTypeProp & (DravoTec.WinForms.Internal.GalleryProp.Stacked | DravoTec.WinForms.Internal.GalleryProp.Percentage)) != 0 ? DravoTec.WinForms.Internal.ACCUMFLAG.Accumulate : DravoTec.WinForms.Internal.ACCUMFLAG.Default;
 			// A 100% stack on either this series or the defaults adds per-value percentage
 			// replacement on top of the Stacked/Percentage accumulation.
-			if ((m_attributesThis != null && m_attributesThis.stacked == Stacked.Stacked100) || m_attributesDefault.stacked == Stacked.Stacked100) {
+			if ((m_attributesThis != null && m_attributesThis.stacked == Stacked.Stacked100) || m_attribBase.stacked == Stacked.Stacked100) {
 				m_nAccumulate |= DravoTec.WinForms.Internal.ACCUMFLAG.PerValue | DravoTec.WinForms.Internal.ACCUMFLAG.ReplacePercentage;
 			}
 			if ((m_dwTypeProp & DravoTec.WinForms.Internal.GalleryProp.AcumSeries) != 0) {
@@ -27,7 +27,7 @@ namespace DravoTec.WinForms {
 				m_nAccumulate |= DravoTec.WinForms.Internal.ACCUMFLAG.PerValue;
 			}
 			if (m_modeHighlight != 0) {
-				m_highlightMarker.ConnectedMarkers = m_bSupportsMarkers;
+				m_highlightItemCav.ConnectedMarkers = m_bSupportsMarkers;
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace DravoTec.WinForms {
 			int pixelFrom = axis.ValueToPixel(to);
 			int pixelTo = axis.ValueToPixel(from) - 1;
 			if (axis.IsHorizontal(m_scaleInfo)) {
-				PaintWalls(brush, pixelFrom, pixelTo);
+				DrawBackWall(brush, pixelFrom, pixelTo);
 			} else {
 				DrawWallPolygons(brush, pixelFrom, pixelTo);
 			}

@@ -24,7 +24,7 @@ namespace DravoTec.WinForms {
 			floor[ 1 ].x = ( floor[ 2 ].x = ( wall[ 1 ].x = ( wall[ 2 ].x = right ) ) );
 			Pen pen = new Pen( brush );
 			try {
-				PaneCollection panes = m_scaleInfo.m_bHorizontal ? null : ud.Panes;
+				PaneCollection panes = m_scaleInfo.m_bHorizontal ? null : m_chart.Panes;
 				IEnumerator enumerator = new PaneEnumerator( panes, m_scaleInfo ).GetEnumerator();
 				try {
 					while ( enumerator.MoveNext() ) {
@@ -47,7 +47,7 @@ namespace DravoTec.WinForms {
 			}
 
 		public override int GetReqSeries( int series ) {
-			return ud.GetSeriesAttributes(series).RequiredSeries;
+			return m_chart.GetSeriesAttributes(series).RequiredSeries;
 			}
 
 		public void DrawCenteredText(Font font, string text) {
@@ -107,7 +107,7 @@ namespace DravoTec.WinForms {
 					PaintInfo paintInfo = new PaintInfo();
 					paintInfo.gx = m_gx;
 					paintInfo.adornmentInfo.ptOffset = offset;
-					paintInfo.adornmentInfo.host = ud;
+					paintInfo.adornmentInfo.host = m_chart;
 					paintInfo.paintBar = paintBar;
 					ChartHelpers.a( ref paintInfo, ref rc, adornment, backColor );
 					}
@@ -117,8 +117,8 @@ namespace DravoTec.WinForms {
 		
 		bool LegendVisible {
 			get {
-				if ( ud.ShouldSerializeLegendBox() ) {
-					return ud.LegendBox.Visible;
+				if ( m_chart.ShouldSerializeLegendBox() ) {
+					return m_chart.LegendBox.Visible;
 					}
 				return  false;
 				}
@@ -128,9 +128,9 @@ namespace DravoTec.WinForms {
 			if ( !IsFlag(AttributesFlags.Cluster) || m_scaleInfo.m_nDepth <= 1 || IsStyle(ChartStyles.HideZLabels) ) return null;
 			// Unless the gallery draws its own legend, a visible legend already names the series,
 			// so depth labels are skipped.
-			if ( (uk.typeProp & GalleryProp.CustomLegend) == 0 && LegendVisible ) return null;
+			if ( (m_attribBase.typeProp & GalleryProp.CustomLegend) == 0 && LegendVisible ) return null;
 			ILabelCollection labels = null;
-			if ( ud.HasMultiFlags() ) labels = ud.Series;
+			if ( m_chart.HasMultiFlags() ) labels = m_chart.Series;
 			if ( labels == null || labels.Count == 0 ) return null;
 			return  labels;
 			}
@@ -155,7 +155,7 @@ namespace DravoTec.WinForms {
 			Brush brush = new SolidBrush( GetColorOrDefault(ElementColor.Axis, Color.Empty) );
 			int seriesCount = m_scaleInfo.m_data.Series;
 			for ( int series = 0; series < seriesCount; series++ ) {
-				if ( !ud.GetSeriesAttributes(series).Visible ) continue;
+				if ( !m_chart.GetSeriesAttributes(series).Visible ) continue;
 				string text = labels[series];
 				if ( connected ) position.z = depthStep * series + ChartHelpers.a( depthStep, series, seriesCount );
 				else position.z = depthStep * series + depthStep / 2;
@@ -167,7 +167,7 @@ namespace DravoTec.WinForms {
 			}
 
 		void DrawLoopMarker() {
-			if ( m_scaleInfo.IsPrinting || ud.RealTime.Mode != RealTimeMode.Loop ) return;
+			if ( m_scaleInfo.IsPrinting || m_chart.RealTime.Mode != RealTimeMode.Loop ) return;
 			int headPosition = m_scaleInfo.m_data.RealTimeHeadPosition;
 			// A head position of 0 wraps to the last point; head 5 marks point 4.
 			int point = headPosition != 0 ? headPosition - 1 : m_scaleInfo.m_pointCount - 1;
@@ -181,7 +181,7 @@ namespace DravoTec.WinForms {
 			// points.
 			if ( (m_scaleInfo.m_dwTypeProp & GalleryProp.Centered) == 0 )
 				m_xyIndex += m_scaleInfo.m_xSign * m_scaleInfo.m_xyDist / 2;
-			Pen pen = CreatePen( ud.RealTime.LoopMarker, ElementColor.LightAxis);
+			Pen pen = CreatePen( m_chart.RealTime.LoopMarker, ElementColor.LightAxis);
 			if ( m_scaleInfo.m_bHorizontal ) DrawHorizontalWallLines(pen, m_xyIndex, false);
 			else DrawVerticalWallLines(pen, m_xyIndex, false);
 			pen.Dispose();
@@ -284,7 +284,7 @@ namespace DravoTec.WinForms {
 				}
 			// Borders are drawn at least 3 pixels wide while hit-testing so thin borders can still
 			// be hit; a 1-pixel border becomes 3.
-			m_penBorder = ChartHelpers.a( Color.Black, ( float )Math.Max( 3, ( int )uk.border.width ) );
+			m_penBorder = ChartHelpers.a( Color.Black, ( float )Math.Max( 3, ( int )m_attribBase.border.width ) );
 			m_brushFill = Brushes.Black;
 			m_penMarker = Pens.Black;
 			m_penMarkerLeft = Pens.Black;

@@ -40,7 +40,7 @@ namespace DravoTec.WinForms {
                 if (!IsMulti (DravoTec.WinForms.Internal.MultiFlag.Gallery) && (m_scaleInfo.m_visibleSeriesCount == seriesCount)) {
                     // When every series is visible, the series index follows from the cell index
                     // alone, divided by the number of series each gallery needs.
-                    m_currentSeries = seriesRequired / ul.GetReqSeries ();
+                    m_currentSeries = seriesRequired / m_attributesOriginal.GetReqSeries ();
                 }
                 else {
                     // Otherwise, walk the series in groups of their required size, counting only
@@ -50,7 +50,7 @@ namespace DravoTec.WinForms {
                     int nas = 0;
                     int nvisible = 0;
                     while (nas < seriesCount) {
-                        SeriesAttributes attributes = ud.a (nas);
+                        SeriesAttributes attributes = m_chart.GetSeriesAttributes(nas);
                         if (attributes.Visible) {
                             if (nvisible >= seriesRequired)
                                 break;
@@ -67,12 +67,12 @@ namespace DravoTec.WinForms {
                 if (m_currentSeries >= seriesCount) {
                     return null;
                 }
-                LayoutPane (nh, seriesRequired, (int) ul.volume);
+                LayoutPane (nh, seriesRequired, (int) m_attributesOriginal.volume);
             }
             ApplySeriesAttributes (m_currentSeries);
             SetupPointLabels (true);
-            int gi = ul.galleryIndex;
-            DravoTec.WinForms.Internal.IGalleryType gt = ul.galleryType;
+            int gi = m_attributesOriginal.galleryIndex;
+            DravoTec.WinForms.Internal.IGalleryType gt = m_attributesOriginal.galleryType;
             bool se = false;	// series hit
             DravoTec.WinForms.Internal.IGalleryTypeHitTest ght = gt as DravoTec.WinForms.Internal.IGalleryTypeHitTest;
             DravoTec.WinForms.Internal.IUIObject oi = null; //Object found
@@ -95,7 +95,7 @@ namespace DravoTec.WinForms {
             // A hit reported with no object of its own becomes a point object for the current
             // series and point.
             if (se && oi is null) {
-                var ap = new SeriesPointUIObject (ud, m_currentSeries, m_currentPoint, (m_flags & DravoTec.WinForms.Internal.PaintMarkFlags.InBetween)==0, ux);
+                var ap = new SeriesPointUIObject (m_chart, m_currentSeries, m_currentPoint, (m_flags & DravoTec.WinForms.Internal.PaintMarkFlags.InBetween)==0, ux);
                 oi = ap;
             }
             return oi;
@@ -105,16 +105,16 @@ namespace DravoTec.WinForms {
             System.Drawing.Rectangle[] rects;
             rects = m_scaleInfo.GetMarginsArray ();
             if (axes && !IsStyle (ChartStyles.OnlyChart)) {
-                DravoTec.WinForms.Internal.IUIObject oi = ud.AxesX.a (this, rects, x, y, false);
+                DravoTec.WinForms.Internal.IUIObject oi = m_chart.AxesX.a (this, rects, x, y, false);
                 if (oi is not null)
                     return oi;
-                oi = ud.Panes.a (this, rects, x, y, false);
+                oi = m_chart.Panes.a (this, rects, x, y, false);
                 if (oi is not null)
                     return oi;
             }
             // Titles are checked only when points are not being detected.
-            if (!detectPoints && ud.ShouldSerializeTitles ()) {
-                return ud.Titles.a (this, rects);
+            if (!detectPoints && m_chart.ShouldSerializeTitles ()) {
+                return m_chart.Titles.a (this, rects);
             }
             return null;
         }
@@ -124,17 +124,17 @@ namespace DravoTec.WinForms {
             rects = m_scaleInfo.GetMarginsArray ();
             if (!detect || IsStyle (ChartStyles.OnlyChart))
                 return null;
-            var oi = ud.AxesX.a (this, rects, x, y, true);
+            var oi = m_chart.AxesX.a (this, rects, x, y, true);
             if (oi is not null)
                 return oi;
-            return ud.Panes.a (this, rects, x, y, true);
+            return m_chart.Panes.a (this, rects, x, y, true);
         }
 
         private DravoTec.WinForms.Internal.IUIObject HitTestMarkers (bool detectPoints, int x, int y) {
             DravoTec.WinForms.Internal.IUIObject oi = HitTestPaneAxes (x, y, true);
             if (oi is not null)
                 return oi;
-            GlobalAttributes al = ud.AllSeries;
+            GlobalAttributes al = m_chart.AllSeries;
             var ght = al.GalleryType as DravoTec.WinForms.Internal.IGalleryTypeHitTest;
             if (ght is not null) {
                 if (ght.HitTest (al.GalleryIndex, this, x, y, out oi)) {
@@ -150,7 +150,7 @@ namespace DravoTec.WinForms {
 
             // Stacked data keeps looping after a hit so an upper series can replace a lower one at
             // the same point.
-            va = (uk.stacked != Stacked.No) || m_scaleInfo.m_multiStacked;
+            va = (m_attribBase.stacked != Stacked.No) || m_scaleInfo.m_multiStacked;
             int hitSeries = -1;
             int hitPoint = -1;
             bool savedOnPoint = false;
@@ -242,7 +242,7 @@ namespace DravoTec.WinForms {
                 }
             }
 
-            SeriesPointUIObject ap = new SeriesPointUIObject (ud, hitSeries, hitPoint, onPoint, ux);
+            SeriesPointUIObject ap = new SeriesPointUIObject (m_chart, hitSeries, hitPoint, onPoint, ux);
             System.Drawing.Rectangle r = System.Drawing.Rectangle.Empty;
             if (onPoint) {
                 var pt0 = m_engine3D.Project (ref m_p3DMarker);

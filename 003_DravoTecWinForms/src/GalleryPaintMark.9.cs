@@ -21,7 +21,7 @@ namespace DravoTec.WinForms
 			Point3D [] p;
 			int i;
 
-			if (!m_bUniformDistance)
+			if (!m_bUniformSpacing)
 				width = m_axisX.GetDistance (width, m_currentPoint);
 
 			// The last visible point of a connected gallery has no following point to join, so its

@@ -16,7 +16,7 @@ namespace DravoTec.WinForms {
 			m_gx = gx;
 		}
 		public GalleryPaintMark(Chart c, bool bDetecting, bool bFull) {
-			ud = c;
+			m_chart = c;
 			uc = c;
 			m_culture = uc.Culture;
 			m_scaleInfo = uc.ScaleInfo;
@@ -33,14 +33,14 @@ namespace DravoTec.WinForms {
 				m_modeHighlight = m_highlightManager.Mode;
 				if ((m_modeHighlight & HighlightModes.On) != HighlightModes.None) {
 					IHighlightResolver resolver = m_highlightManager.Resolver;
-					uw = new SeriesPointInfo();
-					if (resolver.CanHighlight(HighlightType.Series, uw) != Highlightable.No) {
+					m_highlightItemCav = new SeriesPointInfo();
+					if (resolver.CanHighlight(HighlightType.Series, m_highlightItemCav) != Highlightable.No) {
 						m_flags |= PaintMarkFlags.HighlightSeries;
-						m_highlightedSeries = uw.Series;
+						m_highlightedSeries = m_highlightItemCav.Series;
 					}
-					if (resolver.CanHighlight(HighlightType.Point, uw) != Highlightable.No)
+					if (resolver.CanHighlight(HighlightType.Point, m_highlightItemCav) != Highlightable.No)
 						m_flags |= PaintMarkFlags.HighlightPoint;
-					if (resolver.CanHighlight(HighlightType.SeriesPoint, uw) != Highlightable.No)
+					if (resolver.CanHighlight(HighlightType.SeriesPoint, m_highlightItemCav) != Highlightable.No)
 						m_flags |= PaintMarkFlags.HighlightMarker;
 				}
 				else
@@ -52,26 +52,26 @@ namespace DravoTec.WinForms {
 			m_nValidated++;
 			if (m_nValidated > 1)
 				return;
-			uk = uc.GlobalAttributes.Clone();
-			ul = m_attributesThis = uk;
+			m_attribBase = uc.GlobalAttributes.Clone();
+			m_attributesOriginal = m_attributesThis = m_attribBase;
 			m_attributesThis.markerSize = (short) m_scaleInfo.LogicalToPhysical(m_attributesThis.markerSize);
-			m_attributesThis.pointLabels.textColor = GetColorOrDefault(ElementColor.Palette, uk.pointLabels.textColor);
-			m_nDepthVal = ud.View3D.Depth;
-			m_rotatedView = ud.View3D.Rotated;
-			m_dwTypeExVal = ud.ExtraStyle;
-			uh = uc.GlobalAttributes.multiMask;
-			m_dwMultiMask = uh;
-			this.ApplyGalleryProps(uk.typeProp);
+			m_attributesThis.pointLabels.textColor = GetColorOrDefault(ElementColor.Palette, m_attribBase.pointLabels.textColor);
+			m_nDepthVal = m_chart.View3D.Depth;
+			m_rotatedView = m_chart.View3D.Rotated;
+			m_dwTypeExVal = m_chart.ExtraStyle;
+			dwMultiMask = uc.GlobalAttributes.multiMask;
+			m_dwMultiMask = dwMultiMask;
+			this.ApplyGalleryProps(m_attribBase.typeProp);
 			// Per-pane marks are allocated only for axis galleries whose panes are serialized;
 			// otherwise uf and ug stay null.
-			uf = (ud.ShouldSerializePanes() && (m_dwTypeProp & GalleryProp.Axis) != 0) ? ud.Panes : null;
-			if (uf != null)
-				ug = new PaneMarkInfo[uf.Count];
+			paneOffsets = (m_chart.ShouldSerializePanes() && (m_dwTypeProp & GalleryProp.Axis) != 0) ? m_chart.Panes : null;
+			if (paneOffsets != null)
+				paneMarks = new PaneMarkInfo[paneOffsets.Count];
 			if ((m_dwTypeProp & GalleryProp.Horz) == 0)
-				uk.flags &= ~AttributesFlags.Horizontal;
+				m_attribBase.flags &= ~AttributesFlags.Horizontal;
 			if ((m_dwTypeProp & GalleryProp.No3D) != 0)
-				uk.flags &= ~AttributesFlags.Bright;
-			Attributes3D a3d = ud.View3D;
+				m_attribBase.flags &= ~AttributesFlags.Bright;
+			Attributes3D a3d = m_chart.View3D;
 			// A gallery that cannot use a rotated view falls back to an enabled but unrotated
 			// renderer built from fresh attributes.
 			if ((m_dwTypeProp & GalleryProp.No3DView) != 0 && m_rotatedView) {
@@ -82,21 +82,21 @@ namespace DravoTec.WinForms {
 			}
 			bool multiGallery = IsMulti(MultiFlag.Gallery);
 			if ((!IsFlag(AttributesFlags.Show3D) && (m_dwTypeProp & GalleryProp.Axis) != 0) || (m_dwTypeProp & GalleryProp.NoCluster) != 0)
-				uk.flags &= ~AttributesFlags.Cluster;
+				m_attribBase.flags &= ~AttributesFlags.Cluster;
 			else if ((m_dwTypeProp & GalleryProp.MustCluster) != 0 && (!multiGallery || (m_dwTypeProp & GalleryProp.Axis) == 0)) {
 				// Clustering is forced on only for unstacked data, and never when the scale
 				// reports multi-stacked series.
-				if ((int) uk.stacked == 0 && !m_scaleInfo.m_multiStacked)
-					uk.flags |= AttributesFlags.Cluster;
+				if ((int) m_attribBase.stacked == 0 && !m_scaleInfo.m_multiStacked)
+					m_attribBase.flags |= AttributesFlags.Cluster;
 			}
 			if (!multiGallery) {
 				if ((m_dwTypeProp & GalleryProp.Stacked) == 0)
-					uk.stacked = Stacked.No;
+					m_attribBase.stacked = Stacked.No;
 				if ((m_dwTypeProp & GalleryProp.AlwaysHorz) != 0)
-					uk.flags |= AttributesFlags.Horizontal;
+					m_attribBase.flags |= AttributesFlags.Horizontal;
 				// Contour is drawn as a top-down 3D view: AngleX 90, no perspective, with 3D and
 				// clustering forced on.
-				if (uk.gallery == Gallery.Contour) {
+				if (m_attribBase.gallery == Gallery.Contour) {
 					a3d = new Attributes3D(null);
 					a3d.Enabled = true;
 					a3d.AngleX = 90;
@@ -104,7 +104,7 @@ namespace DravoTec.WinForms {
 					a3d.Perspective = 0;
 					a3d.Rotated = m_rotatedView = true;
 					m_engine3D = new Renderer3D(a3d);
-					uk.flags |= AttributesFlags.Show3D | AttributesFlags.Cluster;
+					m_attribBase.flags |= AttributesFlags.Show3D | AttributesFlags.Cluster;
 					// The height guard skips the depth recalculation for a zero-height control,
 					// leaving the View3D depth in place.
 					if (m_scaleInfo.m_rcControl.Height != 0)
@@ -114,7 +114,7 @@ namespace DravoTec.WinForms {
 			}
 			// Without 3D, any engine chosen earlier is replaced by the default one. Contour is
 			// unaffected because it sets Show3D above.
-			if ((uk.flags & AttributesFlags.Show3D) == 0) {
+			if ((m_attribBase.flags & AttributesFlags.Show3D) == 0) {
 				m_rotatedView = false;
 				m_engine3D = Renderer3D.CreateDefault();
 			}
@@ -135,24 +135,24 @@ namespace DravoTec.WinForms {
 			if (bFull)
 				this.Apply3DLayout();
 			m_axesStyle = c.AxesStyle;
-			m_axisX = uk.axisX;
-			m_axisY = uk.axisY;
-			uu = (m_axisX.Flags & AxisFlags.NonLinear) == 0;
-			uv = (m_axisX.Flags & AxisFlags.PointAttr) != 0;
+			m_axisX = m_attribBase.axisX;
+			m_axisY = m_attribBase.axisY;
+			m_bUniformSpacing = (m_axisX.Flags & AxisFlags.NonLinear) == 0;
+			m_hasAxisAttributes = (m_axisX.Flags & AxisFlags.PointAttr) != 0;
 		}
 		bool TryGetValidationError(bool A_0, out string A_1) {
 			A_1 = null;
-			if (ud.HasLicenseError) {
+			if (m_chart.HasLicenseError) {
 				if (A_0) {
 					string bstr;
-					string key = ud.GetLicenseStatus(out bstr);
+					string key = m_chart.GetLicenseStatus(out bstr);
 					A_1 = uc.GetStringFromTable(key);
 					if (bstr != null)
 						A_1 = String.Format(m_culture, A_1, bstr);
 				}
 				return false;
 			}
-			if (ud.IsSerializing || m_scaleInfo.m_seriesCount == 0 || m_scaleInfo.m_pointCount == 0) {
+			if (m_chart.IsSerializing || m_scaleInfo.m_seriesCount == 0 || m_scaleInfo.m_pointCount == 0) {
 				if (A_0)
 					A_1 = uc.GetStringFromTable("NoData");
 				return false;
@@ -196,9 +196,9 @@ namespace DravoTec.WinForms {
 			// Paint resources are only set up for valid data. The matching ReleaseResources below
 			// runs only when this returned true.
 			bool initialized = needMark ? this.InitializePaint(plotArea) : false;
-			string licenseText = ud.License.o();
+			string licenseText = m_chart.License.o();
 			CustomPaintEventArgs preArgs = new CustomPaintEventArgs(m_gx.Graphics, m_scaleInfo.m_rcControl.Width, m_scaleInfo.m_rcControl.Height);
-			ud.OnPrePaint(preArgs);
+			m_chart.OnPrePaint(preArgs);
 			if (!preArgs.Handled) {
 				if (needMark) {
 					axisPaintFlag = PaintAxesBefore(isBright, plotArea, wPaintBar);
@@ -211,8 +211,8 @@ namespace DravoTec.WinForms {
 					else
 						this.PaintLabels();
 				}
-				else if (ud.CanDrawGraphics(m_gx) && !ud.License.b()) {
-					this.DrawCenteredText(ud.Font, strError);
+				else if (m_chart.CanDrawGraphics(m_gx) && !m_chart.License.b()) {
+					this.DrawCenteredText(m_chart.Font, strError);
 					// Clearing the licence text keeps the bottom notice from being drawn over the
 					// centred error message.
 					licenseText = null;
@@ -224,8 +224,8 @@ namespace DravoTec.WinForms {
 				this.ReleaseResources();
 			// PostPaint is always raised, even when a PrePaint handler set Handled or drawing
 			// failed validation.
-			ud.OnPostPaint(preArgs);
-			if (licenseText != null && !ud.License.b(true)) {
+			m_chart.OnPostPaint(preArgs);
+			if (licenseText != null && !m_chart.License.b(true)) {
 				Font font = ((IAmbientDisplay) uc).AmbientFont;
 				using (Brush brush = new SolidBrush(((IAmbientDisplay) uc).GetElementColor(ElementColor.BorderLine)))
 				{
@@ -246,8 +246,8 @@ namespace DravoTec.WinForms {
 					m_gx.CurrentObject = oCurrentObject;
 				}
 			}
-			if ((ud.License.f() & LicenseFlags.z) != 0)
-				DrawWatermark(m_gx, ud, 0f);
+			if ((m_chart.License.f() & LicenseFlags.z) != 0)
+				DrawWatermark(m_gx, m_chart, 0f);
 		}
 		AxisPaint PaintAxesBefore(bool is3D, bool plotArea, PaintBar wPaintBar) {
 			AxisPaint axisPaintFlag;
@@ -257,8 +257,8 @@ namespace DravoTec.WinForms {
 			}
 			else
 			{
-				ud.Panes.a(this, ud.PlotAreaBackground, !uj);
-				ud.AxesX.a(this);
+				m_chart.Panes.a(this, m_chart.PlotAreaBackground, !uj);
+				m_chart.AxesX.a(this);
 				// In contour mode the panes get only the Before pass, and the full axis passes go
 				// to the X axes alone.
 				AxisPaint axisPaintFlag_0 = (uj ? AxisPaint.Before : (AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before));
@@ -277,17 +277,17 @@ namespace DravoTec.WinForms {
 					axisPaintFlag_1 |= AxisPaint.NoBorder;
 					axisPaintFlag_1 &= ~AxisPaint.Labels;
 				}
-				axisPaintFlag = ud.Panes.a(this, marginsArray, axisPaintFlag_0);
-				axisPaintFlag |= ud.AxesX.a(this, marginsArray, axisPaintFlag_1);
+				axisPaintFlag = m_chart.Panes.a(this, marginsArray, axisPaintFlag_0);
+				axisPaintFlag |= m_chart.AxesX.a(this, marginsArray, axisPaintFlag_1);
 				if (is3D && IsFlag(AttributesFlags.Cluster))
 					this.DrawDepthLabels();
 				this.DrawGridFront(is3D, true);
 			}
-			if (ud.ShouldSerializeTitles()) {
-				ud.Titles.b(this, marginsArray);
+			if (m_chart.ShouldSerializeTitles()) {
+				m_chart.Titles.b(this, marginsArray);
 			}
-			if (ud.ShouldSerializeExtensions()) {
-				ud.Extensions.InvokeExtensionMethod((ExtensionKind) 1, IPaintXMethod.PaintBefore, new object[] { m_gx, (Rectangle) m_scaleInfo.m_rcControl, m_scaleInfo.IsPrinting, m_scaleInfo.m_nLogX, m_scaleInfo.m_nLogY });
+			if (m_chart.ShouldSerializeExtensions()) {
+				m_chart.Extensions.InvokeExtensionMethod((ExtensionKind) 1, IPaintXMethod.PaintBefore, new object[] { m_gx, (Rectangle) m_scaleInfo.m_rcControl, m_scaleInfo.IsPrinting, m_scaleInfo.m_nLogX, m_scaleInfo.m_nLogY });
 			}
 
 			return axisPaintFlag;
@@ -300,13 +300,13 @@ namespace DravoTec.WinForms {
 				if ((axisPaintFlag & AxisPaint.After) != 0) {
 					System.Drawing.Rectangle[] marginsArray;
 					marginsArray = m_scaleInfo.GetMarginsArray();
-					ud.AxesX.a(this, marginsArray, axisPaintFlag);
-					ud.Panes.a(this, marginsArray, (uj) ? AxisPaint.None : axisPaintFlag);
+					m_chart.AxesX.a(this, marginsArray, axisPaintFlag);
+					m_chart.Panes.a(this, marginsArray, (uj) ? AxisPaint.None : axisPaintFlag);
 				}
-				this.PaintLoopMarkers();
+				this.DrawLoopMarker();
 			}
-			if (ud.ShouldSerializeExtensions()) {
-				ud.Extensions.InvokeExtensionMethod((ExtensionKind) 1, IPaintXMethod.PaintAfter, new object[] { m_gx, (Rectangle) m_scaleInfo.m_rcControl, m_scaleInfo.IsPrinting, m_scaleInfo.m_nLogX, m_scaleInfo.m_nLogY });
+			if (m_chart.ShouldSerializeExtensions()) {
+				m_chart.Extensions.InvokeExtensionMethod((ExtensionKind) 1, IPaintXMethod.PaintAfter, new object[] { m_gx, (Rectangle) m_scaleInfo.m_rcControl, m_scaleInfo.IsPrinting, m_scaleInfo.m_nLogX, m_scaleInfo.m_nLogY });
 			}
 		}
 		internal Color GetColorOrDefault(ElementColor A_0, Color A_1) {

@@ -31,7 +31,7 @@ namespace DravoTec.WinForms
 			if( ( m_dwTypeProp & GalleryProp.Marker ) == 0 )
 				m_attributesThis.markerShape = MarkerShape.None;
 			else if( !IsMulti( MultiFlag.MarkerShape ) )
-				m_attributesThis.markerShape = m_attributesSeries.markerShape;
+				m_attributesThis.markerShape = m_attribBase.markerShape;
 
 			if( IsMulti( MultiFlag.Gallery ) )
 				m_bFirst = true;
@@ -46,7 +46,7 @@ namespace DravoTec.WinForms
 
 			// When points carry their own attributes, labels are set up per point in SelectPoint
 			// instead.
-			if( !m_seriesData.ShouldSerializePoint() )
+			if( !m_chart.ShouldSerializePoint() )
 				this.SetupPointLabels( false );
 		}
 
@@ -64,8 +64,8 @@ namespace DravoTec.WinForms
 				object temp = m_attributesThis.galleryType.GetAttr( m_attributesThis.galleryIndex, GalleryAttribute.DynamicSeries, 0, this );
 				// The main gallery's redirect is consulted only when this series uses a different
 				// gallery type and index.
-				if( temp == null && m_attributesThis.galleryType != m_attributesSeries.galleryType && m_attributesThis.galleryIndex != m_attributesSeries.galleryIndex )
-					temp = m_attributesSeries.galleryType.GetAttr( m_attributesSeries.galleryIndex, GalleryAttribute.DynamicSeriesOnMainGallery, 0, this );
+				if( temp == null && m_attributesThis.galleryType != m_attribBase.galleryType && m_attributesThis.galleryIndex != m_attribBase.galleryIndex )
+					temp = m_attribBase.galleryType.GetAttr( m_attribBase.galleryIndex, GalleryAttribute.DynamicSeriesOnMainGallery, 0, this );
 				if( temp != null && (int)temp != series )
 				{
 					series = (int)temp;
@@ -112,11 +112,11 @@ namespace DravoTec.WinForms
 			bool repaintsHighlight = false;
 			bool labelsChanged = false;
 			bool highlight = false;
-			if( m_seriesData.ShouldSerializePoint() )
+			if( m_chart.ShouldSerializePoint() )
 			{
 				if( !oneSeries )
 					m_attributesThis = m_attributesOriginal.Clone();
-				if( m_seriesData.Points.ApplyAttributes( gp, internalPoint, m_attributesThis ) )
+				if( m_chart.Points.ApplyAttributes( gp, internalPoint, m_attributesThis ) )
 					m_flags |= PaintMarkFlags.ChangedAttr;
 				else
 					m_flags &= ~PaintMarkFlags.ChangedAttr;
@@ -189,7 +189,7 @@ namespace DravoTec.WinForms
 					m_labelsLineAlignment = FlipAlignment( m_labelsLineAlignment );
 				}
 				m_cyLabel = (int)m_gx.GetFontHeight( m_labelFont );
-				if( m_attributesSeries.stacked != 0 )
+				if( m_attribBase.stacked != 0 )
 				{
 					m_labelsLineAlignment = FlipAlignment( m_labelsLineAlignment );
 					// A negative label height moves stacked labels in the opposite direction.
@@ -254,9 +254,9 @@ namespace DravoTec.WinForms
 			m_dwMultiMask |= MultiFlag.BorderColor | MultiFlag.Color | MultiFlag.Pattern;
 			attributesThis.multiMask |= MultiFlag.BorderColor | MultiFlag.Color | MultiFlag.Pattern;
 			// A pattern of -1 means one pattern per point, taken from the point index.
-			attributesThis.pattern = m_attributesSeries.pattern == (HatchStyle)(-1) ? (HatchStyle)point : m_attributesSeries.pattern;
-			attributesThis.color = m_attributesSeries.color.IsEmpty ? m_chart.GetDefaultSeriesColor( point ) : m_attributesSeries.color;
-			attributesThis.alternateColor = m_attributesSeries.alternateColor.IsEmpty ? ChartHelpers.GetEffectColor( BorderEffect.Opposite, attributesThis.color ) : m_attributesSeries.alternateColor;
+			attributesThis.pattern = m_attribBase.pattern == (HatchStyle)(-1) ? (HatchStyle)point : m_attribBase.pattern;
+			attributesThis.color = m_attribBase.color.IsEmpty ? m_chart.GetDefaultSeriesColor( point ) : m_attribBase.color;
+			attributesThis.alternateColor = m_attribBase.alternateColor.IsEmpty ? ChartHelpers.GetEffectColor( BorderEffect.Opposite, attributesThis.color ) : m_attribBase.alternateColor;
 		}
 
 		public void ApplyMonochromeStyle( AttributesBase attributesThis )

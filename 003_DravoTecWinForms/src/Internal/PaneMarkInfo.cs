@@ -4,7 +4,13 @@ using System.Drawing;
 
 namespace DravoTec.WinForms.Internal
 {
-    public class PaneMarkInfo
+    /// <summary>
+    /// Cluster and side-by-side position reached in one pane, kept while painting moves between
+    /// panes.
+    /// </summary>
+    public struct PaneMarkInfo
     {
+        public int nCluster;
+        public int nSide;
     }
 }

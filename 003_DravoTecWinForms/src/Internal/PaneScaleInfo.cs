@@ -4,7 +4,14 @@ using System.Drawing;
 
 namespace DravoTec.WinForms.Internal
 {
-    public class PaneScaleInfo
+    /// <summary>
+    /// Layout of one pane: its series, depth rows, side-by-side groups and plot bounds.
+    /// </summary>
+    public struct PaneScaleInfo
     {
+        public int seriesCount;
+        public int depth;
+        public int sideBySide;
+        public Rectangle bounds;
     }
 }

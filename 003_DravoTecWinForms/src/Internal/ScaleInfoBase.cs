@@ -3,8 +3,6 @@ using System.Drawing;
 
 namespace DravoTec.WinForms.Internal
 {
-    using RECT = System.Drawing.Rectangle;
-
 #region ScaleInfo
     /// <summary>
     /// Shared scale and layout state read during drawing. Printing sets m_nLogX and m_nLogY to
@@ -64,9 +62,10 @@ namespace DravoTec.WinForms.Internal
         public AttributesFlags          m_attributesFlags;
         public ChartStyles              m_chartStyleMask;
 
-        public abstract bool UseXData { get; }
+        public abstract bool HasXYData();
+        public bool UseXData { get { return HasXYData(); } }
 
-        public abstract RECT[] GetMarginsArray();
+        public abstract Rectangle[] GetMarginsArray();
         public abstract void ScrollDataTo( int position );
         public abstract void GetSeriesRange( int seriesIndex, out int seriesStart, out int seriesCount );
 
