@@ -419,7 +419,7 @@ namespace DravoTec.WinForms
                 this.axisStyles = ((AxisStyles)persist.Serialize("Style", (System.Enum)this.axisStyles, AxisStyles.Default));
                 // Imported files store each style as its own boolean. These calls fold them into
                 // the bit mask, with Visible mapped onto the Hide bit.
-                if ((persist.Flags & PersistFlags.Importing) != 0)
+                if ((persist.Flags & PersFlags.Importing) != 0)
                 {
                     uint num = (uint)this.axisStyles;
                     num = ChartHelpers.a(persist, "AutoScale", num, (uint)AxisStyles.AutoScale, true, true);
@@ -491,7 +491,7 @@ namespace DravoTec.WinForms
                 persist.Serialize("PixelsPerUnit", ref this.autoScrollExtent, 0.0);
                 // When importing with no steps, an empty array is supplied so the reader has
                 // something to fill. An empty result is turned back into null below.
-                if (!saving && customGridValues == null && (persist.Flags & PersistFlags.Importing) != 0)
+                if (!saving && customGridValues == null && (persist.Flags & PersFlags.Importing) != 0)
                 {
                     customGridValues = new double[0];
                 }

@@ -1,19 +1,23 @@
 // chunk 3
 using System;
-using System.Drawing;
 
 namespace DravoTec.WinForms
 {
+    /// <summary>
+    /// How axis values are shown. The date and time kinds come last, from Date on.
+    /// </summary>
     public enum AxisFormat
     {
         None,
-        Date,
-        Time,
-        DateTime,
-        LongDate,
-        Percentage,
         Number,
         Currency,
-        Scientific
+        Scientific,
+        Percentage,
+        Date,
+        DateTime,
+        LongDate,
+        Time,
+        // Fixed-point numbers, which is what None shows.
+        Float = None
     }
 }

@@ -8,7 +8,7 @@ using DravoTec.WinForms.Adornments;
 
 namespace DravoTec.WinForms
 {
-  public partial class Chart : Control, ISerializable, IDeserializationCallback, DravoTec.WinForms.Internal.IFrameClient, DravoTec.WinForms.Internal.IAdornmentHost, DravoTec.WinForms.Internal.IContainerX, DravoTec.WinForms.Internal.IDualData, DravoTec.WinForms.Internal.IDataAmbient, IPaintDCHost, DravoTec.WinForms.Internal.IPersistable, ISupportInitialize, IChartConfig
+  public partial class Chart : Control, ISerializable, IDeserializationCallback, DravoTec.WinForms.Internal.IFrameClient, DravoTec.WinForms.Internal.IAdornmentHost, DravoTec.WinForms.Internal.IContainerX, DravoTec.WinForms.Internal.IDualData, DravoTec.WinForms.Internal.IDataAmbient, DravoTec.WinForms.Internal.IPaintDCHost, DravoTec.WinForms.Internal.IPersistable, ISupportInitialize, IChartConfig
   {
     #region Persistent methods
 

@@ -137,7 +137,7 @@ namespace DravoTec.WinForms
 		}
 
 
-		string ITipProvider.a(Point point)
+		string ITipProvider.GetToolTip(Point point)
 		{
 			if (this.tipSuppressed)
 			{
@@ -151,7 +151,7 @@ namespace DravoTec.WinForms
 		}
 
 
-		bool ITipProvider.a()
+		bool ITipProvider.CheckMouse()
 		{
 			return this.chart.ToolTips && this.trackObject == null;
 		}

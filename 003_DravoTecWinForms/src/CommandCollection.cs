@@ -116,7 +116,7 @@ namespace DravoTec.WinForms {
 		/// dirty, which sets Indexed or OutOfRange.
 		/// </summary>
 		void IPersistable.Serialize (bool saving, IPersistBase persist) {
-			if ((persist.Flags & ObjFlags.Brief) != 0)
+			if ((persist.Flags & PersFlags.Brief) != 0)
 				return;
 
 			this.flags = (CommandCollectionFlags)persist.Serialize ("Flags", this.flags, CommandCollectionFlags.Interactive);

@@ -107,7 +107,7 @@ namespace DravoTec.WinForms
                 // SetSize sets AutoSize=false, and that must not trigger a relayout in the middle
                 // of a load.
                 this.ignoreLayout++;
-                if ((persistence.Flags & Internal.IPersistFlags.MSbuildCreate) != 0)
+                if ((persistence.Flags & Internal.PersFlags.MSbuildCreate) != 0)
                 {
                     if (this.width >= 0)
                     {
@@ -390,12 +390,12 @@ namespace DravoTec.WinForms
             return null;
         }
 
-        bool ITipProvider.HasTip()
+        bool ITipProvider.CheckMouse()
         {
             return false;
         }
 
-        string ITipProvider.GetTip(Point point)
+        string ITipProvider.GetToolTip(Point point)
         {
             return null;
         }
@@ -539,7 +539,7 @@ namespace DravoTec.WinForms
             // The default AutoSize is true. A size that is stored alone turns auto-size off only
             // for MSbuildCreate loads.
             persistence.Serialize("AutoSize", ref this.autoSize, true);
-            bool created = (persistence.Flags & Internal.IPersistFlags.MSbuildCreate) != 0;
+            bool created = (persistence.Flags & Internal.PersFlags.MSbuildCreate) != 0;
             // An auto-sized bar being created gets both dimensions reset to -1, so that stale
             // sizes are not restored.
             if (created && !saving && this.autoSize)

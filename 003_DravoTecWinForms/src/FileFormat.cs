@@ -2,15 +2,20 @@
 using System;
 using System.Drawing;
 
+// Binary first: default(FileFormat) is the chart's own binary format (ChartCommandHandler).
 namespace DravoTec.WinForms
 {
     public enum FileFormat
     {
-        BinaryTemplate,
         Binary,
+        BinaryTemplate,
         Text,
-        Bitmap,
         Xml,
-        Metafile
+        Bitmap,
+        Metafile,
+        /// <summary>Same as <see cref="Bitmap"/>.</summary>
+        BMP = Bitmap,
+        /// <summary>The chart's own file (.gr2): same as <see cref="Binary"/>.</summary>
+        GR2 = Binary
     }
 }

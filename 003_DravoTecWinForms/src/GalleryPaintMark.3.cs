@@ -193,7 +193,7 @@ namespace DravoTec.WinForms
 			{
 				m_regionClip.Dispose();
 			}
-			m_regionClip = new Region(rect);
+			m_regionClip = m_gx.CreateRegion(rect);
 		}
 
 		public void PaintAll()

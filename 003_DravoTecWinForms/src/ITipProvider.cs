@@ -1,11 +1,16 @@
 // chunk 4
 using System;
 using System.Drawing;
-using DravoTec.WinForms.Internal;
 
 namespace DravoTec.WinForms
 {
+    /// <summary>
+    /// What BarTooltip asks the control it shows tips for: the tip at a point, and whether the
+    /// mouse may show one now.
+    /// </summary>
     public interface ITipProvider
     {
+        string GetToolTip(Point point);
+        bool CheckMouse();
     }
 }

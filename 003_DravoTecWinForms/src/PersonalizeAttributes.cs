@@ -48,7 +48,7 @@ public class PersonalizeAttributes : IPersistable, IDisposable
 	{
 		// use our information from persist to re-create/save this object
 		persist.Serialize("Name", ref name);
-		if ((persist.Flags & (PERSIST_FLAGS)PersistFlags.ExportToScript) != 0)
+		if ((persist.Flags & PersFlags.ExportToScript) != 0)
 		{
 			this.Serialize(persist, "AutoLoad", PersonalizeFlags.c, false);
 			this.Serialize(persist, "AutoSave", PersonalizeFlags.d, false);

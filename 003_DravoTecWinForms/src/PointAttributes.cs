@@ -277,7 +277,7 @@ namespace DravoTec.WinForms
             // There are two formats. The default format writes a count followed by code/value
             // pairs. The M4DLimits format writes named values, with '_' turned into '.', so
             // Border_Color becomes "Border.Color".
-            bool serializingM4DLimits = (persistence.Flags & ObjFlags.M4DLimits) != 0;
+            bool serializingM4DLimits = (persistence.Flags & PersFlags.M4DLimits) != 0;
 			if (saving)
 			{
 				if (!serializingM4DLimits)
@@ -450,7 +450,7 @@ namespace DravoTec.WinForms
 				if (result)
 					o = str;
 			}
-			else if ((persistence.Flags & ObjFlags.M4DLimits) == 0)
+			else if ((persistence.Flags & PersFlags.M4DLimits) == 0)
 			{
 				o = persistence.Serialize(name, o, null, ObjFlags.M4DLimits);
 				result = true;

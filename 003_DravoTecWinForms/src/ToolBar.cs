@@ -132,7 +132,7 @@ namespace DravoTec.WinForms
 
 			// Flags
 
-			if ( ( persist.Flags & PersistFlags.SeriailizeDynamicDefaultsInCollection ) != 0 )
+			if ( ( persist.Flags & PersFlags.SeriailizeDynamicDefaultsInCollection ) != 0 )
 			{
 				return;
 			}
@@ -290,13 +290,13 @@ namespace DravoTec.WinForms
 			return 0;
 		}
 
-		bool ITipProvider.CancelsSelectObjectMode()
+		bool ITipProvider.CheckMouse()
 		{
 			// Only a bar that shows images cancels select-object mode.
 			return ( flags & ToolBarFlags.TextOnly ) == 0;
 		}
 
-		string ITipProvider.GetTipText(Point point)
+		string ITipProvider.GetToolTip(Point point)
 		{
 			// tipIndex keeps the hovered item even when a disabled command has cleared hotIndex,
 			// so disabled items still show a tip.

@@ -211,7 +211,7 @@ namespace DravoTec.WinForms.Galleries
 			if(pmb.IsFlag(AttributesFlags.Show3D))
 				m_bNativeCurve				= false;
 			else {
-				GraphicsExCaps caps			= pmb.m_gx.Caps;
+				var caps						= pmb.m_gx.Capabilities;
 				// Bit 1 of the caps means a native curve can be drawn and bit 2 a path curve; in
 				// 3D, splines are always used.
 				m_bNativeCurve				= ((int)caps & 1) != 0;

@@ -67,7 +67,7 @@ namespace DravoTec.WinForms.Galleries {
 		void IPersistable.Serialize(bool loading, IPersistBase ppb) {
 			// Older saved data stores each option as its own named value, using the same bits as
 			// PieOptions. Newer data stores the whole flag set at once.
-			if ((ppb.Flags & DravoTec.WinForms.Internal.PersistBaseFlags.EarlyVersion) != 0) {
+			if ((ppb.Flags & DravoTec.WinForms.Internal.PersFlags.EarlyVersion) != 0) {
 				uint options = (uint)flags;
 				options = ChartHelpers.a(ppb, "Square", options, 1u, true, true);
 				options = ChartHelpers.a(ppb, "Shadows", options, 2u, false, true);

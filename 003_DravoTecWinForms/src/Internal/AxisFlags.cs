@@ -1,12 +1,12 @@
 // chunk 3
 using System;
-using System.Drawing;
 
 namespace DravoTec.WinForms.Internal
 {
     [Flags]
     public enum AxisFlags
     {
+        None = 0,
         NonLinear = 0x1,
         PointAttr = 0x2
     }

@@ -1,12 +1,14 @@
 // chunk 3
 using System;
-using System.Drawing;
 
 namespace DravoTec.WinForms.Internal
 {
+    /// <summary>
+    /// The side of the plot area an axis is drawn on.
+    /// </summary>
     public enum AxisPosition
     {
-        Far,
-        Near
+        Near,
+        Far
     }
 }

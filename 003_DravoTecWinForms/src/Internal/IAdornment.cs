@@ -12,5 +12,6 @@ namespace DravoTec.WinForms.Internal
         IAdornmentHost Host { get; set; }
         Color Color { get; set; }
         void Draw(Graphics gfx, Rectangle rect, Color clr);
+        AdornmentFlags Draw(AdornmentItem item, IGraphicsEx gx, ref Rectangle rc, ref AdornmentInfo info, ref PaintInfo pi);
     }
 }

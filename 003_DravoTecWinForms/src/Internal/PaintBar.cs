@@ -33,12 +33,14 @@ namespace DravoTec.WinForms.Internal
         Print = 1L << 19,
         Frame = 1L << 20,
         RenderAll = 1L << 21,
-        RenderMask = 1L << 22,
+        /// <summary>RenderAll and RenderFull together: (paintBar &amp; RenderMask) == RenderFull asks for the full render alone.</summary>
+        RenderMask = RenderAll | RenderFull,
         RenderFull = 1L << 23,
         NotificationEnterStats = 1L << 24,
         Flags = 1L << 25,
         LinesColor = 1L << 26,
-        Printing = 1L << 27,
+        /// <summary>Printing, PrintPreview and AnyPrint are other names of the Print bit.</summary>
+        Printing = Print,
         PrintOnly = 1L << 28,
         NotPrint = 1L << 29,
         All = 1L << 30,
@@ -46,9 +48,9 @@ namespace DravoTec.WinForms.Internal
         PaintUpdateRect = 1L << 32,
         NoBars = 1L << 33,
         Flat = 1L << 34,
-        AnyPrint = 1L << 35,
+        AnyPrint = Print,
         Intern = 1L << 36,
         NoEvent = 1L << 37,
-        PrintPreview = 1L << 38
+        PrintPreview = Print
     }
 }

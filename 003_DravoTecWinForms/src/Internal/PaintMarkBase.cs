@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Globalization;
 using DravoTec.WinForms.Internal.Highlight;
+using GraphicsRegion = SysaVo.WebForms.Internal.GraphicsRegion;
 
 namespace DravoTec.WinForms.Internal
 {
@@ -128,8 +129,8 @@ namespace DravoTec.WinForms.Internal
         public HatchStyle               nHatchStyle;            // pattern of the cached brush
         public LineInfo                 line;                   // line settings of the cached border pen
         public Bitmap                   m_bitmapDetect;
-        public Region                   m_regionClip;
-        public Region                   m_regionFull;
+        public GraphicsRegion           m_regionClip;
+        public GraphicsRegion           m_regionFull;
         public static Image             uz;                     // watermark
         public int                      m_xDetect, m_yDetect;
 

@@ -21,6 +21,15 @@ namespace DravoTec.WinForms.Internal
         OldFormat = 0x400,
         SearchAssembly = 0x800,
         Literals = 0x1000,
-        AssemblyVersions = 0x2000
+        AssemblyVersions = 0x2000,
+        // Modes a persister may carry; the objects test them on IPersistBase.Flags.
+        Importing = 0x4000,
+        ExportToScript = 0x8000,
+        SeriailizeDynamicDefaultsInCollection = 0x10000,
+        BindToDataObject = 0x20000,
+        EarlyVersion = 0x40000,
+        MSbuildCreate = 0x80000,
+        Brief = 0x100000,
+        M4DLimits = 0x200000
     }
 }

@@ -5,7 +5,7 @@ using DravoTec.WinForms.Internal.UI;
 
 namespace DravoTec.WinForms.Internal
 {
-    public interface SettingsSource
+    internal interface SettingsSource
     {
         EditorPageBase[] a(PropertiesDialog dialog);
     }

@@ -4,18 +4,22 @@ using System.Drawing;
 
 namespace DravoTec.WinForms.Internal
 {
+    /// <summary>
+    /// How an object follows the mouse once tracking begins. Horizontal and Horz are other names
+    /// of HorizontalMove, Vertical and Vert of VerticalMove, Movement of Move.
+    /// </summary>
     public enum UITrackDirection
     {
-        Horizontal,
         Undefined,
         HorizontalMove,
         VerticalMove,
         Move,
         Split,
         OnArrow,
-        Horz,
-        Vert,
-        Movement,
-        Vertical
+        Horizontal = HorizontalMove,
+        Horz = HorizontalMove,
+        Vertical = VerticalMove,
+        Vert = VerticalMove,
+        Movement = Move
     }
 }
