@@ -74,7 +74,10 @@ namespace SysaVo.WebForms.Internal
     DirtyList       = 0x0020,
     Hidden          = 0x0040,
     DirtyState      = 0x0080,
-    Pushed          = 0x0100,
+    /// <summary>
+    /// The chart's name of Checked: a pushed toolbar button is a checked command.
+    /// </summary>
+    Pushed          = Checked,
     Default         = 0x0200,
     SubItem         = 0x0400,
     Selector        = 0x0800,

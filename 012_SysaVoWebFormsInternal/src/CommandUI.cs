@@ -305,6 +305,13 @@ namespace SysaVo.WebForms.Internal
 			}
 		}
 
+		/// <summary>
+		/// Web menus are built on the client from GetContextMenu, so the server shows none.
+		/// </summary>
+		void ICommandUI.ShowMenu(object uiControl, Point point, ICommandCollection cc, ICommand ic, CommandEventHandler ceh, CommandMenuFlags flags, CommandEventHandler menuHandler, object uiObject)
+		{
+		}
+
 		#endregion
 	}
 }

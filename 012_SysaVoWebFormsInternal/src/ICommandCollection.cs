@@ -64,6 +64,22 @@ namespace SysaVo.WebForms.Internal
     /// </summary>
     int GetGroupHead(ICommand command, out int groupOffset);
 
+    /// <summary>
+    /// The chart's forms: Init also takes the link host, and uiObject is the object a menu was
+    /// opened for, handed on to the handlers in CommandsEventArgs.uiObject.
+    /// </summary>
+    void Init(System.Resources.ResourceSet resMgr, int width, int firstPredefinedId, int lastPredefinedId, int firstReservedId, ILinkHost host);
+    bool PushCommand(object sender, int n, ICommand cmd, bool showMenu, object uiObject);
+    void ShowCommandMenu(ICommand cmd, int nCmd, object sender, Point pt, CommandEventHandler handler, CommandMenuFlags flags, object uiObject);
+    /// <summary>
+    /// What a Command asks the collection it is attached to: the culture of its resource keys,
+    /// whether its state changes are tracked (IsCreated), and where its ID lies.
+    /// </summary>
+    System.Globalization.CultureInfo Culture { get; }
+    bool IsCreated(int id);
+    bool IsPredefined(int id);
+    bool IsReserved(int id);
+
 		event CommandEventHandler CommandEvent;
 		event CommandEventHandler CommandChange;
 		event DrawItemCmdEventHandler DrawItem;

@@ -13,5 +13,9 @@ namespace SysaVo.WebForms.Internal
     Font MenuFont { get; }
     Size MenuCheckSize { get; }
     bool IsClient { get; }
+    /// <summary>
+    /// Shows the menu of command ic at point over uiControl; uiObject is the object the menu is for.
+    /// </summary>
+    void ShowMenu(object uiControl, Point point, ICommandCollection cc, ICommand ic, CommandEventHandler ceh, CommandMenuFlags flags, CommandEventHandler menuHandler, object uiObject);
 	}
 }

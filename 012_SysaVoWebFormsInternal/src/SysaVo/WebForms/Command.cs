@@ -35,7 +35,7 @@ namespace SysaVo.WebForms
         private CommandStyles style;
         private SubCommandCollection subCommands;
         private int index;
-        private CommandCollection commands;
+        private ICommandCollection commands;
         private int parentIndex;
         private string script;
         private bool generatePostBack;
@@ -96,19 +96,28 @@ namespace SysaVo.WebForms
             this.id = id;
         }
 
-        internal Command(CommandCollection collection, int position, int commandId) : base()
+        /// <summary>
+        /// Initializes a command of the given collection (this one's or the chart's) at a position.
+        /// </summary>
+        public Command(ICommandCollection collection, int position, int commandId) : base()
         {
             commands = collection;
             index = position;
             id = commandId;
         }
 
-        internal Command(CommandCollection collection) : base()
+        /// <summary>
+        /// Initializes a command of the given collection, to be filled by a load.
+        /// </summary>
+        public Command(ICommandCollection collection) : base()
         {
             commands = collection;
         }
 
-        internal Command(CommandCollection collection, ref DataReader reader, int position, int resourceIndex, int idOffset, int imageOffset) : base()
+        /// <summary>
+        /// Initializes a command of the given collection from its record in a packed command table.
+        /// </summary>
+        public Command(ICommandCollection collection, ref DataReader reader, int position, int resourceIndex, int idOffset, int imageOffset) : base()
         {
             commands = collection;
             index = position;
@@ -233,7 +242,10 @@ namespace SysaVo.WebForms
             }
         }
 
-        internal void Attach(CommandCollection collection, int position)
+        /// <summary>
+        /// Attaches the command to a collection at a position.
+        /// </summary>
+        public void Attach(ICommandCollection collection, int position)
         {
             index = position;
             commands = collection;
@@ -242,13 +254,13 @@ namespace SysaVo.WebForms
             // as created.
             AddStates(0);
 
-            // A checked command is passed to the new collection's Modify so that its checked state
-            // is registered there too.
+            // A checked command is passed to the new collection's ProcessPush so that its checked
+            // state is registered there too.
             if(Checked)
             {
                 int unused;
 
-                commands.Modify(null, index, this, out unused);
+                commands.ProcessPush(null, index, this, out unused);
             }
         }
 
@@ -559,7 +571,7 @@ namespace SysaVo.WebForms
             set
             {
                 // This setter does not flip the Checked flag itself. An attached command passes
-                // itself to commands.Modify. A detached command only gains DirtyState.
+                // itself to commands.ProcessPush. A detached command only gains DirtyState.
                 if(value == Checked)
                 {
                     return;
@@ -574,7 +586,7 @@ namespace SysaVo.WebForms
 
                 int unused;
 
-                commands.Modify(null, index, this, out unused);
+                commands.ProcessPush(null, index, this, out unused);
             }
         }
 	    

@@ -404,6 +404,44 @@ namespace SysaVo.WebForms
 			imageWidth = width;
 		}
 
+		/// <summary>
+		/// The web collection keeps no link host; the chart's uiObject travels as the context.
+		/// </summary>
+		void ICommandCollection.Init(ResourceSet resMgr, int width, int firstPredefinedId, int lastPredefinedId, int firstReservedId, ILinkHost host)
+		{
+			((ICommandCollection)this).Init(resMgr, width, firstPredefinedId, lastPredefinedId, firstReservedId);
+		}
+
+		bool ICommandCollection.PushCommand(object sender, int n, ICommand cmd, bool showMenu, object uiObject)
+		{
+			return ((ICommandCollection)this).PushCommand(sender, n, cmd, showMenu, uiObject as ICommandContext);
+		}
+
+		void ICommandCollection.ShowCommandMenu(ICommand cmd, int nCmd, object sender, Point pt, CommandEventHandler handler, CommandMenuFlags flags, object uiObject)
+		{
+			((ICommandCollection)this).ShowCommandMenu(cmd, nCmd, sender, pt, handler, flags, uiObject as ICommandContext, null, null, null);
+		}
+
+		CultureInfo ICommandCollection.Culture
+		{
+			get { return Culture; }
+		}
+
+		bool ICommandCollection.IsCreated(int id)
+		{
+			return IsCreated(id);
+		}
+
+		bool ICommandCollection.IsPredefined(int id)
+		{
+			return IsPredefined(id);
+		}
+
+		bool ICommandCollection.IsReserved(int id)
+		{
+			return IsReserved(id);
+		}
+
 		int ICommandCollection.ProcessPush(object sender, int n, ICommand icmd, out int nCmd2)
 		{
 			nCmd2 = 0;

@@ -8,7 +8,7 @@ namespace SysaVo.WebForms.Internal
 	/// The packed command table of a resource set: the "Commands" entry (bytes, or base64 text)
 	/// read through a BinaryReader, next to the resource set that holds the command texts.
 	/// </summary>
-	internal struct DataReader
+	public struct DataReader
 	{
 		private ResourceSet resources;
 		private MemoryStream stream;
@@ -22,6 +22,16 @@ namespace SysaVo.WebForms.Internal
 			byte[] bytes = text != null ? Convert.FromBase64String(text) : (byte[])data;
 			stream = new MemoryStream(bytes, false);
 			reader = new BinaryReader(stream);
+		}
+
+		/// <summary>
+		/// A reader over a table already opened by the caller (the chart keeps the three parts itself).
+		/// </summary>
+		public DataReader(ResourceSet resources, MemoryStream stream, BinaryReader reader)
+		{
+			this.resources = resources;
+			this.stream = stream;
+			this.reader = reader;
 		}
 
 		public bool IsOpen

@@ -15,7 +15,7 @@ namespace SysaVo.WebForms
 	{
 		private List<int> ids;
 		private int commandId;
-		private CommandCollection commands;
+		private ICommandCollection commands;
 		private int selectedIndex;
 
 		private SubCommandCollection()
@@ -24,7 +24,7 @@ namespace SysaVo.WebForms
 			selectedIndex = -1;
 		}
 
-		internal SubCommandCollection(int commandId, CommandCollection commands) : this()
+		internal SubCommandCollection(int commandId, ICommandCollection commands) : this()
 		{
 			this.commandId = commandId;
 			this.commands = commands;
@@ -36,7 +36,7 @@ namespace SysaVo.WebForms
 			set { commandId = value; }
 		}
 
-		internal CommandCollection Commands
+		internal ICommandCollection Commands
 		{
 			get { return commands; }
 			set { commands = value; }
