@@ -522,6 +522,11 @@ public partial class Chart : Control, IDeserializationCallback, IFrameClient, IA
 		return palette.GetSeriesColor(series);
 	}
 
+	internal Color GetDefaultSeriesColor(int series)
+	{
+		return ((IAmbient)this).GetDefaultSeriesColor(series);
+	}
+
 	CultureInfo IAmbient.Culture => Culture;
 
 	bool IAmbient.DesignMode => IsDesignMode;

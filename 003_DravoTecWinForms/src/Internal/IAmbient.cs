@@ -32,5 +32,6 @@ namespace DravoTec.WinForms.Internal
         bool HasEvent { get; }
         bool HasExtensions { get; }
         void SetFocus();
+        bool ShowPropertiesDialog(object context, int pageNumber);
     }
 }
