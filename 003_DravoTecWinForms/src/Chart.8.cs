@@ -16,7 +16,8 @@ namespace DravoTec.WinForms
    /// <summary>
    ///  Chart/FX charting control.
    /// </summary>
-   public partial class Chart : Control, IDeserializationCallback, IFrameClient, IAdornmentHost, IContainerX, IDualData, IDataAmbient, IPaintDCHost, IPersistable, ISerializable, ISupportInitialize, IChartConfig
+   public partial class Chart : Control, IDeserializationCallback, IFrameClient, IAdornmentHost, IContainerX, IDualData, IDataAmbient, IPaintDCHost, IPersistable, ISerializable, ISupportInitialize, IChartConfig,
+      SysaVo.WebForms.Internal.ILinkHost
    {
 
       const int LastBuiltInGallery = 20;
@@ -355,6 +356,25 @@ namespace DravoTec.WinForms
       string ILinkHost.GetPostBackUrl(string eventName, bool asynchronous)
       {
          return null;
+      }
+
+      // The command collection (012) takes its link host in 012's shape; the chart answers it
+      // through its own ILinkHost. Only UI objects carry the values the macros read.
+      bool SysaVo.WebForms.Internal.ILinkHost.HasUrls
+      {
+         get { return ((ILinkHost)this).HasUrls; }
+         set { ((ILinkHost)this).HasUrls = value; }
+      }
+
+      string SysaVo.WebForms.Internal.ILinkHost.ExpandMacros(string url, SysaVo.WebForms.Internal.IHotSpot owner)
+      {
+         IUIObject uiObject = owner as IUIObject;
+         return uiObject != null ? ((ILinkHost)this).ExpandMacros(url, uiObject) : url;
+      }
+
+      string SysaVo.WebForms.Internal.ILinkHost.ResolveUrl(string url)
+      {
+         return ((ILinkHost)this).ResolveUrl(url);
       }
 
       /// <summary>
