@@ -6,10 +6,11 @@ namespace DravoTec.WinForms
 {
     public enum BarShape
     {
-        Cone,
         Rectangle,
         Cylinder,
+        Cone,
         Pyramid,
-        Square
+        // the series editor's name for the plain box
+        Square = Rectangle
     }
 }

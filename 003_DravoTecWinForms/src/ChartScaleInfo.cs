@@ -206,7 +206,7 @@ namespace DravoTec.WinForms
 				{
 					double viewMin;
 					double viewMax;
-					wb.AxisX.a(out viewMin, out viewMax, true);
+					wb.AxisX.GetScaleRange(out viewMin, out viewMax, true);
 					m_nNumMark = Math.Abs((int)(viewMax - viewMin));
 				}
 				if (m_nNumMark != 0)

@@ -8,7 +8,6 @@ namespace DravoTec.WinForms
     {
         Solid,
         Gradient,
-        Winding,
         Monochrome,
         Pattern
     }

@@ -4,28 +4,32 @@ using System.Drawing;
 
 namespace DravoTec.WinForms
 {
+    /// <summary>
+    /// The built-in galleries. None marks no gallery; values above Gantt (LastBuiltInGallery, 20)
+    /// are extension galleries.
+    /// </summary>
     public enum Gallery
     {
-        Lines,
-        HighLowClose,
-        Gantt,
-        Candlestick,
-        Scatter,
-        Bar,
-        Pie,
-        OpenHighLowClose,
-        CurveArea,
-        Area,
         None,
-        Cube,
+        Lines,
+        Bar,
+        Area,
         Curve,
+        CurveArea,
         Step,
+        Scatter,
+        Pie,
         Doughnut,
-        Contour,
+        Pyramid,
         Radar,
-        Pareto,
-        Surface,
         Bubble,
-        Pyramid
+        Surface,
+        Contour,
+        Cube,
+        HighLowClose,
+        OpenHighLowClose,
+        Candlestick,
+        Pareto,
+        Gantt
     }
 }

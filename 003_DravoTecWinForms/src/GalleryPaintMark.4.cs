@@ -260,7 +260,7 @@ namespace DravoTec.WinForms
 
 			// Y limits are read after layout, so ComputeMarkerValues clamps against the current
 			// pane's range.
-			m_axisY.a(out m_minY,out m_maxY,true);
+			m_axisY.GetScaleRange(out m_minY,out m_maxY,true);
 			return tTop;
 		}
 
@@ -273,7 +273,7 @@ namespace DravoTec.WinForms
 			labelInfo=new PercLabelInfo();
 
 			labelInfo.m_sb=new StringBuilder(128);
-			labelInfo.m_sFormat="f"+m_axisY.ak().Decimals;
+			labelInfo.m_sFormat="f"+m_axisY.GetActiveValueFormat().Decimals;
 
 			labelInfo.m_pLabel = m_axisX.GetLabels();
 			labelInfo.m_nLabelCount=labelInfo.m_pLabel.Count;
@@ -322,7 +322,7 @@ namespace DravoTec.WinForms
 				if(labelInfo.m_nLabelCount!=0)
 					sb.Append(labelInfo.m_pLabel[point]);
 				else if(m_scaleInfo.m_data.XValues.HasData && m_scaleInfo.m_data.XValues.Shared)
-					sb.Append(m_axisX.ak().FormatNumber(m_scaleInfo.m_data.XValues[point]));
+					sb.Append(m_axisX.GetActiveValueFormat().FormatNumber(m_scaleInfo.m_data.XValues[point]));
 			}
 
 			if(m_attributesThis.pointLabels.visible)

@@ -11,8 +11,8 @@ namespace DravoTec.WinForms
 		{
 			if( m_bAxis )
 			{
-				m_axisY.GetRealMinMax( out m_minY, out m_maxY, true );
-				m_axisX.GetRealMinMax( out m_minX, out m_maxX, true );
+				m_axisY.GetScaleRange( out m_minY, out m_maxY, true );
+				m_axisX.GetScaleRange( out m_minX, out m_maxX, true );
 				double minValue = m_axisY.Min, maxValue = m_axisY.Max;
 				if( minValue > maxValue )
 					ChartHelpers.FixValues( ref minValue, ref maxValue );

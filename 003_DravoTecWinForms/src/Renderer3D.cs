@@ -2090,7 +2090,7 @@ namespace DravoTec.WinForms
                     path.AddArc(rect.Left, rect.Top, rect.Width, rect.Height, arcStart, arcEnd - arcStart);
                     path.AddArc(bottomRect.Left, bottomRect.Top, bottomRect.Width, bottomRect.Height, arcEnd, arcStart - arcEnd);
                     path.CloseFigure();
-                    path.FillMode = FillMode.Winding;
+                    path.FillMode = System.Drawing.Drawing2D.FillMode.Winding;
                     g.FillPath(wallBrush, path);
                     if ((flags & Flag3D.InternalBorder) != 0)
                     {

@@ -228,7 +228,7 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
           }
 
           // The paired call in EndMouseTrack must run when dragging ends.
-          this.chart.AllSeries.PointLabelOrganizer.c();
+          this.chart.AllSeries.PointLabelOrganizer.DisableAutoArrange();
 
           // With X data a point moves freely in both directions; otherwise only along the value
           // axis, whose on-screen direction depends on orientation.
@@ -289,12 +289,12 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
                   {
                         if (!SIB.m_bUseXData)
                         {
-                              string msg = AY.ak().FormatNumber(Y);
+                              string msg = AY.GetActiveValueFormat().FormatNumber(Y);
                               this.chart.DrawWindow.b(msg);
                         }
                         else
                         {
-                              string msg = string.Format(ALst, "{0},{1}", AX.ak().FormatNumber(X), AY.ak().FormatNumber(Y));
+                              string msg = string.Format(ALst, "{0},{1}", AX.GetActiveValueFormat().FormatNumber(X), AY.GetActiveValueFormat().FormatNumber(Y));
                               this.chart.DrawWindow.b(msg);
                         }
                   }
@@ -317,7 +317,7 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
             // Clearing the track rectangle makes MouseTrack refuse further drags until
             // SetGalleryTrack supplies a new one.
             this.trackRect = Rectangle.Empty;
-            this.chart.AllSeries.PointLabelOrganizer.f();
+            this.chart.AllSeries.PointLabelOrganizer.RestoreAutoArrange();
       }
 
       /// <inheritdoc/>

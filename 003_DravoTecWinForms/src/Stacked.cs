@@ -7,8 +7,9 @@ namespace DravoTec.WinForms
     public enum Stacked
     {
         No,
-        Stacked100,
         Normal,
-        Yes
+        Stacked100,
+        // a series stacks on the previous one
+        Yes = Normal
     }
 }

@@ -97,7 +97,7 @@ namespace DravoTec.WinForms.Galleries
 
 			int width = Math.Min( p.m_rcThisPane.Width, p.m_rcThisPane.Height );
 			double min, max;
-			axisYSecondary.GetMinMax( out min, out max, true );
+			axisYSecondary.GetScaleRange( out min, out max, true );
 			// Bubble size is scaled into the range 0 to m_sizeOrder percent of half the smaller
 			// pane side. For example, with m_sizeOrder 20, a 400-pixel side and a value at the
 			// axis maximum, the size is 20 * 400 / 200 = 40.

@@ -6,6 +6,7 @@ namespace DravoTec.WinForms.Galleries {
 	using System.Runtime.CompilerServices;
 	using DravoTec.WinForms.Adornments;
 	using DravoTec.WinForms.Internal;
+	using GraphicsRegion = SysaVo.WebForms.Internal.GraphicsRegion;
 
 
 
@@ -346,10 +347,10 @@ namespace DravoTec.WinForms.Galleries {
 			Rectangle lastRect = Rectangle.Empty;
 			Rectangle labelRect = Rectangle.Empty;
 
-			Region oldClip = null;
-			Region clipRegion = null;
+			GraphicsRegion oldClip = null;
+			GraphicsRegion clipRegion = null;
 			if ( BorderOnOuterOnly ) {
-				clipRegion = new Region( BorderRect );
+				clipRegion = pmb.m_gx.CreateRegion( BorderRect );
 				oldClip = pmb.m_gx.Clip;
 				pmb.m_gx.Clip = clipRegion;
 			}

@@ -31,7 +31,7 @@ namespace DravoTec.WinForms.Galleries
       {
          // Serialize1 stores each option as a named boolean. Any other format stores the whole
          // flag set as one value.
-         if ((io.Flags & enumFlags.Serialize1) != 0) 
+         if ((io.Flags & PersFlags.EarlyVersion) != 0) 
          {
             uint v = (uint) m_flags;
             v = ChartHelpers.SerializeFlag(io, "ShowLines", v, (uint) RadarOptions.ShowLines, true, true);
