@@ -69,7 +69,7 @@ namespace DravoTec.WinForms
             this.SetAmbient(A_0);
             if (this.link_ != null)
             {
-                this.link_.Init(this, (ILinkHost)A_0);
+                this.link_.Init(this, (DravoTec.WinForms.Internal.ILinkHost)A_0);
             }
         }
 
@@ -788,7 +788,7 @@ namespace DravoTec.WinForms
                 // re-initializes an existing link when the ambient changes.
                 if (this.link_ == null)
                 {
-                    this.link_ = new Link(this, (ILinkHost)this.Ambient, false);
+                    this.link_ = new Link(this, (DravoTec.WinForms.Internal.ILinkHost)this.Ambient, false);
                 }
                 return this.link_;
             }
