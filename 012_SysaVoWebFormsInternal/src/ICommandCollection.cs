@@ -65,10 +65,10 @@ namespace SysaVo.WebForms.Internal
     int GetGroupHead(ICommand command, out int groupOffset);
 
     /// <summary>
-    /// The chart's forms: Init also takes the link host, and uiObject is the object a menu was
-    /// opened for, handed on to the handlers in CommandsEventArgs.uiObject.
+    /// The chart's forms: Init also takes the link host (the chart's own kind, so an object), and
+    /// uiObject is the object a menu was opened for, handed on in CommandsEventArgs.uiObject.
     /// </summary>
-    void Init(System.Resources.ResourceSet resMgr, int width, int firstPredefinedId, int lastPredefinedId, int firstReservedId, ILinkHost host);
+    void Init(System.Resources.ResourceSet resMgr, int width, int firstPredefinedId, int lastPredefinedId, int firstReservedId, object host);
     bool PushCommand(object sender, int n, ICommand cmd, bool showMenu, object uiObject);
     void ShowCommandMenu(ICommand cmd, int nCmd, object sender, Point pt, CommandEventHandler handler, CommandMenuFlags flags, object uiObject);
     /// <summary>

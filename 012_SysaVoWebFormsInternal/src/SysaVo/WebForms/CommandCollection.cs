@@ -407,7 +407,7 @@ namespace SysaVo.WebForms
 		/// <summary>
 		/// The web collection keeps no link host; the chart's uiObject travels as the context.
 		/// </summary>
-		void ICommandCollection.Init(ResourceSet resMgr, int width, int firstPredefinedId, int lastPredefinedId, int firstReservedId, ILinkHost host)
+		void ICommandCollection.Init(ResourceSet resMgr, int width, int firstPredefinedId, int lastPredefinedId, int firstReservedId, object host)
 		{
 			((ICommandCollection)this).Init(resMgr, width, firstPredefinedId, lastPredefinedId, firstReservedId);
 		}
