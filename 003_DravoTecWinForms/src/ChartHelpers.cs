@@ -544,13 +544,16 @@ namespace DravoTec.WinForms
 
         #region Persistence
 
-        /// <summary>Reads or writes one bit of a flag set as a boolean attribute.</summary>
-        internal static uint SerializeFlag(IPersistBase persist, string name, uint flags, uint flag, bool defaultValue, bool saving)
+        /// <summary>
+        /// Reads or writes one bit of a flag set as a boolean attribute. When bitMeansTrue is false
+        /// the attribute is the opposite of the bit (e.g. "Visible" stored from a Hide bit).
+        /// </summary>
+        internal static uint SerializeFlag(IPersistBase persist, string name, uint flags, uint flag, bool defaultValue, bool bitMeansTrue)
         {
-            bool value = (flags & flag) != 0;
+            bool value = ((flags & flag) != 0) == bitMeansTrue;
             if (persist.Serialize(name, ref value, defaultValue))
             {
-                if (value)
+                if (value == bitMeansTrue)
                     flags |= flag;
                 else
                     flags &= ~flag;
@@ -558,9 +561,9 @@ namespace DravoTec.WinForms
             return flags;
         }
 
-        internal static uint a(IPersistBase persist, string name, uint flags, uint flag, bool defaultValue, bool saving)
+        internal static uint a(IPersistBase persist, string name, uint flags, uint flag, bool defaultValue, bool bitMeansTrue)
         {
-            return SerializeFlag(persist, name, flags, flag, defaultValue, saving);
+            return SerializeFlag(persist, name, flags, flag, defaultValue, bitMeansTrue);
         }
 
         #endregion
