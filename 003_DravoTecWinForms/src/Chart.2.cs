@@ -284,7 +284,7 @@ namespace DravoTec.WinForms
 					if (randomData != null)
 						randomData.Attach (dataValues);
 				}
-				scaleInfo.UpdateData ();
+				scaleInfo.RefreshData ();
 			}
 
 			panes = (PaneCollection) pb.Serialize ("Panes", panes, "PaneCollection", ObjFlags.Nullable | ObjFlags.ForceLoad);

@@ -436,7 +436,7 @@ namespace DravoTec.WinForms
 			}
 			for (int i = 0; i < m_paneInfo.Length; i++)
 			{
-				m_paneInfo[i].bounds = wb.Panes[i].b(this);
+				m_paneInfo[i].bounds = wb.Panes[i].GetInnerBounds(this);
 			}
 		}
 
@@ -635,7 +635,7 @@ namespace DravoTec.WinForms
 			if ((m_pendingUpdates & DravoTec.WinForms.Internal.RepaintFlags.Internal) != (DravoTec.WinForms.Internal.RepaintFlags)0)
 			{
 				m_pendingUpdates &= ~DravoTec.WinForms.Internal.RepaintFlags.Internal;
-				wb.DataSourceSettings.e();
+				wb.DataSourceSettings.RefreshChart();
 				result = true;
 			}
 			else
@@ -803,7 +803,7 @@ namespace DravoTec.WinForms
 			if (hasAxes)
 			{
 				wb.Panes.ArrangeBounds(this, iGraphicsEx, repaintFlags, ref b);
-				wb.AxesX.a(this, iGraphicsEx, repaintFlags, ref b);
+				wb.AxesX.PaintAxes(this, iGraphicsEx, repaintFlags, ref b);
 				if (paint.IsFlag(DravoTec.WinForms.Internal.AttributesFlags.Show3D))
 				{
 					int wallWidth = LogicalToPhysical(m_wallWidth);

@@ -105,16 +105,16 @@ namespace DravoTec.WinForms {
             System.Drawing.Rectangle[] rects;
             rects = m_scaleInfo.GetMarginsArray ();
             if (axes && !IsStyle (ChartStyles.OnlyChart)) {
-                DravoTec.WinForms.Internal.IUIObject oi = m_chart.AxesX.a (this, rects, x, y, false);
+                DravoTec.WinForms.Internal.IUIObject oi = m_chart.AxesX.HitTestAxes (this, rects, x, y, false);
                 if (oi is not null)
                     return oi;
-                oi = m_chart.Panes.a (this, rects, x, y, false);
+                oi = m_chart.Panes.FindUIObject (this, rects, x, y, false);
                 if (oi is not null)
                     return oi;
             }
             // Titles are checked only when points are not being detected.
             if (!detectPoints && m_chart.ShouldSerializeTitles ()) {
-                return m_chart.Titles.a (this, rects);
+                return m_chart.Titles.HitTest (this, rects);
             }
             return null;
         }
@@ -124,10 +124,10 @@ namespace DravoTec.WinForms {
             rects = m_scaleInfo.GetMarginsArray ();
             if (!detect || IsStyle (ChartStyles.OnlyChart))
                 return null;
-            var oi = m_chart.AxesX.a (this, rects, x, y, true);
+            var oi = m_chart.AxesX.HitTestAxes (this, rects, x, y, true);
             if (oi is not null)
                 return oi;
-            return m_chart.Panes.a (this, rects, x, y, true);
+            return m_chart.Panes.FindUIObject (this, rects, x, y, true);
         }
 
         private DravoTec.WinForms.Internal.IUIObject HitTestMarkers (bool detectPoints, int x, int y) {

@@ -257,8 +257,8 @@ namespace DravoTec.WinForms {
 			}
 			else
 			{
-				m_chart.Panes.a(this, m_chart.PlotAreaBackground, !uj);
-				m_chart.AxesX.a(this);
+				m_chart.Panes.Display(this, m_chart.PlotAreaBackground, !uj);
+				m_chart.AxesX.ApplyScaleInfo(this);
 				// In contour mode the panes get only the Before pass, and the full axis passes go
 				// to the X axes alone.
 				AxisPaint axisPaintFlag_0 = (uj ? AxisPaint.Before : (AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before));
@@ -277,14 +277,14 @@ namespace DravoTec.WinForms {
 					axisPaintFlag_1 |= AxisPaint.NoBorder;
 					axisPaintFlag_1 &= ~AxisPaint.Labels;
 				}
-				axisPaintFlag = m_chart.Panes.a(this, marginsArray, axisPaintFlag_0);
-				axisPaintFlag |= m_chart.AxesX.a(this, marginsArray, axisPaintFlag_1);
+				axisPaintFlag = m_chart.Panes.ResolveAxisPaint(this, marginsArray, axisPaintFlag_0);
+				axisPaintFlag |= m_chart.AxesX.GetAxisPaint(this, marginsArray, axisPaintFlag_1);
 				if (is3D && IsFlag(AttributesFlags.Cluster))
 					this.DrawDepthLabels();
 				this.DrawGridFront(is3D, true);
 			}
 			if (m_chart.ShouldSerializeTitles()) {
-				m_chart.Titles.b(this, marginsArray);
+				m_chart.Titles.PaintTitles(this, marginsArray);
 			}
 			if (m_chart.ShouldSerializeExtensions()) {
 				m_chart.Extensions.InvokeExtensionMethod((ExtensionKind) 1, IPaintXMethod.PaintBefore, new object[] { m_gx, (Rectangle) m_scaleInfo.m_rcControl, m_scaleInfo.IsPrinting, m_scaleInfo.m_nLogX, m_scaleInfo.m_nLogY });
@@ -300,8 +300,8 @@ namespace DravoTec.WinForms {
 				if ((axisPaintFlag & AxisPaint.After) != 0) {
 					System.Drawing.Rectangle[] marginsArray;
 					marginsArray = m_scaleInfo.GetMarginsArray();
-					m_chart.AxesX.a(this, marginsArray, axisPaintFlag);
-					m_chart.Panes.a(this, marginsArray, (uj) ? AxisPaint.None : axisPaintFlag);
+					m_chart.AxesX.GetAxisPaint(this, marginsArray, axisPaintFlag);
+					m_chart.Panes.ResolveAxisPaint(this, marginsArray, (uj) ? AxisPaint.None : axisPaintFlag);
 				}
 				this.DrawLoopMarker();
 			}
