@@ -667,7 +667,7 @@ namespace DravoTec.WinForms
 
 		private static void _extractAttributeInfo(IData data)
 		{
-			data.GetSeriesAttributes().TransferFromDataProvider(data);
+			data.GetSeriesAttributes().SyncWithData(data);
 		}
 
 		private static DataTable _transformData(Object dataSource)

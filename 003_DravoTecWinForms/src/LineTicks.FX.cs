@@ -157,6 +157,13 @@ namespace DravoTec.WinForms {
             return true;
         }
 
+        /// <summary>
+        /// Sets the FileContents the objects see, so that a reset reaches the parts in the mask.
+        /// </summary>
+        internal void SetContentMask(int mask) {
+            fileContents = mask;
+        }
+
         public void Dispose() {
         }
 

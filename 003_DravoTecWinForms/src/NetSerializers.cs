@@ -504,9 +504,9 @@ namespace DravoTec.WinForms
                     case TypeCode.Single: _writer.Write((float)o); break;
                     case TypeCode.Double: _writer.Write((Double)o); break;
                     case TypeCode.Decimal: _writer.Write((Decimal)o); break;
-                    // DateTime is stored as the Int64 produced by ChartHelpers, not as
-                    // DateTime.ToBinary.
-                    case TypeCode.DateTime: _writer.Write(ChartHelpers.DateTimeToInt64((DateTime)o)); break;
+                    // DateTime is stored as its OLE date (a double), not as DateTime.ToBinary:
+                    // BinaryPersistenceReader reads a double and turns it back with ChartHelpers.a.
+                    case TypeCode.DateTime: _writer.Write(ChartHelpers.a((DateTime)o)); break;
                     case TypeCode.String: _writer.Write((String)o); break;
                 }
                 return;

@@ -3,14 +3,14 @@ namespace DravoTec.WinForms
     using System.Drawing.Printing;
     using DravoTec.WinForms.Internal;
 
-    internal class PersistentMargins : Margins, IPersistable
+    internal class PersistentMargins : System.Drawing.Printing.Margins, IPersistable
     {
         public PersistentMargins(int left, int top, int right, int bottom)
             : base(left, top, right, bottom)
         {
         }
 
-        public PersistentMargins(Margins margins) : base(margins.Left, margins.Top, margins.Right, margins.Bottom) { }
+        public PersistentMargins(System.Drawing.Printing.Margins margins) : base(margins.Left, margins.Top, margins.Right, margins.Bottom) { }
 
         #region IPersistable Members
 

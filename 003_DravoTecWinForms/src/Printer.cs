@@ -63,7 +63,7 @@ namespace DravoTec.WinForms
             // Default leaves the printer's own orientation untouched.
             if ( m_orientation != PageOrientation.Default )
                 m_document.DefaultPageSettings.Landscape = ( m_orientation == PageOrientation.Landscape );
-            if ( (Margins)m_margins != null )
+            if ( (System.Drawing.Printing.Margins)m_margins != null )
                 m_document.DefaultPageSettings.Margins = (System.Drawing.Printing.Margins)m_margins;
             m_document.BeginPrint += new PrintEventHandler( BeginPrint );
             m_document.EndPrint += new PrintEventHandler( EndPrint );
@@ -232,8 +232,8 @@ namespace DravoTec.WinForms
             // The dialog edits a fresh PageSettings, so cancelling leaves the stored margins and
             // orientation unchanged.
             PageSettings ps = new PageSettings();
-            if ( (Margins)m_margins != null ) 
-                ps.Margins = (Margins)m_margins;
+            if ( (System.Drawing.Printing.Margins)m_margins != null ) 
+                ps.Margins = (System.Drawing.Printing.Margins)m_margins;
 			if(m_orientation != PageOrientation.Default)
 			ps.Landscape = ( m_orientation == PageOrientation.Landscape );
             psd.PageSettings = ps;
@@ -431,7 +431,7 @@ namespace DravoTec.WinForms
             get { return m_orientation; }
             set { m_orientation = value; }
         }
-        public Margins Margins
+        public System.Drawing.Printing.Margins Margins
         {
             get { return m_margins; }
             // A copy is stored, so changing the passed object afterwards has no effect.

@@ -62,7 +62,7 @@ namespace DravoTec.WinForms {
 			registryKey.Close();
 		}
 
-		public override bool Start2(object obj, string name, PersFlags flags) {
+		public override bool Start(object obj, string name, PersFlags flags) {
 			// Returns false if the subkey named in the constructor could not be opened.
 			if(registryKey == null) return false;
 			return base.Start(obj, name, flags);

@@ -72,7 +72,7 @@ namespace DravoTec.WinForms {
 
 			// The name of the flattened element being read goes in front of the requested name.
 			// Names are compared without case, because the writer upper-cases them.
-			string fullName = CurrentElementName();
+			string fullName = CurrentElementName;
 			if(fullName == null)
 				fullName = name;
 			else
@@ -80,7 +80,7 @@ namespace DravoTec.WinForms {
 
 			foreach(System.Xml.XmlNode child in node)
 			{
-				if(string.Compare(fullName, child.Name, true, GetCulture()) == 0)
+				if(string.Compare(fullName, child.Name, true, ((IPersistBase)this).Culture) == 0)
 					return child;
 			}
 			return null;

@@ -446,7 +446,7 @@ namespace DravoTec.WinForms.Statistical
 			// path.
 			if (!store)
 			{
-				if ((persistBase.Flags & PersistFlags.BindToDataObject) != 0)
+				if ((persistBase.Flags & PersFlags.BindToDataObject) != 0)
 				{
 					this.restoredBySerializer = true;
 				}

@@ -1,10 +1,16 @@
 // chunk 6
 using System;
-using System.Drawing;
+using System.Data;
 
 namespace DravoTec.WinForms.Internal
 {
-    public class DataTableProvider
+    /// <summary>
+    /// Reads all current rows of a DataTable, whatever sort or filter its default view has.
+    /// </summary>
+    public class DataTableProvider : DataViewProvider
     {
+        public DataTableProvider(DataTable table) : base(new DataView(table))
+        {
+        }
     }
 }

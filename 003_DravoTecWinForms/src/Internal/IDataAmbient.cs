@@ -5,7 +5,7 @@ using System.ComponentModel;
 
 namespace DravoTec.WinForms.Internal
 {
-    public interface IDataAmbient
+    public interface IDataAmbient : IAmbient
     {
         bool FitNewValue(Axis axis, int series, int point, double value);
         void DataSizeChanged(IData data);
