@@ -56,33 +56,33 @@ namespace DravoTec.WinForms
 			Command command;
 			// The six axis commands follow each other in the ID space starting at id, and the
 			// command index is the ID minus 0x7300. Each block below advances id by one.
-			command = commands.GetCommandFromIndex((int)id - 0x7300);
+			command = (Command)commands.GetCommandFromIndex((int)id - 0x7300);
 			command.Checked = axis.Grids.Major.Visible;
 			command.Enabled = hasAxis;
 			id = (DravoTec.WinForms.CommandId)((int)id + 1);
-			command = commands.GetCommandFromIndex((int)id - 0x7300);
+			command = (Command)commands.GetCommandFromIndex((int)id - 0x7300);
 			command.Checked = axis.Grids.Interlaced;
 			command.Enabled = hasAxis;
 			id = (DravoTec.WinForms.CommandId)((int)id + 1);
-			command = commands.GetCommandFromIndex((int)id - 0x7300);
+			command = (Command)commands.GetCommandFromIndex((int)id - 0x7300);
 			command.Checked = axis.Visible;
 			command.Enabled = hasAxis;
 			id = (DravoTec.WinForms.CommandId)((int)id + 1);
-			command = commands.GetCommandFromIndex((int)id - 0x7300);
+			command = (Command)commands.GetCommandFromIndex((int)id - 0x7300);
 			command.Checked = (axis.Style & AxisStyles.HideText) == 0;
 			command.Enabled = hasAxis;
 			id = (DravoTec.WinForms.CommandId)((int)id + 1);
-			command = commands.GetCommandFromIndex((int)id - 0x7300);
+			command = (Command)commands.GetCommandFromIndex((int)id - 0x7300);
 			command.Checked = (axis.LabelAngle != 0);
 			command.Enabled = hasAxis;
 			id = (DravoTec.WinForms.CommandId)((int)id + 1);
-			command = commands.GetCommandFromIndex((int)id - 0x7300);
+			command = (Command)commands.GetCommandFromIndex((int)id - 0x7300);
 			command.Checked = (axis.Style & AxisStyles.Show2Levels) != 0;
 			command.Enabled = hasAxis;
 		}
 
 		internal static bool SetBarChecked(ICommandCollection commands, IDockableBar bar, DravoTec.WinForms.CommandId id) {
-			Command command = commands.GetCommandFromIndex((int)id - 0x7300);
+			Command command = (Command)commands.GetCommandFromIndex((int)id - 0x7300);
 			bool visible = CommandBinder.IsBarVisible(bar);
 			command.Checked = visible;
 			return visible;
@@ -102,7 +102,7 @@ namespace DravoTec.WinForms
 					command = CommandBinder.GetGalleryCommand(commands, gallery);
 				} else {
 					int index = commands.GetCommandIndexFromID((int) this.ambient.GlobalAttributes.gallery);
-					command = (index == -1) ? null : commands.GetCommandFromIndex(index);
+					command = (index == -1) ? null : (Command)commands.GetCommandFromIndex(index);
 				}
 				if (command != null) {
 					command.Checked = true;
@@ -110,55 +110,55 @@ namespace DravoTec.WinForms
 			}
 			bool hasAxis = (this.ambient.GlobalAttributes.typeProp & GalleryProp.Axis) != 0L;
 			if ((flags & RepaintFlags.RepaintCommands) != 0) {
-				command = commands.GetCommandFromIndex(25);
+				command = (Command)commands.GetCommandFromIndex(25);
 				command.Enabled = this.chart.IsChangeAllowed(AllowChanges.Fonts);
 				bool allowed = this.chart.IsChangeAllowed(AllowChanges.Clipboard);
-				command = commands.GetCommandFromIndex(17);
+				command = (Command)commands.GetCommandFromIndex(17);
 				command.Enabled = allowed;
 				allowed = this.chart.IsChangeAllowed(AllowChanges.Print);
-				command = commands.GetCommandFromIndex(2);
+				command = (Command)commands.GetCommandFromIndex(2);
 				command.Enabled = allowed;
-				command = commands.GetCommandFromIndex(3);
+				command = (Command)commands.GetCommandFromIndex(3);
 				command.Enabled = allowed;
-				command = commands.GetCommandFromIndex(104);
+				command = (Command)commands.GetCommandFromIndex(104);
 				command.Enabled = allowed;
-				command = commands.GetCommandFromIndex(4);
+				command = (Command)commands.GetCommandFromIndex(4);
 				command.Enabled = allowed;
 				// Offset tables: each group of option commands is laid out in enum order from a
 				// base index, so the enum value picks the command to check. Adding an enum member
 				// without a matching command shifts every later index.
-				command = commands.GetCommandFromIndex(61 + (int) this.chart.AllSeries.Stacked);
+				command = (Command)commands.GetCommandFromIndex(61 + (int) this.chart.AllSeries.Stacked);
 				command.Checked = true;
-				command = commands.GetCommandFromIndex(64 + (int) this.chart.AxesStyle);
+				command = (Command)commands.GetCommandFromIndex(64 + (int) this.chart.AxesStyle);
 				command.Checked = true;
-				command = commands.GetCommandFromIndex(68 + (int) this.ambient.GlobalAttributes.fillMode);
+				command = (Command)commands.GetCommandFromIndex(68 + (int) this.ambient.GlobalAttributes.fillMode);
 				command.Checked = true;
-				command = commands.GetCommandFromIndex(77);
+				command = (Command)commands.GetCommandFromIndex(77);
 				command.Checked = this.chart.Antialiasing;
-				command = commands.GetCommandFromIndex(82);
+				command = (Command)commands.GetCommandFromIndex(82);
 				command.Enabled = hasAxis;
-				command = commands.GetCommandFromIndex(95);
+				command = (Command)commands.GetCommandFromIndex(95);
 				command.Enabled = hasAxis;
-				command = commands.GetCommandFromIndex(26);
+				command = (Command)commands.GetCommandFromIndex(26);
 				command.Checked = this.ambient.GlobalAttributes.pointLabels.visible;
 				SetBarChecked(commands, (IDockableBar)(this.chart.ShouldSerializeToolBar() ? this.chart.ToolBar : null), DravoTec.WinForms.CommandId.ToolBar);
 				SetBarChecked(commands, (IDockableBar)(this.chart.ShouldSerializeMenuBar() ? this.chart.MenuBar : null), DravoTec.WinForms.CommandId.MenuBar);
 				SetBarChecked(commands, (IDockableBar)(this.chart.ShouldSerializeDataGrid() ? this.chart.DataGrid : null), DravoTec.WinForms.CommandId.DataGrid);
 				SetBarChecked(commands, (IDockableBar)(this.chart.ShouldSerializeLegendBox() ? this.chart.LegendBox : null), DravoTec.WinForms.CommandId.LegendBox);
-				command = commands.GetCommandFromIndex(76);
+				command = (Command)commands.GetCommandFromIndex(76);
 				command.Enabled = this.chart.Personalize.CanRestore;
-				command = commands.GetCommandFromIndex(75);
+				command = (Command)commands.GetCommandFromIndex(75);
 				command.Enabled = this.chart.Personalize.Enabled;
-				command = commands.GetCommandFromIndex(74);
+				command = (Command)commands.GetCommandFromIndex(74);
 				command.Enabled = this.chart.Personalize.Enabled;
-				command = commands.GetCommandFromIndex(10);
+				command = (Command)commands.GetCommandFromIndex(10);
 				// Title editing is refused when the first title is rich text, because BeginEdit
 				// works on that title.
 				command.Enabled = this.chart.IsChangeAllowed(AllowChanges.Titles) && (this.chart.Titles.Count == 0 || !this.chart.Titles[0].RichText);
 				// These two commands are always forced to be both disabled and hidden on a command
 				// refresh.
-				command = commands.GetCommandFromIndex(97); ((ICommand) command).State = CommandStates.Disabled | CommandStates.Hidden;
-				command = commands.GetCommandFromIndex(98); ((ICommand) command).State = CommandStates.Disabled | CommandStates.Hidden;
+				command = (Command)commands.GetCommandFromIndex(97); ((ICommand) command).State = CommandStates.Disabled | CommandStates.Hidden;
+				command = (Command)commands.GetCommandFromIndex(98); ((ICommand) command).State = CommandStates.Disabled | CommandStates.Hidden;
 			}
 			if ((flags & RepaintFlags.RepaintZAxes) != 0) {
 				this.UpdateAxisCommands(commands, true);
@@ -178,32 +178,32 @@ namespace DravoTec.WinForms
 					}
 					// Commands 119 and up must match the order of compactSteps, and ExecuteCommand
 					// uses the same sub-ID as the index into that array.
-					command = commands.GetCommandFromIndex(119 + selected);
+					command = (Command)commands.GetCommandFromIndex(119 + selected);
 					command.Checked = true;
 				}
 			}
 			if ((flags & RepaintFlags.RepaintManagers) != 0) {
 				bool enabled3D = this.chart.View3D.Enabled;
-				command = commands.GetCommandFromIndex(5);
+				command = (Command)commands.GetCommandFromIndex(5);
 				command.Checked = enabled3D;
 				command.Enabled = (this.ambient.GlobalAttributes.typeProp & GalleryProp.No3D) == 0 && this.chart.IsChangeAllowed(AllowChanges.View3D);
 				// Rotation needs 3D enabled, permission, and a gallery that allows 3D views. The
 				// rotate-step commands 80 and 79 also need Rotated to be on.
 				bool canRotate = enabled3D && this.chart.IsChangeAllowed(AllowChanges.Rotate) && (this.ambient.GlobalAttributes.typeProp & (GalleryProp.No3D | GalleryProp.No3DView)) == 0L;
-				command = commands.GetCommandFromIndex(81);
+				command = (Command)commands.GetCommandFromIndex(81);
 				command.Enabled = canRotate;
 				command.Checked = this.chart.View3D.Rotated;
 				canRotate &= this.chart.View3D.Rotated;
-				command = commands.GetCommandFromIndex(80);
+				command = (Command)commands.GetCommandFromIndex(80);
 				command.Enabled = canRotate;
-				command = commands.GetCommandFromIndex(79);
+				command = (Command)commands.GetCommandFromIndex(79);
 				command.Enabled = canRotate;
-				command = commands.GetCommandFromIndex(7);
+				command = (Command)commands.GetCommandFromIndex(7);
 				command.Checked = this.chart.View3D.Cluster;
 				command.Enabled = enabled3D && (this.ambient.GlobalAttributes.typeProp & (GalleryProp.MustCluster | GalleryProp.NoCluster)) == 0;
 			}
 			if ((flags & (RepaintFlags.RepaintCommands | RepaintFlags.RepaintManagers)) != 0) {
-				command = commands.GetCommandFromIndex(8);
+				command = (Command)commands.GetCommandFromIndex(8);
 				// Zoom is unavailable in the rotated 3D view, and for galleries that have no axes
 				// and do not force zoom.
 				command.Enabled = (hasAxis || (this.ambient.GlobalAttributes.typeProp & GalleryProp.ForcesZoom) != 0) && !this.chart.View3D.Rotated;
@@ -539,7 +539,7 @@ namespace DravoTec.WinForms
 					// BeginEdit is called.
 					if (this.chart.Titles.Count == 0)
 						this.chart.Titles.Add(new TitleDockable());
-					this.chart.Titles[0].BeginEdit();
+					this.chart.Titles[0].StartEditing();
 					break;
 				case DravoTec.WinForms.CommandId.Font:
 					this.chart.Font = ChartHelpers.ChooseFont(this.chart.Font, ref changed);

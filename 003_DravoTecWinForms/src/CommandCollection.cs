@@ -134,11 +134,11 @@ namespace DravoTec.WinForms {
 					// Reading continues until a command comes back with Position -1, which is the
 					// terminator written on save.
 					for (;;) {
-						Command c = new Command (this);
+						CommandRecord c = new CommandRecord (this, null);
 						persist.Serialize ("Command", c, "Command", ObjFlags.None);
 						if (c.Position == -1)
 							break;
-						commands [c.Position] = c;
+						commands [c.Position] = c.Command;
 					}
 				} else {
 					int total = count;
@@ -149,11 +149,11 @@ namespace DravoTec.WinForms {
 					for (; j < total; j++) {
 						ICommand c = commands [j];
 						if (c != null && (c.State & CommandStates.Dirty) != 0)
-							persist.Serialize ("Command", c, null, ObjFlags.None);
+							persist.Serialize ("Command", new CommandRecord (this, commands [j]), null, ObjFlags.None);
 					}
 					// Marks the end of the saved list for the load loop above.
 					Command terminator = new Command (this, -1, 0);
-					persist.Serialize ("Command", terminator, null, ObjFlags.None);
+					persist.Serialize ("Command", new CommandRecord (this, terminator), null, ObjFlags.None);
 				}
 			}
 
@@ -229,7 +229,7 @@ namespace DravoTec.WinForms {
 		/// Calling again with a resource set already present and startId -1 only refreshes the
 		/// texts of loaded resource commands, keyed by index formatted in the collection's culture.
 		/// </summary>
-		void ICommandCollection.Init (System.Resources.ResourceSet resourceSet, int itemWidth, int startId, int endId, int reserveStart, ILinkHost host) {
+		void ICommandCollection.Init (System.Resources.ResourceSet resourceSet, int itemWidth, int startId, int endId, int reserveStart, object host) {
 			ResourceSet previous = resources.a;
 			resources.a = resourceSet;
 			object data = resources.a.GetObject ("Commands");
@@ -267,7 +267,11 @@ namespace DravoTec.WinForms {
 
 			imageWidth = itemWidth;
 			Load ();
-			this.linkHost = host;
+			this.linkHost = host as ILinkHost;
+		}
+
+		void ICommandCollection.Init (System.Resources.ResourceSet resourceSet, int itemWidth, int startId, int endId, int reserveStart) {
+			((ICommandCollection)this).Init (resourceSet, itemWidth, startId, endId, reserveStart, null);
 		}
 
 		/// <summary>
@@ -301,7 +305,8 @@ namespace DravoTec.WinForms {
 
 			this.CreateArray (count + commandCount);
 			for (int i = 0; i < commandCount; i++) {
-				Command added = new Command (this, ref resources, count, i, reservedId, imageIndex);
+				DataReader reader = new DataReader (resources.a, resources.b, resources.c);
+				Command added = new Command (this, ref reader, count, i, reservedId, imageIndex);
 				commands [count++] = added;
 			}
 
@@ -316,7 +321,7 @@ namespace DravoTec.WinForms {
 			for (int i = 0; i < commandCount; i++) {
 				Command command = commands [first + i];
 				if ((command.Style & CommandStyles.Selector) != 0)
-					command.SubCommands.d (first + i);
+					SetSubItems (command.SubCommands, first + i);
 			}
 
 			return reservedId;
@@ -337,7 +342,7 @@ namespace DravoTec.WinForms {
 			}
 		}
 
-		ILinkHost ICommandCollection.LinkHost {
+		internal ILinkHost LinkHost {
 			get {
 				return this.linkHost;
 			}
@@ -368,8 +373,28 @@ namespace DravoTec.WinForms {
 			return -1;
 		}
 
-		Command ICommandCollection.GetCommandFromIndex (int index) {
+		ICommand ICommandCollection.GetCommandFromIndex (int index) {
 			return LoadCommand (index);
+		}
+
+		ICommand ICommandCollection.this [int commandId] {
+			get {
+				return this [commandId];
+			}
+		}
+
+		/// <summary>
+		/// Marks the sub-commands of a selector as its sub-items, so a press on one is reported
+		/// for the selector (see PushCommandTree).
+		/// </summary>
+		void SetSubItems (ISubCommandList subCommands, int parentIndex) {
+			foreach (int subId in subCommands) {
+				ICommand sub = subId != -1 ? this [subId] : null;
+				if (sub != null) {
+					sub.ParentIndex = parentIndex;
+					sub.State |= CommandStates.SubItem;
+				}
+			}
 		}
 
 		/// <summary>
@@ -379,7 +404,8 @@ namespace DravoTec.WinForms {
 		internal Command LoadCommand (int index) {
 			Command command = commands [index];
 			if (command == null) {
-				commands [index] = command = new Command (this, ref resources, index, index, firstId, 0);
+				DataReader reader = new DataReader (resources.a, resources.b, resources.c);
+				commands [index] = command = new Command (this, ref reader, index, index, firstId, 0);
 			}
 			return command;
 		}
@@ -485,7 +511,7 @@ namespace DravoTec.WinForms {
 						command.State |= CommandStates.Pushed;
 						// Position minus offset is the group head, so the head's ID is what gets
 						// reported.
-						result = commands [command.Position - offset].ID;
+						result = commands [command.Index - offset].ID;
 					}
 
 					changed = true;
@@ -502,7 +528,7 @@ namespace DravoTec.WinForms {
 
 			// Change listeners are only raised when running as a client.
 			if (changed && isClient && commandChange != null)
-				OnCommandChange (source, command.Position, id, previousIndex, previousId);
+				OnCommandChange (source, command.Index, id, previousIndex, previousId);
 
 			return result;
 		}
@@ -511,7 +537,11 @@ namespace DravoTec.WinForms {
 		/// Returns true only when the command has sub-commands and no menu was asked for. In that
 		/// case the caller is expected to open the menu itself.
 		/// </summary>
-		bool ICommandCollection.PushCommand (object source, int index, ICommand command, bool showMenu, IUIObject uiObject) {
+		bool ICommandCollection.PushCommand (object source, int index, ICommand command, bool showMenu, ICommandContext context) {
+			return ((ICommandCollection)this).PushCommand (source, index, command, showMenu, (object)context);
+		}
+
+		bool ICommandCollection.PushCommand (object source, int index, ICommand command, bool showMenu, object uiObject) {
 			if (command == null)
 				return false;
 			
@@ -530,15 +560,20 @@ namespace DravoTec.WinForms {
 		}
 
 		void ICommandCollection.PushCommand (object source, int index, 
-			ICommand command, Point location, CommandEventHandler handler, CommandMenuFlags menuFlags) {
+			ICommand command, Point location, Rectangle ownerBounds, CommandEventHandler handler, CommandMenuFlags menuFlags, EventHandler onMenuOpen, EventHandler onMenuClose) {
 			ICommandCollection collection = this as ICommandCollection;
 			if (collection.PushCommand (source, index, command, false, null)) {
 				collection.ShowCommandMenu (command, index, source, location, handler, menuFlags, null);
 			}
 		}
 
+		void ICommandCollection.ShowCommandMenu (ICommand command, int index, object source, Point location, CommandEventHandler handler,
+			CommandMenuFlags menuFlags, ICommandContext context, EventHandler onMenuOpen, EventHandler onMenuClosed, string title) {
+			((ICommandCollection)this).ShowCommandMenu (command, index, source, location, handler, menuFlags, (object)context);
+		}
+
 		void ICommandCollection.ShowCommandMenu (ICommand command, int index,
-			object source, Point location, CommandEventHandler handler, CommandMenuFlags menuFlags, IUIObject uiObject) {
+			object source, Point location, CommandEventHandler handler, CommandMenuFlags menuFlags, object uiObject) {
 			if (command == null)
 				command = LoadCommand (index);
 			commandUI.ShowMenu (source, location, (ICommandCollection)this, command, handler, menuFlags, commandEvent, uiObject);
@@ -578,7 +613,7 @@ namespace DravoTec.WinForms {
 				commandEvent (this, args);
 		}
 
-		void ShowCommandMoved (int id, int offset, IUIObject uiObject) {
+		void ShowCommandMoved (int id, int offset, object uiObject) {
 			if (commandEvent != null) {
 				CommandsEventArgs args = new CommandsEventArgs (id, offset);
 				args.uiObject = uiObject;
@@ -586,7 +621,7 @@ namespace DravoTec.WinForms {
 			}
 		}
 
-		void ICommandCollection.OnCommandChange (object source, int position, int id, int previousIndex, int previousId) {
+		void ICommandCollection.OnCommandChange (object source, int position, int id, int previousIndex, int previousId, bool forceRepaint) {
 			OnCommandChange (source, position, id, previousIndex, previousId);
 		}
 
@@ -620,6 +655,24 @@ namespace DravoTec.WinForms {
 
 		Image ICommandCollection.LoadImage (string name) {
 			return Load (name);
+		}
+
+		CultureInfo ICommandCollection.Culture {
+			get {
+				return this.culture;
+			}
+		}
+
+		/// <summary>
+		/// A command's state changes are tracked (and it is saved when dirty) only while
+		/// ValidateId accepts its ID.
+		/// </summary>
+		bool ICommandCollection.IsCreated (int id) {
+			return ValidateId (id);
+		}
+
+		bool ICommandCollection.IsPredefined (int id) {
+			return IsInRange (id);
 		}
 
 		bool ICommandCollection.IsReserved (int id) {
@@ -901,7 +954,7 @@ namespace DravoTec.WinForms {
 			}
 
 			commands [count] = command;
-			command.a (this, count);
+			command.Attach (this, count);
 			count++;
 		}
 		#endregion
@@ -953,6 +1006,69 @@ namespace DravoTec.WinForms {
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The stored form of one command: its position ("Pos", -1 ends the list), ID, texts, image,
+		/// style, sub-command IDs and state. Loading builds the command at the stored position.
+		/// </summary>
+		sealed class CommandRecord : IPersistable {
+			CommandCollection owner;
+			Command command;
+			int position;
+
+			internal CommandRecord (CommandCollection owner, Command command) {
+				this.owner = owner;
+				this.command = command;
+				this.position = command != null ? ((ICommand)command).Index : 0;
+			}
+
+			internal Command Command {
+				get {
+					return command;
+				}
+			}
+
+			internal int Position {
+				get {
+					return position;
+				}
+			}
+
+			void IPersistable.Serialize (bool saving, IPersistBase persist) {
+				persist.Serialize ("Pos", ref position, 0);
+				if (position == -1)
+					return;
+
+				ICommand c = command;
+				int id = saving ? c.ID : 0;
+				persist.Serialize ("ID", ref id, 0);
+				if (!saving)
+					c = command = new Command (owner, position, id);
+
+				string text = c.Text;
+				persist.Serialize ("Text", ref text);
+				int imageIndex = c.ImageIndex;
+				persist.Serialize ("ImageIndex", ref imageIndex, 0);
+				CommandStyles style = (CommandStyles)persist.Serialize ("Style", c.Style, CommandStyles.None);
+
+				int subCount = c.SubCommands != null ? c.SubCommands.Count : 0;
+				persist.Serialize ("SubCount", ref subCount, 0);
+				for (int i = 0; i < subCount; i++) {
+					int subId = saving ? c.SubCommands [i] : -1;
+					persist.Serialize ("Sub", ref subId, -1);
+					if (!saving)
+						c.SubCommands.Add (subId);
+				}
+
+				CommandStates state = (CommandStates)persist.Serialize ("State", c.State, (CommandStates)0);
+				if (!saving) {
+					c.Text = text;
+					c.ImageIndex = imageIndex;
+					c.Style = style;
+					c.State = state;
+				}
+			}
+		}
 
 		[ Flags ]
 		internal enum CommandCollectionFlags : int {

@@ -21,7 +21,7 @@ namespace DravoTec.WinForms
 			ISubCommandList subCommands = null;
 			if (selectorIndex != -1)
 			{
-				Command selector = this.commands.GetCommandFromIndex(selectorIndex);
+				Command selector = (Command)this.commands.GetCommandFromIndex(selectorIndex);
 				// Only a hidden selector limits the list to its sub-commands.
 				if ((selector.Style & CommandStyles.Selector) != 0 && ((ICommand)selector).State.HasFlag(CommandStates.Hidden))
 				{
@@ -33,7 +33,7 @@ namespace DravoTec.WinForms
 			// group, or at the next group head after the first item.
 			while (true)
 			{
-				Command command = this.commands.GetCommandFromIndex(index);
+				Command command = (Command)this.commands.GetCommandFromIndex(index);
 				if (count == -1)
 				{
 					if (command == null || (command.Style & CommandStyles.Group) == 0)
@@ -92,7 +92,7 @@ namespace DravoTec.WinForms
 				{
 					continue;
 				}
-				Command command = this.commands.GetCommandFromIndex(cmd);
+				Command command = (Command)this.commands.GetCommandFromIndex(cmd);
 				int num3 = items.Add(cmd);
 				if (command.Checked)
 				{
@@ -113,7 +113,7 @@ namespace DravoTec.WinForms
 				return;
 			}
 			cmd = (int)base.Items[index];
-			command = this.commands.GetCommandFromIndex(cmd);
+			command = (Command)this.commands.GetCommandFromIndex(cmd);
 			left = CommandPaintFlags.List | CommandPaintFlags.NoSelector | CommandPaintFlags.NoCheck | CommandPaintFlags.Text | CommandPaintFlags.Combo;
 			// The edit portion of the combo is painted in its own ComboEdit style.
 			if ((A_0.State & DrawItemState.ComboBoxEdit) != 0)
@@ -129,7 +129,7 @@ namespace DravoTec.WinForms
 			if (index != -1)
 			{
 				int cmd = (int)base.Items[index];
-				Command command = this.commands.GetCommandFromIndex(cmd);
+				Command command = (Command)this.commands.GetCommandFromIndex(cmd);
 				this.commands.Painter.OnMeasureItem(this.commands, ChartHelpers.a(A_0, null, cmd, A_0.Index), CommandPaintFlags.List | CommandPaintFlags.NoSelector | CommandPaintFlags.NoCheck | CommandPaintFlags.Text, command, cmd);
 			}
 		}

@@ -123,7 +123,7 @@ namespace DravoTec.WinForms
 				else
 				{
 					itemId = commands.GetCommandIndexFromID(commandId);
-					itemCommand = commands.GetCommandFromIndex(itemId);
+					itemCommand = (Command)commands.GetCommandFromIndex(itemId);
 					// A smart list with a single child is shown as that child's id directly.
 					if ((itemCommand.Style & CommandStyles.SmartList) != 0 && itemCommand.SubCommands.Count == 1)
 					{

@@ -50,7 +50,7 @@ namespace DravoTec.WinForms
 			cell.Width--;
 			cell.Inflate(-1, -1);
 			IGraphicsEx graphics = new GraphicsEx(A_0);
-			this.commands.Painter.Paint(this.commands, graphics, ref cell, CommandPaintFlags.NoSelector | CommandPaintFlags.NoListSel | CommandPaintFlags.ComboEdit | CommandPaintFlags.Combo, this.command, flags, ref paint, this.selectedId, this.ownerIndex);
+			this.commands.Painter.Paint(this.commands, graphics, ref cell, CommandPaintFlags.NoSelector | CommandPaintFlags.NoListSel | CommandPaintFlags.ComboEdit | CommandPaintFlags.Combo, this.command, flags, ref paint, this.selectedId, this.ownerIndex, null);
 		}
 
 		protected override void OnPaint(PaintEventArgs A_0)
@@ -84,7 +84,7 @@ namespace DravoTec.WinForms
 			}
 			// Opens the menu just below the control; the chosen command comes back through
 			// OnCommandSelected.
-			this.commands.PushCommand(this, this.commandIndex, this.command, new Point(0, base.ClientSize.Height), new CommandEventHandler(this.OnCommandSelected), default(CommandMenuFlags));
+			this.commands.PushCommand(this, this.commandIndex, this.command, new Point(0, base.ClientSize.Height), base.ClientRectangle, new CommandEventHandler(this.OnCommandSelected), default(CommandMenuFlags), null, null);
 		}
 
 		private void Repaint()

@@ -17,8 +17,8 @@ namespace DravoTec.WinForms {
 			return menu;
 		}
 
-		void ICommandUI.ShowMenu(object uiControl, Point point, ICommandCollection cc, ICommand ic, CommandEventHandler ceh, CommandMenuFlags flags, CommandEventHandler menuHandler, IUIObject uiObject) {
-			ContextMenu menu = CreateMenu(cc, ic, ceh, flags, menuHandler, uiObject);
+		void ICommandUI.ShowMenu(object uiControl, Point point, ICommandCollection cc, ICommand ic, CommandEventHandler ceh, CommandMenuFlags flags, CommandEventHandler menuHandler, object uiObject) {
+			ContextMenu menu = CreateMenu(cc, ic, ceh, flags, menuHandler, uiObject as IUIObject);
 			// The as-cast passes null when uiControl is not a Control.
 			menu.Show((uiControl as Control), point);
 		}

@@ -5,6 +5,7 @@
 // (DravoTec.WinForms.Internal), written against its UI objects rather than 012's web hot spots.
 global using Command = SysaVo.WebForms.Command;
 global using CommandStyles = SysaVo.WebForms.CommandStyles;
+global using DataReader = SysaVo.WebForms.Internal.DataReader;
 global using CommandEventHandler = SysaVo.WebForms.Internal.CommandEventHandler;
 global using CommandEventNotify = SysaVo.WebForms.Internal.CommandEventNotify;
 global using CommandMenuFlags = SysaVo.WebForms.Internal.CommandMenuFlags;
@@ -20,6 +21,7 @@ global using DrawItemCmdState = SysaVo.WebForms.Internal.DrawItemCmdState;
 global using HiliteFlags = SysaVo.WebForms.Internal.HiliteFlags;
 global using ICommand = SysaVo.WebForms.Internal.ICommand;
 global using ICommandCollection = SysaVo.WebForms.Internal.ICommandCollection;
+global using ICommandContext = SysaVo.WebForms.Internal.ICommandContext;
 global using ICommandPaint = SysaVo.WebForms.Internal.ICommandPaint;
 global using ICommandUI = SysaVo.WebForms.Internal.ICommandUI;
 global using IGraphicsEx = SysaVo.WebForms.Internal.IGraphicsEx;

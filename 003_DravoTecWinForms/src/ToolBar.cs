@@ -230,7 +230,7 @@ namespace DravoTec.WinForms
 							hl |= HiliteFlags.Pushed;
 						}
 						r1.Offset( r.Location );
-						painter.Paint( commands, gx, ref r1, paintFlags, item.Command, hl, ref paint, item.CommandIndex, 0 );
+						painter.Paint( commands, gx, ref r1, paintFlags, item.Command, hl, ref paint, item.CommandIndex, 0, null );
 					}
 					i++;
 				}
@@ -896,8 +896,11 @@ namespace DravoTec.WinForms
 					item.CommandIndex,
 					item.Command,
 					new Point( item.bounds.Left, item.bounds.Bottom ),
+					item.bounds,
 					null,
-					cmef );
+					cmef,
+					null,
+					null );
 
 				RepaintItem( hotIndex );
 				flags &= ~( ToolBarFlags.Executing );

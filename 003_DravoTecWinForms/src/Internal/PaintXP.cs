@@ -197,6 +197,59 @@ namespace DravoTec.WinForms.Internal
 		}
 
 
+		/// <summary>
+		/// Loads the brushes, pens and colours from the system (classic) or the professional
+		/// (system theme) colour table. With menu, the shared menu paint is filled too, for items
+		/// of the given style; the menu's owner-drawn items are offset by the check mark width.
+		/// </summary>
+		public void					SyncSystem(bool menu, CommandStyles cmdStyle)
+		{
+			DisposeGDI();
+			colorFace = SystemColors.Control;
+			if (m_flatStyle == ThemeKind.Classic)
+			{
+				colorNormal = LightenColor(SystemColors.Highlight, 64);
+				colorHilite1 = LightenColor(SystemColors.Highlight, 76);
+				colorPushed1 = LightenColor(SystemColors.Highlight, 128);
+				colorHilite2 = colorHilite3 = colorPushed2 = colorPushed3 = Color.Empty;
+				colorBar1 = colorBar2 = colorBar3 = colorFace;
+				penBorder = new Pen(SystemColors.Highlight);
+			}
+			else
+			{
+				colorNormal = ProfessionalColors.ButtonCheckedHighlight;
+				colorHilite1 = ProfessionalColors.ButtonSelectedGradientBegin;
+				colorHilite2 = ProfessionalColors.ButtonSelectedGradientMiddle;
+				colorHilite3 = ProfessionalColors.ButtonSelectedGradientEnd;
+				colorPushed1 = ProfessionalColors.ButtonPressedGradientBegin;
+				colorPushed2 = ProfessionalColors.ButtonPressedGradientMiddle;
+				colorPushed3 = ProfessionalColors.ButtonPressedGradientEnd;
+				colorBar1 = ProfessionalColors.ToolStripGradientBegin;
+				colorBar2 = ProfessionalColors.ToolStripGradientMiddle;
+				colorBar3 = ProfessionalColors.ToolStripGradientEnd;
+				penBorder = new Pen(ProfessionalColors.ButtonSelectedBorder);
+			}
+			brushBack = new SolidBrush(colorNormal);
+			brushBackHilited = new SolidBrush(colorHilite1);
+			brushBackPushed = new SolidBrush(colorPushed1);
+			systemSynced = true;
+
+			if (menu)
+			{
+				menuPaint.Dispose();
+				menuPaint = new CommandPaint();
+				menuPaint.brushBack = new SolidBrush(m_flatStyle == ThemeKind.Classic ? SystemColors.Menu : ProfessionalColors.ToolStripDropDownBackground);
+				menuPaint.brushText = SystemBrushes.MenuText;
+				menuPaint.brushTextDisabled = new SolidBrush(SystemColors.GrayText);
+				menuPaint.fontText = m_font != null ? m_font : UiProvider.MenuFont;
+				menuPaint.xGapText = ListGapText;
+				menuPaint.cmdStyle = cmdStyle;
+				menuPaint.imageGap = -1;
+				textOffset = UiProvider.MenuCheckSize.Width;
+			}
+		}
+
+
 		public void					SetImage(Image img, int wImg, int hImg)
 		{
 			m_img = img;
@@ -245,7 +298,8 @@ namespace DravoTec.WinForms.Internal
 			HiliteFlags hiliteFlags, 
 			ref CommandPaint cmdPaint,
 			int nCmd,
-			int nExtra)
+			int nExtra,
+			string getImageMethod)
 		{
 			int x0 = r.X, y0 = r.Y, wIn = r.Width, hIn = r.Height;
 
@@ -534,7 +588,7 @@ namespace DravoTec.WinForms.Internal
 
 		public void OnMeasureItem(ICommandCollection cmds, MeasureItemCmdEventArgs e, CommandPaintFlags flags, ICommand cmd, int nCmd)
 		{
-			e.font = m_font != null ? m_font : UiProvider.MenuFont;
+			e.Font = m_font != null ? m_font : UiProvider.MenuFont;
 			if (cmd == null)
 			{
 				// Separators are measured as three logical pixels in both directions.
@@ -605,7 +659,8 @@ namespace DravoTec.WinForms.Internal
 					hiliteFlags,
 					ref menuPaint,
 					nCmd,
-					0);
+					0,
+					null);
 			}
 		}
 
