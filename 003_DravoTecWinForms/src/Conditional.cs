@@ -313,7 +313,7 @@ namespace DravoTec.WinForms
     protected internal override bool SetAttribute(AttributeCode attributeCode, object attributeValue)
     {
       if (mOwner != null && attributeCode == AttributeCode.Text)
-        mOwner.SetText(mCustomIndex, (string)attributeValue);
+        mOwner.UpdateText(mCustomIndex, (string)attributeValue);
       return base.SetAttribute(attributeCode, attributeValue);
     }
 

@@ -7,8 +7,6 @@ using DravoTec.WinForms.Internal.Highlight;
 namespace DravoTec.WinForms 
 {
     /// <include file='Doc/DataGrid.xdoc' path="//Class[@name='DataGrid']/*" />
-    [ToolboxItem(false)]
-    [TypeConverter(typeof(ExpandableObjectConverter))]
 	public sealed partial class DataGrid : DockableBar, IRequiresAmbient, IPersistable, IUIObject, IScrollBarContainer, IDockableBarMouse, IHitTest, IHighlightSource, HighlightOwner
 	{
         private partial struct GridCellState
@@ -37,7 +35,7 @@ namespace DravoTec.WinForms
                 if ( ( hm & HighlightModes.On ) != 0 ) {
                     this.highlight = new HighlightPaintState( dg.highlightAttributes.HighlightManager );
                     this.highlight.font = this.font;
-                    dg.highlightAttributes.a( this.highlight );
+                    dg.highlightAttributes.ApplyPaintState( this.highlight );
                 } else {
                     this.highlight = null;
                 }

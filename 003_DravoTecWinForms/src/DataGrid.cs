@@ -1252,12 +1252,12 @@ namespace DravoTec.WinForms
 		/// </summary>
 		private void PaintHorizontalStripes(IGraphicsEx gx, ref GridCellState localContext)
 		{
-			Color lineColor = localContext.d ? Color.Black : this.HorizontalGridColor;
+			Color lineColor = localContext.monochrome ? Color.Black : this.HorizontalGridColor;
 			Brush b = new SolidBrush(lineColor);
 			Brush bLine = null;
 			if (this.interlacedStyle == Interlaced.Horizontal)
 			{
-				Color backColor = localContext.d ? Color.LightGray : BackColorDataAlternate;
+				Color backColor = localContext.monochrome ? Color.LightGray : BackColorDataAlternate;
 				bLine = new SolidBrush(backColor);
 			}
 
@@ -1296,12 +1296,12 @@ namespace DravoTec.WinForms
 
 		private void PaintVerticalStripes(IGraphicsEx gx, ref GridCellState localContext)
 		{
-			Color lineColor = localContext.d ? Color.Black : this.VerticalGridColor;
+			Color lineColor = localContext.monochrome ? Color.Black : this.VerticalGridColor;
 			Brush b = new SolidBrush(lineColor);
 			Brush bLine = null;
 			if (this.interlacedStyle == Interlaced.Vertical)
 			{
-				Color lbl = localContext.d ? Color.LightGray : BackColorDataAlternate;
+				Color lbl = localContext.monochrome ? Color.LightGray : BackColorDataAlternate;
 				bLine = new SolidBrush(lbl);
 			}
 
@@ -1365,7 +1365,7 @@ namespace DravoTec.WinForms
 
 			StringAlignment alignment = ambient.RightToLeft ? StringAlignment.Far : StringAlignment.Near;
 			Color alternateColor = this.interlacedStyle == Interlaced.Horizontal ? TextColorDataAlternate : Color.Empty;
-			localContext.a(isVerticalChart ? HighlightType.Point : HighlightType.Series, TextColorData, alternateColor, alignment);
+			localContext.SetTextStyle(isVerticalChart ? HighlightType.Point : HighlightType.Series, TextColorData, alternateColor, alignment);
 
 			if (!isVerticalChart)
 			{
@@ -1418,7 +1418,7 @@ namespace DravoTec.WinForms
 			bool drawLine = columnScroll.legendItems.DrawLine(r);
 			int nColumn = columnScroll.firstIndex;
 
-			localContext.a(isVerticalChart ? HighlightType.Series : HighlightType.Point, TextColorHeader, Color.Empty, StringAlignment.Center);
+			localContext.SetTextStyle(isVerticalChart ? HighlightType.Series : HighlightType.Point, TextColorHeader, Color.Empty, StringAlignment.Center);
 
 			if (!isVerticalChart)
 			{
@@ -1469,7 +1469,7 @@ namespace DravoTec.WinForms
 			int nFirstRow = this.MapSeriesIndex(rowScroll.firstIndex, true);
 
 			Color alternateColor = this.interlacedStyle != Interlaced.None ? TextColorDataAlternate : Color.Empty;
-			localContext.a(HighlightType.SeriesPoint, TextColorData, alternateColor, StringAlignment.Far);
+			localContext.SetTextStyle(HighlightType.SeriesPoint, TextColorData, alternateColor, StringAlignment.Far);
 
 			int nRowIndex = nFirstRow;
 			Rectangle rect = contentBounds;

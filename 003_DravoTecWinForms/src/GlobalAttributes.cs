@@ -129,7 +129,7 @@ namespace DravoTec.WinForms {
         baseAttributes.markerShape = (MarkerShape)A_1.Serialize("MarkerShape",baseAttributes.markerShape,MarkerShape.Marble);
         baseAttributes.barShape = (BarShape)A_1.Serialize("BarShape",baseAttributes.barShape,BarShape.Rectangle);
         A_1.Serialize("Picture",ref baseAttributes.image);
-        baseAttributes.link = Link.Serialize(A_1,baseAttributes.link);
+        baseAttributes.link = Link.SerializeLink(A_1,baseAttributes.link);
         baseAttributes.stacked = (Stacked)A_1.Serialize("Stacked",baseAttributes.stacked,Stacked.No);
         A_1.Serialize("MarkerStep",ref baseAttributes.markerStep,1);
 
@@ -265,7 +265,7 @@ namespace DravoTec.WinForms {
       switch( A_0 ) {
         case Gallery.Lines:
         case Gallery.Step:
-          A_1 = new Line();
+          A_1 = new Galleries.Line();
           break;
         case Gallery.Area:
           A_1 = new Area();

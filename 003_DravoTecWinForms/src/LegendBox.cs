@@ -489,7 +489,7 @@ namespace DravoTec.WinForms {
 			if (m_itemAttributes != null) {
 				// Collection-wide attributes may replace the font. A font created here is disposed
 				// at the end. Per-item fonts are disposed after each item.
-				LegendItemAttributes liaCollection = m_itemAttributes.a((ILegendBoxItemCollection)lics);
+				LegendItemAttributes liaCollection = m_itemAttributes.GetAttributes((ILegendBoxItemCollection)lics);
 				if (liaCollection != null) {
 					SetItemColor(liaCollection, ref clrText, ref fText);
 					if (fText != fCollection) {
@@ -539,7 +539,7 @@ namespace DravoTec.WinForms {
 
 				Color clrCurrent = clrText;
 				if (m_itemAttributes != null) {
-					LegendItemAttributes lia = m_itemAttributes.a((ILegendBoxItemCollection)lics, nIndex);
+					LegendItemAttributes lia = m_itemAttributes.GetAttributes((ILegendBoxItemCollection)lics, nIndex);
 					if (lia != null) {
 						if (!lia.Visible)
 							continue;
@@ -862,7 +862,7 @@ namespace DravoTec.WinForms {
 					continue;
 				bool bVisible = true;
 				if (m_itemAttributes != null) {
-					LegendItemAttributes lia = m_itemAttributes.a((ILegendBoxItemCollection)iLIC);
+					LegendItemAttributes lia = m_itemAttributes.GetAttributes((ILegendBoxItemCollection)iLIC);
 
 					if ((lia != null) && !lia.Visible)
 						bVisible = false;
@@ -873,7 +873,7 @@ namespace DravoTec.WinForms {
 			// The attribute collection sets the order. Paint, layout and hit testing all call this
 			// method, so they share that order.
 			if (m_itemAttributes != null)
-				lic.Sort (m_itemAttributes.b ());
+				lic.Sort (m_itemAttributes.GetComparer ());
 			return lic;
 		}
 		int CountVisibleItems(ILegendItemCollection lics) {
@@ -891,7 +891,7 @@ namespace DravoTec.WinForms {
 							continue;
 
 						LegendItemAttributes
-							lia = m_itemAttributes.a((ILegendBoxItemCollection)lics, i);
+							lia = m_itemAttributes.GetAttributes((ILegendBoxItemCollection)lics, i);
 
 						if ((lia != null) && !lia.Visible)
 							--nLabels;
@@ -979,7 +979,7 @@ namespace DravoTec.WinForms {
 
 			bool bInverted = false;
 			if (m_itemAttributes != null) {
-				LegendItemAttributes liaCollection = m_itemAttributes.a((ILegendBoxItemCollection)iLIC);
+				LegendItemAttributes liaCollection = m_itemAttributes.GetAttributes((ILegendBoxItemCollection)iLIC);
 				if (liaCollection != null)
 					bInverted = liaCollection.Inverted;
 			}
@@ -1000,7 +1000,7 @@ namespace DravoTec.WinForms {
 				if (string.IsNullOrEmpty (value))
 					continue;
 				if (m_itemAttributes != null) {
-					LegendItemAttributes lia = m_itemAttributes.a((ILegendBoxItemCollection)iLIC, nPoint);
+					LegendItemAttributes lia = m_itemAttributes.GetAttributes((ILegendBoxItemCollection)iLIC, nPoint);
 					if ((lia != null) && !lia.Visible)
 						continue;
 				}

@@ -218,7 +218,7 @@ namespace DravoTec.WinForms
 			// The legend caption in the owning collection is updated before the attribute itself,
 			// keyed by Series; the value must be a string or the cast throws.
 			if (this.container != null && attributeCode == AttributeCode.Text)
-				this.container.SetCustomLegendCaption(this.Series, (string)attributeValue);
+				this.container.UpdateText(this.Series, (string)attributeValue);
 
 			return base.SetAttribute(attributeCode, attributeValue);
 		}
@@ -226,7 +226,7 @@ namespace DravoTec.WinForms
 		internal protected override bool RemoveAttribute(AttributeCode attributeCode) 
 		{
 			if (this.container != null && attributeCode == AttributeCode.Text)
-				this.container.SetCustomLegendCaption(this.Series, String.Empty);
+				this.container.UpdateText(this.Series, String.Empty);
 
 			// Removing the gallery clears the cached types so GalleryType and GalleryIndex revert
 			// to the fallback values.

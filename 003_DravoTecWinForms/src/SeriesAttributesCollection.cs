@@ -149,6 +149,10 @@ namespace DravoTec.WinForms {
 		public void CopyTo(SeriesAttributes[] items, int index) {
 			base.CopyTo(items, index);
 		}
+		void Repaint(RepaintFlags flags) {
+			if(Ambient != null)
+				Ambient.Repaint(flags);
+		}
 		#endregion Collection overrides
 		#region Series ordering
 		/// <summary>Resets the series order.</summary>

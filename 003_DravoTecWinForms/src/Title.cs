@@ -33,7 +33,7 @@ namespace DravoTec.WinForms
 		void IRequiresAmbient.SetAmbient(IAmbient ambient)
 		{
 			rootAmbient = ambient;
-			ambientDisplay = ambient;
+			ambientDisplay = (IFrameAmbient)ambient;
 			if (link != null)
 				link.Init(this, (ILinkHost)ambient);
 			UpdateMargin();
@@ -49,7 +49,7 @@ namespace DravoTec.WinForms
 
 		void IPersistable.Serialize(bool store, IPersistBase iSerializer)
 		{
-			FileContents contents = iSerializer.FileContents;
+			FileContents contents = (FileContents)iSerializer.FileContents;
 			if ((contents & FileContents.General) != 0)
 			{
 				// DefaultDock returns the current dock, so a loaded value that is missing keeps
