@@ -396,12 +396,12 @@ namespace DravoTec.WinForms
 
         #region IUIObject Members
 
-        HitType IUIObject.HitType
+        HitType IHitTestElement.HitType
         {
             get { return HitType.None; }
         }
 
-        object IUIObject.ContextData
+        object IHitTestElement.ContextData
         {
             get { return null; }
         }
@@ -427,7 +427,7 @@ namespace DravoTec.WinForms
 
         #endregion IUIObject Members
 
-        bool IUIObjectTrack.MouseTrack(int x, int y)
+        bool IUIObject.MouseTrack(int x, int y)
         {
             return true;
         }
