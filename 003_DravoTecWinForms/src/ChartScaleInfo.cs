@@ -98,10 +98,10 @@ namespace DravoTec.WinForms
 				// the method returns early. Walls, spacing and draw order are left as they were.
 				if (!m_data.Y.HasData || (m_dwTypeProp & DravoTec.WinForms.Internal.GalleryProp.Axis) == 0)
 				{
-					wb.AxisX.h(this);
-					wb.AxisX.b(this, 0, true);
-					wb.AxisY.h(this);
-					wb.AxisY.b(this, 0, true);
+					wb.AxisX.ApplyScaleBounds(this);
+					wb.AxisX.Recalculate(this, 0, true);
+					wb.AxisY.ApplyScaleBounds(this);
+					wb.AxisY.Recalculate(this, 0, true);
 					if (m_pointCount != 0)
 					{
 						m_xyDist = ChartHelpers.a(m_rcChart.Width / m_pointCount);
@@ -549,7 +549,7 @@ namespace DravoTec.WinForms
 			// exactly marks times spacing, anchored to the start side of the axis. For that reason
 			// the remainder is reset to zero.
 			m_xyDist = ChartHelpers.a((width - 1) / m_nNumMark);
-			wb.AxisX.t();
+			wb.AxisX.NormalizeStep();
 			if (m_bHorizontal)
 			{
 				if (wb.AxisX.Inverted)
@@ -643,7 +643,7 @@ namespace DravoTec.WinForms
 				iDataEx.RandomIfNeeded(DravoTec.WinForms.Internal.RandomFlags.None);
 				result = iDataEx.CommitChanges();
 			}
-			wb.Series.a(m_data);
+			wb.Series.SyncWithData(m_data);
 			m_seriesCount = m_data.Series;
 			m_pointCount = m_data.Points;
 			return result;
@@ -847,7 +847,7 @@ namespace DravoTec.WinForms
 			}
 			if (wb.ShouldSerializeTitles())
 			{
-				wb.Titles.a(iGraphicsEx, repaintFlags, ref b);
+				wb.Titles.MeasureTitles(iGraphicsEx, repaintFlags, ref b);
 			}
 			DravoTec.WinForms.Internal.RECT gaps = wb.Frame.Gaps;
 			DravoTec.WinForms.Internal.RECT defaults;

@@ -296,7 +296,7 @@ namespace DravoTec.WinForms
 			if(labelInfo.m_nLabelCount!=0)
 				szExtra = labelInfo.m_pLabel.GetTextExtent(m_gx,m_labelFont,false,out hasLabels);
 			else if(m_scaleInfo.m_data.XValues.HasData && m_scaleInfo.m_data.XValues.Shared)
-				szExtra=m_axisX.a(m_gx,m_labelFont,true);
+				szExtra=m_axisX.MeasureLabelSize(m_gx,m_labelFont,true);
 
 			labelInfo.m_szSizeLabel.Width+=szExtra.Width;
 		}
@@ -470,7 +470,7 @@ namespace DravoTec.WinForms
 			index = m_scaleInfo.m_data.GetPointIndex(index);
 
 			if(m_chart.ShouldSerializePoint())
-				pv=m_chart.Points.a(-1,index);
+				pv=m_chart.Points.GetAttributes(-1,index);
 			if(pv!=null)
 				m_gx.CurrentObject=pv;
 		}		
