@@ -269,7 +269,7 @@ namespace DravoTec.WinForms
 
 			if (pointAttributes != null)
 			{
-				pointAttributes.a(code);
+				pointAttributes.RemoveAttributeFromAll(code);
 			}
 
 			// Clears the multi-flag for this code from the global mask as well.

@@ -175,7 +175,7 @@ namespace DravoTec.WinForms
 			bool fit = axis.ExtendRange(value);
 			if(this.conditionalAttributes != null)
 			{
-				this.conditionalAttributes.a(this.dataValues2, series, point);
+				this.conditionalAttributes.UpdatePoint(this.dataValues2, series, point);
 			}
 			return fit;
 		}
@@ -471,7 +471,7 @@ namespace DravoTec.WinForms
 				this.scaleInfo.RefreshData();
 				if(this.conditionalAttributes != null)
 				{
-					this.conditionalAttributes.f();
+					this.conditionalAttributes.ResetData();
 					// Recalculation runs only when returning to the raw data.
 					if(!value)
 					{

@@ -116,7 +116,7 @@ namespace DravoTec.WinForms
 			{
 				if( !oneSeries )
 					m_attributesThis = m_attributesOriginal.Clone();
-				if( m_chart.Points.ApplyAttributes( gp, internalPoint, m_attributesThis ) )
+				if( m_chart.Points.ApplyAttributesAt( gp, internalPoint, m_attributesThis ) )
 					m_flags |= PaintMarkFlags.ChangedAttr;
 				else
 					m_flags &= ~PaintMarkFlags.ChangedAttr;

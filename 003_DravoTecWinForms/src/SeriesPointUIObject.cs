@@ -43,8 +43,8 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
                   this.attributes = new PointAttributes[3];
                   if (PC != null && nPoint != -1) {
                         if (nSeries != -1)
-                              this.attributes[nIndex++] = PC.a(nSeries, nPoint);
-                        this.attributes[nIndex++] = PC.a(-1, nPoint);
+                              this.attributes[nIndex++] = PC.GetAttributes(nSeries, nPoint);
+                        this.attributes[nIndex++] = PC.GetAttributes(-1, nPoint);
                   }
                   if (SC != null && nSeries != -1)
                         this.attributes[nIndex++] = SC.GetAttributesAt(nSeries);
@@ -329,7 +329,7 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
           // An explicit per-point attribute provides its own highlight resolver unless the chart
           // is set to ignore point attributes.
           if ( this.chart.ShouldSerializePoint( ) && !this.chart.Highlight.IgnorePointAttributes ) {
-              PointAttributes pointAttr = this.chart.Points.a( series, point );
+              PointAttributes pointAttr = this.chart.Points.GetAttributes( series, point );
 
               if ( pointAttr != null ) {
                   e.Resolver = new Internal.Highlight.PointAttributesResolver( this.chart, pointAttr );
@@ -342,7 +342,7 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
 
               // One-series galleries, charts with few series, or a negative series index highlight
               // all series at this point immediately.
-              if ( ( SIB.m_dwTypeProp & Internal.GalleryProp.OneSeries ) != 0 || SIB.m_seriesCount <= this.chart.AllSeries.k() || series < 0 ) {
+              if ( ( SIB.m_dwTypeProp & Internal.GalleryProp.OneSeries ) != 0 || SIB.m_seriesCount <= this.chart.AllSeries.RequiredSeries || series < 0 ) {
                   e.Mode = Internal.Highlight.HighlightModes.Immediate;
                   series = -1;
               }

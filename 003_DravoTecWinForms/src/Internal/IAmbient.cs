@@ -6,7 +6,7 @@ using DravoTec.WinForms.Internal.Highlight;
 
 namespace DravoTec.WinForms.Internal
 {
-    public interface IAmbient
+    public interface IAmbient : IAmbientDisplay
     {
         void Repaint(RepaintFlags flags);
         Color GetPaletteColor(int index);

@@ -11,6 +11,6 @@ namespace DravoTec.WinForms.Internal
         d = 0x2,
         e = 0x4,
         g = 0x8,
-        a = 0x10
+        a = e | g
     }
 }
