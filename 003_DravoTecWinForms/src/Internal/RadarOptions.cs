@@ -13,6 +13,7 @@ namespace DravoTec.WinForms.Internal
         Closed = 0x8,
         Clockwise = 0x10,
         Shadows = 0x20,
-        Default = 0x40
+        // the options whose named default is true when they are saved one by one
+        Default = ShowLines | Closed | Clockwise
     }
 }
