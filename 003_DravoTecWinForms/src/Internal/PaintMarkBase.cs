@@ -147,8 +147,14 @@ namespace DravoTec.WinForms.Internal
         public DrawText                 m_udtLabelsInvert;
         public DrawText                 m_hookLabels;
         public DrawText                 m_hookLabelsInvert;
-        public object                   m_sharedLabelObjects;
         public PointLabelOrganizer      m_pointLabelOrganizer;
+        /// <summary>
+        /// Owner of the label brush and pen once labels go to the organizer, which disposes them.
+        /// </summary>
+        public object m_sharedLabelObjects
+        {
+            get { return m_pointLabelOrganizer; }
+        }
 
         // highlighting
         public IHighlightManager        m_highlightManager;
