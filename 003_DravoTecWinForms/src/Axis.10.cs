@@ -38,15 +38,15 @@ namespace DravoTec.WinForms {
 		public double Max { 
 			set	
 			{
-				li = value;
+				dataMax = value;
 				if (!IsValidValue(value)) {
 					// interpret value beyond the valid range as "auto-scale" switch
-					li = -1.79769313486231e+308;
-					lg |= AxisStyles.AutoScale;
+					dataMax = -1.79769313486231e+308;
+					axisStyles |= AxisStyles.AutoScale;
 				} else {
-					li = value;
+					dataMax = value;
 					// setting the scale "manually" will modify the AutoScale variable
-					lg &= ~AxisStyles.AutoScale;
+					axisStyles &= ~AxisStyles.AutoScale;
 				}
 				// Design-time edits need an explicit invalidate; label repaint follows in either
 				// mode.
@@ -55,7 +55,7 @@ namespace DravoTec.WinForms {
 				RepaintLabels();
 			}
 
-			get { return li; }
+			get { return dataMax; }
 		}
 
 		[
@@ -68,11 +68,11 @@ namespace DravoTec.WinForms {
 			set
 			{
 				SetStyle(AxisStyles.Hide, !value);
-				Repaint(lf | RepaintFlags.UpdateView);
+				Repaint(repaintFlags | RepaintFlags.UpdateView);
 			}
 
 			get
-			{ return (lg & AxisStyles.Hide) == AxisStyles.None; }
+			{ return (axisStyles & AxisStyles.Hide) == AxisStyles.None; }
 		}
 
 		[
@@ -81,7 +81,7 @@ namespace DravoTec.WinForms {
 		[NotifyParentProperty(true)]
 		[EldevexDescription("Axis.LabelsFormat")]
 		public ValueFormat LabelsFormat {
-			get { return ma; }
+			get { return valueFormat; }
 		}
 
 		[
@@ -96,25 +96,25 @@ namespace DravoTec.WinForms {
 			{
 				// The title is created on first read. It is docked, given the ambient and owned by
 				// this axis only when an ambient exists at that moment.
-				if (ar == null) {
-					ar = new Title();
+				if (title == null) {
+					title = new Title();
 
 					if (Ambient != null)
 					{
 						ApplyTitleDock(Ambient.ScaleInfo);
-						AmbientUtils.SetAmbient(ar, Ambient);
-						ar.Owner = this;
-						Repaint(RepaintFlags.Layout | lf);
+						AmbientUtils.SetAmbient(title, Ambient);
+						title.Owner = this;
+						Repaint(RepaintFlags.Layout | repaintFlags);
 					}
 				}
 
-				return ar;
+				return title;
 			}
 			
 
 			set
 			{
-				ar = value;
+				title = value;
 				Repaint(RepaintFlags.UpdateView);
 			}
 		}
@@ -128,6 +128,17 @@ namespace DravoTec.WinForms {
 			get { return HasStyle(AxisStyles.ForceZero); }
 		}
 
+		/// <summary>
+		/// Gets or sets whether the automatic scale reaches the zero base line; the same setting
+		/// as <see cref="ForceZero"/>.
+		/// </summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public bool ForceBaseline
+		{
+			set { ForceZero = value; }
+			get { return ForceZero; }
+		}
+
 
 		/// <summary>
 		/// Get or set the position of the Axis
@@ -137,8 +148,8 @@ namespace DravoTec.WinForms {
 			EldevexDescription("Axis.Position")
 		]
 		public AxisPosition Position {
-			get { return lc; }
-			set { lc = value; Repaint(RepaintFlags.UpdateView | RepaintFlags.UpdateScale); }
+			get { return position; }
+			set { position = value; Repaint(RepaintFlags.UpdateView | RepaintFlags.UpdateScale); }
 		}
 
 		/// <summary> 
@@ -149,7 +160,7 @@ namespace DravoTec.WinForms {
 		public int DistanceToPixel(double distance) {
 			// Adding 0.5 before the int cast rounds non-negative results half up (2.6 px gives 3,
 			// 2.4 gives 2). Negative results truncate toward zero (-2.6 gives -2).
-			int ret = (int) (ToLogValue(distance) * ln + 0.5);
+			int ret = (int) (ToLogValue(distance) * pixelsPerUnit + 0.5);
 			return ret;
 		}
 
@@ -173,10 +184,10 @@ namespace DravoTec.WinForms {
 		public void ResetScale() {
 			// Max below Min, both at the extremes, marks the scale as unset.
 			// ShouldSerializeMin/Max compare against these exact values.
-			this.li = -1.79769313486231e+308;
-			this.lh = 1.7976931348623157E+308;
-			this.lg |= AxisStyles.AutoScale;
-			this.Repaint(RepaintFlags.UpdateView | lf);
+			this.dataMax = -1.79769313486231e+308;
+			this.dataMin = 1.7976931348623157E+308;
+			this.axisStyles |= AxisStyles.AutoScale;
+			this.Repaint(RepaintFlags.UpdateView | repaintFlags);
 		}
 
 		/// <summary>
@@ -185,25 +196,25 @@ namespace DravoTec.WinForms {
 		public void AdjustScale() {
 			bool isInverted = false;
 
-			lg |= AxisStyles.AutoScale;
+			axisStyles |= AxisStyles.AutoScale;
 			// The minimum is still the reset sentinel, so there is no scale to adjust yet.
 			// AutoScale stays on.
-			if (lh == 1.7976931348623157E+308)
+			if (dataMin == 1.7976931348623157E+308)
 				return;
 
-			// Computed once so the same helper runs on lh and li both before and after
+			// Computed once so the same helper runs on dataMin and dataMax both before and after
 			// UpdateAxisData. Min above Max, or the Inverted style, both count.
-			isInverted = (lh > li) || ((lg & AxisStyles.Inverted) != AxisStyles.None);
+			isInverted = (dataMin > dataMax) || ((axisStyles & AxisStyles.Inverted) != AxisStyles.None);
 			if (isInverted)
-				ChartHelpers.a(ref lh, ref li);
+				ChartHelpers.a(ref dataMin, ref dataMax);
 
 			UpdateAxisData(Ambient.ScaleInfo);
-			lq.a(ref lh, ref li);
+			axisData.ClampRange(ref dataMin, ref dataMax);
 
 			if (isInverted)
-				ChartHelpers.a(ref lh, ref li);
+				ChartHelpers.a(ref dataMin, ref dataMax);
 
-			this.Repaint(this.lf | RepaintFlags.UpdateView);
+			this.Repaint(this.repaintFlags | RepaintFlags.UpdateView);
 		}
 
 
@@ -228,17 +239,31 @@ namespace DravoTec.WinForms {
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public bool ShouldSerializeMin() {
 			// An automatically scaled minimum is never persisted.
-			if ((lg & AxisStyles.AutoScale) == AxisStyles.AutoScale)
+			if ((axisStyles & AxisStyles.AutoScale) == AxisStyles.AutoScale)
 				return false;
-			return lh != 1.7976931348623157E+308; // set in ResetScale()
+			return dataMin != 1.7976931348623157E+308; // set in ResetScale()
 		}
 
 		/// <exclude/>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public bool ShouldSerializeMax() {
-			if ((lg & AxisStyles.AutoScale) == AxisStyles.AutoScale)
+			if ((axisStyles & AxisStyles.AutoScale) == AxisStyles.AutoScale)
 				return false;
-			return li != -1.79769313486231e+308; // set in ResetScale()
+			return dataMax != -1.79769313486231e+308; // set in ResetScale()
+		}
+
+		/// <summary>
+		/// Makes the minimum automatic again.
+		/// </summary>
+		public void ResetMin() {
+			Min = double.MaxValue;
+		}
+
+		/// <summary>
+		/// Makes the maximum automatic again.
+		/// </summary>
+		public void ResetMax() {
+			Max = double.MaxValue;
 		}
 
 		/// <exclude/>
@@ -246,7 +271,7 @@ namespace DravoTec.WinForms {
 		public bool ShouldSerializePosition() {
 			// Persisted only when it differs from the default. The first axis defaults to Near,
 			// every other axis to a position other than Near.
-			return IsFirstIndex() != (lc == AxisPosition.Near);
+			return IsFirstIndex() != (position == AxisPosition.Near);
 		}
 		#endregion
 	}
@@ -316,13 +341,18 @@ namespace DravoTec.WinForms {
 	/// <summary>
 	/// Provides a mechanism for accessing axis properties.
 	/// </summary>
-	public abstract class AxisCollection : RequiresAmbientCollection, IListPersist {
+	public abstract class AxisCollection : RequiresAmbientCollection, IListPersist, IDisposable {
 		protected abstract Axis NewMainAxis();
 
 		internal AxisCollection(IAmbient ambient) : base(ambient, true, RepaintFlags.UpdateView | RepaintFlags.UpdateScale | RepaintFlags.UpdateAxesLayout) {
 			// The collection always starts with its main axis at slot 0.
 			Axis mainAxis = NewMainAxis();
 			Add(mainAxis);
+		}
+
+		void IDisposable.Dispose() {
+			foreach (Axis axis in this)
+				((IDisposable)axis).Dispose();
 		}
 
 		int IListPersist.GetIndexes(out string[] ids) {

@@ -45,6 +45,8 @@ namespace DravoTec.WinForms
             // gridCount backs MaxSizePercentage, so 100 means the axis may take its full length.
             this.gridCount = 100;
             this.labelTrimming = StringTrimming.None;
+            // Y axes show their major grid lines unless told otherwise.
+            this.Grids.Major.Visible = isYAxis;
         }
 
         #endregion

@@ -90,7 +90,7 @@ namespace DravoTec.WinForms
          int oldRotateText = this.labelAngle;
          if ((this.axisStyles & AxisStyles.AutoLabelLayout) != AxisStyles.None)
          {
-            this.ApplyLabelLayout(LabelLayout.Horizontal);
+            this.ApplyLabelLayout(LabelOrientation.Horizontal);
          }
          this.LayoutLabels(scaleInfo, range, availableSpace, size, hasLabels);
          // Alternative layouts are tried only for horizontal axes that have labels and automatic
@@ -99,11 +99,11 @@ namespace DravoTec.WinForms
          {
             return;
          }
-         LabelLayout bestLayout = LabelLayout.Horizontal;
+         LabelOrientation bestLayout = LabelOrientation.Horizontal;
          // Each layout after Horizontal is tried in enum order, from TwoLevels to Vertical. A
          // layout is recorded as best when its step is smaller than the step produced by the
          // layout tried just before it.
-         for (LabelLayout layout = LabelLayout.TwoLevels; layout <= LabelLayout.Vertical; layout++)
+         for (LabelOrientation layout = LabelOrientation.TwoLevels; layout <= LabelOrientation.Vertical; layout++)
          {
             double previousStep = Math.Abs(this.labelOffset);
             this.ApplyLabelLayout(layout);
@@ -138,7 +138,7 @@ namespace DravoTec.WinForms
          labelSize.Height = (int)(labelSize.Height * this.heightFactor);
          if (this.labelAngle != 0)
          {
-            this.RotateSize(horizontal, ref labelSize, this.labelAngle);
+            RotateSize(horizontal, ref labelSize, this.labelAngle);
          }
          int labelCount;
          if (scaleInfo.m_rotatedView)
@@ -179,7 +179,7 @@ namespace DravoTec.WinForms
          {
             // Rounding is skipped when explicit labels exist, because those steps must stay
             // aligned to label positions.
-            this.axisData.RoundStep(range, ref step, ref minStep);
+            this.axisData.ComputeStep(range, ref step, ref minStep);
          }
          if (step == 0.0)
          {
@@ -216,23 +216,33 @@ namespace DravoTec.WinForms
             return this.repaintFlags;
          }
       }
-      private void ApplyLabelLayout(LabelLayout layout)
+      /// <summary>
+      /// The label layouts CalculateStep tries, in the order it tries them.
+      /// </summary>
+      private enum LabelOrientation
+      {
+         Horizontal,
+         TwoLevels,
+         Angled,
+         Vertical
+      }
+      private void ApplyLabelLayout(LabelOrientation layout)
       {
          switch (layout)
          {
-            case LabelLayout.TwoLevels:
+            case LabelOrientation.TwoLevels:
                this.axisStyles |= AxisStyles.Show2Levels;
                this.labelAngle = 0;
                return;
-            case LabelLayout.Horizontal:
+            case LabelOrientation.Horizontal:
                this.axisStyles &= ~AxisStyles.Show2Levels;
                this.labelAngle = 0;
                return;
-            case LabelLayout.Angled:
+            case LabelOrientation.Angled:
                this.axisStyles &= ~AxisStyles.Show2Levels;
                this.labelAngle = 45;
                return;
-            case LabelLayout.Vertical:
+            case LabelOrientation.Vertical:
                this.axisStyles &= ~AxisStyles.Show2Levels;
                this.labelAngle = 90;
                return;

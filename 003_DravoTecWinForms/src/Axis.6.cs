@@ -29,7 +29,7 @@ namespace DravoTec.WinForms
 
 			section = FindSectionAt(paint, paint.m_xDetect, paint.m_yDetect);
 			if (section != null)
-				section.m = true;
+				section.textHit = true;
 			return DravoTec.WinForms.Internal.AxisPaint.Detected;
 		}
 
@@ -109,7 +109,7 @@ namespace DravoTec.WinForms
 					section = FindSectionAt(paint, paint.m_xDetect, paint.m_yDetect);
 					if (section != null)
 					{
-						section.m = false;
+						section.textHit = false;
 						return DravoTec.WinForms.Internal.AxisPaint.Detected;
 					}
 				}

@@ -155,7 +155,7 @@ namespace DravoTec.WinForms
 
         double minLog = ToLogValue(zeroBreak ? 0 : axisPaint.paintMin + shift);
         // A negative step from the step calculation is clamped to zero.
-        step = Math.Max(axisData.a(ToLogValue(value), minLog, step, ref centered), 0);
+        step = Math.Max(axisData.GetNextLabelTick(ToLogValue(value), minLog, step, ref centered), 0);
 
         bool fitEnds = (axisStyles & AxisStyles.ShowEnds) != 0 || centered;
 
@@ -276,7 +276,7 @@ namespace DravoTec.WinForms
           double sectionValue = value + axisPaint.labelOffset + axisPaint.dataOffset;
           bool clipLabel;
           bool showLabel;
-          double nextStep = direction * Math.Max(axisData.a(value, maxData, out clipLabel, out showLabel, ref sectionValue), 0);
+          double nextStep = direction * Math.Max(axisData.ProcessTicks(value, maxData, out clipLabel, out showLabel, ref sectionValue), 0);
           // Section lookup works in label units, so the value is scaled by labelValue over
           // baseLine.
           sectionValue = sectionValue * labelValue / baseLine;

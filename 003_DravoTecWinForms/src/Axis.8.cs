@@ -45,12 +45,12 @@ namespace DravoTec.WinForms
 			if (info.bHorz)
 			{
 				x = point;
-				this.DrawOppositeTickMarks(paint, ref info, x, ref attributes, info.nTick);
+				DrawOppositeTickMarks(paint, ref info, x, ref attributes, info.nTick);
 			}
 			else
 			{
 				y = point;
-				this.DrawTickMarks(paint, ref info, y, ref attributes, info.nTick);
+				DrawTickMarks(paint, ref info, y, ref attributes, info.nTick);
 			}
 			if (attributes.dashLine)
 			{
@@ -66,7 +66,7 @@ namespace DravoTec.WinForms
 			// The label shows the value moved by the label and data offsets, while the tick stays
 			// at the grid-offset position.
 			double num = axisValue2 + info.labelOffset + info.dataOffset;
-			string text = this.axisData.FormatValue(num, this.GetActiveValueFormat());
+			string text = this.axisData.FormatLabel(num, this.GetActiveValueFormat());
 			Size size = info.gx.MeasureString(text, this.Font).ToSize();
 			// The box is placed 6 pixels from the tick, on the side away from the plot's
 			// second-axis edge. For example, a 40x12 label on a horizontal primary axis moves 6
@@ -182,7 +182,7 @@ namespace DravoTec.WinForms
 			}
 			else
 			{
-				text = this.axisData.FormatValue(number, this.valueFormat);
+				text = this.axisData.FormatLabel(number, this.valueFormat);
 				if ((!info.clipped && forceCheck) || checkOverlap)
 				{
 					int num5 = Math.Abs(pixel - (flag ? lastPixelSecondLevel : lastPixel));
@@ -329,12 +329,12 @@ namespace DravoTec.WinForms
 				int num3 = (rects[5].Bottom + rects[5].Top) / 2;
 				point3D.x = num2;
 				point3D.y = num3;
-				point3D.z = 0.0;
+				point3D.z = 0;
 				paint.m_engine3D.Transform(ref point3D);
 				Point3D point3D2 = default(Point3D);
 				point3D2.x = rects[5].Right;
 				point3D2.y = num3;
-				point3D2.z = 0.0;
+				point3D2.z = 0;
 				paint.m_engine3D.Transform(ref point3D2);
 				// When the view is turned past 90 degrees toward the back, the vector is reversed
 				// so the text doesn't end up upside down.

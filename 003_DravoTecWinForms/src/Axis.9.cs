@@ -237,7 +237,7 @@ namespace DravoTec.WinForms
           {
             HighlightState axisPaint;
             HighlightState fhs;
-            wcf.GetHighlightStates(A_0, out axisPaint, out fhs);
+            wcf.GetHighlightState(A_0, out axisPaint, out fhs);
             wcf.Paint(A_0, this, axisPaint);
           }
       }
@@ -396,7 +396,7 @@ namespace DravoTec.WinForms
       Repaint(flags);
     }
 
-    static bool IsValidValue(double A_0)
+    bool IsValidValue(double A_0)
     {
       // double.MaxValue and its negative act as "unset" markers rather than real limits.
       return A_0 != double.MaxValue && A_0 != -double.MaxValue;

@@ -423,6 +423,17 @@ namespace DravoTec.WinForms {
 			}
 		}
 
+		object IUIObject.GetValue(UIValue element) {
+			switch (element) {
+				case UIValue.TextColor:
+					return TextColor;
+				case UIValue.Color:
+					return axisLine.Color;
+				default:
+					return null;
+			}
+		}
+
 		bool IUIObject.MouseTrack(int xMouse, int yMouse) {
 			return hitDetected;
 		}

@@ -11,7 +11,7 @@ namespace DravoTec.WinForms
 	/// Represents the axis sections and their labels:
 	/// eg 'Weekday 1', 'Weekday 2', 'Weekday 3', 'Weekday 4', etc.
 	/// </summary>
-	public class AxisSectionCollection : LabelAwareCollection, IRequiresAmbient, ILegendItemCollection
+	public class AxisSectionCollection : LabelAwareCollection, IRequiresAmbient, ILegendItemCollection, IDisposable
 	{
         #region Rendering globals
 
@@ -73,6 +73,14 @@ namespace DravoTec.WinForms
             AxisSection section = (AxisSection)item;
             // Each added section is bound to the axis that owns this collection.
             section.Axis = parent;
+        }
+
+        /// <summary>
+        /// Releases the font and pens made for the last section walked.
+        /// </summary>
+        void IDisposable.Dispose()
+        {
+            attrirs.Dispose();
         }
 
 		#endregion
@@ -376,7 +384,7 @@ namespace DravoTec.WinForms
 			if (pmb.m_attributesThis.color.A == 0)
 				pmb.m_attributesThis.color = section.TextColor;
 			pmb.m_attributesThis.flags |= AttributesFlags.NoBorders;
-			if (pmb.m_modeHighlight != Internal.HighlightMode.None)
+			if (pmb.m_modeHighlight != Internal.Highlight.HighlightModes.None)
 				pmb.DimOrHighlight(section.Series, section.Point, false);
 			pmb.CreateGDIObjects(false);
 			secondaryText = section.Text;

@@ -534,7 +534,7 @@ namespace DravoTec.WinForms
 					// pane boundary restores the default cursor.
 					this.ResetTrackCursor();
 				}
-				this.paneTrack = this.chart.Panes.a(e.X, e.Y);
+				this.paneTrack = this.chart.Panes.FindTrackAt(e.X, e.Y);
 				if (this.paneTrack != null)
 				{
 					this.SetSplitCursor();

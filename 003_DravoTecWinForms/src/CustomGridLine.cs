@@ -1,4 +1,5 @@
 using DravoTec.WinForms.Adornments;
+using DravoTec.WinForms.Internal;
 using DravoTec.WinForms.Internal.Highlight;
 using System;
 using System.ComponentModel;
@@ -73,7 +74,7 @@ namespace DravoTec.WinForms
             }
         }
 
-        void ICollectionOwner.a(AttributeCollection A_0)
+        void ICollectionOwner.SetCollection(AttributeCollection A_0)
         {
             this.container_ = A_0;
         }
@@ -115,7 +116,7 @@ namespace DravoTec.WinForms
                 this.lineAlignment_ = (StringAlignment)A_1.Serialize("LineAlignment", (Enum)this.lineAlignment_, (Enum)StringAlignment.Near);
                 // The link may be created or replaced here, so the reference is reassigned from
                 // the result.
-                this.link_ = DravoTec.WinForms.Link.a(A_1, this.link_);
+                this.link_ = DravoTec.WinForms.Link.SerializeLink(A_1, this.link_);
                 this.highlight_ = (ConditionalHighlightAttributes)A_1.Serialize("Highlight", this.highlight_, "ConditionalHighlightAttributes", default(DravoTec.WinForms.Internal.ObjFlags));
             }
             if ((fileContents & FileContents.Fonts) != 0)
@@ -187,7 +188,7 @@ namespace DravoTec.WinForms
             HighlightState gridLineState;
             gridLineState = HighlightState.Normal;
             // Without a highlight mode the state stays Normal and the manager is never consulted.
-            if (A_0.HasHighlightMode())
+            if (A_0.HasHighlightMode)
             {
                 gridLineState = A_0.m_highlightManager.GetState(DravoTec.WinForms.Internal.Highlight.HighlightType.CustomGridLine, this);
             }
@@ -232,7 +233,7 @@ namespace DravoTec.WinForms
                     drawColor = this.TextColor;
                 }
 
-                if (A_0.HasHighlightMode())
+                if (A_0.HasHighlightMode)
                 {
                     drawColor = A_0.ResolveColor(drawColor, gridLineState);
                 }
@@ -346,7 +347,7 @@ namespace DravoTec.WinForms
         {
             if (Ambient != null)
             {
-                Ambient.Repaint(DravoTec.WinForms.Internal.RepaintFlags.Scale | DravoTec.WinForms.Internal.RepaintFlags.Series | DravoTec.WinForms.Internal.RepaintFlags.LogicWithUI | DravoTec.WinForms.Internal.RepaintFlags.Pixels | DravoTec.WinForms.Internal.RepaintFlags.Locator);
+                Ambient.Repaint(DravoTec.WinForms.Internal.RepaintFlags.Left | DravoTec.WinForms.Internal.RepaintFlags.Top | DravoTec.WinForms.Internal.RepaintFlags.Right | DravoTec.WinForms.Internal.RepaintFlags.Bottom | DravoTec.WinForms.Internal.RepaintFlags.Locator);
             }
         }
 
@@ -374,21 +375,21 @@ namespace DravoTec.WinForms
             case StringAlignment.Near:
                 if (isHoriz)
                 {
-                    visualChange = DravoTec.WinForms.Internal.RepaintFlags.Pixels;
+                    visualChange = DravoTec.WinForms.Internal.RepaintFlags.Bottom;
                 }
                 else
                 {
-                    visualChange = DravoTec.WinForms.Internal.RepaintFlags.Scale;
+                    visualChange = DravoTec.WinForms.Internal.RepaintFlags.Left;
                 }
                 break;
             default:
                 if (isHoriz)
                 {
-                    visualChange = DravoTec.WinForms.Internal.RepaintFlags.Series;
+                    visualChange = DravoTec.WinForms.Internal.RepaintFlags.Top;
                 }
                 else
                 {
-                    visualChange = DravoTec.WinForms.Internal.RepaintFlags.LogicWithUI;
+                    visualChange = DravoTec.WinForms.Internal.RepaintFlags.Right;
                 }
                 break;
             }
@@ -609,14 +610,28 @@ namespace DravoTec.WinForms
             }
             set
             {
-                // The container is told about the old text under this index before the text is
-                // replaced.
+                // The container is told about the new text under this index before the text is
+                // replaced, so it can compare it with the old one (it was handed the old text).
                 if (this.container_ != null)
                 {
-                    this.container_.a(this.m_index, this.text_);
+                    this.container_.UpdateText(this.m_index, value);
                 }
                 this.text_ = value;
                 this.RepaintAll();
+            }
+        }
+
+        /// <summary>
+        /// Gets the label of the gridline; its text, alignment and font are the gridline's own
+        /// <see cref="Text" />, <see cref="Alignment" /> and <see cref="Font" />.
+        /// </summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        [Browsable(false)]
+        public CustomGridLine Title
+        {
+            get
+            {
+                return this;
             }
         }
 

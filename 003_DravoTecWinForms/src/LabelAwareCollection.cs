@@ -351,7 +351,7 @@ namespace DravoTec.WinForms
         {
             base.PrepareItemBeforeAdding(item, index);
             ICollectionOwner attributesData = item as ICollectionOwner;
-            attributesData.SetDataSource(this);
+            attributesData.SetCollection(this);
             // The item's text is run through UpdateText at its insertion index, so the caches
             // include it from the start.
             UpdateText(index, attributesData.Text);

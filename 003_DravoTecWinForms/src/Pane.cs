@@ -201,7 +201,7 @@ namespace DravoTec.WinForms
 
 			if ((aPaintWhat & AxisPaint.Before) != 0)
 				Paint(ep);
-			return axes.ResolveAxisPaint(ep, arRect, aPaintWhat);
+			return axes.GetAxisPaint(ep, arRect, aPaintWhat);
 		}
 
 		internal void PaintPane(GalleryPaintMark ep, IAdornment aDefaultEndBackground, bool bAxes)
@@ -211,7 +211,7 @@ namespace DravoTec.WinForms
 				PaintWalls(ep);
 			else
 				this.Paint(ep, aDefaultEndBackground);
-			if (bAxes) ((AxisCollection)axes).PaintSections(ep);
+			if (bAxes) axes.ApplyScaleInfo(ep);
 		}
 
 		private void Paint(PaintMarkBase wa, IAdornment aDefaultEndBackground)
@@ -481,7 +481,7 @@ namespace DravoTec.WinForms
 			{
 				Rectangle r = GetHeadingRectangle(si);
 				HighlightState hs;
-				hs = (ep.m_modeHighlight == HighlightMode.Off) ? HighlightState.Never : ep.m_highlightManager.Resolver.GetState(HighlightType.Pane, this);
+				hs = (ep.m_modeHighlight == HighlightModes.None) ? HighlightState.Never : ep.m_highlightManager.Resolver.GetState(HighlightType.Pane, this);
 				Heading.DrawTitle(ep, null, ref r, true, hs);
 			}
 		}
@@ -497,7 +497,7 @@ namespace DravoTec.WinForms
 		/// </summary>
 		internal IUIObject HitTest(GalleryPaintMark ep, Rectangle[] arRect, int x, int y, bool bSoft)
 		{
-			IUIObject get = axes.HitTest(ep, arRect, x, y, bSoft);
+			IUIObject get = axes.HitTestAxes(ep, arRect, x, y, bSoft);
 			if (get != null) return get;
 			Rectangle rc;
 			if (!bSoft)

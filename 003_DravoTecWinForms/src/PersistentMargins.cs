@@ -6,11 +6,11 @@ namespace DravoTec.WinForms
     internal class PersistentMargins : System.Drawing.Printing.Margins, IPersistable
     {
         public PersistentMargins(int left, int top, int right, int bottom)
-            : base(left, top, right, bottom)
+            : base(left, right, top, bottom)
         {
         }
 
-        public PersistentMargins(System.Drawing.Printing.Margins margins) : base(margins.Left, margins.Top, margins.Right, margins.Bottom) { }
+        public PersistentMargins(System.Drawing.Printing.Margins margins) : base(margins.Left, margins.Right, margins.Top, margins.Bottom) { }
 
         #region IPersistable Members
 
