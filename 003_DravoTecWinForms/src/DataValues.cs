@@ -121,6 +121,7 @@ namespace DravoTec.WinForms
 		/// <summary>
 		/// The number of series. Setting it keeps the values of the remaining series.
 		/// </summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public int Series
 		{
 			get { return series; }
@@ -138,6 +139,7 @@ namespace DravoTec.WinForms
 		/// <summary>
 		/// The number of points in each series. Setting it keeps the values of the remaining points.
 		/// </summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public int Points
 		{
 			get { return points; }
@@ -603,6 +605,7 @@ namespace DravoTec.WinForms
 			if (!dirty && !sizeDirty)
 				return false;
 			bool size = sizeDirty;
+			bool reset = scaleReset;
 			dirty = sizeDirty = false;
 			if (ambient != null)
 			{
@@ -610,7 +613,7 @@ namespace DravoTec.WinForms
 					ambient.DataSizeChanged(this);
 				if (IsShown)
 				{
-					if (scaleReset)
+					if (reset)
 						ambient.ResetAxesScale();
 					FitValues();
 					ambient.AdjustAxesScale();
@@ -620,7 +623,10 @@ namespace DravoTec.WinForms
 			scaleReset = false;
 			if (compacted != null)
 			{
+				// The compacted data is what the chart shows, so it scales the axes in place of
+				// the values.
 				FillCompacted();
+				compacted.scaleReset = reset;
 				compacted.CommitChanges();
 			}
 			return true;
