@@ -6,6 +6,8 @@ namespace DravoTec.WinForms.Internal
 {
     public enum RealTimeAction
     {
-        Append
+        Append,
+        // BeginAddData inserts for any action other than Append.
+        Insert
     }
 }
