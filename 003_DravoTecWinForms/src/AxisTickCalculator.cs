@@ -37,6 +37,10 @@ namespace DravoTec.WinForms
         /// </summary>
         public void ClampRange(ref double min, ref double max)
         {
+            // Walking the points of the data, the axis shows point positions; the X values keep
+            // their own range.
+            if (this.HasData())
+                return;
             double logBase = this.OwnerAxis.LogBase;
             if (logBase != 0)
             {
@@ -56,7 +60,7 @@ namespace DravoTec.WinForms
             double range = max - min;
             if (range == 0)
             {
-                // A single value gets one unit of room on each side.
+                // A single value gets a tenth of itself (1 for zero) of room on each side.
                 double room = min == 0 ? 1 : Math.Abs(min) / 10;
                 min -= room;
                 max += room;
