@@ -251,7 +251,7 @@ namespace DravoTec.WinForms
 
 		// Handles command events
 		internal void OnCommandEvent2(object sender, CommandsEventArgs args) {
-			IUIObject uiObject = args.uiObject;
+			IUIObject uiObject = args.uiObject as IUIObject;
 			bool changed;
 			if (this.RouteCommand(args, out changed))
 				return;

@@ -5,6 +5,7 @@ namespace DravoTec.WinForms
     using System.Drawing;
     using System.Runtime.CompilerServices;
     using System.Windows.Forms;
+    using GraphicsRegion = SysaVo.WebForms.Internal.GraphicsRegion;
 
     /// <summary>
     /// Base for a panel docked along one edge of a chart frame. The bar keeps its own bounds and
@@ -1185,8 +1186,8 @@ namespace DravoTec.WinForms
                 return false;
             }
             Rectangle savedRect = paintInfo.r;
-            Region oldClip = null;
-            Region newClip = null;
+            GraphicsRegion oldClip = null;
+            GraphicsRegion newClip = null;
             if ((paintBar & Internal.PaintBar.UseBarRectangle) != 0)
             {
                 paintInfo.r = this.bounds;
@@ -1337,7 +1338,7 @@ namespace DravoTec.WinForms
                     // Client painting is clipped to the bar rectangle so that content cannot spill
                     // into neighbouring bars. The previous clip is restored, and both regions are
                     // disposed afterwards.
-                    newClip = new Region(paintInfo.r);
+                    newClip = paintInfo.gx.CreateRegion(paintInfo.r);
                     paintInfo.gx.Clip = newClip;
                 }
             }

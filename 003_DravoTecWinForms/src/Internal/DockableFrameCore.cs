@@ -239,7 +239,8 @@ namespace DravoTec.WinForms.Internal
 					{
 						continue;
 					}
-					if (!bar.PaintTest(flags))
+					// Print and print-like layouts leave out the bars that are only interactive.
+					if (!bar.PaintTest((flags & (LayoutFlag.Print | LayoutFlag.PrintLike)) != 0 ? PaintBar.PrintOnly : (PaintBar)0))
 					{
 						continue;
 					}
