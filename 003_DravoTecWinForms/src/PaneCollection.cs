@@ -9,7 +9,7 @@ namespace DravoTec.WinForms
     /// Collection of panes.
     /// </summary>
     public sealed class PaneCollection : RequiresAmbientCollection,
-        IListPersist, ICollectionEditable
+        IListPersist, ICollectionEditable, IDisposable
     {
         internal PaneCollection(IAmbient ambient, bool createDefault)
             : base(ambient, true, RepaintFlags.RepositionPanes |
@@ -75,6 +75,12 @@ namespace DravoTec.WinForms
         }
 
         #endregion IListPersist Members
+
+        void IDisposable.Dispose()
+        {
+            foreach (Pane pane in this)
+                ((IDisposable)pane).Dispose();
+        }
 
         #region ICollectionEditable Members
 

@@ -7,7 +7,7 @@ namespace DravoTec.WinForms.Internal
     /// <summary>
     /// The custom grid lines of an axis.
     /// </summary>
-    public class CustomGridLineCollection : LabelAwareCollection
+    public class CustomGridLineCollection : LabelAwareCollection, IDisposable
     {
         private Axis axis;
 
@@ -20,6 +20,12 @@ namespace DravoTec.WinForms.Internal
             : base(ambient, true, RepaintFlags.RepaintAxis | RepaintFlags.Size)
         {
             this.axis = axis;
+        }
+
+        void IDisposable.Dispose()
+        {
+            foreach (CustomGridLine line in this)
+                ((IDisposable)line).Dispose();
         }
 
         protected override object NewItem()
