@@ -19,17 +19,18 @@ namespace SysaVo.WebForms.Internal
 	public delegate void CommandEventHandler(object sender, CommandsEventArgs e);
 
 	/// <summary>
-	/// Kinds of command notifications. Click is 0 and so is the default.
+	/// Kinds of command notifications. Click is 0 and so is the default. The chart names the
+	/// first three Up (a press), Measure (the selector's layout) and Count (its item count).
 	/// </summary>
 	public enum CommandEventNotify
 	{
     Click,
     GetSelectorLayout,
     GetItemsCount,
-    Up,
-    Measure,
-    Count,
     MiscQuery,
     Select,
+    Up = Click,
+    Measure = GetSelectorLayout,
+    Count = GetItemsCount,
 	}
 }
