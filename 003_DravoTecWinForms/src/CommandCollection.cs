@@ -406,6 +406,9 @@ namespace DravoTec.WinForms {
 			if (command == null) {
 				DataReader reader = new DataReader (resources.a, resources.b, resources.c);
 				commands [index] = command = new Command (this, ref reader, index, index, firstId, 0);
+				// As in Merge, a selector's sub-commands become its sub-items.
+				if ((command.Style & CommandStyles.Selector) != 0)
+					SetSubItems (command.SubCommands, index);
 			}
 			return command;
 		}

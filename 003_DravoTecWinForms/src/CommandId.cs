@@ -8,10 +8,11 @@ namespace DravoTec.WinForms
     /// The chart's built-in commands. A command's ID is 0x7300 plus its index in the command
     /// table (Tools.Commands), so CommandId - 0x7300 is the index the chart passes to
     /// GetCommandFromIndex. Blocks the code walks by offset: the six axis commands of Y (AxisGrid)
-    /// and of X (AxisXGrid); StackedNo, AxesNone and FillModeSolid plus the enum value; ToolLeft,
-    /// ToolAlign and LegendLeft plus the dock area; CompactNone plus the compaction step. The
-    /// galleries follow at 0x7329 (Lines) to 0x733C (Gantt), the context menus at 33 (series),
-    /// 34 (chart), 35 (axis), 36 (title), 37 (legend), 39 (grid line) and 99 (data grid).
+    /// and of X (AxisXGrid); StackedNo, AxesNone and FillModeSolid plus the enum value; ToolLeft
+    /// (also named ToolAlign and LegendLeft) plus the dock area; CompactNone plus the compaction
+    /// step (the Compact menu, 0x7376, holds them). The galleries follow at 0x7329 (Lines) to
+    /// 0x733C (Gantt), the context menus at 33 (series), 34 (chart), 35 (axis), 36 (title), 37
+    /// (legend), 39 (grid line) and 99 (data grid).
     /// </summary>
     public enum CommandId
     {
@@ -77,8 +78,8 @@ namespace DravoTec.WinForms
         Zoom200 = 0x7366,
         Zoom400 = 0x7367,
         PrintPreview = 0x7368,
-        ToolAlign = 0x7369,
-        LegendLeft = 0x736D,
+        ToolAlign = ToolLeft,
+        LegendLeft = ToolLeft,
         CompactNone = 0x7377,
         CompactDay = 0x7378,
         CompactMonth = 0x737A,
