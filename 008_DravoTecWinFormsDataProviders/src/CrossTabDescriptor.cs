@@ -61,7 +61,7 @@ namespace DravoTec.WinForms.DataProviders {
                     // instead of a value.
                     if (provider.pointsLoaded)
                         return null;
-                    return provider.ah;
+                    return provider.rangeValue;
                 case FieldUsage.RowHeading:
                     return provider.series;
                 case FieldUsage.ColumnHeading:
