@@ -11,6 +11,10 @@ namespace DravoTec.WinForms
         Horizontal,
         BackwardDiagonal,
         ForwardDiagonal,
-        Radial
+        Radial,
+        /// <summary>From the edges of the diamond inscribed in the area to its center.</summary>
+        Diamond,
+        /// <summary>From the top-left corner down to the bottom-right one: ForwardDiagonal.</summary>
+        DiagonalRight = ForwardDiagonal
     }
 }

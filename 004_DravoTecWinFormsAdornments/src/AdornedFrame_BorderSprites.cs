@@ -35,23 +35,23 @@ namespace DravoTec.WinForms.Adornments
 		/// </summary>
 		public static Rectangle[] ReadParts(IResourceProvider hf)
 		{
-			int blo = hf.a();
+			int blo = hf.ReadInt32();
 			if (blo == -1)
 				return null;
 
 			Rectangle[] im = new Rectangle[blo];
-			int num1 = hf.a();
+			int num1 = hf.ReadInt32();
 			int num2 = 0;
 			for (int num3 = 0; num3 < num1; ++num3)
 			{
-				int num4 = hf.a();
+				int num4 = hf.ReadInt32();
 				while (num2 < num4)
 					im[num2++] = Rectangle.Empty;
 
-				int x = hf.a();
-				int y = hf.a();
-				int w = hf.a();
-				int h = hf.a();
+				int x = hf.ReadInt32();
+				int y = hf.ReadInt32();
+				int w = hf.ReadInt32();
+				int h = hf.ReadInt32();
 				im[num2++] = new Rectangle(x, y, w, h);
 			}
 

@@ -40,16 +40,16 @@ namespace DravoTec.WinForms.Adornments
 		{
 			if (cbi.ContentBounds.Top > 0)
 			{
-				Size size = this.MeasurePart(BorderPart.al);
-				Size s2 = this.MeasurePart(BorderPart.an);
+				Size size = this.MeasurePart(BorderPart.TopLeft);
+				Size s2 = this.MeasurePart(BorderPart.TopRight);
 				int num9 = r.Width - size.Width - s2.Width;
 				r.Width -= num9 % cbi.ContentBounds.Top;
 			}
 
 			if (cbi.ContentBounds.Left > 0)
 			{
-				Size size1 = this.MeasurePart(BorderPart.al);
-				Size size3 = this.MeasurePart(BorderPart.aq);
+				Size size1 = this.MeasurePart(BorderPart.TopLeft);
+				Size size3 = this.MeasurePart(BorderPart.BottomLeft);
 				int height2 = r.Height - size1.Height - size3.Height;
 				r.Height -= height2 % cbi.ContentBounds.Left;
 			}
@@ -238,21 +238,21 @@ namespace DravoTec.WinForms.Adornments
 			switch (idContent)
 			{
 				case ContentAlignment.TopLeft:
-					return BorderPart.al;
+					return BorderPart.TopLeft;
 				case ContentAlignment.TopCenter:
-					return BorderPart.am;
+					return BorderPart.Top;
 				case ContentAlignment.TopRight:
-					return BorderPart.an;
+					return BorderPart.TopRight;
 				case ContentAlignment.MiddleLeft:
-					return BorderPart.ao;
+					return BorderPart.Left;
 				case ContentAlignment.MiddleRight:
-					return BorderPart.ap;
+					return BorderPart.Right;
 				case ContentAlignment.BottomLeft:
-					return BorderPart.aq;
+					return BorderPart.BottomLeft;
 				case ContentAlignment.BottomCenter:
-					return BorderPart.ar;
+					return BorderPart.Bottom;
 				case ContentAlignment.BottomRight:
-					return BorderPart.@as;
+					return BorderPart.BottomRight;
 				default:
 					// Centre and unknown alignments map to part zero.
 					return 0;

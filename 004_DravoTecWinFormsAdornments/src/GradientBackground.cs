@@ -279,6 +279,24 @@ namespace DravoTec.WinForms.Adornments
 					penCreated = true;
 					break;
 				}
+				case GradientType.Diamond:
+				{
+					// Built like Radial, on the diamond whose corners are the middles of the
+					// rectangle's sides.
+					graphicsPath = new GraphicsPath();
+					graphicsPath.AddPolygon(new Point[] { new Point(r.Left + r.Width / 2, r.Top), new Point(r.Right, r.Top + r.Height / 2), new Point(r.Left + r.Width / 2, r.Bottom), new Point(r.Left, r.Top + r.Height / 2) });
+					pathGrad = new PathGradientBrush(graphicsPath);
+					if (blend != null)
+						pathGrad.Blend = blend;
+					if (cblend != null)
+						pathGrad.InterpolationColors = cblend;
+					theBrush = pathGrad;
+					pathGrad.SurroundColors = new Color[] { ca };
+					pathGrad.CenterColor = cb;
+					graphicsPath.Dispose();
+					penCreated = true;
+					break;
+				}
 				default:
 					break;
 			}

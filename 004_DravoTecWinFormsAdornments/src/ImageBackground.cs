@@ -160,12 +160,12 @@ namespace DravoTec.WinForms.Adornments
                 }
                 // The clip keeps a stretched image from spilling outside r when destRegion is
                 // larger. It is cleared afterwards so later drawing on gx is not limited to r.
-                using(Region rgnClip = new Region(r)) {
-                    gx.Clip = rgnClip;
-                    gx.DrawImage(this.Bitmap, destRegion);
-                }
+                SysaVo.WebForms.Internal.GraphicsRegion rgnClip = gx.CreateRegion(r);
+                gx.Clip = rgnClip;
+                gx.DrawImage(this.Bitmap, destRegion);
                 // reset the clip
                 gx.Clip = null;
+                rgnClip.Dispose();
                 break;
             case ImageMode.Clipped:
                 FillBackground(gx, r, clrFrom);

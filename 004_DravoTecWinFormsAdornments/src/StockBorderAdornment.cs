@@ -48,13 +48,13 @@ namespace DravoTec.WinForms.Adornments
 				// Only edges with a nonzero content inset get a pre-tiled strip, so unused edges
 				// cost no bitmap.
 				if (this.ContentBounds.Left != 0)
-					this.StoreTiledPart(BorderPart.ao);
+					this.StoreTiledPart(BorderPart.Left);
 				if (this.ContentBounds.Right != 0)
-					this.StoreTiledPart(BorderPart.ap);
+					this.StoreTiledPart(BorderPart.Right);
 				if (this.ContentBounds.Top != 0)
-					this.StoreTiledPart(BorderPart.am);
+					this.StoreTiledPart(BorderPart.Top);
 				if (this.ContentBounds.Bottom != 0)
-					this.StoreTiledPart(BorderPart.ar);
+					this.StoreTiledPart(BorderPart.Bottom);
 			}
 		}
 		
@@ -89,11 +89,11 @@ namespace DravoTec.WinForms.Adornments
 			{
 				// Stock sets are built only when the Stock.txt entry is found; otherwise both stay
 				// null.
-				if (ev.c("Stock.txt"))
+				if (ev.OpenKey("Stock.txt"))
 				{
 					StockBorderAdornment.roundStock = new BorderImageSet(ev, "Round");
 					StockBorderAdornment.squareStock = new BorderImageSet(ev, "Square");
-					ev.c();
+					ev.CloseKey();
 				}
 			}
 		}

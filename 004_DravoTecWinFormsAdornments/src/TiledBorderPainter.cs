@@ -156,8 +156,8 @@ namespace DravoTec.WinForms.Adornments {
 			Rectangle rectMeta = imgMeta.Bounds;
 			// Right and bottom corners are anchored at their far edge, so the corner image sits
 			// inside the rectangle.
-			if ((part & BorderPart.Right) != 0) pt.X -= rectMeta.Width;
-			if ((part & BorderPart.Bottom) != 0) pt.Y -= rectMeta.Height;
+			if ((part & BorderPart.RightSide) != 0) pt.X -= rectMeta.Width;
+			if ((part & BorderPart.BottomSide) != 0) pt.Y -= rectMeta.Height;
 
 			Rectangle rectPic = new Rectangle(pt, rectMeta.Size);
 			gx.DrawImage(imgMeta.Image, rectPic, rectMeta.X, rectMeta.Y, rectMeta.Width, rectMeta.Height, GraphicsUnit.Pixel, imgAttrs);

@@ -13,7 +13,8 @@ namespace DravoTec.WinForms.Internal
         Bottom = 0x8,
         Swap = 0x10,
         Adjust = 0x20,
-        Rect = 0x40,
+        /// <summary>All four sides: SimpleBorderCore tests (flags &amp; Rect) == Rect.</summary>
+        Rect = Left | Right | Top | Bottom,
         Middle = 0x80
     }
 }

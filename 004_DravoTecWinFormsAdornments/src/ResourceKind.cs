@@ -1,0 +1,9 @@
+using System;
+
+namespace DravoTec.WinForms.Adornments
+{
+	internal enum ResourceKind
+	{
+		Text
+	}
+}
