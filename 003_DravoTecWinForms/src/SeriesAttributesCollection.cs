@@ -10,13 +10,18 @@ using DravoTec.WinForms.Internal;
 using DravoTec.WinForms.Internal.Highlight;
 namespace DravoTec.WinForms {
 	/// <summary>Represents a collection of <see cref="SeriesAttributes"/>.</summary>
-	public sealed class SeriesAttributesCollection : LabelAwareCollection, IListPersist, ICollectionEditable, ILegendItemCollection, ILabelCollection {
+	public sealed class SeriesAttributesCollection : LabelAwareCollection, IListPersist, ICollectionEditable, ILegendItemCollection, ILabelCollection, IDisposable {
 		#region Construction
 		/// <summary>Initializes a new instance of the <see cref="SeriesAttributesCollection"/> class.</summary>
 		public SeriesAttributesCollection() : this(null) {
 		}
 
 		internal SeriesAttributesCollection(IAmbient iAmbient) : base(iAmbient, true, RepaintFlags.Data | RepaintFlags.LegendChanged | RepaintFlags.Formula) {
+		}
+
+		void IDisposable.Dispose() {
+			foreach(object item in this)
+				((IDisposable)item).Dispose();
 		}
 
 		#endregion Construction
