@@ -124,6 +124,16 @@ namespace DravoTec.WinForms
             get { return false; }
         }
 
+        /// <summary>
+        /// A link that raises the element's click event even without a target.
+        /// </summary>
+        [Browsable(false)]
+        public bool PostBack
+        {
+            get { return hasEvent; }
+            set { hasEvent = value; }
+        }
+
         [Browsable(false)]
         public bool IsEmpty
         {

@@ -619,9 +619,8 @@ namespace DravoTec.WinForms.Annotation
 		{
 			// The arrow location goes through this local copy in both directions. On load it is
 			// copied back, and then the size is rebuilt from it.
-			Point area;
-			area.X = 0;
-			area.Y = 0;
+			int areaX = 0;
+			int areaY = 0;
 
 			base.Serialize(saving, pers);
 
@@ -635,17 +634,17 @@ namespace DravoTec.WinForms.Annotation
 
 			if(saving)
 			{
-				area.X = arrowRect.X;
-				area.Y = arrowRect.Y;
+				areaX = arrowRect.X;
+				areaY = arrowRect.Y;
 			}
 
-			pers.Serialize("ArrowX", ref area.X, 0);
-			pers.Serialize("ArrowY", ref area.Y, 0);
+			pers.Serialize("ArrowX", ref areaX, 0);
+			pers.Serialize("ArrowY", ref areaY, 0);
 
 			if(!saving)
 			{
-				arrowRect.X = area.X;
-				arrowRect.Y = area.Y;
+				arrowRect.X = areaX;
+				arrowRect.Y = areaY;
 
 				// Only the target point is persisted, so the span to the box is derived again
 				// after loading.

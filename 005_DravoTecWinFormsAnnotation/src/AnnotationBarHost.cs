@@ -305,7 +305,7 @@ namespace DravoTec.WinForms.Annotation
                     // nID2 is the index of the chosen sub-item and selects from annottypes, so the
                     // order of annottypes must match the order of the shape buttons; index 0
                     // (null) is the selection tool.
-                    a.List.DefaultType = annottypes[e.nID2];
+                    a.List.AnnotationType = annottypes[e.nID2];
                     break;
                 case AnnCommandID.NewRectangle:
                 case AnnCommandID.NewCircle:
@@ -384,7 +384,7 @@ namespace DravoTec.WinForms.Annotation
         private void OnColor(CommandsEventArgs e, AnnCommandID id)
         {
             if (e.nNotify == 0)
-                a.List.SetColor(e.nID2, id == AnnCommandID.FillColor);
+                a.List.SetPaletteColor(e.nID2, id == AnnCommandID.FillColor);
         }
 
         private void OnBorderStyle(CommandsEventArgs e, AnnCommandID id)
@@ -392,10 +392,10 @@ namespace DravoTec.WinForms.Annotation
             if (e.nNotify == 0)
             {
                 if (id == AnnCommandID.BorderWidth)
-                    a.List.Objects.SetStandardAttribute(StdAttr.BorderWidth, 0, e.nID2 + 1);
+                    a.List.Selection.SetAttribute(StdAttr.BorderWidth, 0, e.nID2 + 1);
                 else
-                    a.List.Objects.SetStandardAttribute(StdAttr.BorderStyle, 0, (DashStyle)e.nID2);
-                a.List.Refresh(true);
+                    a.List.Selection.SetAttribute(StdAttr.BorderStyle, 0, (DashStyle)e.nID2);
+                a.List.ClearSelection(true);
             }
             else if (e.nNotify == (CommandEventNotify)1)
             {
@@ -405,12 +405,12 @@ namespace DravoTec.WinForms.Annotation
 
         private void OnDetach(CommandsEventArgs e)
         {
-            a.List.Objects.Detach((AttachMode)e.nID2);
+            a.List.Selection.Attach((AttachMode)e.nID2);
         }
 
         private void OnCopy(CommandsEventArgs e)
         {
-            a.List.Copy();
+            a.List.CopySelection();
             UpdateCommandStates();
             // Copy fills the clipboard, so Paste is enabled again.
             CanPaste();
@@ -421,20 +421,20 @@ namespace DravoTec.WinForms.Annotation
             // Checked reflects the state before the click, so a checked Lock means unlocking; Kind
             // 2 and 3 are the two Enable values written to the selection.
             Kind enable = cc[(int)AnnCommandID.Lock].Checked ? (Kind)2 : (Kind)3;
-            a.List.Objects.SetStandardAttribute(StdAttr.Enable, 0, enable);
+            a.List.Selection.SetAttribute(StdAttr.Enable, 0, enable);
             UpdateCommandStates();
         }
 
         private void OnGroup(CommandsEventArgs e)
         {
-            a.List.Group();
+            a.List.GroupSelected();
             a.OnSelectionChanged();
             UpdateCommandStates();
         }
 
         private void OnUngroup(CommandsEventArgs e)
         {
-            a.List.Ungroup();
+            a.List.UngroupSelected();
             a.OnSelectionChanged();
             UpdateCommandStates();
         }
@@ -445,30 +445,30 @@ namespace DravoTec.WinForms.Annotation
         /// </summary>
         private void OnFlipVertical(CommandsEventArgs e)
         {
-            a.List.Refresh(true);
-            a.List.Objects.FlipAround(false, -1);
-            a.List.Refresh(false);
+            a.List.ClearSelection(true);
+            a.List.Selection.SetFlag(false, -1);
+            a.List.ClearSelection(false);
         }
 
         private void OnFlipHorizontal(CommandsEventArgs e)
         {
-            a.List.Refresh(true);
-            a.List.Objects.FlipAround(true, -1);
-            a.List.Refresh(false);
+            a.List.ClearSelection(true);
+            a.List.Selection.SetFlag(true, -1);
+            a.List.ClearSelection(false);
         }
 
         private void OnRotateRight(CommandsEventArgs e)
         {
-            a.List.Refresh(true);
-            a.List.Objects.RotateAround(true, Point.Empty);
-            a.List.Refresh(false);
+            a.List.ClearSelection(true);
+            a.List.Selection.SetFlagAt(true, Point.Empty);
+            a.List.ClearSelection(false);
         }
 
         private void OnRotateLeft(CommandsEventArgs e)
         {
-            a.List.Refresh(true);
-            a.List.Objects.RotateAround(false, Point.Empty);
-            a.List.Refresh(false);
+            a.List.ClearSelection(true);
+            a.List.Selection.SetFlagAt(false, Point.Empty);
+            a.List.ClearSelection(false);
         }
 
         private void OnBringToFront(CommandsEventArgs e)
@@ -478,7 +478,7 @@ namespace DravoTec.WinForms.Annotation
 
         private void OnDelete(CommandsEventArgs e)
         {
-            a.List.Delete();
+            a.List.DeleteSelected();
             a.OnSelectionDeleted();
             UpdateCommandStates();
         }
@@ -489,7 +489,7 @@ namespace DravoTec.WinForms.Annotation
             {
                 // Only the first selected object is used; any failure, including a selection that
                 // is not text, is ignored.
-                AnnotationText text = (AnnotationText)a.List.Objects[0];
+                AnnotationText text = (AnnotationText)a.List.Selection[0];
                 System.Windows.Forms.FontDialog fd = new System.Windows.Forms.FontDialog();
                 fd.ShowColor = true;
                 fd.Color = text.TextColor;
@@ -512,7 +512,7 @@ namespace DravoTec.WinForms.Annotation
             // updates.
             if (CanPaste())
             {
-                a.List.Paste();
+                a.List.PasteSelection();
                 a.OnSelectionChanged();
                 UpdateCommandStates();
             }
@@ -525,8 +525,8 @@ namespace DravoTec.WinForms.Annotation
 
         private void OnCut(CommandsEventArgs e)
         {
-            a.List.Copy();
-            a.List.Delete();
+            a.List.CopySelection();
+            a.List.DeleteSelected();
             a.OnSelectionDeleted();
             UpdateCommandStates();
         }
@@ -537,7 +537,7 @@ namespace DravoTec.WinForms.Annotation
             {
                 // Only the first selected object is used; a selection that is not a picture, or an
                 // unreadable file, is ignored.
-                AnnotationPicture picture = (AnnotationPicture)a.List.Objects[0];
+                AnnotationPicture picture = (AnnotationPicture)a.List.Selection[0];
                 System.Windows.Forms.OpenFileDialog fd = new System.Windows.Forms.OpenFileDialog();
                 fd.Filter = a.GetString("PictureFilter");
                 if (fd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -605,7 +605,7 @@ namespace DravoTec.WinForms.Annotation
 
             // Inside the drop-down the swatch is a square inset by 3 pixels; in the combo edit
             // field it becomes a 5-pixel bar along the bottom.
-            if ((des.State & System.Windows.Forms.DrawItemState.ComboBoxEdit) == 0)
+            if ((des.State & DrawItemCmdState.ComboBoxEdit) == 0)
                 r.Inflate(-3, -3);
             else
             {
@@ -637,7 +637,7 @@ namespace DravoTec.WinForms.Annotation
             Pen p;
 
             // In the edit field the sample is limited to a square the height of the box.
-            if ((des.State & System.Windows.Forms.DrawItemState.ComboBoxEdit) != 0)
+            if ((des.State & DrawItemCmdState.ComboBoxEdit) != 0)
                 r.Width = r.Height;
             if (id == AnnCommandID.BorderWidth)
             {
@@ -686,17 +686,17 @@ namespace DravoTec.WinForms.Annotation
             // Reverse of the lookup in OnInternalCommand: the position of the default type in
             // annottypes is the offset from FirstCommand of the button to check; a type not in the
             // array leaves every button unchanged.
-            int typeIndex = Array.IndexOf(annottypes, a.List.DefaultType);
+            int typeIndex = Array.IndexOf(annottypes, a.List.AnnotationType);
             if (typeIndex >= 0)
                 cc[(int)AnnCommandID.FirstCommand + typeIndex].Checked = true;
 
             // Starts with both Kind bits set so the AND over the selection keeps only the bits
             // common to every object.
             Kind enable = (Kind)3;
-            bool selected = a.List.HasSelection();
+            bool selected = a.List.HasSelectedObjects();
             if (selected)
             {
-                foreach (AnnotationObject obj in a.List.Objects)
+                foreach (AnnotationObject obj in a.List.Selection)
                 {
                     Kind objEnable = (Kind)obj.GetStandardAttribute(StdAttr.Enable, 0);
                     enable &= objEnable;
@@ -720,7 +720,7 @@ namespace DravoTec.WinForms.Annotation
             bool colorsEnabled = (enable & Kind.Kind2) != 0;
             cc[(int)AnnCommandID.FillColor].Enabled = colorsEnabled;
             cc[(int)AnnCommandID.BorderColor].Enabled = colorsEnabled;
-            bool multiple = a.List.HasMultipleSelection();
+            bool multiple = a.List.HasMultipleSelected();
 
             // Colour pickers show one object's colours or the list defaults; with several objects
             // selected they keep their last index.
@@ -730,14 +730,14 @@ namespace DravoTec.WinForms.Annotation
                 Color borderColor;
                 if (selected)
                 {
-                    AnnotationObject first = a.List.Objects[0];
+                    AnnotationObject first = a.List.Selection[0];
                     fillColor = first.Color;
                     borderColor = first.Border.Color;
                 }
                 else
                 {
-                    fillColor = a.List.DefaultFillColor;
-                    borderColor = a.List.DefaultBorderColor;
+                    fillColor = a.List.FillColor;
+                    borderColor = a.List.BorderColor;
                 }
 
                 // The palette comes from the container, so before AttachToContainer the pickers
@@ -758,7 +758,7 @@ namespace DravoTec.WinForms.Annotation
             if (!selected)
                 return;
 
-            bool group = a.List.IsGroupSelected();
+            bool group = a.List.CanMoveSelection();
             cc[(int)AnnCommandID.Group].Enabled = multiple;
             cc[(int)AnnCommandID.Ungroup].Enabled = group;
             cc[(int)AnnCommandID.Group].Checked = group;
@@ -768,7 +768,7 @@ namespace DravoTec.WinForms.Annotation
 
             if (!multiple)
             {
-                AnnotationObject current = a.List.Objects[0];
+                AnnotationObject current = a.List.Selection[0];
                 int position = (int)current.AttachedPosition;
                 // The attach commands start at Detach and run in AttachedPosition order, so the
                 // position is an offset from Detach.
@@ -781,7 +781,7 @@ namespace DravoTec.WinForms.Annotation
                 cc[(int)AnnCommandID.LoadPicture].Enabled = current is AnnotationPicture;
             }
 
-            ((ICommandCollection)cc).OnCommandChange(null, -1, -1, -1, -1);
+            ((ICommandCollection)cc).OnCommandChange(null, -1, -1, -1, -1, true);
         }
 
         internal void ShowContextMenu(Point pt, Mode mode)

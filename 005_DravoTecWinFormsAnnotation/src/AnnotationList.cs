@@ -124,8 +124,8 @@ namespace DravoTec.WinForms.Annotation
             int logicalDpiX, logicalDpiY, screenDpiX, screenDpiY;
             Point dpi, screenDpi;
             bool fullPaint;
-            Region oldClip;
-            Region plotClip;
+            GraphicsRegion oldClip;
+            GraphicsRegion plotClip;
             bool clientChanged, plotChanged;
 
             // A zero in either value means painting to the screen, so the graphics' own DPI serves
@@ -155,7 +155,7 @@ namespace DravoTec.WinForms.Annotation
             plotArea = Container.PlotArea;
 
             oldClip = gx.Clip;
-            plotClip = new Region(plotArea);
+            plotClip = gx.CreateRegion(plotArea);
 
             clientChanged = !lastClientRect.IsEmpty && !clientRect.Equals(lastClientRect);
             // This compares the plot area against the last client rectangle, not against the last

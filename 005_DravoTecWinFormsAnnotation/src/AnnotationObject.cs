@@ -442,7 +442,7 @@ namespace DravoTec.WinForms.Annotation
 					// Converts the pixel anchor into logical attach values stored in AttachValues;
 					// on failure the object falls back to detached instead of keeping stale
 					// values.
-					if(ContainerHost.SolveAttach(AttachOperation.Logical,ref x1,ref y1,ref AttachValues[0],ref AttachValues[1]) == false)
+					if(ContainerHost.SolveAttach(AttachOperation.PhysicalToLogical,ref x1,ref y1,ref AttachValues[0],ref AttachValues[1]) == false)
 					{
 						AttachState=AttachMode.None;
 					}
@@ -454,14 +454,14 @@ namespace DravoTec.WinForms.Annotation
 					y1 = this.BaseBounds.Top;
 					// Elastic solves the top-left and bottom-right corners separately; a failure
 					// on either detaches the whole object.
-					if(ContainerHost.SolveAttach(AttachOperation.Logical,ref x1,ref y1,ref AttachValues[0],ref AttachValues[1]) == false)
+					if(ContainerHost.SolveAttach(AttachOperation.PhysicalToLogical,ref x1,ref y1,ref AttachValues[0],ref AttachValues[1]) == false)
 					{
 						AttachState=AttachMode.None;
 						return;
 					}
 					x1 = this.BaseBounds.Right;
 					y1 = this.BaseBounds.Bottom;
-					if(ContainerHost.SolveAttach(AttachOperation.Logical,ref x1,ref y1,ref AttachValues[2],ref AttachValues[3]) == false)
+					if(ContainerHost.SolveAttach(AttachOperation.PhysicalToLogical,ref x1,ref y1,ref AttachValues[2],ref AttachValues[3]) == false)
 					{
 						AttachState=AttachMode.None;
 					}
@@ -488,7 +488,7 @@ namespace DravoTec.WinForms.Annotation
 				{
 					// Physical mode writes the pixel position into x1, y1 from the stored values;
 					// if it cannot be solved the input rectangle comes back unchanged.
-					if(ContainerHost.SolveAttach(AttachOperation.Physical,ref x1,ref y1,ref AttachValues[0],ref AttachValues[1]) == false)
+					if(ContainerHost.SolveAttach(AttachOperation.LogicalToPhysical,ref x1,ref y1,ref AttachValues[0],ref AttachValues[1]) == false)
 					{
 						return rectangle;
 					}
@@ -522,13 +522,13 @@ namespace DravoTec.WinForms.Annotation
 				}
 				case AttachMode.Elastic:
 				{
-					if(ContainerHost.SolveAttach(AttachOperation.Physical,ref x1,ref y1,ref AttachValues[0],ref AttachValues[1]) == false)
+					if(ContainerHost.SolveAttach(AttachOperation.LogicalToPhysical,ref x1,ref y1,ref AttachValues[0],ref AttachValues[1]) == false)
 					{
 						return rectangle;
 					}
 					// Only when both corners resolve is the rectangle replaced; if the second
 					// fails, the input rectangle is kept.
-					if (ContainerHost.SolveAttach(AttachOperation.Physical,ref x2,ref y2,ref AttachValues[2],ref AttachValues[3]))
+					if (ContainerHost.SolveAttach(AttachOperation.LogicalToPhysical,ref x2,ref y2,ref AttachValues[2],ref AttachValues[3]))
 					{
 						rectangle.X=x1;
 						rectangle.Y=y1;

@@ -66,7 +66,7 @@ namespace DravoTec.WinForms.Annotation
 
 			// The build entry is skipped when properties are stored as attributes, so the version
 			// is then the default 0.
-			if ((p.Flags & ObjFlags.PropertyAsAttributes) == 0)
+			if ((p.Flags & PersFlags.PropertyAsAttributes) == 0)
 				p.Serialize("_Build", ref _build, 0);
 
 			p.FileVersion = _build;

@@ -62,6 +62,48 @@ namespace DravoTec.WinForms.Annotation
 	}
 	public delegate void AnnotationCommandEventHandler(object sender,AnnotationCommandEventArgs e);
 	public delegate void AnnotationEventHandler(object sender,AnnotationEventArgs e);
+	/// <summary>
+	/// A command of the annotation toolbar, reported to the owner before it runs; setting
+	/// Handled keeps a built-in command from running.
+	/// </summary>
+	public class AnnotationCommandEventArgs : EventArgs
+	{
+		int command;
+		bool handled;
+
+		public AnnotationCommandEventArgs(int command)
+		{
+			this.command = command;
+		}
+
+		public int Command
+		{
+			get { return command; }
+		}
+
+		public bool Handled
+		{
+			get { return handled; }
+			set { handled = value; }
+		}
+	}
+	/// <summary>
+	/// The annotation object an event is about (created, clicked).
+	/// </summary>
+	public class AnnotationEventArgs : EventArgs
+	{
+		AnnotationObject obj;
+
+		public AnnotationEventArgs(AnnotationObject obj)
+		{
+			this.obj = obj;
+		}
+
+		public AnnotationObject Object
+		{
+			get { return obj; }
+		}
+	}
 	public enum AttachMode
 	{
 		None,
@@ -93,6 +135,18 @@ namespace DravoTec.WinForms.Annotation
 		Activate=8192,
 		Modify=16384,
 		Capture=32768,
+		/// <summary>
+		/// The handles at the two ends of an arrow: the start point drags the top-left corner, the
+		/// end point the bottom-right one (SizeUp|SizeLeft and SizeDown|SizeRight, cross cursor 6).
+		/// </summary>
+		StartCap=1350,
+		EndCap=2630,
+		/// <summary>
+		/// A new object is sized from its origin by dragging its bottom-right corner, as the end
+		/// point of an arrow is; Move, Activate and the top/left edges stay clear so the press
+		/// starts a resize.
+		/// </summary>
+		All=EndCap,
 		/// <summary>
 		/// Cursor is the low four bits (15), a mask below Move; it overlaps no other flag.
 		/// </summary>

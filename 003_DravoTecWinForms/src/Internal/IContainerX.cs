@@ -23,6 +23,7 @@ namespace DravoTec.WinForms.Internal
         void Invalidate(Rectangle rect);
         System.Drawing.Graphics CreateGraphics();
         object Window { get; }
+        CommandCollection Commands { get; }
         LicenseTypes CheckExtension(string extensionName, out string message);
         AttributesBase GetAttributesBase(int seriesIndex, int dataIndex, object source);
         string[] PaletteNames { get; set; }

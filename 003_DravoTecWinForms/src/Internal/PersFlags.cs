@@ -30,6 +30,8 @@ namespace DravoTec.WinForms.Internal
         EarlyVersion = 0x40000,
         MSbuildCreate = 0x80000,
         Brief = 0x100000,
-        M4DLimits = 0x200000
+        M4DLimits = 0x200000,
+        // Properties are written as attributes of their element (the annotations skip "_Build" then).
+        PropertyAsAttributes = 0x400000
     }
 }
