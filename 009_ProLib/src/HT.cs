@@ -2440,9 +2440,9 @@ namespace ProLib
 			double c = (double) (n + m + 1);
 			if (TiesVector != null)
             {
-				// The loop starts at index 1, so the first tie group's t^3 - t is left out of the
-				// sum.
-				for (int i = 1; i < TiesVector.Length; i++)
+				// Every tie group counts, from index 0, as in the test value (the loop used to start
+				// at 1 and left the first group's t^3 - t out of the printed SD).
+				for (int i = 0; i < TiesVector.Length; i++)
                 {
 					sum_tjcubedminust = sum_tjcubedminust + (TiesVector[i] * (TiesVector[i] * TiesVector[i] - 1.0));
                 }
@@ -2834,8 +2834,8 @@ namespace ProLib
 				double num1 = R - (n * (n + m + 1.0) / 2.0) - (Math.Sign(correction) * .5);
 				double num4 = 0.0;
 				int i;
-				// Here every tie group is summed from index 0, unlike
-				// calc_Wilcoxon_Mann_Whitney_SD_of_U, which skips the first.
+				// Here every tie group is summed from index 0, as in
+				// calc_Wilcoxon_Mann_Whitney_SD_of_U.
 				for (i = 0; i < g; i++)
                 {
 					num4 = num4 + tiesVec[i] * (Math.Pow(tiesVec[i], 2.0) - 1);
