@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using SysaVo.Designer;
+using DravoTec.WinForms.Internal;
 
 
 
