@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DravoTec.WinForms;
+using DravoTec.WinForms.Internal;
 using DravoTec.WinForms.Internal.Galleries;
 using DravoTec.WinForms.Statistical;
 using StatisticalGallery = DravoTec.WinForms.Statistical.Galleries.Gallery;
@@ -27,13 +28,14 @@ namespace DravoTec.Designer.Statistical
 					// the previous preset carries over.
 					chart.AxisY.CustomGridLines.Clear();
 					statistics.Studies.Clear();
-					statistics.Gallery.Current = StatisticalGallery.Boxplot;
+					statistics.Gallery.Current = StatisticalGallery.BoxPlot;
 				}),
 				new StatisticalGalleryItem("Regression", delegate (Chart chart)
 				{
 					// Regression switches the sample data to random Y values instead of changing
-					// series or point counts.
-					chart.RandomData.Style = RandomDataStyles.RandomY;
+					// series or point counts. (The chart names plain random Y values None: no
+					// other style on top.)
+					chart.RandomData.Style = RandomDataStyles.None;
 					Statistics statistics2 = (Statistics)chart.Extensions.Find(typeof(Statistics));
 					chart.AxisY.CustomGridLines.Clear();
 					statistics2.Studies.Clear();
@@ -68,7 +70,7 @@ namespace DravoTec.Designer.Statistical
 					Statistics statistics5 = (Statistics)chart.Extensions.Find(typeof(Statistics));
 					chart.AxisY.CustomGridLines.Clear();
 					statistics5.Studies.Clear();
-					statistics5.Gallery.Current = StatisticalGallery.FrequencyPoly;
+					statistics5.Gallery.Current = StatisticalGallery.FrequencyPolygon;
 				}),
 				new StatisticalGalleryItem("Ogive", delegate (Chart chart)
 				{

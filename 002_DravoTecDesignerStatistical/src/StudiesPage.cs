@@ -146,19 +146,19 @@ namespace DravoTec.Designer.Statistical
 
 			// Statistics
 
-			if (m_checkBoxCentralTendencyMean.Checked) m_statistics.Studies.Add(StudyGroup.CentralTendencyAverage);
+			if (m_checkBoxCentralTendencyMean.Checked) m_statistics.Studies.Add(StudyGroup.CentralTendencyMean);
 			if (m_checkBoxCentralTendencyMedian.Checked) m_statistics.Studies.Add(StudyGroup.CentralTendencyMedian);
 
 			// Mean Comparison
 
-			if (m_checkBoxTwoPopulationsMean.Checked) m_statistics.Studies.Add(StudyGroup.MeanComparisonTwoSamples);
-			if (m_checkBoxMatched.Checked) m_statistics.Studies.Add(StudyGroup.MeanComparisonMatched);
+			if (m_checkBoxTwoPopulationsMean.Checked) m_statistics.Studies.Add(StudyGroup.TwoPopulations);
+			if (m_checkBoxMatched.Checked) m_statistics.Studies.Add(StudyGroup.MatchedPopulations);
 
 			// Other Studies
 
-			if (m_checkBoxAnova.Checked) m_statistics.Studies.Add(StudyGroup.VarianceAnova);
+			if (m_checkBoxAnova.Checked) m_statistics.Studies.Add(StudyGroup.Anova);
 			if (m_checkBoxSpc.Checked) m_statistics.Studies.Add(StudyGroup.Spc);
-			if (m_checkBoxXYCorrelation.Checked) m_statistics.Studies.Add(StudyGroup.Correlation);
+			if (m_checkBoxXYCorrelation.Checked) m_statistics.Studies.Add(StudyGroup.XYCorrelation);
 		}
 
 
