@@ -144,8 +144,8 @@ namespace DravoTec.WinForms.Statistical
 				if (extremum > right)
 					right = extremum;
 			}
-			results[(int) CalculatorMulti.AnalysisMulti.Low] = left;
-			results[(int) CalculatorMulti.AnalysisMulti.High] = right;
+			results[(int) AnalysisMulti.OverallMin] = left;
+			results[(int) AnalysisMulti.OverallMax] = right;
 
 			totalMeans /= seriesCount;
 			totalRange /= seriesCount;
@@ -168,9 +168,9 @@ namespace DravoTec.WinForms.Statistical
 				totalSumOfSquares += N * subMean * subMean;
 			}
 
-			results[(int) AnalysisMulti.GrandMean] = totalMeans;
+			results[(int) AnalysisMulti.OverallMean] = totalMeans;
 			results[(int) AnalysisMulti.AverageRange] = totalRange;
-			results[(int) AnalysisMulti.AverageN] = totalN / seriesCount;
+			results[(int) AnalysisMulti.SampleSize] = totalN / seriesCount;
 
 			// A single series has no between-group term, so the ANOVA and two-sample results stay
 			// as they were.
@@ -182,14 +182,14 @@ namespace DravoTec.WinForms.Statistical
 			double msb = totalSumOfSquares / (seriesCount - 1);
 			double msw = totalWSumOfSquares / (seriesValidCount - seriesCount);
 
-			results[(int) AnalysisMulti.SumA] = totalSumOfSquares;
-			results[(int) AnalysisMulti.dfA] = seriesCount - 1;
-			results[(int) AnalysisMulti.MSA] = msb;
-			results[(int) AnalysisMulti.SumE] = totalWSumOfSquares;
-			results[(int) AnalysisMulti.MSE] = msw;
-			results[(int) AnalysisMulti.SumT] = totalWSumOfSquares + totalSumOfSquares;
-			results[(int) AnalysisMulti.dfE] = seriesValidCount - seriesCount;
-			results[(int) AnalysisMulti.dfT] = seriesValidCount - 1;
+			results[(int) AnalysisMulti.AnovaSSTR] = totalSumOfSquares;
+			results[(int) AnalysisMulti.AnovaDFNumerator] = seriesCount - 1;
+			results[(int) AnalysisMulti.AnovaMSTR] = msb;
+			results[(int) AnalysisMulti.AnovaSSE] = totalWSumOfSquares;
+			results[(int) AnalysisMulti.AnovaMSE] = msw;
+			results[(int) AnalysisMulti.AnovaSST] = totalWSumOfSquares + totalSumOfSquares;
+			results[(int) AnalysisMulti.AnovaDFDenominator] = seriesValidCount - seriesCount;
+			results[(int) AnalysisMulti.AnovaDFTotal] = seriesValidCount - 1;
 			results[(int) AnalysisMulti.AnovaF] = msb / msw;
 
 			// The two-sample statistics always compare only the first two analysed series, even
@@ -200,26 +200,26 @@ namespace DravoTec.WinForms.Statistical
 			double sdev2 = calculators[1].Get(Analysis.Variance);
 		
 			double tScore1 = (calculators[0].Get(Analysis.Mean) - calculators[1].Get(Analysis.Mean)) / Math.Sqrt(sdev1 / N1 + sdev2 / N2);
-			results[(int) AnalysisMulti.TTestDifferentVariances] = tScore1;
+			results[(int) AnalysisMulti.EqualVariancesZ] = tScore1;
 
 			// Pooled variance weights each variance by its degrees of freedom. For example, N = 5
 			// and 5 with variances 2 and 4 give (4·2 + 4·4)/8 = 3.
 			double sp = ((N1 - 1) * sdev1 + (N2 - 1) * sdev2) / (N1 + N2 - 2);
-			results[(int) AnalysisMulti.SpSquared] = sp;
+			results[(int) AnalysisMulti.PooledEstimator] = sp;
 
 			double tScore2 = (calculators[0].Get(Analysis.Mean) - calculators[1].Get(Analysis.Mean)) / Math.Sqrt(sp * (1.0 / N1 + 1.0 / N2));
-			results[(int) AnalysisMulti.TTestEqualVariances] = tScore2;
-			results[(int) AnalysisMulti.dfEqualVariances] = N1 + N2 - 2;
+			results[(int) AnalysisMulti.SameVariancesT] = tScore2;
+			results[(int) AnalysisMulti.SameVariancesDF] = N1 + N2 - 2;
 
 			double tScore3 = (calculators[0].Get(Analysis.Mean) - calculators[1].Get(Analysis.Mean)) / Math.Sqrt(sdev1 / N1 + sdev2 / N2);
-			results[(int) AnalysisMulti.TTestMeans] = tScore3;
+			results[(int) AnalysisMulti.DifferentVariancesT] = tScore3;
 			double dividend2 = sdev1 / N1 + sdev2 / N2;
 			double left2 = sdev1/N1;
 			double right2 = sdev2 / N2;
 		
 			// Welch–Satterthwaite degrees of freedom. The result is fractional, and PerformTest
 			// truncates it to an integer.
-			results[(int) AnalysisMulti.dfDifVariances] = dividend2 * dividend2 / (left2 * left2 / (N1 - 1) + right2 * right2 / (N2 - 1));
+			results[(int) AnalysisMulti.DifferentVariancesDF] = dividend2 * dividend2 / (left2 * left2 / (N1 - 1) + right2 * right2 / (N2 - 1));
 
 			// The matched test only applies when both series have the same count. Otherwise
 			// TTestMatched and dfMatched keep their previous values.
@@ -230,8 +230,8 @@ namespace DravoTec.WinForms.Statistical
 				for (int index = 0; index < N1; index++)
 					differenceSquares += meanDifference * meanDifference;
 				differenceSquares /= N1 - 1.0;
-				results[(int) AnalysisMulti.TTestMatched] = meanDifference / (differenceSquares / Math.Sqrt(N1));
-				results[(int) AnalysisMulti.dfMatched] = N1 - 1.0;
+				results[(int) AnalysisMulti.MatchedSamplesT] = meanDifference / (differenceSquares / Math.Sqrt(N1));
+				results[(int) AnalysisMulti.MatchedSamplesDF] = N1 - 1.0;
 			}
 
 			// The larger variance is placed in the numerator, so FTest is at least 1. v1 belongs
@@ -247,9 +247,9 @@ namespace DravoTec.WinForms.Statistical
 				greater = 0;
 				smaller = 1;
 			}
-			results[(int) AnalysisMulti.FTest] = calculators[greater].Get(Analysis.Variance) / calculators[smaller].Get(Analysis.Variance);
-			results[(int) AnalysisMulti.FTestv1] = calculators[greater].Get(Analysis.N) - 1.0;
-			results[(int) AnalysisMulti.FTestv2] = calculators[smaller].Get(Analysis.N) - 1.0;
+			results[(int) AnalysisMulti.VariaceRatio] = calculators[greater].Get(Analysis.Variance) / calculators[smaller].Get(Analysis.Variance);
+			results[(int) AnalysisMulti.DFNumerator] = calculators[greater].Get(Analysis.N) - 1.0;
+			results[(int) AnalysisMulti.DFDenominator] = calculators[smaller].Get(Analysis.N) - 1.0;
 		}
 
 		#endregion
@@ -338,19 +338,19 @@ namespace DravoTec.WinForms.Statistical
 					// When both samples hold at least 30 values, the normal approximation is used
 					// and mapped to [−1, 1] through 2Φ(z) − 1.
 					if (calculators[0].Get(Analysis.N) >= 30 && calculators[1].Get(Analysis.N) >= 30)
-						return 2.0 * Distributions.CumulativeNormal(results[(int) CalculatorMulti.AnalysisMulti.TTestDifferentVariances]) - 1.0;
-					return Distributions.CumulativeT(results[(int) CalculatorMulti.AnalysisMulti.TTestEqualVariances], (int) results[(int) CalculatorMulti.AnalysisMulti.dfEqualVariances]);
+						return 2.0 * Distributions.CumulativeNormal(results[(int) AnalysisMulti.EqualVariancesZ]) - 1.0;
+					return Distributions.CumulativeT(results[(int) AnalysisMulti.SameVariancesT], (int) results[(int) AnalysisMulti.SameVariancesDF]);
 				case TestMulti.TTestDifferentVariances:
-					return Distributions.CumulativeT(results[(int) CalculatorMulti.AnalysisMulti.TTestMeans], (int) results[(int) CalculatorMulti.AnalysisMulti.dfDifVariances]);
+					return Distributions.CumulativeT(results[(int) AnalysisMulti.DifferentVariancesT], (int) results[(int) AnalysisMulti.DifferentVariancesDF]);
 				case TestMulti.TTestMatched:
-					return Distributions.CumulativeT(results[(int) CalculatorMulti.AnalysisMulti.TTestMatched], (int) results[(int) CalculatorMulti.AnalysisMulti.dfMatched]);
+					return Distributions.CumulativeT(results[(int) AnalysisMulti.MatchedSamplesT], (int) results[(int) AnalysisMulti.MatchedSamplesDF]);
 				case TestMulti.FTestEqual:
-					return Distributions.CumulativeF(results[(int) CalculatorMulti.AnalysisMulti.FTest], (int) results[(int) CalculatorMulti.AnalysisMulti.FTestv1], (int) results[(int) CalculatorMulti.AnalysisMulti.FTestv2]);
+					return Distributions.CumulativeF(results[(int) AnalysisMulti.VariaceRatio], (int) results[(int) AnalysisMulti.DFNumerator], (int) results[(int) AnalysisMulti.DFDenominator]);
 				// FTestGreater evaluates the same distribution call as FTestEqual.
 				case TestMulti.FTestGreater:
-					return Distributions.CumulativeF(results[(int) CalculatorMulti.AnalysisMulti.FTest], (int) results[(int) CalculatorMulti.AnalysisMulti.FTestv1], (int) results[(int) CalculatorMulti.AnalysisMulti.FTestv2]);
+					return Distributions.CumulativeF(results[(int) AnalysisMulti.VariaceRatio], (int) results[(int) AnalysisMulti.DFNumerator], (int) results[(int) AnalysisMulti.DFDenominator]);
 				case TestMulti.AnovaF:
-					return Distributions.CumulativeF(results[(int) CalculatorMulti.AnalysisMulti.AnovaF], (int) results[(int) CalculatorMulti.AnalysisMulti.dfA], (int) results[(int) CalculatorMulti.AnalysisMulti.dfE]);
+					return Distributions.CumulativeF(results[(int) AnalysisMulti.AnovaF], (int) results[(int) AnalysisMulti.AnovaDFNumerator], (int) results[(int) AnalysisMulti.AnovaDFDenominator]);
 			}
 			// Reached only for a TestMulti value that has no case above.
 			return System.Double.NaN;

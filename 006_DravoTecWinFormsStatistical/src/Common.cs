@@ -54,6 +54,11 @@ namespace DravoTec.WinForms.Statistical
 		Cp,
 		Weco,
 		PolynomialRegression,
+		/// <summary>
+		/// The regression line under the names the program asks for.
+		/// </summary>
+		Line = RegressionLine,
+		Regression = RegressionLine,
 	}
 
 	/// <summary>
@@ -99,7 +104,12 @@ namespace DravoTec.WinForms.Statistical
 		AnalysisMulti,
 		TestMulti,
 		Distribution,
-		Custom
+		Custom,
+		/// <summary>
+		/// A legend row that shows a text and, optionally, a value the program sets.
+		/// </summary>
+		CustomStudy = Custom,
+		Value = Custom
 	}
 
 	public enum Test

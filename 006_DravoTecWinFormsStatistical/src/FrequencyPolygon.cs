@@ -19,7 +19,7 @@ public sealed class FrequencyPolygon : IntervalChartWithNormal, IGalleryType
     {
         base.Attach(statistics);
         // The Lines gallery draws the polygon, unlike Histogram, which uses Bar.
-        this.bg = statistics.ContainerX.GetGalleryObj(Gallery.Lines);
+        this.m_gallery = statistics.ContainerX.GetGalleryObj(Gallery.Lines);
     }
 
     GalleryProp IGalleryType.GetProperties(int index)
@@ -34,7 +34,7 @@ public sealed class FrequencyPolygon : IntervalChartWithNormal, IGalleryType
         {
             case GalleryAttribute.Name:
             {
-                return DravoTec.WinForms.Statistical.b.a("FrequencyPolygon");
+                return StudyHelpers.CreateBitmap("FrequencyPolygon");
             }
             case GalleryAttribute.ScaleLimitMode:
             {
@@ -42,13 +42,13 @@ public sealed class FrequencyPolygon : IntervalChartWithNormal, IGalleryType
             }
             case GalleryAttribute.ToolbarCmd:
             {
-				return new []{ this.bf.b("frequencypolygon") };
+				return new []{ this.m_sx.GetResourceString("frequencypolygon") };
             }
 
             case GalleryAttribute.PrepareObjects:
             {
 				// Preparation is shared with the other interval galleries.
-				this.c();
+				this.UpdateLimits();
                 break;
             }
         }

@@ -111,7 +111,7 @@ namespace DravoTec.WinForms.Statistical
             // with it, only the name of the current gallery. The keys are stored names, so
             // "IntervalCharts" must stay the key of the histogram even though the type is named
             // Histogram.
-            if ((pers.Flags & PersistenceFlags.Gallery) == 0)
+            if ((pers.Flags & PersFlags.Gallery) == 0)
             {
                 pBoxPlot = (BoxPlot) pers.Serialize("BoxPlot", pBoxPlot, null, ObjFlags.RefGlobal);
                 pHistogram = (Histogram) pers.Serialize("IntervalCharts", pHistogram, null, ObjFlags.RefGlobal);
@@ -189,10 +189,10 @@ namespace DravoTec.WinForms.Statistical
             pFrequencyPolygon.Attach(statistics);
             pOgive.Attach(statistics);
             pBoxPlot.Attach(statistics);
-            pXChart.Attach(statistics);
-            pRChart.Attach(statistics);
-            pPChart.Attach(statistics);
-            pNPChart.Attach(statistics);
+            pXChart.Install(statistics);
+            pRChart.Install(statistics);
+            pPChart.Install(statistics);
+            pNPChart.Install(statistics);
             pChart = statistics.Chart;
         }
 

@@ -7,3 +7,4 @@ global using ICommand = SysaVo.WebForms.Internal.ICommand;
 global using ICommandCollection = SysaVo.WebForms.Internal.ICommandCollection;
 global using IGraphicsEx = SysaVo.WebForms.Internal.IGraphicsEx;
 global using IToolBar = SysaVo.WebForms.Internal.IToolBar;
+global using GraphicsRegion = SysaVo.WebForms.Internal.GraphicsRegion;

@@ -21,7 +21,7 @@ public sealed class Histogram : IntervalChartWithNormal, IGalleryType
     {
         base.Attach(statistics);
         // The Bar gallery object draws the bars that Paint delegates to.
-        this.bg = statistics.ContainerX.GetGalleryObj(Gallery.Bar);
+        this.m_gallery = statistics.ContainerX.GetGalleryObj(Gallery.Bar);
     }
 
     GalleryProp IGalleryType.GetProperties(int index)
@@ -36,7 +36,7 @@ public sealed class Histogram : IntervalChartWithNormal, IGalleryType
         {
             case GalleryAttribute.Name:
             {
-                return DravoTec.WinForms.Statistical.b.a("Histogram");
+                return StudyHelpers.CreateBitmap("Histogram");
             }
             case GalleryAttribute.ScaleLimitMode:
             {
@@ -45,13 +45,13 @@ public sealed class Histogram : IntervalChartWithNormal, IGalleryType
             }
             case GalleryAttribute.ToolbarCmd:
             {
-				return new []{ this.bf.b("histogram") };
+				return new []{ this.m_sx.GetResourceString("histogram") };
             }
 
             case GalleryAttribute.PrepareObjects:
             {
 				// Objects are prepared through the shared base before painting.
-				this.c();
+				this.UpdateLimits();
                 break;
             }
         }

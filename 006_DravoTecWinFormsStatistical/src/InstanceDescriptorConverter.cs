@@ -30,7 +30,7 @@ namespace DravoTec.WinForms.Statistical
 					ConstructorInfo dataConstructor;
 					dataConstructor = t.GetConstructor( new Type[] { typeof(int) } );
 					// Predefined studies are recreated from their ID. All others are passed −1.
-					if( element.IsPredefined( ) )
+					if( element.IsAnalysis( ) )
 						return new InstanceDescriptor( dataConstructor, new object[]{ element.ID }, false );
 					return new InstanceDescriptor( dataConstructor, new object[]{ -1 }, false );
 				}

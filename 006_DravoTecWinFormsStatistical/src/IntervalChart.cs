@@ -143,11 +143,11 @@ namespace DravoTec.WinForms.Statistical
       m_sx.Axis = m_axisX;
       // ConvertData clears the data, which would lose the series labels, so they are saved here
       // and restored afterwards.
-      string[] aOld = DravoTec.WinForms.Statistical.b.a( (ILabelCollection)ch.Series );				// Save old labels
+      string[] aOld = StudyHelpers.CreateLegend( (ILabelCollection)ch.Series );				// Save old labels
       A_3.DualData = true;
       m_dualData = A_3;
       ConvertData(A_3);
-      DravoTec.WinForms.Statistical.b.a( (ILabelCollection)ch.Series, aOld);		// Restore old labels
+      StudyHelpers.ApplyLegend( (ILabelCollection)ch.Series, aOld);		// Restore old labels
     }
     private void UpdateAxisYScale()
     {

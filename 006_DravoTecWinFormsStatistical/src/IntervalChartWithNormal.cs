@@ -28,7 +28,7 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
     /// </summary>
     void IPersistable.Serialize(bool writing, IPersistBase io)
     {
-        b(writing, io);
+        Serialize(writing, io);
         io.Serialize("ShowNormal", ref bj, true);
         io.Serialize("ShowLimits", ref bl, true);
         bk.Serialize("LimitsColor", io);
@@ -50,8 +50,8 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
     /// </summary>
     void UpdateLeftLimit()
     {
-        if (bf.Calculators.Count > 0)
-            bm = Distributions.CumulativeNormal(bf.Calculators[0].CalculateZScore(MinData + f * IntervalSize));
+        if (m_sx.Calculators.Count > 0)
+            bm = Distributions.CumulativeNormal(m_sx.Calculators[0].CalculateZScore(MinData + f * IntervalSize));
     }
 
     /// <summary>
@@ -59,8 +59,8 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
     /// </summary>
     void UpdateRightLimit()
     {
-        if (bf.Calculators.Count > 0)
-            e = 1.0 - Distributions.CumulativeNormal(bf.Calculators[0].CalculateZScore(MinData + g * IntervalSize));
+        if (m_sx.Calculators.Count > 0)
+            e = 1.0 - Distributions.CumulativeNormal(m_sx.Calculators[0].CalculateZScore(MinData + g * IntervalSize));
     }
 
     void IGalleryType.Paint(int dummy, PaintMarkBase paintX, out int iStart, out int iEnd)
@@ -68,9 +68,9 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
         // The curve is painted once per series, at its first point, before the bars or lines. This
         // puts it underneath them. Detecting passes skip it because it is not hit-testable.
         if (!paintX.m_bDetecting && bj && paintX.m_currentPoint == paintX.m_firstPoint)
-            Paint(paintX, bf.Calculators[paintX.m_currentSeries]);
+            Paint(paintX, m_sx.Calculators[paintX.m_currentSeries]);
 
-        bg.Paint(2, paintX, out iStart, out iEnd);
+        m_gallery.Paint(2, paintX, out iStart, out iEnd);
 
         if (!paintX.m_bDetecting && bl)
         {
@@ -110,7 +110,7 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
         Point[] points = new Point[Intervals + 1];
         for (int count = 0; count <= Intervals; count++)
         {
-            double val = calc.a(x);
+            double val = calc.CalculateNormal(x);
             Point3D point = new Point3D();
             point.x = ((Axis)AxisX).ValueToPixel(x);
             point.y = ((Axis)paintX.m_axisY).ValueToPixel(val * y);
@@ -194,7 +194,7 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
         int x = (horLeft + horRight) / 2;
         int y = paintX.m_scaleInfo.m_maxYPix;
         string text = ((Axis)paintX.m_axisY).LabelsFormat.FormatNumber(probability * 100.0) + "%";
-        Size szText = paintX.m_gx.MeasureString(text, paintX.m_labelFont).ToSize();
+        Size szText = paintX.m_gx.MeasureString(text, paintX.m_labelFont, 0, false).ToSize();
 		// The box is padded by 2 px on each side around the measured text.
 		var rc = new System.Drawing.Rectangle(x - szText.Width / 2 - 2, y + szText.Height - 2, szText.Width + 4, szText.Height + 4);
 
@@ -293,7 +293,7 @@ background.Dispose();
         if (h == af.a)
         {
 			af overlapping = Overlapping(X);
-            Control control = (Control)bf.ContainerX.Window;
+            Control control = (Control)m_sx.ContainerX.Window;
             control.Cursor = overlapping == af.a ? Cursors.Arrow : Cursors.VSplit;
             return false;
         }

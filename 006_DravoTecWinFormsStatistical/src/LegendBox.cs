@@ -5,7 +5,6 @@ using System.ComponentModel;
 
 using DravoTec.WinForms;
 using DravoTec.WinForms.Adornments;
-using DravoTec.WinForms.Annotation.Serialization;
 using DravoTec.WinForms.Internal;
 
 #pragma warning disable 1591
@@ -157,7 +156,7 @@ namespace DravoTec.WinForms.Statistical
 				w_indent	= study.Indented ? padding : 0;
 				w_check		= (study.Interactive || study.Visible) ? padding : 0;
 
-				Size sString = gi.MeasureString(study.Text, f).ToSize();
+				Size sString = gi.MeasureString(study.Text, f, 0, false).ToSize();
 
 				double maxValue = ((Axis)statistics.Chart.AxisY).Max;
 
@@ -179,7 +178,7 @@ namespace DravoTec.WinForms.Statistical
 					if (szValue != null && szValue.Length > 0 && szValue.Trim().Length == 0)
 						szValue = new string('0', szValue.Length + itemDigits);
 
-					Size szValueBox = (szValue != null) ? gi.MeasureString(szValue, f).ToSize() : new Size(0, 0);
+					Size szValueBox = (szValue != null) ? gi.MeasureString(szValue, f, 0, false).ToSize() : new Size(0, 0);
 
 					// Title width plus check box, indent and one padding gap between the title and
 					// the right-aligned value column.
@@ -225,7 +224,7 @@ namespace DravoTec.WinForms.Statistical
 				scrollBar.Initialize(
 					r.Height - 1,
 					scrollFactor, maxPos,
-					EmbeddedScrollBar.Flags.VScroll|EmbeddedScrollBar.Flags.Up);
+					EmbeddedScrollBar.Flags.DrawBox|EmbeddedScrollBar.Flags.Top2Bottom);
 
 				// Extra width kept for the scroll bar; PaintClient takes the same 8 pixels off the
 				// item area when maxPos is nonzero.
@@ -460,7 +459,7 @@ namespace DravoTec.WinForms.Statistical
 			ICommand cmd = ambient.GetCommand(id);
 			cmd.Checked = true;
 
-			return (int)CommandMenus.DockableBar;
+			return (int)CtxtMenuId.LegendBox;
 		}
 		
 		void IUIObject.OnCommandEvent(
@@ -476,7 +475,7 @@ namespace DravoTec.WinForms.Statistical
 					this.Dock = (DockArea)e.nID2;
 					return;
 				case CommandId.LegendFont:
-					Font = FontDialogEx.GetFontDialog(Font);
+					Font = StudyHelpers.SelectFont(Font);
 					return;
 			}
 		}

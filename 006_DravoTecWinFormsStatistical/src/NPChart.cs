@@ -26,10 +26,10 @@ namespace DravoTec.WinForms.Statistical
 			switch (attr)
 			{
 				case GalleryAttribute.DualData:
-					return new ProportionDualData();
+					return new IGalleryDesignImpl();
 
 				case GalleryAttribute.IsValue:
-					EnableAttr();
+					OnShowLimitsChanged();
 					return null;
 
 				case GalleryAttribute.Legend:
@@ -40,7 +40,7 @@ namespace DravoTec.WinForms.Statistical
 					
 				case GalleryAttribute.Label:
 				{
-					return new string[] {this.Statistics.GetString("npchart")};
+					return new string[] {this.Statistics.GetResourceString("npchart")};
 				}
 			}
 			return null;

@@ -20,20 +20,20 @@ public sealed class Ogive : IntervalChart, IGalleryType, IPersistable
     void IPersistable.Serialize(bool writing, IPersistBase io)
     {
         // Only base state is persisted, because Ogive has no normal-curve or limit settings.
-        b(writing, io);
+        Serialize(writing, io);
     }
 
     protected internal override void Attach(Statistics statistics)
     {
         base.Attach(statistics);
-        this.bg = statistics.ContainerX.GetGalleryObj(Gallery.Lines);
+        this.m_gallery = statistics.ContainerX.GetGalleryObj(Gallery.Lines);
     }
 
     void IGalleryType.Paint(int dummy, PaintMarkBase paintX, out int iStart, out int iEnd)
     {
         // Painting fully delegates to the Lines gallery, then reports the range 0..1 like the
         // other interval galleries.
-        bg.Paint(2, paintX, out iStart, out iEnd);
+        m_gallery.Paint(2, paintX, out iStart, out iEnd);
         iStart = iEnd = 0;
         iEnd = 1;
     }
@@ -50,7 +50,7 @@ public sealed class Ogive : IntervalChart, IGalleryType, IPersistable
         {
             case GalleryAttribute.Name:
             {
-                return DravoTec.WinForms.Statistical.b.a("Ogive");
+                return StudyHelpers.CreateBitmap("Ogive");
             }
             case GalleryAttribute.ScaleLimitMode:
             {
@@ -58,12 +58,12 @@ public sealed class Ogive : IntervalChart, IGalleryType, IPersistable
             }
             case GalleryAttribute.ToolbarCmd:
             {
-                return new []{ bf.b("ogive") };
+                return new []{ m_sx.GetResourceString("ogive") };
             }
 			
             case GalleryAttribute.PrepareObjects:
             {
-				this.c();
+				this.UpdateLimits();
                 break;
             }
         }

@@ -27,10 +27,10 @@ namespace DravoTec.WinForms.Statistical
 			switch (attr)
 			{
 				case GalleryAttribute.DualData:
-					return new ProportionDualData();
+					return new IGalleryDesignImpl();
 
 				case GalleryAttribute.IsValue:
-					EnableAttr();
+					OnShowLimitsChanged();
 					return null;
 
 				case GalleryAttribute.Legend:
@@ -41,7 +41,7 @@ namespace DravoTec.WinForms.Statistical
 					
 				case GalleryAttribute.Label:
 				{
-					return new string[] {this.Statistics.GetString("pchart")};
+					return new string[] {this.Statistics.GetResourceString("pchart")};
 				}
 			}
 			return null;

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using DravoTec.WinForms.Internal;
-using DravoTec.WinForms.Statistical.Galleries;
 using DravoTec.WinForms;
 
 
@@ -50,11 +49,11 @@ namespace DravoTec.WinForms.Statistical
 		{
 			// The existing X-axis labels are kept, unlike the base class, which takes its labels
 			// from the series.
-			string[] values=Utilities.GetValueIDs(chart.AxisX.Labels);
+			string[] values=StudyHelpers.CreateLegend(chart.AxisX.Labels);
 
 			dualData.DualData=true;
 
-			Utilities.SetValueIDs(chart.AxisX.Labels, values);
+			StudyHelpers.ApplyLegend(chart.AxisX.Labels, values);
 		}
 
 		/// <summary>
@@ -108,7 +107,7 @@ namespace DravoTec.WinForms.Statistical
 			
 
 			data.CommitChanges();
-			Statistics.ArrangeValuesToRaw();
+			Statistics.CalcOnVisiblity();
 
 			dualData.RecalculateScaleIfNeeded();
 

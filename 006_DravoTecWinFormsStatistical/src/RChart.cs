@@ -22,9 +22,9 @@ namespace DravoTec.WinForms.Statistical
 
 		#region Initialization Overrides
 
-		internal override void	Create(Statistics stats)
+		internal override void	Install(Statistics stats)
 		{
-			base.Create(stats);
+			base.Install(stats);
             // The base gallery is assigned after base.Create, which supplies the container.
             this.BaseGallery = stats.ContainerX.GetGalleryObj(Gallery.Lines);
         }
@@ -39,11 +39,11 @@ namespace DravoTec.WinForms.Statistical
 			{
 				case GalleryAttribute.Label:
 				{
-					return new string[] {this.Statistics.GetString("rchart")};
+					return new string[] {this.Statistics.GetResourceString("rchart")};
 				}
 
 				case GalleryAttribute.IsValue:
-					EnableAttr();
+					OnShowLimitsChanged();
 					return null;
 
 				case GalleryAttribute.Legend:
@@ -82,8 +82,8 @@ namespace DravoTec.WinForms.Statistical
 			// Sizes of 2 to 25 map to indices 0 to 23, and larger sizes use the size-25 constants.
 			int d = Math.Min(N, 25) - 2;
 			double R = this.Statistics.CalculatorsRaw.Get(AnalysisMulti.AverageRange);
-			double d2 = CalculatorMulti.d2[d];
-			double d3 = CalculatorMulti.d3[d];
+			double d2 = CalculatorMulti.d2Factors[d];
+			double d3 = CalculatorMulti.d3Factors[d];
 
 			// Sigma of the range: d3 times the average range over d2. With an average range of 4,
 			// a d2 of 2 and a d3 of 0.8, the result is 1.6.

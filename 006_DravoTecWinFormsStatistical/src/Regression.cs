@@ -59,7 +59,7 @@ namespace DravoTec.WinForms.Statistical
       switch ( A_1 )
       {
       case GalleryAttribute.Name:
-	return b.a("Regression" );
+	return StudyHelpers.CreateBitmap("Regression" );
       case GalleryAttribute.Init:
 	Init();
 	break;
@@ -76,7 +76,7 @@ namespace DravoTec.WinForms.Statistical
 	return 1;
       case GalleryAttribute.Labels:
 	string[] as2 = new string[1];
-	as2[0] = m_sx.b("regression");
+	as2[0] = m_sx.GetResourceString("regression");
 	return as2;
       }
       return null;
@@ -94,7 +94,7 @@ namespace DravoTec.WinForms.Statistical
       // during hit detection.
       if ( A_1.m_bDetecting || (A_1.m_currentPoint != A_1.m_lastPoint) )
 	return;
-      currentSeries = m_sx.GetRelSeries_calc( A_1.m_currentSeries );
+      currentSeries = m_sx.ViewToOriginal( A_1.m_currentSeries );
       // A negative value means this series has no calculator, so no line is drawn.
       if ( currentSeries < 0 )
 	return;

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Reflection;
 
 using DravoTec.WinForms.Internal;
-using DravoTec.WinForms.Statistical.Galleries;
 using DravoTec.WinForms;
 
 namespace DravoTec.WinForms.Statistical 
@@ -311,8 +310,8 @@ namespace DravoTec.WinForms.Statistical
 		internal virtual void Install(Statistics stat)
 		{
 			m_stat=stat;
-			m_lclStudy.Text=m_stat.GetString("lcl");
-			m_uclStudy.Text=m_stat.GetString("ucl");
+			m_lclStudy.Text=m_stat.GetResourceString("lcl");
+			m_uclStudy.Text=m_stat.GetResourceString("ucl");
 		}
 
 
@@ -403,7 +402,7 @@ namespace DravoTec.WinForms.Statistical
 				m_axisY.LabelsFormat.Format=m_labelFormat;
 								
 				RemoveStudiesAndLimits();
-				m_stat.ResetCalculators();
+				m_stat.CalcCurrent();
 				return;
 			}
 			InitializeDualData(dualData, chart);
@@ -421,11 +420,11 @@ namespace DravoTec.WinForms.Statistical
 		/// <param name="chart">The chart the dual data belongs to.</param>
 		protected virtual void InitializeDualData(IDualData dualData, Chart chart)
 		{
-			string[] labels=Utilities.GetValueIDs(chart.Series);
+			string[] labels=StudyHelpers.CreateLegend(chart.Series);
 
 			dualData.DualData=true;
 
-			Utilities.SetValueIDs(chart.AxisX.Labels, labels);
+			StudyHelpers.ApplyLegend(chart.AxisX.Labels, labels);
 		}
 
 		private void SaveScale()
@@ -490,7 +489,7 @@ namespace DravoTec.WinForms.Statistical
 			RemoveLimit(m_uclStudy);
 		}
 
-		private void OnShowLimitsChanged()
+		protected void OnShowLimitsChanged()
 		{
 			if (m_stat!=null)
 			{
@@ -509,7 +508,7 @@ namespace DravoTec.WinForms.Statistical
 			// If a study with the same ID is already in the collection, for example after
 			// deserialization, the field is re-pointed to that study rather than adding a
 			// duplicate.
-			Study oldStudy=m_stat.Studies.Find(study.ID);
+			Study oldStudy=m_stat.Studies.FindById(study.ID);
 
 			if (oldStudy!=null && oldStudy is StudyConstant)
 				study=(StudyConstant)oldStudy;
@@ -572,7 +571,7 @@ namespace DravoTec.WinForms.Statistical
 			data.CommitChanges();
 			// The studies and the scale depend on the committed values, so they are computed only
 			// after the commit.
-			m_stat.ArrangeValuesToRaw();
+			m_stat.CalcOnVisiblity();
 
 			dualData.RecalculateScaleIfNeeded();
 
@@ -587,7 +586,7 @@ namespace DravoTec.WinForms.Statistical
 			// The effective sigma, whether overridden or computed, is pushed into the first
 			// calculator before the studies are recalculated.
 			m_stat.Calculators[0].Sigma=Sigma;
-			m_stat.Studies.RecalculateAll();			
+			m_stat.Studies.UpdateAll();			
 			// set a new font for xGridLines after the studies are recalculated
 			foreach(CustomGridLine xGridLine in m_meanStudy.CustomGridLines)
 				xGridLine.Font=new Font(xGridLine.Font, FontStyle.Italic);

@@ -124,7 +124,7 @@ namespace DravoTec.WinForms.Statistical
 					container.AddBar(legendBox, false);
 
 				if (legendBox != null)
-					legendBox.Attach(this);
+					legendBox.Set(this);
 
 				CalcOnChange();
 
@@ -161,7 +161,7 @@ namespace DravoTec.WinForms.Statistical
 				DetachToolBar();
 
 				if (studies != null)
-					studies.Detach();
+					studies.DetachAll();
 
 				if (legendBox != null)
 				{
@@ -251,7 +251,7 @@ namespace DravoTec.WinForms.Statistical
 
 			CommandUI();
 
-			this.galleries.Update();
+			this.galleries.Register();
 			return false;
 		}
 
@@ -320,6 +320,18 @@ namespace DravoTec.WinForms.Statistical
 
 			if (LegendBox != null)
 				cmd.Checked = LegendBox.Visible;
+		}
+
+		/// <summary>
+		/// Called when studies are added or removed: the legend-box command follows the study
+		/// count, and the legend lays its rows out again.
+		/// </summary>
+		internal void OnItemsChanged()
+		{
+			CommandUI();
+
+			if (legendBox != null)
+				legendBox.SetValuesChanged(true);
 		}
 
 		internal void OnCommandUI(object o, CommandUIEventArgs e)
@@ -460,15 +472,15 @@ namespace DravoTec.WinForms.Statistical
 
 		void Calculate(CalculatorMulti multi, IData data)
 		{
-			IData cd = chart.Series;
-			multi.Calculate(data, sampleData, freeze);
+			IData cd = chart.Data;
+			multi.Analyse(data, sampleData, freeze);
 
 			if (studies != null)
-				studies.DataChanged(this);
+				studies.UpdateAll();
 
 			if (legendBox != null)
 			{
-				legendBox.Refresh(true);
+				legendBox.SetValuesChanged(true);
 			}
 
 			Repaint();
@@ -511,7 +523,7 @@ namespace DravoTec.WinForms.Statistical
 			calcMulti = calcMultiTemp;
 
 			if (studies != null)
-				studies.Calculate();
+				studies.UpdateAll();
 		}
 
 		#region properties
@@ -524,7 +536,7 @@ namespace DravoTec.WinForms.Statistical
 				axis = value;
 
 				if (studies != null)
-					studies.Calculate();
+					studies.UpdateAll();
 			}
 		}
 
@@ -726,17 +738,17 @@ namespace DravoTec.WinForms.Statistical
 						// reset to Bar so it is not left with gallery attributes from a detached
 						// extension.
 						if (IsVisible())
-							this.chart.Gallery = Gallery.Bar;
+							this.chart.Gallery = DravoTec.WinForms.Gallery.Bar;
 
-						galleries.Detach(chart.Extensions);
+						galleries.Remove(chart.Extensions);
 						chart.Extensions.Remove(this);
 					}
 
 					if (value != null)
 					{
 						value.Extensions.Add(this);
-						galleries.Attach(value.Extensions);
-						galleries.Update();
+						galleries.Add(value.Extensions);
+						galleries.Register();
 					}
 				}
 			}
@@ -824,7 +836,7 @@ namespace DravoTec.WinForms.Statistical
 				confidence = value;
 
 				if (studies != null)
-					studies.Calculate();
+					studies.UpdateAll();
 			}
 		}
 
@@ -845,7 +857,7 @@ namespace DravoTec.WinForms.Statistical
 				selectedSeries = value;
 
 				if (legendBox != null)
-					legendBox.Refresh(true);
+					legendBox.SetValuesChanged(true);
 			}
 		}
 		#endregion
@@ -881,12 +893,12 @@ namespace DravoTec.WinForms.Statistical
 				object gAttr = chart.GalleryAttributes;
 
 				if (gAttr.GetType().Assembly == this.GetType().Assembly)
-					chart.Gallery = Gallery.Bar;
+					chart.Gallery = DravoTec.WinForms.Gallery.Bar;
 				else
 					gAttr = null;
 
-				galleries.Detach(chart.Extensions);
-				galleries.Attach(chart.Extensions);
+				galleries.Remove(chart.Extensions);
+				galleries.Add(chart.Extensions);
 
 				if (gAttr != null)
 					chart.GalleryAttributes = gAttr;
@@ -999,7 +1011,7 @@ namespace DravoTec.WinForms.Statistical
 
 			// Only hover over a series point selects a series. Any other highlight event, or a
 			// point that cannot be highlighted, clears the selection to -1.
-			if ((e.Mode & UserEvents.MouseHover) != 0)
+			if ((e.Mode & HighlightModes.On) != 0)
 			{
 				SeriesPointInfo info = new SeriesPointInfo();
 				if (e.Resolver.CanHighlight(HighlightType.SeriesPoint, info) == Highlightable.Yes)

@@ -41,20 +41,20 @@ namespace DravoTec.WinForms.Statistical
 		internal void UpdateAll ()
 		{
 			foreach (Study study in List)
-				study.b ();
+				study.Calculate ();
 		}
 
 		internal void DetachAll ()
 		{
 			foreach (Study study in List)
-				study.e ();
+				study.Recalculate ();
 		}
 
 		internal void SetStatistics (Statistics statistics)
 		{
 			this.statistics = statistics;
 			foreach (Study study in List)
-				study.a (statistics);
+				study.Attach (statistics);
 		}
 
 		protected override void OnInsert (int index, object item)
@@ -62,11 +62,11 @@ namespace DravoTec.WinForms.Statistical
 			base.OnInsert (index, item);
 			Study study = item as Study;
 			if (study != null)
-				study.a (statistics);
+				study.Attach (statistics);
 			// Statistics is null for a collection built with the public constructor. Studies are
 			// still attached (to null) and are re-attached later through SetStatistics.
 			if (statistics != null)
-				statistics.i ();
+				statistics.OnItemsChanged ();
 		}
 
 		protected override void OnRemove (int index, object item)
@@ -74,10 +74,10 @@ namespace DravoTec.WinForms.Statistical
 			// The study is detached before removal, while it is still in the list.
 			Study study = item as Study;
 			if (study != null)
-				study.e ();
+				study.Recalculate ();
 			base.OnRemove (index, item);
 			if (statistics != null)
-				statistics.i ();
+				statistics.OnItemsChanged ();
 		}
 
 		protected override void OnClear ()
@@ -87,9 +87,9 @@ namespace DravoTec.WinForms.Statistical
 			// still enumerable here and can be detached.
 			DetachAll ();
 			if (statistics != null && statistics.ShouldSerializLegendBox ())
-				statistics.LegendBox.a (true);
+				statistics.LegendBox.SetValuesChanged (true);
 			if (statistics != null)
-				statistics.i ();
+				statistics.OnItemsChanged ();
 		}
 
 		public void Add (Study study)
@@ -115,7 +115,7 @@ namespace DravoTec.WinForms.Statistical
 			switch (group)
 			{
 				case StudyGroup.CentralTendencyMean:
-					AddTitle (statistics.b ("ct"));
+					AddTitle (statistics.GetResourceString ("ct"));
 					Add (Analysis.Mean);
 					Add (Analysis.Range);
 					Add (Analysis.StandardDeviation);
@@ -127,7 +127,7 @@ namespace DravoTec.WinForms.Statistical
 					Add (Analysis.ErrorBars);
 					break;
 				case StudyGroup.CentralTendencyMedian:
-					AddTitle (statistics.b ("ct"));
+					AddTitle (statistics.GetResourceString ("ct"));
 					Add (Analysis.Median);
 					Add (Analysis.Range);
 					Add (Analysis.LowerQuartile);
@@ -135,7 +135,7 @@ namespace DravoTec.WinForms.Statistical
 					Add (Analysis.IQR);
 					break;
 				case StudyGroup.Spc:
-					AddTitle (statistics.b ("spc"));
+					AddTitle (statistics.GetResourceString ("spc"));
 					Add (Analysis.Mean);
 					Add (Analysis.Sigma1);
 					Add (Analysis.Sigma2);
@@ -146,7 +146,7 @@ namespace DravoTec.WinForms.Statistical
 					Add (Test.Weco);
 					break;
 				case StudyGroup.XYCorrelation:
-					AddTitle (statistics.b ("xy"));
+					AddTitle (statistics.GetResourceString ("xy"));
 					Add (Analysis.RegressionLine);
 					Add (Analysis.PearsonCorrelationCoefficient);
 					Add (Analysis.CoefficientOfDetermination);
@@ -155,40 +155,40 @@ namespace DravoTec.WinForms.Statistical
 					Add (Test.RegressionTTest);
 					break;
 				case StudyGroup.TwoPopulations:
-					AddTitle (statistics.b ("2p"));
+					AddTitle (statistics.GetResourceString ("2p"));
 					Add (TestMulti.FTestEqual);
 					Add (TestMulti.TTestMeans);
 					break;
 				case StudyGroup.MatchedPopulations:
-					AddTitle (statistics.b ("mp"));
+					AddTitle (statistics.GetResourceString ("mp"));
 					Add (TestMulti.FTestEqual);
 					Add (TestMulti.TTestMatched);
 					break;
 				case StudyGroup.Anova:
-					AddTitle (statistics.b ("anova"));
+					AddTitle (statistics.GetResourceString ("anova"));
 					// The ANOVA group uses nested titles: sub-headings for sums of squares,
 					// degrees of freedom and mean squares, with each row relabelled by role.
-					AddTitle (statistics.b ("sos"));
+					AddTitle (statistics.GetResourceString ("sos"));
 					// Add returns the created study even when it was skipped for ID -1, and the
 					// returned study is dereferenced here.
 					Study s = Add (AnalysisMulti.AnovaSSTR);
-					s.Text = statistics.b ("treatments");
+					s.Text = statistics.GetResourceString ("treatments");
 					s = Add (AnalysisMulti.AnovaSSE);
-					s.Text = statistics.b ("error");
+					s.Text = statistics.GetResourceString ("error");
 					s = Add (AnalysisMulti.AnovaSST);
-					s.Text = statistics.b ("total");
-					AddTitle (statistics.b ("dof"));
+					s.Text = statistics.GetResourceString ("total");
+					AddTitle (statistics.GetResourceString ("dof"));
 					s = Add (AnalysisMulti.AnovaDFNumerator);
-					s.Text = statistics.b ("treatments");
+					s.Text = statistics.GetResourceString ("treatments");
 					s = Add (AnalysisMulti.AnovaDFDenominator);
-					s.Text = statistics.b ("error");
+					s.Text = statistics.GetResourceString ("error");
 					s = Add (AnalysisMulti.AnovaDFTotal);
-					s.Text = statistics.b ("total");
-					AddTitle (statistics.b ("ms"));
+					s.Text = statistics.GetResourceString ("total");
+					AddTitle (statistics.GetResourceString ("ms"));
 					s = Add (AnalysisMulti.AnovaMSTR);
-					s.Text = statistics.b ("treatments");
+					s.Text = statistics.GetResourceString ("treatments");
 					s = Add (AnalysisMulti.AnovaMSE);
-					s.Text = statistics.b ("error");
+					s.Text = statistics.GetResourceString ("error");
 					// The F statistic and its test appear as un-indented rows after the
 					// mean-square block.
 					s = Add (AnalysisMulti.AnovaF);

@@ -73,6 +73,15 @@ namespace DravoTec.WinForms.Statistical
 			// into the next type.
 			pID = (int) studyType * IdStep + id;
 		}
+
+		/// <summary>
+		/// Creates an instance of Study with specified type and the identifier 0.
+		/// </summary>
+		/// <param name="studyType">Study type.</param>
+		public Study(StudyType studyType)
+			: this(studyType, 0)
+		{
+		}
 		#endregion
 
 		#region Methods
@@ -283,7 +292,7 @@ namespace DravoTec.WinForms.Statistical
 				return;
 			// The statistics are recalculated before this study reads its calculators, so
 			// Calculate() sees current data.
-			pStatistics.Recalculate();
+			pStatistics.CalcOnChange();
 			Calculate();
 		}
 
@@ -302,7 +311,7 @@ namespace DravoTec.WinForms.Statistical
 			// including multiseries ones, counts as a single value.
 			pCalculatorsCount = ((t == StudyType.Analysis || t == StudyType.Test) ? pCalculators.Count : 1);
 			if (pStatistics.ShouldSerializLegendBox())
-				pStatistics.LegendBox.Resize(true);
+				pStatistics.LegendBox.SetValuesChanged(true);
 			UpdateValue();
 		}
 
@@ -402,7 +411,7 @@ namespace DravoTec.WinForms.Statistical
 				// never set a text.
 				if (pText == null)
 					if (pStatistics != null)
-						pText = pStatistics.GetLocaleString(pID.ToString());
+						pText = pStatistics.GetResourceString(pID.ToString());
 				return pText;
 			}
             set

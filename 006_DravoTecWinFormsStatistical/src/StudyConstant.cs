@@ -189,7 +189,7 @@ namespace DravoTec.WinForms.Statistical
 			}
 		}
 
-		internal override void b()
+		internal override void Calculate()
 		{
 			// Detaching first lets the removal find the lines on the axes they were added to,
 			// before recalculation can resize or move them.
@@ -198,7 +198,7 @@ namespace DravoTec.WinForms.Statistical
 				DetachFromChart();
 			}
 
-			base.b();
+			base.Calculate();
 
 			if(Visible)
 			{

@@ -104,13 +104,13 @@ namespace DravoTec.WinForms.Statistical
 		public DravoTec.WinForms.Statistical.Analysis Analysis
 		{
 			get {return misAnalysis;}
-			set {misAnalysis = value; b ();}
+			set {misAnalysis = value; Calculate ();}
 		}
 		[NotifyParentProperty (true), DefaultValue (mConstMarkerSize)]
 		public int MarkerSize
 		{
 			get {return miMarkerSize;}
-			set {miMarkerSize = value; b ();}
+			set {miMarkerSize = value; Calculate ();}
 		}
 		#endregion
 	}

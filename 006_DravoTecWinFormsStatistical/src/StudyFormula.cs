@@ -217,7 +217,7 @@ namespace DravoTec.WinForms.Statistical
 
 			// Clipped to the plot area so curve parts outside the axis range do not spill over the
 			// chart.
-			Region region = new Region(Statistics.ContainerX.PlotArea);
+			GraphicsRegion region = gx.CreateRegion(Statistics.ContainerX.PlotArea);
 			gx.Clip = region;
 			Pen pen = CreatePen();
 			if (fillArea)

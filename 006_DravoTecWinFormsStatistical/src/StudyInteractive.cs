@@ -69,7 +69,7 @@ namespace DravoTec.WinForms.Statistical
 			}
 		}
 
-		internal override void e()
+		internal override void Recalculate()
 		{
 			// Lines added to the chart must be removed before the base teardown runs.
 			if(Visible)
@@ -77,7 +77,7 @@ namespace DravoTec.WinForms.Statistical
 				DetachFromChart();
 			}
 
-			base.e();
+			base.Recalculate();
 		}
 
 		internal StudyInteractive()
@@ -100,6 +100,15 @@ namespace DravoTec.WinForms.Statistical
 		}
 
 		protected virtual void DetachFromChart()
+		{
+			Repaint();
+		}
+
+		/// <summary>
+		/// Brings the chart in line with Visible; studies that add objects to the chart attach or
+		/// detach them here.
+		/// </summary>
+		internal virtual void UpdateVisible()
 		{
 			Repaint();
 		}
@@ -147,7 +156,7 @@ namespace DravoTec.WinForms.Statistical
 
 			// The axis goes through the object overload, so it is assigned from the return value
 			// rather than by reference.
-			axis = (Axis)pers.Serialize("Axis", (object)axis, null);
+			axis = (Axis)pers.Serialize("Axis", (object)axis, null, ObjFlags.None);
 		}
 	}
 }

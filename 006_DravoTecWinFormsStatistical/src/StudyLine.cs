@@ -157,6 +157,15 @@ namespace DravoTec.WinForms.Statistical
 			return line.CreatePen(color);
 		}
 
+		/// <summary>
+		/// Called when a runtime setting of the study changes; derived studies drop what they
+		/// have cached from the old setting.
+		/// </summary>
+		internal virtual void OnRuntimeChanged()
+		{
+			Repaint();
+		}
+
 		#endregion
 
 		#region Data members

@@ -46,7 +46,7 @@ namespace DravoTec.WinForms.Statistical
 			int x1 = ((Axis) axisX).ValueToPixel(min), x2 = ((Axis) axisX).ValueToPixel(max);
 			// Clipping to the plot area keeps segments whose end points fall off the axis range
 			// from spilling outside the plot.
-			Region region = new Region(Statistics.ContainerX.PlotArea);
+			GraphicsRegion region = gx.CreateRegion(Statistics.ContainerX.PlotArea);
 			gx.Clip = region;
 			Pen pen = CreatePen();
 			for (int i = 0; i < SeriesCount; i++)

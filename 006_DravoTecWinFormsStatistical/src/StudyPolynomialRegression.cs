@@ -10,7 +10,6 @@ using AltSeries = DravoTec.WPF.SeriesCollection;
 #endif
 #if DRAVOTEC_STATISTICAL_WINFORMS
 using DravoTec.WinForms.Internal;
-using AltSeries = DravoTec.WinForms.Series;
 #endif
 
 namespace DravoTec.WinForms.Statistical

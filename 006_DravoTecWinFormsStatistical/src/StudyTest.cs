@@ -16,9 +16,9 @@ namespace DravoTec.WinForms.Statistical
 		{
 		}
 
-		internal override void b()
+		internal override void Calculate()
 		{
-			base.b();
+			base.Calculate();
 
 			// Slot 0 holds the combined result (series -1); slot i+1 holds series i. The array is
 			// rebuilt on each recalculation, so it tracks the current SeriesCount.
@@ -45,12 +45,12 @@ namespace DravoTec.WinForms.Statistical
 
 			if(passedText == null)
 			{
-				passedText = Statistics.b("passed");
+				passedText = Statistics.GetResourceString("passed");
 			}
 
 			if(failedText == null)
 			{
-				failedText = Statistics.b("failed");
+				failedText = Statistics.GetResourceString("failed");
 			}
 
 			// Indexing is shifted by one, so series -1 reads slot 0.
@@ -104,7 +104,7 @@ namespace DravoTec.WinForms.Statistical
 				confidenceLevel = value;
 				// Changing the level changes every cached result, so it recalculates rather than
 				// only repainting.
-				b();
+				Calculate();
 			}
 		}
 

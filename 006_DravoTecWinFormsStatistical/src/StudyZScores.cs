@@ -81,9 +81,9 @@ namespace DravoTec.WinForms.Statistical
 		/// Any change rebuilds the z axis while the study is visible, so a new series or new data
 		/// is reflected.
 		/// </summary>
-		internal override void b ()
+		internal override void Calculate ()
 		{
-			base.b ();
+			base.Calculate ();
 			if (Visible)
 				AttachToChart ();
 		}
@@ -114,7 +114,7 @@ namespace DravoTec.WinForms.Statistical
 		public int Series
 		{
 			get {return series;}
-			set {series = value; b ();}
+			set {series = value; Calculate ();}
 		}
 		#endregion
 

@@ -23,9 +23,9 @@ namespace DravoTec.WinForms.Statistical
 		#region Initialization Overrides
 
 
-		internal override void	Create(Statistics stats)
+		internal override void	Install(Statistics stats)
 		{
-			base.Create(stats);
+			base.Install(stats);
 			// The base gallery is set after base.Create, because it needs the container that stats
 			// provides.
 			this.BaseGallery = stats.ContainerX.GetGalleryObj(Gallery.Lines);
@@ -41,11 +41,11 @@ namespace DravoTec.WinForms.Statistical
 			{
 				case GalleryAttribute.Label:
 				{
-					return new string[] {this.Statistics.GetString("xchart")};
+					return new string[] {this.Statistics.GetResourceString("xchart")};
 				}
 					
 				case GalleryAttribute.IsValue:
-					EnableAttr();
+					OnShowLimitsChanged();
 					return null;
 					
 				case GalleryAttribute.Legend:
@@ -89,7 +89,7 @@ namespace DravoTec.WinForms.Statistical
 			// sizes above 25 reuse the last entry.
 			int d = Math.Min(N, 25) - 2;
 			double R = this.Statistics.CalculatorsRaw.Get(AnalysisMulti.AverageRange);
-			double d2 = CalculatorMulti.d2[d];
+			double d2 = CalculatorMulti.d2Factors[d];
 			// Sigma of a sample mean: average range over d2, divided by the square root of the
 			// sample size. With an average range of 4, a d2 of 2 and a size of 4, the result is
 			// 4/2/2 = 1.

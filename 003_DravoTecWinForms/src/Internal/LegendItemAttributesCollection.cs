@@ -143,6 +143,28 @@ namespace DravoTec.WinForms.Internal
             table[key] = attributes;
         }
 
+        /// <summary>
+        /// Drops the attributes of an item that leaves its collection; the attributes of the items
+        /// after it move down one index with them.
+        /// </summary>
+        public void RemoveItemFromList(ILegendBoxItemCollection collection, int index)
+        {
+            ResolvePending();
+            ArrayList moved = new ArrayList();
+            foreach (DictionaryEntry de in new ArrayList(table))
+            {
+                Key key = (Key)de.Key;
+                if (key.index < index || !object.Equals(key.collection, collection))
+                    continue;
+                table.Remove(key);
+                if (key.index > index)
+                    moved.Add(new DictionaryEntry(new Key(collection, key.index - 1), de.Value));
+            }
+            foreach (DictionaryEntry de in moved)
+                table[de.Key] = de.Value;
+            Changed();
+        }
+
         /// <summary>The attributes of a whole collection, or null when it has none.</summary>
         internal LegendItemAttributes GetAttributes(ILegendBoxItemCollection collection)
         {

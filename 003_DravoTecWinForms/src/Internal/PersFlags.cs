@@ -32,6 +32,8 @@ namespace DravoTec.WinForms.Internal
         Brief = 0x100000,
         M4DLimits = 0x200000,
         // Properties are written as attributes of their element (the annotations skip "_Build" then).
-        PropertyAsAttributes = 0x400000
+        PropertyAsAttributes = 0x400000,
+        // The statistical galleries store only which gallery is current, not its options.
+        Gallery = 0x800000
     }
 }

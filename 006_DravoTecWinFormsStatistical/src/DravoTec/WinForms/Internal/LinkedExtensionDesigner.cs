@@ -19,7 +19,7 @@ namespace DravoTec.WinForms.Internal
 		/// Shown in place of a null chart. It is also the DefaultValue, so an unlinked extension
 		/// shows the placeholder as the default.
 		/// </summary>
-		const string CHART_NONE = "Select a Chart";
+		internal const string CHART_NONE = "Select a Chart";
 		const string PROP_CHART = "Chart";
 		internal bool _enableProperties = true;
 
