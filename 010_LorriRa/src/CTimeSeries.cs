@@ -195,7 +195,7 @@ namespace LorriRa
         public void Display_User_Legend_Box(DravoTec.WinForms.Chart chart1, int K, string[] grp_items)
         {
             chart1.LegendBox.Visible = true;
-            chart1.LegendBox.Border = DockBorder.Raised;
+            chart1.LegendBox.Border = DockBorder.Raised1;
             chart1.LegendBox.Dock = DockArea.Bottom;
             chart1.LegendBox.ContentLayout = ContentLayout.Near;
 

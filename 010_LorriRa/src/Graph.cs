@@ -548,7 +548,7 @@ namespace LorriRa
 			toolStripMenuItem14.Name = "toolStripMenuItem14";
 			toolStripMenuItem14.Size = new System.Drawing.Size(12, 19);
 			((System.Windows.Forms.Control)chart1).AllowDrop = true;
-			chart1.AllSeries.MarkerTemplate = null;
+			chart1.AllSeries.Picture = null;
 			chart1.Background = solidBackground;
 			chart1.Border = new DravoTec.WinForms.Adornments.SimpleBorder(DravoTec.WinForms.Adornments.SimpleBorderType.ThinEmboss, Color.FromArgb(219, 219, 217));
 			chart1.DataGrid.Visible = false;

@@ -396,7 +396,7 @@ namespace LorriRa
             chart1.ToolBar.Visible = true;
             chart1.Highlight.Enabled = false;
             chart1.LegendBox.Visible = true;
-            chart1.LegendBox.ContentLayout = ContentLayout.Stacked;
+            chart1.LegendBox.ContentLayout = ContentLayout.Near;
             chart1.LegendBox.Dock = DockArea.Bottom;
         }
         #endregion
@@ -771,7 +771,7 @@ namespace LorriRa
                 // For the tiniest ranges the step is a fifth of the range, which gives five
                 // intervals. A range of exactly 0 gives a step of 0.
                 chart1.AxisY.Step = range / 5.0;
-                chart1.AxesStyle = AxesStyle.Boxed;
+                chart1.AxesStyle = AxesStyle.FlatFrame;
             }
             else if (range < 0.0000000005)
             {
@@ -949,7 +949,7 @@ namespace LorriRa
                 chart1.AxisX.LabelsFormat.Format = AxisFormat.Currency;
                 chart1.AxisX.LabelsFormat.Decimals = 15;
                 chart1.AxisX.Step = range / 5.0;
-                chart1.AxesStyle = AxesStyle.Boxed;
+                chart1.AxesStyle = AxesStyle.FlatFrame;
             }
             else if (range < 0.0000000005)
             {
@@ -1289,7 +1289,7 @@ namespace LorriRa
                 customItems[i].Text = Names[i];
                 // A transparent colour means the entry shows text only and no coloured marker.
                 customItems[i].Color = System.Drawing.Color.Transparent;
-                customItems[i].MarkerShape = MarkerShape.Rectangle;
+                customItems[i].MarkerShape = MarkerShape.Rect;
                 chart1.LegendBox.CustomItems.Add(customItems[i]);
             }
 
@@ -1577,7 +1577,7 @@ namespace LorriRa
                 // Five equal intervals for near-zero ranges. The Boxed style is set only in this
                 // branch and is not undone by the others.
                 chart1.AxisY.Step = range / 5.0;
-                chart1.AxesStyle = AxesStyle.Boxed;
+                chart1.AxesStyle = AxesStyle.FlatFrame;
             }
             else if (range < 0.0000000005)
             {
@@ -1949,7 +1949,7 @@ namespace LorriRa
                 chart1.AxisX.LabelsFormat.Format = AxisFormat.Currency;
                 chart1.AxisX.LabelsFormat.Decimals = 14;
                 chart1.AxisX.Step = range / 5.0;
-                chart1.AxesStyle = AxesStyle.Boxed;
+                chart1.AxesStyle = AxesStyle.FlatFrame;
             }
             else if (range < 0.0000000005)
             {
@@ -2497,7 +2497,7 @@ namespace LorriRa
             g1.Width = Width;
             // The double is cast to the library's grid-line value type, which sets the position of
             // the line on the axis.
-            g1.Value = (CustomGridLineValue)Value;
+            g1.Value = (double)Value;
 
             g1.Title.Alignment = System.Drawing.StringAlignment.Near;
             // The line itself is hidden.

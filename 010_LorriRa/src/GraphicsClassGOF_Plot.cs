@@ -228,7 +228,7 @@ namespace LorriRa
                             if (yDetectFlag != null && yDetectFlag[i] == 0)
                             {
                                 chart1.Points[j, i].MarkerSize = (Int16) (markerSize - 1);
-                                chart1.Points[j, i].MarkerShape = MarkerShape.Delta;
+                                chart1.Points[j, i].MarkerShape = MarkerShape.Triangle;
                             }
                             else
                             {

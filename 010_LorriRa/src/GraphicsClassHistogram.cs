@@ -76,7 +76,7 @@ namespace LorriRa
         #region Event Handler Methods Histogram
         private void chart1_GetTip(object sender, GetTipEventArgs e)
         {
-            if (e.HitType == HitType.Value)
+            if (e.HitType == HitType.Point)
             {
                 if (e.Point == 0)
                 {
@@ -349,7 +349,7 @@ namespace LorriRa
         {
             statistics1.LegendBox.Visible = true;
             statistics1.LegendBox.BackColor = Color.WhiteSmoke;
-            statistics1.LegendBox.Border = DockBorder.Single;
+            statistics1.LegendBox.Border = DockBorder.Thin;
             statistics1.LegendBox.Dock = DockArea.Bottom;
 
             StudyCustom scTitle = Build_StudyCustom_Title(1, varName);

@@ -213,15 +213,15 @@ namespace LorriRa
 
               // Point 0 is set to NaN first, so the series has a point before the loop runs. With
               // an empty array, nothing else is written to this series.
-              chart1.Data.Y[series,0] = (DataUnit) Double.NaN;
+              chart1.Data.Y[series,0] = (double) Double.NaN;
 
               for ( int row = 0; row < nRows; row++ )
               {
                  // match out values and find max and min values in Y for range of Y axis
                  if ( Double.IsNaN( varY[row] ) || varY[row] >= 1e31 )
-                    chart1.Data.Y[series, row]  = (DataUnit) Double.NaN;
+                    chart1.Data.Y[series, row]  = (double) Double.NaN;
                  else
-                    chart1.Data.Y[series, row]  = (DataUnit) varY[row];
+                    chart1.Data.Y[series, row]  = (double) varY[row];
  
                  // Only values below 1e31 that are not NaN can move minV and maxV, so the axis
                  // range comes from plottable values alone. If every value is excluded, minV stays
@@ -299,7 +299,7 @@ namespace LorriRa
 
          statistics1.LegendBox.Visible = false;
          statistics1.LegendBox.BackColor = Color.WhiteSmoke;
-         statistics1.LegendBox.Border = DockBorder.Flat;
+         statistics1.LegendBox.Border = DockBorder.Thin;
          statistics1.LegendBox.Dock = DockArea.Bottom;
 
          int total_Detects, num_Nondetects;

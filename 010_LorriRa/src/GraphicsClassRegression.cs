@@ -158,7 +158,7 @@ namespace LorriRa {
 			chart1.Data.Series++;
 			int s = chart1.Data.Series - 1;
 
-			chart1.Series[s].Gallery = Gallery.Line;
+			chart1.Series[s].Gallery = Gallery.Lines;
 			chart1.Series[s].Line.Style = style;
 			chart1.Series[s].Line.Width = 2;
 			chart1.Series[s].Color = color;

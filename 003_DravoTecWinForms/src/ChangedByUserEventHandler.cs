@@ -2,7 +2,7 @@
 using System;
 using System.Drawing;
 
-namespace DravoTec.WinForms.Internal
+namespace DravoTec.WinForms
 {
     public delegate void ChangedByUserEventHandler(object sender, ChangedByUserEventArgs e);
 }
