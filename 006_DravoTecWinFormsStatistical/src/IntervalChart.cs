@@ -373,5 +373,20 @@ namespace DravoTec.WinForms.Statistical
     [NotifyParentProperty (true)]
     [DefaultValue(Double.NaN)]
     public double DataMax  {get {return m_dataMax;} set {m_dataMax = value; if ( m_dualData != null ) {ConvertData(m_dualData); Repaint();} } }
+    /// <summary>
+    /// Resets Intervals to its default
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public void ResetIntervals() { m_nInterval = 20; }
+    /// <summary>
+    /// Resets DataMin: the minimum is taken from the data again
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public void ResetDataMin() { m_dataMin = double.NaN; }
+    /// <summary>
+    /// Resets DataMax: the maximum is taken from the data again
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public void ResetDataMax() { m_dataMax = double.NaN; }
   }
 }

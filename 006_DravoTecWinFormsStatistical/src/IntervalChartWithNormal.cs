@@ -442,4 +442,49 @@ background.Dispose();
         // display.
         return !bk.IsFromAmbient;
     }
+
+    /// <summary>
+    /// Resets ShowNormal to its default.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public void ResetShowNormal()
+    {
+        bj = true;
+    }
+
+    /// <summary>
+    /// Resets ShowLimits to its default.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public void ResetShowLimits()
+    {
+        bl = true;
+    }
+
+    /// <summary>
+    /// Resets LimitsColor: the limits take the ambient color again.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public void ResetLimitsColor()
+    {
+        bk.Set(Color.Empty);
+    }
+
+    /// <summary>
+    /// Resets LimitLeft to its default.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public void ResetLimitLeft()
+    {
+        f = 0;
+    }
+
+    /// <summary>
+    /// Resets LimitRight to its default.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public void ResetLimitRight()
+    {
+        g = 20;
+    }
 }

@@ -668,6 +668,24 @@ namespace DravoTec.WinForms.Statistical
 			return (color.IsFromAmbient == false);
 		}
 
+		/// <summary>
+		/// Resets TextColor: the text takes the ambient color again.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetTextColor()
+		{
+			color.Set(Color.Empty);
+		}
+
+		/// <summary>
+		/// Resets ShowValues to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetShowValues()
+		{
+			showValues = true;
+		}
+
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public bool ShouldSerializeFont()
 		{

@@ -266,6 +266,15 @@ namespace DravoTec.WinForms.Statistical
 			}
 		}
 
+		/// <summary>
+		/// Resets ShowLimits to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetShowLimits()
+		{
+			m_showLimits=true;
+		}
+
 
 		/// <summary>
 		/// The mean study, showing the mean of the data matched with the constraints of the Statistical type implementing this SpcChart.

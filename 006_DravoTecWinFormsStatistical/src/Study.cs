@@ -490,6 +490,42 @@ namespace DravoTec.WinForms.Statistical
 			// designer code writes the text only when it is non-null.
 			return pText != null;
 		}
+
+		/// <summary>
+		/// Resets Text to the standard label.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetText()
+		{
+			pText = null;
+		}
+
+		/// <summary>
+		/// Resets Indented to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetIndented()
+		{
+			pIndented = true;
+		}
+
+		/// <summary>
+		/// Resets Bold to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetBold()
+		{
+			pBold = false;
+		}
+
+		/// <summary>
+		/// Resets Decimals to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetDecimals()
+		{
+			pDecimals = 4;
+		}
 		#endregion
 	}
 }

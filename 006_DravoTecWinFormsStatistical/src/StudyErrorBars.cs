@@ -27,6 +27,24 @@ namespace DravoTec.WinForms.Statistical
 		{
 		}
 
+		/// <summary>
+		/// Resets Analysis to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetAnalysis()
+		{
+			misAnalysis = DravoTec.WinForms.Statistical.Analysis.StandardError;
+		}
+
+		/// <summary>
+		/// Resets MarkerSize to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetMarkerSize()
+		{
+			miMarkerSize = mConstMarkerSize;
+		}
+
 		protected override void Serialize (bool bSaving, DravoTec.WinForms.Internal.IPersistBase pers)
 		{
 			base.Serialize (bSaving, pers);

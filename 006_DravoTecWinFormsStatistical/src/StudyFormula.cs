@@ -66,6 +66,33 @@ namespace DravoTec.WinForms.Statistical
 			isDirty = true;
 			rescale = false;
 		}
+		/// <summary>
+		/// Resets Steps to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetSteps()
+		{
+			steps = 50;
+		}
+
+		/// <summary>
+		/// Resets FillArea to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetFillArea()
+		{
+			fillArea = false;
+		}
+
+		/// <summary>
+		/// Resets Spline to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetSpline()
+		{
+			spline = true;
+		}
+
 		///<inheritdoc/>
 		protected override void Serialize(bool bSaving, DravoTec.WinForms.Internal.IPersistBase pers)
 		{

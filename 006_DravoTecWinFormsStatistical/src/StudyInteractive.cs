@@ -147,6 +147,24 @@ namespace DravoTec.WinForms.Statistical
 			return axis;
 		}
 
+		/// <summary>
+		/// Resets Interactive to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetInteractive()
+		{
+			interactive = true;
+		}
+
+		/// <summary>
+		/// Resets Visible to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetVisible()
+		{
+			visible = false;
+		}
+
 		protected override void Serialize(bool bSaving, IPersistBase pers)
 		{
 			base.Serialize(bSaving, pers);

@@ -267,6 +267,24 @@ namespace DravoTec.WinForms.Statistical
 			return !color.IsEmpty;
 		}
 
+		/// <summary>
+		/// Resets Color: the stripe takes the default color again.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetColor()
+		{
+			color = Color.Empty;
+		}
+
+		/// <summary>
+		/// Resets Type to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetType()
+		{
+			stripeType = StripeType.Middle;
+		}
+
 		#endregion
 
 		#region Data members

@@ -200,6 +200,24 @@ namespace DravoTec.WinForms.Statistical
 			}
 		}
 
+		/// <summary>
+		/// Resets Confidence: the level follows the Statistics again.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetConfidence()
+		{
+			confidenceLevel = -1;
+		}
+
+		/// <summary>
+		/// Resets ShowConfidence to its default.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void ResetShowConfidence()
+		{
+			showConfidence = false;
+		}
+
 		protected override void Serialize(bool bSaving, IPersistBase pers)
 		{
 			base.Serialize(bSaving, pers);

@@ -124,6 +124,24 @@ namespace DravoTec.WinForms.Statistical
 		{
 			return !color.IsEmpty;
 		}
+
+		/// <summary>
+		/// Resets Color: the axis takes the default color again.
+		/// </summary>
+		[EditorBrowsable (EditorBrowsableState.Never)]
+		public void ResetColor()
+		{
+			color = Color.Empty;
+		}
+
+		/// <summary>
+		/// Resets Series to its default.
+		/// </summary>
+		[EditorBrowsable (EditorBrowsableState.Never)]
+		public void ResetSeries()
+		{
+			series = 0;
+		}
 		#endregion
 	}
 }
