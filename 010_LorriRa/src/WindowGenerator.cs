@@ -108,11 +108,12 @@ namespace LorriRa
             // SetFileName.
             lvi.Text = window.ToString();
             lvi.Tag = window;
-            lvi.Selected = true;
 
             // Adding the item and then selecting the list gives focus to the navigation list, with
-            // the new entry marked as selected.
+            // the new entry marked as selected (marked once added: Mono's list view fails to paint
+            // an item added already selected once the list wraps into a second column).
             mainForm.navigationList.Items.Add(lvi);
+            lvi.Selected = true;
             mainForm.navigationList.Select();            
 
             return window;
@@ -141,9 +142,9 @@ namespace LorriRa
 
             lvi.Text = window.ToString();
             lvi.Tag = window;
-            lvi.Selected = true;
 
             mainForm.navigationList.Items.Add(lvi);
+            lvi.Selected = true;
             mainForm.navigationList.Select();
 
             return window;
