@@ -169,6 +169,27 @@ namespace LorriRa.Tests
                 "expected " + expected.ToString("R") + ", got " + actual.ToString("R"));
         }
 
+        // Every job lists its window in the navigation list, selected; once the list wraps into a
+        // second column (the 17th window on xvfb's screen) painting must still work.
+        [Fact]
+        public void JobWindows_BeyondOneColumnOfTheNavigationList_AreListed()
+        {
+            int listed = 0;
+
+            Run((dal, ws) =>
+            {
+                MainForm main = (MainForm)ws.MdiParent;
+                for (int i = 0; i < 40; i++)
+                {
+                    ((Output)WindowGenerator.GetInstance().CreateWindow(WINDOW_TYPE.OUTPUT, "Output" + i)).Show();
+                    Application.DoEvents();
+                }
+                listed = main.navigationList.Items.Count;
+            });
+
+            Assert.Equal(41, listed);
+        }
+
         // D1-D3, Stats/Sample Sizes > DQOs Based Sample Sizes; the dialogs' default values.
         // By hand with scipy.stats.norm.ppf:
         //   D1 mean: z(.975)^2 * 10^2 / 5^2 = 15.37 -> 16
