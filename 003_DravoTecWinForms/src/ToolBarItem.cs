@@ -164,7 +164,8 @@ public sealed class ToolBarItem : IPersistable
 						// The sub-command list holds indexes into the command collection, not the
 						// commands themselves.
 						subCommand = iCommands[ilist[i]];
-						if (subCommand.Checked)
+						// Reserved owner-drawn entries (-1) have no command of their own.
+						if (subCommand != null && subCommand.Checked)
 							toolBar.SelectSubCommand(this.command, i);
 					}
 				}

@@ -378,9 +378,10 @@ namespace DravoTec.WinForms.Adornments
             GraphicsEx gx = new GraphicsEx(g);
 
             AdornmentInfo ainfo = new AdornmentInfo();
-            // The external color is stored for the host-independent draw path. Draw itself takes
-            // its fallback from clrBack or the host ambient.
+            // Without a host there is no ambient background, so the external color is the back
+            // color of this host-independent draw path (the fill when there is no image).
             ainfo.clrExternal = clrExternal;
+            ainfo.clrBack = clrExternal;
 
             PaintInfo paintInfo = new PaintInfo();
             paintInfo.adornment = this;
