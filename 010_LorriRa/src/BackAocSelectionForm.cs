@@ -82,7 +82,7 @@ namespace LorriRa
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            this.Hide();
+            this.Close();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -136,7 +136,7 @@ namespace LorriRa
                 detectIndices = dataCache.GetMatchingDetectColumnIndices(columnIndices);
 
             selectedData = new SelectedData(columnIndices, detectIndices, groupIndex, groupItems);
-            this.Hide();
+            this.Close();
         }
 
         public void LoadData(IDataCache dataCache)

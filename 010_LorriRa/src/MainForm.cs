@@ -153,10 +153,10 @@ namespace LorriRa
 		private void listViewNav_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
             // Every item's Tag must hold the child Form it stands for; the cast throws for any
-            // other object, and a null Tag makes Focus fail.
+            // other object, and a null Tag makes Activate fail (Focus does not activate an MDI child on Mono).
             if (navigationList.SelectedItems.Count > 0)
 			{
-				((Form)navigationList.SelectedItems[0].Tag).Focus();
+				((Form)navigationList.SelectedItems[0].Tag).Activate();
 				Trace.WriteLine("SelectIndexChanged");
 			}
 		}
@@ -1316,7 +1316,6 @@ namespace LorriRa
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.AutoSize = true;
             this.ClientSize = new System.Drawing.Size(1008, 729);
             this.Controls.Add(this.splitter1);
             this.Controls.Add(this.textLog);

@@ -1490,8 +1490,8 @@ namespace LorriRa
             // 
             // closeToolStripMenuItem
             // 
-            this.closeToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.closeToolStripMenuItem.MergeIndex = 8;
+            this.closeToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.closeToolStripMenuItem.MergeIndex = 3;
             this.closeToolStripMenuItem.Name = "closeToolStripMenuItem";
             this.closeToolStripMenuItem.Size = new System.Drawing.Size(163, 24);
             this.closeToolStripMenuItem.Text = "Close";
@@ -1499,15 +1499,15 @@ namespace LorriRa
             // 
             // toolStripSeparator1
             // 
-            this.toolStripSeparator1.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.toolStripSeparator1.MergeIndex = 19;
+            this.toolStripSeparator1.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.toolStripSeparator1.MergeIndex = 4;
             this.toolStripSeparator1.Name = "toolStripSeparator1";
             this.toolStripSeparator1.Size = new System.Drawing.Size(160, 6);
             // 
             // saveToolStripMenuItem
             // 
-            this.saveToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.saveToolStripMenuItem.MergeIndex = 20;
+            this.saveToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.saveToolStripMenuItem.MergeIndex = 5;
             this.saveToolStripMenuItem.Name = "saveToolStripMenuItem";
             this.saveToolStripMenuItem.Size = new System.Drawing.Size(163, 24);
             this.saveToolStripMenuItem.Text = "Save";
@@ -1515,8 +1515,8 @@ namespace LorriRa
             // 
             // saveAsToolStripMenuItem
             // 
-            this.saveAsToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.saveAsToolStripMenuItem.MergeIndex = 21;
+            this.saveAsToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.saveAsToolStripMenuItem.MergeIndex = 6;
             this.saveAsToolStripMenuItem.Name = "saveAsToolStripMenuItem";
             this.saveAsToolStripMenuItem.Size = new System.Drawing.Size(163, 24);
             this.saveAsToolStripMenuItem.Text = "Save As...";
@@ -1524,15 +1524,15 @@ namespace LorriRa
             // 
             // toolStripSeparator2
             // 
-            this.toolStripSeparator2.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.toolStripSeparator2.MergeIndex = 29;
+            this.toolStripSeparator2.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.toolStripSeparator2.MergeIndex = 7;
             this.toolStripSeparator2.Name = "toolStripSeparator2";
             this.toolStripSeparator2.Size = new System.Drawing.Size(160, 6);
             // 
             // printToolStripMenuItem
             // 
-            this.printToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.printToolStripMenuItem.MergeIndex = 31;
+            this.printToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.printToolStripMenuItem.MergeIndex = 8;
             this.printToolStripMenuItem.Name = "printToolStripMenuItem";
             this.printToolStripMenuItem.Size = new System.Drawing.Size(163, 24);
             this.printToolStripMenuItem.Text = "Print";
@@ -1540,8 +1540,8 @@ namespace LorriRa
             // 
             // printPreviewToolStripMenuItem
             // 
-            this.printPreviewToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.printPreviewToolStripMenuItem.MergeIndex = 32;
+            this.printPreviewToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.printPreviewToolStripMenuItem.MergeIndex = 9;
             this.printPreviewToolStripMenuItem.Name = "printPreviewToolStripMenuItem";
             this.printPreviewToolStripMenuItem.Size = new System.Drawing.Size(163, 24);
             this.printPreviewToolStripMenuItem.Text = "Print Preview";

@@ -44,7 +44,7 @@ namespace LorriRa
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            this.Hide();
+            this.Close();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -66,7 +66,7 @@ namespace LorriRa
                 groupItems = dataCache.GetGroupVariableItemsFromAColumn(groupIndex);
 
             selectedData = new SelectedData(columnIndex, detectIndex, groupIndex, groupItems);
-            this.Hide();
+            this.Close();
         }
 
         public void LoadData(IDataCache dataCache)

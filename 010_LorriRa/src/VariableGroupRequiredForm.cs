@@ -43,7 +43,7 @@ namespace LorriRa
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            this.Hide();
+            this.Close();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -65,7 +65,7 @@ namespace LorriRa
             if (!error)
             {
                 selectedData = new SelectedData(GetColumnIndices(listViewRight), null, groupIndex, null);
-                this.Hide();
+                this.Close();
             }
         }
 

@@ -214,7 +214,7 @@ namespace LorriRa
 
 		private void btnCancel_Click(object sender, EventArgs e)
 		{
-			this.Hide();
+			this.Close();
 		}
 
 		/// <summary>
@@ -267,8 +267,8 @@ namespace LorriRa
 					nMatchingSelectedYNDVarColIndex, nSelectedXVarColIndex,
 					nMatchingSelectedXNDVarColIndex);
 
-				// hide the form
-				this.Hide();
+				// close the form
+				this.Close();
 			}
 		}
 		/// <summary>

@@ -180,12 +180,12 @@ namespace LorriRa
         }
 
         /// <summary>
-        /// The form is only hidden, so the current selections are still there the next time it is
-        /// shown.
+        /// Closing a modal dialog does not dispose it, so the current selections are still there the
+        /// next time it is shown.
         /// </summary>
         private void btnCancel_Click(object sender, System.EventArgs e)
         {
-            this.Hide();
+            this.Close();
         }
 
         /// <summary>
@@ -214,9 +214,9 @@ namespace LorriRa
                 selectedData =
                     new SelectedData(selectedXColumnIndex, selectedYColumnIndex,
                     selectedColumnIndex);
-                // The form is hidden, not closed, so the caller can read SelectedData afterwards
-                // and reuse the same instance.
-                Hide();
+                // Closing a modal dialog does not dispose it, so the caller can read SelectedData
+                // afterwards and reuse the same instance.
+                Close();
             }
         }
         

@@ -45,7 +45,7 @@ namespace LorriRa
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            this.Hide();
+            this.Close();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -61,7 +61,7 @@ namespace LorriRa
 
             // No measured (Y) column is chosen here.
             selectedData = new SelectedData(-1, -1, existingIndex, existingDetectIndex);
-            this.Hide();
+            this.Close();
         }
 
         public void LoadData(IDataCache dataCache)

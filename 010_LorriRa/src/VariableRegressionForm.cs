@@ -129,7 +129,7 @@ namespace LorriRa
         private void btnCancel_Click(object sender, EventArgs e)
         {
             // Cancel leaves selectedData as it was, which is null if OK never succeeded.
-            this.Hide();
+            this.Close();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -160,9 +160,9 @@ namespace LorriRa
 
                 selectedData = new SelectedData(XcolumnIndex, YcolumnIndex, groupIndex);
 
-                // The form is hidden rather than closed, so the caller can still read SelectedData
-                // afterwards.
-                this.Hide();
+                // Closing a modal dialog does not dispose it, so the caller can still read
+                // SelectedData afterwards.
+                this.Close();
             }
         }
         public void LoadData(IDataCache dataCache)

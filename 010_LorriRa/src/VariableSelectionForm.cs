@@ -46,7 +46,7 @@ namespace LorriRa
         private void btnCancel_Click(object sender, EventArgs e)
         {
             // Cancel leaves selectedData as it was, which is null if OK never succeeded.
-            this.Hide();
+            this.Close();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -71,8 +71,8 @@ namespace LorriRa
 
             selectedData = new SelectedData(columnIndices, detectIndices, groupIndex, groupItems);
 
-            // The form is hidden rather than closed, so the caller can still read SelectedData.
-            this.Hide();
+            // Closing a modal dialog does not dispose it, so the caller can still read SelectedData.
+            this.Close();
         }
 
         public void LoadData(IDataCache dataCache)

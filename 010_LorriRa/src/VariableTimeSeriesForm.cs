@@ -43,7 +43,7 @@ namespace LorriRa
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            this.Hide();
+            this.Close();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -57,7 +57,7 @@ namespace LorriRa
             // There is no event column here, so the Y index is -1.
             selectedData = new SelectedData(GetColumnIndices(listViewRight)[0], -1,
                 GetGroupColumnIndex(comboBoxGroup_Column));
-            this.Hide();
+            this.Close();
         }
 
         public void LoadData(IDataCache dataCache)

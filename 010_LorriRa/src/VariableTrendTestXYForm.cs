@@ -155,7 +155,7 @@ namespace LorriRa
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            this.Hide();
+            this.Close();
         }
         private void btnOK_Click(object sender, EventArgs e)
         {
@@ -196,9 +196,9 @@ namespace LorriRa
 
                 selectedData = new SelectedData(xAxisSelectedColumn, yAxisSelectedColumn, groupSelectedColumn);
 
-                // Hide keeps the form and its selections alive, so the caller can read
-                // SelectedData afterwards.
-                this.Hide();
+                // Closing a modal dialog keeps the form and its selections alive, so the caller
+                // can read SelectedData afterwards.
+                this.Close();
             }
         }
 

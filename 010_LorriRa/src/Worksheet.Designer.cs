@@ -245,8 +245,8 @@ namespace LorriRa
             // 
             // closeToolStripMenuItem
             // 
-            this.closeToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.closeToolStripMenuItem.MergeIndex = 18;
+            this.closeToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.closeToolStripMenuItem.MergeIndex = 3;
             this.closeToolStripMenuItem.Name = "closeToolStripMenuItem";
             this.closeToolStripMenuItem.Size = new System.Drawing.Size(163, 24);
             this.closeToolStripMenuItem.Text = "Close";
@@ -254,15 +254,15 @@ namespace LorriRa
             // 
             // toolStripSeparator1
             // 
-            this.toolStripSeparator1.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.toolStripSeparator1.MergeIndex = 19;
+            this.toolStripSeparator1.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.toolStripSeparator1.MergeIndex = 4;
             this.toolStripSeparator1.Name = "toolStripSeparator1";
             this.toolStripSeparator1.Size = new System.Drawing.Size(160, 6);
             // 
             // saveToolStripMenuItem
             // 
-            this.saveToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.saveToolStripMenuItem.MergeIndex = 20;
+            this.saveToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.saveToolStripMenuItem.MergeIndex = 5;
             this.saveToolStripMenuItem.Name = "saveToolStripMenuItem";
             this.saveToolStripMenuItem.Size = new System.Drawing.Size(163, 24);
             this.saveToolStripMenuItem.Text = "Save";
@@ -270,8 +270,8 @@ namespace LorriRa
             // 
             // saveAsToolStripMenuItem
             // 
-            this.saveAsToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.saveAsToolStripMenuItem.MergeIndex = 21;
+            this.saveAsToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.saveAsToolStripMenuItem.MergeIndex = 6;
             this.saveAsToolStripMenuItem.Name = "saveAsToolStripMenuItem";
             this.saveAsToolStripMenuItem.Size = new System.Drawing.Size(163, 24);
             this.saveAsToolStripMenuItem.Text = "Save As...";
@@ -279,15 +279,15 @@ namespace LorriRa
             // 
             // toolStripSeparator2
             // 
-            this.toolStripSeparator2.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.toolStripSeparator2.MergeIndex = 19;
+            this.toolStripSeparator2.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.toolStripSeparator2.MergeIndex = 7;
             this.toolStripSeparator2.Name = "toolStripSeparator2";
             this.toolStripSeparator2.Size = new System.Drawing.Size(160, 6);
             // 
             // printToolStripMenuItem
             // 
-            this.printToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.printToolStripMenuItem.MergeIndex = 31;
+            this.printToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.printToolStripMenuItem.MergeIndex = 8;
             this.printToolStripMenuItem.Name = "printToolStripMenuItem";
             this.printToolStripMenuItem.Size = new System.Drawing.Size(163, 24);
             this.printToolStripMenuItem.Text = "Print";
@@ -295,8 +295,8 @@ namespace LorriRa
             // 
             // printPreviewToolStripMenuItem
             // 
-            this.printPreviewToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.printPreviewToolStripMenuItem.MergeIndex = 32;
+            this.printPreviewToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.printPreviewToolStripMenuItem.MergeIndex = 9;
             this.printPreviewToolStripMenuItem.Name = "printPreviewToolStripMenuItem";
             this.printPreviewToolStripMenuItem.Size = new System.Drawing.Size(163, 24);
             this.printPreviewToolStripMenuItem.Text = "Print Preview";
@@ -368,8 +368,8 @@ namespace LorriRa
             this.statsWNDsToolStripMenuItem,
             this.statsRawToolStripMenuItem,
             this.statsLogToolStripMenuItem});
-            this.generalStatisticsToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.generalStatisticsToolStripMenuItem.MergeIndex = 101;
+            this.generalStatisticsToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.generalStatisticsToolStripMenuItem.MergeIndex = 0;
             this.generalStatisticsToolStripMenuItem.Name = "generalStatisticsToolStripMenuItem";
             this.generalStatisticsToolStripMenuItem.Size = new System.Drawing.Size(299, 24);
             this.generalStatisticsToolStripMenuItem.Text = "General Statistics";
@@ -448,8 +448,8 @@ namespace LorriRa
             this.rosNormalToolStripMenuItem,
             this.rosGammaToolStripMenuItem,
             this.rosLognormalToolStripMenuItem});
-            this.imputedNDsUsingROSToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Replace;
-            this.imputedNDsUsingROSToolStripMenuItem.MergeIndex = 110;
+            this.imputedNDsUsingROSToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            this.imputedNDsUsingROSToolStripMenuItem.MergeIndex = 1;
             this.imputedNDsUsingROSToolStripMenuItem.Name = "imputedNDsUsingROSToolStripMenuItem";
             this.imputedNDsUsingROSToolStripMenuItem.Size = new System.Drawing.Size(299, 24);
             this.imputedNDsUsingROSToolStripMenuItem.Text = "Imputed NDs using ROS Methods";

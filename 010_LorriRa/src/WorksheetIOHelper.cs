@@ -263,7 +263,7 @@ namespace LorriRa
         {
             // A null name, or one beginning with "worksheet" (the default name), routes to Save
             // As. That way the placeholder name is never written over in place.
-            if (this.fileName == null || this.fileName.StartsWith("worksheet"))
+            if (this.fileName == null || this.fileName.StartsWith("worksheet", StringComparison.OrdinalIgnoreCase))
                 return (WorkSheetSaveAsFileDialog());
             else
             {

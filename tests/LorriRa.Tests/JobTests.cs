@@ -190,6 +190,29 @@ namespace LorriRa.Tests
             Assert.Equal(41, listed);
         }
 
+        // S4, S5 and the analysis jobs start from the child window's items merged into the main
+        // menu when the child is active.
+        [Fact]
+        public void ActiveWorksheet_MergesItsFileAndStatsItemsIntoTheMainMenu()
+        {
+            List<string> file = null, stats = null;
+
+            Run((dal, ws) =>
+            {
+                ws.Show();
+                Application.DoEvents();
+                Func<string, List<string>> shown = name => ((ToolStripMenuItem)ws.MdiParent.MainMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == name))
+                    .DropDownItems.Cast<ToolStripItem>().Where(i => i.Available && i.Enabled).Select(i => i.Text).ToList();
+                file = shown("&File");
+                stats = shown("&Stats/Sample Sizes");
+            });
+
+            Assert.Contains("Close", file);
+            Assert.Contains("Save", file);
+            Assert.Contains("Print", file);
+            Assert.Contains("General Statistics", stats);
+        }
+
         // D1-D3, Stats/Sample Sizes > DQOs Based Sample Sizes; the dialogs' default values.
         // By hand with scipy.stats.norm.ppf:
         //   D1 mean: z(.975)^2 * 10^2 / 5^2 = 15.37 -> 16

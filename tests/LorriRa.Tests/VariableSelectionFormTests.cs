@@ -33,7 +33,11 @@ namespace LorriRa.Tests
             return new DataCache(new DataAccessLayer(sheet));
         }
 
-        // Shows the dialog modally, as the worksheet does, and lets act press its buttons.
+        // Whether a window open behind the dialog took input again once the dialog returned.
+        static bool windowBehindEnabled;
+
+        // Shows the dialog modally over an open window, as the worksheet does, and lets act press
+        // its buttons.
         static ISelectedData Run(bool withNDs, Action<VariableSelectionForm> act)
         {
             ISelectedData result = null;
@@ -42,12 +46,16 @@ namespace LorriRa.Tests
             {
                 try
                 {
+                    Form behind = new Form();
+                    behind.Show();
                     VariableSelectionForm form = new VariableSelectionForm("LorriRa", "Select Variables", GUITYPE.NONE, withNDs);
                     form.LoadData(SmallWorksheet());
                     form.Shown += (s, e) => act(form);
                     form.ShowDialog();
+                    windowBehindEnabled = behind.Enabled;
                     result = form.SelectedData;
                     form.Close();
+                    behind.Close();
                 }
                 catch (Exception ex) { failure = ex; }
             });
@@ -92,6 +100,8 @@ namespace LorriRa.Tests
             Assert.Equal(4, selected.GetGroupColVar());
             Assert.Equal(new[] { "a", "b" }, selected.GetSelectedGroupItems());
             Assert.Null(selected.GetDetectColIndices());
+            // The program's windows take input again (Mono left them disabled after a hidden dialog).
+            Assert.True(windowBehindEnabled);
         }
 
         // With NDs only Pb and Zn (which have d_ partners) are listed; their detect columns are
