@@ -1,4 +1,3 @@
-// chunk 2
 using System;
 using System.Drawing;
 

@@ -1,4 +1,3 @@
-// chunk 5
 using System;
 using System.Drawing;
 using DravoTec.WinForms.Internal.Highlight;

@@ -1,4 +1,3 @@
-// chunk 4
 using System;
 using System.Drawing;
 

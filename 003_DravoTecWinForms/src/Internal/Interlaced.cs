@@ -1,4 +1,3 @@
-// chunk 3
 using System;
 using System.Drawing;
 

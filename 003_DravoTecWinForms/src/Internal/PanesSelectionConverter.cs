@@ -1,9 +1,4 @@
-// chunk 5
-using System;
 using System.Collections;
-using System.ComponentModel;
-using System.Drawing;
-using System.Globalization;
 
 namespace DravoTec.WinForms.Internal
 {
@@ -11,54 +6,13 @@ namespace DravoTec.WinForms.Internal
     /// Lists the panes of the chart, so a series can be moved to another pane from the property
     /// grid.
     /// </summary>
-    public class PanesSelectionConverter : TypeConverter
+    public class PanesSelectionConverter : ChartItemSelectionConverter
     {
-        public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
+        protected override void AddItems(Chart chart, ArrayList items)
         {
-            return true;
-        }
-
-        public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
-        {
-            return true;
-        }
-
-        public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
-        {
-            return new StandardValuesCollection(GetPanes(context));
-        }
-
-        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
-        {
-            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
-        }
-
-        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
-        {
-            string text = value as string;
-            if (text != null)
-                return SelectionConverterHelper.FromString(GetPanes(context), text);
-            return base.ConvertFrom(context, culture, value);
-        }
-
-        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
-        {
-            if (destinationType == typeof(string))
-                return value == null ? string.Empty : value.ToString();
-            return base.ConvertTo(context, culture, value, destinationType);
-        }
-
-        static ArrayList GetPanes(ITypeDescriptorContext context)
-        {
-            ArrayList panes = new ArrayList();
-            Chart chart = SelectionConverterHelper.GetChart(context);
-            if (chart != null)
-            {
-                PaneCollection chartPanes = chart.Panes;
-                for (int i = 0; i < chartPanes.Count; i++)
-                    panes.Add(chartPanes[i]);
-            }
-            return panes;
+            PaneCollection panes = chart.Panes;
+            for (int i = 0; i < panes.Count; i++)
+                items.Add(panes[i]);
         }
     }
 }

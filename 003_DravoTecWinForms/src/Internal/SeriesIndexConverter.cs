@@ -1,4 +1,3 @@
-// chunk 5
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -27,7 +26,7 @@ namespace DravoTec.WinForms.Internal
         {
             ArrayList values = new ArrayList();
             values.Add(-1);
-            Chart chart = SelectionConverterHelper.GetChart(context);
+            Chart chart = ChartItemSelectionConverter.GetChart(context);
             if (chart != null)
             {
                 int count = chart.Data.Series;
@@ -39,10 +38,64 @@ namespace DravoTec.WinForms.Internal
     }
 
     /// <summary>
-    /// Finds the chart behind the object a property grid edits.
+    /// Offers the items of the chart behind the object a property grid edits, and finds an item
+    /// again by its text.
     /// </summary>
-    internal static class SelectionConverterHelper
+    public abstract class ChartItemSelectionConverter : TypeConverter
     {
+        /// <summary>Adds the items offered for the chart, in order.</summary>
+        protected abstract void AddItems(Chart chart, ArrayList items);
+
+        public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
+        {
+            return true;
+        }
+
+        public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
+        {
+            return true;
+        }
+
+        public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
+        {
+            return new StandardValuesCollection(GetItems(context));
+        }
+
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            string text = value as string;
+            if (text == null)
+                return base.ConvertFrom(context, culture, value);
+            foreach (object item in GetItems(context))
+            {
+                if (item != null && item.ToString() == text)
+                    return item;
+            }
+            return null;
+        }
+
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        {
+            if (destinationType == typeof(string))
+                return value == null ? string.Empty : value.ToString();
+            return base.ConvertTo(context, culture, value, destinationType);
+        }
+
+        ArrayList GetItems(ITypeDescriptorContext context)
+        {
+            ArrayList items = new ArrayList();
+            Chart chart = GetChart(context);
+            if (chart != null)
+                AddItems(chart, items);
+            return items;
+        }
+
+        /// <summary>Finds the chart behind the object a property grid edits.</summary>
         internal static Chart GetChart(ITypeDescriptorContext context)
         {
             if (context == null)
@@ -51,16 +104,6 @@ namespace DravoTec.WinForms.Internal
             if (attributes != null)
                 return attributes.Ambient as Chart;
             return context.Instance as Chart;
-        }
-
-        internal static object FromString(ICollection values, string text)
-        {
-            foreach (object value in values)
-            {
-                if (value != null && value.ToString() == text)
-                    return value;
-            }
-            return null;
         }
     }
 }

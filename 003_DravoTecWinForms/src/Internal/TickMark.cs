@@ -1,4 +1,3 @@
-// chunk 3
 using System;
 
 namespace DravoTec.WinForms.Internal

@@ -1,4 +1,3 @@
-// chunk 1
 using System;
 using System.Drawing;
 

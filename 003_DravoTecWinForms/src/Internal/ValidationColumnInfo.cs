@@ -1,4 +1,3 @@
-// chunk 6
 using System;
 using System.Drawing;
 
