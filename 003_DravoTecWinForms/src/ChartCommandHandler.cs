@@ -579,7 +579,7 @@ namespace DravoTec.WinForms
 			// A negative SubIndex has no palette slot, so palette color 0 stands in until the
 			// combo-edit branch below replaces it.
 			Color color = this.ambient.GetPaletteColor(subIndex < 0 ? 0 : subIndex);
-			IUIObject uiObject = this.chart.DrawWindow.GetUIObject();
+			IUIObject uiObject = this.chart.DrawWindow.ActiveObject();
 			if (id != DravoTec.WinForms.CommandId.ColorCombo) {
 				// Color swatches are drawn square, using the item height. Only the color combo
 				// keeps its full width.

@@ -151,11 +151,6 @@ namespace DravoTec.WinForms
             return date.ToOADate();
         }
 
-        internal static long DateTimeToInt64(DateTime date)
-        {
-            return date.Ticks;
-        }
-
         /// <summary>Parses with the given format when there is one, otherwise with the culture's formats.</summary>
         internal static bool TryParseDate(string text, string format, CultureInfo culture, out DateTime date)
         {

@@ -193,24 +193,6 @@ namespace DravoTec.WinForms
 		}
 
 
-		// Dragging a point shows its value in the tip (b) and hides it when the drag ends (m);
-		// commands ask for the object they apply to (GetUIObject). These are the names the
-		// callers use.
-		internal void b(string text)
-		{
-			this.UpdateTip(text);
-		}
-
-		internal void m()
-		{
-			this.HideTip();
-		}
-
-		internal IUIObject GetUIObject()
-		{
-			return this.ActiveObject();
-		}
-
 
 		protected override void OnPaint(PaintEventArgs e)
 		{

@@ -611,7 +611,7 @@ namespace DravoTec.WinForms
             set
             {
                 // The container is told about the new text under this index before the text is
-                // replaced, so it can compare it with the old one (it was handed the old text).
+                // replaced, so it can compare it with the old one.
                 if (this.container_ != null)
                 {
                     this.container_.UpdateText(this.m_index, value);

@@ -216,18 +216,6 @@ namespace DravoTec.WinForms
 			return null;
 		}
 
-		// The gallery pages and the global attributes ask for a registered gallery type under
-		// these names.
-		internal IGalleryType GetGalleryType(int gallery, out int index)
-		{
-			return FindGalleryType(gallery, out index);
-		}
-
-		internal IGalleryType Create(int gallery, out int index)
-		{
-			return FindGalleryType(gallery, out index);
-		}
-
 		internal int GetGalleryTypeIndex(IGalleryType galleryType, out int index)
 		{
 			index = 0;

@@ -331,7 +331,7 @@ namespace DravoTec.WinForms {
       // Values above Gantt are extension galleries, created by the chart's extensions, which also
       // supply the gallery index.
       if( A_1 > Gallery.Gantt )
-        galleryType1 = chart.Extensions.Create((int)A_1,out galleryIndex);
+        galleryType1 = chart.Extensions.FindGalleryType((int)A_1,out galleryIndex);
       else
         galleryIndex = (int)A_1;
 

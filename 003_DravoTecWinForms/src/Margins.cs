@@ -21,14 +21,6 @@ namespace DravoTec.WinForms
         {
         }
 
-        public Margins(int left, int top, int right, int bottom)
-        {
-            this.left = left;
-            this.top = top;
-            this.right = right;
-            this.bottom = bottom;
-        }
-
         internal Margins(IAmbient ambient)
         {
             this.ambient = ambient;

@@ -290,12 +290,12 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
                         if (!SIB.m_bUseXData)
                         {
                               string msg = AY.GetActiveValueFormat().FormatNumber(Y);
-                              this.chart.DrawWindow.b(msg);
+                              this.chart.DrawWindow.UpdateTip(msg);
                         }
                         else
                         {
                               string msg = string.Format(ALst, "{0},{1}", AX.GetActiveValueFormat().FormatNumber(X), AY.GetActiveValueFormat().FormatNumber(Y));
-                              this.chart.DrawWindow.b(msg);
+                              this.chart.DrawWindow.UpdateTip(msg);
                         }
                   }
 
@@ -313,7 +313,7 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
       void Internal.IUIObjectTrack.EndMouseTrack(int x, int y) {
             Internal.ScaleInfoBase SIB = this.ambient.ScaleInfo;
             if (SIB.IsStyle(ChartStyles.ToolTips))
-                  this.chart.DrawWindow.m();
+                  this.chart.DrawWindow.HideTip();
             // Clearing the track rectangle makes MouseTrack refuse further drags until
             // SetGalleryTrack supplies a new one.
             this.trackRect = Rectangle.Empty;

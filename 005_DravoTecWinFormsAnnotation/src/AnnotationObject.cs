@@ -486,7 +486,7 @@ namespace DravoTec.WinForms.Annotation
 			{
 				case AttachMode.Point:
 				{
-					// Physical mode writes the pixel position into x1, y1 from the stored values;
+					// LogicalToPhysical writes the pixel position into x1, y1 from the stored values;
 					// if it cannot be solved the input rectangle comes back unchanged.
 					if(ContainerHost.SolveAttach(AttachOperation.LogicalToPhysical,ref x1,ref y1,ref AttachValues[0],ref AttachValues[1]) == false)
 					{

@@ -148,7 +148,8 @@ namespace DravoTec.WinForms.Annotation
 		/// </summary>
 		All=EndCap,
 		/// <summary>
-		/// Cursor is the low four bits (15), a mask below Move; it overlaps no other flag.
+		/// Cursor is the low four bits (15), a mask below Move; it overlaps no single-bit flag
+		/// (StartCap and EndCap carry cursor 6 in it).
 		/// </summary>
 		Cursor=15
 	}

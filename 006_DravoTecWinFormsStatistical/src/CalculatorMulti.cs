@@ -114,9 +114,9 @@ namespace DravoTec.WinForms.Statistical
 
 		#region Private Methods
 		/// <summary>
-		/// Fills results from the per-series calculators. Low and High are the extremes across all
-		/// series. GrandMean is the unweighted mean of the series means, not the mean weighted by
-		/// N.
+		/// Fills results from the per-series calculators. OverallMin and OverallMax are the extremes
+		/// across all series. OverallMean is the unweighted mean of the series means, not the mean
+		/// weighted by N.
 		/// </summary>
 		private void CalculateExtraParams()
 		{
@@ -222,7 +222,7 @@ namespace DravoTec.WinForms.Statistical
 			results[(int) AnalysisMulti.DifferentVariancesDF] = dividend2 * dividend2 / (left2 * left2 / (N1 - 1) + right2 * right2 / (N2 - 1));
 
 			// The matched test only applies when both series have the same count. Otherwise
-			// TTestMatched and dfMatched keep their previous values.
+			// MatchedSamplesT and MatchedSamplesDF keep their previous values.
 			if (N1 == N2)
 			{
 				double meanDifference = (calculators[0].Get(Analysis.Sum) - calculators[1].Get(Analysis.Sum)) / N1;
@@ -234,8 +234,8 @@ namespace DravoTec.WinForms.Statistical
 				results[(int) AnalysisMulti.MatchedSamplesDF] = N1 - 1.0;
 			}
 
-			// The larger variance is placed in the numerator, so FTest is at least 1. v1 belongs
-			// to that series and v2 to the other.
+			// The larger variance is placed in the numerator, so VariaceRatio is at least 1.
+			// DFNumerator belongs to that series and DFDenominator to the other.
 			int greater, smaller;
 			if (sdev2 > sdev1)
 			{

@@ -285,12 +285,6 @@ namespace DravoTec.WinForms.Statistical
         public Gallery Current {get { return pGallery; } set { pGallery = value; Register(); }}
 
         /// <summary>
-        /// Resets the current gallery to None.
-        /// </summary>
-        [EditorBrowsable(EditorBrowsableState.Never)]
-        public void ResetCurrentGallery() { pGallery = Gallery.None; }
-
-        /// <summary>
         /// Box-and-whisker plots options.
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]

@@ -25,7 +25,7 @@ namespace DravoTec.WinForms.Statistical
 		internal override void	Install(Statistics stats)
 		{
 			base.Install(stats);
-            // The base gallery is assigned after base.Create, which supplies the container.
+            // The base gallery is assigned after base.Install, which supplies the container.
             this.BaseGallery = stats.ContainerX.GetGalleryObj(Gallery.Lines);
         }
 

@@ -600,7 +600,7 @@ namespace DravoTec.WinForms.Statistical
 			foreach(CustomGridLine xGridLine in m_meanStudy.CustomGridLines)
 				xGridLine.Font=new Font(xGridLine.Font, FontStyle.Italic);
 
-			// The label and value are assigned after RecalculateAll, so they are not overwritten
+			// The label and value are assigned after Studies.UpdateAll, so they are not overwritten
 			// by it.
 			m_meanStudy.Text=GetMeanLabel();
 			m_meanStudy.Value=Mean;

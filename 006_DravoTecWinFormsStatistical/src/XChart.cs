@@ -26,7 +26,7 @@ namespace DravoTec.WinForms.Statistical
 		internal override void	Install(Statistics stats)
 		{
 			base.Install(stats);
-			// The base gallery is set after base.Create, because it needs the container that stats
+			// The base gallery is set after base.Install, because it needs the container that stats
 			// provides.
 			this.BaseGallery = stats.ContainerX.GetGalleryObj(Gallery.Lines);
 		}

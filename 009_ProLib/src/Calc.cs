@@ -523,24 +523,10 @@ namespace ProLib
 			if (d == null || n < 2)
 				return null;
 			double[] ordered = Transform.get_Ordered_Array(n, d);
-			int[] sizes = new int[n];
-			int groups = 0;
-			int run = 1;
-			for (int i = 1; i <= n; i++)
-			{
-				if (i < n && ordered[i] == ordered[i - 1])
-				{
-					run++;
-					continue;
-				}
-				if (run > 1)
-					sizes[groups++] = run;
-				run = 1;
-			}
-			if (groups == 0)
-				return null;
-			int[] ties = new int[groups];
-			Array.Copy(sizes, ties, groups);
+			double[] rank = new double[n];
+			int groups;
+			int[] ties;
+			HT.Adjust_For_Ties(n, ordered, out groups, out ties, ref rank);
 			return ties;
 		}
 	}

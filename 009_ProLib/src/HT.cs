@@ -2440,8 +2440,7 @@ namespace ProLib
 			double c = (double) (n + m + 1);
 			if (TiesVector != null)
             {
-				// Every tie group counts, from index 0, as in the test value (the loop used to start
-				// at 1 and left the first group's t^3 - t out of the printed SD).
+				// Every tie group counts, from index 0, as in the test value.
 				for (int i = 0; i < TiesVector.Length; i++)
                 {
 					sum_tjcubedminust = sum_tjcubedminust + (TiesVector[i] * (TiesVector[i] * TiesVector[i] - 1.0));
@@ -4623,8 +4622,8 @@ namespace ProLib
 			topper = 1 - ((z1 * z1) / (2.0 * (n - 1)));
 			bottomer = (z2 * z2) - ((z1 * z1) / (n));
 			// K2 is (z2 + sqrt(z2^2 - a*b)) / a. z2 here is the upper-tail quantile at
-			// 1 - Proportion, which is positive for proportions above 0.5. A negative sqrt argument or a = 0 gives NaN or an
-			// infinite value.
+			// 1 - Proportion, which is positive for proportions above 0.5. A negative sqrt
+			// argument or a = 0 gives NaN or an infinite value.
 			K2 = (z2 + Math.Sqrt((z2 * z2) - (topper * bottomer))) / topper;
 			return mean + (K2 * stddev);
 		}

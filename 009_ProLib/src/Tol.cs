@@ -39,9 +39,7 @@ namespace ProLib
 
 		public static double calc_Normal_Upper_Limit(int n, double cov, double cc, double[] d)
 		{
-			double mean = GStat.calc_Mean(n, d);
-			double sd = GStat.calc_Standard_Deviation(n, mean, d);
-			return mean + calc_Tolerance_K_Factor(n, cov, cc) * sd;
+			return UBS.calc_Normal_UTL(n, cc, cov, d);
 		}
 
 		public static double calc_Normal_Lower_Limit(int n, double cov, double cc, double[] d)

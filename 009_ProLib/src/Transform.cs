@@ -27,7 +27,7 @@ namespace ProLib
 		public static double[] get_Observed_Data_Array(int n, double[] d, double[] det)
 		{
 			double[] observed = NDStat.get_Detection_Array(n, d, det);
-			if (observed == null || observed.Length == 0)
+			if (observed.Length == 0)
 				return null;
 			return observed;
 		}
@@ -64,19 +64,15 @@ namespace ProLib
 				position[i] = i;
 			}
 			Sort.DualSortDataOnly(0, n - 1, values, position);
+			double[] sortedRank = new double[n];
+			for (int i = 0; i < n; i++)
+				sortedRank[i] = i + 1;
+			int groups;
+			int[] ties;
+			HT.Adjust_For_Ties(n, values, out groups, out ties, ref sortedRank);
 			double[] rank = new double[n];
-			int start = 0;
-			while (start < n)
-			{
-				int end = start;
-				while (end + 1 < n && values[end + 1] == values[start])
-					end++;
-				// positions start..end (0-based) share the mean of ranks start+1..end+1
-				double average = (start + end) / 2.0 + 1.0;
-				for (int k = start; k <= end; k++)
-					rank[(int)position[k]] = average;
-				start = end + 1;
-			}
+			for (int i = 0; i < n; i++)
+				rank[(int)position[i]] = sortedRank[i];
 			return rank;
 		}
 

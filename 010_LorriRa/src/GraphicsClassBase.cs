@@ -1574,7 +1574,7 @@ namespace LorriRa
             {
                 chart1.AxisY.LabelsFormat.Format = AxisFormat.Currency;
                 chart1.AxisY.LabelsFormat.Decimals = 14;
-                // Five equal intervals for near-zero ranges. The Boxed style is set only in this
+                // Five equal intervals for near-zero ranges. The FlatFrame style is set only in this
                 // branch and is not undone by the others.
                 chart1.AxisY.Step = range / 5.0;
                 chart1.AxesStyle = AxesStyle.FlatFrame;
@@ -2495,9 +2495,8 @@ namespace LorriRa
             CustomGridLine g1 = new CustomGridLine();
             g1.Color = color;
             g1.Width = Width;
-            // The double is cast to the library's grid-line value type, which sets the position of
-            // the line on the axis.
-            g1.Value = (double)Value;
+            // The value sets the position of the line on the axis.
+            g1.Value = Value;
 
             g1.Title.Alignment = System.Drawing.StringAlignment.Near;
             // The line itself is hidden.

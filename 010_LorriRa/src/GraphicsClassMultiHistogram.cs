@@ -213,15 +213,15 @@ namespace LorriRa
 
               // Point 0 is set to NaN first, so the series has a point before the loop runs. With
               // an empty array, nothing else is written to this series.
-              chart1.Data.Y[series,0] = (double) Double.NaN;
+              chart1.Data.Y[series,0] = Double.NaN;
 
               for ( int row = 0; row < nRows; row++ )
               {
                  // match out values and find max and min values in Y for range of Y axis
                  if ( Double.IsNaN( varY[row] ) || varY[row] >= 1e31 )
-                    chart1.Data.Y[series, row]  = (double) Double.NaN;
+                    chart1.Data.Y[series, row]  = Double.NaN;
                  else
-                    chart1.Data.Y[series, row]  = (double) varY[row];
+                    chart1.Data.Y[series, row]  = varY[row];
  
                  // Only values below 1e31 that are not NaN can move minV and maxV, so the axis
                  // range comes from plottable values alone. If every value is excluded, minV stays

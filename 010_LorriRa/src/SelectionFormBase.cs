@@ -6,7 +6,7 @@ namespace LorriRa
     /// <summary>
     /// Shared part of the variable-selection dialogs that Worksheet.InvokeVariableSelectionQUI
     /// opens: the list headers, loading the variables, moving them between the lists and the
-    /// Options button. SelectedData stays null until OK succeeds; Cancel only hides the form.
+    /// Options button. SelectedData stays null until OK succeeds; Cancel closes the form and leaves it as it was.
     /// </summary>
     public class SelectionFormBase : Form
     {

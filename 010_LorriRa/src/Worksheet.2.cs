@@ -673,8 +673,7 @@ namespace LorriRa
             if (!Verify_Worksheet())
                 return;
             // Launch Quantification Input Form
-            // The formatter reads the detect columns, so the With-NDs form is used (it was
-            // the no-NDs form, which passes none).
+            // The formatter reads the detect columns, so the With-NDs form is used.
             ISelectedData Selected =
                 InvokeVariableSelectionQUI(SELECTION_FORM.VAR_SELECT_WITH_NDS_FORM, GUITYPE.OUTLIER_TEST_WND_ExcludeNDs);
             if (Selected != null)
@@ -689,8 +688,7 @@ namespace LorriRa
             if (!Verify_Worksheet())
                 return;
             // Launch Quantification Input Form
-            // The formatter reads the detect columns, so the With-NDs form is used (it was
-            // the no-NDs form, which passes none).
+            // The formatter reads the detect columns, so the With-NDs form is used.
             ISelectedData Selected =
                 InvokeVariableSelectionQUI(SELECTION_FORM.VAR_SELECT_WITH_NDS_FORM, GUITYPE.OUTLIER_TEST_WND_DL2);
             if (Selected != null)

@@ -28,7 +28,6 @@ namespace SysaVo.WebForms.Internal
         private OpacityMaskInfo opacityMask;
         private Bitmap maskLayer;
         private Graphics maskTarget;
-        private GraphicsPaintFlags paintFlags;
 
         public GraphicsEx(Graphics g) : this(g, true)
         {
@@ -738,7 +737,6 @@ namespace SysaVo.WebForms.Internal
         {
             if (g != null)
                 graphics = g;
-            paintFlags = flags;
             if (!rClip.IsEmpty)
                 graphics.SetClip(rClip);
             Smooth = smooth;
@@ -886,14 +884,6 @@ namespace SysaVo.WebForms.Internal
                 image.Save(stream, ImageFormat.Png);
             else
                 image.Save(stream, encoder, encoderParameters);
-        }
-
-        /// <summary>
-        /// The image behind a surface made by CreateForImage, or null.
-        /// </summary>
-        public Image Image
-        {
-            get { return image; }
         }
 
         #endregion

@@ -48,11 +48,6 @@ namespace SysaVo.WebForms.Internal
 				this.contentType = contentType;
 			}
 
-			public int Count
-			{
-				get { return references.Count; }
-			}
-
 			public void AddReference(ResourceReference reference)
 			{
 				if (reference == null)

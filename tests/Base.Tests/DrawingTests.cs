@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Base.Tests
 {
-    // The drawing surface (job 2 of the base library) and its SVG writer (job 3): the same calls
+    // The drawing surface of the base library and its SVG writer: the same calls
     // painted into a bitmap through GDI+ and written as SVG. Expected positions are the call
     // arguments worked out by hand.
     public class DrawingTests

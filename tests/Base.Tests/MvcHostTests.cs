@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Base.Tests
 {
-    // The MVC job (011): InstallRedirectRoutes sends "sysavo/<name>.axd" to the controller that
+    // The MVC part (011): InstallRedirectRoutes sends "sysavo/<name>.axd" to the controller that
     // dispatches to 012's registered handlers. The request runs in-process (no web server): the
     // combined script URL that WebResourceManager builds for one of MVCHelper's own scripts is
     // routed, the controller is made by the route's factory and executed, and the response must

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Base.Tests
 {
-    // The vector/markup engine (job 6): markup parsed into a template and painted through
+    // The vector/markup engine: markup parsed into a template and painted through
     // GraphicsEx. A 100 x 50 grid with two star columns gives each column 50 px; the circle
     // fills the right cell (centre 75, 25, radius 25) and the rectangle is 50 % of the left
     // cell, i.e. x 0..25.

@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 
 namespace DravoTec.WinForms.Internal
@@ -10,12 +9,7 @@ namespace DravoTec.WinForms.Internal
         /// </summary>
         public static Color FromArgbClamped(int alpha, int red, int green, int blue)
         {
-            return Color.FromArgb(Clamp(alpha), Clamp(red), Clamp(green), Clamp(blue));
-        }
-
-        static int Clamp(int value)
-        {
-            return Math.Max(0, Math.Min(value, 255));
+            return ChartHelpers.a(alpha, red, green, blue);
         }
     }
 }

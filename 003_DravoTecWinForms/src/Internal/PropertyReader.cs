@@ -34,7 +34,7 @@ namespace DravoTec.WinForms.Internal
 
         public string gs(string property)
         {
-            return resources.GetObject(name + "." + property) as string;
+            return c(property) as string;
         }
 
         public string d

@@ -56,30 +56,6 @@ namespace SysaVo.WebForms.Internal.Ajax
 
     [DefaultValue(false)]
     public bool generatePostBack;
-
-    /// <summary>
-    /// The browser-side form of a command.
-    /// </summary>
-    public static CommandItem FromCommand(ICommand command)
-    {
-      CommandItem item = new CommandItem();
-      item.id = command.ID;
-      item.text = command.Text;
-      item.alternateText = command.AlternateText;
-      item.imageID = command.GetImageId();
-      item.style = (int)command.Style;
-      item.state = (int)command.State;
-      item.script = command.Script;
-      item.generatePostBack = command.GeneratePostBack;
-      ISubCommandList subs = command.SubCommands;
-      if (subs != null && subs.Count > 0)
-      {
-        item.subCommands = new int[subs.Count];
-        for (int i = 0; i < subs.Count; i++)
-          item.subCommands[i] = subs[i];
-      }
-      return item;
-    }
   }
 
   /// <summary>

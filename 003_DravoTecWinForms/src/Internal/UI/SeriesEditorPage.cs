@@ -435,7 +435,7 @@ namespace DravoTec.WinForms.Internal.UI
 				galleryIndex = (int)this.gallery;
 			}
 			else
-				galleryType = this.chart.Extensions.GetGalleryType((int)this.gallery, out galleryIndex);
+				galleryType = this.chart.Extensions.FindGalleryType((int)this.gallery, out galleryIndex);
 			this.galleryProps = galleryType.GetProperties(galleryIndex);
 		}
 
