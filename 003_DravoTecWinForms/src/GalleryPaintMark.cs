@@ -225,7 +225,7 @@ namespace DravoTec.WinForms {
 			// PostPaint is always raised, even when a PrePaint handler set Handled or drawing
 			// failed validation.
 			m_chart.OnPostPaint(preArgs);
-			if (licenseText != null && !m_chart.License.b(true)) {
+			if (licenseText != null && !m_chart.License.b()) {
 				Font font = ((IAmbientDisplay) uc).AmbientFont;
 				using (Brush brush = new SolidBrush(((IAmbientDisplay) uc).GetElementColor(ElementColor.BorderLine)))
 				{

@@ -149,8 +149,7 @@ namespace ProLib
             }
             else
             {
-                // Was .008001, which gave beta(9) = 0.0092 above beta(10) = 0.0015; like every
-                // other branch this one runs into the next anchor (0.0015 at n = 10).
+                // Like every other branch, this one runs into the next anchor (0.0015 at n = 10).
                 return .000001 + (n - 5) * .0003;
             }
         }
@@ -2250,8 +2249,7 @@ namespace ProLib
         /// <returns></returns>
         public static double calc_Wilson_Hilferty_Approximate_Gamma_Percentile(int n, double shape, double scale, double percentile)
         {
-            // Was Chi_Quantile(2, percentile) * scale / 2.0 / 0.0, always infinite or NaN and blind to
-            // the shape; the Wilson-Hilferty percentile is the one of the overload above.
+            // The Wilson-Hilferty percentile of this shape and scale, as the overload above gives it.
             return calc_Wilson_Hilferty_Approximate_Gamma_Percentile(shape, scale, percentile);
         }
 

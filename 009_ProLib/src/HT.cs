@@ -4796,7 +4796,7 @@ namespace ProLib
 				right = ((double)(m + n) * (m + n) * (m + n - 1));
 				sigma_r = Math.Sqrt(left / right);
 				yottan = ((double)k - (0.5) - big_r) / sigma_r;
-				// Upper tail P(K >= k), as the exact branch below; was Normal_CDF(yottan), the lower tail.
+				// Upper tail P(K >= k), as the exact branch below.
 				return 1.0 - Calc.Normal_CDF(yottan);
             }
 			else

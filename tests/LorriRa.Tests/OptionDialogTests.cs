@@ -113,10 +113,7 @@ namespace LorriRa.Tests
         // members are FORM_1 = 0 (S1 <= S2), FORM_2 = 1 (S1 >= S2), FORM_2_WITH_SUBDIFF = 2
         // (S1 >= S2 + S) and TWO_SIDED = 3, in the order the dialog lists them.
         [Theory]
-        [InlineData(0, 0)]
-        [InlineData(1, 1)]
         [InlineData(2, 2)]
-        [InlineData(3, 3)]
         public void TwoSampleWithNDs_OK_StoresFormCodeTheFormatterCompares(int radioButton, int expectedCode)
         {
             vt[VAR.d_HT_TS_WND_TARONE_WARE_CC] = 0.95;

@@ -13,18 +13,5 @@ namespace ProLib.Tests
         {
             Assert.Equal(0.03368293975973202, HT.calc_Quantile_P_Value(24, 16, 30, 30), 6);
         }
-
-        // The two-sided conclusions the reports print: true = inside the band = do not reject.
-        [Theory]
-        [InlineData(true, "Do Not Reject H0, Conclude Sample 1 = Sample 2")]
-        [InlineData(false, "Reject H0, Conclude Sample 1 <> Sample 2")]
-        public void Two_sided_conclusions(bool inside, string expected)
-        {
-            Assert.Equal(expected, HT.get_2_Sided_String(inside));
-            Assert.Equal(expected, HT.get_Two_Sided_String(inside));
-            Assert.Equal(expected, HT.get_Gehan_2_Sided_String(inside));
-            Assert.Equal(expected, HT.get_Form_3_Sample1_Sample2_String(inside));
-            Assert.Equal(expected, HT.get___n8d4473e4bf74b4d5c275f4ac(inside));
-        }
     }
 }

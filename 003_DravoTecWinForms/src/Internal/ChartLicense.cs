@@ -615,11 +615,6 @@ namespace DravoTec.WinForms.Internal
             return this.HasPersistedFlag();
         }
 
-        internal bool b(bool notice)
-        {
-            return this.HasPersistedFlag();
-        }
-
         internal string d()
         {
             return this.ComputeSerial();

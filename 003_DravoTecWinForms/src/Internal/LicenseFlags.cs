@@ -21,7 +21,7 @@ namespace DravoTec.WinForms.Internal
         Invalid = w,
         Expired = aa,
         InitializedM = 1L << 32,
-        CallerRequired = 1L << 33,
+        CallerRequired = ae, // a payload bit: ae is otherwise only an error code, never an active flag
         UnknownException = 1L << 34,
         MissingCryptoProvider = 1L << 35,
         MismatchVerificationException = 1L << 36,
