@@ -87,3 +87,22 @@ public sealed class ProductInfo
 		return text;
 	}
 }
+
+/// <summary>
+/// The product information the designer's About box and wizard loader read: found by name
+/// (&lt;component namespace&gt;.Internal.ProductInfoExternal) and through its static
+/// GetProductInfo. The base library's ProductInfoBase under the name and version above.
+/// </summary>
+public sealed class ProductInfoExternal : SysaVo.WebForms.Internal.ProductInfoBase<ProductInfoExternal>
+{
+	public ProductInfoExternal()
+	{
+		Name = ProductInfo.Name;
+		Version = ProductInfo.Version;
+	}
+
+	public static ProductInfoExternal GetProductInfo()
+	{
+		return Instance;
+	}
+}

@@ -111,9 +111,9 @@ namespace DravoTec.Designer
             ShowAbout();
         }
 
-        internal bool ShowWizard()
+        internal bool ShowWizard(string startPage = WizardStartPage)
         {
-            return m_wizardHandler.OnWizard(WizardStartPage);
+            return m_wizardHandler.OnWizard(startPage);
         }
 
         internal void ShowAbout()

@@ -98,6 +98,14 @@ namespace DravoTec.Designer
         }
 
         /// <summary>
+        /// The chart's wizard at the given page; ExternalEditor opens it for the property it edits.
+        /// </summary>
+        internal bool ShowWizard(string startPage)
+        {
+            return m_chartDesigner.ShowWizard(startPage);
+        }
+
+        /// <summary>
         /// A null data source yields null rather than an empty collection, so callers must check
         /// for null.
         /// </summary>
