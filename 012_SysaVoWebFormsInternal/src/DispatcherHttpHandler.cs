@@ -29,21 +29,10 @@ namespace SysaVo.WebForms.Internal
 
 		public static IHttpHandler GetRegisteredHandler(string method)
 		{
-			return m_handlers[method];
-		}
-
-		public void ProcessRequest(HttpContext context)
-		{
-			HttpRequest request = context.Request;
-			Uri uri = request.Url;
-			string[] segments = uri.Segments;
-			string methodName = segments[segments.Length - 1];
-
-			// The last URL segment selects the handler, so "~/sysavo/Foo" dispatches to the
-			// handler registered as "Foo".
-			IHttpHandler handler = m_handlers[methodName];
-			// Settings are read only while no load has completed; after that, an unknown name goes
-			// straight to 404.
+			IHttpHandler handler = m_handlers[method];
+			// Settings are read only while no load has completed; after that, an unknown name gives
+			// null straight away (404). The MVC controllers look handlers up here too, so they load
+			// the same settings.
 			if (handler == null && !m_configLoaded)
 			{
 				using (IPersistReader reder = Singleton<SharedProductInfo>.Instance.ReadInstallRegistryKey("DispatchHandlers"))
@@ -55,13 +44,26 @@ namespace SysaVo.WebForms.Internal
 					LoadHandlers(reder);
 					LoadHandlers(sharedReader);
 
-					handler = m_handlers[methodName];
+					handler = m_handlers[method];
 					// Set only after both sources are read, so a request arriving in between may
 					// load the settings again.
 					m_configLoaded = true;
 				}
 			}
 
+			return handler;
+		}
+
+		public void ProcessRequest(HttpContext context)
+		{
+			HttpRequest request = context.Request;
+			Uri uri = request.Url;
+			string[] segments = uri.Segments;
+			string methodName = segments[segments.Length - 1];
+
+			// The last URL segment selects the handler, so "~/sysavo/Foo" dispatches to the
+			// handler registered as "Foo".
+			IHttpHandler handler = GetRegisteredHandler(methodName);
 			if (handler != null)
 				handler.ProcessRequest(context);
 			else
@@ -74,7 +76,7 @@ namespace SysaVo.WebForms.Internal
 		/// <summary>
 		/// A null reader means the source is absent and adds nothing.
 		/// </summary>
-		private void LoadHandlers(IPersistReader reader)
+		private static void LoadHandlers(IPersistReader reader)
 		{
 			if (reader == null)
 				return;

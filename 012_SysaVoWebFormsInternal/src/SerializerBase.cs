@@ -72,10 +72,13 @@ namespace SysaVo.WebForms.Internal
 		}
 
 		/// <summary>
-		/// Records the main object's assembly and namespace.
+		/// Records the main object's assembly and namespace; a reader started without a main
+		/// object (a config file) has neither.
 		/// </summary>
 		protected void Start(object mainObject)
 		{
+			if (mainObject == null)
+				return;
 			Type type = mainObject.GetType();
 			mainAssembly = type.Assembly;
 			mainAssemblyName = mainAssembly.GetName().Name;

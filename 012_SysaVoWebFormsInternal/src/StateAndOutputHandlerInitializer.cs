@@ -94,7 +94,7 @@ namespace SysaVo.WebForms.Internal {
       bool tmp = false;
       IPersistReader r = GetConfigReader(null, filename);
       // The value stays false when the file is missing or has no setting.
-      if(r != null) r.Read("UsePssInFileBasedWebServer", ref tmp);
+      if(r != null) { r.Read("UsePssInFileBasedWebServer", ref tmp); r.Dispose(); }
       return tmp;
     }
 

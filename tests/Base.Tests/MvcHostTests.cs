@@ -10,10 +10,10 @@ using Xunit;
 namespace Base.Tests
 {
     // The MVC part (011): InstallRedirectRoutes sends "sysavo/<name>.axd" to the controller that
-    // dispatches to 012's registered handlers. The request runs in-process (no web server): the
-    // combined script URL that WebResourceManager builds for one of MVCHelper's own scripts is
-    // routed, the controller is made by the route's factory and executed, and the response must
-    // be that script.
+    // dispatches to the handlers 012 registers from the site's SysaVo.Webforms.config. The request
+    // runs in-process (no web server): the combined script URL that WebResourceManager builds for
+    // one of MVCHelper's own scripts is routed, the controller is made by the route's factory and
+    // executed, and the response must be that script.
     public class MvcHostTests
     {
         // Outside a hosted application the request cannot work out its application-relative path,
@@ -38,10 +38,11 @@ namespace Base.Tests
         {
             var routes = new RouteCollection { RouteExistingFiles = true };
             MVCHelper.InstallRedirectRoutes(routes);
-            // Handlers are registered by type name, as DispatcherHttpHandler does from its
-            // configuration.
-            Type.GetType("SysaVo.WebForms.Internal.ResourceHttpHandler, SysaVo.WebForms.Internal", true)
-                .InvokeMember("Register", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static, null, null, null);
+            // The handlers come from the site's SysaVo.Webforms.config, which the controller's lookup
+            // loads from the application folder (Mono's hosting reads it from the domain's ".appPath").
+            string config = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName, "SysaVo.Webforms.config");
+            File.WriteAllText(config, "<SysaVo><DispatchHandlers><item>SysaVo.WebForms.Internal.ResourceHttpHandler, SysaVo.WebForms.Internal</item></DispatchHandlers></SysaVo>");
+            AppDomain.CurrentDomain.SetData(".appPath", Path.GetDirectoryName(config));
 
             var manager = new WebResourceManager();
             manager.Scripts.AddReference(new WebResourceManager.DynamicReference(typeof(MVCHelper), "MicrosoftAjaxTimer"));
@@ -66,11 +67,14 @@ namespace Base.Tests
             finally
             {
                 HttpContext.Current = null;
+                AppDomain.CurrentDomain.SetData(".appPath", null);
             }
 
             string body = output.ToString();
             Assert.Contains("Sys.UI._Timer", body);                           // MicrosoftAjaxTimer.js
             Assert.EndsWith("Sys.Application.notifyScriptLoaded(); }\n", body);
+            File.Open(config, FileMode.Open, FileAccess.Read, FileShare.None).Dispose();   // the reader closed it
+            Directory.Delete(Path.GetDirectoryName(config), true);
         }
     }
 }
