@@ -1382,7 +1382,7 @@ namespace ProLib
             {
 				return TBL.WSR(lnond, d);
 			}
-			return 1.0 - TBL.WSR(lnond, c);
+			return 1.0 - TBL.WSR(lnond, c - 1);
 		}
 		/// <summary>
 		/// Calculates the P value for form 2 hypothesis testing for n &lt; 30
@@ -1398,7 +1398,7 @@ namespace ProLib
 			int d = (int) Math.Floor(calc_Wilcoxon_Signed_Rank_Tminus_Value(n, CompLimit, data));
 			if (c > d)
 			{
-				return 1.0 - TBL.WSR(lnond, d);
+				return 1.0 - TBL.WSR(lnond, d - 1);
 			}
 			return TBL.WSR(lnond, c);
 		}

@@ -72,14 +72,14 @@ namespace ProLib
 			return Transform.get_DL_Over_2_Array(n, d, det);
 		}
 
-		// Detect indicator for the Gehan scores: 1 for a detect, 0 otherwise.
+		// Non-detect indicator for the Gehan scores: 0 for a detect, 1 otherwise.
 		public static double[] get_Navy_Non_Detect_Vector(int n, double[] det)
 		{
 			if (det == null)
 				return null;
 			double[] flags = new double[n];
 			for (int i = 0; i < n; i++)
-				flags[i] = (det[i] == 1.0) ? 1.0 : 0.0;
+				flags[i] = (det[i] == 1.0) ? 0.0 : 1.0;
 			return flags;
 		}
 

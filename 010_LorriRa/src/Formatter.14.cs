@@ -319,9 +319,9 @@ namespace LorriRa
          double U_NTLc = ProLib.UBS.calc_UTL_Achieve(Number_Observations, Coverage, ConfCoef);
          int k_Flag = 0;
          // r is the 1-based order statistic used as the nonparametric UTL. exactR holds the same
-         // position as a 0-based index for printing and for the achieved-confidence call.
+         // order for printing and for the achieved-confidence call.
          int r = ProLib.UBS.calc_UTL_Order(Number_Observations, Coverage, ConfCoef);
-         int exactR = r - 1;
+         int exactR = r;
          double UTLv = double.NaN;
          // When r is below 1, no order statistic meets the requested coverage and confidence. UTLv
          // then stays NaN and k_Flag is set to 1 for the sample-size estimate.
@@ -331,7 +331,7 @@ namespace LorriRa
          }
          else if (r > Ordered_Array.Length)
          {
-            r = Ordered_Array.Length;
+            r = exactR = Ordered_Array.Length;
             UTLv = Ordered_Array[r - 1]; ;
          }
          else

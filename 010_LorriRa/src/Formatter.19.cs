@@ -293,9 +293,9 @@ namespace LorriRa
             double achievedCC_ORDR = double.NaN;
             if (X2 != null)
             {
-                // ORDR is set before the range checks, so it holds utl_Order minus one on every
+                // ORDR is set before the range checks, so it holds utl_Order, at most n, on every
                 // path unless the large-sample branch replaces it with its own order.
-                ORDR = utl_Order - 1;
+                ORDR = Math.Min(utl_Order, X2.Length);
 
                 // An order below 1 means the sample is too small to reach the requested coverage
                 // and confidence. UTL_Value then stays NaN and m becomes 1, the smallest

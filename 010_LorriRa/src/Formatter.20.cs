@@ -591,8 +591,8 @@ namespace LorriRa
             int dTNTL = 0;
             int ntl_;
             // pit is the 1-based order statistic used for the nonparametric UTL. The branches
-            // below clamp it to the sample and turn it into the 0-based index k and the count
-            // dTNTL of values at or above it.
+            // below clamp it to the sample and set k to the same order and the count dTNTL of
+            // values at or above it.
             int pit = ProLib.UBS.calc_UTL_Order(n, Coverage, ConfCoef);
             ProLib.UBS.calc_ND_Order(n, DetectAR);
             ProLib.UBS.calc_UTL_Achieve(n, Coverage, ConfCoef);
@@ -603,10 +603,9 @@ namespace LorriRa
             double achfnl = double.NaN;
             if (!(DataAR is null))
             {
-                // k holds the 0-based position of the order statistic, and it is what the report
-                // prints as r. With pit = 18 and n = 20, k = 17, pit_uval = DataAR[17] and dTNTL =
-                // 20 - 17 = 3.
-                k = pit - 1;
+                // k holds the same 1-based order, at most n, and it is what the report prints as r.
+                // With pit = 18 and n = 20, k = 18, pit_uval = DataAR[17] and dTNTL = 20 - 17 = 3.
+                k = Math.Min(pit, DataAR.Length);
                 // An order below 1 means no observation reaches the requested coverage and
                 // confidence. pit_uval stays NaN, and dTNTL = 1 is passed on so the
                 // minimum-sample-size call still gets a positive count.
@@ -1366,8 +1365,7 @@ namespace LorriRa
             outF.PrintBlankLine(12);
             outF.PrintTitleLine(12, "Nonparametric Upper Limits for BTVs"
             + "(no distinction made between detects and nondetects)");
-            // r is the 0-based k rather than the 1-based pit, so it reads one less than the order
-            // used to pick pit_uval, except in the large-sample branch.
+            // r is k, the order used to pick pit_uval, except in the large-sample branch.
             outF.PrintSplitTwoBothColumns(w5, "Order of Statistic, r", ProLib.SForm.get_String(fp_Flag, k),
                 cc_String + "% UTL with" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, pit_uval));
             outF.PrintSplitTwoBothColumns(w5, "Approx, f used to compute achieved CC", ProLib.SForm.get_String(fp_Flag, achfnl),

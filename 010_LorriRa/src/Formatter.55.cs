@@ -445,7 +445,7 @@ namespace LorriRa
                 "KM Standard Error of Mean", SForm.get_String(fp_Flag, KM_SEM));
 
             //Prints the other 2 BCA limits.
-            if (ConfCoef > 0.95)
+            if (ConfCoef < 0.95)
             {
                 outF.PrintSplitTwoBothColumns(metadataAsStringWidth,
                  Color.Black, CC + "% KM (BCA) UCL", SForm.get_String(fp_Flag, KM_BCA_UCL),

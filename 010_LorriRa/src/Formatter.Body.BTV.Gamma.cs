@@ -235,9 +235,7 @@ namespace LorriRa
             // K_hatKM and K_starKM.
             double theta_hatKM = GAM.calc_Theta_Hat(mean, K_hatKM);
             double K_starKM = GAM.calc_KM_Gamma_K_Star(n, K_hatKM);
-            // nuStarKM comes from the same call with the same arguments as v_hat, so the two
-            // values are always equal.
-            double nuStarKM = GAM.calc_KM_Gamma_Nu_Hat(n, yrows, censArray);
+            double nuStarKM = GAM.calc_KM_Gamma_Nu_Star(n, yrows, censArray);
             double theta_starKM = GAM.calc_Theta_Hat(mean, K_starKM);
             double percentile_KM_Ch = GAM.calc_KM_Gamma_Percentile(n, ConfCoef, yrows, censArray);
             // The name says 95, but this is the 80th KM gamma percentile. It is printed on the

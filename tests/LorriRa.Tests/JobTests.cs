@@ -361,6 +361,24 @@ namespace LorriRa.Tests
             Near(expected, report.Number(line), 1e-6);
         }
 
+        // Single Sample Hypothesis > With NDs > Wilcoxon Signed Rank, X with NDs at DL/2, no ties:
+        // Form 1 vs 5.02, T+ = 60: exact P(T+ >= 60) = 0.955153; Form 2 vs 3.02, T+ = 162: exact
+        // P(T+ <= 162) = 0.985212 (scipy.stats.wilcoxon, method='exact').
+        [Theory]
+        [InlineData(0, 5.02, 0.9551525115966797)]
+        [InlineData(1, 3.02, 0.9852123260498047)]
+        public void WsrWithNDsJob_OneSidedPValueIncludesObservedTPlus(int form, double actionLevel, double expected)
+        {
+            vt[VAR.d_HT_SS_WND_WSR_CC] = 0.95;
+            vt[VAR.d_HT_SS_WND_WSR_SUBDIFF] = 0.0;
+            vt[VAR.d_HT_SS_WND_WSR_COMPLIMIT] = actionLevel;
+            vt[VAR.i_HT_SS_WND_WSR_FORM_CODE] = form;
+
+            Report report = Run((dal, ws) => new Formatter(dal, "data.xls").HT_SS_With_NDs_WSR_Test(OnlyXWithNDs()));
+
+            Near(expected, report.Number("P-Value"), 1e-9);
+        }
+
         // T8, Statistical Tests > Two Sample Hypothesis, X vs Y, H0: X <= Y.
         // scipy.stats.ttest_ind(X, Y): t = -2.487023 (pooled, 38 df), Welch df 34.899180.
         // scipy.stats.mannwhitneyu(X, Y, alternative='greater'): U = 90.5, p = 0.998538 (normal
@@ -385,6 +403,22 @@ namespace LorriRa.Tests
             Near(90.5, wmw.Number("WMW U-Stat"));
             Near(36.96672100063058, wmw.Number("SD(U) - Adj ties"), 1e-9);
             Near(0.9985381553434362, wmw.Number("Approximate P-Value"), 1e-6);
+        }
+
+        // Two Sample Hypothesis > With NDs > Gehan, X of group A vs X of group B (no ties), by hand:
+        // each value scores (values surely below) - (values surely above), a non-detect being
+        // surely below a detect at or above its DL; z = sum of A's scores / sqrt(10 * 10 *
+        // sum(scores^2) / (20 * 19)) = -0.644725.
+        [Fact]
+        public void GehanJob_ReportsGehanStatistic()
+        {
+            vt[VAR.d_HT_TS_WND_Gehan_CC] = 0.95;
+            vt[VAR.d_HT_TS_WND_Gehan_SUBDIFF] = 0.0;
+            vt[VAR.i_HT_TS_WND_Gehan_FORM_CODE] = 0;
+
+            Report report = Run((dal, ws) => new Formatter(dal, "data.xls").HT_TS_wNDs_Gehan(new SelectedData(new[] { 0 }, new[] { 1 }, 4, new[] { "a", "b" })));
+
+            Near(-0.6447247063746208, report.Number("Gehan z Test Value"), 1e-9);
         }
 
         // T10, Statistical Tests > Oneway ANOVA, X by Grp (A: rows 0, 2, ..., B: rows 1, 3, ...).
@@ -428,6 +462,40 @@ namespace LorriRa.Tests
             Near(expected, report.Number(line), 1e-9);
         }
 
+        // Upper Limits/BTVs > Non-Parametric (full, With NDs, With NDs > All), 90% UTL with 90%
+        // coverage of 20 values: the 20th order statistic (its confidence 1 - 0.9^20 = 0.878423
+        // is nearest 0.90; the 19th's is 0.608253).
+        [Theory]
+        [InlineData("BTVS_NoNDs_Nonparametric", false)]
+        [InlineData("BTVS_wNDs_Nonparametric", true)]
+        [InlineData("BTVS_wNDs_All", true)]
+        public void NonparametricBtvJob_ReportsOrderOfUtl(string job, bool withNDs)
+        {
+            vt[VAR.d_BS_FULL_NP_CC] = 0.9;
+            vt[VAR.d_BS_FULL_NP_COVERAGE] = 0.9;
+            vt[VAR.d_BS_WND_NP_CC] = 0.9;
+            vt[VAR.d_BS_WND_NP_COVERAGE] = 0.9;
+            vt[VAR.d_BS_WND_ALL_CC] = 0.9;
+            vt[VAR.d_BS_WND_ALL_COVERAGE] = 0.9;
+            ISelectedData selected = withNDs ? BothWithNDs() : Both();
+
+            Report report = Run((dal, ws) => typeof(Formatter).GetMethod(job).Invoke(new Formatter(dal, "data.xls"), new object[] { selected }));
+
+            Assert.Equal("20", report.After("Order of Statistic, r")[0]);
+            Near(0.8784233454094307, report.Number("Approximate Actual Confidence Coefficient achieved by UTL"), 1e-6);
+        }
+
+        // Upper Limits/BTVs > With NDs > Gamma, X: nu star = 2 n k*, n = 20, k* = k hat (n - 3) / n +
+        // 2 / (3n), k hat = KM mean^2 / KM variance = 4.54^2 / 6.4434, so nu star = 110.094919
+        // (nu hat = 2 n k hat = 127.954806).
+        [Fact]
+        public void GammaBtvWithNDsJob_ReportsKmNuStar()
+        {
+            Report report = Run((dal, ws) => new Formatter(dal, "data.xls").BTVS_wNDs_Gamma(BothWithNDs()));
+
+            Near(110.09491883167273, report.Number("nu star (KM)"), 1e-9);
+        }
+
         // U1, U2, UCLs/EPCs > Normal: Student's-t UCL 4.59 + t(.95, 19) * 2.556910 / sqrt(20)
         // = 5.578619; with NDs the KM (t) UCL 4.54 + t(.95, 19) * SE, SE^2 = sum over detects
         // of A^2 d / (r (r - d)) (A the area under the KM CDF from 1.8 up to the detect)
@@ -444,6 +512,17 @@ namespace LorriRa.Tests
             Report report = Run((dal, ws) => typeof(Formatter).GetMethod(job).Invoke(new Formatter(dal, "data.xls"), new object[] { selected }));
 
             Near(expected, report.Number(line), 1e-6);
+        }
+
+        // UCLs/EPCs > With NDs > Normal at 0.90 lists the KM (BCA) UCL at 90% beside the 95% one.
+        [Fact]
+        public void UclWithNDsJob_At90Percent_ListsKmBcaUclAt90Percent()
+        {
+            vt[VAR.d_UCL_WND_NORMAL_CC] = 0.90;
+
+            Report report = Run((dal, ws) => new Formatter(dal, "data.xls").UCLS_wNDs_Normal(BothWithNDs()));
+
+            Assert.True(report.Has("90% KM (BCA) UCL"));
         }
     }
 }

@@ -168,7 +168,7 @@ namespace ProLib.Tests
             Assert.Equal(new double[] { 1, 3 }, MatVec.get_Cleaned_Vector(new[] { 1, double.NaN, double.PositiveInfinity, 3 }));
             Assert.Equal(new double[] { 2, 0.5 }, MatVec.get_Positive_Vector(4, new[] { 2, 0, -1, 0.5 }));
             Assert.Equal(new object[] { "x", 1 }, MatVec.get_Object_Vector_Without_Null_Values(new object[] { null, "x", null, 1 }));
-            Assert.Equal(new double[] { 1, 0, 0 }, MatVec.get_Navy_Non_Detect_Vector(3, new double[] { 1, 0, 2 }));
+            Assert.Equal(new double[] { 0, 1, 1 }, MatVec.get_Navy_Non_Detect_Vector(3, new double[] { 1, 0, 2 }));
         }
     }
 }
