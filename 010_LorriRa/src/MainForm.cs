@@ -334,9 +334,9 @@ namespace LorriRa
 
 		private void exitToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
-			// Application.Exit asks every open form, children included, to close; a form that
-			// cancels its FormClosing event keeps the application running.
-			Application.Exit();
+			// Closing the main form asks every child window to close first; a window that cancels
+			// its FormClosing event keeps the program running (Mono's Application.Exit ignores it).
+			this.Close();
 		}
 
 		private void fullPrecisionToolStripMenuItem_Click(object sender, System.EventArgs e)

@@ -94,6 +94,8 @@ namespace LorriRa
         // -----------------------------------------------------------------
         private void Output_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // Another window already cancelled this close (Mono asks the rest anyway).
+            if (e.Cancel) return;
             // FormClosing runs on every close path, so the question is asked even when the grid
             // was never changed. Cancel, which is also the result when the box is dismissed
             // without a choice, keeps both the window and its list entry.

@@ -73,9 +73,9 @@ namespace LorriRa
         }
         public Boolean OutputSaveFile()
         {
-            // The default "output..." name, or no name at all, forces Save As so the placeholder
-            // is never written to.
-            if (this.fileName == null || this.fileName.StartsWith("output"))
+            // A generated name (no directory: never saved or loaded), or no name at all, forces
+            // Save As so the placeholder is never written to.
+            if (this.fileName == null || !Path.IsPathRooted(this.fileName))
                 return (OutputSaveAsFileDialog());
             else
             {
@@ -200,7 +200,7 @@ namespace LorriRa
                 return "";
             else
             {
-                return GetLastWordAfterDelimiter(this.FileName, '\\');
+                return GetLastWordAfterDelimiter(this.FileName.Replace('/', '\\'), '\\');
             }
         }
         /// <summary>

@@ -315,6 +315,9 @@ namespace LorriRa
         {
             DialogResult dr;
 
+            // Another window already cancelled this close (Mono asks the rest anyway).
+            if (e.Cancel) return;
+
             // An unmodified worksheet closes with no prompt. Its navigation entry is still
             // removed, so the list never keeps a reference to a closed window.
             if (!wioh.isModified)

@@ -457,8 +457,8 @@ namespace LorriRa
                 return "";
             else
             {
-                // Everything after the last backslash. A name with no backslash is returned whole.
-                return GetLastWordAfterDelimiter(this.FileName, '\\');
+                // Everything after the last slash or backslash. A name with neither is returned whole.
+                return GetLastWordAfterDelimiter(this.FileName.Replace('/', '\\'), '\\');
             }
         }
         /// <summary>

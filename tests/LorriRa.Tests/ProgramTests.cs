@@ -1,0 +1,145 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DravoTec.WinForms;
+using LorriRa;
+using Xunit;
+
+namespace LorriRa.Tests
+{
+    /// <summary>
+    /// The program started from its own Main (Program.cs), driven while it is idle: each idle turn
+    /// gets the main window and the modal window open then (a message box or a file dialog).
+    /// </summary>
+    public class ProgramTests
+    {
+        // False when Main has not returned after 30 s (the program did not end).
+        static bool RunProgram(Action<MainForm, Form> onIdle)
+        {
+            Exception failure = null;
+            EventHandler idle = (s, e) =>
+            {
+                MainForm main = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
+                if (main != null)
+                    onIdle(main, Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal));
+            };
+            Thread thread = new Thread(() =>
+            {
+                Application.Idle += idle;
+                try { typeof(MainForm).Assembly.GetType("LorriRa.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null); }
+                catch (Exception ex) { failure = ex; }
+                finally { Application.Idle -= idle; }
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            bool ended = thread.Join(30000);
+            if (failure != null)
+                throw failure;
+            return ended;
+        }
+
+        static void Press(Form box, string button)
+        {
+            box.Controls.OfType<Button>().Single(b => b.Text == button).PerformClick();
+        }
+
+        static void Exit(MainForm main)
+        {
+            ((ToolStripItem)typeof(MainForm).GetField("exitToolStripMenuItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main)).PerformClick();
+        }
+
+        // A refused chart that escapes a message handler (as from Graphs > Box Plot) shows the
+        // refusal's message, and the program goes on until it is closed.
+        [Fact]
+        public void RefusedChartInAHandler_ShowsItsMessage_AndTheProgramGoesOn()
+        {
+            string shown = null;
+            bool openAfter = false;
+
+            Assert.True(RunProgram((main, box) =>
+            {
+                if (box != null)
+                {
+                    // Mono's message box keeps its text in this field.
+                    shown = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+                    Press(box, "OK");
+                }
+                else if (shown == null)
+                {
+                    Form form = new Form();
+                    form.FormClosing += (s, e) => new Chart();
+                    form.Show();
+                    form.Close();
+                }
+                else
+                {
+                    openAfter = main.Visible;
+                    main.Close();
+                }
+            }));
+
+            Assert.Contains("DravoTec.WinForms.Chart", shown);
+            Assert.True(openAfter);
+        }
+
+        // File > Exit: Cancel on a window's save question keeps every window open and asks no
+        // other; No ends the program.
+        [Fact]
+        public void Exit_CancelKeepsTheWindows_NoEndsTheProgram()
+        {
+            Output output = null;
+            int asked = 0;
+            bool keptOnCancel = false;
+
+            bool ended = RunProgram((main, box) =>
+            {
+                if (box != null)
+                    Press(box, asked++ == 0 ? "Cancel" : "No");
+                else if (output == null)
+                {
+                    output = (Output)WindowGenerator.GetInstance().CreateWindow(WINDOW_TYPE.OUTPUT, "Job");
+                    output.Show();
+                    ((Output)WindowGenerator.GetInstance().CreateWindow(WINDOW_TYPE.OUTPUT, "Job")).Show();
+                    Exit(main);
+                    keptOnCancel = !output.IsDisposed && !main.IsDisposed;
+                    Exit(main);
+                }
+            });
+
+            Assert.True(keptOnCancel);
+            Assert.Equal(3, asked);
+            Assert.True(ended);
+        }
+
+        // Close > Yes on a job's Output that was never saved asks where to save it.
+        [Fact]
+        public void CloseYes_OnANewOutput_OpensSaveAs()
+        {
+            Output output = null;
+            string dialog = null;
+
+            Assert.True(RunProgram((main, box) =>
+            {
+                if (box != null && box.Text != "LorriRa")
+                {
+                    dialog = box.Text;
+                    box.Close();
+                }
+                else if (box != null)
+                    Press(box, "Yes");
+                else if (output == null)
+                {
+                    output = (Output)WindowGenerator.GetInstance().CreateWindow(WINDOW_TYPE.OUTPUT, "Job");
+                    output.Show();
+                    output.Close();
+                    main.Close();
+                }
+            }));
+
+            Assert.Equal("Save As", dialog);
+        }
+    }
+}
