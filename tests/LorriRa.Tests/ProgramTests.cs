@@ -15,9 +15,13 @@ namespace LorriRa.Tests
     /// </summary>
     public class ProgramTests
     {
+        // Each run of Main adds its ThreadException handler, so a refusal shows one box per run.
+        static int runs;
+
         // False when Main has not returned after 30 s (the program did not end).
         static bool RunProgram(Action<MainForm, Form> onIdle)
         {
+            runs++;
             Exception failure = null;
             EventHandler idle = (s, e) =>
             {
@@ -57,7 +61,9 @@ namespace LorriRa.Tests
         public void RefusedChartInAHandler_ShowsItsMessage_AndTheProgramGoesOn()
         {
             string shown = null;
+            int answered = 0;
             bool openAfter = false;
+            Form form = null;
 
             Assert.True(RunProgram((main, box) =>
             {
@@ -65,18 +71,20 @@ namespace LorriRa.Tests
                 {
                     // Mono's message box keeps its text in this field.
                     shown = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+                    answered++;
                     Press(box, "OK");
                 }
-                else if (shown == null)
+                else if (form == null)
                 {
-                    Form form = new Form();
+                    form = new Form();
                     form.FormClosing += (s, e) => new Chart();
                     form.Show();
                     form.Close();
                 }
-                else
+                else if (answered == runs)
                 {
                     openAfter = main.Visible;
+                    form.Dispose();   // closing it again would throw again
                     main.Close();
                 }
             }));
