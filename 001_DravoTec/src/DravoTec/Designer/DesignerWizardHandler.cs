@@ -424,9 +424,9 @@ namespace DravoTec.Designer
             }
             catch (Exception ex)
             {
-                // m_wizard is null here if creation failed, which would throw from inside the
-                // handler.
-                m_wizard.CloseComponentPreview(); // close the preview app if exists
+                // m_wizard is null here if creation failed.
+                if (m_wizard != null)
+                    m_wizard.CloseComponentPreview(); // close the preview app if exists
                 m_componentDesigner.ShowError(ex);
             }
             return false;
@@ -466,6 +466,8 @@ namespace DravoTec.Designer
 
                 // ***** initializes the wizards if need
                 InitWizardIfNeeded();
+                if (m_wizard == null)
+                    return false;
 
                 // These must be set before RePosition and LoadPreview, which rely on the wizard
                 // knowing the component and platform.
@@ -593,12 +595,26 @@ namespace DravoTec.Designer
                 {
                     ISFXDesignerHostService designerHost = m_componentDesigner.DesignerHost;
                     m_wizard = CreateWizard(designerHost, m_componentDesigner.Prefix);
+                    if (m_wizard == null)
+                        return;
 
                     // load configuration file
                     LoadWizardConfigFile(designerHost);
                 }
-                // Throws if CreateWizard returned null after a failed load.
+                // m_wizard is not null here; a failed load returned above.
                 m_wizard.Initialize(m_componentDesigner.PreviewForm);
+            }
+        }
+
+        private void InitWizardInThread()
+        {
+            try
+            {
+                InitWizardIfNeeded();
+            }
+            catch (Exception)
+            {
+                // Errors are reported when the wizard is shown instead.
             }
         }
 
@@ -622,7 +638,7 @@ namespace DravoTec.Designer
                         // creation between the first check and the lock.
                         if (m_wizard == null)
                         {
-                            Thread initThread = new Thread(InitWizardIfNeeded);
+                            Thread initThread = new Thread(InitWizardInThread);
                             initThread.Name = "InitWizard";
                             initThread.Start();
                             // Started so a preloaded wizard that is never shown is released after
