@@ -31,7 +31,7 @@ public class LinkedExtensionDesigner
 
 		protected override void PreFilterProperties(System.Collections.IDictionary properties)
 		{
-			base.PreFilterAttributes(properties);
+			base.PreFilterProperties(properties);
 			properties.Remove("Visible");
 			// Capture ChartId before the helper can clear the dictionary, so it can be put back
 			// afterwards and stays visible even when no chart is linked.
@@ -63,7 +63,7 @@ public class LinkedExtensionDesigner
 
 		protected override void PreFilterProperties(System.Collections.IDictionary properties)
 		{
-			base.PreFilterAttributes(properties);
+			base.PreFilterProperties(properties);
 			m_designerHelper.PreFilterProperties(properties );
 		}
 
