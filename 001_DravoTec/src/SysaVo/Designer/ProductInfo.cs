@@ -41,6 +41,7 @@ namespace SysaVo.Designer
         return (string)m_instanceType.InvokeMember(
           "AssemblyFolder",
           System.Reflection.BindingFlags.GetProperty | 
+          System.Reflection.BindingFlags.Public |
           System.Reflection.BindingFlags.Instance,
           null, m_instance, null);
       }
@@ -49,6 +50,7 @@ namespace SysaVo.Designer
         m_instanceType.InvokeMember(
           "AssemblyFolder",
           System.Reflection.BindingFlags.SetProperty|
+          System.Reflection.BindingFlags.Public|
           System.Reflection.BindingFlags.Instance,
           null, m_instance, new object[]{value});
       }
