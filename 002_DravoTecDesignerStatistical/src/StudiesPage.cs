@@ -32,6 +32,7 @@ namespace DravoTec.Designer.Statistical
 		private DravoTec.WinForms.Chart			m_chart;
 		private IWizardContainer		m_container;
 		private Statistics				m_statistics;
+		private bool					m_loadingStudies;
 
 		public StudiesPage()
 		{
@@ -67,6 +68,17 @@ namespace DravoTec.Designer.Statistical
 
 			m_dockSelector.CurrentAnchor = m_statistics.LegendBox.Dock;
 			m_position.Text = m_statistics.LegendBox.Dock.ToString();
+
+			// reflect the studies already held by the statistics without rebuilding the list
+			m_loadingStudies = true;
+			m_checkBoxCentralTendencyMean.Checked = HasStudy(StudyType.Analysis, (int)Analysis.Skewness);
+			m_checkBoxCentralTendencyMedian.Checked = HasStudy(StudyType.Analysis, (int)Analysis.Median);
+			m_checkBoxTwoPopulationsMean.Checked = HasStudy(StudyType.TestMulti, (int)TestMulti.TTestMeans);
+			m_checkBoxMatched.Checked = HasStudy(StudyType.TestMulti, (int)TestMulti.TTestMatched);
+			m_checkBoxAnova.Checked = HasStudy(StudyType.TestMulti, (int)TestMulti.AnovaF);
+			m_checkBoxSpc.Checked = HasStudy(StudyType.Test, (int)Test.Weco);
+			m_checkBoxXYCorrelation.Checked = HasStudy(StudyType.Test, (int)Test.RegressionFTest);
+			m_loadingStudies = false;
 
 			// disables controls while legend box is not checked
 			UpdateControlsUsability(m_statistics.LegendBox.Visible);
@@ -164,7 +176,15 @@ namespace DravoTec.Designer.Statistical
 
 		private void OnStatisticalOptionChecked(object sender, EventArgs e)
 		{
-			UpdateStudies();
+			if (!m_loadingStudies) UpdateStudies();
+		}
+
+		/// <summary>
+		/// A group is taken as present when a study that only this group adds is in the list.
+		/// </summary>
+		private bool HasStudy(StudyType type, int id)
+		{
+			return m_statistics.Studies.Find(type, id) != null;
 		}
 
 #region Windows.Forms interface designer use only
