@@ -33,12 +33,12 @@ namespace DravoTec.WinForms
 			bool showlegend = this.customLabels != null && this.customLabels.CountNotEmpty != this.customLabels.Count;
 			// When scrolling shows fewer marks than there are points, only the window from the
 			// scroll position is counted, and each empty label in it is subtracted. The loop runs
-			// to m_nNumMark inclusive, so it checks one slot more than the starting count: with 5
-			// marks, indexes minLabelSpan..minLabelSpan+5 are read.
+			// to m_nNumMark exclusive, so it checks as many slots as the starting count: with 5
+			// marks, indexes minLabelSpan..minLabelSpan+4 are read.
 			if (showlegend && Ambient.ScaleInfo.m_nNumMark != Ambient.ScaleInfo.m_pointCount)
 			{
 				int c = Ambient.ScaleInfo.m_nNumMark;
-				for (int i = 0; i <= Ambient.ScaleInfo.m_nNumMark; ++i)
+				for (int i = 0; i < Ambient.ScaleInfo.m_nNumMark; ++i)
 					if (this.customLabels[this.minLabelSpan + i].Length == 0)
 						--c;
 				return c;
