@@ -316,12 +316,12 @@ namespace DravoTec.WinForms
 		{
 			// double.MaxValue in rangeMin and double.MinValue in rangeMax act as "not set"
 			// markers. A hidden axis also counts as having no range.
-			return this.rangeMin!=double.MaxValue && (this.axisStyles & AxisStyles.Hide)==0 && this.rangeMax!=-1.79769313486231E+308;
+			return this.rangeMin!=double.MaxValue && (this.axisStyles & AxisStyles.Hide)==0 && this.rangeMax!=double.MinValue;
 		}
 
 		private bool IsRangeReversed()
 		{
-			return this.rangeMin!=double.MaxValue && (this.rangeMin==-1.79769313486231E+308 || this.rangeMin>this.rangeMax);
+			return this.rangeMin!=double.MaxValue && (this.rangeMin==double.MinValue || this.rangeMin>this.rangeMax);
 		}
 
 		/// <summary>
