@@ -178,6 +178,7 @@ namespace DravoTec.WinForms
 				if (num2 != info.lastLabelIndex)
 				{
 					text = info.pLabel[num2];
+					info.lastLabelIndex = num2;
 				}
 			}
 			else
