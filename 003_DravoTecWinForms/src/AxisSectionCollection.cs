@@ -141,7 +141,7 @@ namespace DravoTec.WinForms
             {
                 // A value inside the current section returns it without rebuilding attributes.
                 if (value <= lastTo)
-                    return loopSection;
+                    return (loopSection != null && !loopSection.Visible) ? null : loopSection;
                 while (value > lastTo)
                 {
                     if (loopIndex >= end)
