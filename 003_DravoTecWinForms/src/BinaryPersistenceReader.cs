@@ -312,7 +312,7 @@ namespace DravoTec.WinForms {
           t = GetPrimitiveType(kkk);
         }
       } else {
-        t = null;
+        t = typeof(object);
         kkk = TypeCode.Object;
       }
 
