@@ -41,6 +41,7 @@ namespace DravoTec.WinForms
     /// </summary>
     protected override void OnFontChanged(EventArgs e)
     {
+      base.OnFontChanged(e);
       RepaintFor(Internal.RepaintFlags.RepaintTitlesMeasure);
     }
 
