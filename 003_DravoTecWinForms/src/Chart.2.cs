@@ -212,7 +212,11 @@ namespace DravoTec.WinForms
 				// A file written by a newer build than CurrentBuild is refused rather than read
 				// partially.
 				if (nBuild > CurrentBuild)
+				{
+					frame.IgnoreLayout--;
+					EnableGlobalAttributes ();
 					throw new FormatException(this.LookupResource ("InvalidFileVersion"));
+				}
 
 				pb.Serialize ("CodePage", ref codePage, 0);
 				fi = (FileContents) pb.Serialize (null, (Enum)fi, (Enum)fi);
