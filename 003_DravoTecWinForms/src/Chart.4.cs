@@ -177,7 +177,7 @@ namespace DravoTec.WinForms
                             break;
 
                         case 'v':
-                            value = data.Y[series, point + valueIndex] / axisY.ScaleUnit;
+                            value = data.Y[series, (point + valueIndex) % points] / axisY.ScaleUnit;
                             valueIndex++;
                             break;
 
