@@ -65,16 +65,18 @@ namespace DravoTec.WinForms
 			{
 				panes = wb.Panes;
 			}
-			if (panes == null)
-			{
-				m_paneInfo = null;
-			}
-			else
-			{
-				m_paneInfo = new DravoTec.WinForms.Internal.PaneScaleInfo[panes.Count];
-			}
 			while (true)
 			{
+				// The pane counts are made anew on each pass, so a redone layout does not add to
+				// the counts of the pass before.
+				if (panes == null)
+				{
+					m_paneInfo = null;
+				}
+				else
+				{
+					m_paneInfo = new DravoTec.WinForms.Internal.PaneScaleInfo[panes.Count];
+				}
 				if (printing)
 				{
 					m_flags |= DravoTec.WinForms.Internal.ScaleFlags.Print;
@@ -94,6 +96,10 @@ namespace DravoTec.WinForms
 				this.ComputeViewSigns(paint);
 				this.ComputePlotRect(paint);
 				this.ComputeSeriesLayout(paint);
+				if (m_pointCount != 0 && (m_pendingUpdates & DravoTec.WinForms.Internal.RepaintFlags.Gallery) != (DravoTec.WinForms.Internal.RepaintFlags)0)
+				{
+					return false;
+				}
 				// With no Y data, or for a gallery without axes, the axes get default scales and
 				// the method returns early. Walls, spacing and draw order are left as they were.
 				if (!m_data.Y.HasData || (m_dwTypeProp & DravoTec.WinForms.Internal.GalleryProp.Axis) == 0)
