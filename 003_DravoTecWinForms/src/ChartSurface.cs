@@ -237,8 +237,8 @@ namespace DravoTec.WinForms
 			{
 				graphicsEx = new GraphicsEx(e.Graphics, false);
 			}
-			// PaintInClient may shrink the rectangle for the frame; the scale info and the cached
-			// image offset both use the shrunken rectangle.
+			// PaintInClient may shrink the rectangle for the frame; the scale info uses the
+			// shrunken rectangle.
 			PaintBar paintOptions = this.chart.Frame.PaintInClient(graphicsEx, ref rectangle, PaintBar.NotificationEnterStats);
 			this.ambient.UpdateScaleInfo(graphicsEx, false, rectangle);
 			paintOptions |= PaintBar.Flags;
@@ -247,7 +247,7 @@ namespace DravoTec.WinForms
 			this.chart.CreatePaintContext(paintOptions, graphicsEx);
 			if (flag)
 			{
-				e.Graphics.DrawImage(this.cachedImage, rectangle.Location);
+				e.Graphics.DrawImage(this.cachedImage, ClientRectangle.Location);
 			}
 			// The pending flag is cleared only after a full render, which lets the next paint
 			// reuse the cached image.
@@ -997,6 +997,7 @@ namespace DravoTec.WinForms
 		}
 		protected override void OnHandleDestroyed(EventArgs e)
 		{
+			base.OnHandleDestroyed(e);
 			this.toolTip.StopTimer();
 			if (this.creditBanner != null)
 			{

@@ -325,6 +325,7 @@ namespace DravoTec.WinForms
 
         protected override void OnHandleDestroyed(EventArgs e)
         {
+            base.OnHandleDestroyed(e);
             mouseHandler.StopTimer();
         }
 
