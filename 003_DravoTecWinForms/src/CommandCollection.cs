@@ -258,8 +258,9 @@ namespace DravoTec.WinForms {
 				count = resourceCount;
 
 			firstId = startId;
-			// An endId of -1 makes the range run up to resourceCount.
-			lastId = endId != -1 ? endId : resourceCount;
+			// An endId of -1 makes the range end at the last resource command's ID; both ends are
+			// inclusive (see IsInRange).
+			lastId = endId != -1 ? endId : startId + resourceCount - 1;
 			reservedNext = reservedStart = reserveStart;
 			// The array is only created when none exists, so commands added before Init are kept.
 			if (commands == null)
@@ -453,7 +454,7 @@ namespace DravoTec.WinForms {
 							while (items.MoveNext ()) {
 								int subId = (int)items.Current;
 								int subIndex = Find (subId);
-								ICommand sub = commands [subIndex];
+								ICommand sub = this.LoadCommand (subIndex);
 								if ((sub.State & CommandStates.Pushed) != 0) {
 									previousIndex = subIndex;
 									previousId = subId;
@@ -970,7 +971,7 @@ namespace DravoTec.WinForms {
 		/// <param name="items">The target array.</param>
 		/// <param name="index">The start index.</param>
 		public void CopyTo (Command[] items, int index) {
-			commands.CopyTo (items, index);
+			Array.Copy (commands, 0, items, index, count);
 		}
 
 		/// <summary>
@@ -993,7 +994,7 @@ namespace DravoTec.WinForms {
 		#region ICollection Members
 
 		void ICollection.CopyTo (Array array, int index) {
-			commands.CopyTo (array, index);
+			Array.Copy (commands, 0, array, index, count);
 		}
 
 		bool ICollection.IsSynchronized {
