@@ -111,7 +111,7 @@ namespace DravoTec.WinForms
 				// When transposed, the index is read column-first: with breakHeight 3, row 1 and
 				// column 2 give position 5.
 				int position = transposed ? row * breakHeight + column : index;
-				int commandId = position <= count ? subCommands[position] : -1;
+				int commandId = position < count ? subCommands[position] : -1;
 
 				Command itemCommand;
 				int itemId;
