@@ -61,14 +61,15 @@ namespace DravoTec.WinForms
 		private void OnCommandSelected(object A_0, CommandsEventArgs A_1)
 		{
 			this.selectedId = A_1.nID;
+			this.dropped = false;
 			this.Refresh();
 			this.RaiseCommandChanged(EventArgs.Empty);
 		}
 
 		protected override void OnMouseDown(MouseEventArgs A_0)
 		{
-			// Every mouse down toggles the drop-down state, so a second click only resets it and
-			// opens nothing.
+			// Every mouse down toggles the drop-down state, so a second click while the menu is open
+			// only resets it and opens nothing.
 			this.dropped = !this.dropped;
 			if (!this.dropped)
 			{
