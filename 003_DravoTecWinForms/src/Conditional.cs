@@ -215,6 +215,7 @@ namespace DravoTec.WinForms
       : this()
     {
       mCondition = new Condition(from, to);
+      mCondition.owner = this;
       Color = color;
     }
 
