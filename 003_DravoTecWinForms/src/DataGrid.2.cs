@@ -116,9 +116,9 @@ namespace DravoTec.WinForms
                     }
                 }
 
-                // A bold cell may have changed the font and color, so reset both to the defaults
-                // before the next cell uses them.
-                if ( bold ) {
+                // A bold cell may have changed the font and color, and a dimmed cell the color, so
+                // reset both to the defaults before the next cell uses them.
+                if ( bold || dimmed ) {
                     this.textColor = Color.Empty;
                     this.font = this.defaultFont;
                 }
