@@ -885,10 +885,13 @@ namespace DravoTec.WinForms
 			if (!usesOriginalData)
 				return false;
 
-			// HitTestCell writes the selection directly, so a miss still leaves -1 or other values
-			// in selectedIndex.
+			// HitTestCell writes the selection directly, so a miss resets selectedIndex to -1
+			// here.
 			if (!this.HitTestCell(x, y, out rowScroll.selectedIndex, out columnScroll.selectedIndex))
+			{
+				rowScroll.selectedIndex = columnScroll.selectedIndex = -1;
 				return false;
+			}
 
 			return BeginEdit();
 		}
@@ -928,7 +931,7 @@ namespace DravoTec.WinForms
 
 		void IDockableBarMouse.OnMouseLeave()
 		{
-			if (this.activeScrollBar == null)
+			if (this.activeScrollBar != null)
 				return;
 
 			if (rowScroll.selectedIndex != -1)
