@@ -56,6 +56,7 @@ namespace DravoTec.WinForms.DataProviders {
 				if (cp != -1)
 					this.points = cp;
 			}
+			xrange.SetPoints(this.points);
 			position = -1;
 		}
 		#endregion
@@ -230,6 +231,7 @@ namespace DravoTec.WinForms.DataProviders {
 			}
 			set {
 				points = value;
+				xrange.SetPoints(value);
 			}
 		}
 		
@@ -271,7 +273,7 @@ namespace DravoTec.WinForms.DataProviders {
 				else if (!FieldMapCollection.IsNullOrEmpty(_dataFields) && this.HasNames) {
 					seriesProps[seriesIndex]	= new RandomDescriptor(string.Format(CultureInfo.CurrentCulture, "{0}{1}", CrossTabField, seriesIndex), typeof(double), seriesIndex);
 				}
-				else if (seriesIndex == 0 && (this.dataStyle & RandomDataStyles.Labels) != 0) {
+				else if (seriesIndex == ((this.dataStyle & RandomDataStyles.XValues) != 0 ? 1 : 0) && (this.dataStyle & RandomDataStyles.Labels) != 0) {
 					seriesProps[seriesIndex]	= new RandomDescriptor("Label", typeof(string), seriesIndex);
 				}
 				else {
@@ -427,7 +429,7 @@ namespace DravoTec.WinForms.DataProviders {
 						if (!fromValues)
 							pointValues[pointIndex - 1] = maximumValue - range / 100;
 						// Sorting makes x values ascend with the point index no matter how the
-						// walk moved; index must stay below the point count given to Configure.
+						// walk moved; index must stay below the configured point count.
 						Array.Sort<double>(pointValues);
 					}
 					return pointValues[index];
@@ -465,6 +467,12 @@ namespace DravoTec.WinForms.DataProviders {
 					newY -= decr; 
 				}
 				return newY;
+			}
+			public void SetPoints(int points) {
+				if (points != this.pointIndex) {
+					this.pointIndex = points;
+					this.pointValues = null;
+				}
 			}
 			public double GetMinimum() { return minimumValue; }
 			public double GetMaximum() { return maximumValue; }
