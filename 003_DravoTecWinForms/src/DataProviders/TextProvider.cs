@@ -221,7 +221,7 @@ namespace DravoTec.WinForms.DataProviders
                // This line is both type-sniffed and kept in 'line', so MoveNext later returns it
                // as the first row rather than skipping it.
                line = reader.ReadLine();
-               len = line.Length;
+               len = (line == null) ? 0 : line.Length;
                pos = 0;
                index = 0;
                if(legend)
@@ -232,7 +232,7 @@ namespace DravoTec.WinForms.DataProviders
 
                // Any column the data line lacks keeps its value from the previous cell, because
                // 'value' is not reset once the line ends.
-               while(index<valuesCount)
+               while(line != null && index<valuesCount)
                {
                   date = ParseLine(line, len, ref pos, true);
                   ColumnDescriptor d = (ColumnDescriptor)props[index];
