@@ -224,10 +224,16 @@ namespace DravoTec.WinForms
 			chart.BeginUpdate();
 
 			state |= SettingsState.Updating;
-			BindData();
-			state &= ~SettingsState.Updating;
+			try
+			{
+				BindData();
+			}
+			finally
+			{
+				state &= ~SettingsState.Updating;
 
-			chart.EndUpdate();
+				chart.EndUpdate();
+			}
 		}
 
 		private void BindData()
