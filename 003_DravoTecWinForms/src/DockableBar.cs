@@ -1297,7 +1297,7 @@ namespace DravoTec.WinForms
                 if (horizontal)
                 {
                     r.Height -= gap;
-                    if (!external || (this.dock == DockArea.Top))
+                    if (!external || (this.dock == DockArea.Bottom))
                     {
                         r.Y += offset;
                     }
@@ -1305,7 +1305,7 @@ namespace DravoTec.WinForms
                 else if (vertical)
                 {
                     r.Width -= gap;
-                    if (!external || (this.dock == DockArea.Left))
+                    if (!external || (this.dock == DockArea.Right))
                     {
                         r.X += offset;
                     }
