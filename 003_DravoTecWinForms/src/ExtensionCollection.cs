@@ -135,7 +135,7 @@ namespace DravoTec.WinForms
 		private void UnregisterGalleryType(object obj)
 		{
 			IGalleryType galleryType = obj as IGalleryType;
-			if (galleryType != null)
+			if (galleryType != null && galleryTypes != null)
 			{
 				int index;
 				int gallery = GetGalleryTypeIndex(galleryType, out index);
@@ -256,6 +256,26 @@ namespace DravoTec.WinForms
 						if (obj != existing)
 						{
 							mainList[i] = obj;
+							if (extensionX != null)
+							{
+								for (int k = 1; k < typeLists.Length; k++)
+								{
+									if (typeLists[k] != null)
+									{
+										int pos = typeLists[k].IndexOf(existing);
+										if (pos >= 0)
+										{
+											typeLists[k][pos] = obj;
+										}
+									}
+								}
+								((IExtensionX) existing).Attach(null);
+								if (container != null)
+								{
+									extensionX.Attach(container);
+									MarkExtension(extensionX);
+								}
+							}
 						}
 						if (galleryTypes == null)
 						{
@@ -490,7 +510,7 @@ namespace DravoTec.WinForms
 		private static bool RestoreLinesGallery(object obj, Chart chart)
 		{
 			IGalleryTypeEx galleryTypeEx = obj as IGalleryTypeEx;
-			if (galleryTypeEx == null)
+			if (galleryTypeEx == null || chart == null)
 			{
 				return false;
 			}
