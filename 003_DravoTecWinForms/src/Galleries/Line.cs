@@ -105,7 +105,7 @@ namespace DravoTec.WinForms.Galleries
 				if (prevX != x && (pm.m_clippedFlagsLast & Outside.Vertical) == 0)
 					PaintSurface(pm, x, prevY, prevX, prevY);
 
-				if (prevY != y && (pm.m_clippedFlags & Outside.Left) == 0)
+				if (prevY != y && (pm.m_clippedFlags & Outside.Right) == 0)
 					PaintSurface(pm, x, y, x, prevY);
 			}
 			else
