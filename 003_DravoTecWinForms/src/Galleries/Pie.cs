@@ -856,7 +856,7 @@ namespace DravoTec.WinForms.Galleries {
 
 					// For a 3D pie, clicks in the lower half may land on the slice's side wall,
 					// which is bias pixels deep.
-					if ( is3D && ( ang >= Math.PI ) ) {
+					if ( is3D && ( ang >= 180 ) ) {
 						pmb.m_currentPoint = ix;
 						return Y + ( py - cy ) <= bias;
 					}
