@@ -160,9 +160,9 @@ namespace DravoTec.WinForms.Galleries
                 {
                     if (this.m_bDistribute)
                     {
-                        // In height mode each slice's size is its own share of the total height
-                        // rather than a running area.
-                        size = (int)((Math.Abs(pmb.m_dValue) / pmb.m_dTotalSeries) * height);
+                        // In height mode a slice's edge is placed at the running share of the total
+                        // height rather than of the area.
+                        size = (int)((pmb.m_dAcumMax / pmb.m_dTotalSeries) * height);
                     }
                     else
                     {
