@@ -150,7 +150,7 @@ namespace DravoTec.WinForms.Galleries {
 			backZ = A_0.m_p3DMarker.z + ChartHelpers.a(A_0.m_zDist, A_0.m_currentSeries, A_0.m_scaleInfo.m_seriesCount );
 			// The front edge sits one series depth (plus a pixel of overlap) in front of the back
 			// edge, so adjacent strips touch without gaps.
-			frontZ = backZ - dir * ( A_0.m_zDist+A_0.m_zDist/A_0.m_scaleInfo.m_seriesCount + 1 );
+			frontZ = backZ - dir * ( A_0.m_zDist/A_0.m_scaleInfo.m_seriesCount + 1 );
 			P3marker[0].x = A_2;
 			P3marker[0].y = A_4;
 			P3marker[0].z = backZ;
