@@ -42,11 +42,11 @@ namespace DravoTec.WinForms
 		{
 			x=x-centerX;
 			y=y-centerY;
-			// On an axis the slope would divide by zero. This returns the larger radius without
-			// subtracting the point's distance.
+			// On an axis the slope would divide by zero. This returns the radius along that axis
+			// minus the point's distance.
 			if(x==0 || y==0)
 			{
-				return Math.Max(radiusX, radiusY);
+				return (x==0) ? (double)(radiusY-Math.Abs(y)) : (double)(radiusX-Math.Abs(x));
 			}
 			// Atan instead of Atan2 is enough here because the formula uses only sin² and cos²,
 			// which are the same in opposite quadrants.
