@@ -237,7 +237,7 @@ namespace DravoTec.WinForms {
     private void SyncGalleryState() {
       baseAttributes.galleryType = GalleryType;
       baseAttributes.galleryTypeEx = GalleryTypeEx;
-      baseAttributes.galleryIndex = (int)this.Gallery;
+      baseAttributes.galleryIndex = GalleryIndex;
       baseAttributes.typeProp = TypeProp;
     }
 
