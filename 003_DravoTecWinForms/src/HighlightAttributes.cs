@@ -71,7 +71,9 @@ namespace DravoTec.WinForms
             // Only bits in SavedMask are written. When reading, the loaded value replaces the
             // whole flag set, so runtime bits such as Ignored, Hovered, Pending and UrlFlag come
             // back cleared.
-            m_flags = (HighlightFlags)__PersistBase.Serialize("Flags", (Enum)(m_flags & HighlightFlags.SavedMask), (Enum)HighlightFlags.DefaultFlags);
+            HighlightFlags flags = (HighlightFlags)__PersistBase.Serialize("Flags", (Enum)(m_flags & HighlightFlags.SavedMask), (Enum)HighlightFlags.DefaultFlags);
+            if (!__Writing)
+                m_flags = flags;
             m_speed = (HighlightSpeed)__PersistBase.Serialize("Speed", (Enum)m_speed, (Enum)HighlightSpeed.Normal);
             m_pointAttributes = (PointAttributes)__PersistBase.Serialize("PointAttributes", (object)m_pointAttributes, null, ObjFlags.None);
         }
