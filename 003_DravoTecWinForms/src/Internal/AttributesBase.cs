@@ -430,8 +430,9 @@ public sealed class AttributesBase
 			line.endCap = (LineCap)thisValue;
 			break;
 		case AttributeCode.Pattern:
-			// Pattern arrives as a boxed short and is widened to HatchStyle, so -1 can round-trip.
-			pattern = (HatchStyle)(short)thisValue;
+			// Pattern arrives as a boxed short, which is widened to HatchStyle so -1 can round-trip,
+			// or as the boxed HatchStyle that GetAttribute returns.
+			pattern = thisValue is HatchStyle hatchStyle ? hatchStyle : (HatchStyle)(short)thisValue;
 			break;
 		// Tag and DelayedMultiMask store nothing here, but still mark their flag in multiMaskSet
 		// below.
