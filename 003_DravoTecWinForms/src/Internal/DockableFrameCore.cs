@@ -493,7 +493,7 @@ namespace DravoTec.WinForms.Internal
 					persist.Serialize("_Pos", ref pos, (short)0);
 					if (pos == 0)
 						break;
-					IDockableBar bar = (IDockableBar)persist.Serialize("_DockableBar", null, null, ObjFlags.Create | ObjFlags.Interface);
+					IDockableBar bar = (IDockableBar)persist.Serialize("_Contents", null, null, ObjFlags.Create | ObjFlags.Interface);
 					Add(bar, false);
 				}
 			}
