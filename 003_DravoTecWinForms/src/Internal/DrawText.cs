@@ -129,6 +129,7 @@ namespace DravoTec.WinForms.Internal
 				FromPoint( pt, cachedResult.TotalSize, out r );
 				// Fragments are laid out by hand, so each one must be drawn near-aligned inside
 				// its own width.
+				StringAlignment oldAlignment = format.Alignment;
 				format.Alignment = StringAlignment.Near;
 				foreach ( RichTextLayout.TextFragment textFragment in cachedResult )
 				{
@@ -137,6 +138,7 @@ namespace DravoTec.WinForms.Internal
 						r, format, rotate, pt );
 					r.X += textFragment.width;
 				}
+				format.Alignment = oldAlignment;
 
 				cachedResult.ReleaseFragments();
 				cachedResult = null;
@@ -166,7 +168,7 @@ namespace DravoTec.WinForms.Internal
 				rClip = r;
 				rClip.Width = cachedResult.TotalSize.Width;
 
-				// Alignment is switched to Near below and is not restored after drawing.
+				// Alignment is switched to Near below and restored after drawing.
 				StringAlignment oldAlignment = format.Alignment;
 
 				switch ( oldAlignment )
@@ -198,6 +200,7 @@ namespace DravoTec.WinForms.Internal
 							rClip, format, rotate, center );
 					rClip.X += textFragment.width;
 				}
+				format.Alignment = oldAlignment;
 
 				cachedResult.ReleaseFragments();
 				cachedResult = null;
@@ -216,12 +219,11 @@ namespace DravoTec.WinForms.Internal
 				gx.DrawStringAngle( text, font, brush, r, format, rotate );
 		}
 		/// <summary>
-		/// The layout is rebuilt only when the text changes. A change of font or brush with the
-		/// same text reuses the old layout.
+		/// The layout is rebuilt when the text, font or brush changes.
 		/// </summary>
 		void PrepareCachedResult( string text, Font font, IGraphicsEx gx )
 		{
-			if ( cachedResult == null || cachedResult.GetSourceText() != text )
+			if ( cachedResult == null || !cachedResult.Matches( text, font, brush ) )
 			{
 				if ( cachedResult != null )
 					cachedResult.ReleaseFragments();
@@ -410,9 +412,11 @@ namespace DravoTec.WinForms.Internal
 			Size textSize;
 			readonly string initialText;
 			readonly Font initialFont;
+			readonly Brush initialBrush;
 
 			public RichTextLayout( string text, Brush brush, Font font, IGraphicsEx gx )
 			{
+				initialBrush = brush;
 				// The text is wrapped in a root element so that several top-level text runs and
 				// tags parse as one document.
 				XmlTextReader xtr = new XmlTextReader( new StringReader( "<a>" + text + "</a>" ) );
@@ -532,6 +536,9 @@ namespace DravoTec.WinForms.Internal
 				sf.SetMeasurableCharacterRanges( cr );
 				regions = gx.MeasureCharacterRanges( text, font, bounds, sf );
 				bounds = regions[ 0 ].GetBounds( gx );
+				foreach ( Region rg in regions )
+					rg.Dispose();
+				sf.Dispose();
 				Size result = new Size( (int) ( bounds.Right + 1f ), (int) ( bounds.Bottom + 1f ));
 				return result;
 			}
@@ -547,8 +554,14 @@ namespace DravoTec.WinForms.Internal
 				{
 					if ( tf.font != initialFont)
 						tf.font.Dispose();
+					if ( tf.brush != initialBrush )
+						tf.brush.Dispose();
 				}
 				textFragments = null;
+			}
+			public bool Matches( string text, Font font, Brush brush )
+			{
+				return initialText == text && initialFont == font && initialBrush == brush;
 			}
 			public Size TotalSize
 			{
