@@ -709,8 +709,8 @@ namespace DravoTec.WinForms.Internal.UI
 				{
 					return false;
 				}
+				chart.RaiseChangedByUser();
 			}
-			chart.RaiseChangedByUser();
 			return true;
 		}
 		/// <summary>
@@ -721,6 +721,7 @@ namespace DravoTec.WinForms.Internal.UI
 		{
 			if (ApplyChanges())
 			{
+				DialogResult = DialogResult.OK;
 				Close();
 			}
 		}
