@@ -460,8 +460,8 @@ namespace DravoTec.WinForms.Internal.UI
 			// With a border effect active, the preview pen's color comes from the effect, not
 			// borderColor. The color picker is disabled because its choice would not show.
 			this.borderColorSelector.Enabled = borderVisible && !linesOnly && this.borderEffect == BorderEffect.None;
-			this.borderWeightCombo.Enabled = borderVisible;
-			this.borderStyleCombo.Enabled = borderVisible;
+			this.borderWeightCombo.Enabled = borderVisible || !((galleryProps & GalleryProp.NeedPen) == (GalleryProp)0);
+			this.borderStyleCombo.Enabled = borderVisible || !((galleryProps & GalleryProp.NeedPen) == (GalleryProp)0);
 		}
 
 		private void DrawItemBackground(object sender, DrawItemEventArgs e)
