@@ -248,7 +248,7 @@ namespace DravoTec.WinForms
                     {
                         // In horizontal mode the border lies to the left of the current pane and
                         // the point must be within its vertical span.
-                        if (rc.X < x && y > rc.Y && y < rc.Bottom)
+                        if (rc.X > x && y > rc.Y && y < rc.Bottom)
                             return new PaneBoundaryTrack(previous, pane, horizontal);
                     }
                     else
