@@ -61,8 +61,8 @@ namespace DravoTec.WinForms {
 				m_Namespace += ".";
 				m_Assembly = t.Assembly;
 				m_CreationAssembly = m_Assembly;
-				m_AssemblyStack = new Stack();
 			}
+			m_AssemblyStack = new Stack();
 			m_Flags = PersFlags.Reading | PersFlags.OldFormat;
 			m_ElementStack = new Stack();
 			m_References = new ArrayList();
@@ -235,7 +235,7 @@ namespace DravoTec.WinForms {
 
 		bool IPersistBase.Serialize(string name, ref Image value) {
 			string s = null;
-			if (Serialize(name, ref s))
+			if (Serialize(name, ref s) && s != null)
 			{
 				if (value != null)
 				{
