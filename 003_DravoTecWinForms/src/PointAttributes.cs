@@ -210,7 +210,7 @@ namespace DravoTec.WinForms
 					if (pattern < 0)
 						o = (short)(index % AttributeSlotCount);
 					else
-						o = pattern;
+						o = (short)(int)pattern;
 					break;
 				case AttributeCode.MarkerFont:
 					o = FallBackAttributes.markerFont;
