@@ -14,7 +14,8 @@ namespace DravoTec.WinForms{public class PointLabelOrganizer:IRequiresAmbient,IP
 {PointLabel label;label=new PointLabel(drawText,text,anchor,offset,font,background,border);labels.Add(label);if(this.autoArrange&&arranged!=null&&this.labelIndex<arranged.Count&&label.Equals(arranged[labelIndex]))
 {((PointLabel)arranged[labelIndex]).CopyStyleFrom(label);}else
 {this.ClearCache();}this.labelIndex++;}internal void Draw(IGraphicsEx graphics,bool byLineDirection)
-{ArrayList list;this.MeasureAll(graphics);if(arranged==null&&this.autoArrange)
+{ArrayList list;this.MeasureAll(graphics);if(arranged!=null&&this.labelIndex<arranged.Count)
+{this.ClearCache();}if(arranged==null&&this.autoArrange)
 {this.Arrange(byLineDirection,false,false);}list=arranged;if(list==null)
 {list=labels;}StringFormat format;format=new StringFormat();format.FormatFlags|=StringFormatFlags.NoWrap|StringFormatFlags.NoClip;format.Trimming=StringTrimming.None;foreach(PointLabel label in list)
 {if(label.IsActive())
