@@ -488,7 +488,7 @@ namespace DravoTec.WinForms
             if (borderType == BorderEffect.Shadow)
                 DrawShadowBand(g, left, top, width, height, (flags & Flag3D.Horizontal) != 0);
 
-            if (pen.Color == Color.Transparent)
+            if (pen != null && pen.Color == Color.Transparent)
                 return;
 
             if (borderType == BorderEffect.Raised)
@@ -1558,9 +1558,9 @@ namespace DravoTec.WinForms
             if (topOffset == 0)
             {
                 count = ComputePolygon(sides, cx, p1.y, cz, radiusX, radiusZ, basePoints, out angleStep, p1.x);
-                for (int i = 0; i < sides; i++)
+                for (int i = 0; i < count; i++)
                     topPoints[i] = basePoints[i];
-                for (int i = 0; i < sides; i++)
+                for (int i = 0; i < count; i++)
                     topPoints[i].y = p0.y;
             }
             else
