@@ -145,7 +145,7 @@ namespace DravoTec.WinForms
 			if ( ( flags & ToolBarFlags.Dirty ) != 0 )
 			{
 				items = (ToolBarItem[])persist.Serialize( "Items", items, null, ObjFlags.CallAddOnNewItem );
-				if ( !save )
+				if ( !save && items != null )
 				{
 					// Loaded items carry no back-reference, so each one is pointed at this bar.
 					foreach ( ToolBarItem item in items )
@@ -436,7 +436,7 @@ namespace DravoTec.WinForms
 			paintArgs.painterBack = this;
 			// Both SolidBrush objects are new on every call. The caller has to dispose them
 			// through paintArgs.
-			paintArgs.brushBack = new SolidBrush( Color.Red );
+			paintArgs.brushBack = new SolidBrush( backColor );
 			paintArgs.penSeparatorDark = null;
 			paintArgs.penSeparatorLight = null;
 			paintArgs.fontText = Font;
