@@ -101,11 +101,11 @@ public sealed class ToolBarItem : IPersistable
 		{
 			if (this.toolBar != value)
 			{
-				// Re-running the CommandId setter with the stored value resolves it against the
-				// new toolbar's commands, so an id set before attachment takes effect here.
+				// Re-running the CommandId setter with the command's ID (or the stored value) resolves it
+				// against the new toolbar's commands, so an id set before attachment takes effect here.
 				this.toolBar = value;
 				// refresh the command index
-				CommandId = commandIndex;
+				CommandId = (this.command != null) ? this.command.ID : commandIndex;
 			}
 		}
 	}
