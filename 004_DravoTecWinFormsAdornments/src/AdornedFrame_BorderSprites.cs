@@ -134,8 +134,8 @@ namespace DravoTec.WinForms.Adornments
 			int dx = 0;
 			int dy = 0;
 
-			// Copies whole source tiles until the destination is covered along one axis; a last
-			// tile may run past the edge and throw from SetPixel.
+			// Copies whole source tiles until the destination is covered along one axis; the
+			// destination must hold a whole number of tiles, or the last one throws from SetPixel.
 			do
 			{
 				for (int sx = 0; sx < width; ++sx)
@@ -166,11 +166,11 @@ namespace DravoTec.WinForms.Adornments
 
 			if (tileboxes)
 			{
-				// Vertical strips are rounded up past 200 to a whole number of tiles: with a tile
+				// Strips are rounded up past 200 to a whole number of tiles: with a tile
 				// height of 30, 200 + 30 - 20 = 210, seven tiles.
 				int num1 = 200;
 				if ((ft & BorderPart.h) != 0)
-					sImg.Width = 200;
+					sImg.Width = num1 + iTile.Width - num1 % iTile.Width;
 				else if ((ft & BorderPart.d) != 0)
 					sImg.Height = num1 + iTile.Height - num1 % iTile.Height;
 				else
