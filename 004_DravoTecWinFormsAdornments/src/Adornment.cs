@@ -61,7 +61,7 @@ namespace DravoTec.WinForms.Adornments
         }
 
         /// <summary>
-        /// Null or empty gives Transparent. "r,g,b" gives alpha 0 and "a,r,g,b" gives alpha first,
+        /// Null or empty gives Transparent. "r,g,b" gives alpha 255 and "a,r,g,b" gives alpha first,
         /// so "255,10,20,30" is opaque. Any other part count gives Color.Empty. A non-numeric part
         /// makes int.Parse throw, and a value outside 0..255 makes FromArgb throw.
         /// </summary>
@@ -77,7 +77,7 @@ namespace DravoTec.WinForms.Adornments
                 if (a.Length == 3)
                 {
                     pos = 0;
-                    alpha = 0;
+                    alpha = 255;
                 }
                 else if (a.Length == 4)
                 {
