@@ -151,9 +151,9 @@ namespace DravoTec.WinForms.Internal
 				if ((wEdge & BorderCoreType.Inner) != 0)
 					DrawInnerEdge(gx, ref rDest, wEdge, wFlags, clr, clrLight, clrDark, clrInnerLight, clrInnerDark);
 			}
-			// The remaining interior is filled with the base color. Unlike the edge drawers, this
-			// step calls gx without a null check.
-			if ((wFlags & BorderCoreFlag.Middle) != 0)
+			// The remaining interior is filled with the base color. Like the edge drawers, this
+			// step skips drawing when gx is null.
+			if (gx != null && (wFlags & BorderCoreFlag.Middle) != 0)
 			{
 				Brush brush = new SolidBrush(clr);
 				gx.FillRectangle(brush, rDest);
