@@ -355,7 +355,7 @@ namespace DravoTec.WinForms.Adornments
             set {
                 m_internalOpposite = value;
                 if (m_host != null) {
-                    m_host.OnAdornmentDirty(false, false);
+                    m_host.OnAdornmentDirty(true, true);
                 }
             }
         }
