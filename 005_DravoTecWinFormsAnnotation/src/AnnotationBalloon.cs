@@ -377,6 +377,7 @@ namespace DravoTec.WinForms.Annotation
 					}
 				}
 			}
+			BuildAttachmentInfo();
 		}
 
 
