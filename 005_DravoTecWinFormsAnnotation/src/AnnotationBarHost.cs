@@ -420,7 +420,7 @@ namespace DravoTec.WinForms.Annotation
         {
             // Checked reflects the state before the click, so a checked Lock means unlocking; Kind
             // 2 and 3 are the two Enable values written to the selection.
-            Kind enable = cc[(int)AnnCommandID.Lock].Checked ? (Kind)2 : (Kind)3;
+            Kind enable = cc[(int)AnnCommandID.Lock].Checked ? (Kind)3 : (Kind)2;
             a.List.Selection.SetAttribute(StdAttr.Enable, 0, enable);
             UpdateCommandStates();
         }
