@@ -267,12 +267,13 @@ namespace DravoTec.WinForms.Annotation
             {
                 rectangle3 = item.Rectangle;
                 // Each edge is mapped proportionally: old X 0, width 100, new X 50, width 200,
-                // member Left 10 becomes 70. Width and Height hold the mapped right and bottom
-                // edges, not sizes. An old width or height of zero makes these divisions throw.
-                rectangle3.X = ((size1.Width * (rectangle3.Left - point2.X)) / size2.Width) + point1.X;
-                rectangle3.Width = ((size1.Width * (rectangle3.Right - point2.X)) / size2.Width) + point1.X;
-                rectangle3.Y = ((size1.Height * (rectangle3.Top - point2.Y)) / size2.Height) + point1.Y;
-                rectangle3.Height = ((size1.Height * (rectangle3.Bottom - point2.Y)) / size2.Height) + point1.Y;
+                // member Left 10 becomes 70. All four edges are mapped from the member's original
+                // rectangle. An old width or height of zero makes these divisions throw.
+                rectangle3 = Rectangle.FromLTRB(
+                    ((size1.Width * (rectangle3.Left - point2.X)) / size2.Width) + point1.X,
+                    ((size1.Height * (rectangle3.Top - point2.Y)) / size2.Height) + point1.Y,
+                    ((size1.Width * (rectangle3.Right - point2.X)) / size2.Width) + point1.X,
+                    ((size1.Height * (rectangle3.Bottom - point2.Y)) / size2.Height) + point1.Y);
                 item.SetBounds(rectangle3, h5);
             }
         }
