@@ -481,6 +481,10 @@ namespace DravoTec.WinForms.Annotation
 			int y1=0,y2=0;
 			
 			Rectangle rectangle = bounds;
+			if (ContainerHost == null)
+			{
+				return rectangle;
+			}
 
 			switch(AttachState)
 			{
