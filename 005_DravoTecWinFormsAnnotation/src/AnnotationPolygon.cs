@@ -202,19 +202,20 @@ namespace DravoTec.WinForms.Annotation
             if (axis < 0)
             {
                 Rectangle r = BaseBounds;
-                // With no axis, the polygon mirrors about half the width or height. The mirrored
-                // coordinate is 2*zero minus the old one.
-                zero.X = r.Width/2;
-                zero.Y = r.Height/2;
+                // With no axis, the polygon mirrors about the centre of its bounds. Like the axis
+                // a group passes, zero holds twice the centre, and the mirrored coordinate is zero
+                // minus the old one.
+                zero.X = r.Left+r.Right;
+                zero.Y = r.Top+r.Bottom;
             }
             else
                 zero.X = zero.Y = axis;
             for (int i = 0; i < numVertex; ++i)
             {
                 if (vertical)
-                    vertices[i].Y = zero.Y - (vertices[i].Y-zero.Y);
+                    vertices[i].Y = zero.Y - vertices[i].Y;
                 else
-                    vertices[i].X = zero.X - (vertices[i].X-zero.X);
+                    vertices[i].X = zero.X - vertices[i].X;
             }
         }
 
