@@ -19,6 +19,7 @@ namespace DravoTec.WinForms.Annotation
         internal StringAlignment LineAlignValue;
         internal bool SizePending;
         private DrawTextStyles _styles;
+        private bool _fontScaled;
 
         public AnnotationText()
         {
@@ -334,6 +335,7 @@ namespace DravoTec.WinForms.Annotation
                     // undone.
                     this.PreviousFont = this.ActiveFont;
                     this.ActiveFont = newFont;
+                    this._fontScaled = true;
                 }
             }
             return resized;
@@ -342,13 +344,14 @@ namespace DravoTec.WinForms.Annotation
         internal override void RestoreBounds()
         {
             base.RestoreBounds();
-            if (this.PreviousFont != null)
+            if (this._fontScaled)
             {
                 // The scaled font was created here, so it is disposed when it is replaced by the
                 // saved one.
                 this.ActiveFont.Dispose();
                 this.ActiveFont = this.PreviousFont;
                 this.PreviousFont = null;
+                this._fontScaled = false;
             }
         }
 
