@@ -27,9 +27,8 @@ namespace DravoTec.WinForms.Internal
 		// Remove designer-irrelevant properties
 		protected override void PreFilterProperties(IDictionary properties)
 		{
-			// This calls PreFilterAttributes, not PreFilterProperties, so the base property
-			// filtering is not applied here.
-			base.PreFilterAttributes(properties);
+			// Apply the base property filtering first.
+			base.PreFilterProperties(properties);
 			if (filterExtensionProperties)
 			{
 				PropertyDescriptor[] propArray;
@@ -73,7 +72,7 @@ namespace DravoTec.WinForms.Internal
 				// unlink ourselves then
 				Chart=null;
 				IComponentChangeService cs=(IComponentChangeService)GetService(typeof(IComponentChangeService));
-				if (cs!=null)
+				if (cs!=null && ce.Component==m_Component)
 					cs.ComponentRemoving-=new ComponentEventHandler(this.OnComponentRemoving);
 			}
 		}
