@@ -296,7 +296,7 @@ namespace DravoTec.WinForms.Statistical
 
 		private static double FDensity(double x, int v1, int v2, double beta)
 		{
-			return Math.Pow((double)v2 / ((double)v2 + x * (double)v1), 0.5 * (double)v2 - 1.0) * (Math.Pow(1.0 - (double)v2 / ((double)v2 + (double)v1 * x), 0.5 * (double)v1 - 1.0) / beta);
+			return Math.Pow((double)v2 / ((double)v2 + x * (double)v1), 0.5 * (double)v2 - 1.0) * (Math.Pow(1.0 - (double)v2 / ((double)v2 + (double)v1 * x), 0.5 * (double)v1 - 1.0) / beta) * ((double)v1 * (double)v2 / Math.Pow((double)v2 + (double)v1 * x, 2.0));
 		}
 
 		public static double CumulativeF(double f, int v1, int v2)
@@ -454,8 +454,14 @@ namespace DravoTec.WinForms.Statistical
 		private static double InverseF(double p, int v1, int v2, double beta)
 		{
 			Distributions.FRootFunction fRoot = new Distributions.FRootFunction(v1, v2, p, beta);
-			// The upper bracket end is (10 v1 / v2)^2, e.g. 25 for v1 = 2 and v2 = 4.
-			return Distributions.FindRoot(new Distributions.RootFunction(fRoot.Evaluate), 0.0, Math.Pow((double)v1 * 10.0 / (double)v2, 2.0), Distributions.Epsilon);
+			// The upper bracket end starts at (10 v1 / v2)^2, e.g. 25 for v1 = 2 and v2 = 4, and is
+			// doubled until the cumulative there reaches p.
+			double upper = Math.Pow((double)v1 * 10.0 / (double)v2, 2.0);
+			for (int i = 0; i < Distributions.MaxIterations && Distributions.FCumulative(upper, v1, v2, beta) < p; i++)
+			{
+				upper *= 2.0;
+			}
+			return Distributions.FindRoot(new Distributions.RootFunction(fRoot.Evaluate), 0.0, upper, Distributions.Epsilon);
 		}
 
 		public static double InverseCumulativeChiSquare(double p, int v)
