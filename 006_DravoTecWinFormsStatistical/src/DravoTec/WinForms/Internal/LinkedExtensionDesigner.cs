@@ -31,7 +31,7 @@ namespace DravoTec.WinForms.Internal
 	
 		protected override void PreFilterProperties(IDictionary properties)
 		{
-			base.PreFilterAttributes(properties);
+			base.PreFilterProperties(properties);
 			if (_enableProperties)
 			{
 				// These are captured before the dictionary may be cleared, so they can be put back
