@@ -263,7 +263,9 @@ namespace DravoTec.WinForms.Statistical
 	  element = pDataS[j];
 
 	  if ( element < minStep )
-	    continue;
+	  {
+	    j++;	continue;
+	  }
 	  if ( element > m_maxData )
 	    break;
 

@@ -410,6 +410,8 @@ namespace DravoTec.WinForms.Statistical
                 max = maxData;
             }
           }
+          else
+            ++i;
         }
 
         // Intervals that were not reached (because the data ran out or went past maxData) still
