@@ -325,7 +325,7 @@ background.Dispose();
 
                 if ((Control.ModifierKeys & Keys.Shift) != 0)
                 {
-                    g = index - valueX;
+                    g = Math.Max(index - valueX, f);
                     UpdateRightLimit();
                 }
             }
