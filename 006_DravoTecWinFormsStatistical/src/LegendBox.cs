@@ -418,7 +418,7 @@ namespace DravoTec.WinForms.Statistical
 		private void PopupScroller(IGraphicsEx gi, bool bPrinting)
 		{
 			// Placed at the right edge of the client area, inside the 8 pixels taken off rItems.
-			Rectangle rScroll = new Rectangle(rClient.Right - 3, 
+			Rectangle rScroll = new Rectangle(rClient.Right - 8, 
 				rClient.Top, 8, rClient.Height - 1);
 
 			scrollBar.Paint(
