@@ -174,9 +174,9 @@ namespace DravoTec.WinForms.Statistical
 		{
 			if(linesInternal != null)
 			{
-				// Relies on linesInternal having at least SeriesCount entries, which
-				// EnsureCustomGridLines keeps.
-				for(int i = 0; i < SeriesCount; i++)
+				// Styles every line the array currently holds; EnsureCustomGridLines restyles
+				// after a resize.
+				for(int i = 0; i < linesInternal.Length; i++)
 				{
 					CustomGridLine line = linesInternal[i];
 
