@@ -200,7 +200,8 @@ namespace DravoTec.WinForms.Statistical
 			// The curve is not drawn when the 3D view is rotated.
 			if (Statistics.Chart.View3D.Rotated)
 				return false;
-			if (yValues == null)
+			// A curve needs at least two points; an empty or one-point series draws nothing.
+			if (yValues == null || yValues.Length < 2)
 				return false;
 
 			int dataPoints = yValues.Length;
@@ -346,7 +347,6 @@ namespace DravoTec.WinForms.Statistical
 		/// Sets or gets whether the area below the curve gets filled; the default value is false.
 		/// </summary>
 		[NotifyParentProperty(true)]
-		[DefaultValue(true)]
 		public bool FillArea
 		{
 			get 
