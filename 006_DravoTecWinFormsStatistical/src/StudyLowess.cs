@@ -22,6 +22,7 @@ namespace DravoTec.WinForms.Statistical
 		double[][] PrivateCalculatedCurve;
 		double[][] PrivateWeights;
 		double[][] PrivateResiduals;
+		double[][] PrivateSortedX;
 		double AM;
 
 		/// <include file='Doc/Statistical.xml' path='Members[@name="StudyLowess"]/ctor/*'/>
@@ -55,6 +56,7 @@ namespace DravoTec.WinForms.Statistical
 			PrivateCalculatedCurve = new double[SeriesCount][];
 			PrivateWeights = new double[SeriesCount][];
 			PrivateResiduals = new double[SeriesCount][];
+			PrivateSortedX = new double[SeriesCount][];
 			for (int i = 0; i < SeriesCount; i++)
 			{
 				int n = Calculators[i].Data.Length;
@@ -66,6 +68,8 @@ namespace DravoTec.WinForms.Statistical
 				Calculators[i].DataX.CopyTo(x1, 0);
 				Calculators[i].Data.CopyTo(y1, 0);
 				Array.Sort(x1, y1);
+				// The curve comes out in ascending X order, so it is painted against these X values.
+				PrivateSortedX[i] = x1;
 				lowess(x1, y1, n, AM, 0, 0, PrivateCalculatedCurve[i], PrivateWeights[i], PrivateResiduals[i]);
 			}
 		}
@@ -74,7 +78,8 @@ namespace DravoTec.WinForms.Statistical
 		{
 			if (n < 2)
 			{
-				ys[0] = y[0];
+				if (n == 1)
+					ys[0] = y[0];
 				return false;
 			}
 			if (n > 100)
@@ -221,7 +226,7 @@ namespace DravoTec.WinForms.Statistical
 			CalculateCurveIfDirty();
 			for (int i = 0; i < SeriesCount; i++)
 			{
-				Paint(gx, r, printing, logX, logY, Calculators[i].DataX, PrivateCalculatedCurve[i]);
+				Paint(gx, r, printing, logX, logY, PrivateSortedX[i], PrivateCalculatedCurve[i]);
 			}
 			return false;
 		}
