@@ -125,6 +125,7 @@ namespace DravoTec.WinForms.Statistical
 			set
 			{
 				showConfidence = value;
+				Calculate();
 				Repaint();
 			}
 		}
