@@ -86,8 +86,8 @@ namespace DravoTec.WinForms.Statistical
 			int cn = 0, count = 0, totalSkipped = 0;
 			for (int seriesIndex = 0; seriesIndex < seriesCount; seriesIndex++)
 			{
-				if (calculators[count] == null)
-					calculators[count] = new Calculator(absoluteValues);
+				if (calculators[seriesIndex] == null)
+					calculators[seriesIndex] = new Calculator(absoluteValues);
 
 				if (ignoredSeries != null && cn < ignoredSeries.Length && ignoredSeries[cn] == seriesIndex)
 				{
@@ -121,7 +121,7 @@ namespace DravoTec.WinForms.Statistical
 		private void CalculateExtraParams()
 		{
 			double totalMeans, totalRange, totalSumOfSquares, subMean;
-			double totalWSumOfSquares = 0, totalN = 0;
+			double totalWSumOfSquares = 0, totalN = 0, grandMean = 0, grandN = 0;
 			double left, right, tempMean;
 			int N;
 
@@ -136,6 +136,8 @@ namespace DravoTec.WinForms.Statistical
 			for (int index = 0; index < seriesCount; index++)
 			{
 				totalMeans += calculators[index].Get(Analysis.Mean);
+				grandMean += calculators[index].Get(Analysis.N) * calculators[index].Get(Analysis.Mean);
+				grandN += calculators[index].Get(Analysis.N);
 				totalRange += calculators[index].Get(Analysis.Range);
 				double extremum = calculators[index].Get(Analysis.Min);
 				if (extremum < left)
@@ -148,6 +150,7 @@ namespace DravoTec.WinForms.Statistical
 			results[(int) AnalysisMulti.OverallMax] = right;
 
 			totalMeans /= seriesCount;
+			grandMean /= grandN;
 			totalRange /= seriesCount;
 			totalSumOfSquares = 0.0;
 			totalWSumOfSquares = 0.0;
@@ -164,7 +167,7 @@ namespace DravoTec.WinForms.Statistical
 				tempMean = calculators[index].Get(Analysis.Mean);
 				seriesValidCount += N;
 				totalWSumOfSquares += (N - 1) * calculators[index].Get(Analysis.Variance);
-				subMean = tempMean - totalMeans;
+				subMean = tempMean - grandMean;
 				totalSumOfSquares += N * subMean * subMean;
 			}
 
@@ -303,8 +306,8 @@ namespace DravoTec.WinForms.Statistical
 		/// recommended you utilize Anova test instead if you are comparing more
 		/// than two series. 
 		/// <b style="text-align=left;">FTest:</b>
-		/// Returns a value in the range of [0,1]. To accept the dataset is equal, the returned value must 
-		/// be greater or equal to 0.95. 
+		/// Returns a value in the range of [0,1]. A returned value greater or equal to 0.95 means the 
+		/// variances differ at the 0.95 level of confidence. 
 		/// 
 		/// <b style="text-align=left;">TTest:</b>
 		/// Returns the cumulative probability of the test statistic. When both series hold at least 30 values,
@@ -332,8 +335,8 @@ namespace DravoTec.WinForms.Statistical
 					// First checks variance equality at 0.95 and then picks the pooled or unpooled
 					// t-test.
 					if (PerformTest(TestMulti.FTestEqual, 0.95))
-						return PerformTest(TestMulti.TTestEqualVariances);
-					return PerformTest(TestMulti.TTestDifferentVariances);
+						return PerformTest(TestMulti.TTestDifferentVariances);
+					return PerformTest(TestMulti.TTestEqualVariances);
 				case TestMulti.TTestEqualVariances:
 					// When both samples hold at least 30 values, the normal approximation is used
 					// and mapped to [−1, 1] through 2Φ(z) − 1.

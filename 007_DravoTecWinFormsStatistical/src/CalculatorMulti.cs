@@ -60,8 +60,8 @@ namespace DravoTec.WinForms.Statistical{
 			// ignoredSeries[ignored] works only if IgnoredSeries is sorted ascending with no
 			// duplicates; an unsorted entry stops matching and every later entry is never skipped.
 			for(ignored = skipped = pos = order = 0; order < numSeries; order++){
-				if(calcs[pos] == null)
-					calcs[pos] = new Calculator(isXData);
+				if(calcs[order] == null)
+					calcs[order] = new Calculator(isXData);
 				if(ignoredSeries != null && ignored < ignoredSeries.Length && ignoredSeries[ignored] == order){
 					ignored++;
 					skipped++;
@@ -86,6 +86,7 @@ namespace DravoTec.WinForms.Statistical{
 			double	SSB, SSW, totalN, mean, dev, MSB, MSW;
 			double	n1, n2, var1, var2, nume, deno, a, b;
 			double	dmean, dvar, diff;
+			double	grand, grandN;
 
 			if(numSeries < 1)
 				return;
@@ -93,8 +94,12 @@ namespace DravoTec.WinForms.Statistical{
 			xrange = 0.0;	// mean range
 			xmin = double.PositiveInfinity;
 			xmax = double.NegativeInfinity;
+			grand = 0.0;
+			grandN = 0.0;
 			for(i = 0; i < numSeries; i++){
 				xmean += calcs[i].Get(Analysis.Mean);
+				grand += calcs[i].Get(Analysis.N) * calcs[i].Get(Analysis.Mean);
+				grandN += calcs[i].Get(Analysis.N);
 				xrange += calcs[i].Get(Analysis.Range);
 				value = calcs[i].Get(Analysis.Min);
 				if(value < xmin)
@@ -107,6 +112,7 @@ namespace DravoTec.WinForms.Statistical{
 			calculations[24] = xmax;
 			xmean /= (double)numSeries;
 			xrange /= (double)numSeries;
+			grand /= grandN;
 			SSB = 0.0;
 			SSW = 0.0;
 			totalN = 0.0;
@@ -123,10 +129,9 @@ namespace DravoTec.WinForms.Statistical{
 				// the sum of squared deviations. This holds only while Variance uses the n-1
 				// divisor.
 				SSW += (num - 1) * calcs[i].Get(Analysis.Variance);
-				// xmean is the unweighted mean of the series means, not the grand mean of all
-				// points. With groups of 2 and 4 points and means 1 and 4, xmean is 2.5 while the
-				// pooled mean is 3.
-				dev = mean - xmean;
+				// Deviations are taken from the grand mean of all points, which weights each
+				// series mean by its number of points.
+				dev = mean - grand;
 				SSB += num * dev * dev;
 			}
 			calculations[21] = xmean;
@@ -257,8 +262,8 @@ namespace DravoTec.WinForms.Statistical{
 					// The t-test first checks whether the variances can be treated as equal at a
 					// confidence of 0.95, and then picks the pooled or the Welch form of the test.
 					if(PerformTest(TestMulti.FTestEqual, 0.95))
-						return PerformTest(TestMulti.TTestEqualVariances);
-					return PerformTest(TestMulti.TTestDifferentVariances);
+						return PerformTest(TestMulti.TTestDifferentVariances);
+					return PerformTest(TestMulti.TTestEqualVariances);
 				case TestMulti.TTestEqualVariances:
 					// When both samples have at least 30 points, the normal approximation is used.
 					// 2Φ(z)-1 is the two-sided probability and is negative when z is negative.
