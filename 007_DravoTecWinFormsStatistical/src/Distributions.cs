@@ -107,7 +107,8 @@ namespace DravoTec.WinForms.Statistical
         static double FImpl( double x, int v1, int v2, double b )
         {
             return Math.Pow(v2/(v2 + x*v1), 0.5*v2 - 1) *
-                (Math.Pow(1.0 - v2/(v2 + v1 * x), 0.5*v1 - 1)/b);
+                (Math.Pow(1.0 - v2/(v2 + v1 * x), 0.5*v1 - 1)/b) *
+                (v1 * (double)v2) / ((v2 + v1 * x) * (v2 + v1 * x));
         }
 // CDF
         /// <summary>
@@ -315,9 +316,9 @@ namespace DravoTec.WinForms.Statistical
             // braketing function 
 
             FObjective f = new FObjective(v1, v2, 1.0 - p, b);
-            // The upper bound is the square of 10 * v1 / v2. For example, v1 = 2 and v2 = 4 give
-            // range 5 and a bound of 25. The division is in double because of the 10.0 factor.
-            double range = (v1 * 10.0 / v2);
+            // The upper bound is the square of 10 * max(v1, v2) / min(v1, v2). For example, v1 = 2
+            // and v2 = 4 give range 20 and a bound of 400. The division is in double because of the 10.0 factor.
+            double range = (Math.Max(v1, v2) * 10.0 / Math.Min(v1, v2));
 
 			// rootfinding
 			return FindRoot( f.Evaluate, 0.0,  range * range, 0.00000003);  
