@@ -196,12 +196,11 @@ namespace DravoTec.WinForms.Statistical
 					boxPlot = loadedBoxPlot;
 				}
 			}
-			// In a non-persistent load a missing entry sets the gallery field to null, not to a
-			// new instance, so the matching public property can return null afterwards and
-			// ApplyGalleryAttributes can hand null to the chart.
+			// In a non-persistent load a missing entry sets the gallery field to a new instance,
+			// so the matching public property never returns null afterwards.
 			if (resetMissing && !found)
 			{
-				boxPlot = null;
+				boxPlot = new BoxPlot ();
 			}
 
 			found = false;
@@ -215,7 +214,7 @@ namespace DravoTec.WinForms.Statistical
 			}
 			if (resetMissing && !found)
 			{
-				histogram = null;
+				histogram = new Histogram ();
 			}
 
 			found = false;
@@ -229,7 +228,7 @@ namespace DravoTec.WinForms.Statistical
 			}
 			if (resetMissing && !found)
 			{
-				frequencyPolygon = null;
+				frequencyPolygon = new FrequencyPolygon ();
 			}
 
 			found = false;
@@ -243,7 +242,7 @@ namespace DravoTec.WinForms.Statistical
 			}
 			if (resetMissing && !found)
 			{
-				ogive = null;
+				ogive = new Ogive ();
 			}
 
 			found = false;
@@ -257,7 +256,7 @@ namespace DravoTec.WinForms.Statistical
 			}
 			if (resetMissing && !found)
 			{
-				regression = null;
+				regression = new Regression ();
 			}
 
 			found = false;
@@ -271,7 +270,7 @@ namespace DravoTec.WinForms.Statistical
 			}
 			if (resetMissing && !found)
 			{
-				xChart = null;
+				xChart = new XChart ();
 			}
 
 			found = false;
@@ -285,7 +284,7 @@ namespace DravoTec.WinForms.Statistical
 			}
 			if (resetMissing && !found)
 			{
-				rChart = null;
+				rChart = new RChart ();
 			}
 
 			found = false;
@@ -299,7 +298,7 @@ namespace DravoTec.WinForms.Statistical
 			}
 			if (resetMissing && !found)
 			{
-				pChart = null;
+				pChart = new PChart ();
 			}
 
 			found = false;
@@ -313,7 +312,7 @@ namespace DravoTec.WinForms.Statistical
 			}
 			if (resetMissing && !found)
 			{
-				npChart = null;
+				npChart = new NPChart ();
 			}
 		}
 
