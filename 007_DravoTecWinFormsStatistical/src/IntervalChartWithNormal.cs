@@ -321,9 +321,10 @@ namespace DravoTec.WinForms.Statistical
             set
             {
                 m_limitLeft = m_propertyManager.Set<int>(value, 3);
-                // The setter reads Calculators[0], so setting a limit before any calculator exists
-                // will fail on the index; UpdateLimits guards this case instead.
-                m_percentageLeft = Distributions.CumulativeNormal(StatisticsSource.Calculators[0].CalculateZScore(MinData + m_limitLeft * IntervalSize));
+                // The setter reads Calculators[0], so before any calculator exists only the limit
+                // is stored, as in UpdateLimits.
+                if(StatisticsSource.Calculators.Count > 0)
+                    m_percentageLeft = Distributions.CumulativeNormal(StatisticsSource.Calculators[0].CalculateZScore(MinData + m_limitLeft * IntervalSize));
                 RepaintChart();
             }
         }
@@ -362,7 +363,8 @@ namespace DravoTec.WinForms.Statistical
                 // PercentageRight is the share of the fitted normal lying above the limit, 1 minus
                 // the cumulative normal at the limit's data value (MinData + limit *
                 // IntervalSize).
-                m_percentageRight = 1.0 - Distributions.CumulativeNormal(StatisticsSource.Calculators[0].CalculateZScore(MinData + m_limitRight * IntervalSize));
+                if(StatisticsSource.Calculators.Count > 0)
+                    m_percentageRight = 1.0 - Distributions.CumulativeNormal(StatisticsSource.Calculators[0].CalculateZScore(MinData + m_limitRight * IntervalSize));
                 RepaintChart();
             }
         }
@@ -691,10 +693,9 @@ namespace DravoTec.WinForms.Statistical
                             ( double )AxisX.Max
                              - MinData ) / IntervalSize );
 
-                        // Dragging the left line past the right one hands the drag over to the
-                        // right line and reruns the move, so the left limit never passes the right
-                        // limit during a drag.
-                        if ( testValue > m_limitRight )
+                        // Dragging the left line past the right one, while the limits are in order,
+                        // hands the drag over to the right line and reruns the move.
+                        if ( testValue > m_limitRight && m_limitLeft <= m_limitRight )
                         {
                             m_hitState = LimitHit.Left;
                             return ( ( IMouseX )this ).MouseMove ( e );
@@ -715,7 +716,7 @@ namespace DravoTec.WinForms.Statistical
                             // With Shift held the other line mirrors this one, measured from the
                             // axis end in interval units: with the axis max 20 intervals past
                             // MinData and the left limit at 3, the right limit becomes 17.
-                            LimitRight = maxValue - testValue;
+                            LimitRight = Math.Max(maxValue - testValue, testValue);
                             m_percentageRight = 1 - Distributions.CumulativeNormal ( StatisticsSource.Calculators[0].CalculateZScore ( MinData + m_limitRight * IntervalSize ) );
                         }
 
