@@ -619,7 +619,7 @@ namespace DravoTec.WinForms.Statistical
 
 		private void EnlargeScaleToStudy(double studyValue)
 		{
-			if (!m_axisY.AutoScale)
+			if (m_axisY==null || !m_axisY.AutoScale)
 				return;
 
 			bool tightScale=false;

@@ -332,7 +332,8 @@ namespace DravoTec.WinForms.Statistical
 
 		void FitAxisY(double studyValue)
 		{
-			m_axisY.FitNewValue(studyValue);
+			if ( m_axisY != null )
+				m_axisY.FitNewValue(studyValue);
 		}
 
 		/// <summary>Repaints the chart.</summary>
