@@ -213,7 +213,7 @@ namespace DravoTec.WinForms.Statistical
 		virtual protected void CalculateCurve()
 		{
 			// With no formula, arrCurves keeps its previous value, which is null if no curve has
-			// been computed yet. Paint then indexes it.
+			// been computed yet. Paint then draws nothing.
 			if(formula==null) {
 				return;
 			}
@@ -287,6 +287,8 @@ namespace DravoTec.WinForms.Statistical
 		protected override bool Paint(IGraphicsEx gx, System.Drawing.Rectangle r,	bool printing, int logX, int logY)
 		{
 			CalculateCurveIfDirty();
+			if (arrCurves==null)
+				return false;
 			if (!fPerSeries) 
 			{
 				Paint(gx,r,printing,logX,logY,
@@ -310,7 +312,8 @@ namespace DravoTec.WinForms.Statistical
 		{
 			if (Statistics.Chart.View3D.Rotated)
 				return false;
-			if (yValues==null)
+			// A curve needs at least two points; an empty or one-point series draws nothing.
+			if (yValues==null || yValues.Length<2)
 				return false;
 
 			Axis axis2draw;
