@@ -21,6 +21,7 @@ namespace DravoTec.WinForms.Statistical
 		private static readonly string[] PropertyNames;
 
 		private double[][] curves;
+		private double[][] curvesX;
 		private double[][] weights;
 		private double[][] residuals;
 		private double tension;
@@ -157,6 +158,7 @@ namespace DravoTec.WinForms.Statistical
 		public void ResetTension()
 		{
 			tension = propertyManager.Reset<double>(0, DefaultTension);
+			SetDirty();
 		}
 
 		private PropertyManager propertyManager = new PropertyManager(PropertyNames, new int[0]);
@@ -182,6 +184,7 @@ namespace DravoTec.WinForms.Statistical
 		protected override void CalculateCurve()
 		{
 			curves = new double[SeriesCount][];
+			curvesX = new double[SeriesCount][];
 			weights = new double[SeriesCount][];
 			residuals = new double[SeriesCount][];
 
@@ -200,10 +203,15 @@ namespace DravoTec.WinForms.Statistical
 
 				// Sorts Y together with X. The smoother relies on ascending X.
 				Array.Sort(sortedX, sortedY);
+				// The curve comes out in ascending X order, so it is painted against these X values.
+				curvesX[index] = sortedX;
 
 				// The weights array is reused as sort scratch space before it holds robustness
 				// weights, so it ends up in point order.
-				Calculate(sortedX, sortedY, n, tension, 0, 0.0, curves[index], weights[index], residuals[index]);
+				if (n > 0)
+				{
+					Calculate(sortedX, sortedY, n, tension, 0, 0.0, curves[index], weights[index], residuals[index]);
+				}
 			}
 		}
 
@@ -448,8 +456,8 @@ namespace DravoTec.WinForms.Statistical
 
 			for (int n = 0; n < SeriesCount; ++n)
 			{
-				// Draws each series' fitted values against its original, unsorted X data.
-				Paint(gx, r, printing, logX, logY, Calculators[n].DataX, curves[n]);
+				// Draws each series' fitted values against its X data in ascending order.
+				Paint(gx, r, printing, logX, logY, curvesX[n], curves[n]);
 			}
 
 			return false;
