@@ -198,6 +198,7 @@ namespace DravoTec.WinForms.Statistical
 				}
 				valueIndex = 0;
 			}
+			CalculateCurveIfDirty();
 			StringBuilder sb = new StringBuilder();
 			bool needSign = false;
 			for (int p = degree; p >= 0; p--)

@@ -132,6 +132,7 @@ public sealed class StudyPolynomialRegression : StudyFormula, IPropertyManagerCo
 	public void ResetDegree()
 	{
 		degree = propertyManager.Reset<int>(Constants.Zero, DefaultDegree);
+		SetDirty();
 	}
 	
 	// ================================================================
@@ -355,6 +356,8 @@ public sealed class StudyPolynomialRegression : StudyFormula, IPropertyManagerCo
 		{
 			return null;
 		}
+
+		CalculateCurveIfDirty();
 
 		// build string
 		double coefficient;
