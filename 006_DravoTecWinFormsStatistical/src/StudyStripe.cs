@@ -84,7 +84,7 @@ namespace DravoTec.WinForms.Statistical
 		private void UpdateColor()
 		{
 			if (sections != null)
-				for (int i = 0; i < SeriesCount; i++)
+				for (int i = 0; i < sections.Length; i++)
 					sections[i].BackColor = Color;
 		}
 

@@ -357,7 +357,7 @@ namespace DravoTec.WinForms.Statistical
             if (this.sections == null)
                 return;
 
-            for (Int32 i = 0;  i < SeriesCount;  ++i)
+            for (Int32 i = 0;  i < sections.Length;  ++i)
             {
                 AxisSection section = sections[i];
                 section.BackColor = this.Color;
@@ -406,7 +406,7 @@ namespace DravoTec.WinForms.Statistical
                 Collection<AxisSection> sections = GetAxis(section.Series.SeriesIndex).Sections;
 
                 // the section is already in the list
-                if (sections.IndexOf(section) > 0)
+                if (sections.IndexOf(section) >= 0)
                     continue;
 
                 Int32 index = -1;
