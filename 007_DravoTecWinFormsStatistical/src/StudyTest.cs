@@ -188,6 +188,7 @@ namespace DravoTec.WinForms.Statistical
 			set
 			{
 				showConfidence = propertyManager.Set<bool>(value, 1);
+				UpdateCalculators();
 				RepaintStudy();
 			}
 		}
