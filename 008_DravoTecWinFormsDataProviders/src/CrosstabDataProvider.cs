@@ -76,8 +76,8 @@ namespace DravoTec.WinForms.DataProviders
 
         private void UpdateDataProvider(object source, Chart chart)
         {
-            // A provider is detected only once. After the first detection, setting a different
-            // DataSource keeps the existing provider.
+            // A provider is detected only once per DataSource. Setting a different DataSource
+            // clears the existing provider so that it is detected again.
             if ((source != null) && (this.dataProvider == null))
             {
                 // The old handler is unhooked before the provider is replaced so that change
@@ -151,6 +151,7 @@ namespace DravoTec.WinForms.DataProviders
             bool rowFound = false;
             bool columnFound = false;
             bool valueFound = false;
+            this.hasFromValue = false;
             foreach (FieldMap current in this.fieldMap)
             {
                 if (current.Usage == FieldUsage.RowHeading)
@@ -167,8 +168,8 @@ namespace DravoTec.WinForms.DataProviders
                 }
                 else if (current.Usage == FieldUsage.FromValue)
                 {
-                    // hasFromValue is only ever set to true here, never cleared. A later map
-                    // without FromValue keeps the extra column.
+                    // hasFromValue is cleared before each validation, so a later map without
+                    // FromValue drops the extra column.
                     this.hasFromValue = true;
                 }
             }
@@ -532,9 +533,10 @@ namespace DravoTec.WinForms.DataProviders
                 this.labelText = null;
                 this.points = -1;
                 this.series = -1;
-                // A rewind clears the point keys but not seriesKeys or pointCounters. Those are
-                // cleared elsewhere or not at all.
+                // A rewind clears the point keys and pointCounters but not seriesKeys. That is
+                // cleared elsewhere.
                 this.pointKeys = new Hashtable();
+                this.pointCounters = new Hashtable();
                 this.seriesLoaded = false;
                 this.pointsLoaded = false;
             }
@@ -726,6 +728,11 @@ namespace DravoTec.WinForms.DataProviders
             }
             set
             {
+                if (value != this.dataSource)
+                {
+                    this.DetachDataChanged();
+                    this.dataProvider = null;
+                }
                 this.dataSource = value;
                 this.UpdateDataProvider(this.dataSource);
             }
