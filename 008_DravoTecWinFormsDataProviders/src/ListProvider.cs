@@ -254,6 +254,7 @@ namespace DravoTec.WinForms.DataProviders {
                 // -1 sits before the first row, as MoveNext requires.
                 this.position = -1;
                 this.indexed = false;
+                this.count = 0;
             }
         }
     }
