@@ -260,9 +260,9 @@ namespace DravoTec.WinForms.DataProviders {
                     descriptors = new PropertyDescriptor[iterator.Count];
                     // spec is: <COLUMN NAME="col1" TYPE="integer" DESCRIPTION="description">
                     foreach (XPathNavigator navCurCol in iterator) {
-                        name = navCurCol.GetAttribute("NAME", navCurCol.NamespaceURI);
-                        type = navCurCol.GetAttribute("TYPE", navCurCol.NamespaceURI);
-                        description = navCurCol.GetAttribute("DESCRIPTION", navCurCol.NamespaceURI);
+                        name = GetColumnAttribute(navCurCol, "NAME");
+                        type = GetColumnAttribute(navCurCol, "TYPE");
+                        description = GetColumnAttribute(navCurCol, "DESCRIPTION");
                         // Both NAME and TYPE are required; DESCRIPTION may be empty.
                         if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(type)) {
                             descriptors[index++] = new XmlValueDescriptor(name, this.ParseColumnType(type), description);
@@ -276,6 +276,14 @@ namespace DravoTec.WinForms.DataProviders {
             if ((descriptors == null) || (descriptors.Length == 0))
                 throw new Exception(DravoTec.WinForms.DataProviders.ResourceStrings.GetString("InvalidXmlFile"));
             return new PropertyDescriptorCollection(descriptors);
+        }
+
+        /// <summary>
+        /// Unprefixed attributes are in no namespace, so that is tried first, then the node's own.
+        /// </summary>
+        private static string GetColumnAttribute(XPathNavigator column, string name) {
+            string value = column.GetAttribute(name, String.Empty);
+            return (value.Length != 0) ? value : column.GetAttribute(name, column.NamespaceURI);
         }
 
         int IDataProvider.Position {

@@ -64,9 +64,12 @@ namespace DravoTec.WinForms.DataProviders {
 					return null;
 				}
 			} else {
-				// The attribute is looked up in the node's own namespace. A missing attribute
-				// reads as empty, so missing and empty both give null.
-				svalue = current.GetAttribute( name, current.NamespaceURI );
+				// The attribute is looked up in no namespace first, then in the node's own
+				// namespace. A missing attribute reads as empty, so missing and empty both give null.
+				svalue = current.GetAttribute( name, String.Empty );
+				if( string.IsNullOrEmpty( svalue ) ) {
+					svalue = current.GetAttribute( name, current.NamespaceURI );
+				}
 				if( string.IsNullOrEmpty( svalue ) ) {
 					return null;
 				}
