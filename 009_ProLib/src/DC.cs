@@ -967,9 +967,9 @@ namespace ProLib
         }
         
         /// <summary>
-        /// Counts usable events (m) and usable values (n), then drops rows where both are missing.
-        /// Returns true when there are more values than events. In that case the values beyond the
-        /// events stay uncorrected.
+        /// Drops rows where both the event and the value are missing; m and n count the events and
+        /// values kept. Returns true when there are more values than events. In that case the
+        /// values beyond the events stay uncorrected.
         /// </summary>
         public static bool _Clean_Time_Series_Data(
             double[]  Events,
@@ -984,7 +984,8 @@ namespace ProLib
             int nn = Values.Length, mm = Events.Length;
             double[] temp_Events = new double[mm];
             double[] temp_Values = new double[nn];
-            m = n = 0;
+            m = mm;
+            n = nn;
             for (i = 0; i < mm; i++)
             {
                 if (double.IsNaN(Events[i]) || double.IsInfinity(Events[i]) || Events[i] >= 1.0E+31)
@@ -993,20 +994,12 @@ namespace ProLib
                     // default 0, and this copy is used only to test which entries are missing.
                     temp_Events[i] = double.NaN;
                 }
-                else
-                {
-                    m++;
-                }
             }
             for (i = 0; i < nn; i++)
             {
                 if (double.IsNaN(Values[i]) || double.IsInfinity(Values[i]) || Values[i] >= 1.0E+31)
                 {
                     temp_Values[i] = double.NaN;
-                }
-                else
-                {
-                    n++;
                 }
             }
 
@@ -1040,16 +1033,16 @@ namespace ProLib
             ValueVec = new double[n];
             // Copies the rows that are not missing on both sides. An event is written only while
             // ii < m, because m can be smaller than n.
-            for (i = 0; i < n; i++ )
+            for (i = 0; i < nn && ii < n; i++ )
             {
-                if (!(double.IsNaN(temp_Events[i]) && double.IsNaN(temp_Values[i])))
+                if (!(i < mm && double.IsNaN(temp_Events[i]) && double.IsNaN(temp_Values[i])))
                 {
                     if(ii < m) EventVec[ii] = Events[i];
                     ValueVec[ii] = Values[i];
                     ii++;
                 }
             }
-            for (i = ii; i < m; i++)
+            for (i = nn; i < mm && ii < m; i++)
             {
                 EventVec[ii] = Events[i];
                 ii++;
@@ -1077,16 +1070,13 @@ namespace ProLib
             int nn = Values.Length, mm = Events.Length;
             double[] temp_Events = new double[mm];
             double[] temp_Values = new double[nn];
-            m = n = 0;
+            m = mm;
+            n = nn;
             for (i = 0; i < mm; i++)
             {
                 if (double.IsNaN(Events[i]) || double.IsInfinity(Events[i]) || Events[i] >= 1.0E+31)
                 {
                     temp_Events[i] = double.NaN;
-                }
-                else
-                {
-                    m++;
                 }
             }
             for (i = 0; i < nn; i++)
@@ -1094,10 +1084,6 @@ namespace ProLib
                 if (double.IsNaN(Values[i]) || double.IsInfinity(Values[i]) || Values[i] >= 1.0E+31)
                 {
                     temp_Values[i] = double.NaN;
-                }
-                else
-                {
-                    n++;
                 }
             }
 
@@ -1128,9 +1114,9 @@ namespace ProLib
             EventVec = new double[m];
             ValueVec = new double[n];
             GroupVec = new string[n];
-            for (i = 0; i < n; i++ )
+            for (i = 0; i < nn && ii < n; i++ )
             {
-                if (!(double.IsNaN(temp_Events[i]) && double.IsNaN(temp_Values[i])))
+                if (!(i < mm && double.IsNaN(temp_Events[i]) && double.IsNaN(temp_Values[i])))
                 {
                     if(ii < m) EventVec[ii] = Events[i];
                     ValueVec[ii] = Values[i];
@@ -1138,7 +1124,7 @@ namespace ProLib
                     ii++;
                 }
             }
-            for (i = ii; i < m; i++)
+            for (i = nn; i < mm && ii < m; i++)
             {
                 EventVec[ii] = Events[i];
                 ii++;
