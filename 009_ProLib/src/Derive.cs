@@ -79,9 +79,9 @@ namespace ProLib
 	        }
 
 
-	        for (i=0; i<(num_det[0]+num_below[0]); i++)
+	        for (i=0; i<(num_dl > 0 ? num_det[0]+num_below[0] : n); i++)
 	        {
-		        if (X[i] < unique_DL[0] && D[i] == 1) { high_below_count++; }
+		        if ((num_dl == 0 || X[i] < unique_DL[0]) && D[i] == 1) { high_below_count++; }
 	        }
 	        // Each step is pdf[j] = pdf[j+1] + d*(1 - pdf[j+1])/(d+b). For example, with
 	        // pdf[j+1]=0, d=3 and b=1 this gives 0.75.
