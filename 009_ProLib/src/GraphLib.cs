@@ -211,6 +211,9 @@ namespace ProLib
 				double[] array = (double[])objDataArray[i];
 				for(j = 0;j < array.Length;j++)
 				{
+					// Values at or above 1.0e31 are treated as missing and do not set the range.
+					if(array[j] >= 1.0e31)
+						continue;
 					if(array[j] > max)
 						max = array[j];
 					if(array[j] < min)
