@@ -490,8 +490,8 @@ namespace ProLib
 			if (derived_data == null)
 				return "Unable to derive MLE mean";
 
-			// This compares rc, the count of rightmost detected values, against 40% of n.
-			if ((double) rc / (double) n > 0.4)
+			// This compares n - rc, the count of values treated as non-detects, against 40% of n.
+			if ((double) (n - rc) / (double) n > 0.4)
 				return "More than 40% of the observations are treated as non-detects";
 
 			mean = GStat.calc_Mean(rc, derived_data);

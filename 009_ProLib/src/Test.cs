@@ -115,7 +115,7 @@ namespace ProLib
 
 			//-2--test////
 
-			if( ( (double) ru_count ) / ( (double) n ) > 0.4 ) {
+			if( ( (double) (n - ru_count) ) / ( (double) n ) > 0.4 ) {
 				return true;
 			}
 	
@@ -200,7 +200,7 @@ namespace ProLib
 			}
 
 			//-2--test////
-			if( ( (double) ru_count ) / ( (double) n ) > 0.4 ) {
+			if( ( (double) (n - ru_count) ) / ( (double) n ) > 0.4 ) {
 				return true;
 			}
 
