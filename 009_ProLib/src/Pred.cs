@@ -461,12 +461,12 @@ namespace ProLib
             // Rank position (1 − p)(n + 1) from the bottom. For example, n = 39 and ConfCoef 0.9
             // give 0.05 × 40 = 2.
             location = (1.0 - lcl_prob) * (n + 1);
-            if (location < 0.0) { return ordered_data[0]; }
+            if (location < 1.0) { return ordered_data[0]; }
 
             // Interpolation zone            
-            lo = (int)(location);
-            hi = (int)(location + 1);
-            fraction = location - lo;
+            lo = (int)(location - 1.0);
+            hi = (int)(location);
+            fraction = location - hi;
 
             // difference between the two values
             orderdiff = ordered_data[hi] - ordered_data[lo];
