@@ -438,6 +438,11 @@ namespace ProLib
 			xbar = GStat.calc_Mean(localN, estimated_result_select);
 			k_hat = GAM.calc_K_Hat(localN, estimated_result_select);
 			theta_hat = GAM.calc_Theta_Hat(xbar, k_hat);
+			if(NDStat.get_Nondetect_Count(n, detects) == 0)
+			{
+				Sort.IndexSort(0, N-1, data, detects, indices);
+				return data;
+			}
 			percentile = get_Percentiles_With_Non_Detects(n, data, detects);
 			quantile = get_Gamma_Quantiles(n, k_hat, theta_hat, percentile);
 
@@ -536,6 +541,11 @@ namespace ProLib
 			theta_hat = GAM.calc_Theta_Hat(xbar, k_hat);
 
 			
+			if(NDStat.get_Nondetect_Count(n, detects) == 0)
+			{
+				Sort.IndexSort(0, N-1, data, detects, indices);
+				return data;
+			}
 			percentile = get_Percentiles_With_Non_Detects( n, data, detects);
 			quantile = get_Gamma_Quantiles(n, k_hat, theta_hat, percentile);
 
@@ -622,6 +632,11 @@ namespace ProLib
 
 			xbar = GStat.calc_Mean(localN, estimated_result_select);
 			
+			if(NDStat.get_Nondetect_Count(n, detects) == 0)
+			{
+				Sort.IndexSort(0, N-1, data, detects, indices);
+				return data;
+			}
 			percentile = get_Percentiles_With_Non_Detects( n, data, detects);
 			k_star = GAM.calc_K_Star(localN, estimated_result_select);
 			theta_star = GAM.calc_Theta_Star(xbar, k_star);
@@ -1711,9 +1726,8 @@ namespace ProLib
 			{
 				if(detects1[i] == 0)
 				{
-					// The fitted line is exponentiated here even though it was fit on raw values,
-					// not logs.
-					double temp = Math.Exp(intercept+slope*Xquantile[i]);
+					// The fitted line is applied on the raw scale, where it was fit.
+					double temp = intercept+slope*Xquantile[i];
 					if(double.IsNaN(temp) || double.IsInfinity(temp) || temp > 1e+31 || temp <= CONSTANT.Default_LorriRa_Gamma_ROS)
 						data[i]=CONSTANT.Default_LorriRa_Gamma_ROS;
 					else
