@@ -226,11 +226,11 @@ namespace ProLib
                 }
             }
 
-            // n counts only non-NaN values and sizes the outputs. The copy loop below additionally
-            // requires values below 1e+31.
+            // n counts only non-NaN values below 1e+31 and sizes the outputs, using the same rule
+            // as the copy loop below.
             for (i = 0; i < N; i++)
             {
-                if (!double.IsNaN(Values[i]))
+                if (!double.IsNaN(Values[i]) && Values[i] < 1e+31)
                     n++;
             }
 
@@ -608,7 +608,7 @@ namespace ProLib
                         if(EventVector.Length>i && !double.IsNaN(EventVector[i]) && !double.IsInfinity(EventVector[i])
                                                 && EventVector[i] < 1e+31)
                             CleanEventVector[k] = EventVector[i];
-                        else
+                        else if (CleanEventVector != null)
                             CleanEventVector[k] = double.NaN;
                     }
                     CleanValueVector[k] = ValueVector[i];
