@@ -92,6 +92,10 @@ namespace ProLib
             {
                 L1 = 0L;
             }
+            if (L1 >= SlopeVec.Length)
+            {
+                L1 = SlopeVec.Length - 1;
+            }
             long U1 = L1 + 1L;
             // At the top rank there is no next slope, so the difference becomes zero and the limit
             // is the last slope.
@@ -101,6 +105,10 @@ namespace ProLib
             }
             double DiffL = SlopeVec[U1] - SlopeVec[L1];
             long L2 = (long)M2 - 1L;
+            if (L2 >= SlopeVec.Length)
+            {
+                L2 = SlopeVec.Length - 1;
+            }
             long U2 = L2 + 1L;
             if (U2 >= SlopeVec.Length)
             {
@@ -114,7 +122,7 @@ namespace ProLib
         {
             // Despite the name, this is n(n-1)(2n+5), the variance term of the Mann-Kendall S
             // statistic before division by 18.
-            int nCubed_minus_n = n * (n - 1) * (2 * n + 5);
+            long nCubed_minus_n = (long)n * (n - 1) * (2L * n + 5);
             int[] Ties = Calc.get_Ties_Vector(n, data);
             if (Ties == null)
             {   /*
@@ -123,13 +131,14 @@ namespace ProLib
                 return Math.Sqrt((double)nCubed_minus_n / 18.0);
             }
             int Number_of_distincts = Ties.Length;
-            int tj, sum = 0;
+            int tj;
+            long sum = 0;
             for (int j = 0; j < Number_of_distincts; ++j)
             {
                 tj = Ties[j];
                 // Each tied group of size t removes t(t-1)(2t+5); a group of 1 contributes zero,
                 // so untied values do not change the sum.
-                sum += tj * (tj - 1) * (2 * tj + 5);
+                sum += (long)tj * (tj - 1) * (2L * tj + 5);
             }
             /*
              * with ties
