@@ -297,14 +297,15 @@ public class UBS
 
 
     /// <summary>
-    /// A -1 order from calc_UTL_Order, or a null array, gives NaN.
+    /// A -1 order from calc_UTL_Order, or a null array, gives NaN. An order past the end is
+    /// clamped to the largest value.
     /// </summary>
     public static double calc_Nonparametric_UTL(int n, double Coverage, double ConfCoef, double[] ordered_data)
     {
         int order;
 
         order = calc_UTL_Order(n, Coverage, ConfCoef);
-        if (ordered_data != null && order > 0) return ordered_data[order - 1];
+        if (ordered_data != null && order > 0) return ordered_data[Math.Min(order, ordered_data.Length) - 1];
         return Double.NaN;
     }//end of calc_Nonparametric_UTL
 
