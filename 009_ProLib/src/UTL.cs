@@ -95,6 +95,9 @@ namespace ProLib
 	        if (ordered == null)
 		        return double.NaN;
 
+	        if (!Test.is_Difference(n, data))
+		        return double.NaN;
+
 
 	        do 
                 {
@@ -171,6 +174,9 @@ namespace ProLib
 	        ordered = Transform.get_Ordered_Array(n, data);
 
 	        if (ordered == null) return double.NaN;
+
+	        if (!Test.is_Difference(n, data))
+		        return double.NaN;
         	
 	        U0 = Calc.Percentile(n, Coverage, ordered);
 
