@@ -368,6 +368,10 @@ namespace LorriRa {
                     size++;
                     lSizeIfAny = size;
                 }
+                else {
+                    size++;
+                    lSizeIfAny = size;
+                }
             }
             return lSizeIfAny;
         }
