@@ -138,6 +138,8 @@ namespace LorriRa
 
 			// After this call, n counts usable values and m usable events.
 			TD.TS_TimeSeriesCleanedVectors(EventVec, ValueVec, out n, out m, out EventGoodVec, out ValueGoodVec);
+			int nReported = n;
+			string[] rawObsNumber = obsNumber;
 
 			// More values than events is treated as an error. General statistics are still printed
 			// before the body returns.
@@ -151,6 +153,7 @@ namespace LorriRa
 			{
 				// Sorting by event puts replicates next to each other. yCount counts adjacent
 				// equal events, so events 1,1,1,2 give yCount 2.
+				obsNumber = (string[])obsNumber.Clone();
 				Sort.DataDetectObservation(0, numData - 1, EventGoodVec, ValueGoodVec, obsNumber);
 
 				for (i = 1; i < n; i++)
@@ -229,13 +232,13 @@ namespace LorriRa
 			if(m>0)
 				outF.PrintTwoColumnLine(aList, "Number of Events", SForm.get_String(Fp_Flag, m));
 
-			if (N - n > 0)
+			if (N - nReported > 0)
 			{
 				outF.PrintTwoColumnLine(aList, "Number Values Observations", SForm.get_String(false, N));
-				outF.PrintTwoColumnLine(aList, "Number Values Missing", SForm.get_String(false, N - n));
+				outF.PrintTwoColumnLine(aList, "Number Values Missing", SForm.get_String(false, N - nReported));
 			}
 
-			outF.PrintTwoColumnLine(aList, "Number of Values Reported (n)", SForm.get_String(false, n));
+			outF.PrintTwoColumnLine(aList, "Number of Values Reported (n)", SForm.get_String(false, nReported));
 
 			if (!errorInData)
 			{
@@ -466,7 +469,7 @@ namespace LorriRa
 			}
 			else
 			{
-				TD.TimeSeriesCleanedVectors(EventVec,ValueVec,obsNumber,out DetectedEvent,out DetectedValue,out plotObsNumber2);
+				TD.TimeSeriesCleanedVectors(EventVec,ValueVec,rawObsNumber,out DetectedEvent,out DetectedValue,out plotObsNumber2);
 				Sort.DataDetectObservation(0, DetectedEvent.Length - 1, DetectedEvent, DetectedValue, plotObsNumber2);
 				ValueVectors[0] = DetectedValue;
 				EventVectors[0] = DetectedEvent;
