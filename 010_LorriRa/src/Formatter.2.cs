@@ -580,9 +580,9 @@ namespace LorriRa
             Summary_Stats_wNDs_Log_KM_Statistics_Header(count, outputF);
             if (colIndices[0] == -1)
             {
-                // The BIS row in the log KM table goes through the raw KM body, while the columns
-                // below go through the log KM body.
-                Summary_Stats_wNDs_KM_Statistics_Body("ISM With NDs Data", wnds_data, wnds_detects, outputF);
+                // The BIS row in the log KM table goes through the log KM body, like the columns
+                // below.
+                Summary_Stats_wNDs_Log_KM_Statistics_Body("ISM With NDs Data", wnds_data, wnds_detects, outputF);
             }
 
             for (int i = index; i < colValues.Length; i++)
