@@ -503,9 +503,9 @@ namespace LorriRa
                         if (legendText == null)
                         {
                             Display_GOF_Warning(true, columnNames[i] + " in: " + groupItems[j], x);                            
-                            // break stops processing the remaining groups of this variable. The
-                            // window below is still drawn with the groups filled so far.
-                            break;
+                            // continue skips only this group, whose slot stays null. The
+                            // remaining groups of this variable are still processed.
+                            continue;
                         }
                         X_AXIS[j] = xArray;
                         Y_AXIS[j] = yArray;
