@@ -87,9 +87,8 @@ namespace LorriRa
                     // The approximate statistic and p-value are also derived here. They fill the
                     // two extra legend lines, 10 and 11, in the exact case.
                     GOF.Derive_Shapiro_Wilk(xNum_Obs, yDataArray, out approxStat, out pValue);
-                    // This p-value fallback sets lNorm, but the comparison right after it always
-                    // overwrites lNorm. Any comparison involving NaN is false, so a NaN statistic
-                    // or critical value ends as "Data Not Lognormal".
+                    // When the exact statistic or critical value is NaN, the verdict falls back to
+                    // the p-value. Otherwise the exact comparison below decides it.
                     if (double.IsNaN(testStat) || double.IsNaN(critical))
                     {
                         if (double.IsNaN(pValue))
@@ -107,7 +106,7 @@ namespace LorriRa
                     }
                     // For Shapiro-Wilk, a statistic at or above the critical value means the data
                     // fit.
-                    if (testStat >= critical)
+                    else if (testStat >= critical)
                     {
                         lNorm = "Data Appear Lognormal";
                     }
@@ -818,6 +817,7 @@ namespace LorriRa
                     // and those slots are removed before plotting.
                     xValuesArray = new object[d2_Length];
                     yValuesArray = new object[d2_Length];
+                    var seriesNames = new string[d2_Length];
 
                     study = new AnalysisStudy();
 
@@ -849,6 +849,7 @@ namespace LorriRa
                         {
                             xValuesArray[j] = xValues;
                             yValuesArray[j] = yValues;
+                            seriesNames[j] = _grpUnkArray[j];
                             study.AddTitle(_grpUnkArray[j]);
                             if (legendArray != null)
                             {
@@ -861,6 +862,7 @@ namespace LorriRa
                     //remove all nulls from arrays
                     xValuesArray = ProLib.GOF.Strip_null_objects_from_object_vector(xValuesArray);
                     yValuesArray = ProLib.GOF.Strip_null_objects_from_object_vector(yValuesArray);
+                    seriesNames = Array.FindAll(seriesNames, s => s != null);
 
                     if (xValuesArray == null || yValuesArray == null)
                     {
@@ -871,18 +873,16 @@ namespace LorriRa
                             + "No GOF Tests. will be displayed", psbx_Title, System.Windows.Forms.MessageBoxButtons.OK,
                             System.Windows.Forms.MessageBoxIcon.Exclamation);
 
-                        // This returns from the whole method, not just this variable. Any
-                        // variables after it get no graph.
-                        return;
+                        // Only this variable is skipped. Any variables after it still get a graph.
+                        continue;
                     }
 
                     Graph graph = (Graph)WindowGenerator.GetInstance().CreateWindow(WINDOW_TYPE.GRAPH,
                         "GOF Normal NoNDs");
 
-                    // The full _grpUnkArray is passed as series names, even when failed groups
-                    // were removed from the point arrays. Names and series can then fall out of
-                    // line.
-                    new GraphicsClassGOF_Plot(graph.Chart1, yTitle, xTitle, header, _grpUnkArray, regLine, study,
+                    // Only the names of groups that produced points are passed as series names, so
+                    // names and series stay in line.
+                    new GraphicsClassGOF_Plot(graph.Chart1, yTitle, xTitle, header, seriesNames, regLine, study,
                         xValuesArray, yValuesArray);
 
                     graph.Show();
