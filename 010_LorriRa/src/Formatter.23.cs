@@ -617,14 +617,14 @@ namespace LorriRa
                 if (adFlag)
                 {
                     adTestString = "Anderson-Darling Test";
-                    criticalValue = GOF.calc_Anderson_Darling_Critical_Value(shortImpliedNum, 0.95, k_Hat);
+                    criticalValue = GOF.calc_Anderson_Darling_Critical_Value(shortImpliedNum, CC, k_Hat);
                     testValue = GOF.calc_Anderson_Darling_A_Square_Value(shortImpliedNum, yArray);
                     SD_AD_CV_String = "Test Statistic = " + testValue.ToString("F3");
                 }
                 else
                 {
                     adTestString = "Kolmogorov-Smirnov Test";
-                    criticalValue = GOF.calc_Kolmogorov_Smirnov_Critical_Value(shortImpliedNum, 0.95, k_Hat);
+                    criticalValue = GOF.calc_Kolmogorov_Smirnov_Critical_Value(shortImpliedNum, CC, k_Hat);
                     testValue = GOF.calc_Kolmogorov_Smirnov_D_Value(shortImpliedNum, yArray);
                     SD_AD_CV_String = "Test Statistic = " + testValue.ToString("F3");
                 }
