@@ -187,14 +187,14 @@ namespace LorriRa
                 if (ADSW == true)
                 {
                     testMethod = "Anderson-Darling Test";
-                    criticalValue = GOF.calc_Anderson_Darling_Critical_Value(nDetected, 0.95, kHat);
+                    criticalValue = GOF.calc_Anderson_Darling_Critical_Value(nDetected, ACV, kHat);
                     Tadj = GOF.calc_Anderson_Darling_A_Square_Value(nDetected, yArray);
                     torigString = "Test Statistic = " + Tadj.ToString("F3");
                 }
                 else
                 {
                     testMethod = "Kolmogorov-Smirnov Test";
-                    criticalValue = GOF.calc_Kolmogorov_Smirnov_Critical_Value(nDetected, 0.95, kHat);
+                    criticalValue = GOF.calc_Kolmogorov_Smirnov_Critical_Value(nDetected, ACV, kHat);
                     Tadj = GOF.calc_Kolmogorov_Smirnov_D_Value(nDetected, yArray);
                     torigString = "Test Statistic = " + Tadj.ToString("F3");
                 }
