@@ -209,9 +209,9 @@ namespace LorriRa
             }
             else
             {
-                // The widths add up to 13 units (2+1+1+1+1+6), so the 6-unit message fills the
+                // The widths add up to 13 units (2+1+1+1+1+1+6), so the 6-unit message fills the
                 // space the statistics columns would take and the row lines up with the header.
-                int[] lengthArray = new int[] { 2, 1, 1, 1, 1, 6 };
+                int[] lengthArray = new int[] { 2, 1, 1, 1, 1, 1, 6 };
                 outputF.PrintSevenColumnLine(lengthArray,
                    columnName,
                    SForm.get_String(showFullPrecision, observedCount),
