@@ -59,11 +59,12 @@ namespace LorriRa {
             // count_obs is 0, the result is NaN.
             ND_Percent = 100d * no_NDs_count / count_obs;
 
-            // The above, equal and below counts are taken against the plain action level. Form 3
-            // tests against comp_Limit + diff but reuses these counts under the " + S" labels.
-            var belowCount = HT.calc_Single_Sample_Count_Below(count_obs, comp_Limit, data_array_noMissing, detect_arrray_noMissing);
-            var equalCount = HT.calc_Single_Sample_Count_Equal(count_obs, comp_Limit, data_array_noMissing, detect_arrray_noMissing);
-            var aboveCount = HT.calc_Single_Sample_Count_Above(count_obs, comp_Limit, data_array_noMissing, detect_arrray_noMissing);
+            // The above, equal and below counts are taken against the limit being tested, which
+            // for Form 3 is comp_Limit + diff and is shown under the " + S" labels.
+            var countLimit = form_code == (int)ENUM_HT_SS_NDS_SIGN_TEST_FORM.Form3 ? comp_Limit + diff : comp_Limit;
+            var belowCount = HT.calc_Single_Sample_Count_Below(count_obs, countLimit, data_array_noMissing, detect_arrray_noMissing);
+            var equalCount = HT.calc_Single_Sample_Count_Equal(count_obs, countLimit, data_array_noMissing, detect_arrray_noMissing);
+            var aboveCount = HT.calc_Single_Sample_Count_Above(count_obs, countLimit, data_array_noMissing, detect_arrray_noMissing);
             discardedObs = HT.calc_Single_Sample_Count_Discard(count_obs, comp_Limit, data_array_noMissing, detect_arrray_noMissing);
 
             // When the dataset is judged invalid, the discarded count and a red notice are
