@@ -169,9 +169,9 @@ namespace LorriRa
                     else
                     {
                         LogMessage.LogWarning("Could not generated Normal ROS Imputed ND Data for "+quantString);
-                        // This return ends the whole loop, so variables after one that fails get
-                        // no columns at all.
-                        return;
+                        // This skips to the next variable, so only the one that fails gets no
+                        // columns.
+                        continue;
                     }
 
                     if (IncPercentile)
