@@ -247,7 +247,7 @@ public partial class Formatter {
 
       // TS_Line is false here if Theil_Sen reported the data too large, so the one-sided test is
       // skipped and Test keeps its earlier value.
-      if (TS_Line) {
+      if (TS_Line && SlopeLCL * SlopeUCL >= 0.0) {
         // This is a one-sided test at the full Alpha, not Alpha/2. A lower bound above zero
         // signals an increasing trend and an upper bound below zero a decreasing one.
         double CalpCalc2 = ProLib.TheilSen.C_Alpha(Alpha, SDofS);
