@@ -424,7 +424,7 @@ namespace LorriRa
             valuesArray2[1] = ProLib.SForm.get_String(mean_sd_flag, (double)nd_count);
             outputF.PrintLine(valuesArray2, colWidthsArray2, fsForPrintArray2, fcForPrintArray2, justiyForPrintArray2);
             valuesArray2[0] = "Number Detects";
-            valuesArray2[1] = ProLib.SForm.get_String(mean_sd_flag, (double)n);
+            valuesArray2[1] = ProLib.SForm.get_String(mean_sd_flag, (double)(DL2_Flag ? n - nd_count : n));
             outputF.PrintLine(valuesArray2, colWidthsArray2, fsForPrintArray2, fcForPrintArray2, justiyForPrintArray2);
 
             if (DL2_Flag)
