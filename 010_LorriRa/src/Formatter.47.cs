@@ -295,8 +295,8 @@ namespace LorriRa
             double Lilliefors2 = double.NaN;
             double swVal2 = double.NaN;
 
-            // The lognormal GOF tests use 10% critical values on the n ≤ 50 and Lilliefors paths,
-            // but the large-sample Shapiro-Wilk path still accepts at p ≥ 0.01. If can_log is
+            // The lognormal GOF tests use the 10% level on the n ≤ 50, large-sample Shapiro-Wilk
+            // and Lilliefors paths. If can_log is
             // false, both flags stay false, so the lognormal hints cannot be chosen.
             if (can_log)
             {
@@ -311,7 +311,7 @@ namespace LorriRa
                 else
                 {
                     GOF.Derive_Shapiro_Wilk(clanLen, log_daArray, out W2, out swVal2);
-                    test_isLogn = swVal2 >= (0.01);
+                    test_isLogn = swVal2 >= (0.10);
                 }
 
                 double lsl2 = GOF.calc_Lilliefors_Test(clanLen, log_daArray);
