@@ -216,7 +216,7 @@ public partial class Formatter
         double logmle3 = MLE.calc_MLE_CV(LvarianceData);
         double logmle4 = MLE.calc_MLE_Skewness(LvarianceData);
         double logmle5 = MLE.calc_MLE_Median(LmeanData);
-        double logmle6 = MLE.calc_MLE_Quantile(ConfCoef, LmeanData, LsdData);
+        double logmle6 = MLE.calc_MLE_Quantile(100.0 * ConfCoef, LmeanData, LsdData);
         double logmle7 = MLE.calc_MLE_Quantile(80.0, LmeanData, LsdData);
         double logmle8 = MLE.calc_MLE_Quantile(90.0, LmeanData, LsdData);
         double logmle9 = MLE.calc_MLE_Quantile(95.0, LmeanData, LsdData);
