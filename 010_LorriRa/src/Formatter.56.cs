@@ -233,8 +233,11 @@ namespace LorriRa
             double KM_SD_Of_Mean = KM.calc_Kaplan_Meier_SEM(nObserv, dataArray, censorArray);
             double KM_Variance = KM.calc_Kaplan_Meier_Variance(nObserv, dataArray, censorArray);
             double KM_SD = KM.calc_Kaplan_Meier_Standard_Deviation(nObserv, dataArray, censorArray);
-            double sigmaSq = System.Math.Log(KM_Mean);
-            double sigma = System.Math.Log(KM_SD);
+            // The H-UCL takes the KM mean and SD of the logged data, as in the lognormal reports; it
+            // stays NaN when the data cannot be logged.
+            double[] KM_LogArray = Transform.get_Log_Transformed_Array(nObserv, dataArray);
+            double KM_MeanLog = KM_LogArray == null ? double.NaN : KM.calc_Kaplan_Meier_Mean(nObserv, KM_LogArray, censorArray);
+            double KM_SDLog = KM_LogArray == null ? double.NaN : KM.calc_Kaplan_Meier_Standard_Deviation(nObserv, KM_LogArray, censorArray);
 
 
             // KM gamma parameters are derived from the KM mean and SD, not from the detects. They
@@ -256,7 +259,7 @@ namespace LorriRa
             double KM_Gam_PERC_95 = GAM.calc_KM_Gamma_Percentile(nObserv, 0.95, dataArray, censorArray);
             double KM_Gam_PERC_99 = GAM.calc_KM_Gamma_Percentile(nObserv, 0.99, dataArray, censorArray);
 
-            double KM_HUCL = KM.calc_Kaplan_Meier_H_UCL(nObserv, ConfCoef, sigmaSq, sigma);
+            double KM_HUCL = KM.calc_Kaplan_Meier_H_UCL(nObserv, ConfCoef, KM_MeanLog, KM_SDLog);
 
             double KM_tUCL = KM.calc_Kaplan_Meier_Bootstrap_T_UCL(nObserv, nboot, ConfCoef, dataArray, censorArray);
             double adjustedAlpha = Calc.Crit_Beta(nObserv, ConfCoef);
