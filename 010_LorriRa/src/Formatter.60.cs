@@ -767,8 +767,9 @@ namespace LorriRa
                 if (double.IsNaN(km_adGamucl))
                 {
                     na_flag = true;
-                    r_string1 = "95% GROS Adjusted Gamma UCL";
-                    r_value1 = SForm.get_String(fp_Flag, e_adGamucl);
+                    if (e_adGamucl > observed_max) b_flag = true;
+                    r_string0 = "95% GROS Adjusted Gamma UCL";
+                    r_value0 = SForm.get_String(fp_Flag, e_adGamucl);
                     Try_This = UCL_WNDS.GROS_ADJUSTED_GAMMA;
                 } else
                 {
