@@ -624,9 +624,8 @@ namespace LorriRa
 																			   myGrpItems[h].ToString(), grpItems,
 																			   xQVar);
 
-						// The detect column is passed only to the detect-array helper here,
-						// whereas other paths pass it to both helpers too.
-						double[] aVec = PStat.get_Data_Fix_Data_Array(temp.Length, temp);
+						// The detect column is passed to both helpers here, as on the other paths.
+						double[] aVec = PStat.get_Data_Fix_Data_Array(temp.Length, temp, temp1);
 						double[] fVec = PStat.get_Data_Fix_Detect_Array(temp.Length, temp, temp1);
 						chk = NDStat.calc_Maximum_Nondetect(aVec.Length, aVec, fVec);
 
