@@ -626,6 +626,8 @@ namespace LorriRa
                     fileName = nameArray[i];
                     xData = new object[ngs];
                     yData = new object[ngs];
+                    string[] validNames = new string[ngs];
+                    int vn = 0;
                     for (j = 0; j < ngs; j++)
                     {
                         double[] gData = ProLib.MatVec.get_Group_Data_Vector_From_Full_Data_Vector(data.Length, sgi[j], grpVector, data);
@@ -643,6 +645,7 @@ namespace LorriRa
                             xData[j] = xArray;
                             yData[j] = yArray;
                             mStudy.AddTitle(sgi[j]);
+                            validNames[vn++] = sgi[j];
                             for (int k = 0; k < gStatsArray.Length; k++)
                                 mStudy.AddMessage(gStatsArray[k]);
                         }
@@ -653,7 +656,8 @@ namespace LorriRa
                     xData = ProLib.MatVec.get_Object_Vector_Without_Null_Values(xData);
                     yData = ProLib.MatVec.get_Object_Vector_Without_Null_Values(yData);
                     Graph w = (Graph)WindowGenerator.GetInstance().CreateWindow(WINDOW_TYPE.GRAPH, "QQ Full Normal");
-                    GraphicsClassQQ_Plot hgraphics = new GraphicsClassQQ_Plot(w.Chart1, yLabel, xLabel, fileName, sgi, sl, mStudy, xData, yData);
+                    Array.Resize(ref validNames, vn);
+                    GraphicsClassQQ_Plot hgraphics = new GraphicsClassQQ_Plot(w.Chart1, yLabel, xLabel, fileName, validNames, sl, mStudy, xData, yData);
                     w.Show();
                     LogMessage.LogInformation("QQ Full Graph Completed!");
                 }
@@ -845,7 +849,7 @@ namespace LorriRa
 
                 // get the normal quantiles for a sample of size2QN 
 
-                if (QNa < 3)
+                if (QNa <= 3)
                     qInx = ProLib.GOF.get_Fill_Full_QQ_Normal_X_Array(QNa);
                 else
                 {
