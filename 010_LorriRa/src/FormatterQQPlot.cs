@@ -119,13 +119,23 @@ namespace LorriRa
 						}
 					} // for grp_item = 0 to Ngrop_items
 
-					// Removing nulls shifts later series down, while detectAry and groupItems keep
-					// their full length; after a skipped group, the series at a given index no
-					// longer matches the label and detect vector at that index.
+					// Removing nulls shifts later series down, so the labels and detect vectors of
+					// the plotted groups are gathered in the same order to stay in line.
+					string[] plotItems = new string[ numGroupItems ];
+					object[] plotDetects = new object[ numGroupItems ];
+					int numPlotted = 0;
+					for( int g = 0; g < numGroupItems; g++ )
+					{
+						if( xAry[ g ] == null ) continue;
+						plotItems[ numPlotted ] = groupItems[ g ];
+						plotDetects[ numPlotted++ ] = detectAry[ g ];
+					}
+					Array.Resize( ref plotItems, numPlotted );
+					Array.Resize( ref plotDetects, numPlotted );
 					xAry = MatVec.get_Object_Vector_Without_Null_Values( xAry );
 					yAryButton = MatVec.get_Object_Vector_Without_Null_Values( yAryButton );
 					Graph graph = (Graph)WindowGenerator.GetInstance().CreateWindow( WINDOW_TYPE.GRAPH, "QQ Plot wND" );
-					_ = new GraphicsClassQQ_Plot( graph.Chart1, outputTitle, yLabel, xLabel, groupItems, slopeLine, study, xAry, yAryButton, detectAry );
+					_ = new GraphicsClassQQ_Plot( graph.Chart1, outputTitle, yLabel, xLabel, plotItems, slopeLine, study, xAry, yAryButton, plotDetects );
 					graph.Show();
 					LogMessage.LogInformation( "QQ Plot wNDs Graph Completed!" );
 				} // for xIndex = 0 to numOfCols
