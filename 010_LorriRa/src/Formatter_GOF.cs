@@ -572,6 +572,7 @@ namespace LorriRa
                     // marker remains paired with its value when the rejected entries are dropped.
                     Sort.dualsort(0, n - 1, dataArrayROS, dxyArray);
                     GraphLib.CleanNROS(dataArrayROS, dxyArray, out double[] newROSDataArray, out double[] newDxyArray);
+                    dxyArray = newDxyArray;
                     int len0 = newROSDataArray.Length;
                     xArray = GOF.get_Full_QQ_Gamma_X_Array(len0, newROSDataArray);
                     yArray = GOF.get_Full_QQ_Gamma_Y_Array(len0, newROSDataArray);
