@@ -384,7 +384,7 @@ namespace LorriRa
 				SeriesNames = new string[varNames.Length];
 				for (int i = 0; i < varNames.Length; i++)
 				{
-					if (SeriesNames != null && SeriesNames.Length < varNames.Length && varNames != null && SeriesNames[i] != null)
+					if (varNames[i] != null)
 					{
 						SeriesNames[i] = varNames[i];
 					}
