@@ -55,6 +55,8 @@ namespace LorriRa
         public GraphicsClassBase(string title, string yLabel,
                                  Object[] newobjYarray)
         {
+            this.chart1 = new Chart();                       // no chart is passed, so one is created here
+
             setTitle(this.chart1, title);                    // the chart title
 
             setYLabel(this.chart1, yLabel);                  // Y-axis label
@@ -75,6 +77,8 @@ namespace LorriRa
                  public GraphicsClassBase(string title, string yLabel,
                                  string[] Names, Object[] newobjYarray, Object[] newobjDXYarray)
         {
+            this.chart1 = new Chart();                       // no chart is passed, so one is created here
+
             setTitle(this.chart1, title);                    // the chart title
 
             setYLabel(this.chart1, yLabel);                  // Y-axis label
@@ -192,6 +196,10 @@ namespace LorriRa
                                  string[] Names, Object[] objData, bool bw_flag, bool curve_flag, int nBins)
         {
 
+            setVarNames(chart1, Names);                   // the names of the series
+            setBW_flag(bw_flag);                          // black/white appearance
+            this.nBins = nBins;                           // number of histogram bins
+
             setTitle(chart1, title, bw_flag);             // the chart title
             setXLabel(chart1, xLabel, bw_flag);           // X-axis label
             setYLabel(chart1, yLabel, bw_flag);           // Y-axis label
@@ -273,7 +281,7 @@ namespace LorriRa
             setYLabel(chart1, yLabel);                  // the yLabel
 
             setVarName(chart1, newVarName);               // the name of the series to be charted
-            setObservationStrings(chart1, newObservations);   // the observation names needed to identify the data               
+            setObservationString(chart1, newObservations);   // the observation names needed to identify the data               
 
             setObjXdata(chart1, newobjXarray);           // the X axis data Objects
 
