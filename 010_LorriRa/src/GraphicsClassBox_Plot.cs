@@ -51,6 +51,7 @@ namespace LorriRa
 
             chart1.Series.Clear();
             chart1.Data.Clear();
+            chart1.AxisY.CustomGridLines.Clear();
 
             chart1.LegendBox.Visible = false;
             chart1.DataGrid.ReadOnly = false;
