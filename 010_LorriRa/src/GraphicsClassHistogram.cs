@@ -364,7 +364,7 @@ namespace LorriRa
 
             // Several cases below pass fixed positions (0 to 3) to the study builders while cntr
             // starts again at 0. Because of this, positions can repeat within one legend.
-            switch (DL2_Code)
+            switch (data == null ? -1 : DL2_Code)
             {
                 case 0:    // nonND data
                     NumPts = data.Length;
