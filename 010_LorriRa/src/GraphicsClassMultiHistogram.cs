@@ -246,6 +246,8 @@ namespace LorriRa
         // End of custom addition for Multivariate graphs
 
 
+         Set_Histogram( chart1 );
+
          double Binwidth = SetHistoXaxis( ref statistics1, minV, maxV );
          // A bin width below 4 from SetHistoXaxis triggers a second pass over the axis using the
          // same data range.
@@ -255,8 +257,6 @@ namespace LorriRa
          // The handler is attached only after every study exists, so scNorm, scLess and scMore are
          // set before any change event compares against them.
          statistics1.StudyChanged += new DravoTec.WinForms.Statistical.StudyChangedEventHandler(statistics1_StudyChanged);
-
-          Set_Histogram( chart1 );
 
           chart1.AxisY.Title.Text = "Frequency";
           chart1.AxesX[1].Title.Text = "Data Range";
@@ -297,7 +297,7 @@ namespace LorriRa
          // outouts here sit in a smaller font at the bottom of the graph,
          // where the labels are defined by a series of LegendBox statements
 
-         statistics1.LegendBox.Visible = false;
+         statistics1.LegendBox.Visible = true;
          statistics1.LegendBox.BackColor = Color.WhiteSmoke;
          statistics1.LegendBox.Border = DockBorder.Thin;
          statistics1.LegendBox.Dock = DockArea.Bottom;
@@ -307,9 +307,11 @@ namespace LorriRa
          double[] samplePartitionArray = null, detects = null;
 
          // This loop runs over objY, not over the min count used for plotting. varNames therefore
-         // needs at least as many entries as objY, and every entry of objY must be a double array.
+         // needs at least as many entries as objY. Like the plotting loop, it skips a null dataset,
+         // so every other entry of objY must be a double array.
          for ( int ds  = 0; ds < objY.Length; ds++ )
          {
+            if ( objY[ds] == null ) continue;
             // The dataset name goes in as a title row before its statistics.
             statistics1.Studies.Add( Build_StudyCustom_Title( ls ++, varNames[ds]));
             dataArray = (double[]) objY[ds];
