@@ -269,10 +269,12 @@ namespace LorriRa
             scMore = Build_Interactive_StudyCustom(i++, "More Bins");
             statistics1.Studies.Add(scMore);
             statistics1.Studies.Add(Build_StudyCustom_Title(i++, ""));
-            // Unlike the plotting loop, this loop casts every group without a null check, so each
-            // group below setsize must be a double[].
+            // Like the plotting loop, this loop skips a null group, so each non-null group below
+            // setsize must be a double[].
             for (int k = 0; k < setsize; k++)
             {
+                if (objYData[k] == null)
+                    continue;
                 double[] yArray = (double[])(objYData[k]);
                 // The count is the full array length, including any placeholder entries.
                 int ysize = yArray.Length;
@@ -382,9 +384,12 @@ namespace LorriRa
             scMore = Build_Interactive_StudyCustom(i++, "More Bins");
             statistics1.Studies.Add(scMore);
             statistics1.Studies.Add(Build_StudyCustom_Title(i++, ""));
-            // Every group below setsize must be a non-null double[] here.
+            // Like the plotting loop, this loop skips a null group, so each non-null group below
+            // setsize must be a double[].
             for (int k = 0; k < setsize; k++)
             {
+                if (objYData[k] == null)
+                    continue;
                 double[] yArray = (double[])(objYData[k]);
                 int ysize = yArray.Length;
                 DravoTec.WinForms.Statistical.StudyCustom sc = new DravoTec.WinForms.Statistical.StudyCustom(i++, varNames[k]);
@@ -494,9 +499,12 @@ namespace LorriRa
             scMore = Build_Interactive_StudyCustom(i++, "More Bins");
             statistics1.Studies.Add(scMore);
             statistics1.Studies.Add(Build_StudyCustom_Title(i++, ""));
-            // Every group below setsize must be a non-null double[] here.
+            // Like the plotting loop, this loop skips a null group, so each non-null group below
+            // setsize must be a double[].
             for (int k = 0; k < setsize; k++)
             {
+                if (objYData[k] == null)
+                    continue;
                 double[] yArray = (double[])(objYData[k]);
                 int ysize = yArray.Length;
                 DravoTec.WinForms.Statistical.StudyCustom sc = new DravoTec.WinForms.Statistical.StudyCustom(i++, varNames[k]);
@@ -602,10 +610,12 @@ namespace LorriRa
             scMore = Build_Interactive_StudyCustom(i++, "More Bins");
             statistics1.Studies.Add(scMore);
             statistics1.Studies.Add(Build_StudyCustom_Title(i++, ""));
-            // Every group below setsize must be a non-null double[]. The count shown is the raw
-            // array length.
+            // Like the plotting loop, this loop skips a null group, so each non-null group below
+            // setsize must be a double[]. The count shown is the raw array length.
             for (int k = 0; k < setsize; k++)
             {
+                if (objYData[k] == null)
+                    continue;
                 double[] yArray = (double[])(objYData[k]);
                 int ysize = yArray.Length;
                 DravoTec.WinForms.Statistical.StudyCustom sc = new DravoTec.WinForms.Statistical.StudyCustom(i++, varNames[k]);
