@@ -28,6 +28,10 @@ namespace LorriRa {
 
 		DravoTec.WinForms.Statistical.StudyLine sl1;
 
+		// The Q-Q plot whose command handler is currently attached to each chart.
+		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<DravoTec.WinForms.Chart , GraphicsClassQQ_Plot> plotOnChart =
+			new System.Runtime.CompilerServices.ConditionalWeakTable<DravoTec.WinForms.Chart , GraphicsClassQQ_Plot>();
+
 		public GraphicsClassQQ_Plot(DravoTec.WinForms.Chart chart1, string title , string xLabel , string yLabel , string [ ] varNames , bool slopeline_flag ,
 			AnalysisStudy Legend , object [ ] objXData , object [ ] objYData)
 			: base (chart1 , title , xLabel , yLabel , varNames , objXData , objYData) {
@@ -231,6 +235,12 @@ namespace LorriRa {
 			}
 
 			//What do you want to do when one or more points are selected with mouse-click
+			GraphicsClassQQ_Plot previousPlot;
+			if (plotOnChart.TryGetValue(chart1 , out previousPlot)) {
+				chart1.UserCommand -= new DravoTec.WinForms.CommandUIEventHandler(previousPlot.UserCommand_Handler_Switch);
+				plotOnChart.Remove(chart1);
+			}
+			plotOnChart.Add(chart1 , this);
 			chart1.UserCommand += new DravoTec.WinForms.CommandUIEventHandler(this.UserCommand_Handler_Switch);
 		}
 
