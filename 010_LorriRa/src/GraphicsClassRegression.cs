@@ -25,6 +25,9 @@ namespace LorriRa {
 		private Command labelPoints;
 		private Command clearLabels;
 
+		// The plot whose command handler is currently attached to each chart.
+		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<DravoTec.WinForms.Chart , GraphicsClassRegression> handlerOwners = new System.Runtime.CompilerServices.ConditionalWeakTable<DravoTec.WinForms.Chart , GraphicsClassRegression>();
+
 		/// <summary>
 		/// The Y data comes before the X data here, but is passed to the base class as X first,
 		/// then Y.
@@ -304,6 +307,12 @@ namespace LorriRa {
 			}
 
 			//What do you want to do when one or more points are selected with mouse-click
+			GraphicsClassRegression previous;
+			if ( handlerOwners.TryGetValue(chart1 , out previous) ) {
+				chart1.UserCommand -= new DravoTec.WinForms.CommandUIEventHandler(previous.UserCommand_Handler_Switch);
+				handlerOwners.Remove(chart1);
+			}
+			handlerOwners.Add(chart1 , this);
 			chart1.UserCommand += new DravoTec.WinForms.CommandUIEventHandler(this.UserCommand_Handler_Switch);
 		}
 
