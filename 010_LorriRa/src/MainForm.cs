@@ -220,9 +220,9 @@ namespace LorriRa
 				LogMessage.LogError("Unable to Open File");
 				return;
 			}
-			// The extension checks are separate ifs and case-sensitive, so a name ending in an
-			// upper-case extension, or in any other ending, opens no window and logs nothing.
-			if(filename.EndsWith(".xls") || filename.EndsWith(".xlsx"))
+			// The extension checks are separate ifs and ignore case, so a name ending in any
+			// other extension opens no window and logs nothing.
+			if(filename.EndsWith(".xls", StringComparison.OrdinalIgnoreCase) || filename.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase))
 			{
 				Worksheet wksht1 = (Worksheet) WindowGenerator.GetInstance().CreateWindow(
 					WINDOW_TYPE.WORKSHEET, filename);
@@ -234,7 +234,7 @@ namespace LorriRa
                 
 
 			}
-			if(filename.EndsWith(".wst"))
+			if(filename.EndsWith(".wst", StringComparison.OrdinalIgnoreCase))
 			{
 				Worksheet wksht1 = (Worksheet) WindowGenerator.GetInstance().CreateWindow(
 					WINDOW_TYPE.WORKSHEET, filename);
@@ -244,7 +244,7 @@ namespace LorriRa
 				wksht1.Update_Worksheet_Menu();
 				wksht1.Focus();
 			}
-			if(filename.EndsWith(".ost"))
+			if(filename.EndsWith(".ost", StringComparison.OrdinalIgnoreCase))
 			{
 				Output output = (Output) WindowGenerator.GetInstance().CreateWindow(
 					WINDOW_TYPE.OUTPUT, filename);
@@ -253,7 +253,7 @@ namespace LorriRa
 				LogMessage.LogInformation(filename + " was imported into " + filename);
 				output.Focus();
 			}
-			if(filename.EndsWith(".gst"))
+			if(filename.EndsWith(".gst", StringComparison.OrdinalIgnoreCase))
 			{
 				Graph graph = (Graph) WindowGenerator.GetInstance().CreateWindow(
 					WINDOW_TYPE.GRAPH, filename);
@@ -302,7 +302,7 @@ namespace LorriRa
 			// One window per sheet, each created with the same file name; sheet indexes run from 0
 			// to sheet_count - 1. With zero sheets no window opens, but the summary line still
 			// reports 0 sheets.
-			if(filename.EndsWith(".xls") || filename.EndsWith(".xlsx"))
+			if(filename.EndsWith(".xls", StringComparison.OrdinalIgnoreCase) || filename.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase))
 			{
 				string sheet_name;
 				int sheet_count = Worksheet.GetSheetCount(filename);
