@@ -50,22 +50,25 @@ namespace LorriRa
 
         public Boolean OutputLoadFile(string fileName)
         {
-            // The name is stored before opening, so a failed load still replaces the current file
-            // name.
-            this.fileName = fileName;
+            // The name is stored only after a successful load, so a failed load keeps the current
+            // file name.
             try
             {
                 Stream myStream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite);
-                if (this.fpSpread1.Open(myStream))
-                    LogMessage.LogInformation(this.fileName + " loaded!");
+                bool loaded = this.fpSpread1.Open(myStream);
                 myStream.Close();
-                // Returns true once the stream opened, even if Open returned false.
-                return true;
+                if (loaded)
+                {
+                    this.fileName = fileName;
+                    LogMessage.LogInformation(this.fileName + " loaded!");
+                }
+                // Returns whether Open succeeded.
+                return loaded;
             }
                     catch
                     {
-                        if (this.fileName != null)
-                            LogMessage.LogInformation("Unable to open " + this.fileName + ". Check the validity of this file");
+                        if (fileName != null)
+                            LogMessage.LogInformation("Unable to open " + fileName + ". Check the validity of this file");
                         else
                             LogMessage.LogInformation("Unable to open file. Check the validity of this file");
                         return false;
@@ -159,21 +162,20 @@ namespace LorriRa
 
             if (dlg.ShowDialog() == DialogResult.OK)
             {
+                // The chosen path is kept apart from the current file name, so a later
+                // OutputSaveFile does not write Spread format to this Excel path.
+                string exportName = dlg.FileName;
                 try
                 {
-                    // The chosen path becomes the current file name, so a later OutputSaveFile
-                    // writes Spread format to this Excel path.
-                    this.fileName = dlg.FileName;
-                    // SaveExcel returns nothing, so an unrecognised extension still logs a
-                    // successful export.
-                    this.SaveExcel(this.fileName);
-                    LogMessage.LogInformation(this.fileName + " successfully exported!");
+                    // SaveExcel throws on an unrecognised extension, so no export is logged.
+                    this.SaveExcel(exportName);
+                    LogMessage.LogInformation(exportName + " successfully exported!");
                     return true;
                 }
 
                 catch
                 {
-                    LogMessage.LogInformation("Unable to export to " + this.fileName);
+                    LogMessage.LogInformation("Unable to export to " + exportName);
                     return false;
                 }
             }
@@ -181,17 +183,18 @@ namespace LorriRa
                 return false;
         }
         /// <summary>
-        /// Saves the live grid directly, unprotected first, to this.fileName. The format comes from
-        /// PathFileName's extension, and the two are the same when called from
-        /// OutputSaveAsExcelFileDialog.
+        /// Saves the live grid directly, unprotected first, to PathFileName. The format comes from
+        /// PathFileName's extension.
         /// </summary>
         private void SaveExcel(string PathFileName)
         {
             this.fpSpread1.ActiveSheet.Protect = false;
-            if (this.GetLastWordAfterDelimiter(PathFileName, '.') == "xls")
-                this.fpSpread1.SaveExcel(this.fileName, FarPoint.Excel.ExcelSaveFlags.NoFormulas | FarPoint.Excel.ExcelSaveFlags.SaveAsViewed);
-            else if (this.GetLastWordAfterDelimiter(PathFileName, '.') == "xlsx")
-                this.fpSpread1.SaveExcel(this.fileName, FarPoint.Excel.ExcelSaveFlags.UseOOXMLFormat);
+            if (this.GetLastWordAfterDelimiter(PathFileName, '.').ToLowerInvariant() == "xls")
+                this.fpSpread1.SaveExcel(PathFileName, FarPoint.Excel.ExcelSaveFlags.NoFormulas | FarPoint.Excel.ExcelSaveFlags.SaveAsViewed);
+            else if (this.GetLastWordAfterDelimiter(PathFileName, '.').ToLowerInvariant() == "xlsx")
+                this.fpSpread1.SaveExcel(PathFileName, FarPoint.Excel.ExcelSaveFlags.UseOOXMLFormat);
+            else
+                throw new ArgumentException("Unrecognised Excel extension", "PathFileName");
         }
         #endregion
         public string GetJustFileName()
