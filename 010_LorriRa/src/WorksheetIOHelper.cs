@@ -119,24 +119,27 @@ namespace LorriRa
         }
         /// <summary>
         /// Loads a worksheet file by path without a dialog. The path is stored as the current file
-        /// name before opening, so it stays recorded even if the open fails.
+        /// name only after a successful load, so a failed load keeps the current file name.
         /// </summary>
         public Boolean WorkSheetLoadFile(string fileName)
         {
-            this.fileName = fileName;
             try
             {
                 Stream myStream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite);
-                if (this.fpSpread1.Open(myStream))
-                    LogMessage.LogInformation(this.fileName + " loaded!");
+                bool loaded = this.fpSpread1.Open(myStream);
                 myStream.Close();
-                // As in the dialog version, true means the stream opened, not that Open succeeded.
-                return true;
+                if (loaded)
+                {
+                    this.fileName = fileName;
+                    LogMessage.LogInformation(this.fileName + " loaded!");
+                }
+                // Returns whether Open succeeded.
+                return loaded;
             }
             catch
             {
-                if (this.fileName != null)
-                        LogMessage.LogInformation("Unable to open " + this.fileName + ". Check the validity of this file");
+                if (fileName != null)
+                        LogMessage.LogInformation("Unable to open " + fileName + ". Check the validity of this file");
                 else
                     LogMessage.LogInformation("Unable to open file. Check the validity of this file");
                 return false;
@@ -309,6 +312,14 @@ namespace LorriRa
             {
                 try
                 {
+                    string ext = this.GetLastWordAfterDelimiter(dlg.FileName, '.');
+                    if (ext == "xls" || ext == "xlsx")
+                    {
+                        if (!ExportToExcelFile(dlg.FileName))
+                            return false;
+                        LogMessage.LogInformation(dlg.FileName + " successfully saved!");
+                        return true;
+                    }
                     if ((myStream = dlg.OpenFile()) != null)
                     {
                         // The name is recorded only after OpenFile returns a stream. Unlike
@@ -349,11 +360,11 @@ namespace LorriRa
 
             if ((bool)varValTable[VAR.b_EXCEL2003])
             {
-                dlg.Filter = "Excel Files (.xls)|*.xls|Excel Files (.xlsx)|*.xlsx|CSV files, (.csv)|Text Files (.txt)|.xlsx";
+                dlg.Filter = "Excel Files (.xls)|*.xls|Excel Files (.xlsx)|*.xlsx|CSV files (.csv)|*.csv|Text Files (.txt)|*.txt";
             }
             else
             {
-                dlg.Filter = "Excel Files (.xlsx)|*.xlsx|Excel Files (.xls)|*.xls|CSV files, (.csv)|Text Files (.txt)|.xlsx";
+                dlg.Filter = "Excel Files (.xlsx)|*.xlsx|Excel Files (.xls)|*.xls|CSV files (.csv)|*.csv|Text Files (.txt)|*.txt";
             }
             dlg.ValidateNames = true;
             dlg.FilterIndex = 0;
