@@ -116,13 +116,16 @@ namespace SysaVo.MVC
 	public class SysaVoControllerFactory : DefaultControllerFactory
 	{
 		private IDictionary<Type, IController> m_controllerCache;
+		private readonly object m_cacheLock = new object();
 
 		/// <summary>
-		/// Controllers are cached per type, so each type gets one instance reused by every later
-		/// request.
+		/// Controllers are cached per type, and each request gets a new instance of the cached
+		/// controller's type.
 		/// </summary>
 		private IController GetCachedController(string controllerName)
 		{
+			lock (m_cacheLock)
+			{
 			if (m_controllerCache == null)
 				m_controllerCache = new Dictionary<Type, IController>();
 			// Unknown names map to SysaVoController, matching the default branch below.
@@ -148,7 +151,8 @@ namespace SysaVo.MVC
 				}
 				m_controllerCache.Add(type, controller);
 			}
-			return m_controllerCache[type];
+			return (IController)Activator.CreateInstance(m_controllerCache[type].GetType());
+			}
 		}
 
 		private IController GetControllerFromType(Type controllerType)
