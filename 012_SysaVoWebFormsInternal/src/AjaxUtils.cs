@@ -51,7 +51,7 @@ namespace SysaVo.WebForms.Internal
 		{
 			HttpRequest request = control.Page != null ? control.Page.Request : (HttpContext.Current != null ? HttpContext.Current.Request : null);
 
-			return request != null ? request.Form.Get(CreatePAFieldName(control.UniqueID)) : null;
+			return request != null ? request.Form.Get(CreatePAFieldName(control.ClientID)) : null;
 		}
 
 		[System.ComponentModel.Browsable(false)]
