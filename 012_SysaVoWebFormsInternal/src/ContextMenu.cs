@@ -198,6 +198,7 @@ namespace SysaVo.WebForms.Internal
             this.menuControl = this.controlsMap[controlTypeName];
             this.menuControl.Reset();    
             this.menuControl.MenuItem = menuItem;
+            this.menuControl.CommandId = commandId;
             // Reset runs before the item and context are set, so state from an earlier use is
             // cleared first.
             this.menuControl.LoadContext(this.MenuContext);
