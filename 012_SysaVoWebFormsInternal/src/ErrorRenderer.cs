@@ -34,7 +34,7 @@ namespace SysaVo.WebForms.Internal
 			nonEncodedFormat = getStringFromTableDelegate(string.Format("RenderingErrorCode.{0}", errorCode));
 			// The code's format string gets the detail as {0}, e.g. code 3, detail 7 yields the
 			// "RenderingErrorCode.3.7" text inside "RenderingErrorCode.3".
-			nonEncodedDesc = string.Format(nonEncodedFormat, detail);
+			nonEncodedDesc = nonEncodedFormat == null ? null : string.Format(nonEncodedFormat, detail);
 			// The error is traced whatever the display flags say.
 			TraceError(errorCode, errorDetail, nonEncodedDesc, e);
 			htmlEncodedDesc = string.Empty;
@@ -88,7 +88,7 @@ namespace SysaVo.WebForms.Internal
 				sb.AppendFormat("\n{0}", e.ToString());
 			}
 
-			TraceManager.TraceEvent(System.Diagnostics.TraceEventType.Error, sb.ToString());
+			TraceManager.TraceEvent(System.Diagnostics.TraceEventType.Error, "{0}", sb.ToString());
 		}
 
 		private static void GenerateExplainErrorLinkAndAddToDetails(bool show, int errorCode, int errorDetail, string productKey, GetStringFromTableDelegate getStringFromTableDelegate, ICollection<string> details)
