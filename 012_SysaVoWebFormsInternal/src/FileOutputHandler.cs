@@ -51,10 +51,13 @@ namespace SysaVo.WebForms.Internal
             if(!settings.Read(entryName, ref timeSpanString))
                 return;     // Not found - use default value
 
-            if(!TimeSpan.TryParse(timeSpanString, out timeSpan))
+            TimeSpan parsed;
+            if(!TimeSpan.TryParse(timeSpanString, out parsed))
             {
                 TraceManager.TraceEvent(TraceEventType.Warning, "FileOutput: Invalid value ({0}) for {1} in config file. The value must be a TimeSpan.", timeSpanString, entryName);
             }
+            else
+                timeSpan = parsed;
         }
 
         protected virtual string RootPath
