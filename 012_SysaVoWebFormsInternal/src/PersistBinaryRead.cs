@@ -496,7 +496,7 @@ namespace SysaVo.WebForms.Internal
 				{	//read item index
 					indexes = (int[])DeserializeArray(typeof(int[]), typeof(int));
 					if (indexes == null) hasIndex = false;
-					if (keepOldValues) oldItem = collection.ItemFromIndex(indexes);
+					if (keepOldValues && collection != null) oldItem = collection.ItemFromIndex(indexes);
 				}
 				catch {}
 
@@ -505,7 +505,7 @@ namespace SysaVo.WebForms.Internal
 
 				item = ReadInstance(oldItem, itemType, typeCode);
 				//replace item
-				if (!keepOldValues || item != oldItem)
+				if (collection != null && (!keepOldValues || item != oldItem))
 					collection.SetItem(indexes, item);
 			}
 
