@@ -368,7 +368,6 @@ namespace SysaVo.WebForms.Internal
 		{
 			TypeCode typeCode;
 			object sourceItem, serializedItem;
-			bool returnValue;
 
 			IListPersist persist = source as IListPersist;
 
@@ -386,7 +385,6 @@ namespace SysaVo.WebForms.Internal
 				{
 					sourceItem = sourceEnumerator.Current;
 					serializedItem = sourceItem;
-					returnValue = true;
 
 					// Item needs translation
 					if (persist != null)
@@ -396,19 +394,14 @@ namespace SysaVo.WebForms.Internal
 						// Translate sourceItem to serializedItem and/or indexes.
 						persist.EnumeratedItemToIndex(sourceItem, out indexes, out serializedItem);
 
-						// Serialize indexes
-						WriteArray(indexes, typeof(int));
-						if (indexes == null)
-						{
-							returnValue = false;
-						}
+						// Serialize indexes. No indexes are written as an empty array and the item
+						// still follows, so each counted entry holds the index array and the item
+						// that the reader takes for it.
+						WriteArray(indexes ?? new int[0], typeof(int));
 					}
 
 					// Serialize sourceItem or serializedItem
-					if (returnValue)
-					{
-						WriteValueType(serializedItem, itemType, typeCode);
-					}
+					WriteValueType(serializedItem, itemType, typeCode);
 				}
 			}
 			finally
