@@ -7,6 +7,7 @@ namespace SysaVo.WebForms.Internal
 	using System.Collections.Generic;
 	using System.Globalization;
 	using System.Drawing;
+	using System.Runtime.CompilerServices;
 
 	using Image = System.Drawing.Image;
 
@@ -21,7 +22,7 @@ namespace SysaVo.WebForms.Internal
 		#region Members
 
 		/// <summary>
-		/// Objects already visited, keyed by their hash code, so each graph node is reset only once
+		/// Objects already visited, grouped by their identity hash code, so each graph node is reset only once
 		/// and cycles end.
 		/// </summary>
 		Dictionary<long, object> ht;
@@ -274,15 +275,28 @@ namespace SysaVo.WebForms.Internal
 				// recorded.
 				return null;
 			}
-			else if(this.ht.TryGetValue(reference.GetHashCode(), out value))
-			{
-				return value;
-			}
 			else
 			{
 				// The object is recorded before Load is called. A child that refers back to it
 				// then returns early instead of recursing.
-				this.ht.Add(reference.GetHashCode(), reference);
+				long key = RuntimeHelpers.GetHashCode(reference);
+				List<object> seen;
+
+				if(this.ht.TryGetValue(key, out value))
+				{
+					seen = (List<object>)value;
+					foreach(object o in seen)
+					{
+						if(object.ReferenceEquals(o, reference)) return o;
+					}
+				}
+				else
+				{
+					seen = new List<object>();
+					this.ht.Add(key, seen);
+				}
+
+				seen.Add(reference);
 
 				IPersistable p = reference as IPersistable;
 
