@@ -79,7 +79,8 @@ namespace SysaVo.WebForms.Internal
 		public override void Close()
 		{
 			base.Close();
-			_parentKey.Close();
+			if (_parentKey != null)
+				_parentKey.Close();
 		}
 
 		public override bool Start(object mainObject, string signature)
