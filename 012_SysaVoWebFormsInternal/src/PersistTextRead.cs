@@ -420,9 +420,13 @@ namespace SysaVo.WebForms.Internal
 				{
 					result = (ulong)(int)Enum.Parse(enumType, name, true);
 				}
+				else if (Enum.GetUnderlyingType(enumType) == typeof(ulong))
+				{
+					result = Convert.ToUInt64(Enum.Parse(enumType, name, true), _culture);
+				}
 				else
 				{
-					result = (ulong)(long)Enum.Parse(enumType, name, true);
+					result = unchecked((ulong)Convert.ToInt64(Enum.Parse(enumType, name, true), _culture));
 				}
 				wasRead = true;
 				return result;
@@ -676,6 +680,8 @@ namespace SysaVo.WebForms.Internal
 		{
 			ElementFrame item;
 			item = _nodeStack.Pop();
+			if (item.AssemblyPushed)
+				_assemblyStack.Pop();
 			CollapseNode(item.Node);
 		}
 
