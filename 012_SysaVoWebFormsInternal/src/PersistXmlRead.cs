@@ -176,19 +176,21 @@ namespace SysaVo.WebForms.Internal
 
             bool IEnumerator.MoveNext()
             {
-                if (!reader.Read())
-                    return false;
+                while (reader.Read())
+                {
+                    XmlNodeType node = reader.MoveToContent();
+                    if (node == XmlNodeType.EndElement)
+                        return false;
 
-                XmlNodeType node = reader.MoveToContent();
-                if (node == XmlNodeType.EndElement)
-                    return false;
+                    if (!reader.IsEmptyElement)
+                        return true;
 
-                if (!reader.IsEmptyElement)
-                    return true;
-
-                // An empty child counts only if it carries attributes, so a bare empty tag is
-                // never yielded to the caller.
-                return reader.AttributeCount > 0;
+                    // An empty child counts only if it carries attributes, so a bare empty tag is
+                    // never yielded to the caller.
+                    if (reader.AttributeCount > 0)
+                        return true;
+                }
+                return false;
             }
 
             void IEnumerator.Reset()
