@@ -174,9 +174,10 @@ namespace SysaVo.WebForms.Internal {
 				int tmpLevel, tmpIndex;
 				int dataSize = LoadStateHeader(savedPropertyManagers, out tmpLevel, out tmpIndex);
 				savedPropertyManagers.BaseStream.Seek(dataSize, SeekOrigin.Current);
-				// Only the current record's payload is checked against the end, so a match in the
-				// last record returns false.
-				if (savedPropertyManagers.BaseStream.Position == savedPropertyManagers.BaseStream.Length) {
+				// Reaching the end only stops the search when the last record is one to skip; a
+				// match in the last record is still reported.
+				if (savedPropertyManagers.BaseStream.Position == savedPropertyManagers.BaseStream.Length &&
+					(tmpLevel > level || (tmpLevel == level && tmpIndex < index))) {
 					return false;
 				}
 				if (tmpLevel > level) {
