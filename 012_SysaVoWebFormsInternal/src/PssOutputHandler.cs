@@ -209,7 +209,12 @@ namespace SysaVo.WebForms.Internal {
 
 		private bool DelayedOutput {
 			get {
-				return (m_delayedOutput) && (Service != null);
+				try {
+					return (m_delayedOutput) && (Service != null);
+				} catch (Exception e) {
+					FailAndTrace(e, "DelayedOutput");
+					return false;
+				}
 			}
 		}
 
@@ -235,7 +240,7 @@ namespace SysaVo.WebForms.Internal {
 			// If fallback is allowed, just trace the error.
 			if (m_allowFallback) {
 				TraceManager.TraceEvent(TraceEventType.Warning,
-					message + "\n" + e.Message);
+					"{0}\n{1}", message, e.Message);
 
 				// Activate fallback until next retry
 				m_hasServiceError = true;
