@@ -428,7 +428,7 @@ namespace SysaVo.WebForms.Internal {
                 case TypeCode.SByte:
                     byte sbyteValue = 0;
                     wasRead = reader.Read(propertyName, ref sbyteValue);
-                    return wasRead ? sbyteValue : value;
+                    return wasRead ? unchecked((sbyte)sbyteValue) : value;
                 case TypeCode.Int16:
                     short shortValue = 0;
                     wasRead = reader.Read(propertyName, ref shortValue);
@@ -581,9 +581,12 @@ namespace SysaVo.WebForms.Internal {
         }
 
         public static IDictionary ReadDictionary(this IPersistReader reader, string propertyName, IDictionary dictionary, Type keyType, Type valueType, out bool wasRead) {
-            wasRead = true;
             int count = 0;
-            reader.OpenElement(propertyName);
+            if(!reader.OpenElement(propertyName)) {
+                wasRead = false;
+                return dictionary;
+            }
+            wasRead = true;
             reader.Read("Count", ref count);
             // A negative count means the table was saved as null, so the caller's table is
             // replaced with null rather than kept.
