@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Web;
@@ -43,11 +44,9 @@ namespace SysaVo.WebForms.Internal
 				return;
 			}
 
-			// The figure is closed, so the stroked arc also includes the chord between its
-			// endpoints.
+			// The figure is left open, so only the arc itself is stroked.
 			GraphicsPath path = new GraphicsPath();
 			path.AddArc(x, y, width, height, (float)startAngle, (float)sweepAngle);
-			path.CloseFigure();
 
 			WriteGraphicsPath(path, pen, null);
 			path.Dispose();
@@ -214,6 +213,11 @@ namespace SysaVo.WebForms.Internal
 
 				imageCache.Add(key, value);
 			}
+			else if ((imageAttrs != null) && (imageAttrs.Matrix != null))
+			{
+				// A cache hit reuses the filter written with the first definition.
+				hasFilter = imageCache.ContainsKey(key + "|filter");
+			}
 
 			if (isNewImage)
 			{
@@ -262,6 +266,7 @@ namespace SysaVo.WebForms.Internal
 				if ((imageAttrs != null) && (imageAttrs.Matrix != null) && !string.IsNullOrEmpty(parameters))
 				{
 					hasFilter = true;
+					imageCache.Add(key + "|filter", value);
 
 					writer.WriteStartElement("filter");
 					writer.WriteAttributeString("id", value + "filter");
@@ -277,9 +282,9 @@ namespace SysaVo.WebForms.Internal
 					{
 						for (int col = 0; col < 5; col++)
 						{
-							// Values are appended with the current culture's formatting. A culture
-							// that uses a decimal comma would write "0,5".
-							matrixValues.Append(imageAttrs.Matrix[col, row]);
+							// Values are appended with invariant formatting, so a decimal point is
+							// always used.
+							matrixValues.Append(imageAttrs.Matrix[col, row].ToString(CultureInfo.InvariantCulture));
 							matrixValues.Append(" ");
 						}
 					}
@@ -291,8 +296,8 @@ namespace SysaVo.WebForms.Internal
 			}
 
 			writer.WriteStartElement("use");
-			writer.WriteAttributeString("x", destRect.X.ToString());
-			writer.WriteAttributeString("y", destRect.Y.ToString());
+			writer.WriteAttributeString("x", destRect.X.ToString(CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("y", destRect.Y.ToString(CultureInfo.InvariantCulture));
 			writer.WriteAttributeString("xlink", "href", null, "#" + value);
 
 			if (hasFilter)
