@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Web.UI;
 using SysaVo.WebForms.Internal.Ajax;
 using System.Drawing.Drawing2D;
@@ -19,12 +20,12 @@ namespace SysaVo.WebForms.Internal
 			this.writer.WriteAttributeString("orient", "auto");
 			// Size is four times the cap so the path fits; with markerUnits set to strokeWidth, a
 			// cap width of 3 and a pen 2 wide give a 24-unit marker.
-			this.writer.WriteAttributeString("markerWidth", (width * 4f).ToString());
-			this.writer.WriteAttributeString("markerHeight", (height * 4f).ToString());
+			this.writer.WriteAttributeString("markerWidth", (width * 4f).ToString(CultureInfo.InvariantCulture));
+			this.writer.WriteAttributeString("markerHeight", (height * 4f).ToString(CultureInfo.InvariantCulture));
 			// The vertical reference uses the cap width, not its height, so the arrow is centred
 			// on the line by its width.
-			this.writer.WriteAttributeString("refY", width2.ToString());
-			this.writer.WriteAttributeString("refX", refX.ToString());
+			this.writer.WriteAttributeString("refY", width2.ToString(CultureInfo.InvariantCulture));
+			this.writer.WriteAttributeString("refX", refX.ToString(CultureInfo.InvariantCulture));
 			this.writer.WriteStartElement("path");
 			this.writer.WriteAttributeString("d", pathData);
 			// Only filled caps get a style; open caps write the path without one.
@@ -239,7 +240,7 @@ namespace SysaVo.WebForms.Internal
 			this.writer.WriteStartElement("g");
 			// Rotation is about the given origin; the text is then drawn at the local origin with
 			// no further angle.
-			this.writer.WriteAttributeString("transform", string.Format("translate({0},{1}) rotate({2})", origin.X, origin.Y, angle));
+			this.writer.WriteAttributeString("transform", string.Format(CultureInfo.InvariantCulture, "translate({0},{1}) rotate({2})", origin.X, origin.Y, angle));
 			this.DrawRotatedText(text, font, brush, 0f, 0f, format, true, 0f);
 			this.writer.WriteEndElement();
 		}
@@ -274,7 +275,7 @@ namespace SysaVo.WebForms.Internal
 			// point 6 units right of the anchor.
 			pointF.X += lineHeight / 2f;
 			this.writer.WriteStartElement("g");
-			this.writer.WriteAttributeString("transform", string.Format("translate({0},{1}) rotate({2})", pointF.X, pointF.Y, angle));
+			this.writer.WriteAttributeString("transform", string.Format(CultureInfo.InvariantCulture, "translate({0},{1}) rotate({2})", pointF.X, pointF.Y, angle));
 			this.DrawRotatedText(text, font, brush, 0f, 0f, format, true, 0f);
 			this.writer.WriteEndElement();
 		}

@@ -77,11 +77,11 @@ namespace SysaVo.WebForms.Internal
 				if (i_Rotation != 0f)
 				{
 					if (a == System.Drawing.StringAlignment.Far)
-						matrix = string.Format(" rotate({0}) translate({1},-{1})", i_Rotation, rr);
+						matrix = string.Format(System.Globalization.CultureInfo.InvariantCulture, " rotate({0}) translate({1},-{1})", i_Rotation, rr);
 					else if (a == System.Drawing.StringAlignment.Center)
-						matrix = string.Format(" rotate({0}) translate(0,{1})", i_Rotation, rr);
+						matrix = string.Format(System.Globalization.CultureInfo.InvariantCulture, " rotate({0}) translate(0,{1})", i_Rotation, rr);
 					else
-						matrix = string.Format(" rotate({0}) translate({1},{2})", i_Rotation, rr, rl);
+						matrix = string.Format(System.Globalization.CultureInfo.InvariantCulture, " rotate({0}) translate({1},{2})", i_Rotation, rr, rl);
 				}
 			}
 			else
@@ -164,8 +164,8 @@ namespace SysaVo.WebForms.Internal
 
 			this.writer.WriteStartElement("text");
 
-			this.writer.WriteAttributeString("x", x.ToString());
-			this.writer.WriteAttributeString("y", y.ToString());
+			this.writer.WriteAttributeString("x", x.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			this.writer.WriteAttributeString("y", y.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
 			switch(la)
 			{
@@ -182,7 +182,7 @@ namespace SysaVo.WebForms.Internal
 			// transform is given, so plain baseline text keeps just x and y.
 			if (!i_BaseLineAlign || !string.IsNullOrEmpty(i_Transform))
 			{
-				this.writer.WriteAttributeString("transform", string.Format("matrix(1 0 0 1 {0} {1}){2}", x, y, i_Transform));
+				this.writer.WriteAttributeString("transform", string.Format(System.Globalization.CultureInfo.InvariantCulture, "matrix(1 0 0 1 {0} {1}){2}", x, y, i_Transform));
 			}
 
 			// Leaves the text element open; callers write its content and then close it.
@@ -205,8 +205,8 @@ namespace SysaVo.WebForms.Internal
 			}
 
 			this.writer.WriteStartElement("tspan");
-			this.writer.WriteAttributeString("x", x.ToString());
-			this.writer.WriteAttributeString("y", y.ToString());
+			this.writer.WriteAttributeString("x", x.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			this.writer.WriteAttributeString("y", y.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			this.writer.WriteString(i_Text);
 			this.writer.WriteEndElement();
 		}
@@ -304,10 +304,10 @@ namespace SysaVo.WebForms.Internal
 
 			this.writer.WriteStartElement("ellipse");
 
-			this.writer.WriteAttributeString(n_CX, (i_X + v_RX).ToString());
-			this.writer.WriteAttributeString(n_CY, (i_Y + v_RY).ToString());
-			this.writer.WriteAttributeString(n_RX, v_RX.ToString());
-			this.writer.WriteAttributeString(n_RY, v_RY.ToString());
+			this.writer.WriteAttributeString(n_CX, (i_X + v_RX).ToString(System.Globalization.CultureInfo.InvariantCulture));
+			this.writer.WriteAttributeString(n_CY, (i_Y + v_RY).ToString(System.Globalization.CultureInfo.InvariantCulture));
+			this.writer.WriteAttributeString(n_RX, v_RX.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			this.writer.WriteAttributeString(n_RY, v_RY.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 		private void WriteColorStyle(System.Drawing.Color i_Value, string i_Name, string i_AlphaName)
 		{
@@ -317,7 +317,7 @@ namespace SysaVo.WebForms.Internal
 			// 0.502.
 			if (i_Value.A != 255)
 			{
-				this.WriteStyle(i_AlphaName, System.String.Format("{0}", (((double) i_Value.A) / 255)));
+				this.WriteStyle(i_AlphaName, System.String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}", (((double) i_Value.A) / 255)));
 			}
 		}
 
@@ -328,7 +328,7 @@ namespace SysaVo.WebForms.Internal
 			this.writer.WriteStartElement("stop");
 			// Offset is place over total; e.g. 1 of 4 gives 0.25. A total of zero yields a
 			// non-finite value.
-			this.writer.WriteAttributeString(n_Offset, ((double) i_Place / i_Total).ToString());
+			this.writer.WriteAttributeString(n_Offset, ((double) i_Place / i_Total).ToString(System.Globalization.CultureInfo.InvariantCulture));
 			this.writer.WriteStartAttribute("style");
 			this.WriteColorStyle(i_Color, "stop-color", "stop-opacity");
 			this.writer.WriteEndAttribute();
@@ -340,7 +340,7 @@ namespace SysaVo.WebForms.Internal
 
 			this.writer.WriteStartElement("stop");
 			// Offset is clamped to the 0 to 1 range; e.g. 1.3 becomes 1 and -0.2 becomes 0.
-			this.writer.WriteAttributeString(n_Offset, System.Math.Max(0f, System.Math.Min(i_Offset, 1f)).ToString());
+			this.writer.WriteAttributeString(n_Offset, System.Math.Max(0f, System.Math.Min(i_Offset, 1f)).ToString(System.Globalization.CultureInfo.InvariantCulture));
 			this.writer.WriteStartAttribute("style");
 			this.WriteColorStyle(i_Color, "stop-color", "stop-opacity");
 			this.writer.WriteEndAttribute();
@@ -350,15 +350,19 @@ namespace SysaVo.WebForms.Internal
 		{
 			System.Drawing.Color sc;
 
-			// Only an intensity of exactly 1 selects the end colour; every other value uses the
-			// start colour.
+			// An intensity of exactly 1 selects the end colour; other values blend the start and
+			// end colours by that intensity.
 			if (i_Intensity == 1)
 			{
 				sc = i_EndColor;
 			}
 			else
 			{
-				sc = i_StartColor;
+				sc = System.Drawing.Color.FromArgb(
+					(int) System.Math.Round(i_StartColor.A + (i_EndColor.A - i_StartColor.A) * i_Intensity),
+					(int) System.Math.Round(i_StartColor.R + (i_EndColor.R - i_StartColor.R) * i_Intensity),
+					(int) System.Math.Round(i_StartColor.G + (i_EndColor.G - i_StartColor.G) * i_Intensity),
+					(int) System.Math.Round(i_StartColor.B + (i_EndColor.B - i_StartColor.B) * i_Intensity));
 			}
 
 			this.WriteGradientStopOffset(i_Offset, sc);

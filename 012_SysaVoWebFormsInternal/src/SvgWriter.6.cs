@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.IO;
 using System.Web.UI;
 using System.Xml;
@@ -18,7 +19,7 @@ namespace SysaVo.WebForms.Internal
       // points must hold at least one point; an empty array throws here.
       PointF previous = points[0];
       this.writer.WriteStartAttribute("d");
-      this.writer.WriteString(string.Format("M{0},{1}", (object) previous.X, (object) previous.Y));
+      this.writer.WriteString(string.Format(CultureInfo.InvariantCulture, "M{0},{1}", (object) previous.X, (object) previous.Y));
       int count = points.Length;
 
       for (int index = 1; index < count; ++index)
@@ -27,11 +28,11 @@ namespace SysaVo.WebForms.Internal
         // Axis-aligned steps use the shorter V and H commands; for example (10,5) to (10,20)
         // writes "V20" instead of "L10,20".
         if (current.X == previous.X)
-          this.writer.WriteString(string.Format("V{0}", (object) current.Y));
+          this.writer.WriteString(string.Format(CultureInfo.InvariantCulture, "V{0}", (object) current.Y));
         else if (current.Y == previous.Y)
-          this.writer.WriteString(string.Format("H{0}", (object) current.X));
+          this.writer.WriteString(string.Format(CultureInfo.InvariantCulture, "H{0}", (object) current.X));
         else
-          this.writer.WriteString(string.Format("L{0},{1}", (object) current.X, (object) current.Y));
+          this.writer.WriteString(string.Format(CultureInfo.InvariantCulture, "L{0},{1}", (object) current.X, (object) current.Y));
         previous = current;
       }
       if (close)
@@ -128,28 +129,28 @@ namespace SysaVo.WebForms.Internal
         switch (type)
         {
           case 0:
-            this.writer.WriteString(string.Format("M{0},{1}", (object) pointFs[index].X, (object) pointFs[index].Y));
+            this.writer.WriteString(string.Format(CultureInfo.InvariantCulture, "M{0},{1}", (object) pointFs[index].X, (object) pointFs[index].Y));
             break;
           case 1:
-            this.writer.WriteString(string.Format("L{0},{1}", (object) pointFs[index].X, (object) pointFs[index].Y));
+            this.writer.WriteString(string.Format(CultureInfo.InvariantCulture, "L{0},{1}", (object) pointFs[index].X, (object) pointFs[index].Y));
             break;
           case 2:
             break;
           // A Bezier type consumes three points, the two control points and the end point, so the
           // index advances twice here and once more after the switch.
           case 3:
-            this.writer.WriteString(string.Format("C{0},{1} ", (object) pointFs[index].X, (object) pointFs[index].Y));
+            this.writer.WriteString(string.Format(CultureInfo.InvariantCulture, "C{0},{1} ", (object) pointFs[index].X, (object) pointFs[index].Y));
             ++index;
-            this.writer.WriteString(string.Format("{0},{1} ", (object) pointFs[index].X, (object) pointFs[index].Y));
+            this.writer.WriteString(string.Format(CultureInfo.InvariantCulture, "{0},{1} ", (object) pointFs[index].X, (object) pointFs[index].Y));
             ++index;
-            this.writer.WriteString(string.Format("{0},{1}", (object) pointFs[index].X, (object) pointFs[index].Y));
+            this.writer.WriteString(string.Format(CultureInfo.InvariantCulture, "{0},{1}", (object) pointFs[index].X, (object) pointFs[index].Y));
             break;
           default:
             // 129 is a line point carrying the close-subpath flag; a path of only two points is
             // left open.
             if (type == 129)
             {
-              this.writer.WriteString(string.Format("L{0},{1}", (object) pointFs[index].X, (object) pointFs[index].Y));
+              this.writer.WriteString(string.Format(CultureInfo.InvariantCulture, "L{0},{1}", (object) pointFs[index].X, (object) pointFs[index].Y));
               if (length != 2)
                 this.writer.WriteString("Z");
             }
