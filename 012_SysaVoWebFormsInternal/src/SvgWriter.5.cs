@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using SysaVo.WebForms.Internal;
 
 namespace SysaVo.WebForms.Internal
@@ -122,8 +123,8 @@ namespace SysaVo.WebForms.Internal
 					writer.WriteAttributeString("gradientUnits", "userSpaceOnUse");
 					writer.WriteAttributeString("id", gname);
 
-					writer.WriteAttributeString("x1", lrc.Left.ToString());
-					writer.WriteAttributeString("x2", lrc.Right.ToString());
+					writer.WriteAttributeString("x1", lrc.Left.ToString(CultureInfo.InvariantCulture));
+					writer.WriteAttributeString("x2", lrc.Right.ToString(CultureInfo.InvariantCulture));
 					// y1 = y2 = 0 makes the gradient horizontal across the rectangle; any rotation
 					// comes only from gradientTransform.
 					writer.WriteAttributeString("y1", "0");
@@ -215,9 +216,9 @@ namespace SysaVo.WebForms.Internal
 
 					float radius = Math.Min(lrc.Width, lrc.Height) / 2f;
 
-					writer.WriteAttributeString("cx", pcenter.X.ToString());
-					writer.WriteAttributeString("cy", pcenter.Y.ToString());
-					writer.WriteAttributeString("r", radius.ToString());
+					writer.WriteAttributeString("cx", pcenter.X.ToString(CultureInfo.InvariantCulture));
+					writer.WriteAttributeString("cy", pcenter.Y.ToString(CultureInfo.InvariantCulture));
+					writer.WriteAttributeString("r", radius.ToString(CultureInfo.InvariantCulture));
 
 					cb = null;
 					lblend = null;
@@ -277,7 +278,7 @@ namespace SysaVo.WebForms.Internal
 
 					// A width of 1 is the SVG default, so it is omitted.
 					if (width != 1.0f)
-						WriteStyle("stroke-width", width.ToString());
+						WriteStyle("stroke-width", width.ToString(CultureInfo.InvariantCulture));
 
 					if (pen.DashStyle != DashStyle.Solid)
 					{
@@ -287,17 +288,17 @@ namespace SysaVo.WebForms.Internal
 						float[] pattern = pen.DashPattern;
 
 						for (var index = 0; index < pattern.Length - 1; index++)
-							sb.Append($"{pattern[index] * width},");
+							sb.Append(FormattableString.Invariant($"{pattern[index] * width},"));
 
 						if (pattern.Length > 0)
-							sb.Append($"{pattern[pattern.Length - 1] * width}");
+							sb.Append(FormattableString.Invariant($"{pattern[pattern.Length - 1] * width}"));
 
 						WriteStyle("stroke-dasharray", sb.ToString());
 
 						var offset = pen.DashOffset;
 
 						if (offset != 0)
-							WriteStyle("stroke-dashoffset", $"{offset * width}");
+							WriteStyle("stroke-dashoffset", FormattableString.Invariant($"{offset * width}"));
 					}
 
 					WriteColorStyle(GetPenColor(pen), "stroke", "stroke-opacity");
@@ -310,7 +311,7 @@ namespace SysaVo.WebForms.Internal
 				if (f != null)
 				{
 					WriteStyle("font-family", f.Name);
-					WriteStyle("font-size", $"{f.SizeInPoints}pt");
+					WriteStyle("font-size", FormattableString.Invariant($"{f.SizeInPoints}pt"));
 
 					if (f.Bold)
 						WriteStyle("font-weight", "bold");
@@ -342,7 +343,7 @@ namespace SysaVo.WebForms.Internal
 			var imat = matrix.Elements;
 
 			// The "F" format keeps two decimals, so 0.333 is written as 0.33.
-			writer.WriteAttributeString(attributeName, string.Format("matrix({0:F},{1:F},{2:F},{3:F},{4:F},{5:F})",
+			writer.WriteAttributeString(attributeName, string.Format(CultureInfo.InvariantCulture, "matrix({0:F},{1:F},{2:F},{3:F},{4:F},{5:F})",
 				imat[0], imat[1], imat[2], imat[3], imat[4], imat[5]));
 		}
 
@@ -374,12 +375,12 @@ namespace SysaVo.WebForms.Internal
 				// Vertical and horizontal steps are compared against the previous unshifted point
 				// and use the shorter V/H commands.
 				if (pr.X == pc.X)
-					writer.WriteString(string.Format("V{0}", pr.Y + 0.5f));
+					writer.WriteString(string.Format(CultureInfo.InvariantCulture, "V{0}", pr.Y + 0.5f));
 				else
  	 				if (pr.Y == pc.Y)
-						writer.WriteString(string.Format("H{0}", pr.X + 0.5f));
+						writer.WriteString(string.Format(CultureInfo.InvariantCulture, "H{0}", pr.X + 0.5f));
  	 			else
-					writer.WriteString(string.Format("L{0},{1}", pr.X + 0.5f, pr.Y + 0.5f));
+					writer.WriteString(string.Format(CultureInfo.InvariantCulture, "L{0},{1}", pr.X + 0.5f, pr.Y + 0.5f));
 				
 				pc = pr;
 			}
