@@ -25,6 +25,7 @@ namespace SysaVo.WebForms.Internal
         int imageCounter;
         Dictionary<String, String> imageCache;
         private int clipCounter;
+        private int markerCounter;
         Dictionary<String, int> idCounts;
         int imageMapIndex;
         Bitmap scratchBitmap;
@@ -309,26 +310,28 @@ namespace SysaVo.WebForms.Internal
             if (pen.EndCap == LineCap.Custom)
                 dstCap = pen.CustomEndCap as AdjustableArrowCap;
 
-            // The defs must come before the line that points at them through url(#startCap) and
-            // url(#endCap).
+            // The defs must come before the line that points at them through its marker-start
+            // and marker-end urls. The ids carry the id prefix and a count, so each line, also in
+            // a child part, points at its own arrows.
+            String capSuffix = String.Format(CultureInfo.InvariantCulture, "{0}_{1}", clipIdPrefix, markerCounter);
             if (srcCap != null || dstCap != null)
             {
                 writer.WriteStartElement("defs");
                 if (srcCap != null)
                 {
-                    String id = "startCap";
+                    String id = "startCap" + capSuffix;
                     // The start arrow points left, with its tip at the origin. With Height 3 and
                     // Width 2 the path is "M 6 4 L 0 2 L 6 0 z".
-                    String path = String.Format("M {0} {1} L 0 {2} L {0} 0 z", srcCap.Height * 2f, srcCap.Width * 2f, srcCap.Width);
+                    String path = String.Format(CultureInfo.InvariantCulture, "M {0} {1} L 0 {2} L {0} 0 z", srcCap.Height * 2f, srcCap.Width * 2f, srcCap.Width);
                     // The last argument is 0 because this path puts its tip at x = 0.
                     this.WriteArrowMarker(srcCap, pen, id, path, 0);
                 }
                 if (dstCap != null)
                 {
-                    String id = "endCap";
+                    String id = "endCap" + capSuffix;
                     // The end arrow points right, with its tip at x = Height * 2. With Height 3
                     // and Width 2 the path is "M 0 4 L 6 2 L 0 0 z".
-                    String path = String.Format("M 0 {1} L {0} {2} L 0 0 z", dstCap.Height * 2f, dstCap.Width * 2f, dstCap.Width);
+                    String path = String.Format(CultureInfo.InvariantCulture, "M 0 {1} L {0} {2} L 0 0 z", dstCap.Height * 2f, dstCap.Width * 2f, dstCap.Width);
                     // Height * 2 matches the x where this path puts its tip.
                     this.WriteArrowMarker(dstCap, pen, id, path, dstCap.Height * 2f);
                 }
@@ -341,9 +344,11 @@ namespace SysaVo.WebForms.Internal
             writer.WriteAttributeString("x2", x2.ToString(CultureInfo.InvariantCulture));
             writer.WriteAttributeString("y2", y2.ToString(CultureInfo.InvariantCulture));
             if (srcCap != null)
-                writer.WriteAttributeString("marker-start", "url(#startCap)");
+                writer.WriteAttributeString("marker-start", "url(#startCap" + capSuffix + ")");
             if (dstCap != null)
-                writer.WriteAttributeString("marker-end", "url(#endCap)");
+                writer.WriteAttributeString("marker-end", "url(#endCap" + capSuffix + ")");
+            if (srcCap != null || dstCap != null)
+                markerCounter++;
             WriteStyle(pen, null, null, true);
             writer.WriteEndElement();
         }
