@@ -37,7 +37,7 @@ namespace SysaVo.WebForms.Internal
 
 			if (context != null && context.Trace.IsEnabled)
 			{
-				if (eventType < TraceEventType.Warning)
+				if (eventType > TraceEventType.Warning)
 				{
 					context.Trace.Write (TraceManager.Source.Name + " Info", string.Format (CultureInfo.CurrentCulture, format, args));
 				}
@@ -61,7 +61,7 @@ namespace SysaVo.WebForms.Internal
 		[Conditional("TRACE")]
 		public static void TraceEvent (TraceEventType eventType, int id, Exception e, string titleFormat, params object[] args)
 		{
-			TraceEvent (eventType, id, titleFormat + "\n" + e.ToString (), args);
+			TraceEvent (eventType, id, titleFormat + "\n" + e.ToString ().Replace ("{", "{{").Replace ("}", "}}"), args);
 		}
 
 		[Conditional("TRACE")]
