@@ -20,7 +20,7 @@ namespace SysaVo.WebForms.Internal.UI
         /// because they are numbers; {5} has no quotes of its own because the format arrives
         /// already quoted by the JSON serializer.
         /// </summary>
-        private const string c_javaScript = "var {0} = SysaVo.Ajax.DateTimePicker.create('{0}','{1}','{2}','{3}',{4},'{5}',{6},'{7}','{8}');";
+        private const string c_javaScript = "var {0} = SysaVo.Ajax.DateTimePicker.create('{0}','{1}','{2}','{3}',{4},{5},{6},'{7}','{8}');";
         private const string DefaultFormatWithDateAndTime = "MM/dd/yyyy hh:mm:ss tt";
         private TextBox m_textBoxDisplay;
         private HtmlGenericControl m_calendar;
@@ -90,6 +90,10 @@ namespace SysaVo.WebForms.Internal.UI
 
         public override void RenderControl(HtmlTextWriter writer)
         {
+            if (!this.Visible)
+            {
+                return;
+            }
             string controlId = string.Format("{0}_{{0}}", this.ClientID);
 
             // Child IDs are built from this control's ClientID, so the text box and icon IDs only

@@ -96,6 +96,10 @@ namespace SysaVo.WebForms.Internal.UI
 
         public override void RenderControl(HtmlTextWriter writer)
         {
+            if (!this.Visible)
+            {
+                return;
+            }
             // The root div gets the ClientID so the client object created in the initialization
             // script can bind to it; the div is left empty for the client script to fill.
             writer.AddAttribute(HtmlTextWriterAttribute.Id, this.ClientID);

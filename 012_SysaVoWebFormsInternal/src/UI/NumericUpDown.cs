@@ -257,6 +257,10 @@ namespace SysaVo.WebForms.Internal.UI
         /// <param name="writer">The <see cref="T:System.Web.UI.HtmlTextWriter"></see> object that receives the control content.</param>
         public override void RenderControl(HtmlTextWriter writer)
         {
+            if (!this.Visible)
+            {
+                return;
+            }
             // Background images are resolved at render time because web resource URLs depend on
             // the page and handler of the current request.
             buttonUp.Style.Add(HtmlTextWriterStyle.BackgroundImage, String.Format("url({0})", AjaxUtils.GetWebResourceUrl(this.GetType(), UpImageName)));

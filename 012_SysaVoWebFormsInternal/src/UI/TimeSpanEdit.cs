@@ -146,6 +146,10 @@ namespace SysaVo.WebForms.Internal.UI
 
         public override void RenderControl(HtmlTextWriter writer)
         {
+            if (!this.Visible)
+            {
+                return;
+            }
             // Image URLs and IDs are applied at render time because ClientID and the web resource
             // URL both depend on the control's place in the page.
             ctlUp.Style.Add(HtmlTextWriterStyle.BackgroundImage, String.Format("url({0})", AjaxUtils.GetWebResourceUrl(this.GetType(), "SysaVo.WebForms.Internal.UI.NumericUpDownUp.png")));
