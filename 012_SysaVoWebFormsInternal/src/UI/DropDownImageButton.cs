@@ -124,7 +124,7 @@ namespace SysaVo.WebForms.Internal.UI
             table.Style.Add(HtmlTextWriterStyle.Width, "100%");
             HtmlTableRow row = new HtmlTableRow();
             table.Rows.Add(row);
-            String text = "&nbsp";
+            String text = "\u00A0";
             // Without an image strip, only the text cell is rendered.
             if (!String.IsNullOrEmpty(ImageUrl))
             {
@@ -138,7 +138,7 @@ namespace SysaVo.WebForms.Internal.UI
                 imageContainer.Style.Add(HtmlTextWriterStyle.BackgroundImage, String.Format("url({0})", ImageUrl));
                 // Shifts the strip left by one image width per index. For example, index 3 with
                 // width 16 gives "-48px 0px".
-                imageContainer.Style.Add("background-position", String.Format("-{1}px {0}px", 0, SelectedIndex * ImageSize.Width));
+                imageContainer.Style.Add("background-position", String.Format("-{1}px {0}px", 0, (SelectedItem == null ? 0 : SelectedItem.ImageIndex) * ImageSize.Width));
                 imageCell.Controls.Add(imageContainer);
             }
             // Caption order: entry text, then the value's string form, then a non-breaking space
