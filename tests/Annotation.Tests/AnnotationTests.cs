@@ -179,6 +179,17 @@ namespace Annotation.Tests
             Assert.Equal(new Point(x2, y2), new Point(second.Left, second.Top));
         }
 
+        // An annotation attached before it is in a chart's list has nothing to solve the
+        // attachment against yet: Refresh keeps its bounds as they are.
+        [Fact]
+        public void RefreshBeforeTheObjectIsInAListKeepsItsBounds()
+        {
+            AnnotationObject obj = Make("Rectangle");
+            obj.Attach(5.0, 10.0);
+            obj.Refresh();
+            Assert.Equal(new Rectangle(0, 0, 40, 40), obj.ObjectBounds);
+        }
+
         // A group is hit through its members' shapes only, not in the gap between them.
         [Theory]
         [InlineData(35, 25, true)]

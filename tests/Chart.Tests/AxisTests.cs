@@ -1,5 +1,8 @@
+using System.Drawing;
 using System.Globalization;
 using DravoTec.WinForms;
+using DravoTec.WinForms.Internal;
+using SysaVo.WebForms.Internal;
 using Xunit;
 
 namespace Chart.Tests
@@ -135,6 +138,38 @@ namespace Chart.Tests
             Assert.Equal(1, axis.Labels.CountNotEmpty);
             Assert.Equal(string.Empty, axis.Labels[0]);
             Assert.Equal(string.Empty, axis.Labels[7]);
+        }
+
+        // A rich-text label is measured for placement (GetTextBounds) before it is drawn; a colour
+        // set in between draws the label in that colour, not with the measured layout's brush,
+        // which the colour change disposed.
+        [Fact]
+        public void RichTextLabel_MeasuredThenRecoloured_DrawsInNewColour()
+        {
+            const string label = "<b>10</b> mg/L";
+            using (Bitmap bitmap = new Bitmap(200, 40))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            using (Font font = new Font(FontFamily.GenericSansSerif, 14))
+            using (DrawText text = new DrawText(Color.Black, StringAlignment.Near, StringAlignment.Near, DrawTextStyles.RichText))
+            {
+                g.Clear(Color.White);
+                IGraphicsEx gx = new GraphicsEx(g, false);
+                Rectangle bounds;
+                text.GetTextBounds(gx, font, label, new Point(0, 0), out bounds);
+                text.Color = Color.Red;
+                Rectangle r = new Rectangle(0, 0, 200, 40);
+
+                text.DrawString(gx, font, label, ref r);
+
+                bool red = false;
+                for (int x = 0; x < bitmap.Width && !red; x++)
+                    for (int y = 0; y < bitmap.Height && !red; y++)
+                    {
+                        Color c = bitmap.GetPixel(x, y);
+                        red = c.R > 200 && c.G < 80 && c.B < 80;
+                    }
+                Assert.True(red);
+            }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Globalization;
 using System.Resources;
 using DravoTec.WinForms;
@@ -68,6 +69,26 @@ namespace Chart.Tests
 
             Assert.Equal(expectedId, last[0].nID);
             Assert.Equal(expectedSubId, last[0].nID2);
+        }
+
+        // After LorriRa adds a command (Add grows the store by ten slots), the collection copies
+        // exactly its Count commands, into an array of that size or through ICollection.
+        [Fact]
+        public void CopyAfterAdd_CopiesCountCommands()
+        {
+            ICommandCollection collection;
+            CommandsEventArgs[] last;
+            CommandCollection commands = LoadCommands(out collection, out last);
+            Command added = new Command(2118);
+            commands.Add(added);
+
+            Command[] copy = new Command[commands.Count];
+            commands.CopyTo(copy, 0);
+            ArrayList list = new ArrayList(commands);
+
+            Assert.Same(added, copy[copy.Length - 1]);
+            Assert.Equal(commands.Count, list.Count);
+            Assert.Same(added, list[list.Count - 1]);
         }
     }
 }

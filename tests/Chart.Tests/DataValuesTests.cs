@@ -1,6 +1,8 @@
+using System.ComponentModel;
 using System.IO;
 using System.Text;
 using DravoTec.WinForms;
+using DravoTec.WinForms.DataProviders;
 using DravoTec.WinForms.Internal;
 using Xunit;
 
@@ -98,6 +100,19 @@ namespace Chart.Tests
             data.ExportText(stream, new UTF8Encoding(false), false);
             string[] lines = Encoding.UTF8.GetString(stream.ToArray()).Replace("\r\n", "\n").Split('\n');
             Assert.Equal(new[] { "\t\t", "\t1.5\t2", "\t3\t", "" }, lines);
+        }
+
+        // A text file holding only its heading line: the columns are named from it, and there
+        // are no rows.
+        [Fact]
+        public void TextProvider_HeadingOnly_GivesColumnsAndNoRows()
+        {
+            IDataProvider provider = new TextProvider(new StringReader("Sample,Result\n"));
+            PropertyDescriptorCollection columns = provider.GetItemProperties();
+            Assert.Equal(2, columns.Count);
+            Assert.Equal("Sample", columns[0].Name);
+            Assert.Equal("Result", columns[1].Name);
+            Assert.False(provider.MoveNext());
         }
     }
 }

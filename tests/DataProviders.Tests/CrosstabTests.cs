@@ -119,6 +119,42 @@ namespace DataProviders.Tests
                 { (0, 0), 8.0 }, { (1, 0), null }, { (0, 1), 25.0 } }, read.FromValues);
         }
 
+        // A chart reads its data again (rewind, read) on every rebind. With compressed X values
+        // the points count rows per series, so each pass starts again at point 0: North's two
+        // rows are points 0 and 1 both times.
+        [Fact]
+        public void CompressedPointsRestartOnEveryPass()
+        {
+            CrosstabDataProvider crosstab = new CrosstabDataProvider(Table(
+                new object[] { "Jan", "North", 10.0, 0.0 },
+                new object[] { "Feb", "North", 30.0, 0.0 }));
+            crosstab.RowHeadingSettings = RowHeadingSettings.CompressedXValues;
+            FieldMap[] maps = {
+                new FieldMap("Month", FieldUsage.RowHeading),
+                new FieldMap("Region", FieldUsage.ColumnHeading),
+                new FieldMap("Sales", FieldUsage.Value) };
+
+            ReadAsChart(crosstab, maps);
+            Read read = ReadAsChart(crosstab, maps);
+
+            Assert.Equal(new Dictionary<(int, int), double> { { (0, 0), 10 }, { (0, 1), 30 } }, read.Values);
+        }
+
+        // Switching the provider to another table: the chart then reads that table's rows.
+        [Fact]
+        public void NewDataSourceIsRead()
+        {
+            CrosstabDataProvider crosstab = new CrosstabDataProvider(Table(new object[] { "Jan", "North", 10.0, 0.0 }));
+            crosstab.DataSource = Table(new object[] { "Jan", "North", 99.0, 0.0 });
+
+            Read read = ReadAsChart(crosstab,
+                new FieldMap("Month", FieldUsage.RowHeading),
+                new FieldMap("Region", FieldUsage.ColumnHeading),
+                new FieldMap("Sales", FieldUsage.Value));
+
+            Assert.Equal(99.0, read.Values[(0, 0)]);
+        }
+
         // Rows without a column heading form their own series, named from the string table
         // ("Other") after the named ones.
         [Fact]

@@ -147,5 +147,54 @@ namespace Statistical.Tests
             Assert.Equal(1, multi.Get(AnalysisMulti.OverallMin));
             Assert.Equal(9, multi.Get(AnalysisMulti.OverallMax));
         }
+
+        // Series of 3 and 7 points (1 2 3 and 4..10): scipy.stats.f_oneway gives F 14 and
+        // 1 - p = 0.994308170; the between-group sum of squares is 52.5 around the grand mean 5.5.
+        [Fact]
+        public void Anova_OnSeriesOfUnequalSize()
+        {
+            DataValues data = new DataValues();
+            for (int i = 0; i < 7; i++)
+                data.Y[1, i] = 4 + i;
+            for (int i = 0; i < 3; i++)
+                data.Y[0, i] = 1 + i;
+            CalculatorMulti multi = Analyse(data, true);
+            Assert.Equal(52.5, multi.Get(AnalysisMulti.AnovaSSTR), 8);
+            Assert.Equal(14, multi.Get(AnalysisMulti.AnovaF), 8);
+            Assert.Equal(0.994308170, multi.PerformTest(TestMulti.AnovaF), 6);
+        }
+
+        // Variances 0.118 and 125.7 differ (F test 1 - p > 0.95), so TTestMeans is the Welch test:
+        // scipy.stats.ttest_ind(equal_var=False) t -0.153374893 on 7 (of 7.02) degrees of freedom,
+        // stats.t.cdf 0.441215229.
+        [Fact]
+        public void TTestMeans_TakesWelchWhenVariancesDiffer()
+        {
+            double[] s0 = { 10, 10.5, 9.5, 10.2, 9.8, 10.1 };
+            double[] s1 = { 0, 20, 5, 15, 8, 12, 30, -5 };
+            DataValues data = new DataValues();
+            for (int i = 0; i < s1.Length; i++)
+                data.Y[1, i] = s1[i];
+            for (int i = 0; i < s0.Length; i++)
+                data.Y[0, i] = s0[i];
+            CalculatorMulti multi = Analyse(data, true);
+            Assert.True(multi.PerformTest(TestMulti.FTestEqual, 0.95));
+            Assert.Equal(0.441215229, multi.PerformTest(TestMulti.TTestMeans), 6);
+        }
+
+        // scipy.stats.f.pdf(1, 2, 2) = 0.25, f.pdf(2, 3, 5) = 0.142896391.
+        [Fact]
+        public void FDensity_MatchesTheFDistribution()
+        {
+            Assert.Equal(0.25, Distributions.F(1, 2, 2), 8);
+            Assert.Equal(0.142896391, Distributions.F(2, 3, 5), 8);
+        }
+
+        // scipy.stats.f.ppf(0.95, 2, 20) = 3.492828477 lies above the first bracket end (10 * 2 / 20)^2 = 1.
+        [Fact]
+        public void InverseF_FindsAQuantileAboveTheFirstBracket()
+        {
+            Assert.Equal(3.492828477, Distributions.InverseCumulativeF(0.95, 2, 20), 5);
+        }
     }
 }
