@@ -524,5 +524,65 @@ namespace LorriRa.Tests
 
             Assert.True(report.Has("90% KM (BCA) UCL"));
         }
+
+        // Stats > General Statistics > With NDs > Log-Transformed, X with a 0 in row 0: X cannot be
+        // logged, so its KM row holds the counts (20 values, 17 detects, 3 NDs) and a message
+        // spanning the six KM columns.
+        [Fact]
+        public void LogGeneralStatisticsWithNDsJob_ColumnThatCannotBeLogged_ReportsMessageRow()
+        {
+            Report report = Run((dal, ws) =>
+            {
+                ws.Controls.OfType<FpSpread>().Single().Sheets[0].SetValue(0, 0, 0.0);
+                new Formatter(dal, "data.xls").Summary_Stats_wNDs_Log(BothWithNDs());
+            });
+
+            Assert.Equal(new[] { "20", "0", "17", "3", "15.00%", "Unable to Log-Transform Dataset!" }, report.After("X"));
+        }
+
+        // Trend Analysis > Theil-Sen, values X at events d_X (0 or 1), replicates averaged: 20
+        // values are reported and none is missing; averaging leaves 2 points, too few for the test.
+        [Fact]
+        public void TheilSenJob_AveragedReplicates_ReportsAllValuesAndNoneMissing()
+        {
+            vt[VAR.b_TREND_TESTS_THEIL_SEN_AVERAGE_REPLICATES] = true;
+            vt[VAR.d_TREND_TESTS_THEIL_SEN_CONFCOEF] = 0.95;
+
+            Report report = Run((dal, ws) => new Formatter(dal, "data.xls").Theil_Sen(new SelectedData(0, 1, -1)));
+
+            Assert.Equal("20", report.After("Number of Values Reported (n)")[0]);
+            Assert.Equal("2", report.After("Number of Values After Averaging")[0]);
+            Assert.False(report.Has("Number Values Missing"));
+        }
+
+        // Single Sample Hypothesis > With NDs > Sign Test, Form 3 (H0: median >= 4 + S), S = 1: the
+        // counts are taken against 5: 5.6, 6.1, 7.9, 8.3, 12.5 above, 5.0 equal, 14 below.
+        [Fact]
+        public void SignTestWithNDsJob_Form3_CountsAgainstActionLevelPlusS()
+        {
+            vt[VAR.d_HT_SS_WND_SIGN_CC] = 0.95;
+            vt[VAR.d_HT_SS_WND_SIGN_SUBDIFF] = 1.0;
+            vt[VAR.d_HT_SS_WND_SIGN_COMPLIMIT] = 4.0;
+            vt[VAR.i_HT_SS_WND_SIGN_FORM_CODE] = (int)ENUM_HT_SS_NDS_SIGN_TEST_FORM.Form3;
+
+            Report report = Run((dal, ws) => new Formatter(dal, "data.xls").HT_SS_With_NDs_Sign_Test(OnlyXWithNDs()));
+
+            Near(5, report.Number("Number Above Action Level + S"));
+            Near(1, report.Number("Number Equal Action Level + S"));
+            Near(14, report.Number("Number Below Action Level + S"));
+        }
+
+        // UCLs/EPCs > Lognormal at 0.975, X (listed first): MLE quantiles exp(m + z(p) s), m = mean(log(X)) =
+        // 1.404405, s = std(log(X), ddof=1) = 0.485680: p = .95 -> 9.054632, p = .975 -> 10.552040.
+        [Fact]
+        public void LognormalUclJob_ReportsMleQuantiles()
+        {
+            vt[VAR.d_UCL_FULL_LOG_CC] = 0.975;
+
+            Report report = Run((dal, ws) => new Formatter(dal, "data.xls").UCLS_NoNDs_Lognormal(Both()));
+
+            Near(9.054632449565794, report.Number("95% MLE Quantile"), 1e-6);
+            Near(10.55203955177502, report.Number("97.5% MLE Quantile"), 1e-6);
+        }
     }
 }

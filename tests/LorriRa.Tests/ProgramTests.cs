@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DravoTec.WinForms;
+using FarPoint.Win.Spread;
 using LorriRa;
 using Xunit;
 
@@ -148,6 +150,86 @@ namespace LorriRa.Tests
             }));
 
             Assert.Equal("Save As", dialog);
+        }
+
+        // File > Open of an output file the grid cannot read leaves that file as it was, even
+        // after Close > Yes on the window it opened in.
+        [Fact]
+        public void CloseYes_AfterAFailedOutputLoad_LeavesTheFileAsItWas()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".ost");
+            File.WriteAllText(path, "X,Y\n2.1,4.5\n");
+            Output output = null;
+            bool loaded = true;
+
+            try
+            {
+                Assert.True(RunProgram((main, box) =>
+                {
+                    if (box != null && box.Text != "LorriRa")
+                        box.Close();
+                    else if (box != null)
+                        Press(box, "Yes");
+                    else if (output == null)
+                    {
+                        output = (Output)WindowGenerator.GetInstance().CreateWindow(WINDOW_TYPE.OUTPUT, path);
+                        output.Show();
+                        loaded = output.OutputLoadFile(path);
+                        output.Close();
+                        main.Close();
+                    }
+                }));
+                Assert.Equal("X,Y\n2.1,4.5\n", File.ReadAllText(path));
+                Assert.False(loaded);
+            }
+            finally { File.Delete(path); }
+        }
+
+        // Close > Yes on a changed new worksheet, saved under the Excel type the Save As dialog
+        // offers first, writes a workbook the program's Excel import reads back.
+        [Fact]
+        public void CloseYes_OnAChangedWorksheet_SavedAsXlsx_WritesAnExcelWorkbook()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+            Worksheet ws = null;
+            object name = null, value = null;
+
+            try
+            {
+                Assert.True(RunProgram((main, box) =>
+                {
+                    if (box != null && box.Text == "Save As")
+                    {
+                        // Mono's file dialog form keeps its dialog in "owner"; type the name, press Save.
+                        object dlg = box.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+                        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg)).Text = path;
+                        ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg)).PerformClick();
+                    }
+                    else if (box != null)
+                        Press(box, "Yes");
+                    else if (ws == null)
+                    {
+                        ws = (Worksheet)WindowGenerator.GetInstance().CreateWindow(WINDOW_TYPE.WORKSHEET, "worksheet.wst");
+                        ws.Show();
+                        SheetView sheet = ws.Controls.OfType<FpSpread>().Single().Sheets[0];
+                        sheet.SetColumnLabel(sheet.ColumnHeaderRowCount - 1, 0, "X");
+                        sheet.SetValue(0, 0, 2.5);
+                        ws.Is_Modified();
+                        ws.Close();
+                        FpSpread read = new FpSpread();
+                        if (File.Exists(path) && read.OpenExcel(path))
+                        {
+                            name = read.Sheets[0].Cells[0, 0].Value;
+                            value = read.Sheets[0].Cells[1, 0].Value;
+                        }
+                        main.Close();
+                    }
+                }));
+            }
+            finally { File.Delete(path); }
+
+            Assert.Equal("X", Convert.ToString(name));
+            Assert.Equal(2.5, Convert.ToDouble(value));
         }
     }
 }

@@ -51,6 +51,16 @@ namespace ProLib.Tests
             Assert.Equal(new[] { 0.0, 1.0 }, PStat.get_Data_Fix_Detect_Array(4, d, det));
         }
 
+        // Gamma ROS on a column with no non-detects has nothing to impute: the data come back
+        // as they are, in input order.
+        [Fact]
+        public void Gamma_ROS_without_nondetects_returns_the_data()
+        {
+            double[] d = { 4.2, 1.5, 3.3, 2.8, 6.1 };
+            double[] det = { 1, 1, 1, 1, 1 };
+            Assert.Equal(d, ROS.get_ROS_Gamma_Position_Array(false, 5, d, det, out double[] percentile, out double[] quantile));
+        }
+
         // data 5 1 3 2 7 3 with flags 1 0 1 0 1 0: detects 5 3 7, non-detects 1 2 3.
         static readonly double[] D = { 5, 1, 3, 2, 7, 3 };
         static readonly double[] Det = { 1, 0, 1, 0, 1, 0 };

@@ -115,6 +115,22 @@ namespace ProLib.Tests
             Assert.Equal(6.298147875897061, MannKendall.calc_SD_of_S(7, ties), 10);
         }
 
+        // The trend report's SD of S for 1100 values, past where n(n-1)(2n+5) fits in an int:
+        // sqrt(1100*1099*2205/18) = 12169.233747446879; with 1050 of them tied,
+        // sqrt((1100*1099*2205 - 1050*1049*2105)/18) = 4391.103695731481.
+        [Fact]
+        public void Theil_Sen_sd_of_S_for_a_long_series()
+        {
+            double[] v = new double[1100], tied = new double[1100];
+            for (int i = 0; i < v.Length; i++)
+            {
+                v[i] = i;
+                tied[i] = i < 50 ? i : 100;
+            }
+            Assert.Equal(12169.233747446879, TheilSen.SD_of_S(1100, v), 8);
+            Assert.Equal(4391.103695731481, TheilSen.SD_of_S(1100, tied), 8);
+        }
+
         // scipy.stats.theilslopes: slope 0.430952380952381, intercept 1.3107142857142855.
         [Fact]
         public void Theil_Sen_slope_matches_scipy()

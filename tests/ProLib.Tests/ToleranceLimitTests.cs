@@ -44,6 +44,18 @@ namespace ProLib.Tests
             Assert.Equal(3.75 - (7.730091246442944 - 3.75), Tol.calc_Normal_Lower_Limit(10, 0.95, 0.95, d), 9);
         }
 
+        // n = 20 is too small for 99% coverage at 99% confidence (the largest value reaches only
+        // 1 - 0.99^20 = 0.18), so the order search ends past the sample; the nonparametric UTL is
+        // then the largest value, as the report jobs clamp it.
+        [Fact]
+        public void Nonparametric_UTL_of_too_small_a_sample_is_its_largest_value()
+        {
+            double[] d = new double[20];
+            for (int i = 0; i < d.Length; i++)
+                d[i] = i + 1;
+            Assert.Equal(20.0, UBS.calc_Nonparametric_UTL(20, 0.99, 0.99, d));
+        }
+
         //   n=10, cc .95: 4.735273656211015   n=25, cc .99: 9.05194435591457   n=5, cc .90: 2.5652342200202045
         [Theory]
         [InlineData(10, 0.95, 4.735273656211015)]
