@@ -2,8 +2,10 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Xml.Linq;
@@ -183,6 +185,65 @@ namespace Base.Tests
             // The shapes sit in a group clipped to the whole canvas, written before it.
             string clipId = (string)doc.Descendants(svg + "clipPath").First().Attribute("id");
             Assert.Contains("url(#" + clipId + ")", (string)rect.Parent.Attribute("style"));
+        }
+
+        // A server whose culture writes a decimal comma (de-DE) still gets SVG numbers with a
+        // point: alpha 128 is an opacity of 128 / 255 = 0.50196..., and a dashed pen 1.5 wide
+        // turns the GDI+ dash pattern {3, 1} into "4.5,1.5".
+        [Fact]
+        public void SvgWriter_writes_decimal_points_under_a_comma_culture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            string rectStyle, lineStyle;
+            try
+            {
+                var control = new TestControl { ID = "Chart1", Width = Unit.Pixel(100), Height = Unit.Pixel(60) };
+                IOutputWriter writer = new SvgWriter();
+                writer.InitInstance(control);
+                var info = new OutputInfo { serverControl = control, controlId = "Chart1" };
+                var stream = new MemoryStream();
+                writer.StartStream(stream, info);
+                IGraphicsEx gx = writer.CreateGraphics(info);
+                gx.CurrentObject = new FixedStyleObject();
+                using (Brush halfRed = new SolidBrush(Color.FromArgb(128, Color.Red)))
+                    gx.FillRectangle(halfRed, 10, 10, 30, 20);
+                using (Pen dashed = new Pen(Color.Blue, 1.5f) { DashStyle = DashStyle.Dash })
+                    gx.DrawLine(dashed, 0, 50, 99, 50);
+                writer.EndStream(stream, info);
+
+                XNamespace svg = "http://www.w3.org/2000/svg";
+                XDocument doc = XDocument.Parse(System.Text.Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF'));
+                rectStyle = ((string)doc.Descendants(svg + "rect").Single(e => e.Parent.Name != svg + "clipPath").Attribute("style")).Replace(" ", "");
+                lineStyle = ((string)doc.Descendants(svg + "line").Single().Attribute("style")).Replace(" ", "");
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.Contains("fill-opacity:0.50196", rectStyle);
+            Assert.Contains("stroke-width:1.5;", lineStyle);
+            Assert.Contains("stroke-dasharray:4.5,1.5;", lineStyle);
+        }
+
+        // The set flags of a property manager are saved as one record and restored from it. The
+        // record is the last one in the stream and matches level 0, index 0, so property 2 comes
+        // back set.
+        [Fact]
+        public void Property_flags_are_restored_from_the_last_saved_record()
+        {
+            var saved = new PropertyManager(new string[4], new int[0]);
+            saved.Set(2);
+            var stream = new MemoryStream();
+            saved.SaveState(new BinaryWriter(stream), 0, 0);
+            stream.Position = 0;
+
+            var restored = new PropertyManager(new string[4], new int[0]);
+            restored.RestoreFromState(new BinaryReader(stream), 0, 0);
+
+            Assert.True(restored.IsSet(2));
+            Assert.False(restored.IsSet(1));
         }
     }
 }

@@ -76,5 +76,49 @@ namespace Base.Tests
             File.Open(config, FileMode.Open, FileAccess.Read, FileShare.None).Dispose();   // the reader closed it
             Directory.Delete(Path.GetDirectoryName(config), true);
         }
+
+        // The route keeps one factory for all requests: a second request for the same script
+        // through it is served too (an MVC controller handles one request only).
+        [Fact]
+        public void Second_request_through_the_same_factory_is_served()
+        {
+            var routes = new RouteCollection { RouteExistingFiles = true };
+            MVCHelper.InstallRedirectRoutes(routes);
+            string config = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName, "SysaVo.Webforms.config");
+            File.WriteAllText(config, "<SysaVo><DispatchHandlers><item>SysaVo.WebForms.Internal.ResourceHttpHandler, SysaVo.WebForms.Internal</item></DispatchHandlers></SysaVo>");
+            AppDomain.CurrentDomain.SetData(".appPath", Path.GetDirectoryName(config));
+
+            var manager = new WebResourceManager();
+            manager.Scripts.AddReference(new WebResourceManager.DynamicReference(typeof(MVCHelper), "MicrosoftAjaxTimer"));
+            string url = manager.Scripts.GetUrl(null);
+            int q = url.IndexOf('?');
+            var factory = new SysaVoControllerFactory();
+            string body = null;
+            try
+            {
+                for (int request = 0; request < 2; request++)
+                {
+                    var output = new StringWriter();
+                    var context = new HttpContext(new HttpRequest("GetResource.axd", "http://localhost/" + url.Substring(2, q - 2), url.Substring(q + 1)), new HttpResponse(output));
+                    HttpContext.Current = context;
+                    var wrapper = new AppContext(context, url.Substring(0, q));
+                    RouteData route = routes.GetRouteData(wrapper);
+                    var requestContext = new RequestContext(wrapper, route);
+                    IController controller = factory.CreateController(requestContext, (string)route.Values["controller"]);
+                    controller.Execute(requestContext);
+                    factory.ReleaseController(controller);
+                    context.Response.Flush();
+                    body = output.ToString();
+                }
+            }
+            finally
+            {
+                HttpContext.Current = null;
+                AppDomain.CurrentDomain.SetData(".appPath", null);
+            }
+
+            Assert.Contains("Sys.UI._Timer", body);
+            Directory.Delete(Path.GetDirectoryName(config), true);
+        }
     }
 }
