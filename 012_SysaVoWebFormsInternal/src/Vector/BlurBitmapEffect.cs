@@ -1,3 +1,4 @@
+using System.Globalization;
 using SysaVo.WebForms.Internal;
 
 namespace SysaVo.WebForms.Internal.Vector
@@ -39,14 +40,14 @@ namespace SysaVo.WebForms.Internal.Vector
                     return "feGaussianBlur";
                 case 1:
                     if (name) return "stdDeviation";
-                    // ToString uses the current culture, so the decimal separator depends on the
-                    // thread culture.
-                    return m_radius.ToString();
+                    // ToString uses the invariant culture, so the decimal separator does not depend
+                    // on the thread culture.
+                    return m_radius.ToString(CultureInfo.InvariantCulture);
                 case -1:
                     // A null return means no offset is emitted when both offsets are zero; offsets
                     // of 2 and 3 give "2,3".
                     if (m_offsetX == 0.0 && m_offsetY == 0.0) return null;
-                    return m_offsetX.ToString() + "," + m_offsetY.ToString();
+                    return m_offsetX.ToString(CultureInfo.InvariantCulture) + "," + m_offsetY.ToString(CultureInfo.InvariantCulture);
                 case -2:
                     // An empty string signals that merging is on, and null signals that it is off.
                     if (m_merge) return "";
