@@ -20,6 +20,7 @@ namespace SysaVo.WebForms.Internal.Vector
 		{
 			_offset = Offset;
 			_color = Color;
+			_opacity = 1;
 		}
 
 		public float Offset
