@@ -155,9 +155,8 @@ namespace SysaVo.WebForms.Internal.Vector
 				++index;
 			}
 
-			// With only Pixel definitions, the method returns here, so the OffsetY start offsets
-			// are not recalculated.
-			if (toalStar == 0 && !calcParentData) return;
+			// The OffsetY start offsets are recalculated for every list, including one with only
+			// Pixel definitions.
 
 			// This can be negative when the fixed sizes exceed the available size, and the Star
 			// sizes then become negative too.
@@ -290,7 +289,7 @@ namespace SysaVo.WebForms.Internal.Vector
 				r.Offset(pt);
 				r = VectorUtils.ApplyMargin(r, shape.m_margins);
 
-				result = shape.GetPath(graph, ref r2, ref rect);
+				result = shape.GetPath(graph, ref r2, ref r);
 			}
 
 			return result;
