@@ -415,14 +415,16 @@ namespace SysaVo.WebForms.Internal.Vector
                 }
 
                 // The inner GetPath may replace gx.CurrentObject, so the value seen before the
-                // call is put back afterwards when it was not null.
+                // call is put back afterwards when it was not null and has changed.
                 object currentObject = gx.CurrentObject;
                 result = GetPath(gx, ref target);
-                if (currentObject != null)
+                if (currentObject != null && gx.CurrentObject != currentObject)
                     gx.CurrentObject = currentObject;
 
                 if (matrix != null)
                     gx.Transform = gxMatrix;
+
+                PostPaint(gx);
 
                 // The region created for this shape's clip is disposed before the previous region
                 // is restored. If Clip were reassigned first, the created region would never be
