@@ -143,7 +143,18 @@ namespace SysaVo.WebForms.Internal.Vector
 		public override void Paint(IGraphicsEx g, ref RectangleF cargo, Brush brush, Pen pen, ShapePaintInfo info)
 		{
 			if( m_pointsf != null )
-				g.PaintPolygon( brush, pen, m_pointsf );
+			{
+				if ( (m_flags & Flags.Open) != 0 )
+				{
+					for ( int i = 1; i < m_pointsf.Length; i++ )
+						g.DrawLine( pen,
+							m_pointsf[i - 1].X,	m_pointsf[i - 1].Y,
+							m_pointsf[i].X,		m_pointsf[i].Y
+								);
+				}
+				else
+					g.PaintPolygon( brush, pen, m_pointsf );
+			}
 			else if( m_points != null )
 			{
 				if ( (m_flags & Flags.Open) != 0 )
