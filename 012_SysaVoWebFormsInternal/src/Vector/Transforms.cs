@@ -143,7 +143,7 @@ namespace SysaVo.WebForms.Internal.Vector
 				px = bounds.Left + center.X * bounds.Width;
 				py = bounds.Top + center.Y * bounds.Height;
 				px += tc.X * bounds.Width;
-				py += tc.Y * bounds.Width;
+				py += tc.Y * bounds.Height;
 				// The shape is moved so the pivot sits at the origin, scaled, then moved back.
 				// Each step is appended, so this order is what keeps the pivot point fixed.
 				matrix.Translate(-px, -py, MatrixOrder.Append);
@@ -202,7 +202,7 @@ namespace SysaVo.WebForms.Internal.Vector
         /// </summary>
         public override void Apply(Matrix matrix, RectangleF bounds, PointF center)
         {
-            matrix.RotateAt(angle, new PointF(bounds.Left + this.center.X * bounds.Width, bounds.Top + this.center.Y * bounds.Height));
+            matrix.RotateAt(angle, new PointF(bounds.Left + this.center.X * bounds.Width, bounds.Top + this.center.Y * bounds.Height), MatrixOrder.Append);
         }
         public override string ToString() {
             return "Rotate " + angle + " Center" + center;
