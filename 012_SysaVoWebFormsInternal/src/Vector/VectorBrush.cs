@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 
 namespace SysaVo.WebForms.Internal.Vector
 {
@@ -269,9 +270,9 @@ namespace SysaVo.WebForms.Internal.Vector
   {
     object IValueConverter.Convert(object value1, object value2)
     {
-      // The factor is parsed with the current culture, so 2 with "1.5" gives 3 only where "." is
-      // the decimal separator.
-      return ((float)value1) * float.Parse(value2.ToString());
+      // The factor is parsed with the invariant culture, so 2 with "1.5" gives 3 whatever the
+      // current culture's decimal separator.
+      return ((float)value1) * float.Parse(value2.ToString(), CultureInfo.InvariantCulture);
     }
   }
 }
