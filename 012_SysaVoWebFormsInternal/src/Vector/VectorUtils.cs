@@ -267,12 +267,12 @@ namespace SysaVo.WebForms.Internal.Vector {
 						// Each M after the first starts a new figure, so separate subpaths are not
 						// joined by a line.
 						if(!first) path.StartFigure();
-						curr = ReadPoint(text, ref i, marker, curr);
+						curr = ReadPointF(text, ref i, marker, curr);
 						first = false;
 						break;
 					case 'L':
 					case 'l':
-						next = ReadPoint(text, ref i, marker, curr);
+						next = ReadPointF(text, ref i, marker, curr);
 						path.AddLine(curr, next);
 						curr = next;
 						break;
@@ -294,9 +294,9 @@ namespace SysaVo.WebForms.Internal.Vector {
 						break;
 					case 'C':
 					case 'c':
-						ctrl1 = ReadPoint(text, ref i, marker, curr);
-						ctrl2 = ReadPoint(text, ref i, marker, curr);
-						next = ReadPoint(text, ref i, marker, curr);
+						ctrl1 = ReadPointF(text, ref i, marker, curr);
+						ctrl2 = ReadPointF(text, ref i, marker, curr);
+						next = ReadPointF(text, ref i, marker, curr);
 
 						path.AddBezier(curr, ctrl1, ctrl2, next);
 						curr = next;
@@ -307,8 +307,8 @@ namespace SysaVo.WebForms.Internal.Vector {
 						// ctrl2 keeps its value between commands for this reason.
 						float dx = ctrl2.X - curr.X, dy = ctrl2.Y - curr.Y;
 						ctrl1 = new PointF(curr.X - dx, curr.Y - dy);
-						ctrl2 = ReadPoint(text, ref i, marker, curr);
-						next = ReadPoint(text, ref i, marker, curr);
+						ctrl2 = ReadPointF(text, ref i, marker, curr);
+						next = ReadPointF(text, ref i, marker, curr);
 
 						path.AddBezier(curr, ctrl1, ctrl2, next);
 						curr = next;
@@ -317,8 +317,8 @@ namespace SysaVo.WebForms.Internal.Vector {
 					// sweep in degrees. The end point assumes a circle of diameter width.
 					case 'B':
 					case 'b':
-						ctrl1 = ReadPoint(text, ref i, marker, curr);
-						ctrl2 = ReadPoint(text, ref i, marker, curr);
+						ctrl1 = ReadPointF(text, ref i, marker, curr);
+						ctrl2 = ReadPointF(text, ref i, marker, curr);
 						float a = ReadNumber(text, ref i);
 						float b = ReadNumber(text, ref i);
 
@@ -353,8 +353,7 @@ namespace SysaVo.WebForms.Internal.Vector {
 		}
 
 		/// <summary>
-		/// Every point is absolute because the marker 'A' is uppercase; the result is truncated to
-		/// whole numbers through ReadPoint.
+		/// Every point is absolute because the marker 'A' is uppercase.
 		/// </summary>
 		public static PointF[] ParsePointsF(string text) {
 			int length = text.Length;
@@ -363,7 +362,7 @@ namespace SysaVo.WebForms.Internal.Vector {
 			int i = 0;
 
 			while(i < length) {
-				pt = ReadPoint(text, ref i, 'A', pt);
+				pt = ReadPointF(text, ref i, 'A', pt);
 				points.Add(pt);
 			}
 
