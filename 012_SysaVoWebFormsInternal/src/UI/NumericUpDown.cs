@@ -289,6 +289,10 @@ namespace SysaVo.WebForms.Internal.UI
             // Child ids derive from ClientID so the client script can find the text box and both
             // buttons by suffix.
             textBox.ID = ClientID + "_numericValue";
+            if (ReadOnly)
+                textBox.Attributes["readonly"] = "readonly";
+            else
+                textBox.Attributes.Remove("readonly");
 
             buttonUp.ID = ClientID + "_up";
             buttonDown.ID = ClientID + "_down";
