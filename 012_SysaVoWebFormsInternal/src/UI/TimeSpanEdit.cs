@@ -158,6 +158,10 @@ namespace SysaVo.WebForms.Internal.UI
             // The client script finds the parts by these suffixes on ClientID, so "_value", "_up"
             // and "_down" must match what the script expects.
             ctlText.ID = this.ClientID + "_value";
+            if (this.ReadOnly)
+                ctlText.Attributes["readonly"] = "readonly";
+            else
+                ctlText.Attributes.Remove("readonly");
             ctlUp.ID = this.ClientID + "_up";
             ctlDown.ID = this.ClientID + "_down";
 
@@ -231,9 +235,9 @@ namespace SysaVo.WebForms.Internal.UI
 
         public static void SetValue(ContextMenuControlState state, TimeSpan value)
         {
-            // TotalMilliseconds is a double, so a value with a fractional millisecond is written
-            // with a decimal point and would then fail Int64.Parse in GetValue.
-            state.value = value.TotalMilliseconds.ToString();
+            // TotalMilliseconds is a double, so it is cut to whole milliseconds before being
+            // written, which is the form Int64.Parse in GetValue expects.
+            state.value = ((long)value.TotalMilliseconds).ToString();
         }
     }
 }
