@@ -63,6 +63,9 @@ namespace SysaVo.WebForms.Internal.Vector
             }
             if (type == null || !typeof(IXamlObject).IsAssignableFrom(type) || type.IsAbstract)
                 throw new XmlException(string.Format("Unknown element '{0}'.", name));
+            // A polyline has no parameterless constructor; true keeps it open.
+            if (type == typeof(PolyLineShape))
+                return new PolyLineShape(true);
             return (IXamlObject)Activator.CreateInstance(type, true);
         }
 
