@@ -32,5 +32,45 @@ namespace Base.Tests
                 Assert.Equal(0, bmp.GetPixel(99, 0).A);
             }
         }
+
+        static Bitmap Paint(string shapes)
+        {
+            var template = new DataTemplate("<DataTemplate>" + shapes + "</DataTemplate>", null);
+            IGraphicsExImage gx = GraphicsEx.CreateForImage(new Size(100, 50));
+            template.Paint(gx, new RectangleF(0, 0, 100, 50), 1f, (DataTemplatePaintFlags)0);
+            var ms = new MemoryStream();
+            gx.SaveImage(ms, ImageFormat.Png);
+            ms.Position = 0;
+            return new Bitmap(ms);
+        }
+
+        [Fact]
+        public void Grid_of_pixel_columns_places_each_child_in_its_own_column()
+        {
+            using (Bitmap bmp = Paint("<Grid><Grid.ColumnDefinitions><ColumnDefinition Width=\"50\"/><ColumnDefinition Width=\"50\"/></Grid.ColumnDefinitions>" +
+                "<Ellipse Fill=\"Red\" Grid.Column=\"1\"/></Grid>"))
+            {
+                Assert.Equal(Color.FromArgb(255, 255, 0, 0), bmp.GetPixel(75, 25));
+                Assert.Equal(0, bmp.GetPixel(25, 25).A);
+            }
+        }
+
+        [Fact]
+        public void Polyline_is_drawn_open()
+        {
+            using (Bitmap bmp = Paint("<Polyline Points=\"10,10 50,40 90,10\" Stroke=\"Blue\" StrokeThickness=\"3\"/>"))
+            {
+                Assert.Equal(Color.FromArgb(255, 0, 0, 255), bmp.GetPixel(30, 25));
+                Assert.Equal(0, bmp.GetPixel(50, 10).A);
+            }
+        }
+
+        [Fact]
+        public void Path_and_point_lists_keep_fractional_coordinates()
+        {
+            using (var path = VectorUtils.ParsePath("M0.5,0.5 l2.25,1.5"))
+                Assert.Equal(new[] { new PointF(0.5f, 0.5f), new PointF(2.75f, 2f) }, path.PathPoints);
+            Assert.Equal(new[] { new PointF(1.5f, 2.25f) }, VectorUtils.ParsePointsF("1.5,2.25"));
+        }
     }
 }
