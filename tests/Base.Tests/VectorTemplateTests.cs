@@ -16,15 +16,8 @@ namespace Base.Tests
         [Fact]
         public void Markup_template_lays_out_and_paints_its_shapes()
         {
-            var template = new DataTemplate(
-                "<DataTemplate><Grid><Grid.ColumnDefinitions><ColumnDefinition Width=\"*\"/><ColumnDefinition Width=\"*\"/></Grid.ColumnDefinitions>" +
-                "<Ellipse Fill=\"Red\" Grid.Column=\"1\"/><Rectangle Fill=\"#0000FF\" Width=\"50%\"/></Grid></DataTemplate>", null);
-            IGraphicsExImage gx = GraphicsEx.CreateForImage(new Size(100, 50));
-            template.Paint(gx, new RectangleF(0, 0, 100, 50), 1f, (DataTemplatePaintFlags)0);
-            var ms = new MemoryStream();
-            gx.SaveImage(ms, ImageFormat.Png);
-            ms.Position = 0;
-            using (var bmp = new Bitmap(ms))
+            using (Bitmap bmp = Paint("<Grid><Grid.ColumnDefinitions><ColumnDefinition Width=\"*\"/><ColumnDefinition Width=\"*\"/></Grid.ColumnDefinitions>" +
+                "<Ellipse Fill=\"Red\" Grid.Column=\"1\"/><Rectangle Fill=\"#0000FF\" Width=\"50%\"/></Grid>"))
             {
                 Assert.Equal(Color.FromArgb(255, 0, 0, 255), bmp.GetPixel(10, 25));
                 Assert.Equal(0, bmp.GetPixel(40, 25).A);
