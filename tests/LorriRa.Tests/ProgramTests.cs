@@ -25,18 +25,36 @@ namespace LorriRa.Tests
         {
             runs++;
             Exception failure = null;
+            Thread thread = null;
+            Control waker = null;
+            // Mono raises its one Idle event on every thread that runs a message loop; only this
+            // program's turns count.
             EventHandler idle = (s, e) =>
             {
                 MainForm main = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
-                if (main != null)
-                    onIdle(main, Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal));
+                if (main == null || Thread.CurrentThread != thread)
+                    return;
+                if (waker == null)
+                {
+                    waker = new Control();
+                    waker.CreateControl();
+                }
+                onIdle(main, Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal));
+                // Mono's loop drops the quit message it posts to the closed main window once that
+                // window's X window is gone, and then waits on; so it gets one on a window it keeps.
+                if (main.IsDisposed)
+                    waker.BeginInvoke((MethodInvoker)(() => PostQuit(waker)));
             };
-            Thread thread = new Thread(() =>
+            thread = new Thread(() =>
             {
                 Application.Idle += idle;
                 try { typeof(MainForm).Assembly.GetType("LorriRa.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null); }
                 catch (Exception ex) { failure = ex; }
-                finally { Application.Idle -= idle; }
+                finally
+                {
+                    Application.Idle -= idle;
+                    waker?.Dispose();
+                }
             });
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
@@ -45,6 +63,13 @@ namespace LorriRa.Tests
             if (failure != null)
                 throw failure;
             return ended;
+        }
+
+        // Posts WM_QUIT, which ends the loop of the thread that owns window.
+        static void PostQuit(Control window)
+        {
+            MethodInfo post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("PostMessage", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(IntPtr), typeof(Control).Assembly.GetType("System.Windows.Forms.Msg"), typeof(IntPtr), typeof(IntPtr) }, null);
+            post.Invoke(null, new object[] { window.Handle, Enum.ToObject(post.GetParameters()[1].ParameterType, 0x12), IntPtr.Zero, IntPtr.Zero });
         }
 
         static void Press(Form box, string button)
@@ -67,9 +92,7 @@ namespace LorriRa.Tests
             bool openAfter = false;
             Form form = null;
 
-            // Whether Main then ends is not asked here: under load Mono's loop may go on waiting
-            // for the X server after this main window closed (the Exit test asks it).
-            RunProgram((main, box) =>
+            Assert.True(RunProgram((main, box) =>
             {
                 if (box != null)
                 {
@@ -91,7 +114,7 @@ namespace LorriRa.Tests
                     form.Dispose();   // closing it again would throw again
                     main.Close();
                 }
-            });
+            }));
 
             Assert.Contains("DravoTec.WinForms.Chart", shown);
             Assert.True(openAfter);
