@@ -5108,7 +5108,7 @@ namespace ProLib
 		{
 			return get_2_Sided_Sample1_Sample2_String(Test_Result);
 		}
-		public static string get___n8d4473e4bf74b4d5c275f4ac(bool Test_Result)
+		public static string get_WMW_2_Sided_String(bool Test_Result)
 		{
 			return get_2_Sided_Sample1_Sample2_String(Test_Result);
 		}

@@ -294,7 +294,7 @@ namespace LorriRa
                 u_critical_value_negative = -u_critical_value_positive;
                 // The argument is true when the standardized statistic lies inside the two
                 // critical values, inclusive at both ends.
-                conclusion = ProLib.HT.get___n8d4473e4bf74b4d5c275f4ac((test_value >= u_critical_value_negative) && (test_value <= u_critical_value_positive));
+                conclusion = ProLib.HT.get_WMW_2_Sided_String((test_value >= u_critical_value_negative) && (test_value <= u_critical_value_positive));
                 // The test value is computed again here, and TiesCounts is overwritten by this
                 // second out argument with the same inputs.
                 test_p_value = ProLib.HT.calc_P_Value_2_Sided(ProLib.HT.calc_Wilcoxon_Mann_Whitney_Large_Test_Value_2_Sided(n, aocdataArray, m, backdataArray, out TiesCounts));
