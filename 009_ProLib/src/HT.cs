@@ -5406,19 +5406,19 @@ namespace ProLib
 			double[] vVec;
 			double TW;
 			// H and D are the combined values and flags sorted together, used only for the d and n
-			// counts in step 2.
+			// counts.
 			Tarone_Ware_Combine_And_Order_Data(n, aoc_data, aoc_detects, m, back_data, back_detects, out H, out D);
 			// W is the ordered set of distinct detected values. The steps below evaluate each of
 			// their vectors at these points.
 			W = Tarone_Ware_W_Vector(n, aoc_data, aoc_detects, m, back_data, back_detects);
-			Tarone_Ware_Step_2(W, H, D, out dVec, out nVec);
-			// Step 3a uses the site sample, whose counts become the d2 and n2 terms.
-			Tarone_Ware_Step_3a(W, aoc_data, aoc_detects, out d2Vec, out n2Vec);
-			// Step 3b passes back_detects to a parameter named aoc_detects. It only counts
-			// background values at or below each W.
-			Tarone_Ware_Step_3b(W, back_data, back_detects, out n1Vec);
-			eVec = Tarone_Ware_Step_4a(W.Length, dVec, nVec, n2Vec);
-			vVec = Tarone_Ware_Step_4b(W.Length, dVec, nVec, n1Vec, n2Vec);
+			Tarone_Ware_Combined_Counts(W, H, D, out dVec, out nVec);
+			// The site sample's counts become the d2 and n2 terms.
+			Tarone_Ware_Site_Counts(W, aoc_data, aoc_detects, out d2Vec, out n2Vec);
+			// back_detects goes to a parameter named aoc_detects here. Only background values at
+			// or below each W are counted.
+			Tarone_Ware_Background_Counts(W, back_data, back_detects, out n1Vec);
+			eVec = Tarone_Ware_Expected_Counts(W.Length, dVec, nVec, n2Vec);
+			vVec = Tarone_Ware_Variances(W.Length, dVec, nVec, n1Vec, n2Vec);
 			TW = Tarone_Ware_Statistic(W.Length, nVec, d2Vec, eVec, vVec);
 			return TW;
 		}
@@ -5450,11 +5450,11 @@ namespace ProLib
 			double[] vVec;
 			Tarone_Ware_Combine_And_Order_Data(n, aoc_data, aoc_detects, m, back_data, back_detects, out H, out D);
 			W = Tarone_Ware_W_Vector(n, aoc_data, aoc_detects, m, back_data, back_detects);
-			Tarone_Ware_Step_2(W, H, D, out dVec, out nVec);
-			Tarone_Ware_Step_3a(W, aoc_data, aoc_detects, out d2Vec, out n2Vec);
-			Tarone_Ware_Step_3b(W, back_data, back_detects, out n1Vec);
-			eVec = Tarone_Ware_Step_4a(W.Length, dVec, nVec, n2Vec);
-			vVec = Tarone_Ware_Step_4b(W.Length, dVec, nVec, n1Vec, n2Vec);
+			Tarone_Ware_Combined_Counts(W, H, D, out dVec, out nVec);
+			Tarone_Ware_Site_Counts(W, aoc_data, aoc_detects, out d2Vec, out n2Vec);
+			Tarone_Ware_Background_Counts(W, back_data, back_detects, out n1Vec);
+			eVec = Tarone_Ware_Expected_Counts(W.Length, dVec, nVec, n2Vec);
+			vVec = Tarone_Ware_Variances(W.Length, dVec, nVec, n1Vec, n2Vec);
 			double TW;
 			TW = Tarone_Ware_Statistic(W.Length, nVec, d2Vec, eVec, vVec);
 			return TW;
@@ -5597,18 +5597,18 @@ namespace ProLib
 		/// <param name="all_detects">an array of <code>double[]</code> values</param>
 		/// <param name="dVec">an array of <code>int[]</code> values</param>
 		/// <param name="nVec">an array of <code>int[]</code> values</param>
-		public static void Tarone_Ware_Step_2(double[] W, double[] all_data, double[] all_detects, out int[] dVec, out int[] nVec)
+		public static void Tarone_Ware_Combined_Counts(double[] W, double[] all_data, double[] all_detects, out int[] dVec, out int[] nVec)
         {
 			int i, j;
-			int weye = W.Length; /* W index*/
-            int deye = 0; /* d index */
+			int wCount = W.Length; /* number of W points */
+            int detectCount = 0; /* number of detected values */
 			int ntotal = all_data.Length;
 			int mCount = 0;
 			double check_on;
 			check_on = W[0];
-			dVec = new int[weye];
-			nVec = new int[weye];
-			for (i = 0; i < weye; i++) /* for each vector element count the site and background values less than or equal to that value, which is N_k */
+			dVec = new int[wCount];
+			nVec = new int[wCount];
+			for (i = 0; i < wCount; i++) /* for each vector element count the site and background values less than or equal to that value, which is N_k */
             {
 				int crossTotalCount = 0;
 				for (j = 0; j < ntotal; j++)
@@ -5625,10 +5625,10 @@ namespace ProLib
             {
 				if (all_detects[i] == 1.0)
                 {
-					deye = deye + 1;
+					detectCount = detectCount + 1;
                 }
             }
-			double[] mData = new double[deye];
+			double[] mData = new double[detectCount];
 			i = 0;
 			j = 0;
 			for (; i < ntotal; i++)
@@ -5639,10 +5639,10 @@ namespace ProLib
 					j = j + 1;
                 }
             }
-			for (i = 0; i < weye; i++) /* for each value i in vector W, find the count of d's associated with each W_i */
+			for (i = 0; i < wCount; i++) /* for each value i in vector W, find the count of d's associated with each W_i */
             {
 				mCount = 0;
-				for (j = 0; j < deye; j++)
+				for (j = 0; j < detectCount; j++)
                 {
 					// d_k counts detected values equal to W[i] exactly, so tied detects at a point
 					// count together.
@@ -5662,21 +5662,21 @@ namespace ProLib
 		/// <param name="aoc_detects">an array of <code>double[]</code> values</param>
 		/// <param name="d2Vec">an array of <code>int[]</code> values</param>
 		/// <param name="n2Vec">an array of <code>int[]</code> values</param>
-		public static void Tarone_Ware_Step_3a(double[] W, double[] aoc_data, double[] aoc_detects, out int[] d2Vec, out int[] n2Vec)
+		public static void Tarone_Ware_Site_Counts(double[] W, double[] aoc_data, double[] aoc_detects, out int[] d2Vec, out int[] n2Vec)
         {
 			int i, j;
-			int weye = W.Length; /* W index */
-			int deye = 0; /* d index */
-			int n2eye = aoc_data.Length;
+			int wCount = W.Length; /* number of W points */
+			int detectCount = 0; /* number of detected values */
+			int siteCount = aoc_data.Length;
 			int mCount = 0;
 			double check_on;
 			check_on = W[0];
-			d2Vec = new int[weye];
-			n2Vec = new int[weye];
-			for (i = 0; i < weye; i++) /* for each vector element, calculate the site values less than or equal to that element which is n_2k */
+			d2Vec = new int[wCount];
+			n2Vec = new int[wCount];
+			for (i = 0; i < wCount; i++) /* for each vector element, calculate the site values less than or equal to that element which is n_2k */
             {
 				int crossAOCount = 0;
-				for (j = 0; j < n2eye; j++)
+				for (j = 0; j < siteCount; j++)
                 {
 					// n_2k counts site values at or below W[i].
 					if (aoc_data[j] <= W[i])
@@ -5686,17 +5686,17 @@ namespace ProLib
                 }
 				n2Vec[i] = crossAOCount;
             }
-			for (i = 0; i < n2eye; i++)
+			for (i = 0; i < siteCount; i++)
             {
 				if (aoc_detects[i] == 1.0)
                 {
-					deye = deye + 1;
+					detectCount = detectCount + 1;
                 }
             }
-			double[] mData = new double[deye];
+			double[] mData = new double[detectCount];
 			i = 0;
 			j = 0;
-			for (; i < n2eye; i++)
+			for (; i < siteCount; i++)
             {
 				if (aoc_detects[i] == 1.0)
                 {
@@ -5704,10 +5704,10 @@ namespace ProLib
 					j = j + 1;
                 }
             }
-			for (i = 0; i < weye; i++) /* for each element of W, count the detected site values equal to it, which is d_2k */
+			for (i = 0; i < wCount; i++) /* for each element of W, count the detected site values equal to it, which is d_2k */
             {
 				mCount = 0;
-				for (j = 0; j < deye; j++)
+				for (j = 0; j < detectCount; j++)
                 {
 					if (mData[j] == W[i])
                     {
@@ -5724,20 +5724,20 @@ namespace ProLib
 		/// <param name="back_data">an array of <code>double[]</code> values</param>
 		/// <param name="aoc_detects">an array of <code>double[]</code> values</param>
 		/// <param name="n1Vec">an array of <code>int[]</code> values</param>
-		public static void Tarone_Ware_Step_3b(double[] W, double[] back_data, double[] aoc_detects, out int[] n1Vec)
+		public static void Tarone_Ware_Background_Counts(double[] W, double[] back_data, double[] aoc_detects, out int[] n1Vec)
         {
 			int i, j;
-			int weye = W.Length; /* W index */
-			int n1eye = back_data.Length;
+			int wCount = W.Length; /* number of W points */
+			int backCount = back_data.Length;
 			double check_on = W[0];
 			// This works on an ordered copy so back_data is not reordered. The counts would be the
 			// same on the unsorted data.
-			double[] tempBack = Transform.get_Ordered_Array(n1eye, back_data);
-			n1Vec = new int[weye];
-			for (i = 0; i < weye; i++) /* for each element of vector W, count how many background values are less than or equal to the value which is n_1k  */
+			double[] tempBack = Transform.get_Ordered_Array(backCount, back_data);
+			n1Vec = new int[wCount];
+			for (i = 0; i < wCount; i++) /* for each element of vector W, count how many background values are less than or equal to the value which is n_1k  */
             {
 				int crossBackCount = 0;
-				for (j = 0; j < n1eye; j++)
+				for (j = 0; j < backCount; j++)
                 {
 					if (tempBack[j] <= W[i])
                     {
@@ -5755,7 +5755,7 @@ namespace ProLib
 		/// <param name="nVec">an array of <code>int[]</code> values</param>
 		/// <param name="n2Vec">an array of <code>int[]</code> values</param>
 		/// <returns>an array of <code>double[]</code></returns>
-		public static double[] Tarone_Ware_Step_4a(int k, int[] dVec, int[] nVec, int[] n2Vec)
+		public static double[] Tarone_Ware_Expected_Counts(int k, int[] dVec, int[] nVec, int[] n2Vec)
         {
 			int i;
 			double equation;
@@ -5786,7 +5786,7 @@ namespace ProLib
 		/// <param name="n1Vec">an array of <code>int[]</code> values</param>
 		/// <param name="n2Vec">an array of <code>int[]</code> values</param>
 		/// <returns>an array of <code>double[]</code></returns>
-		public static double[] Tarone_Ware_Step_4b(int k, int[] dVec, int[] nVec, int[] n1Vec, int[] n2Vec)
+		public static double[] Tarone_Ware_Variances(int k, int[] dVec, int[] nVec, int[] n1Vec, int[] n2Vec)
         {
 			int i;
 			double equation;
@@ -5820,17 +5820,17 @@ namespace ProLib
 		public static double Tarone_Ware_Statistic(int k, int[] nVec, int[] d2Vec, double[] eVec, double[] vVec)
         {
 			double TW = 0.0;
-			double tonTW = 0.0;
+			double weightedVariance = 0.0;
 			for (int i = 0; i < k; i++)
             {
 				// Each point is weighted by sqrt(n_k), which is what makes this the Tarone-Ware
 				// weighting.
 				TW += Math.Sqrt((double) nVec[i]) * (d2Vec[i] - eVec[i]);
 				// The variance uses weight squared, which is n_k.
-				tonTW = tonTW + nVec[i] * vVec[i];
+				weightedVariance = weightedVariance + nVec[i] * vVec[i];
             }
 			// If every v_k is zero this divides by zero.
-			TW = TW / (Math.Sqrt(tonTW));
+			TW = TW / (Math.Sqrt(weightedVariance));
 			return TW;
 		}
 		/// <summary>
