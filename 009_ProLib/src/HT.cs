@@ -1479,14 +1479,14 @@ namespace ProLib
             }
 			// Negative infinity is the start, so a NaN maximum is ignored. If both maxima are NaN
 			// every data value passes through unchanged.
-			double bought_it = double.NegativeInfinity;
+			double nd_floor = double.NegativeInfinity;
 			if (!double.IsNaN(Back_Max_ND))
             {
-				bought_it = Back_Max_ND;
+				nd_floor = Back_Max_ND;
             }
-			if (!double.IsNaN(Sample1_Max_ND) && (Sample1_Max_ND > bought_it))
+			if (!double.IsNaN(Sample1_Max_ND) && (Sample1_Max_ND > nd_floor))
             {
-				bought_it = Sample1_Max_ND;
+				nd_floor = Sample1_Max_ND;
             }
 			double[] ret = new double[n];
 			for (i = 0; i < n; i++)
@@ -1498,13 +1498,13 @@ namespace ProLib
                 }
 				// Every value at or below the larger non-detect maximum is raised to that maximum.
 				// This makes them tie at a common floor.
-				if (data[i] > bought_it)
+				if (data[i] > nd_floor)
                 {
 					ret[i] = data[i];
                 }
 				else
                 {
-					ret[i] = bought_it;
+					ret[i] = nd_floor;
                 }
             }
 			return ret;
@@ -1542,15 +1542,15 @@ namespace ProLib
         public static int calc_Single_Sample_Count_Below(int n, double CompLimit, double[] data)
         {
 			int i;
-			int gonzo = 0;
+			int count = 0;
 			for (i = 0; i < n; i++)
             {
 				if (data[i] < CompLimit)
                 {
-					gonzo = gonzo + 1;
+					count = count + 1;
                 }
             }
-			return gonzo;
+			return count;
 		}
 		/// <summary>
 		/// Calculates how many elements in <code>data</code> are equal to the completeness limit <code>CompLimit</code>.
@@ -1562,15 +1562,15 @@ namespace ProLib
 		public static int calc_Single_Sample_Count_Equal(int n, double CompLimit, double[] data)
 		{
 			int i;
-			int gonzo = 0;
+			int count = 0;
 			for (i = 0; i < n; i++)
 			{
 				if (data[i] == CompLimit)
 				{
-					gonzo = gonzo + 1;
+					count = count + 1;
 				}
 			}
-			return gonzo;
+			return count;
 		}
 		/// <summary>
 		/// Calculates how many elements in <code>data</code> are greater than the completeness limit <code>CompLimit</code>.
@@ -1582,15 +1582,15 @@ namespace ProLib
 		public static int calc_Single_Sample_Count_Above(int n, double CompLimit, double[] data)
 		{
 			int i;
-			int gonzo = 0;
+			int count = 0;
 			for (i = 0; i < n; i++)
 			{
 				if (data[i] > CompLimit)
 				{
-					gonzo = gonzo + 1;
+					count = count + 1;
 				}
 			}
-			return gonzo;
+			return count;
 		}
 		/// <summary>
 		/// Calculates how many elements in <code>data</code> are less than the completeness limit <code>CompLimit</code>, also accounting for detection limits.
@@ -1603,16 +1603,16 @@ namespace ProLib
 		public static int calc_Single_Sample_Count_Below(int n, double CompLimit, double[] data, double[] detects)
 		{
 			int i;
-			int gonzo = 0;
+			int count = 0;
 			for (i = 0; i < n; i++)
 			{
 				// The detects array is not read; this count matches the overload without detects.
 				if (data[i] < CompLimit)
 				{
-					gonzo = gonzo + 1;
+					count = count + 1;
 				}
 			}
-			return gonzo;
+			return count;
 		}
 		/// <summary>
 		/// Calculates how many elements in <code>data</code> are equal to the completeness limit <code>CompLimit</code>, also accounting for detection limits.
@@ -1625,16 +1625,16 @@ namespace ProLib
 		public static int calc_Single_Sample_Count_Equal(int n, double CompLimit, double[] data, double[] detects)
 		{
 			int i;
-			int gonzo = 0;
+			int count = 0;
 			for (i = 0; i < n; i++)
 			{
 				// The detects array is not read here either.
 				if (data[i] == CompLimit)
 				{
-					gonzo = gonzo + 1;
+					count = count + 1;
 				}
 			}
-			return gonzo;
+			return count;
 		}
 		/// <summary>
 		/// Calculates how many elements in <code>data</code> are greater than the completeness limit <code>CompLimit</code>, also accounting for detection limits.
@@ -1647,17 +1647,17 @@ namespace ProLib
 		public static int calc_Single_Sample_Count_Above(int n, double CompLimit, double[] data, double[] detects)
 		{
 			int i;
-			int gonzo = 0;
+			int count = 0;
 			for (i = 0; i < n; i++)
 			{
 				// Only detects flagged exactly 1 count as above. Non-detects above the limit go to
 				// the discard count instead.
 				if (data[i] > CompLimit && detects[i] == 1)
 				{
-					gonzo = gonzo + 1;
+					count = count + 1;
 				}
 			}
-			return gonzo;
+			return count;
 		}
 		/// <summary>
 		/// Calculates how many elements in <code>data</code> are discarded.  Discarded elements are either that are equal to the completeness limit, or are non-detects that are greater than the completeness limit.
@@ -1670,21 +1670,21 @@ namespace ProLib
 		public static int calc_Single_Sample_Count_Discard(int n, double CompLimit, double[] data, double[] detects)
 		{
 			int i;
-			int gonzo = 0;
+			int count = 0;
 			for (i = 0; i < n; i++)
 			{
 				// Discards are the complement of the detect-aware below and above counts. Below +
 				// above + discard equals n when detects are 0 or 1.
 				if (data[i] == CompLimit)
 				{
-					gonzo = gonzo + 1;
+					count = count + 1;
 				}
 				else if (data[i] > CompLimit && detects[i] == 0)
 				{
-					gonzo = gonzo + 1;
+					count = count + 1;
 				}
 			}
-			return gonzo;
+			return count;
 		}
 		/// <summary>
 		/// Calculates a data array that is the same as the input data array for the WSR one sample tests, but all values are divided by two if they are non-detect, or if they are less than the maximum non-detect.
@@ -3986,7 +3986,7 @@ namespace ProLib
 		public static double calc_Pooled_Two_Sample_T_Test_Value(int n, double[] aoc_data, int m, double[] back_data, double SubDiff)
         {
 			int i;
-			double Xbar, Ybar, topper, bottomer, athing;
+			double Xbar, Ybar, pooled_ss, var_numerator, var_denominator;
 			double[] both = new double[m];
 			for (i = 0; i < m; i++)
             {
@@ -4001,11 +4001,11 @@ namespace ProLib
 			double Xvar = GStat.calc_Variance(n, Xbar, aoc_data);
 			double Yvar = GStat.calc_Variance(m, Ybar, both);
 			// This is the pooled sum of squares (n-1)s1^2 + (m-1)s2^2.
-			topper = ((n - 1) * Xvar) + ((m - 1) * Yvar);
-			bottomer = (n + m) * topper;
-			athing = (double)(n * m) * (double)(n + m - 2);
+			pooled_ss = ((n - 1) * Xvar) + ((m - 1) * Yvar);
+			var_numerator = (n + m) * pooled_ss;
+			var_denominator = (double)(n * m) * (double)(n + m - 2);
 			// The denominator equals sqrt(sp^2 (1/n + 1/m)), rewritten as (n+m)SS / (nm(n+m-2)).
-			return ((Xbar - Ybar) / Math.Sqrt(bottomer / athing));
+			return ((Xbar - Ybar) / Math.Sqrt(var_numerator / var_denominator));
 		}
 		/// <summary>
 		/// Calculates the Satterthwaite's test given the substantial difference.
@@ -4196,18 +4196,18 @@ namespace ProLib
 		/// <returns>a <code>double</code></returns>
 		public static double calc_Pooled_Two_Sample_T_Test_Value(int n, double[] aoc_data, int m, double[] back_data)
         {
-			double xbarMinusYbar, Xbar, Ybar, Xvar, Yvar, v_term, axbnewnon, pero;
+			double xbarMinusYbar, Xbar, Ybar, Xvar, Yvar, v_term, var_numerator, var_denominator;
 			Xbar = GStat.calc_Mean(n, aoc_data);
 			Ybar = GStat.calc_Mean(m, back_data);
 			Xvar = GStat.calc_Variance(n, Xbar, aoc_data);
 			Yvar = GStat.calc_Variance(m, Ybar, back_data);
 			xbarMinusYbar = Xbar - Ybar;
 			v_term = ((n - 1) * Xvar) + ((m - 1) * Yvar);
-			axbnewnon = (n + m) * v_term;
+			var_numerator = (n + m) * v_term;
 			// The n*m product is cast after int multiplication, so it can overflow for very large
 			// samples.
-			pero = (double)(n * m) * (double)(n + m - 2);
-			return xbarMinusYbar / Math.Sqrt(axbnewnon / pero);
+			var_denominator = (double)(n * m) * (double)(n + m - 2);
+			return xbarMinusYbar / Math.Sqrt(var_numerator / var_denominator);
 		}
 		/// <summary>
 		/// Calculates the Gehan initial matrix and from that the Gehan test statistic.
@@ -4221,32 +4221,32 @@ namespace ProLib
 		/// <returns>a <code>double</code></returns>
 		private static double calc_Gehan_Statistic(int N, int mn, double aoc, double[] data, double[] NavyDetects, double[] group) /* Returns Gehan statistic */
         {
-			int i, tud = 0, i_nodtrt = 0, i_nodcnt = 0;
+			int i, detect_total = 0, i_nodtrt = 0, i_nodcnt = 0;
 			int i_cumdtrt;
 			int[] nodtrt = new int[N];
 			int[] cumdtrt = new int[N];
 			int[] cumnodc = new int[N];
 			int[] detect = new int[N];
-			int[] wang = new int[N];
+			int[] is_site = new int[N];
 			double R_uppercase;
 			double S_uppercase;
-			double Teynorm;
-			double[] teynpart = new double[N];
+			double score_sd;
+			double[] score = new double[N];
 			double[] stemp = new double[N];
 			for (i = 0; i < N; i++)
             {
-				wang[i] = 0;
-				// wang marks site members (group equal to aoc). Only their scores add to S.
+				is_site[i] = 0;
+				// is_site marks site members (group equal to aoc). Only their scores add to S.
 				if (group[i] == aoc)
                 {
-					wang[i]= 1;
+					is_site[i]= 1;
                 }
 				detect[i]= (int)NavyDetects[i];
 				nodtrt[i]= detect[i];
-				tud = tud + detect[i];
+				detect_total = detect_total + detect[i];
             }
 			// i_cumdtrt holds the total count of detects for the whole pass.
-			i_cumdtrt = tud;
+			i_cumdtrt = detect_total;
 			for (i = 0; i < N; i++)
             {
 				if (detect[i] == 1.0)
@@ -4275,23 +4275,23 @@ namespace ProLib
 			for (i = 0; i < N; i++)
             {
 				// Scores are centred as 2s - (N+1), so a middling observation scores near 0.
-				teynpart[i] = (2.0 * stemp[i]) - ((double) (N + 1));
+				score[i] = (2.0 * stemp[i]) - ((double) (N + 1));
 			}
 			R_uppercase = 0.0;
 			for (i = 0; i < N; i++)
             {
-				R_uppercase = R_uppercase + (wang[i] * teynpart[i]);
+				R_uppercase = R_uppercase + (is_site[i] * score[i]);
             }
 			S_uppercase = R_uppercase;
 			R_uppercase = 0.0;
 			for (i = 0; i < N; i++)
             {
-				R_uppercase = R_uppercase + Math.Pow(teynpart[i], 2.0);
+				R_uppercase = R_uppercase + Math.Pow(score[i], 2.0);
             }
 			// This is the permutation variance mn * sum(score^2) / (N(N-1)). The result is S over
 			// its standard deviation, about standard normal.
-			Teynorm = Math.Sqrt(((double)mn * R_uppercase) / ((double)N * (N - 1.0)));
-			return (S_uppercase / Teynorm);
+			score_sd = Math.Sqrt(((double)mn * R_uppercase) / ((double)N * (N - 1.0)));
+			return (S_uppercase / score_sd);
 		}
 		/// <summary>
 		/// Calculates the Gehan initial matrix and from that the Gehan test statistic.
@@ -4396,7 +4396,7 @@ namespace ProLib
 		/// <returns>a <code>double</code></returns>
 		public static double calc_Student_t_One_Sample_Critical_Value_Form1(int n, double ConfCoef)
         {
-			double retVal, df, bignum;
+			double retVal, df, central;
 			if (n < 2)
             {
 				return double.NaN;
@@ -4408,9 +4408,9 @@ namespace ProLib
             }
 			// The one-sided level is turned into central coverage. 0.95 becomes 0.90, giving the
 			// one-sided 95% t quantile.
-			bignum = 1.0 - (2.0 * (1.0 - ConfCoef));
+			central = 1.0 - (2.0 * (1.0 - ConfCoef));
 			df = n - 1;
-			retVal = Calc.Generic_T_Cutoff(bignum, df);
+			retVal = Calc.Generic_T_Cutoff(central, df);
 			return retVal;
 		}
 		/// <summary>
@@ -4421,7 +4421,7 @@ namespace ProLib
 		/// <returns>a <code>double</code></returns>
 		public static double calc_Student_t_One_Sample_Critical_Value_Form2(int n, double ConfCoef)
         {
-			double retVal, df, bignum;
+			double retVal, df, central;
 			if (n < 2)
             {
 				return double.NaN;
@@ -4430,9 +4430,9 @@ namespace ProLib
             {
 				return double.NaN;
             }
-			bignum = 1.0 - (2.0 * (1.0 - ConfCoef));
+			central = 1.0 - (2.0 * (1.0 - ConfCoef));
 			df = n - 1;
-			retVal = Calc.Generic_T_Cutoff(bignum, df);
+			retVal = Calc.Generic_T_Cutoff(central, df);
 			// Negated for the lower-tail form.
 			return -(retVal);
 		}
@@ -4610,7 +4610,7 @@ namespace ProLib
 		/// <returns>a <code>double</code> that is the tolerance limit</returns>
 		public static double calc_One_Sample_Upper_Tolerance_Limit(int n, double Proportion, double ConfCoef, double[] data)
         {
-			double z1, z2, topper, bottomer, K2;
+			double z1, z2, a, b, K2;
 			// z1 is the upper-tail quantile at 1 - ConfCoef. Only its square is used, so the sign
 			// does not matter.
 			z1 = Calc.Normal_Quantile(1.0 - ConfCoef);
@@ -4619,12 +4619,12 @@ namespace ProLib
 			double stddev = GStat.calc_Standard_Deviation(n, mean, data);
 			// These terms form the normal approximation to the one-sided tolerance factor: a = 1 -
 			// z1^2/(2(n-1)) and b = z2^2 - z1^2/n.
-			topper = 1 - ((z1 * z1) / (2.0 * (n - 1)));
-			bottomer = (z2 * z2) - ((z1 * z1) / (n));
+			a = 1 - ((z1 * z1) / (2.0 * (n - 1)));
+			b = (z2 * z2) - ((z1 * z1) / (n));
 			// K2 is (z2 + sqrt(z2^2 - a*b)) / a. z2 here is the upper-tail quantile at
 			// 1 - Proportion, which is positive for proportions above 0.5. A negative sqrt
 			// argument or a = 0 gives NaN or an infinite value.
-			K2 = (z2 + Math.Sqrt((z2 * z2) - (topper * bottomer))) / topper;
+			K2 = (z2 + Math.Sqrt((z2 * z2) - (a * b))) / a;
 			return mean + (K2 * stddev);
 		}
 		/// <summary>
@@ -4637,14 +4637,14 @@ namespace ProLib
 		/// <returns>a <code>double</code> that is the tolerance limit</returns>
 		public static double calc_One_Sample_Lower_Tolerance_Limit(int n, double Proportion, double ConfCoef, double[] data)
         {
-			double z1, z2, topper, bottomer, K2;
+			double z1, z2, a, b, K2;
 			z1 = Calc.Normal_Quantile(1.0 - ConfCoef);
 			z2 = Calc.Normal_Quantile(1.0 - Proportion);
 			double mean = GStat.calc_Mean(n, data);
 			double stddev = GStat.calc_Standard_Deviation(n, mean, data);
-			topper = 1 - ((z1 * z1) / (2.0 * (n - 1)));
-			bottomer = (z2 * z2) - ((z1 * z1) / (n));
-			K2 = (z2 + Math.Sqrt((z2 * z2) - (topper * bottomer))) / topper;
+			a = 1 - ((z1 * z1) / (2.0 * (n - 1)));
+			b = (z2 * z2) - ((z1 * z1) / (n));
+			K2 = (z2 + Math.Sqrt((z2 * z2) - (a * b))) / a;
 			// The lower limit uses the same K2 subtracted, so the two limits are symmetric about
 			// the mean.
 			return mean - (K2 * stddev);
@@ -4783,7 +4783,7 @@ namespace ProLib
         public static double calc_Quantile_P_Value(int r, int k, int n, int m)
         {
 			int top, bottom, i;
-			double left, right, bottomnum, mess, big_r, sigma_r, yottan;
+			double left, right, bottomnum, choose_r_i, big_r, sigma_r, z;
 			double rv;
 			// Above r = 20 a normal approximation with a 0.5 continuity correction replaces the
 			// exact sum.
@@ -4795,9 +4795,9 @@ namespace ProLib
 				left = ((double)n * m * r * (m + n - r));
 				right = ((double)(m + n) * (m + n) * (m + n - 1));
 				sigma_r = Math.Sqrt(left / right);
-				yottan = ((double)k - (0.5) - big_r) / sigma_r;
+				z = ((double)k - (0.5) - big_r) / sigma_r;
 				// Upper tail P(K >= k), as the exact branch below.
-				return 1.0 - Calc.Normal_CDF(yottan);
+				return 1.0 - Calc.Normal_CDF(z);
             }
 			else
             {
@@ -4831,8 +4831,8 @@ namespace ProLib
 						right = calc_A_Choose_B(top, bottom);
 						top = r;
 						bottom = i;
-						mess = calc_A_Choose_B(top, bottom);
-						left = left + (right * mess);
+						choose_r_i = calc_A_Choose_B(top, bottom);
+						left = left + (right * choose_r_i);
                     }
 					return left / bottomnum;
 				}
