@@ -129,7 +129,7 @@ namespace ProLib
 	    {
 		    int i;
 		    int j;
-		    int helok;
+		    int last_found;
 
             double[] new_data=new double[n], new_detect=new double[n];
 	        double[] ordered_detect=new double[n];
@@ -183,22 +183,22 @@ namespace ProLib
 	        	    
 		        }
 
-		        // helok keeps the position of the last limit found, so each pass picks up the next
+		        // last_found keeps the position of the last limit found, so each pass picks up the next
 		        // nonzero slot.
-		        helok = -1;
+		        last_found = -1;
 		        for (j=0; j<num_detect_limit; j++)
 		        {
-			        for (i=helok+1; i<n; i++)
+			        for (i=last_found+1; i<n; i++)
 			        {
 				        if (ordered_detect[i] != 0.0)
 				        {
-					        helok = i;
+					        last_found = i;
 					        break;
 				        }
 		        	    
 			        }
 
-			        pdl[j] = ordered_detect[helok];
+			        pdl[j] = ordered_detect[last_found];
 		        }
 	                    
 	        }

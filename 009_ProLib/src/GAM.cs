@@ -1126,7 +1126,7 @@ namespace ProLib
         public static double calc_Incomplete_Gamma(double x, double gp, double g)
         {
             double a, b, c, d, q, h, i;
-            double gnart = 100.0;
+            double change = 100.0;
             double eps2 = 1.0e-8;
             double[] B = new double[7];
 
@@ -1171,11 +1171,11 @@ namespace ProLib
                     {
 
                         d = B[5] / B[6];
-                        gnart = System.Math.Abs(b - d);
+                        change = System.Math.Abs(b - d);
 
                         // When the change is small enough the loop is left immediately, so the
                         // final rescale of the B terms is skipped.
-                        if (gnart < eps2)
+                        if (change < eps2)
                         {
                             break; //need break statement to replicate Pascal code.
 
@@ -1198,7 +1198,7 @@ namespace ProLib
                         B[3] = B[3] / (1.0e30);
                         B[4] = B[4] / (1.0e30);
                     }
-                } while (gnart > eps2);
+                } while (change > eps2);
 
                 // The continued fraction gives the upper tail Q. The lower probability is 1 - a*b.
                 b = 1.0 - a * b;

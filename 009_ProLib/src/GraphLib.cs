@@ -1014,7 +1014,7 @@ namespace ProLib
 					// The first layer has no lower threshold, so double.MinValue is used to
 					// include every value up to valVec[0].
 					derive_Layer_Statistics(n,Double.MinValue,valVec[0],data,out count,out mean,out sd,out p75);
-					buffer[1] = Another_Dumb_Fix(min,valVec[0]);
+					buffer[1] = Bottom_Layer_Label(min,valVec[0]);
 					buffer[2] = "Layer 1 count = " + count.ToString();
 					buffer[3] = "Layer 1 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[4] = "Layer 1 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1022,7 +1022,7 @@ namespace ProLib
 					// The last layer uses double.MaxValue as its upper bound, so everything above
 					// the final threshold is included.
 					derive_Layer_Statistics(n,valVec[0],Double.MaxValue,data,out count,out mean,out sd,out p75);
-					buffer[6] = Silly_Fix(valVec[0],max);
+					buffer[6] = Top_Layer_Label(valVec[0],max);
 					buffer[7] = "Layer 2 count = " + count.ToString();
 					buffer[8] = "Layer 2 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[9] = "Layer 2 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1033,7 +1033,7 @@ namespace ProLib
 					buffer = new string[16];
 					buffer[0] = "n = " + n.ToString();
 					derive_Layer_Statistics(n,Double.MinValue,valVec[0],data,out count,out mean,out sd,out p75);
-					buffer[1] = Another_Dumb_Fix(min,valVec[0]);
+					buffer[1] = Bottom_Layer_Label(min,valVec[0]);
 					buffer[2] = "Layer 1 count = " + count.ToString();
 					buffer[3] = "Layer 1 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[4] = "Layer 1 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1046,7 +1046,7 @@ namespace ProLib
 					buffer[9] = "Layer 2 Sd = " + SForm.get_String(false,sd).Trim();
 					buffer[10] = "Layer 2 Q3 = " + SForm.get_String(false,p75).Trim();
 					derive_Layer_Statistics(n,valVec[1],Double.MaxValue,data,out count,out mean,out sd,out p75);
-					buffer[11] = Silly_Fix(valVec[1],max);
+					buffer[11] = Top_Layer_Label(valVec[1],max);
 					buffer[12] = "Layer 3 count = " + count.ToString();
 					buffer[13] = "Layer 3 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[14] = "Layer 3 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1058,7 +1058,7 @@ namespace ProLib
 					buffer = new string[21];
 					buffer[0] = "n = " + n.ToString();
 					derive_Layer_Statistics(n,Double.MinValue,valVec[0],data,out count,out mean,out sd,out p75);
-					buffer[1] = Another_Dumb_Fix(min,valVec[0]);
+					buffer[1] = Bottom_Layer_Label(min,valVec[0]);
 					buffer[2] = "Layer 1 count = " + count.ToString();
 					buffer[3] = "Layer 1 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[4] = "Layer 1 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1078,7 +1078,7 @@ namespace ProLib
 					buffer[14] = "Layer 3 Sd = " + SForm.get_String(false,sd).Trim();
 					buffer[15] = "Layer 3 Q3 = " + SForm.get_String(false,p75).Trim();
 					derive_Layer_Statistics(n,valVec[2],Double.MaxValue,data,out count,out mean,out sd,out p75);
-					buffer[16] = Silly_Fix(valVec[2],max);
+					buffer[16] = Top_Layer_Label(valVec[2],max);
 					buffer[17] = "Layer 4 count = " + count.ToString();
 					buffer[18] = "Layer 4 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[19] = "Layer 4 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1090,7 +1090,7 @@ namespace ProLib
 					buffer = new string[26];
 					buffer[0] = "n = " + n.ToString();
 					derive_Layer_Statistics(n,Double.MinValue,valVec[0],data,out count,out mean,out sd,out p75);
-					buffer[1] = Another_Dumb_Fix(min,valVec[0]);
+					buffer[1] = Bottom_Layer_Label(min,valVec[0]);
 					buffer[2] = "Layer 1 count = " + count.ToString();
 					buffer[3] = "Layer 1 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[4] = "Layer 1 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1117,7 +1117,7 @@ namespace ProLib
 					buffer[19] = "Layer 4 Sd = " + SForm.get_String(false,sd).Trim();
 					buffer[20] = "Layer 4 Q3 = " + SForm.get_String(false,p75).Trim();
 					derive_Layer_Statistics(n,valVec[3],Double.MaxValue,data,out count,out mean,out sd,out p75);
-					buffer[21] = Silly_Fix(valVec[3],max);
+					buffer[21] = Top_Layer_Label(valVec[3],max);
 					buffer[22] = "Layer 5 count = " + count.ToString();
 					buffer[23] = "Layer 5 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[24] = "Layer 5 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1129,7 +1129,7 @@ namespace ProLib
 					buffer = new string[31];
 					buffer[0] = "n = " + n.ToString();
 					derive_Layer_Statistics(n,Double.MinValue,valVec[0],data,out count,out mean,out sd,out p75);
-					buffer[1] = Another_Dumb_Fix(min,valVec[0]);
+					buffer[1] = Bottom_Layer_Label(min,valVec[0]);
 					buffer[2] = "Layer 1 count = " + count.ToString();
 					buffer[3] = "Layer 1 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[4] = "Layer 1 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1163,7 +1163,7 @@ namespace ProLib
 					buffer[24] = "Layer 5 Sd = " + SForm.get_String(false,sd).Trim();
 					buffer[25] = "Layer 5 Q3 = " + SForm.get_String(false,p75).Trim();
 					derive_Layer_Statistics(n,valVec[4],Double.MaxValue,data,out count,out mean,out sd,out p75);
-					buffer[26] = Silly_Fix(valVec[4],max);
+					buffer[26] = Top_Layer_Label(valVec[4],max);
 					buffer[27] = "Layer 6 count = " + count.ToString();
 					buffer[28] = "Layer 6 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[29] = "Layer 6 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1175,7 +1175,7 @@ namespace ProLib
 					buffer = new string[36];
 					buffer[0] = "n = " + n.ToString();
 					derive_Layer_Statistics(n,Double.MinValue,valVec[0],data,out count,out mean,out sd,out p75);
-					buffer[1] = Another_Dumb_Fix(min,valVec[0]);
+					buffer[1] = Bottom_Layer_Label(min,valVec[0]);
 					buffer[2] = "Layer 1 count = " + count.ToString();
 					buffer[3] = "Layer 1 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[4] = "Layer 1 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1216,7 +1216,7 @@ namespace ProLib
 					buffer[29] = "Layer 6 Sd = " + SForm.get_String(false,sd).Trim();
 					buffer[30] = "Layer 6 Q3 = " + SForm.get_String(false,p75).Trim();
 					derive_Layer_Statistics(n,valVec[5],Double.MaxValue,data,out count,out mean,out sd,out p75);
-					buffer[31] = Silly_Fix(valVec[5],max);
+					buffer[31] = Top_Layer_Label(valVec[5],max);
 					buffer[32] = "Layer 7 count = " + count.ToString();
 					buffer[33] = "Layer 7 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[34] = "Layer 7 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1228,7 +1228,7 @@ namespace ProLib
 					buffer = new string[41];
 					buffer[0] = "n = " + n.ToString();
 					derive_Layer_Statistics(n,Double.MinValue,valVec[0],data,out count,out mean,out sd,out p75);
-					buffer[1] = Another_Dumb_Fix(min,valVec[0]);
+					buffer[1] = Bottom_Layer_Label(min,valVec[0]);
 					buffer[2] = "Layer 1 count = " + count.ToString();
 					buffer[3] = "Layer 1 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[4] = "Layer 1 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1276,7 +1276,7 @@ namespace ProLib
 					buffer[34] = "Layer 7 Sd = " + SForm.get_String(false,sd).Trim();
 					buffer[35] = "Layer 7 Q3 = " + SForm.get_String(false,p75).Trim();
 					derive_Layer_Statistics(n,valVec[6],Double.MaxValue,data,out count,out mean,out sd,out p75);
-					buffer[36] = Silly_Fix(valVec[6],max);
+					buffer[36] = Top_Layer_Label(valVec[6],max);
 					buffer[37] = "Layer 8 count = " + count.ToString();
 					buffer[38] = "Layer 8 Mean = " + SForm.get_String(false,mean).Trim();
 					buffer[39] = "Layer 8 Sd = " + SForm.get_String(false,sd).Trim();
@@ -1289,7 +1289,7 @@ namespace ProLib
 
 		//////////////////////////////////////////////////////////////////////////////
 		// calculates the maximum string and formats it
-		private static string Silly_Fix(double val, double max)
+		private static string Top_Layer_Label(double val, double max)
 		{
 			// When the last threshold is at or above the data maximum, the label becomes ">
 			// threshold" instead of a range.
@@ -1300,7 +1300,7 @@ namespace ProLib
 
 		//////////////////////////////////////////////////////////////////////////////
 		// calculates the minimum string and formats it
-		private static string Another_Dumb_Fix(double min, double val)
+		private static string Bottom_Layer_Label(double min, double val)
 		{
 			// When the data minimum is at or above the first threshold, the label becomes "<
 			// threshold" instead of a range.
@@ -1479,7 +1479,7 @@ namespace ProLib
 			int i, j;
 			int[] integerGroupVector = new int[n];
 			string buffer;
-			string[] environ = MatVec.get_Ordered_Group_Items_Vector(n,GroupVector);
+			string[] ordered_groups = MatVec.get_Ordered_Group_Items_Vector(n,GroupVector);
 
 			// fixup zero positions
 			for(i = 0;i < n;i++)
@@ -1488,9 +1488,9 @@ namespace ProLib
 				// The code is the position in the ordered list of items. A value not found also
 				// gets 0, the same as the first item.
 				integerGroupVector[i] = 0;
-				for(j = 0;j < environ.Length;j++)
+				for(j = 0;j < ordered_groups.Length;j++)
 				{
-					if(buffer == environ[j])
+					if(buffer == ordered_groups[j])
 					{
 						integerGroupVector[i] = j;
 						break;
