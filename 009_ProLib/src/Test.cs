@@ -920,17 +920,17 @@ namespace ProLib
 
 		public static bool is_Nonparametric_Distribution( int n, double ConfCoef, double[] data ) 
 		{
-			bool bool1 = is_Normal_Distribution_Shapiro_Wilk( n, ConfCoef, data );
-			bool bool2 = is_Normal_Distribution_Lilliefors( n, ConfCoef, data );
-			bool bool3 = is_Gamma_Distribution( n, ConfCoef, data );
-			bool bool4 = is_Approximate_Gamma_Distribution( n, ConfCoef, data );
-			bool bool5 = is_Lognormal_Distribution_Shapiro_Wilk( n, ConfCoef, data );
-			bool bool6 = is_Lognormal_Distribution_Lilliefors( n, ConfCoef, data );
+			bool sw_normal = is_Normal_Distribution_Shapiro_Wilk( n, ConfCoef, data );
+			bool li_normal = is_Normal_Distribution_Lilliefors( n, ConfCoef, data );
+			bool gamma_fit = is_Gamma_Distribution( n, ConfCoef, data );
+			bool approx_gamma_fit = is_Approximate_Gamma_Distribution( n, ConfCoef, data );
+			bool sw_lognormal = is_Lognormal_Distribution_Shapiro_Wilk( n, ConfCoef, data );
+			bool li_lognormal = is_Lognormal_Distribution_Lilliefors( n, ConfCoef, data );
 
 			// A dataset is called nonparametric only when no normal, gamma or lognormal test
 			// accepts it. Each of the six tests runs even after an earlier one has already
 			// accepted.
-			if( bool1 || bool2 || bool3 || bool4 || bool5 || bool6 ) {
+			if( sw_normal || li_normal || gamma_fit || approx_gamma_fit || sw_lognormal || li_lognormal ) {
 				return false;
 			}
 			
@@ -2030,14 +2030,14 @@ namespace ProLib
 	return false;
     }
 
-	public static bool K_Factor( int n, double ConfCoef, double Coverqge )
+	public static bool K_Factor( int n, double ConfCoef, double Coverage )
 	{
 		int nn;
 		// The 0.01 nudge keeps a coefficient like 0.95, stored as slightly less than 0.95, from
 		// truncating to 94. With it, 0.95 gives 95, and 0.975 gives 97, which matches the case
 		// label.
 		int npc = (int) ( 100.0 * ConfCoef + 0.01 );
-		int spc = (int) ( 100.0 * Coverqge + 0.01 );
+		int spc = (int) ( 100.0 * Coverage + 0.01 );
 
 		// Both switches return false when the coefficient is one of the listed levels. Only an
 		// unlisted confidence or coverage level, combined with n below 30, reaches the true
