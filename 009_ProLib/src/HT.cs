@@ -4106,14 +4106,14 @@ namespace ProLib
 			return Top / Bottom;
 		}
 		/// <summary>
-		/// Calculates another t test value.
+		/// Calculates the unpooled two sample t test value, the same value as calc_Satterthwaite_Test_Value.
 		/// </summary>
 		/// <param name="n">an <code>integer</code></param>
 		/// <param name="aoc_data">an array of <code>double[]</code> values</param>
 		/// <param name="m">an <code>integer</code></param>
 		/// <param name="back_data">an array of <code>double[]</code> values</param>
 		/// <returns>a <code>double</code></returns>
-		public static double calc_Another_Test_Value_1(int n, double[] aoc_data, int m, double[] back_data)
+		public static double calc_Unpooled_T_Test_Value(int n, double[] aoc_data, int m, double[] back_data)
         {
 			double Xbar, Ybar, Xvar, Yvar, topper, bottomer, answer;
 			Xbar = GStat.calc_Mean(n, aoc_data);
