@@ -158,45 +158,45 @@ namespace ProLib
             // censored sample to give one imputed value and flag per replicate.
             for (int i = 0; i < Replicates; i++)
             {
-                double[] ii2 = new double[nBoot];
-                double[] idet = new double[nBoot];
+                double[] bootEstimates = new double[nBoot];
+                double[] bootDetects = new double[nBoot];
                 for (int j = 0; j < nBoot; j++)
                 {
-                    double[] ii3 = new double[Increments];
-                    double[] dv3 = new double[Increments];
+                    double[] incValues = new double[Increments];
+                    double[] incDetects = new double[Increments];
                     for (int k = 0; k < Increments; k++)
                     {
                         // Value and flag are drawn with the same index, so each pair stays
                         // together in the resample.
                         int iE = rand_valA.Next(n);
-                        ii3[k] = data[iE];
-                        dv3[k] = detects[iE];
+                        incValues[k] = data[iE];
+                        incDetects[k] = detects[iE];
                     }
 
                     // When the nondetect count reaches Increments - 1 or more, the Kaplan-Meier
                     // mean is not used. The increment is instead reduced to the median of its
                     // non-detects and flagged 0. For example, with Increments 3, two or three
                     // non-detects take this branch.
-                    if (NDStat.get_Nondetect_Count(Increments, dv3) >= Increments - 1)
+                    if (NDStat.get_Nondetect_Count(Increments, incDetects) >= Increments - 1)
                     {
-                        ii2[j] = Calculate_Median_of_Non_Detects(Increments, ii3, dv3);
-                        idet[j] = 0;
+                        bootEstimates[j] = Calculate_Median_of_Non_Detects(Increments, incValues, incDetects);
+                        bootDetects[j] = 0;
                     }
                     else
                     {
-                        ii2[j] = KM.calc_Kaplan_Meier_Mean(Increments, ii3, dv3);
-                        idet[j] = 1;
+                        bootEstimates[j] = KM.calc_Kaplan_Meier_Mean(Increments, incValues, incDetects);
+                        bootDetects[j] = 1;
                     }
                 }
                 // check if all are non-detects
-                if (NDStat.get_Nondetect_Count(nBoot, idet) == nBoot)
+                if (NDStat.get_Nondetect_Count(nBoot, bootDetects) == nBoot)
                 {
-                    ism[i] = Calculate_Median_of_Non_Detects(nBoot, ii2, idet);
+                    ism[i] = Calculate_Median_of_Non_Detects(nBoot, bootEstimates, bootDetects);
                     det[i] = 0;
                 }
                 else
                 {
-                    ism[i] = KM.calc_Kaplan_Meier_Mean(nBoot, ii2, idet);
+                    ism[i] = KM.calc_Kaplan_Meier_Mean(nBoot, bootEstimates, bootDetects);
                     det[i] = 1;
                 }
             }
