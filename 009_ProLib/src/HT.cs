@@ -72,19 +72,19 @@ namespace ProLib
         public static double calc_Proportion_One_Sample_Proportion_Value(int n, double CompLimit, double[] data)
         {
 			int i;
-			int us = 0;
+			int above = 0;
 			// Only the first n entries are read, so data must hold at least n values. A value
 			// equal to CompLimit does not count as above it.
 			for (i = 0; i < n; i++)
             {
 				if (data[i] > CompLimit)
                 {
-					us++;
+					above++;
                 }
             }
 			// The cast to double stops integer division. With n = 0 this is 0/0 and gives NaN
 			// rather than throwing.
-			return (double) us / n;
+			return (double) above / n;
 		}
 		/// <summary>
 		/// Calculates the critical value to calculate a hypothesis test based on the form where the test is higher proportion than specified
@@ -199,17 +199,17 @@ namespace ProLib
 		public static int calc_Proportion_One_Sample_xCalc_Value(int n, double CompLimit, double[] data)
 		{
 			int i;
-			int us = 0;
+			int above = 0;
 			// This counts the same way as calc_Proportion_One_Sample_Proportion_Value but returns
 			// the raw count.
 			for (i = 0; i < n; i++)
 			{
 				if (data[i] > CompLimit)
 				{
-					us++;
+					above++;
 				}
 			}
-			return us;
+			return above;
 		}
 		/// <summary>
 		/// Calculates the P value for the small test based on the form where the test is higher proportion than specified
