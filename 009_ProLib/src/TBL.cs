@@ -79,7 +79,7 @@ namespace ProLib
 
 		/// <summary>
 		/// Sign test: lower end of the acceptance region, one more than the largest count k with
-		/// P(B &lt;= k) &lt;= a2/2 for B ~ Binomial(n, 1/2). Callers subtract 1 to get the largest
+		/// P(B &lt;= k) &lt;= a/2 for B ~ Binomial(n, 1/2). Callers subtract 1 to get the largest
 		/// count that still rejects; 0 means no count rejects.
 		/// </summary>
 		/// <param name="n">number of usable (non-tied) observations</param>
