@@ -29,8 +29,7 @@ namespace ProLib
             {
                return double.NaN;
             }
-            double gs = GStat.calc_Mean(n, gEstGamma);
-            return gs;
+            return GStat.calc_Mean(n, gEstGamma);
         }
 
         /// <summary>
@@ -49,8 +48,7 @@ namespace ProLib
             {
                return double.NaN;
             }
-            double gs = GStat.calc_Standard_Deviation(n, gEstGamma);
-            return gs;
+            return GStat.calc_Standard_Deviation(n, gEstGamma);
         }
 
         /// <summary>

@@ -5404,7 +5404,6 @@ namespace ProLib
 			double[] W;
 			double[] eVec;
 			double[] vVec;
-			double TW;
 			// H and D are the combined values and flags sorted together, used only for the d and n
 			// counts.
 			Tarone_Ware_Combine_And_Order_Data(n, aoc_data, aoc_detects, m, back_data, back_detects, out H, out D);
@@ -5419,8 +5418,7 @@ namespace ProLib
 			Tarone_Ware_Background_Counts(W, back_data, back_detects, out n1Vec);
 			eVec = Tarone_Ware_Expected_Counts(W.Length, dVec, nVec, n2Vec);
 			vVec = Tarone_Ware_Variances(W.Length, dVec, nVec, n1Vec, n2Vec);
-			TW = Tarone_Ware_Statistic(W.Length, nVec, d2Vec, eVec, vVec);
-			return TW;
+			return Tarone_Ware_Statistic(W.Length, nVec, d2Vec, eVec, vVec);
 		}
 		/// <summary>
 		/// Calculates the Tarone-Ware test statistic from data, detects, and the substantial difference.
@@ -5455,9 +5453,7 @@ namespace ProLib
 			Tarone_Ware_Background_Counts(W, back_data, back_detects, out n1Vec);
 			eVec = Tarone_Ware_Expected_Counts(W.Length, dVec, nVec, n2Vec);
 			vVec = Tarone_Ware_Variances(W.Length, dVec, nVec, n1Vec, n2Vec);
-			double TW;
-			TW = Tarone_Ware_Statistic(W.Length, nVec, d2Vec, eVec, vVec);
-			return TW;
+			return Tarone_Ware_Statistic(W.Length, nVec, d2Vec, eVec, vVec);
 		}
 		/// <summary>
 		/// Calculates the background data adjusted for the substantial difference.
