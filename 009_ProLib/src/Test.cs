@@ -1210,8 +1210,8 @@ namespace ProLib
 			double stdx;
 			double[] log_data;
 			double[] estimates;
-			double[] xeqd1;
-			double[] xeqd2;
+			double[] percentile;
+			double[] quantile;
 
 			if( n < 3 || n > 1001 ) {
 				return false;
@@ -1231,7 +1231,7 @@ namespace ProLib
 
 			// The log-transformability check uses the raw values. The standard deviation, however,
 			// is taken on the logs of the ROS estimates, including the imputed non-detects.
-			estimates = ROS.get_ROS_Log_Estimated_Array( n, raw_data, detects, out xeqd1, out xeqd2 );
+			estimates = ROS.get_ROS_Log_Estimated_Array( n, raw_data, detects, out percentile, out quantile );
 			
 			log_data = Transform.get_Log_Transformed_Array( n, estimates );
 
