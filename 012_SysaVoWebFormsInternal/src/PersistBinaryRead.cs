@@ -11,7 +11,7 @@ namespace SysaVo.WebForms.Internal
 	// class which does real deserialization
 	[CLSCompliant(false)]
 	public sealed class PersistBinaryRead : PersistBinaryBase, IPersistReader, IPersistBase, IDisposable
-	{	BinaryReader hb;
+	{	BinaryReader reader;
 		Dictionary<long,object> instances;
 		string mainNamespace;
 		bool matchAssembly;
@@ -25,7 +25,7 @@ namespace SysaVo.WebForms.Internal
 		/// <exclude/>
 		public PersistBinaryRead(BinaryReader reader)
 		{	MatchAssembly = true;
-			hb = reader;
+			this.reader = reader;
 			instances = new Dictionary<long,object>();
 		}
 
@@ -45,79 +45,79 @@ namespace SysaVo.WebForms.Internal
 		/// <exclude/>
 		public bool Read(string propertyName, ref bool value)
 		{
-			value = hb.ReadBoolean();
+			value = reader.ReadBoolean();
 			return true;
 		}
 
 		/// <exclude/>
 		public bool Read(string propertyName, ref byte value)
 		{
-			value = hb.ReadByte();
+			value = reader.ReadByte();
 			return true;
 		}
 
 		/// <exclude/>
 		public bool Read(string propertyName, ref short value)
 		{
-			value = hb.ReadInt16();
+			value = reader.ReadInt16();
 			return true;
 		}
 
 		/// <exclude/>
 		public bool Read(string propertyName, ref ushort value)
 		{
-			value = hb.ReadUInt16();
+			value = reader.ReadUInt16();
 			return true;
 		}
 
 		/// <exclude/>
 		public bool Read(string propertyName, ref int value)
 		{
-			value = hb.ReadInt32();
+			value = reader.ReadInt32();
 			return true;
 		}
 
 		/// <exclude/>
 		public bool Read(string propertyName, ref uint value)
 		{
-			value = hb.ReadUInt32();
+			value = reader.ReadUInt32();
 			return true;
 		}
 
 		/// <exclude/>
 		public bool Read(string propertyName, ref long value)
 		{
-			value = hb.ReadInt64();
+			value = reader.ReadInt64();
 			return true;
 		}
 
 		/// <exclude/>
 		public bool Read(string propertyName, ref ulong value)
 		{
-			value = hb.ReadUInt64();
+			value = reader.ReadUInt64();
 			return true;
 		}
 
 		/// <exclude/>
 		public bool Read(string propertyName, ref double value)
 		{
-			value = hb.ReadDouble();
+			value = reader.ReadDouble();
 			return true;
 		}
 
 		/// <exclude/>
 		public bool Read(string propertyName, ref float value)
 		{
-			value = hb.ReadSingle();
+			value = reader.ReadSingle();
 			return true;
 		}
 
 		/// <exclude/>
 		public bool Read(string propertyName, ref string value)
 		{
-			byte type = hb.ReadByte();
+			byte type = reader.ReadByte();
 			if (type != 0)
-				value = hb.ReadString();
+				value = reader.ReadString();
 			else value = null;
 
 			return true;
@@ -168,13 +168,13 @@ namespace SysaVo.WebForms.Internal
 		/// <exclude/>
 		public bool Read(string propertyName, ref Image value)
 		{	
-			int tnl = hb.ReadInt32();
+			int tnl = reader.ReadInt32();
 			if (tnl == 0)
 			{	value = null;
 				return true;
 			}
 			byte [] data = new byte[tnl];
-			hb.Read(data, 0, tnl);
+			reader.Read(data, 0, tnl);
 			MemoryStream memoryStream = new MemoryStream(data);
 			value = Image.FromStream(memoryStream);
 			return true;
@@ -213,8 +213,8 @@ namespace SysaVo.WebForms.Internal
 		/// <exclude/>
 		public bool Read(string propertyName, ref DateTime value)
 		{
-			DateTimeKind kind = (DateTimeKind)hb.ReadByte();
-			long timeVal = hb.ReadInt64();
+			DateTimeKind kind = (DateTimeKind)reader.ReadByte();
+			long timeVal = reader.ReadInt64();
 
 			value = new DateTime(timeVal, kind);
 
@@ -225,7 +225,7 @@ namespace SysaVo.WebForms.Internal
 		public ulong ReadEnum(string propertyName, Type enumType, out bool wasRead)
 		{
 			wasRead = true;
-			return hb.ReadUInt64();
+			return reader.ReadUInt64();
 		}
 
 		/// <exclude/>
@@ -266,7 +266,7 @@ namespace SysaVo.WebForms.Internal
 			bool referenceMode;
 			Array targetArray = null;
 			OpenElement(propertyName);
-			notNull = hb.ReadBoolean();
+			notNull = reader.ReadBoolean();
 			if (notNull)
 			{	targetArray = (Array)ReadInstance(propertyName, arrayType, array, out referenceMode);
 				if (!referenceMode)
@@ -280,7 +280,7 @@ namespace SysaVo.WebForms.Internal
 		public bool Start(object mainObject, string signature)
 		{
 			int length = signature.Length;
-			char [] chrSignature = hb.ReadChars(length);
+			char [] chrSignature = reader.ReadChars(length);
 			if (chrSignature.Length < length)
 				return false;
 			//verify signature
@@ -291,12 +291,12 @@ namespace SysaVo.WebForms.Internal
 
 			Start(mainObject);
 			// style marker (CLS or Java)
-			ushort flags = hb.ReadUInt16();
-			hb.ReadInt32();
+			ushort flags = reader.ReadUInt16();
+			reader.ReadInt32();
 			if ((flags & 255) == 1) Style |= PersistableStyle.Java;
 
-			MainAssemblyName = hb.ReadString();
-			mainNamespace = hb.ReadString();
+			MainAssemblyName = reader.ReadString();
+			mainNamespace = reader.ReadString();
 			return true;
 		}
 
@@ -308,7 +308,7 @@ namespace SysaVo.WebForms.Internal
 		public void Dispose() {}
 
 		/// <exclude/>
-		public BinaryReader Reader { get { return hb; } }
+		public BinaryReader Reader { get { return reader; } }
 
 		//--------------------------------------------
 		// private methods ---------------------------
@@ -347,7 +347,7 @@ namespace SysaVo.WebForms.Internal
 		object ReadInstance(out bool found, out long instanceId)
 		{	object retVal;
 			//read instance id
-			instanceId = hb.ReadInt64();
+			instanceId = reader.ReadInt64();
 			if (instanceId == 0)
 			{	found = true;
 				return null;
@@ -369,7 +369,7 @@ namespace SysaVo.WebForms.Internal
 			Type[] types;
 			Type type;
 
-			typeId = hb.ReadInt64();
+			typeId = reader.ReadInt64();
 			if (typeId == 0)
 				return null;
 			// retrieve type object from dictionary
@@ -377,11 +377,11 @@ namespace SysaVo.WebForms.Internal
 				return (Type)typeObject;
 
 			//read rest of information for type
-			asmId = hb.ReadInt64();
+			asmId = reader.ReadInt64();
 			if (instances.TryGetValue(asmId, out asmObject))
 				asm = (Assembly)asmObject;
 			else
-			{	asmName = hb.ReadString();
+			{	asmName = reader.ReadString();
 				if (asmName.Length == 0 || asmName == MainAssemblyName)
 					asm = MainAssembly;
 				else
@@ -390,8 +390,8 @@ namespace SysaVo.WebForms.Internal
 				instances.Add(asmId, asm);
 			}
 
-			sNS = hb.ReadString();
-			sName = hb.ReadString();
+			sNS = reader.ReadString();
+			sName = reader.ReadString();
 			if (asm != MainAssembly)
 				sNS = SerializerBase.ResolveNamespace(sNS);
 			else
@@ -438,7 +438,7 @@ namespace SysaVo.WebForms.Internal
 			else if (tr != null)
 				tr.AdjustToOperations();
 
-			length = hb.ReadInt32();
+			length = reader.ReadInt32();
 			for (int i = 0; i < length; i++)
 			{	oldItem = null;
 				try
@@ -488,7 +488,7 @@ namespace SysaVo.WebForms.Internal
 			if (indexes == null)
 				collection = null;
 
-			length = hb.ReadInt32();
+			length = reader.ReadInt32();
 			for (int ii = 0; ii < length; ii++)
 			{	oldItem = null;
 				hasIndex = true;
@@ -520,7 +520,7 @@ namespace SysaVo.WebForms.Internal
 			Array array;
 			TypeCode etc;
 
-			length = hb.ReadInt32();
+			length = reader.ReadInt32();
 			array = Array.CreateInstance(arrayType.GetElementType(), length);
 			if (itemType == null)
 			{	for (int i = 0; i < length; i++)
@@ -534,79 +534,79 @@ namespace SysaVo.WebForms.Internal
 					break;
 				case TypeCode.Boolean:
 				{	bool[] b = new bool[length];
-					for (int i = 0; i < length; i++) b[i] = hb.ReadBoolean();
+					for (int i = 0; i < length; i++) b[i] = reader.ReadBoolean();
 					array = b;
 					break;
 				}
 				case TypeCode.Char:
 				{	char[] c = new char[length];
-					for (int i = 0; i < length; i++) c[i] = hb.ReadChar();
+					for (int i = 0; i < length; i++) c[i] = reader.ReadChar();
 					array = c;
 					break;
 				}
 				case TypeCode.SByte:
 				{	sbyte[] s = new sbyte[length];
-					for (int i = 0; i < length; i++) s[i] = hb.ReadSByte();
+					for (int i = 0; i < length; i++) s[i] = reader.ReadSByte();
 					array = s;
 					break;
 				}
 				case TypeCode.Byte:
 				{	byte[] y = new byte[length];
-					for (int i = 0; i < length; i++) y[i] = hb.ReadByte();
+					for (int i = 0; i < length; i++) y[i] = reader.ReadByte();
 					array = y;
 					break;
 				}
 				case TypeCode.Int16:
 				{	short[] i16 = new short[length];
-					for (int i = 0; i < length; i++) i16[i] = hb.ReadInt16();
+					for (int i = 0; i < length; i++) i16[i] = reader.ReadInt16();
 					array = i16;
 					break;
 				}
 				case TypeCode.UInt16:
 				{	ushort[] Ui16 = new ushort[length];
-					for (int i = 0; i < length; i++) Ui16[i] = hb.ReadUInt16();
+					for (int i = 0; i < length; i++) Ui16[i] = reader.ReadUInt16();
 					array = Ui16;
 					break;
 				}
 				case TypeCode.Int32:
 				{	int[] i32 = new int[length];
-					for (int i = 0; i < length; i++) i32[i] = hb.ReadInt32();
+					for (int i = 0; i < length; i++) i32[i] = reader.ReadInt32();
 					array = i32;
 					break;
 				}
 				case TypeCode.UInt32:
 				{	uint[] Ui32 = new uint[length];
-					for (int i = 0; i < length; i++) Ui32[i] = hb.ReadUInt32();
+					for (int i = 0; i < length; i++) Ui32[i] = reader.ReadUInt32();
 					array = Ui32;
 					break;
 				}
 				case TypeCode.Int64:
 				{	long[] i64 = new long[length];
-					for (int i = 0; i < length; i++) i64[i] = hb.ReadInt64();
+					for (int i = 0; i < length; i++) i64[i] = reader.ReadInt64();
 					array = i64;
 					break;
 				}
 				case TypeCode.UInt64:
 				{	ulong[] Ui64 = new ulong[length];
-					for (int i = 0; i < length; i++) Ui64[i] = hb.ReadUInt64();
+					for (int i = 0; i < length; i++) Ui64[i] = reader.ReadUInt64();
 					array = Ui64;
 					break;
 				}
 				case TypeCode.Single:
 				{	float[] f = new float[length];
-					for (int i = 0; i < length; i++) f[i] = hb.ReadSingle();
+					for (int i = 0; i < length; i++) f[i] = reader.ReadSingle();
 					array = f;
 					break;
 				}
 				case TypeCode.Double:
 				{	double[] d = new double[length];
-					for (int i = 0; i < length; i++) d[i] = hb.ReadDouble();
+					for (int i = 0; i < length; i++) d[i] = reader.ReadDouble();
 					array = d;
 					break;
 				}
 				case TypeCode.Decimal:
 				{	decimal[] de = new decimal[length];
-					for (int i = 0; i < length; i++) de[i] = hb.ReadDecimal();
+					for (int i = 0; i < length; i++) de[i] = reader.ReadDecimal();
 					array = de;
 					break;
 				}
@@ -618,7 +618,7 @@ namespace SysaVo.WebForms.Internal
 				}
 				case TypeCode.String:
 				{	string[] str = new string[length];
-					for (int i = 0; i < length; i++) str[i] = hb.ReadString();
+					for (int i = 0; i < length; i++) str[i] = reader.ReadString();
 					array = str;
 					break;
 				}
@@ -636,10 +636,10 @@ namespace SysaVo.WebForms.Internal
 			byte tag;
 			bool check = (itemType == null);
 			if (check)
-				typeCode = (TypeCode)hb.ReadByte(); // type code
+				typeCode = (TypeCode)reader.ReadByte(); // type code
 
 			if (typeCode == TypeCode.Object)
-			{	tag = hb.ReadByte();
+			{	tag = reader.ReadByte();
 				if (tag == 1) //handle Color type
 					itemType = typeof(Color);
 				else if (check)
@@ -653,15 +653,15 @@ namespace SysaVo.WebForms.Internal
 		Color ReadColor()
 		{	
 			byte a, r, g, b;
-			short known = hb.ReadInt16();
+			short known = reader.ReadInt16();
 			switch (known)
 			{	case -2: 
 					return Color.Empty;
 				case -1:
-					a = hb.ReadByte();
-					r = hb.ReadByte();
-					g = hb.ReadByte();
-					b = hb.ReadByte();
+					a = reader.ReadByte();
+					r = reader.ReadByte();
+					g = reader.ReadByte();
+					b = reader.ReadByte();
 					if (a == 0) return Color.Transparent;
 					return Color.FromArgb(a, r, g, b);
 				default:
