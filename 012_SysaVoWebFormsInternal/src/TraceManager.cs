@@ -8,15 +8,15 @@ namespace SysaVo.WebForms.Internal
 {
 	public static class TraceManager
 	{
-		private static volatile TraceSource ge;
+		private static volatile TraceSource source;
 		internal static TraceSource Source
 		{
 			get
 			{
 				// Created on first use with Warning level unless Initialize has already set a
 				// source.
-				if (ge == null) ge = new TraceSource ("SysaVo", System.Diagnostics.SourceLevels.Warning);
-				return ge;
+				if (source == null) source = new TraceSource ("SysaVo", System.Diagnostics.SourceLevels.Warning);
+				return source;
 			}
 		}
 
@@ -27,7 +27,7 @@ namespace SysaVo.WebForms.Internal
 		public static void Initialize (string name)
 		{
 			// Replaces any earlier source, so later messages go to the source with this name.
-			ge = new TraceSource (name);
+			source = new TraceSource (name);
 		}
 
 		[Conditional("TRACE")]
