@@ -16,14 +16,14 @@ namespace SysaVo.WebForms.Internal.Vector {
 		/// </summary>
 		[DllImport("kernel32.dll", EntryPoint = "QueryPerformanceFrequency")]
 		[SecurityPermissionAttribute(SecurityAction.Assert, UnmanagedCode = true)]
-		static extern void QueryPerformanceFrequency(out long text);
+		static extern void QueryPerformanceFrequency(out long frequency);
 
 		[DllImport("kernel32.dll", EntryPoint = "QueryPerformanceCounter")]
 		[SecurityPermissionAttribute(SecurityAction.Assert, UnmanagedCode = true)]
-		static extern void QueryPerformanceCounter(out long text);
+		static extern void QueryPerformanceCounter(out long counter);
 
 		/// <summary>Частота таймера</summary>
-		static long pu = 0;
+		static long frequency = 0;
 
 		/// <summary>
 		/// Runs before any member of the class is used, so TimerStop always divides by a frequency
@@ -33,7 +33,7 @@ namespace SysaVo.WebForms.Internal.Vector {
 
 			// Получим частоту таймера
 
-			pu = System.Diagnostics.Stopwatch.Frequency;
+			frequency = System.Diagnostics.Stopwatch.Frequency;
 
 		}
 
@@ -486,7 +486,7 @@ namespace SysaVo.WebForms.Internal.Vector {
 		/// </summary>
 		public static string TimerStop(long lStart) {
 			long lEnd;
-			long pu2;
+			long elapsedMs;
 
 			// Получим время окончания
 
@@ -494,9 +494,9 @@ namespace SysaVo.WebForms.Internal.Vector {
 
 			// Получим длительность всей операции
 
-			pu2 = (lEnd - lStart) * 1000 / pu; // В миллисекундах
+			elapsedMs = (lEnd - lStart) * 1000 / frequency; // В миллисекундах
 
-			return string.Format("{0} ms", pu2);
+			return string.Format("{0} ms", elapsedMs);
 		}
 
 	}
