@@ -268,12 +268,12 @@ namespace SysaVo.WebForms.Internal
 				pointF.Y = rect.Bottom;
 				break;
 			}
-			float lineHeight;
-			float lineSpacing;
-			this.MeasureLineHeight(font, out lineHeight, out lineSpacing);
-			// Shifts right by half a line height, so with a 12-unit line the text turns about a
-			// point 6 units right of the anchor.
-			pointF.X += lineHeight / 2f;
+			float ascent;
+			float descent;
+			this.MeasureLineHeight(font, out ascent, out descent);
+			// Shifts right by half the font's ascent share of the line height, so with a 12-unit
+			// ascent the text turns about a point 6 units right of the anchor.
+			pointF.X += ascent / 2f;
 			this.writer.WriteStartElement("g");
 			this.writer.WriteAttributeString("transform", string.Format(CultureInfo.InvariantCulture, "translate({0},{1}) rotate({2})", pointF.X, pointF.Y, angle));
 			this.DrawRotatedText(text, font, brush, 0f, 0f, format, true, 0f);

@@ -34,7 +34,7 @@ namespace SysaVo.WebForms.Internal
 			this.writer.WriteEndAttribute();
 		}
 
-		private float MeasureLineHeight(Font i_Value, out float b, out float a)
+		private float MeasureLineHeight(Font i_Value, out float ascent, out float descent)
 		{
 			float h = i_Value.GetHeight(this.graphics);
 
@@ -44,11 +44,10 @@ namespace SysaVo.WebForms.Internal
 			var fa = f.GetCellAscent(s);
 			var fd = f.GetCellDescent(s);
 
-			// The line height is split in the family's ascent:descent ratio. Note a gets the
-			// descent share and b the ascent share; e.g. height 20 with ascent 1800 and descent
-			// 200 gives a = 2, b = 18.
-			a = fd * h / (fa + fd);
-			b = fa * h / (fa + fd);
+			// The line height is split in the family's ascent:descent ratio; e.g. height 20 with
+			// ascent 1800 and descent 200 gives descent = 2, ascent = 18.
+			descent = fd * h / (fa + fd);
+			ascent = fa * h / (fa + fd);
 
 			return h;
 		}
@@ -58,10 +57,8 @@ namespace SysaVo.WebForms.Internal
 
 			if (i_Format == null) i_Format = System.Drawing.StringFormat.GenericDefault;
 
-			float rl, rr;
-			// rl receives the descent share and rr the ascent share, matching the out order of
-			// MeasureLineHeight.
-			float h = this.MeasureLineHeight(i_Font, out rl, out rr);
+			float ascent, descent;
+			float h = this.MeasureLineHeight(i_Font, out ascent, out descent);
 
 			var a = i_Format.LineAlignment;
 			var la = i_Format.Alignment;
@@ -77,11 +74,11 @@ namespace SysaVo.WebForms.Internal
 				if (i_Rotation != 0f)
 				{
 					if (a == System.Drawing.StringAlignment.Far)
-						matrix = string.Format(System.Globalization.CultureInfo.InvariantCulture, " rotate({0}) translate({1},-{1})", i_Rotation, rr);
+						matrix = string.Format(System.Globalization.CultureInfo.InvariantCulture, " rotate({0}) translate({1},-{1})", i_Rotation, descent);
 					else if (a == System.Drawing.StringAlignment.Center)
-						matrix = string.Format(System.Globalization.CultureInfo.InvariantCulture, " rotate({0}) translate(0,{1})", i_Rotation, rr);
+						matrix = string.Format(System.Globalization.CultureInfo.InvariantCulture, " rotate({0}) translate(0,{1})", i_Rotation, descent);
 					else
-						matrix = string.Format(System.Globalization.CultureInfo.InvariantCulture, " rotate({0}) translate({1},{2})", i_Rotation, rr, rl);
+						matrix = string.Format(System.Globalization.CultureInfo.InvariantCulture, " rotate({0}) translate({1},{2})", i_Rotation, descent, ascent);
 				}
 			}
 			else
@@ -96,9 +93,8 @@ namespace SysaVo.WebForms.Internal
 					case System.Drawing.StringAlignment.Far: y -= size.Height; break;
 				}
 
-				// rl is the descent share from MeasureLineHeight, added so the top-aligned y lands
-				// on the SVG text baseline.
-				y += rl;
+				// The ascent share is added so the top-aligned y lands on the SVG text baseline.
+				y += ascent;
 
 				baselineMove = true;
 			}
@@ -280,10 +276,10 @@ namespace SysaVo.WebForms.Internal
 				}
 			}
 
-			float rl, rr;
-			float h = this.MeasureLineHeight(i_Font, out rl, out rr);
+			float ascent, descent;
+			float h = this.MeasureLineHeight(i_Font, out ascent, out descent);
 
-			y += rl;
+			y += ascent;
 
 			this.WriteMultilineText(i_Text, x, y, h, i_Force);
 		}
