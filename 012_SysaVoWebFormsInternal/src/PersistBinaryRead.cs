@@ -334,7 +334,7 @@ namespace SysaVo.WebForms.Internal
 			}
 
 			//store instance in dictionary
-			if (instanceId != 0L)
+			if (instanceId != NullKey)
 				instances.Add(instanceId, instance);
 
 			//we need to restore instance from data
@@ -348,7 +348,7 @@ namespace SysaVo.WebForms.Internal
 		{	object retVal;
 			//read instance id
 			instanceId = reader.ReadInt64();
-			if (instanceId == 0)
+			if (instanceId == NullKey)
 			{	found = true;
 				return null;
 			}
@@ -370,7 +370,7 @@ namespace SysaVo.WebForms.Internal
 			Type type;
 
 			typeId = reader.ReadInt64();
-			if (typeId == 0)
+			if (typeId == NullKey)
 				return null;
 			// retrieve type object from dictionary
 			if (instances.TryGetValue(typeId, out typeObject))

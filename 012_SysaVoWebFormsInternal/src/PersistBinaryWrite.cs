@@ -132,7 +132,7 @@ namespace SysaVo.WebForms.Internal
 		{
 			if (value == null)
 			{
-				writer.Write((long)0);
+				writer.Write(NullKey);
 				return false;
 			}
 
@@ -153,7 +153,7 @@ namespace SysaVo.WebForms.Internal
 			// names after it.
 			if (type == null)
 			{
-				writer.Write((long)0);
+				writer.Write(NullKey);
 				return true;
 			}
 
