@@ -216,38 +216,38 @@ namespace SysaVo.WebForms.Internal.Vector
 		/// </summary>
 		private ColorBlend BuildBlend(List<ColorStop> stopList, bool reverse, out Color firstColor, out Color lastColor)
 		{
-			Color[] array;
-			float[] array2;
-			int num;
-			int num2;
+			Color[] reversedColors;
+			float[] reversedPositions;
+			int i;
+			int count;
 			ColorBlend colorBlend;
-			ColorStop[] array3;
-			Color[] array4;
-			float[] array5;
-			array3 = stopList.ToArray();
-			ColorStop.SplitStops(array3, out array4, out array5);
-			num2 = array4.Length;
+			ColorStop[] stops;
+			Color[] colors;
+			float[] positions;
+			stops = stopList.ToArray();
+			ColorStop.SplitStops(stops, out colors, out positions);
+			count = colors.Length;
 			if (reverse)
 			{
-				array = new Color[num2];
-				array2 = new float[num2];
-				for (num = 0; num < num2; num++)
+				reversedColors = new Color[count];
+				reversedPositions = new float[count];
+				for (i = 0; i < count; i++)
 				{
 					// Reversing mirrors each offset as 1 - p and walks the colours backwards. The
 					// ends are then pinned to exactly 0 and 1 so GDI+ accepts the positions.
-					array2[num] = 1f - array5[num2 - num - 1];
-					array[num] = array4[num2 - num - 1];
+					reversedPositions[i] = 1f - positions[count - i - 1];
+					reversedColors[i] = colors[count - i - 1];
 				}
-				array4 = array;
-				array5 = array2;
-				array5[0] = 0f;
-				array5[num2 - 1] = 1f;
+				colors = reversedColors;
+				positions = reversedPositions;
+				positions[0] = 0f;
+				positions[count - 1] = 1f;
 			}
-			firstColor = array4[0];
-			lastColor = array4[num2 - 1];
-			colorBlend = new ColorBlend(array4.Length);
-			colorBlend.Positions = array5;
-			colorBlend.Colors = array4;
+			firstColor = colors[0];
+			lastColor = colors[count - 1];
+			colorBlend = new ColorBlend(colors.Length);
+			colorBlend.Positions = positions;
+			colorBlend.Colors = colors;
 			return colorBlend;
 		}
 
