@@ -54,7 +54,7 @@ namespace SysaVo.WebForms.Internal {
 
         private string controlId;
 
-        private ICollection stk;
+        private ICollection stack;
         private float flatness;
         private IPaintDCHost curHost;
         private object curObj;
@@ -89,10 +89,10 @@ namespace SysaVo.WebForms.Internal {
 
         protected ICollection Stack {
             get {
-                return stk;
+                return stack;
             }
             private set {
-                stk = value;
+                stack = value;
             }
         }
 
