@@ -149,11 +149,11 @@ namespace SysaVo.WebForms.Internal
 			}
 
 			//read length of the name container
-			int tnl = 0;
-			Read(propertyName, ref tnl);
-			string[] tokens = new string[tnl];
+			int tokenCount = 0;
+			Read(propertyName, ref tokenCount);
+			string[] tokens = new string[tokenCount];
 			//read next token of font name
-			for (int i = 0; i < tnl; i++)
+			for (int i = 0; i < tokenCount; i++)
 				Read(propertyName, ref tokens[i]);
 
 			float size = 0f;
@@ -168,13 +168,13 @@ namespace SysaVo.WebForms.Internal
 		/// <exclude/>
 		public bool Read(string propertyName, ref Image value)
 		{	
-			int tnl = reader.ReadInt32();
-			if (tnl == 0)
+			int length = reader.ReadInt32();
+			if (length == 0)
 			{	value = null;
 				return true;
 			}
-			byte [] data = new byte[tnl];
-			reader.Read(data, 0, tnl);
+			byte [] data = new byte[length];
+			reader.Read(data, 0, length);
 			MemoryStream memoryStream = new MemoryStream(data);
 			value = Image.FromStream(memoryStream);
 			return true;
