@@ -25,7 +25,7 @@ namespace SysaVo.WebForms.Internal
 		/// Objects already visited, grouped by their identity hash code, so each graph node is reset only once
 		/// and cycles end.
 		/// </summary>
-		Dictionary<long, object> ht;
+		Dictionary<long, object> visited;
 
 		#endregion
 
@@ -45,7 +45,7 @@ namespace SysaVo.WebForms.Internal
 		{
 			// The style flags go to the base class; this reader never reads them itself.
 			this.Style = flags;
-			this.ht = new Dictionary<long, object>();
+			this.visited = new Dictionary<long, object>();
 		}
 
 		#endregion
@@ -282,7 +282,7 @@ namespace SysaVo.WebForms.Internal
 				long key = RuntimeHelpers.GetHashCode(reference);
 				List<object> seen;
 
-				if(this.ht.TryGetValue(key, out value))
+				if(this.visited.TryGetValue(key, out value))
 				{
 					seen = (List<object>)value;
 					foreach(object o in seen)
@@ -293,7 +293,7 @@ namespace SysaVo.WebForms.Internal
 				else
 				{
 					seen = new List<object>();
-					this.ht.Add(key, seen);
+					this.visited.Add(key, seen);
 				}
 
 				seen.Add(reference);
