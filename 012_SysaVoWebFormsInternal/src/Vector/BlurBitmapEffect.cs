@@ -9,7 +9,7 @@ namespace SysaVo.WebForms.Internal.Vector
         /// The base effect yields an empty string for every query; subclasses answer per parameter
         /// code.
         /// </summary>
-        protected virtual string EffectString(bool name,int param)
+        protected virtual string EffectString(bool returnName,int param)
         {
             return "";
         }
@@ -30,7 +30,7 @@ namespace SysaVo.WebForms.Internal.Vector
 
         #endregion
 
-        protected override string EffectString(bool name,int param)
+        protected override string EffectString(bool returnName,int param)
         {
             // The param codes are: 0 for the filter element name, 1 for the blur attribute name or
             // value, -1 for the offset, -2 for the merge flag, and -3 for the source.
@@ -39,7 +39,7 @@ namespace SysaVo.WebForms.Internal.Vector
                 case 0:
                     return "feGaussianBlur";
                 case 1:
-                    if (name) return "stdDeviation";
+                    if (returnName) return "stdDeviation";
                     // ToString uses the invariant culture, so the decimal separator does not depend
                     // on the thread culture.
                     return m_radius.ToString(CultureInfo.InvariantCulture);
