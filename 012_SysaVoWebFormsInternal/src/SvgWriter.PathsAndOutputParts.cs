@@ -193,7 +193,7 @@ namespace SysaVo.WebForms.Internal
     {
       if (this.contentHandler == null)
         return;
-      this.contentHandler((object) this, new SvgContentEventArgs(position, this.writer));
+      this.contentHandler(this, new SvgContentEventArgs(position, this.writer));
     }
 
     IGraphicsEx IMultiPartOutputWriter.CreateChildGraphics(string id, Rectangle clip, Point offset, bool disableClip)
@@ -201,7 +201,7 @@ namespace SysaVo.WebForms.Internal
       IGraphicsEx graphicsEx;
       if (string.IsNullOrEmpty(id))
       {
-        graphicsEx = (IGraphicsEx) null;
+        graphicsEx = null;
       }
       else
       {
@@ -223,10 +223,10 @@ namespace SysaVo.WebForms.Internal
       settings.CheckCharacters = false;
       settings.ConformanceLevel = ConformanceLevel.Auto;
       settings.OmitXmlDeclaration = true;
-      XmlWriter childWriter = XmlWriter.Create((Stream) memoryStream, settings);
+      XmlWriter childWriter = XmlWriter.Create(memoryStream, settings);
       // The child shares the clip counter but starts its own id counts, and the clip id prefix is
       // the part id, so that ids stay distinct across parts.
-      SvgWriter child = new SvgWriter() { clipIdPrefix = id, ajaxEnabled = this.ajaxEnabled, paintHost = this.paintHost, ajaxInline = this.ajaxInline, mapHost = this.mapHost, styledControl = this.styledControl, canvasSize = this.canvasSize, pageIndex = this.pageIndex, idCounts = new Dictionary<string, int>(), clipCounter = this.clipCounter, writer = childWriter, htmlWriter = new HtmlTextWriter((TextWriter) new StreamWriter((Stream) memoryStream)) };
+      SvgWriter child = new SvgWriter() { clipIdPrefix = id, ajaxEnabled = this.ajaxEnabled, paintHost = this.paintHost, ajaxInline = this.ajaxInline, mapHost = this.mapHost, styledControl = this.styledControl, canvasSize = this.canvasSize, pageIndex = this.pageIndex, idCounts = new Dictionary<string, int>(), clipCounter = this.clipCounter, writer = childWriter, htmlWriter = new HtmlTextWriter(new StreamWriter(memoryStream)) };
       IGraphicsEx graphics = child;
       // An empty clip rectangle means the child gets no clip region.
       if (!clip.IsEmpty)
@@ -240,16 +240,16 @@ namespace SysaVo.WebForms.Internal
         childWriter.WriteAttributeString("class", ((IGraphicsEx) this).ExtraClass);
       if (!offset.IsEmpty)
       {
-        childWriter.WriteAttributeString("transform", string.Format("translate({0} {1})", (object) offset.X, (object) offset.Y));
+        childWriter.WriteAttributeString("transform", string.Format("translate({0} {1})", offset.X, offset.Y));
         // The offset is also stored in eldevex_x and eldevex_y so that it can be read without parsing the
         // transform.
-        childWriter.WriteAttributeString("eldevex_x", string.Format("{0}", (object) offset.X));
-        childWriter.WriteAttributeString("eldevex_y", string.Format("{0}", (object) offset.Y));
+        childWriter.WriteAttributeString("eldevex_x", string.Format("{0}", offset.X));
+        childWriter.WriteAttributeString("eldevex_y", string.Format("{0}", offset.Y));
       }
       child.clipDisabled = disableClip;
       return new OutputPart()
       {
-        stream = (Stream) memoryStream,
+        stream = memoryStream,
         owner = child,
         writer = childWriter
       };
