@@ -55,7 +55,7 @@ namespace SysaVo.WebForms.Internal
             scratchBitmap = new Bitmap(1, 1);
             hotSpotStack = new Stack<object>();
             graphics = Graphics.FromImage(scratchBitmap);
-            pageIndex = 0;
+            pageIndex = InitialValue;
             // The clip counter starts at -1.
             clipCounter = -1;
         }
