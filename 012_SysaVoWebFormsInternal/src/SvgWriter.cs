@@ -77,30 +77,30 @@ namespace SysaVo.WebForms.Internal
         {
             add
             {
-                SvgContentEventHandler local;
-                SvgContentEventHandler y;
+                SvgContentEventHandler current;
+                SvgContentEventHandler updated;
 
                 // Lock-free add. If another thread replaced the handler between the read and the
                 // swap, CompareExchange returns a different delegate and the loop retries with the
                 // new one. This way no subscriber is lost.
                 do
                 {
-                    local = contentHandler;
-                    y = (SvgContentEventHandler)Delegate.Combine(local, value);
-                } while (Interlocked.CompareExchange(ref contentHandler, y, local) != local);
+                    current = contentHandler;
+                    updated = (SvgContentEventHandler)Delegate.Combine(current, value);
+                } while (Interlocked.CompareExchange(ref contentHandler, updated, current) != current);
             }
 
             remove
             {
-                SvgContentEventHandler local;
-                SvgContentEventHandler y;
+                SvgContentEventHandler current;
+                SvgContentEventHandler updated;
 
                 // Removal uses the same retry loop as add, for the same reason.
                 do
                 {
-                    local = contentHandler;
-                    y = (SvgContentEventHandler)Delegate.Remove(local, value);
-                } while (Interlocked.CompareExchange(ref contentHandler, y, local) != local);
+                    current = contentHandler;
+                    updated = (SvgContentEventHandler)Delegate.Remove(current, value);
+                } while (Interlocked.CompareExchange(ref contentHandler, updated, current) != current);
             }
         }
 
