@@ -34,7 +34,7 @@ namespace SysaVo.WebForms.Internal.UI
         private HtmlInputText textBox;
 
         private Boolean showInClient = true;
-        private Decimal blibleValue;
+        private Decimal value;
         private Double minimum;
         private Double maximum;
         private Boolean readOnly;
@@ -170,11 +170,11 @@ namespace SysaVo.WebForms.Internal.UI
         {
             get
             {
-                return blibleValue;
+                return value;
             }
             set
             {
-                blibleValue = value;
+                this.value = value;
             }
         }
 
