@@ -156,11 +156,11 @@ namespace SysaVo.WebForms.Internal
 				return null;
 			}
 
-			string menuHTML2 = null;
+			string menuHtml = null;
 			// A command with a control type name embeds rendered control markup; such items stay
 			// open on click and are not server actions.
-			var isServerAction = !string.IsNullOrEmpty(command.ControlTypeName);
-			if (isServerAction)
+			var embedsControl = !string.IsNullOrEmpty(command.ControlTypeName);
+			if (embedsControl)
 			{
 				var menu = CreateContextMenu(objSource, command, context);
 				// Returning null removes the item entirely when the embedded control says it
@@ -169,7 +169,7 @@ namespace SysaVo.WebForms.Internal
 				{
 					return null;
 				}
-				menuHTML2 = GetControlRenderedMarkup(menu);
+				menuHtml = GetControlRenderedMarkup(menu);
 			}
 
 			var item = new ContextMenuItem();
@@ -179,10 +179,10 @@ namespace SysaVo.WebForms.Internal
 			item.alternateText = command.AlternateText;
 			item.isChecked = isChecked;
 			item.visible = visible;
-			item.closeOnClick = !isServerAction;
-			item.afterSeparator = !isServerAction;
-			item.menuHTML = menuHTML2;
-			item.serverAction = !isServerAction;
+			item.closeOnClick = !embedsControl;
+			item.afterSeparator = !embedsControl;
+			item.menuHTML = menuHtml;
+			item.serverAction = !embedsControl;
 			return item;
 		}
 
@@ -204,8 +204,8 @@ namespace SysaVo.WebForms.Internal
 			}
 
 			var menuHTML = default(string);
-			var isServerAction = !string.IsNullOrEmpty(command.ControlTypeName);
-			if (isServerAction)
+			var embedsControl = !string.IsNullOrEmpty(command.ControlTypeName);
+			if (embedsControl)
 			{
 				var menu = ContextMenu.Create(objSource, command, context);
 				if (!menu.MenuControl.ShouldShow(context))
@@ -241,10 +241,10 @@ namespace SysaVo.WebForms.Internal
 				alternateText = command.AlternateText,
 				isChecked = isChecked,
 				visible = visible,
-				closeOnClick = (!isServerAction && command.CloseOnClick),
+				closeOnClick = (!embedsControl && command.CloseOnClick),
 				afterSeparator = command.AfterSeparator,
 				menuHTML = menuHTML,
-				serverAction = (!isServerAction && command.ExecutionMethod != 0 || command.ServerAction),
+				serverAction = (!embedsControl && command.ExecutionMethod != 0 || command.ServerAction),
 				handlerTypeName = serverHandlerType,
 				executionMethod = command.ExecutionMethod,
 				forceList = command.ForceList,
