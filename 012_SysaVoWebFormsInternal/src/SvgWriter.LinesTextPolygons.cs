@@ -13,7 +13,6 @@ namespace SysaVo.WebForms.Internal
 		{
 			float width = cap.Width;
 			float height = cap.Height;
-			float width2 = cap.Width;
 			this.writer.WriteStartElement("marker");
 			this.writer.WriteAttributeString("id", id);
 			this.writer.WriteAttributeString("markerUnits", "strokeWidth");
@@ -24,7 +23,7 @@ namespace SysaVo.WebForms.Internal
 			this.writer.WriteAttributeString("markerHeight", (height * 4f).ToString(CultureInfo.InvariantCulture));
 			// The vertical reference uses the cap width, not its height, so the arrow is centred
 			// on the line by its width.
-			this.writer.WriteAttributeString("refY", width2.ToString(CultureInfo.InvariantCulture));
+			this.writer.WriteAttributeString("refY", width.ToString(CultureInfo.InvariantCulture));
 			this.writer.WriteAttributeString("refX", refX.ToString(CultureInfo.InvariantCulture));
 			this.writer.WriteStartElement("path");
 			this.writer.WriteAttributeString("d", pathData);
