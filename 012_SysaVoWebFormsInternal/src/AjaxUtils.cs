@@ -248,9 +248,9 @@ namespace SysaVo.WebForms.Internal
         {
             if (WebResourceUrlMethod == null)
             {
-                Type type2 = typeof(AssemblyResourceLoader);
+                Type loaderType = typeof(AssemblyResourceLoader);
 
-                WebResourceUrlMethod = type2.GetMethod("GetWebResourceUrl",
+                WebResourceUrlMethod = loaderType.GetMethod("GetWebResourceUrl",
                                                   BindingFlags.NonPublic | BindingFlags.Static,
                                                   null, new[] {typeof (Type), typeof (string)}, null);
             }
