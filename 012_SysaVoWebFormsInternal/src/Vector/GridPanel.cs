@@ -98,7 +98,7 @@ namespace SysaVo.WebForms.Internal.Vector
 		{
 			if (definitions == null || definitions.Count == 0) return;
 
-			float toalStar = 0, totalUsed = 0;
+			float totalStar = 0, totalUsed = 0;
 			int index = 0;
 			bool calcParentData = false;
 
@@ -145,7 +145,7 @@ namespace SysaVo.WebForms.Internal.Vector
 
 					case UnitType.Star:
 					{
-						toalStar += value;
+						totalStar += value;
 						break;
 					}
 					
@@ -166,7 +166,7 @@ namespace SysaVo.WebForms.Internal.Vector
 			foreach (VectorElement definition in definitions)
 			{
 				if (definition.Size.UnitType == UnitType.Star)
-					definition.OffsetX = calcSize * (definition.Size.Value / toalStar);
+					definition.OffsetX = calcSize * (definition.Size.Value / totalStar);
 
 				definition.OffsetY = sum;
 				sum += definition.OffsetX;
