@@ -442,7 +442,7 @@ namespace SysaVo.WebForms.Internal
 		public object ReadObject(string propertyName, object reference, 
 			Type type, out bool wasRead)
 		{
-			IPersistable reference2;
+			IPersistable persistable;
 
 			if (propertyName != null)
 			{
@@ -456,9 +456,9 @@ namespace SysaVo.WebForms.Internal
 			if (type == null)
 				type = GetElementType();
 			reference = CreateObject(reference, type);
-			reference2 = reference as IPersistable;
-			if (reference2 != null)
-				reference2.Load(this);
+			persistable = reference as IPersistable;
+			if (persistable != null)
+				persistable.Load(this);
 			CloseElement(propertyName);
 			return reference;
 		}
@@ -467,7 +467,7 @@ namespace SysaVo.WebForms.Internal
 			Type collectionType, Type itemType, out bool wasRead)
 		{
 			IListPersist collectionPersist;
-			IPersistable collection2;
+			IPersistable persistable;
 
 			wasRead = true;
 			if (propertyName != null)
@@ -486,9 +486,9 @@ namespace SysaVo.WebForms.Internal
 				else
 					ReadList((IList)collection, itemType);
 			}
-			collection2 = collection as IPersistable;
-			if (collection2 != null)
-				collection2.Load(this);
+			persistable = collection as IPersistable;
+			if (persistable != null)
+				persistable.Load(this);
 			CloseElement(propertyName);
 			return collection;
 		}
