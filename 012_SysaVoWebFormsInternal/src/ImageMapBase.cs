@@ -130,13 +130,13 @@ namespace SysaVo.WebForms.Internal {
             owner = host;
         }
 
-        protected MapArea AddItem(MapAreaShape wArea) {
+        protected MapArea AddItem(MapAreaShape shape) {
             MapArea item = new MapArea();
             // Only areas drawn while CurrentObject is set are queued. With no current object the
             // returned area is still filled in by the caller but is never rendered.
             if (CurrentObject != null)
                 items.Push(item);
-            item.Shape = wArea;
+            item.Shape = shape;
             item.Target = CurrentObject;
             item.Host = dcHost;
             // The origin is captured when the area is added, so changing Origin later does not
