@@ -29,7 +29,7 @@ namespace SysaVo.WebForms.Internal
             #region Property
 
             /// <summary>
-            /// Bindingproperty
+            /// Name of the bound property
             /// </summary>
             public string Name
             {
@@ -166,9 +166,9 @@ namespace SysaVo.WebForms.Internal
             /// <summary>
             /// Binding
             /// </summary>
-            /// <param name="name">Bindingproperty</param>
+            /// <param name="name">Name of the bound property</param>
             /// <returns>
-            /// nullif name is notfound 
+            /// null if no binding has that name
             /// </returns>
             public Binding this[string name]
             {
@@ -206,7 +206,7 @@ namespace SysaVo.WebForms.Internal
             /// <summary>
             /// Binding 
             /// </summary>
-            /// <param name="name">Bindingproperty</param>
+            /// <param name="name">Name of the bound property</param>
             /// <returns>Binding </returns>
             public Binding Add(string name)
             {

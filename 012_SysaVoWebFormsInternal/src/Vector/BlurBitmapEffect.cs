@@ -65,10 +65,10 @@ namespace SysaVo.WebForms.Internal.Vector
         /// <summary>
         /// XamlProperty
         /// </summary>
-        /// <param name="name">Xamlpropertyname</param>
-        /// <param name="value">Xamlpropertyvalue</param>
+        /// <param name="name">Name of the XAML property</param>
+        /// <param name="value">Value of the XAML property</param>
         /// <returns>
-        /// Trueif it is successful in handling name isfalse if it is notfound 
+        /// True if the property was handled, false if the name is not known
         /// </returns>
         public override bool ParseValue(string name, string value)
         {
