@@ -54,7 +54,7 @@ namespace SysaVo.WebForms.Internal {
 
         private string controlId;
 
-        private ICollection stk;
+        private ICollection stack;
         private float flatness;
         private IPaintDCHost curHost;
         private object curObj;
@@ -89,10 +89,10 @@ namespace SysaVo.WebForms.Internal {
 
         protected ICollection Stack {
             get {
-                return stk;
+                return stack;
             }
             private set {
-                stk = value;
+                stack = value;
             }
         }
 
@@ -130,13 +130,13 @@ namespace SysaVo.WebForms.Internal {
             owner = host;
         }
 
-        protected MapArea AddItem(MapAreaShape wArea) {
+        protected MapArea AddItem(MapAreaShape shape) {
             MapArea item = new MapArea();
             // Only areas drawn while CurrentObject is set are queued. With no current object the
             // returned area is still filled in by the caller but is never rendered.
             if (CurrentObject != null)
                 items.Push(item);
-            item.Shape = wArea;
+            item.Shape = shape;
             item.Target = CurrentObject;
             item.Host = dcHost;
             // The origin is captured when the area is added, so changing Origin later does not

@@ -13,7 +13,6 @@ namespace SysaVo.WebForms.Internal
 		{
 			float width = cap.Width;
 			float height = cap.Height;
-			float width2 = cap.Width;
 			this.writer.WriteStartElement("marker");
 			this.writer.WriteAttributeString("id", id);
 			this.writer.WriteAttributeString("markerUnits", "strokeWidth");
@@ -24,7 +23,7 @@ namespace SysaVo.WebForms.Internal
 			this.writer.WriteAttributeString("markerHeight", (height * 4f).ToString(CultureInfo.InvariantCulture));
 			// The vertical reference uses the cap width, not its height, so the arrow is centred
 			// on the line by its width.
-			this.writer.WriteAttributeString("refY", width2.ToString(CultureInfo.InvariantCulture));
+			this.writer.WriteAttributeString("refY", width.ToString(CultureInfo.InvariantCulture));
 			this.writer.WriteAttributeString("refX", refX.ToString(CultureInfo.InvariantCulture));
 			this.writer.WriteStartElement("path");
 			this.writer.WriteAttributeString("d", pathData);
@@ -268,12 +267,12 @@ namespace SysaVo.WebForms.Internal
 				pointF.Y = rect.Bottom;
 				break;
 			}
-			float lineHeight;
-			float lineSpacing;
-			this.MeasureLineHeight(font, out lineHeight, out lineSpacing);
-			// Shifts right by half a line height, so with a 12-unit line the text turns about a
-			// point 6 units right of the anchor.
-			pointF.X += lineHeight / 2f;
+			float ascent;
+			float descent;
+			this.MeasureLineHeight(font, out ascent, out descent);
+			// Shifts right by half the font's ascent share of the line height, so with a 12-unit
+			// ascent the text turns about a point 6 units right of the anchor.
+			pointF.X += ascent / 2f;
 			this.writer.WriteStartElement("g");
 			this.writer.WriteAttributeString("transform", string.Format(CultureInfo.InvariantCulture, "translate({0},{1}) rotate({2})", pointF.X, pointF.Y, angle));
 			this.DrawRotatedText(text, font, brush, 0f, 0f, format, true, 0f);
