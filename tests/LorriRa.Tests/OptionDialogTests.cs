@@ -81,7 +81,7 @@ namespace LorriRa.Tests
         }
 
         // UCL with NDs, Gamma: the formatter unboxes the CC as double and NBOOT as int
-        // (Formatter.55.cs); a decimal or a double NBOOT would throw there.
+        // (Formatter.NormalUclWithNDsBodyAndGammaUcl.cs); a decimal or a double NBOOT would throw there.
         [Fact]
         public void UclNBoot_OK_StoresDoubleCCAndIntNBoot_CancelKeepsThem()
         {
@@ -109,7 +109,7 @@ namespace LorriRa.Tests
             AssertStored(500, vt[VAR.i_UCL_WND_GAMMA_NBOOT]);
         }
 
-        // Tarone-Ware with NDs: Formatter.39.cs:371-380 compares the form code with FORM, whose
+        // Tarone-Ware with NDs: Formatter.TwoSampleWithNDsQuantileAndTaroneWare.cs:371-380 compares the form code with FORM, whose
         // members are FORM_1 = 0 (S1 <= S2), FORM_2 = 1 (S1 >= S2), FORM_2_WITH_SUBDIFF = 2
         // (S1 >= S2 + S) and TWO_SIDED = 3, in the order the dialog lists them.
         [Theory]
@@ -148,7 +148,7 @@ namespace LorriRa.Tests
             AssertStored(3, vt[VAR.i_HT_SS_FULL_T_TEST_FORM_CODE]);
         }
 
-        // Box plot: BoxPlot_Full_Lines_And_Labels (Formatter.8.cs:152) calls ToString() on the label
+        // Box plot: BoxPlot_Full_Lines_And_Labels (Formatter.BoxPlots.cs:152) calls ToString() on the label
         // of every checked line, so OK must store a string even for an empty label box; the
         // value is a double and the group flag a bool (Individual Graphs = false).
         [Fact]
