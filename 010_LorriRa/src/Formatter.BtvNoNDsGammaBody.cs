@@ -22,11 +22,11 @@ namespace LorriRa
             int size;
             double[] OrderedData;
             int count_Distinct;
-            // Column-width layouts: a7 goes with PrintSplitTwoColumnTitle (label, value, title)
-            // and a10 with PrintSplitTwoBothColumns (two label/value pairs). Each array has to
+            // Column-width layouts: titled_Pair_Widths goes with PrintSplitTwoColumnTitle (label, value, title)
+            // and two_Pair_Widths with PrintSplitTwoBothColumns (two label/value pairs). Each array has to
             // keep the shape its print call expects.
-            int[] a7 = { 5, 1, 6 };
-            int[] a10 = { 5, 1, 5, 1 };
+            int[] titled_Pair_Widths = { 5, 1, 6 };
+            int[] two_Pair_Widths = { 5, 1, 5, 1 };
             int no_Detect_Count = ProLib.PStat.calc_Number_Observations(Raw_DataArray);
             // The missing-observation count comes from the raw array, before OData is built, so it
             // still counts entries that the fixed array drops.
@@ -334,17 +334,17 @@ namespace LorriRa
             outF.PrintMessageLine(12, System.Drawing.FontStyle.Bold, System.Drawing.Color.Black, 'l', columnName);
             outF.PrintBlankLine(12);
             outF.PrintMessageLine(12, System.Drawing.FontStyle.Bold, System.Drawing.Color.Black, 'l', "General Statistics");
-            outF.PrintSplitTwoBothColumns(a10, "Total Number of Observations", ProLib.SForm.get_String(fp_Flag, size), "Number of Distinct Observations", ProLib.SForm.get_String(fp_Flag, count_Distinct));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Total Number of Observations", ProLib.SForm.get_String(fp_Flag, size), "Number of Distinct Observations", ProLib.SForm.get_String(fp_Flag, count_Distinct));
             // The missing-observation row appears only when there are missing entries.
             if (no_Observations_Count > 0)
             {
-                outF.PrintSplitTwoBothColumns(a10, "", "", "Number of Missing Observations", ProLib.SForm.get_String(fp_Flag, no_Observations_Count));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "", "", "Number of Missing Observations", ProLib.SForm.get_String(fp_Flag, no_Observations_Count));
             }
-            outF.PrintSplitTwoBothColumns(a10, "Minimum", ProLib.SForm.get_String(fp_Flag, min), "First Quartile", ProLib.SForm.get_String(fp_Flag, Q25));
-            outF.PrintSplitTwoBothColumns(a10, "Second Largest", ProLib.SForm.get_String(fp_Flag, maximum_X2), "Median", ProLib.SForm.get_String(fp_Flag, median));
-            outF.PrintSplitTwoBothColumns(a10, "Maximum", ProLib.SForm.get_String(fp_Flag, maximum_X1), "Third Quartile", ProLib.SForm.get_String(fp_Flag, Q75));
-            outF.PrintSplitTwoBothColumns(a10, "Mean", ProLib.SForm.get_String(fp_Flag, mean), "SD", ProLib.SForm.get_String(fp_Flag, SD));
-            outF.PrintSplitTwoBothColumns(a10, "Coefficient of Variation", ProLib.SForm.get_String(fp_Flag, CV), "Skewness", ProLib.SForm.get_String(fp_Flag, skewness));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum", ProLib.SForm.get_String(fp_Flag, min), "First Quartile", ProLib.SForm.get_String(fp_Flag, Q25));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Second Largest", ProLib.SForm.get_String(fp_Flag, maximum_X2), "Median", ProLib.SForm.get_String(fp_Flag, median));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Maximum", ProLib.SForm.get_String(fp_Flag, maximum_X1), "Third Quartile", ProLib.SForm.get_String(fp_Flag, Q75));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean", ProLib.SForm.get_String(fp_Flag, mean), "SD", ProLib.SForm.get_String(fp_Flag, SD));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Coefficient of Variation", ProLib.SForm.get_String(fp_Flag, CV), "Skewness", ProLib.SForm.get_String(fp_Flag, skewness));
             // When the no-nondetect validation fails, the report stops after the general
             // statistics. The log and gamma sections and the USL note are not printed.
             if (validate.Failed_No_NDs(size, OData, columnName, outF))
@@ -353,7 +353,7 @@ namespace LorriRa
             }
             if (log_TransformFlag)
             {
-                outF.PrintSplitTwoBothColumns(a10, "Mean of logged Data", ProLib.SForm.get_String(fp_Flag, logMean), "SD of logged Data", ProLib.SForm.get_String(fp_Flag, logSD));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean of logged Data", ProLib.SForm.get_String(fp_Flag, logMean), "SD of logged Data", ProLib.SForm.get_String(fp_Flag, logSD));
             }
             outF.PrintBlankLine(12);
             // Below 10 observations, a small-sample note is added before the critical values.
@@ -368,11 +368,11 @@ namespace LorriRa
             // The value printed is tolerance_K either way.
             if (ProLib.Test.K_Factor(size, ConfCoef, Coverage))
             {
-                outF.PrintSplitTwoBothColumns(a10, "Approximate Tolerance Factor K (for UTL)", ProLib.SForm.get_String(fp_Flag, tolerance_K), "d2max (for USL)", ProLib.SForm.get_String(fp_Flag, d2max));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Approximate Tolerance Factor K (for UTL)", ProLib.SForm.get_String(fp_Flag, tolerance_K), "d2max (for USL)", ProLib.SForm.get_String(fp_Flag, d2max));
             }
             else
             {
-                outF.PrintSplitTwoBothColumns(a10, "Tolerance Factor K (For UTL)", ProLib.SForm.get_String(fp_Flag, tolerance_K), "d2max (for USL)", ProLib.SForm.get_String(fp_Flag, d2max));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Tolerance Factor K (For UTL)", ProLib.SForm.get_String(fp_Flag, tolerance_K), "d2max (for USL)", ProLib.SForm.get_String(fp_Flag, d2max));
             }
             if (gamma_Computed)
             {
@@ -392,10 +392,10 @@ namespace LorriRa
                 {
                     outF.PrintBlankLine(12);
                     outF.PrintMessageLine(12, System.Drawing.FontStyle.Bold, System.Drawing.Color.Black, 'c', "Gamma GOF Test");
-                    outF.PrintSplitTwoColumnTitle(a7, "A-D Test Statistic", ProLib.SForm.get_String(fp_Flag, AD_Value), "Anderson-Darling Gamma GOF Test");
-                    outF.PrintSplitTwoColumnTitle(a7, "5% A-D Critical Value", ProLib.SForm.get_String(fp_Flag, AD_Critical), System.Drawing.FontStyle.Regular, fit_Statement_AD_Gamma);
-                    outF.PrintSplitTwoColumnTitle(a7, "K-S Test Statistic", ProLib.SForm.get_String(fp_Flag, KS_Value), "Kolmogorov-Smirnov Gamma GOF Test");
-                    outF.PrintSplitTwoColumnTitle(a7, "5% K-S Critical Value", ProLib.SForm.get_String(fp_Flag, KS_Critical), System.Drawing.FontStyle.Regular, fit_Statement_KS_Gamma);
+                    outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, "A-D Test Statistic", ProLib.SForm.get_String(fp_Flag, AD_Value), "Anderson-Darling Gamma GOF Test");
+                    outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, "5% A-D Critical Value", ProLib.SForm.get_String(fp_Flag, AD_Critical), System.Drawing.FontStyle.Regular, fit_Statement_AD_Gamma);
+                    outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, "K-S Test Statistic", ProLib.SForm.get_String(fp_Flag, KS_Value), "Kolmogorov-Smirnov Gamma GOF Test");
+                    outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, "5% K-S Critical Value", ProLib.SForm.get_String(fp_Flag, KS_Critical), System.Drawing.FontStyle.Regular, fit_Statement_KS_Gamma);
                     // The blue combined statement covers both exact and approximate gamma fits.
                     // Only the failing case is printed in red.
                     if (Gamma_N_Pass || Gamma_Appr_N_Pass)
@@ -416,10 +416,10 @@ namespace LorriRa
             {
                 outF.PrintBlankLine(12);
                 outF.PrintMessageLine(12, System.Drawing.FontStyle.Bold, System.Drawing.Color.Black, 'c', "Gamma Statistics");
-                outF.PrintSplitTwoBothColumns(a10, "k hat (MLE)", ProLib.SForm.get_String(fp_Flag, k_Hat), "k star (bias corrected MLE)", ProLib.SForm.get_String(fp_Flag, k_Star));
-                outF.PrintSplitTwoBothColumns(a10, "Theta hat (MLE)", ProLib.SForm.get_String(fp_Flag, theta_Hat), "Theta star (bias corrected MLE)", ProLib.SForm.get_String(fp_Flag, theta_Star));
-                outF.PrintSplitTwoBothColumns(a10, "nu hat (MLE)", ProLib.SForm.get_String(fp_Flag, NU_Hat), "nu star (bias corrected)", ProLib.SForm.get_String(fp_Flag, NU_Star));
-                outF.PrintSplitTwoBothColumns(a10, "MLE Mean (bias corrected)", ProLib.SForm.get_String(fp_Flag, MLE_Mean), "MLE Sd (bias corrected)", ProLib.SForm.get_String(fp_Flag, MLE_SD));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "k hat (MLE)", ProLib.SForm.get_String(fp_Flag, k_Hat), "k star (bias corrected MLE)", ProLib.SForm.get_String(fp_Flag, k_Star));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Theta hat (MLE)", ProLib.SForm.get_String(fp_Flag, theta_Hat), "Theta star (bias corrected MLE)", ProLib.SForm.get_String(fp_Flag, theta_Star));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "nu hat (MLE)", ProLib.SForm.get_String(fp_Flag, NU_Hat), "nu star (bias corrected)", ProLib.SForm.get_String(fp_Flag, NU_Star));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Mean (bias corrected)", ProLib.SForm.get_String(fp_Flag, MLE_Mean), "MLE Sd (bias corrected)", ProLib.SForm.get_String(fp_Flag, MLE_SD));
             }
             else
             {
@@ -453,94 +453,94 @@ namespace LorriRa
                 // the final else, as do 0.95 and 0.99 themselves.
                 if (ConfCoef < 0.90)
                 {
-                    outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% Wilson Hilferty (WH) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_WH_UPL), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
-                    outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% Hawkins Wixley (HW) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_HW_UPL), "90% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_90Per));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% Wilson Hilferty (WH) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_WH_UPL), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% Hawkins Wixley (HW) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_HW_UPL), "90% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_90Per));
                     // Next-k prediction rows appear only when more than one future observation is
                     // requested. Otherwise the UTL rows move up to take their percentile slots.
                     if (next_k > 1)
                     {
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_WH_Pred), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_WH_Pred), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                     else
                     {
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                 }
                 else if (ConfCoef > 0.90 && ConfCoef < 0.95)
                 {
-                    outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% Wilson Hilferty (WH) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_WH_UPL), "90% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_90Per));
-                    outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% Hawkins Wixley (HW) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_HW_UPL), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% Wilson Hilferty (WH) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_WH_UPL), "90% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_90Per));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% Hawkins Wixley (HW) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_HW_UPL), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
                     if (next_k > 1)
                     {
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_WH_Pred), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_WH_Pred), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                     else
                     {
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                 }
                 else if (ConfCoef > 0.95 && ConfCoef < 0.99)
                 {
-                    outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% Wilson Hilferty (WH) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_WH_UPL), "90% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_90Per));
-                    outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% Hawkins Wixley (HW) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_HW_UPL), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% Wilson Hilferty (WH) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_WH_UPL), "90% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_90Per));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% Hawkins Wixley (HW) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_HW_UPL), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
                     if (next_k > 1)
                     {
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_WH_Pred), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_WH_Pred), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                     else
                     {
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                 }
                 else if (ConfCoef > 0.99)
                 {
-                    outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% Wilson Hilferty (WH) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_WH_UPL), "90% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_90Per));
-                    outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% Hawkins Wixley (HW) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_HW_UPL), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% Wilson Hilferty (WH) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_WH_UPL), "90% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_90Per));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% Hawkins Wixley (HW) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_HW_UPL), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
                     if (next_k > 1)
                     {
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_WH_Pred), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_WH_Pred), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                     else
                     {
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), ConfCoefIntString + "% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_UPL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                 }
                 else
                 {
-                    outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% Wilson Hilferty (WH) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_WH_UPL), "90% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_90Per));
-                    outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% Hawkins Wixley (HW) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_HW_UPL), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% Wilson Hilferty (WH) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_WH_UPL), "90% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_90Per));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% Hawkins Wixley (HW) Approx. Gamma UPL", ProLib.SForm.get_String(fp_Flag, gamma_HW_UPL), "95% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_95Per));
                     if (next_k > 1)
                     {
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_WH_Pred), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoColumnTitle(a7, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), "");
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL));
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_WH_Pred), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
+                        outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), "");
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                     else
                     {
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoColumnTitle(a7, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), "");
-                        outF.PrintSplitTwoBothColumns(a10, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
+                        outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), "");
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                 }
             }

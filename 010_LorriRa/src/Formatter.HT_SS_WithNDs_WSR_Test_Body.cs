@@ -11,7 +11,7 @@ namespace LorriRa
         /// Runs the one-sample Wilcoxon signed rank test for one site against the action level and
         /// prints the results. hypFormChoice selects the hypothesis: 0 and 1 are Forms 1 and 2, 2
         /// is Form 2 with the substantial difference added, and 3 is two-sided. Any other value
-        /// leaves c1 to c4 at their defaults, and no H0 block is printed.
+        /// leaves the test values and keep_H0 at their defaults, and no H0 block is printed.
         /// </summary>
         private void HT_SS_With_NDs_WSR_Test_Body(IOutputFormatter outputF, string siteName, double[] raw_site_data, double[] raw_site_detects)
         {
@@ -22,10 +22,10 @@ namespace LorriRa
             int hypFormChoice = (int)varValTable[VAR.i_HT_SS_WND_WSR_FORM_CODE];
             int n, no_NDs, no_DET, n_LT, n_EQ, n_GT, xDistinct;
             bool large = false, noDetect = false, drawWarning, multipleNDs;
-            // NaN defaults show up in the output if a hypothesis form leaves a value unset. c_lt
-            // and c_gt are set only in the small-sample two-sided case.
-            double c1 = double.NaN, c2 = double.NaN, c3 = double.NaN, c_lt = double.NaN, c_gt = double.NaN;
-            bool c4 = false;
+            // NaN defaults show up in the output if a hypothesis form leaves a value unset. critical_Lower
+            // and critical_Upper are set only in the small-sample two-sided case.
+            double test_Statistic = double.NaN, critical_Value = double.NaN, p_Value = double.NaN, critical_Lower = double.NaN, critical_Upper = double.NaN;
+            bool keep_H0 = false;
             double stat1, stat2;
             double dl_min, dl_max, min_val, max_val, mean_val, median_val, sd_val, perc_ND,std_Form3, cc1;
 
@@ -102,21 +102,21 @@ namespace LorriRa
                 if (hypFormChoice == 0)
                 {
                     var varTplus = ProLib.HT.calc_Wilcoxon_Signed_Rank_varTplus(n, cmpliance_Limit, ht_n_data);
-                    c1 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Test_Statistic_Form_2(n, stat1, varTplus);
-                    c2 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Critical_Value_Form1(CC);
-                    c3 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_P_Value_Form1(c1);
+                    test_Statistic = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Test_Statistic_Form_2(n, stat1, varTplus);
+                    critical_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Critical_Value_Form1(CC);
+                    p_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_P_Value_Form1(test_Statistic);
                     // Form 1 keeps H0 when z is below the upper critical value. Form 2 keeps H0
                     // when z is above the lower critical value.
-                    c4 = (c1 < c2);
+                    keep_H0 = (test_Statistic < critical_Value);
                 }
 
                 if (hypFormChoice == 1)
                 {
                     var varTplus = ProLib.HT.calc_Wilcoxon_Signed_Rank_varTplus(n, cmpliance_Limit, ht_n_data);
-                    c1 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Test_Statistic_Form_2(n, stat1, varTplus);
-                    c2 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Critical_Value_Form2(CC);
-                    c3 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_P_Value_Form2(c1);
-                    c4 = (c1 > c2);
+                    test_Statistic = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Test_Statistic_Form_2(n, stat1, varTplus);
+                    critical_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Critical_Value_Form2(CC);
+                    p_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_P_Value_Form2(test_Statistic);
+                    keep_H0 = (test_Statistic > critical_Value);
                 }
 
                 if (hypFormChoice == 2)
@@ -124,61 +124,61 @@ namespace LorriRa
                     // Form 2 with S needs the variance taken against the shifted level, the same
                     // level used for stat1.
                     var varTplus = ProLib.HT.calc_Wilcoxon_Signed_Rank_varTplus(n, cmpliance_Limit + start_diff, ht_n_data);
-                    c1 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Test_Statistic_Form_2(n, stat1, varTplus);
-                    c2 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Critical_Value_Form2(CC);
-                    c3 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_P_Value_Form2(c1);
-                    c4 = (c1 > c2);
+                    test_Statistic = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Test_Statistic_Form_2(n, stat1, varTplus);
+                    critical_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Critical_Value_Form2(CC);
+                    p_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_P_Value_Form2(test_Statistic);
+                    keep_H0 = (test_Statistic > critical_Value);
                 }
 
                 if (hypFormChoice == 3)
                 {
                     var varTplus = ProLib.HT.calc_Wilcoxon_Signed_Rank_varTplus(n, cmpliance_Limit, ht_n_data);
-                    c1 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Test_Statistic_2_Sided(n, stat1, varTplus);
-                    c2 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Critical_Value_2_Sided(CC);
+                    test_Statistic = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Test_Statistic_2_Sided(n, stat1, varTplus);
+                    critical_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Critical_Value_2_Sided(CC);
                     // The two-sided p-value combines two z variants of the same T-plus. The
-                    // statistic that is printed and compared is the two-sided one in c1.
+                    // statistic that is printed and compared is the two-sided one in test_Statistic.
                     var z_LT_GT = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Test_Statistic_Form_1(n, stat1, varTplus);
                     var z_LE_GE = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_Test_Statistic_Form_2(n, stat1, varTplus);
-                    c3 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_P_Value_2_Sided(z_LT_GT, z_LE_GE);
+                    p_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Large_P_Value_2_Sided(z_LT_GT, z_LE_GE);
                     // Two-sided: H0 is kept when |z| is below the upper critical value. The lower
-                    // critical value is printed as -c2.
-                    c4 = (Math.Abs(c1) < c2);
+                    // critical value is printed as -critical_Value.
+                    keep_H0 = (Math.Abs(test_Statistic) < critical_Value);
                 }
             }
             else
             {
                 // In the small-sample case the exact statistic is T-plus itself, compared against
                 // tabled critical values for n and CC.
-                c1 = stat1;
+                test_Statistic = stat1;
                 if (hypFormChoice == 0)
                 {
-                    c2 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_Critical_Value_Form1(n, CC);
-                    c3 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_P_Value_Form1(n, cmpliance_Limit, ht_n_data);
-                    c4 = (c1 < c2);
+                    critical_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_Critical_Value_Form1(n, CC);
+                    p_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_P_Value_Form1(n, cmpliance_Limit, ht_n_data);
+                    keep_H0 = (test_Statistic < critical_Value);
                 }
 
                 if (hypFormChoice == 1)
                 {
-                    c2 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_Critical_Value_Form2(n, CC);
-                    c3 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_P_Value_Form2(n, cmpliance_Limit, ht_n_data);
-                    c4 = (c1 > c2);
+                    critical_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_Critical_Value_Form2(n, CC);
+                    p_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_P_Value_Form2(n, cmpliance_Limit, ht_n_data);
+                    keep_H0 = (test_Statistic > critical_Value);
                 }
 
                 if (hypFormChoice == 2)
                 {
-                    c2 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_Critical_Value_Form2(n, CC);
-                    c3 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_P_Value_Form2(n, cmpliance_Limit + start_diff, ht_n_data);
-                    c4 = (c1 > c2);
+                    critical_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_Critical_Value_Form2(n, CC);
+                    p_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_P_Value_Form2(n, cmpliance_Limit + start_diff, ht_n_data);
+                    keep_H0 = (test_Statistic > critical_Value);
                 }
 
                 if (hypFormChoice == 3)
                 {
-                    c_lt = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_Critical_Value_2_Sided_Lower(n, CC);
-                    c_gt = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_Critical_Value_2_Sided_Upper(n, CC);
-                    c3 = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_P_Value_2_Sided(n, cmpliance_Limit, ht_n_data);
+                    critical_Lower = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_Critical_Value_2_Sided_Lower(n, CC);
+                    critical_Upper = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_Critical_Value_2_Sided_Upper(n, CC);
+                    p_Value = ProLib.HT.calc_Wilcoxon_Signed_Rank_Small_P_Value_2_Sided(n, cmpliance_Limit, ht_n_data);
                     // Two-sided exact: H0 is kept only when T-plus lies strictly between the lower
                     // and upper table values.
-                    c4 = (c_lt < c1 && c1 < c_gt);
+                    keep_H0 = (critical_Lower < test_Statistic && test_Statistic < critical_Upper);
                 }
             }
 
@@ -335,19 +335,19 @@ namespace LorriRa
                         inputString[0] = "Exact Test Statistic";
                     }
 
-                    inputString[1] = SForm.get_String(full, c1);
+                    inputString[1] = SForm.get_String(full, test_Statistic);
                     outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     inputString[0] = "Critical Value (" + SForm.get_String(false, cc1).Trim() + ")";
-                    inputString[1] = SForm.get_String(full, c2);
+                    inputString[1] = SForm.get_String(full, critical_Value);
                     outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     inputString[0] = "P-Value";
-                    inputString[1] = SForm.get_String(full, c3);
+                    inputString[1] = SForm.get_String(full, p_Value);
                     outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     headerString[0] = "";
                     outputF.PrintLine(headerString, dataWidth, fontStyles, fontColors, justify);
                     headerString[0] = "Conclusion with Alpha = " + SForm.get_String(false, cc1).Trim();
                     outputF.PrintLine(headerString, dataWidth, fontStyles, fontColors, justify);
-                    if (c4)
+                    if (keep_H0)
                     {
                         fontColors[0] = Color.Blue;
                         headerString[0] = "   Do Not Reject H0, Conclude Mean/Median <= " + SForm.get_String(full, cmpliance_Limit).Trim();
@@ -378,19 +378,19 @@ namespace LorriRa
                         inputString[0] = "Exact Test Statistic";
                     }
 
-                    inputString[1] = SForm.get_String(full, c1);
+                    inputString[1] = SForm.get_String(full, test_Statistic);
                     outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     inputString[0] = "Critical Value (" + SForm.get_String(false, cc1).Trim() + ")";
-                    inputString[1] = SForm.get_String(full, c2);
+                    inputString[1] = SForm.get_String(full, critical_Value);
                     outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     inputString[0] = "P-Value";
-                    inputString[1] = SForm.get_String(full, c3);
+                    inputString[1] = SForm.get_String(full, p_Value);
                     outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     headerString[0] = "";
                     outputF.PrintLine(headerString, dataWidth, fontStyles, fontColors, justify);
                     headerString[0] = "Conclusion with Alpha = " + SForm.get_String(false, cc1).Trim();
                     outputF.PrintLine(headerString, dataWidth, fontStyles, fontColors, justify);
-                    if (c4)
+                    if (keep_H0)
                     {
                         fontColors[0] = Color.Blue;
                         headerString[0] = "   Do Not Reject H0, Conclude Mean/Median >= " + SForm.get_String(full, cmpliance_Limit).Trim();
@@ -421,19 +421,19 @@ namespace LorriRa
                         inputString[0] = "Exact Test Statistic";
                     }
 
-                    inputString[1] = SForm.get_String(full, c1);
+                    inputString[1] = SForm.get_String(full, test_Statistic);
                     outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     inputString[0] = "Critical Value (" + SForm.get_String(false, cc1).Trim() + ")";
-                    inputString[1] = SForm.get_String(full, c2);
+                    inputString[1] = SForm.get_String(full, critical_Value);
                     outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     inputString[0] = "P-Value";
-                    inputString[1] = SForm.get_String(full, c3);
+                    inputString[1] = SForm.get_String(full, p_Value);
                     outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     headerString[0] = "";
                     outputF.PrintLine(headerString, dataWidth, fontStyles, fontColors, justify);
                     headerString[0] = "Conclusion with Alpha = " + SForm.get_String(false, cc1).Trim();
                     outputF.PrintLine(headerString, dataWidth, fontStyles, fontColors, justify);
-                    if (c4)
+                    if (keep_H0)
                     {
                         fontColors[0] = Color.Blue;
                         headerString[0] = "  Do Not Reject H0, Conclude Mean/Median >= " + SForm.get_String(full, cmpliance_Limit).Trim() + " + " +
@@ -465,37 +465,37 @@ namespace LorriRa
                         inputString[0] = "Exact Test Statistic";
                     }
 
-                    inputString[1] = SForm.get_String(full, c1);
+                    inputString[1] = SForm.get_String(full, test_Statistic);
                     outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
-                    // The large-sample critical value is symmetric, so the lower bound is -c2.
+                    // The large-sample critical value is symmetric, so the lower bound is -critical_Value.
                     // Small samples use separate tabled bounds.
                     if (large)
                     {
                         inputString[0] = "Lower Critical Value (" + SForm.get_String(false, cc1 / 2).Trim() + ")";
-                        inputString[1] = SForm.get_String(full, -c2);
+                        inputString[1] = SForm.get_String(full, -critical_Value);
                         outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                         inputString[0] = "Upper Critical Value (" + SForm.get_String(false, 1 - cc1 / 2).Trim() + ")";
-                        inputString[1] = SForm.get_String(full, c2);
+                        inputString[1] = SForm.get_String(full, critical_Value);
                         outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     }
                     else
                     {
                         inputString[0] = "Lower Critical Value (" + SForm.get_String(false, cc1 / 2).Trim() + ")";
-                        inputString[1] = SForm.get_String(full, c_lt);
+                        inputString[1] = SForm.get_String(full, critical_Lower);
                         outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                         inputString[0] = "Upper Critical Value (" + SForm.get_String(false, 1 - cc1 / 2).Trim() + ")";
-                        inputString[1] = SForm.get_String(full, c_gt);
+                        inputString[1] = SForm.get_String(full, critical_Upper);
                         outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     }
 
                     inputString[0] = "P-Value";
-                    inputString[1] = SForm.get_String(full, c3);
+                    inputString[1] = SForm.get_String(full, p_Value);
                     outputF.PrintLine(inputString, columnWidth, fontStyles2, fontColors2, justifies2);
                     headerString[0] = "";
                     outputF.PrintLine(headerString, dataWidth, fontStyles, fontColors, justify);
                     headerString[0] = "Conclusion with Alpha = " + SForm.get_String(false, cc1).Trim();
                     outputF.PrintLine(headerString, dataWidth, fontStyles, fontColors, justify);
-                    if (c4)
+                    if (keep_H0)
                     {
                         fontColors[0] = Color.Blue;
                         headerString[0] = "   Do Not Reject H0, Conclude Mean/Median = " +
@@ -510,21 +510,21 @@ namespace LorriRa
                     outputF.PrintLine(headerString, dataWidth, fontStyles, fontColors, justify);
                 }
 
-                // The p-value line is independent of the c4 decision. If c3 is NaN, none of the
+                // The p-value line is independent of the keep_H0 decision. If p_Value is NaN, none of the
                 // three comparisons holds, and the line reprints whatever headerString last held.
-                if (c3 > cc1)
+                if (p_Value > cc1)
                 {
                     fontColors[0] = Color.Blue;
                     headerString[0] = "   P-Value > Alpha (" + SForm.get_String(full, cc1).Trim() + ")";
                 }
 
-                if (c3 < cc1)
+                if (p_Value < cc1)
                 {
                     fontColors[0] = Color.Red;
                     headerString[0] = "   P-Value < Alpha (" + SForm.get_String(full, cc1).Trim() + ")";
                 }
 
-                if (c3 == cc1)
+                if (p_Value == cc1)
                 {
                     fontColors[0] = Color.Blue;
                     headerString[0] = "   P-Value = Alpha (" + SForm.get_String(full, cc1).Trim() + ")";

@@ -17,7 +17,7 @@ namespace LorriRa
     private void ISM_No_NDs_BTVs(IOutputFormatter outF, bool Fp_Flag, string existing_ismName, double[] existing_bisData) {
       // Column widths for the label column and the three confidence columns, which are always in
       // the order 99%, 95%, 90%.
-      int[] c3 = { 4, 1, 1, 1 };
+      int[] label_And_Confidence_Widths = { 4, 1, 1, 1 };
       double[] xsort = BIS.BIS_Full_Data;
       int n = xsort.Length;
       double[] logdat = null;
@@ -243,24 +243,24 @@ namespace LorriRa
       outF.PrintMessageLine(7, System.Drawing.FontStyle.Bold, System.Drawing.Color.Blue, 'r', dist_msg + "  ");
 
       // Every row below must pass its values in 99, 95, 90 order to stay under these headers.
-      outF.PrintFourColumnLine(c3, "", "     99%", "     95%", "     90%");
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "", "     99%", "     95%", "     90%");
 
-      outF.PrintFourColumnLine(c3, "T Cutoff (For UPL)", SForm.get_String(Fp_Flag, t99), SForm.get_String(Fp_Flag, t95), SForm.get_String(Fp_Flag, t90));
-      outF.PrintFourColumnLine(c3, "K Factor 90% Coverage (for UTL)", SForm.get_String(Fp_Flag, k90w99), SForm.get_String(Fp_Flag, k90w95), SForm.get_String(Fp_Flag, k90w90));
-      outF.PrintFourColumnLine(c3, "K Factor 95% Coverage (for UTL)", SForm.get_String(Fp_Flag, k95w99), SForm.get_String(Fp_Flag, k95w95), SForm.get_String(Fp_Flag, k95w90));
-      outF.PrintFourColumnLine(c3, "K Factor 99% Coverage (for UTL)", SForm.get_String(Fp_Flag, k99w99), SForm.get_String(Fp_Flag, k99w95), SForm.get_String(Fp_Flag, k99w90));
-      outF.PrintFourColumnLine(c3, "d2max (for USL)", SForm.get_String(Fp_Flag, d), SForm.get_String(Fp_Flag, d95), SForm.get_String(Fp_Flag, d90));
-      outF.PrintFourColumnLine(c3, "Percentile", SForm.get_String(Fp_Flag, perc99), SForm.get_String(Fp_Flag, perc95), SForm.get_String(Fp_Flag, perc90));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "T Cutoff (For UPL)", SForm.get_String(Fp_Flag, t99), SForm.get_String(Fp_Flag, t95), SForm.get_String(Fp_Flag, t90));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "K Factor 90% Coverage (for UTL)", SForm.get_String(Fp_Flag, k90w99), SForm.get_String(Fp_Flag, k90w95), SForm.get_String(Fp_Flag, k90w90));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "K Factor 95% Coverage (for UTL)", SForm.get_String(Fp_Flag, k95w99), SForm.get_String(Fp_Flag, k95w95), SForm.get_String(Fp_Flag, k95w90));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "K Factor 99% Coverage (for UTL)", SForm.get_String(Fp_Flag, k99w99), SForm.get_String(Fp_Flag, k99w95), SForm.get_String(Fp_Flag, k99w90));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "d2max (for USL)", SForm.get_String(Fp_Flag, d), SForm.get_String(Fp_Flag, d95), SForm.get_String(Fp_Flag, d90));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "Percentile", SForm.get_String(Fp_Flag, perc99), SForm.get_String(Fp_Flag, perc95), SForm.get_String(Fp_Flag, perc90));
 
-      outF.PrintFourColumnLine(c3, "Upper Prediction Limit (UPL)", SForm.get_String(Fp_Flag, upl99), SForm.get_String(Fp_Flag, upl95), SForm.get_String(Fp_Flag, upl90));
-      outF.PrintFourColumnLine(c3, "Chebyshev Upper Prediction Limit (UPL)", SForm.get_String(Fp_Flag, chebyst99), SForm.get_String(Fp_Flag, chebyst95), SForm.get_String(Fp_Flag, chebyst90));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "Upper Prediction Limit (UPL)", SForm.get_String(Fp_Flag, upl99), SForm.get_String(Fp_Flag, upl95), SForm.get_String(Fp_Flag, upl90));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "Chebyshev Upper Prediction Limit (UPL)", SForm.get_String(Fp_Flag, chebyst99), SForm.get_String(Fp_Flag, chebyst95), SForm.get_String(Fp_Flag, chebyst90));
 
       // In each UTL row the coverage is fixed and the confidence changes across the columns.
-      outF.PrintFourColumnLine(c3, "Upper Tolerance Limit (UTL) 90% Coverage", SForm.get_String(Fp_Flag, utl90w99), SForm.get_String(Fp_Flag, utl9099), SForm.get_String(Fp_Flag, utl9090));
-      outF.PrintFourColumnLine(c3, "Upper Tolerance Limit (UTL) 95% Coverage", SForm.get_String(Fp_Flag, utl95w99), SForm.get_String(Fp_Flag, utl9599), SForm.get_String(Fp_Flag, utl9590));
-      outF.PrintFourColumnLine(c3, "Upper Tolerance Limit (UTL) 99% Coverage", SForm.get_String(Fp_Flag, utl99w99), SForm.get_String(Fp_Flag, utl9999), SForm.get_String(Fp_Flag, utl9990));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "Upper Tolerance Limit (UTL) 90% Coverage", SForm.get_String(Fp_Flag, utl90w99), SForm.get_String(Fp_Flag, utl9099), SForm.get_String(Fp_Flag, utl9090));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "Upper Tolerance Limit (UTL) 95% Coverage", SForm.get_String(Fp_Flag, utl95w99), SForm.get_String(Fp_Flag, utl9599), SForm.get_String(Fp_Flag, utl9590));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "Upper Tolerance Limit (UTL) 99% Coverage", SForm.get_String(Fp_Flag, utl99w99), SForm.get_String(Fp_Flag, utl9999), SForm.get_String(Fp_Flag, utl9990));
 
-      outF.PrintFourColumnLine(c3, "Upper Simultaneous Limit (USL)", SForm.get_String(Fp_Flag, usl99), SForm.get_String(Fp_Flag, usl95), SForm.get_String(Fp_Flag, usl90));
+      outF.PrintFourColumnLine(label_And_Confidence_Widths, "Upper Simultaneous Limit (USL)", SForm.get_String(Fp_Flag, usl99), SForm.get_String(Fp_Flag, usl95), SForm.get_String(Fp_Flag, usl90));
 
       outF.PrintBlankLine(7);
 
@@ -313,7 +313,7 @@ namespace LorriRa
       int N = 0;
       int distinct = 0;
 
-      int[] c3 = { 5, 1 };
+      int[] label_Value_Widths = { 5, 1 };
       double mean = double.NaN;
       double xmin = double.NaN;
       double xmax = double.NaN;
@@ -352,21 +352,21 @@ namespace LorriRa
         // The observation and missing counts are shown only when some values are missing.
         // Otherwise N alone is printed.
         if (d > 0) {
-          outF.PrintTwoColumnLine(c3, "Number of Observations  ", SForm.get_String(Fp_Flag, m));
-          outF.PrintTwoColumnLine(c3, "Number of Missing Observations  ", SForm.get_String(Fp_Flag, d));
+          outF.PrintTwoColumnLine(label_Value_Widths, "Number of Observations  ", SForm.get_String(Fp_Flag, m));
+          outF.PrintTwoColumnLine(label_Value_Widths, "Number of Missing Observations  ", SForm.get_String(Fp_Flag, d));
         }
 
-        outF.PrintTwoColumnLine(c3, "Size of Existing Data Set (n)  ", SForm.get_String(Fp_Flag, N));
-        outF.PrintTwoColumnLine(c3, "Minimum  ", SForm.get_String(Fp_Flag, xmin));
-        outF.PrintTwoColumnLine(c3, "Mean  ", SForm.get_String(Fp_Flag, mean));
-        outF.PrintTwoColumnLine(c3, "Geometric Mean  ", SForm.get_String(Fp_Flag, gmean));
-        outF.PrintTwoColumnLine(c3, "Median  ", SForm.get_String(Fp_Flag, med));
-        outF.PrintTwoColumnLine(c3, "Maximum  ", SForm.get_String(Fp_Flag, xmax));
-        outF.PrintTwoColumnLine(c3, "Standard Deviation  ", SForm.get_String(Fp_Flag, sd));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Size of Existing Data Set (n)  ", SForm.get_String(Fp_Flag, N));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Minimum  ", SForm.get_String(Fp_Flag, xmin));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Mean  ", SForm.get_String(Fp_Flag, mean));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Geometric Mean  ", SForm.get_String(Fp_Flag, gmean));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Median  ", SForm.get_String(Fp_Flag, med));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Maximum  ", SForm.get_String(Fp_Flag, xmax));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Standard Deviation  ", SForm.get_String(Fp_Flag, sd));
         // The coefficient of variation is sd / mean, so a zero mean gives an infinite or NaN
         // value.
-        outF.PrintTwoColumnLine(c3, "Coefficient of Variation  ", SForm.get_String(Fp_Flag, sd / mean));
-        outF.PrintTwoColumnLine(c3, "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, distinct));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Coefficient of Variation  ", SForm.get_String(Fp_Flag, sd / mean));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, distinct));
         outF.PrintBlankLine(6);
       }
 
@@ -392,15 +392,15 @@ namespace LorriRa
 
         outF.PrintTitleLine(6, "General Statistics for Merged ISM Data");
 
-        outF.PrintTwoColumnLine(c3, "Size of Merged ISM Data Set (n)  ", SForm.get_String(Fp_Flag, N));
-        outF.PrintTwoColumnLine(c3, "Minimum  ", SForm.get_String(Fp_Flag, xmin));
-        outF.PrintTwoColumnLine(c3, "Mean  ", SForm.get_String(Fp_Flag, mean));
-        outF.PrintTwoColumnLine(c3, "Geometric Mean  ", SForm.get_String(Fp_Flag, gmean));
-        outF.PrintTwoColumnLine(c3, "Median  ", SForm.get_String(Fp_Flag, med));
-        outF.PrintTwoColumnLine(c3, "Maximum  ", SForm.get_String(Fp_Flag, xmax));
-        outF.PrintTwoColumnLine(c3, "Standard Deviation  ", SForm.get_String(Fp_Flag, sd));
-        outF.PrintTwoColumnLine(c3, "Coefficient of Variation  ", SForm.get_String(Fp_Flag, sd / mean));
-        outF.PrintTwoColumnLine(c3, "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, distinct));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Size of Merged ISM Data Set (n)  ", SForm.get_String(Fp_Flag, N));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Minimum  ", SForm.get_String(Fp_Flag, xmin));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Mean  ", SForm.get_String(Fp_Flag, mean));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Geometric Mean  ", SForm.get_String(Fp_Flag, gmean));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Median  ", SForm.get_String(Fp_Flag, med));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Maximum  ", SForm.get_String(Fp_Flag, xmax));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Standard Deviation  ", SForm.get_String(Fp_Flag, sd));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Coefficient of Variation  ", SForm.get_String(Fp_Flag, sd / mean));
+        outF.PrintTwoColumnLine(label_Value_Widths, "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, distinct));
         outF.PrintBlankLine(6);
       }
 
