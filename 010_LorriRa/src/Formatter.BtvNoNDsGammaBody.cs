@@ -22,10 +22,10 @@ namespace LorriRa
             int size;
             double[] OrderedData;
             int count_Distinct;
-            // Column-width layouts: titled_Pair_Widths goes with PrintSplitTwoColumnTitle (label, value, title)
+            // Column-width layouts: pair_And_Title_Widths goes with PrintSplitTwoColumnTitle (label, value, title)
             // and two_Pair_Widths with PrintSplitTwoBothColumns (two label/value pairs). Each array has to
             // keep the shape its print call expects.
-            int[] titled_Pair_Widths = { 5, 1, 6 };
+            int[] pair_And_Title_Widths = { 5, 1, 6 };
             int[] two_Pair_Widths = { 5, 1, 5, 1 };
             int no_Detect_Count = ProLib.PStat.calc_Number_Observations(Raw_DataArray);
             // The missing-observation count comes from the raw array, before OData is built, so it
@@ -392,10 +392,10 @@ namespace LorriRa
                 {
                     outF.PrintBlankLine(12);
                     outF.PrintMessageLine(12, System.Drawing.FontStyle.Bold, System.Drawing.Color.Black, 'c', "Gamma GOF Test");
-                    outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, "A-D Test Statistic", ProLib.SForm.get_String(fp_Flag, AD_Value), "Anderson-Darling Gamma GOF Test");
-                    outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, "5% A-D Critical Value", ProLib.SForm.get_String(fp_Flag, AD_Critical), System.Drawing.FontStyle.Regular, fit_Statement_AD_Gamma);
-                    outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, "K-S Test Statistic", ProLib.SForm.get_String(fp_Flag, KS_Value), "Kolmogorov-Smirnov Gamma GOF Test");
-                    outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, "5% K-S Critical Value", ProLib.SForm.get_String(fp_Flag, KS_Critical), System.Drawing.FontStyle.Regular, fit_Statement_KS_Gamma);
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "A-D Test Statistic", ProLib.SForm.get_String(fp_Flag, AD_Value), "Anderson-Darling Gamma GOF Test");
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "5% A-D Critical Value", ProLib.SForm.get_String(fp_Flag, AD_Critical), System.Drawing.FontStyle.Regular, fit_Statement_AD_Gamma);
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "K-S Test Statistic", ProLib.SForm.get_String(fp_Flag, KS_Value), "Kolmogorov-Smirnov Gamma GOF Test");
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "5% K-S Critical Value", ProLib.SForm.get_String(fp_Flag, KS_Critical), System.Drawing.FontStyle.Regular, fit_Statement_KS_Gamma);
                     // The blue combined statement covers both exact and approximate gamma fits.
                     // Only the failing case is printed in red.
                     if (Gamma_N_Pass || Gamma_Appr_N_Pass)
@@ -532,14 +532,14 @@ namespace LorriRa
                     if (next_k > 1)
                     {
                         outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_WH_Pred), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), "");
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, ConfCoefIntString + "% HW UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, gamma_HW_Pred), "");
                         outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL));
                         outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                     else
                     {
                         outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_WH_UTL), "99% Percentile", ProLib.SForm.get_String(fp_Flag, gamma_99Per));
-                        outF.PrintSplitTwoColumnTitle(titled_Pair_Widths, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), "");
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, ConfCoefIntString + "% HW Approx. Gamma UTL with" + CoverageIntString + "% Coverage", ProLib.SForm.get_String(fp_Flag, gamma_HW_UTL), "");
                         outF.PrintSplitTwoBothColumns(two_Pair_Widths, ConfCoefIntString + "% WH USL", ProLib.SForm.get_String(fp_Flag, gamma_WH_USL), ConfCoefIntString + "% HW USL", ProLib.SForm.get_String(fp_Flag, gamma_HW_USL));
                     }
                 }

@@ -146,10 +146,10 @@ namespace LorriRa
         {
 
             //Create the group Table formats
-            int[] percentArray3 = { 5, 1, 6 };
-            // percentArray5 splits each row into two label-value pairs. percentArray3 is used for
+            int[] pair_And_Title_Widths = { 5, 1, 6 };
+            // two_Pair_Widths splits each row into two label-value pairs. pair_And_Title_Widths is used for
             // a statistic row with a result caption beside it.
-            int[] percentArray5 = { 5, 1, 5, 1 };
+            int[] two_Pair_Widths = { 5, 1, 5, 1 };
 
             ////Set Table Variables
             string conCoefString = ProLib.SForm.get_Confidence_Coefficient_String(ConfCoef).Trim();
@@ -178,7 +178,7 @@ namespace LorriRa
                 outF.PrintMessageLine(12, System.Drawing.FontStyle.Bold, System.Drawing.Color.Black, 'l', columnName);
                 outF.PrintBlankLine(12);
                 outF.PrintTitleLine(12, "General Statistics");
-                outF.PrintSplitTwoBothColumns(percentArray5, "Number of Data Entries", ProLib.SForm.get_String(fp_Flag,
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Data Entries", ProLib.SForm.get_String(fp_Flag,
                     Raw_DataArray.Length), "Number of Detect Entries", ProLib.SForm.get_String(fp_Flag, Raw_DetectArray.Length));
                 LogMessage.LogError("Encountered problems with non-detects column: " + columnName + "  Check the data!");
                 return;
@@ -315,27 +315,27 @@ namespace LorriRa
             outF.PrintBlankLine(12);
             //////Display General Statistics
             outF.PrintTitleLine(12, "General Statistics");
-            outF.PrintSplitTwoBothColumns(percentArray5, "Total Number of Observations", ProLib.SForm.get_String(fp_Flag,
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Total Number of Observations", ProLib.SForm.get_String(fp_Flag,
                 nObs), "Number of Distinct Observations", ProLib.SForm.get_String(fp_Flag, distinctValues));
             if (nMiss > 0)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, "Number of Missing Observations", ProLib.SForm.get_String(fp_Flag, nMiss), "", "");
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Missing Observations", ProLib.SForm.get_String(fp_Flag, nMiss), "", "");
             }
-            outF.PrintSplitTwoBothColumns(percentArray5, "Number of Detects", ProLib.SForm.get_String(fp_Flag, detectCount), "Number of Non-Detects", ProLib.SForm.get_String(fp_Flag, ndCount));
-            outF.PrintSplitTwoBothColumns(percentArray5, "Number of Distinct Detects", ProLib.SForm.get_String(fp_Flag,
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Detects", ProLib.SForm.get_String(fp_Flag, detectCount), "Number of Non-Detects", ProLib.SForm.get_String(fp_Flag, ndCount));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Distinct Detects", ProLib.SForm.get_String(fp_Flag,
                 crosscen_distinctValues), "Number of Distinct Non-Detects", ProLib.SForm.get_String(fp_Flag, ndNdDistinctValues));
-            outF.PrintSplitTwoBothColumns(percentArray5, "Minimum Detect", ProLib.SForm.get_String(fp_Flag, Min),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum Detect", ProLib.SForm.get_String(fp_Flag, Min),
                 "Minimum Non-Detect", ProLib.SForm.get_String(fp_Flag, NDmin));
-            outF.PrintSplitTwoBothColumns(percentArray5, "Maximum Detect", ProLib.SForm.get_String(fp_Flag, Max),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Maximum Detect", ProLib.SForm.get_String(fp_Flag, Max),
                 "Maximum Non-Detect", ProLib.SForm.get_String(fp_Flag, NDmax));
-            outF.PrintSplitTwoBothColumns(percentArray5, "Variance Detected", ProLib.SForm.get_String(fp_Flag, Var),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Variance Detected", ProLib.SForm.get_String(fp_Flag, Var),
                 "Percent Non-Detects", ProLib.SForm.get_String(fp_Flag, Percent_ND) + "%");
-            outF.PrintSplitTwoBothColumns(percentArray5, "Mean Detected", ProLib.SForm.get_String(fp_Flag, Mean),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean Detected", ProLib.SForm.get_String(fp_Flag, Mean),
                 "SD Detected", ProLib.SForm.get_String(fp_Flag, Std_Dev));
             ////Values for lognormal
             if (hasLogData)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, "Mean of Detected Logged Data", ProLib.SForm.get_String(fp_Flag,
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean of Detected Logged Data", ProLib.SForm.get_String(fp_Flag,
                 LnMean), "SD of Detected Logged Data", ProLib.SForm.get_String(fp_Flag, LnStdDev));
             }
             //// Check if the data is degenerate
@@ -356,12 +356,12 @@ namespace LorriRa
             // value printed is the same TOLk either way.
             if (ProLib.Test.K_Factor(nObs, ConfCoef, Coverage))
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, "Approximate Tolerance Factor K (for UTL)", ProLib.SForm.get_String(fp_Flag,
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Approximate Tolerance Factor K (for UTL)", ProLib.SForm.get_String(fp_Flag,
                    TOLk), "d2max (for USL)", ProLib.SForm.get_String(fp_Flag, CC_95_D2Max));
             }
             else
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, "Tolerance Factor K (For UTL)", ProLib.SForm.get_String(fp_Flag,
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Tolerance Factor K (For UTL)", ProLib.SForm.get_String(fp_Flag,
                     TOLk), "d2max (for USL)", ProLib.SForm.get_String(fp_Flag, CC_95_D2Max));
             }
             /////////Display GOF tests of the data                                
@@ -392,27 +392,27 @@ namespace LorriRa
                         // critical value up to 50 detects, a p-value up to 2000 detects.
                         if (crosscen_nObs <= 50)
                         {
-                            outF.PrintSplitTwoColumnTitle(percentArray3, "Shapiro Wilk Test Statistic", ProLib.SForm.get_String(fp_Flag,
+                            outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Shapiro Wilk Test Statistic", ProLib.SForm.get_String(fp_Flag,
                                 Shapiro_Wilk_Test_det), "Shapiro Wilk GOF Test");
-                            outF.PrintSplitTwoColumnTitle(percentArray3, "1% Shapiro Wilk Critical Value", ProLib.SForm.get_String(fp_Flag,
+                            outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "1% Shapiro Wilk Critical Value", ProLib.SForm.get_String(fp_Flag,
                                 Shapiro_Wilk_Critical_det), System.Drawing.FontStyle.Regular, Data_Normal_String3);
                         }
                         //// Up to 2000 samples it will derive the p-value
                         else if (crosscen_nObs < 2001)
                         {
-                            outF.PrintSplitTwoColumnTitle(percentArray3, "Shapiro Wilk Test Statistic", ProLib.SForm.get_String(fp_Flag,
+                            outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Shapiro Wilk Test Statistic", ProLib.SForm.get_String(fp_Flag,
                                 Shapiro_Wilk_Test_det), "Normal GOF Test on Detected Observations Only");
 
-                            outF.PrintSplitTwoColumnTitle(percentArray3, "1% Shapiro Wilk P Value", ProLib.SForm.get_String(fp_Flag,
+                            outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "1% Shapiro Wilk P Value", ProLib.SForm.get_String(fp_Flag,
                                 Shapiro_Wilk_pvalue_det), System.Drawing.FontStyle.Regular, Data_Normal_String3);
                         }
                     }
                     //// Data set with detects and ND Lilliefors
                     if (!double.IsNaN(Lilliefors_Test) && !double.IsNaN(Lilliefors_Critical))
                     {
-                        outF.PrintSplitTwoColumnTitle(percentArray3, "Lilliefors Test Statistic", ProLib.SForm.get_String(fp_Flag,
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Lilliefors Test Statistic", ProLib.SForm.get_String(fp_Flag,
                             Lilliefors_Test), "Lilliefors GOF Test");
-                        outF.PrintSplitTwoColumnTitle(percentArray3, "1% Lilliefors Critical Value", ProLib.SForm.get_String( fp_Flag,
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "1% Lilliefors Critical Value", ProLib.SForm.get_String( fp_Flag,
                         Lilliefors_Critical), System.Drawing.FontStyle.Regular, Data_Normal_String2);
                     }
                     //// Print the 1% string for both shapiro wilk and lilliefors tests
@@ -434,15 +434,15 @@ namespace LorriRa
             //start printing KM statistics           
             outF.PrintBlankLine(12);
             outF.PrintTitleLine(12, "Kaplan Meier (KM) Background Statistics Assuming Normal Distribution");
-            outF.PrintSplitTwoBothColumns(percentArray5, "Mean", ProLib.SForm.get_String(fp_Flag, KM_Mean),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean", ProLib.SForm.get_String(fp_Flag, KM_Mean),
                 "SD", ProLib.SForm.get_String(fp_Flag, KM_Sdev));
-            outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% UTL" + coverageS + "% Coverage",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% UTL" + coverageS + "% Coverage",
                 ProLib.SForm.get_String(fp_Flag, KM_Normal_UTL), conCoefString + "% KM UPL (t)", ProLib.SForm.get_String(fp_Flag, KM_Normal_UPL));
             // The rows for the next K observations are printed only for K above 1. With K equal to
             // 1, they would repeat the single-observation UPL.
             if (next_k > 1)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% KM UPL for Next " +
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% KM UPL for Next " +
                     next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, KM_Normal_UPL_Next_K_Observations),
                     conCoefString + "% KM UPL for Mean of Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, KM_Normal_UPL_Mean_Next_K_Observations));
             }
@@ -453,63 +453,63 @@ namespace LorriRa
             // it would duplicate one of the fixed rows.
             if (ConfCoef < 0.90)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% KM Chebyshev UPL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% KM Chebyshev UPL",
                     ProLib.SForm.get_String(fp_Flag, KM_Chebyshev_UPL), conCoefString + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, KM_Normal_z95));
 
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString90 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString90 + "% KM Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, KM_Normal_z90), CCString95 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, KM_Normal_z95b));
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString99 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString99 + "% KM Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, KM_Normal_z99), conCoefString + "% KM USL", ProLib.SForm.get_String(fp_Flag, KM_Normal_USL));
             }
             else if (ConfCoef > 0.90 && ConfCoef < 0.95)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% KM Chebyshev UPL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% KM Chebyshev UPL",
                     ProLib.SForm.get_String(fp_Flag, KM_Chebyshev_UPL), CCString90 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, KM_Normal_z90));
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% KM Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, KM_Normal_z95), CCString95 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, KM_Normal_z95b));
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString99 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString99 + "% KM Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, KM_Normal_z99), conCoefString + "% KM USL", ProLib.SForm.get_String(fp_Flag, KM_Normal_USL));
             }
 
             else if (ConfCoef > 0.95 && ConfCoef < 0.99)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% KM Chebyshev UPL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% KM Chebyshev UPL",
                     ProLib.SForm.get_String(fp_Flag, KM_Chebyshev_UPL), CCString90 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, KM_Normal_z90));
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString95 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString95 + "% KM Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, KM_Normal_z95b), conCoefString + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, KM_Normal_z95));
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString99 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString99 + "% KM Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, KM_Normal_z99), conCoefString + "% KM USL", ProLib.SForm.get_String(fp_Flag, KM_Normal_USL));
             }
             else if (ConfCoef > 0.99)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% KM Chebyshev UPL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% KM Chebyshev UPL",
                     ProLib.SForm.get_String(fp_Flag, KM_Chebyshev_UPL), CCString90 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, KM_Normal_z90));
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString95 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString95 + "% KM Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, KM_Normal_z95b), CCString99 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, KM_Normal_z99));
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% KM Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, KM_Normal_z95), conCoefString + "% KM USL", ProLib.SForm.get_String(fp_Flag, KM_Normal_USL));
             }
             else
             {
                 // In the final branch the KM USL shares a row with an empty right column.
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% KM Chebyshev UPL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% KM Chebyshev UPL",
                     ProLib.SForm.get_String(fp_Flag, KM_Chebyshev_UPL), CCString90 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, KM_Normal_z90));
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString95 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString95 + "% KM Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, KM_Normal_z95b), CCString99 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, KM_Normal_z99));
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% KM USL", ProLib.SForm.get_String(fp_Flag, KM_Normal_USL), "", "");
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% KM USL", ProLib.SForm.get_String(fp_Flag, KM_Normal_USL), "", "");
             }
 
             //start printing DL/2 stats           
             ////Display DL over 2 Information again
             outF.PrintBlankLine(12);
             outF.PrintTitleLine(12, "DL/2 Substitution Background Statistics Assuming Normal Distribution");
-            outF.PrintSplitTwoBothColumns(percentArray5, "Mean", ProLib.SForm.get_String(fp_Flag, DL_Mean),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean", ProLib.SForm.get_String(fp_Flag, DL_Mean),
                 "SD", ProLib.SForm.get_String(fp_Flag, DL_Sdev));
-            outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% UTL" + coverageS + "% Coverage",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% UTL" + coverageS + "% Coverage",
                 ProLib.SForm.get_String(fp_Flag, DL_Normal_UTL), conCoefString + "% UPL (t)", ProLib.SForm.get_String(fp_Flag, DL_Normal_UPL));
             if (next_k > 1)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% UPL for Next " +
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% UPL for Next " +
                     next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, DL_Normal_UPLNextK),
                     conCoefString + "% UPL for Mean of Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, DL_Normal_UPL_Mean_NextK));
             }
@@ -517,52 +517,52 @@ namespace LorriRa
             // Chebyshev row.
             if (ConfCoef < 0.90)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, DL_Normal_z95), CCString90 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, DL_Normal_z90));
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString95 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString95 + "% Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, DL_Normal_z95b), CCString99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, DL_Normal_z99));
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% USL", ProLib.SForm.get_String(fp_Flag,
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% USL", ProLib.SForm.get_String(fp_Flag,
                     DL_Normal_USL), "", "");
 
             }
             else if (ConfCoef > 0.9 && ConfCoef < 0.95)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString90 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString90 + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z90), conCoefString + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, DL_Normal_z95));
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString95 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString95 + "% Percentile (z)",
                     ProLib.SForm.get_String(fp_Flag, DL_Normal_z95b), CCString99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, DL_Normal_z99));
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% USL", ProLib.SForm.get_String(fp_Flag,
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% USL", ProLib.SForm.get_String(fp_Flag,
                     DL_Normal_USL), "", "");
 
             }
             else if (ConfCoef > 0.95 && ConfCoef < 0.99)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString90 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString90 + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z90), CCString95 + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z95b));
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z95), CCString99 + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z99));
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% USL", ProLib.SForm.get_String(fp_Flag, DL_Normal_USL), "", "");
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% USL", ProLib.SForm.get_String(fp_Flag, DL_Normal_USL), "", "");
 
             }
             else if (ConfCoef > 0.99)
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString90 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString90 + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z90), CCString95 + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z95b));
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString99 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString99 + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z99), conCoefString + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z95));
-                outF.PrintSplitTwoBothColumns(percentArray5, conCoefString + "% USL", ProLib.SForm.get_String(fp_Flag,
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, conCoefString + "% USL", ProLib.SForm.get_String(fp_Flag,
                     DL_Normal_USL), "", "");
             }
             else
             {
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString90 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString90 + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z90), CCString95 + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z95b));
-                outF.PrintSplitTwoBothColumns(percentArray5, CCString99 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CCString99 + "% Percentile (z)",
                    ProLib.SForm.get_String(fp_Flag, DL_Normal_z99), conCoefString + "% USL", ProLib.SForm.get_String(fp_Flag, DL_Normal_USL));
             }
             // The DL/2 warning and the USL note are printed after the DL/2 limits for every group

@@ -19,11 +19,11 @@ namespace LorriRa
         {
             // Format cell widths.
 
-            int[] logistic3 = { 5, 1, 6 };  // should sum to 13
+            int[] pair_And_Title_Widths = { 5, 1, 6 };  // should sum to 13
             // The column widths for the split layouts; the three-part and four-part arrays each
             // total 13 units.
-            int[] logistic3b = { 6, 5, 1 };  // should sum to 13
-            int[] left2 = { 5, 1, 5, 1 };     // should sum to 13
+            int[] title_And_Pair_Widths = { 6, 5, 1 };  // should sum to 13
+            int[] two_Pair_Widths = { 5, 1, 5, 1 };     // should sum to 13
             string sConfCoef = SForm.get_Confidence_Coefficient_String(ConfCoef);
             string x90 = SForm.get_Confidence_Coefficient_String(0.90);
             string x95 = SForm.get_Confidence_Coefficient_String(0.95);
@@ -699,10 +699,10 @@ namespace LorriRa
             // GENERAL STATS
 
             outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'c', "General Statistics");
-            outF.PrintSplitTwoBothColumns(left2, "Total Number of Observations", SForm.get_String(fp_Flag, clanLen), "Number of Distinct Observations", SForm.get_String(fp_Flag, dist_Count));
-            outF.PrintSplitTwoBothColumns(left2, "", "", "Number of Missing Observations", SForm.get_String(fp_Flag, num_NDs_Inc_MVs));
-            outF.PrintSplitTwoBothColumns(left2, "Minimum", SForm.get_String(fp_Flag, min), "Mean", SForm.get_String(fp_Flag, mean));
-            outF.PrintSplitTwoBothColumns(left2, "Maximum", SForm.get_String(fp_Flag, max), "Median", SForm.get_String(fp_Flag, median));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Total Number of Observations", SForm.get_String(fp_Flag, clanLen), "Number of Distinct Observations", SForm.get_String(fp_Flag, dist_Count));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "", "", "Number of Missing Observations", SForm.get_String(fp_Flag, num_NDs_Inc_MVs));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum", SForm.get_String(fp_Flag, min), "Mean", SForm.get_String(fp_Flag, mean));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Maximum", SForm.get_String(fp_Flag, max), "Median", SForm.get_String(fp_Flag, median));
 
             // Validation happens after the general statistics are printed. A failing column
             // therefore still shows counts, min, max, mean and median, and then stops before the
@@ -714,14 +714,14 @@ namespace LorriRa
             // otherwise it shows the standard error of the mean.
             if (can_log)  //lognormal sd label
             {
-                outF.PrintSplitTwoBothColumns(left2, "SD", SForm.get_String(fp_Flag, sd), "SD of logged Data", SForm.get_String(fp_Flag, logSD));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "SD", SForm.get_String(fp_Flag, sd), "SD of logged Data", SForm.get_String(fp_Flag, logSD));
             }
             else
             {
-                outF.PrintSplitTwoBothColumns(left2, "SD", SForm.get_String(fp_Flag, sd), "Std. Error of Mean", SForm.get_String(fp_Flag, se));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "SD", SForm.get_String(fp_Flag, sd), "Std. Error of Mean", SForm.get_String(fp_Flag, se));
             }
 
-            outF.PrintSplitTwoBothColumns(left2, "Coefficient of Variation", SForm.get_String(fp_Flag, cv), "Skewness", SForm.get_String(fp_Flag, skew));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Coefficient of Variation", SForm.get_String(fp_Flag, cv), "Skewness", SForm.get_String(fp_Flag, skew));
 
             if (clanLen < 10)
             {
@@ -755,10 +755,10 @@ namespace LorriRa
                 {
                     outF.PrintBlankLine(12);
                     outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'c', "Gamma GOF Test");
-                    outF.PrintSplitTwoColumnTitle(logistic3, "A-D Test Statistic", SForm.get_String(fp_Flag, ad), "Anderson-Darling Gamma GOF Test");
-                    outF.PrintSplitTwoColumnTitle(logistic3, "5% A-D Critical Value", SForm.get_String(fp_Flag, adcv), FontStyle.Regular, gam2);
-                    outF.PrintSplitTwoColumnTitle(logistic3, "K-S Test Statistic", SForm.get_String(fp_Flag, ks), "Kolmogorov-Smirnov Gamma GOF Test");
-                    outF.PrintSplitTwoColumnTitle(logistic3, "5% K-S Critical Value", SForm.get_String(fp_Flag, kscv), FontStyle.Regular, gam3);
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "A-D Test Statistic", SForm.get_String(fp_Flag, ad), "Anderson-Darling Gamma GOF Test");
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "5% A-D Critical Value", SForm.get_String(fp_Flag, adcv), FontStyle.Regular, gam2);
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "K-S Test Statistic", SForm.get_String(fp_Flag, ks), "Kolmogorov-Smirnov Gamma GOF Test");
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "5% K-S Critical Value", SForm.get_String(fp_Flag, kscv), FontStyle.Regular, gam3);
 
                     if (test_isGamma | test_approx_isGamma)
                     {
@@ -781,15 +781,15 @@ namespace LorriRa
             {
                 outF.PrintBlankLine(12);
                 outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'c', "Gamma Statistics");
-                outF.PrintSplitTwoBothColumns(left2, "k hat (MLE)", SForm.get_String(fp_Flag, K), "k star (bias corrected MLE)", SForm.get_String(fp_Flag, k_star));
-                outF.PrintSplitTwoBothColumns(left2, "Theta hat (MLE)", SForm.get_String(fp_Flag, theta), "Theta star (bias corrected MLE)", SForm.get_String(fp_Flag, theta_star));
-                outF.PrintSplitTwoBothColumns(left2, "nu hat (MLE)", SForm.get_String(fp_Flag, nu_hat), "nu star (bias corrected)", SForm.get_String(fp_Flag, nu_star));
-                outF.PrintSplitTwoBothColumns(left2, "MLE Mean (bias corrected)", SForm.get_String(fp_Flag, mle_mean), "MLE Sd (bias corrected)", SForm.get_String(fp_Flag, mle_sd));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "k hat (MLE)", SForm.get_String(fp_Flag, K), "k star (bias corrected MLE)", SForm.get_String(fp_Flag, k_star));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Theta hat (MLE)", SForm.get_String(fp_Flag, theta), "Theta star (bias corrected MLE)", SForm.get_String(fp_Flag, theta_star));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "nu hat (MLE)", SForm.get_String(fp_Flag, nu_hat), "nu star (bias corrected)", SForm.get_String(fp_Flag, nu_star));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Mean (bias corrected)", SForm.get_String(fp_Flag, mle_mean), "MLE Sd (bias corrected)", SForm.get_String(fp_Flag, mle_sd));
                 // The significance label is always formatted at normal precision and trimmed.
                 // Example: ConfCoef 0.95 gives 0.05 in the caption.
                 string prob7 = SForm.get_String(false, 1.0 - ConfCoef).Trim();
-                outF.PrintSplitTwoTitleColumn(logistic3b, "", "Approximate Chi Square Value (" + prob7 + ")", SForm.get_String(fp_Flag, ca_chi_sq_095));
-                outF.PrintSplitTwoBothColumns(left2, "Adjusted Level of Significance", SForm.get_String(fp_Flag, adj_level_of_sig), "Adjusted Chi Square Value", SForm.get_String(fp_Flag, adj_chi_sq));
+                outF.PrintSplitTwoTitleColumn(title_And_Pair_Widths, "", "Approximate Chi Square Value (" + prob7 + ")", SForm.get_String(fp_Flag, ca_chi_sq_095));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Adjusted Level of Significance", SForm.get_String(fp_Flag, adj_level_of_sig), "Adjusted Chi Square Value", SForm.get_String(fp_Flag, adj_chi_sq));
             }
             else
             {
@@ -807,15 +807,15 @@ namespace LorriRa
                 // UCL is the one recommended.
                 if (!approx95Flag && rec95 == Formatter.UCL_Table.Approximate_Gamma)
                 {
-                    outF.PrintSplitTwoBothColumns(left2, Color.Blue, sConfCoef + "% Approximate Gamma UCL", SForm.get_String(fp_Flag, approx_gammaUCL), Color.Black, sConfCoef + "% Adjusted Gamma UCL", SForm.get_String(fp_Flag, adjusted_gamUCL));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, sConfCoef + "% Approximate Gamma UCL", SForm.get_String(fp_Flag, approx_gammaUCL), Color.Black, sConfCoef + "% Adjusted Gamma UCL", SForm.get_String(fp_Flag, adjusted_gamUCL));
                 }
                 else if (!approx95Flag && rec95 == Formatter.UCL_Table.Adjusted_Gamma)
                 {
-                    outF.PrintSplitTwoBothColumns(left2, Color.Black, sConfCoef + "% Approximate Gamma UCL", SForm.get_String(fp_Flag, approx_gammaUCL), Color.Blue, sConfCoef + "% Adjusted Gamma UCL", SForm.get_String(fp_Flag, adjusted_gamUCL));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, sConfCoef + "% Approximate Gamma UCL", SForm.get_String(fp_Flag, approx_gammaUCL), Color.Blue, sConfCoef + "% Adjusted Gamma UCL", SForm.get_String(fp_Flag, adjusted_gamUCL));
                 }
                 else
                 {
-                    outF.PrintSplitTwoBothColumns(left2, sConfCoef + "% Approximate Gamma UCL", SForm.get_String(fp_Flag, approx_gammaUCL), sConfCoef + "% Adjusted Gamma UCL", SForm.get_String(fp_Flag, adjusted_gamUCL));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, sConfCoef + "% Approximate Gamma UCL", SForm.get_String(fp_Flag, approx_gammaUCL), sConfCoef + "% Adjusted Gamma UCL", SForm.get_String(fp_Flag, adjusted_gamUCL));
                 }
             }
 
@@ -828,7 +828,7 @@ namespace LorriRa
             // branch will never be taken.
             if (rStr[0] == "   Recommendation Provided only for 95% Confidence Coefficient")
             {
-                outF.PrintSplitTwoBothColumns(left2, Color.Blue, "Recommendation cannot be provided", "", Color.Blue, "", "");
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, "Recommendation cannot be provided", "", Color.Blue, "", "");
                 if ((test_isGamma | test_approx_isGamma) && (clanLen < 10))
                 {
                     outF.PrintMessageLine(12, FontStyle.Bold, Color.Red, 'c', "Recommendations are not available due to the sample size and skew of the input data.");
@@ -848,16 +848,16 @@ namespace LorriRa
                 {
                     if (rStr[1] == "")
                     {
-                        outF.PrintSplitTwoBothColumns(left2, Color.Blue, rStr[0], snum[0], Color.Blue, "", "");
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, rStr[0], snum[0], Color.Blue, "", "");
                     }
                     else
                     {
-                        outF.PrintSplitTwoBothColumns(left2, Color.Blue, rStr[0], snum[0], Color.Blue, rStr[1], snum[1]);
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, rStr[0], snum[0], Color.Blue, rStr[1], snum[1]);
                     }
 
                     if (rStr[2] != "")
                     {
-                        outF.PrintSplitTwoBothColumns(left2, Color.Blue, rStr[2], snum[2], Color.Blue, "", "");
+                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, rStr[2], snum[2], Color.Blue, "", "");
                     }
                 }
 
