@@ -27,7 +27,7 @@ namespace LorriRa
             // The form code picks the null hypothesis: 0 is "<= 0", 1 is ">= 0", 2 is ">=
             // substantial difference" and 3 is two-sided. Any other value leaves the t-test
             // results NaN and prints no t-test table.
-            int findings = (int)varValTable[VAR.i_HT_TS_FULL_T_TEST_FORM_CODE];
+            int formCode = (int)varValTable[VAR.i_HT_TS_FULL_T_TEST_FORM_CODE];
             const string str_Conclusion_Header = "Conclusion with Alpha = ";
 
             // The significance level is the complement of the confidence coefficient, so 0.95
@@ -110,7 +110,7 @@ namespace LorriRa
             string stu_form1_res = "";
             string stu_formgt_res = "";
             string stu_formlt_res = "";
-            if (findings == 0)
+            if (formCode == (int)FORM.FORM_1)
             {   // FORM 1
                 stu_form1_res = HT.get_Form_1_String(HT.do_Pooled_Two_Sample_T_Test_Form_1_Test(s1_no_obs, s1_data, s2_no_obs, s2_data, d_HT_TS_FULL_T_TEST_CC));
                 stu_p = HT.calc_T_Distribution_P_Value_Form_1(stu_t, df_T);
@@ -123,7 +123,7 @@ namespace LorriRa
                 sd11_dist_label = HT.get_Form_1_String(HT.do_Satterthwaite_Form_1_Test(satt_t, crit_t_satt));
                 crit_t_satt_p = HT.calc_T_Distribution_P_Value_Form_1(satt_t, df_Satt);
             }
-            if (findings == 1)
+            if (formCode == (int)FORM.FORM_2)
             {   // FORM gt
                 stu_p = HT.calc_T_Distribution_P_Value_Form_2(stu_t, df_T);
                 // Form ">= 0" rejects in the lower tail, so the critical value is stored negated
@@ -134,7 +134,7 @@ namespace LorriRa
                 crit_t_satt_n = -Calc.T_Cutoff((int)(Math.Round(df_Satt + 1.0, 0)), d_HT_TS_FULL_T_TEST_CC);
                 satt_concl_n = HT.get_Form_2_String(HT.do_Satterthwaite_Form_2_Test(s1_no_obs, s1_data, s2_no_obs, s2_data, d_HT_TS_FULL_T_TEST_CC));
             }
-            if (findings == 2)
+            if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)
             {   // FORM lt sd
                 // Under Form 2 the t value is recomputed against the substantial difference, so
                 // the printed t differs from the zero-difference value computed above.
@@ -152,7 +152,7 @@ namespace LorriRa
                 satt_concl_n = HT.get_Form_2_String(HT.do_Satterthwaite_Form_2_Test(satt_t, -crit_t_satt_n), d_HT_TS_FULL_T_TEST_SUBDIFF);
             }
 
-            if (findings == 3)
+            if (formCode == (int)FORM.TWO_SIDED)
             {   // FORM 12sd
                 stu_t = HT.calc_Pooled_Two_Sample_T_Test_Value(s1_no_obs, s1_data, s2_no_obs, s2_data);
                 // The two-sided critical value is looked up with n1 + n2 - 1 as its argument. With
@@ -283,7 +283,7 @@ namespace LorriRa
             #region Pooled
 
             // Forms 0 and 1 print the same table layout with a single one-sided critical value.
-            if (findings == 0)   // Form 1
+            if (formCode == (int)FORM.FORM_1)   // Form 1
             {
                 align[0] = 'l';
                 outputF.PrintLine(new object[] { "H0: Mean of Sample 1 - Mean of Sample 2 <= 0" }, widths, fontStyle, colors, align);
@@ -333,7 +333,7 @@ namespace LorriRa
                 outputF.PrintLine(new object[] { "" }, widths, fontStyle, colors, align);
                 colors[0] = Color.Black;
             }
-            if (findings == 1)   // Form gt
+            if (formCode == (int)FORM.FORM_2)   // Form gt
             {
                 align[0] = 'l';
                 // Bold is restored because an earlier block may have left the shared style set to
@@ -377,7 +377,7 @@ namespace LorriRa
                 outputF.PrintLine(new object[] { "" }, widths, fontStyle, colors, align);
                 colors[0] = Color.Black;
             }
-            if (findings == 2) // Form lt sd
+            if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF) // Form lt sd
             {
                 align[0] = 'l';
                 fontStyle[0] = FontStyle.Bold;
@@ -421,7 +421,7 @@ namespace LorriRa
                 outputF.PrintLine(new object[] { "  Welch-Satterthwaite: " + satt_concl_n }, widths, fontStyle, colors, align);
                 colors[0] = Color.Black;
             }
-            if (findings == 3) // Form 12 sd
+            if (formCode == (int)FORM.TWO_SIDED) // Form 12 sd
             {
                 align[0] = 'l';
                 fontStyle[0] = FontStyle.Bold;
@@ -614,27 +614,27 @@ namespace LorriRa
             ssss[1] = d.ToString("F3");
             outputF.PrintLine(ssss, ws, ffs, colrs, aligns);
             // The form codes 0 to 3 match the ones the t-test body uses for its hypotheses.
-            int i = (int)varValTable[VAR.i_HT_TS_FULL_WMW_FORM_CODE];
+            int formCode = (int)varValTable[VAR.i_HT_TS_FULL_WMW_FORM_CODE];
             ssss[0] = "Selected Null Hypothesis   ";
-            if (i == 0)
+            if (formCode == (int)FORM.FORM_1)
                 ssss[1] = "Sample 1 Mean/Median <= Sample 2 Mean/Median (Form 1)";
-            else if (i == 1)
+            else if (formCode == (int)FORM.FORM_2)
                 ssss[1] = "Sample 1 Mean/Median >= Sample 2 Mean/Median (Form 2)";
-            else if (i == 2)
+            else if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)
                 ssss[1] = "Sample 1 Mean/Median >= Sample 2 Mean/Median Plus Substantial Difference, S (Form 2)";
-            else if (i == 3)
+            else if (formCode == (int)FORM.TWO_SIDED)
                 ssss[1] = "Sample 1 Mean/Median = Sample 2 Mean/Median (Two Sided Alternative)";
             outputF.PrintLine(ssss, ws, ffs, colrs, aligns);
             ssss[0] = "Alternative Hypothesis   ";
             // Each alternative is the complement of the null hypothesis printed under the same
             // code.
-            if (i == 0)
+            if (formCode == (int)FORM.FORM_1)
                 ssss[1] = "Sample 1 Mean/Median > Sample 2 Mean/Median";
-            else if (i == 1)
+            else if (formCode == (int)FORM.FORM_2)
                 ssss[1] = "Sample 1 Mean/Median < Sample 2 Mean/Median";
-            else if (i == 2)
+            else if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)
                 ssss[1] = "Sample 1 Mean/Median < Sample 2 Mean/Median Plus Substantial Difference, S";
-            else if (i == 3)
+            else if (formCode == (int)FORM.TWO_SIDED)
                 ssss[1] = "Sample 1 Mean/Median <> Sample 2 Mean/Median";
             outputF.PrintLine(ssss, ws, ffs, colrs, aligns);
             // The closing heading spans the full 12-unit width, matching the title.

@@ -41,7 +41,7 @@ namespace LorriRa
             double wLarge_stat = double.NaN;
 
             // Form 1
-            if (FormCode == 0)
+            if (FormCode == (int)FORM.FORM_1)
             {
                 W_stat = HT.calc_Wilcoxon_Mann_Whitney_Table_Wstat(n, aocdataArray, m, backdataArray);
 
@@ -59,7 +59,7 @@ namespace LorriRa
             }
 
             //Form 2
-            if (FormCode == 1)
+            if (FormCode == (int)FORM.FORM_2)
             {
                 W_stat = HT.calc_Wilcoxon_Mann_Whitney_Table_Wstat(n, aocdataArray, m, backdataArray);
 
@@ -72,7 +72,7 @@ namespace LorriRa
             }
 
             //Form 3
-            if (FormCode == 2)
+            if (FormCode == (int)FORM.FORM_2_WITH_SUBDIFF)
             {
                 // Form 3 shifts the comparison by SubDiff, so every statistic in this branch must
                 // use the overloads that take SubDiff, or the W, U and p-value lines would
@@ -90,7 +90,7 @@ namespace LorriRa
                 w_pval = HT.calc_P_Value_Form_2(wLarge_stat);
             }
             //Form 4
-            if (FormCode == 3)
+            if (FormCode == (int)FORM.TWO_SIDED)
             {
                 W_stat = HT.calc_Wilcoxon_Mann_Whitney_Table_Wstat(n, aocdataArray, m, backdataArray);
                 stat = HT.calc_Wilcoxon_Mann_Whitney_Table_Test_Value(n, aocdataArray, m, backdataArray, out ties_size);
@@ -124,14 +124,14 @@ namespace LorriRa
                 new object[] { "" }, new int[] { 7 }, FontStyle.Bold, Color.Black, 'l');
 
             //** Hypo
-            if (FormCode == 0)
+            if (FormCode == (int)FORM.FORM_1)
             {
                 outputF.PrintLine(
                     new object[] { "H0: Mean/Median of Sample 1 <= Mean/Median of Sample 2" }, new int[] { 7 }, 
                     FontStyle.Bold, Color.Black, 'l');
             }
 
-            if (FormCode == 1)
+            if (FormCode == (int)FORM.FORM_2)
             {
                 outputF.PrintLine(
                     new object[] { "H0: Mean/Median of Sample 1 >= Mean/Median of Sample 2" }, new int[] { 7 }, 
@@ -225,7 +225,7 @@ namespace LorriRa
                     new FontStyle[2], new Color[] { Color.Black, Color.Black }, new char[] { 'r', 'l' });
             }
 
-            if (FormCode == 3)
+            if (FormCode == (int)FORM.TWO_SIDED)
             {
                 // Labels for the two-sided bounds use alpha/2 and 1 - alpha/2; e.g. alpha 0.05
                 // shows 0.025 and 0.975.
@@ -267,7 +267,7 @@ namespace LorriRa
             outputF.PrintLine(
                 new object[] { "    " + conclus }, new int[] { 7 }, FontStyle.Bold, Color.Blue, 'l');
 
-            if (FormCode == 3)
+            if (FormCode == (int)FORM.TWO_SIDED)
             {
                 outputF.PrintLine(
                     new object[] { "" }, new int[] { 7 }, 

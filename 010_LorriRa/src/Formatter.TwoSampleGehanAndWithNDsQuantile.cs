@@ -113,7 +113,7 @@ namespace LorriRa
             // Exactly one of the following blocks runs, chosen by formCode 0 to 3. Any other value
             // leaves z, zAlpha and pValue as NaN and prints no test block. The report then ends
             // with "P-Value Not Available!".
-            if (formCode == 0)
+            if (formCode == (int)FORM.FORM_1)
             {
                 // Form 0 takes the upper-tail critical value at lowAlpha. For cc = 0.95 the
                 // quantile at 0.05 is about +1.645.
@@ -128,7 +128,7 @@ namespace LorriRa
                 // Upper-tail p-value, meaning the probability of a standard normal exceeding z.
                 pValue = 1.0 - Calc.Normal_CDF(z);
             }
-            if (formCode == 1)
+            if (formCode == (int)FORM.FORM_2)
             {
                 // Forms 1 and 2 take the upper-tail quantile at cc itself. For cc = 0.95 this is
                 // about -1.645.
@@ -141,7 +141,7 @@ namespace LorriRa
                 // Lower-tail p-value, Phi(z), the opposite tail to form 0.
                 pValue = Calc.Normal_CDF(z);
             }
-            if (formCode == 2)
+            if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)
             {
                 zAlpha = Calc.Normal_Quantile(cc);
                 // Only form 2 passes modSubDiff. The statistic, the test and the conclusion text
@@ -153,7 +153,7 @@ namespace LorriRa
                 else conclusion = HT.get_Form_2_String(pass, modSubDiff);
                 pValue = Calc.Normal_CDF(z);
             }
-            if (formCode == 3)
+            if (formCode == (int)FORM.TWO_SIDED)
             {
                 // The two-sided form splits alpha between two tails. For cc = 0.95 the upper-tail
                 // quantile is taken at 0.025, about +1.96.
@@ -203,7 +203,7 @@ namespace LorriRa
             outputF.PrintLine(new object[] { "" }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Black }, new char[] { 'c' });
             outputF.PrintLine(new object[] { "Sample 1 vs Sample 2 Gehan Test" }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Black }, new char[] { 'c' });
             outputF.PrintLine(new object[] { "" }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Black }, new char[] { 'c' });
-            if (formCode == 0)
+            if (formCode == (int)FORM.FORM_1)
             {
                 outputF.PrintLine(new object[] { "H0: Mean/Median of Sample 1 <= Mean/Median of background" }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Black }, new char[] { 'l' });
                 outputF.PrintLine(new object[] { "" }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Black }, new char[] { 'l' });
@@ -216,7 +216,7 @@ namespace LorriRa
                 outputF.PrintLine(new object[] { "Conclusion with Alpha = " + SForm.get_String(fullP, lowAlpha).Trim() }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Blue }, new char[] { 'l' });
                 outputF.PrintLine(new object[] { "    " + conclusion }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Blue }, new char[] { 'l' });
             }
-            if (formCode == 1)
+            if (formCode == (int)FORM.FORM_2)
             {
                 outputF.PrintLine(new object[] { "H0: Mean of Sample 1 >= Mean of background" }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Black }, new char[] { 'l' });
                 outputF.PrintLine(new object[] { "" }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Black }, new char[] { 'l' });
@@ -227,7 +227,7 @@ namespace LorriRa
                 outputF.PrintLine(new object[] { "Conclusion with Alpha = " + SForm.get_String(fullP, lowAlpha).Trim() }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Blue }, new char[] { 'l' });
                 outputF.PrintLine(new object[] { "    " + conclusion }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Blue }, new char[] { 'l' });
             }
-            if (formCode == 2)
+            if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)
             {
                 // The hypothesis text shows the same modSubDiff value that was used in the
                 // statistic and the test.
@@ -240,7 +240,7 @@ namespace LorriRa
                 outputF.PrintLine(new object[] { "Conclusion with Alpha = " + SForm.get_String(fullP, lowAlpha).Trim() }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Blue }, new char[] { 'l' });
                 outputF.PrintLine(new object[] { "    " + conclusion }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Blue }, new char[] { 'l' });
             }
-            if (formCode == 3)
+            if (formCode == (int)FORM.TWO_SIDED)
             {
                 outputF.PrintLine(new object[] { "H0: Mean of Sample 1 = Mean of background" }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Black }, new char[] { 'l' });
                 outputF.PrintLine(new object[] { "" }, new int[] { 7 }, new FontStyle[] { FontStyle.Bold }, new Color[] { System.Drawing.Color.Black }, new char[] { 'l' });

@@ -253,26 +253,26 @@ namespace LorriRa
 
 			// A formCode outside 0 to 3 leaves the previous row's value in cell 1. That value is
 			// then printed again under the new label.
-			if (formCode == 0) {
+			if (formCode == (int)FORM.FORM_1) {
 				optionRow[1] = "Sample 1 Mean <= Sample 2 Mean (Form 1)";
-			} else if (formCode == 1) {
+			} else if (formCode == (int)FORM.FORM_2) {
 				optionRow[1] = "Sample 1 Mean >= Sample 2 Mean (Form 2)";
-			} else if (formCode == 2) {
+			} else if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF) {
 				optionRow[1] = "Sample 1 Mean >= Sample 2 Mean + Substantial Difference, S (Form 2) ";
-			} else if (formCode == 3) {
+			} else if (formCode == (int)FORM.TWO_SIDED) {
 				optionRow[1] = "Sample 1 Mean = Sample 2 Mean (Two Sided Alternative)";
 			}
 			outputF.PrintLine(optionRow, new int[]{ 3, 9 }, new FontStyle[]{ FontStyle.Regular, FontStyle.Regular },
 			                  new Color[]{ Color.Black, Color.Black }, new char[]{ 'r', 'l' });
 
 			optionRow[0] = "Alternative Hypothesis   ";
-			if (formCode == 0) {
+			if (formCode == (int)FORM.FORM_1) {
 				optionRow[1] = "Sample 1 Mean > the Sample 2 Mean";
-			} else if (formCode == 1) {
+			} else if (formCode == (int)FORM.FORM_2) {
 				optionRow[1] = "Sample 1 Mean < the Sample 2 Mean";
-			} else if (formCode == 2) {
+			} else if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF) {
 				optionRow[1] = "Sample 1 Mean < the Sample 2 Mean + S";
-			} else if (formCode == 3) {
+			} else if (formCode == (int)FORM.TWO_SIDED) {
 				optionRow[1] = "Sample 1 Mean <> Sample 2 Mean";
 			}
 			outputF.PrintLine(optionRow, new int[]{ 3, 9 },

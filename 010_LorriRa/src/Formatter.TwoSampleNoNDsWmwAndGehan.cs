@@ -390,13 +390,13 @@ namespace LorriRa
 			// and any other code prints an empty cell. The alternative hypothesis row below uses
 			// the same mapping, so the two rows must be changed together.
 			outputF.PrintLine(new object[] { "Selected Null Hypothesis   ", 
-					 FORM_CODE == 0 ? "Sample 1 Mean/Median <= Sample 2 " +
+					 FORM_CODE == (int)FORM.FORM_1 ? "Sample 1 Mean/Median <= Sample 2 " +
 						 "Mean/Median (Form 1)" :
-					 FORM_CODE == 1 ? "Sample 1 Mean/Median >= Sample 2 " +
+					 FORM_CODE == (int)FORM.FORM_2 ? "Sample 1 Mean/Median >= Sample 2 " +
 						 "Mean/Median (Form 2)" :
-					 FORM_CODE == 2 ? "Sample 1 Mean/Median >= Sample 2 " +
+					 FORM_CODE == (int)FORM.FORM_2_WITH_SUBDIFF ? "Sample 1 Mean/Median >= Sample 2 " +
 						 "Mean/Median plus a Substantial Difference, S (Form 2)" : 
-					 FORM_CODE == 3 ? "Sample 1 Mean/Median = Sample 2 " +
+					 FORM_CODE == (int)FORM.TWO_SIDED ? "Sample 1 Mean/Median = Sample 2 " +
 						 "Mean/Median (Two Sided Alternative)" : "" },
 				new int[] {3, 9},
 				new FontStyle[] {FontStyle.Regular, FontStyle.Regular},
@@ -405,13 +405,13 @@ namespace LorriRa
 				);
 
 			outputF.PrintLine(new object[] { "Alternative Hypothesis   ", 
-					 FORM_CODE == 0 ? "Sample 1 Mean/Median > Sample 2 " +
+					 FORM_CODE == (int)FORM.FORM_1 ? "Sample 1 Mean/Median > Sample 2 " +
 						 "Mean/Median" :
-					 FORM_CODE == 1 ? "Sample 1 Mean/Median < Sample 2 " +
+					 FORM_CODE == (int)FORM.FORM_2 ? "Sample 1 Mean/Median < Sample 2 " +
 						 "Mean/Median" :
-					 FORM_CODE == 2 ? "Sample 1 Mean/Median < Sample 2 " +
+					 FORM_CODE == (int)FORM.FORM_2_WITH_SUBDIFF ? "Sample 1 Mean/Median < Sample 2 " +
 						 "Mean/Median plus a Substantial Difference, S" :
-					 FORM_CODE == 3 ? "Sample 1 Mean/Median <> Sample 2 " +
+					 FORM_CODE == (int)FORM.TWO_SIDED ? "Sample 1 Mean/Median <> Sample 2 " +
 						 "Mean/Median" : "" },
 				new int[] {3, 9},
 				new FontStyle[] {FontStyle.Regular, FontStyle.Regular},

@@ -20,7 +20,7 @@ namespace LorriRa
             int s2_n_observations = raw_sample2_data.Length;
             int s1_n_observations = raw_sample1_data.Length;
             bool full_precision_OK = (bool)varValTable[VAR.b_FULL_PRECISION];              // full precision display is enabled or not
-            int test_code = (int)varValTable[VAR.i_HT_TS_WND_TARONE_WARE_FORM_CODE];       // test to run
+            int formCode = (int)varValTable[VAR.i_HT_TS_WND_TARONE_WARE_FORM_CODE];       // hypothesis form
             double Subdiff = (double)varValTable[VAR.d_HT_TS_WND_TARONE_WARE_SUBDIFF];
             double cc = (double)varValTable[VAR.d_HT_TS_WND_TARONE_WARE_CC];              // confidence coefficient desired
             // alpha is 1 - cc, e.g. cc = 0.95 gives alpha = 0.05. It is printed in labels and used
@@ -126,9 +126,9 @@ namespace LorriRa
             // least one detect. Otherwise they keep their NaN defaults, and accept_H0 stays false.
             if (!errorDetected)
             {
-                // The separate ifs (not else-ifs) are mutually exclusive, because test_code holds
+                // The separate ifs (not else-ifs) are mutually exclusive, because formCode holds
                 // one value. A code outside 0..3 leaves every result at NaN.
-                if (test_code == 0)
+                if (formCode == (int)FORM.FORM_1)
                 {
                     // form 1
                     quantile = Calc.Normal_Quantile(z);
@@ -139,7 +139,7 @@ namespace LorriRa
                     hypoTestingPhrase = HT.get_Form_1_Sample1_Sample2_String(accept_H0);
                     pValue = 1.0 - Calc.Normal_CDF(wmw_statistic);
                 }
-                if (test_code == 1)
+                if (formCode == (int)FORM.FORM_2)
                 {
                     // form 2
                     quantile = Calc.Normal_Quantile(cc);
@@ -150,7 +150,7 @@ namespace LorriRa
                     hypoTestingPhrase = HT.get_Form_2_Sample1_Sample2_String(accept_H0);
                     pValue = Calc.Normal_CDF(wmw_statistic);
                 }
-                if (test_code == 2)
+                if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)
                 {
                     // form 2
                     quantile = Calc.Normal_Quantile(cc);
@@ -166,7 +166,7 @@ namespace LorriRa
                     hypoTestingPhrase = HT.get_Form_2_Sample1_Sample2_String(accept_H0, Subdiff);
                     pValue = Calc.Normal_CDF(wmw_statistic);
                 }
-                if (test_code == 3)
+                if (formCode == (int)FORM.TWO_SIDED)
                 {
                     // form 3
                     double cc_over2 = (1.0 - cc) / (2.0);
@@ -282,7 +282,7 @@ namespace LorriRa
                 return;
             }
 
-            if (test_code == 0)
+            if (formCode == (int)FORM.FORM_1)
             {
                 outputF.PrintLine(new object[] { "H0: Mean/Median of Sample 1 <= Mean/Median of Sample 2" }, new int[] { 7 }, new System.Drawing.FontStyle[] { System.Drawing.FontStyle.Bold },
                     new System.Drawing.Color[] { System.Drawing.Color.Black }, new char[] { 'l' });
@@ -307,7 +307,7 @@ namespace LorriRa
                     new System.Drawing.Color[] { System.Drawing.Color.Blue }, new char[] { 'l' });
             }
 
-            if (test_code == 1)
+            if (formCode == (int)FORM.FORM_2)
             {
                 outputF.PrintLine(new object[] { "H0: Mean/Median of Sample 1 >= Mean/Median of Sample 2" }, new int[] { 7 }, new System.Drawing.FontStyle[] { System.Drawing.FontStyle.Bold },
                     new System.Drawing.Color[] { System.Drawing.Color.Black }, new char[] { 'l' });
@@ -332,7 +332,7 @@ namespace LorriRa
                     new System.Drawing.Color[] { System.Drawing.Color.Blue }, new char[] { 'l' });
             }
 
-            if (test_code == 2)
+            if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)
             {
                 // The substantial difference is appended to the H0 text, trimmed of padding.
                 outputF.PrintLine(new object[] { "H0: Mean/Median of Sample 1 >= Mean/Median of Sample 2 + " + SForm.get_String(full_precision_OK, Subdiff).Trim() }, new int[] { 7 }, new System.Drawing.FontStyle[] { System.Drawing.FontStyle.Bold },
@@ -358,7 +358,7 @@ namespace LorriRa
                     new System.Drawing.Color[] { System.Drawing.Color.Blue }, new char[] { 'l' });
             }
 
-            if (test_code == 3)
+            if (formCode == (int)FORM.TWO_SIDED)
             {
                 outputF.PrintLine(new object[] { "H0: Mean/Median of Sample 1 = Mean/Median of Sample 2" }, new int[] { 7 }, new System.Drawing.FontStyle[] { System.Drawing.FontStyle.Bold },
                     new System.Drawing.Color[] { System.Drawing.Color.Black }, new char[] { 'l' });
@@ -398,7 +398,7 @@ namespace LorriRa
 
             // This runs after every branch and compares the p-value with the full alpha. Because
             // the error path has already returned, pValue here is always the one computed for the
-            // chosen form. If test_code is outside 0..3, pValue stays NaN, the comparison is
+            // chosen form. If formCode is outside 0..3, pValue stays NaN, the comparison is
             // false, and the "P-Value < alpha" line is printed.
             if (pValue >= alpha)
             {
@@ -522,20 +522,20 @@ namespace LorriRa
             // overwritten for codes 0 to 3, so it appears only when the code is outside that
             // range.
             string hypothesis_Str = subdiff.ToString("F3");
-            int test_code = (int)varValTable[VAR.i_HT_TS_WND_WMW_FORM_CODE];
-            if (test_code == 0)
+            int formCode = (int)varValTable[VAR.i_HT_TS_WND_WMW_FORM_CODE];
+            if (formCode == (int)FORM.FORM_1)
             {
                 hypothesis_Str = "Sample 1 Mean/Median <= Sample 2 Mean/Median (Form 1)";
             }
-            else if (test_code == 1)
+            else if (formCode == (int)FORM.FORM_2)
             {
                 hypothesis_Str = "Sample 1 Mean/Median >= Sample 2 Mean/Median (Form 2)";
             }
-            else if (test_code == 2)
+            else if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)
             {
                 hypothesis_Str = "Sample 1 Mean/Median >= Sample 2 Mean/Median plus a Substantial Difference, S (Form 2)";
             }
-            else if (test_code == 3)
+            else if (formCode == (int)FORM.TWO_SIDED)
             {
                 hypothesis_Str = "Sample 1 Mean/Median = Sample 2 Mean/Median (2 Sided Alternative";
             }
@@ -543,19 +543,19 @@ namespace LorriRa
                 new char[] { 'r', 'l' });
             // The alternative hypothesis is chosen by the same codes and reuses the same string
             // variable. For an unknown code it keeps the value printed on the null line.
-            if (test_code == 0)
+            if (formCode == (int)FORM.FORM_1)
             {
                 hypothesis_Str = "Sample 1 Mean/Median > Sample 2 Mean/Median";
             }
-            else if (test_code == 1)
+            else if (formCode == (int)FORM.FORM_2)
             {
                 hypothesis_Str = "Sample 1 Mean/Median < Sample 2 Mean/Median";
             }
-            else if (test_code == 2)
+            else if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)
             {
                 hypothesis_Str = "Sample 1 Mean/Median < Sample 2 Mean/Median plus a Substantial Difference, S";
             }
-            else if (test_code == 3)
+            else if (formCode == (int)FORM.TWO_SIDED)
             {
                 hypothesis_Str = "Sample 1 Mean/Median <> Sample 2 Mean/Median";
             }

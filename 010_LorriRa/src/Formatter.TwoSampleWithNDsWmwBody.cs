@@ -245,7 +245,7 @@ namespace LorriRa
 
             // The form branches are separate ifs, not else-ifs. FormCode selects exactly one of
             // them only because the values are distinct.
-            if (FormCode == 0)
+            if (FormCode == (int)FORM.FORM_1)
             {
                 SampleRank = ProLib.HT.calc_Wilcoxon_Mann_Whitney_Large_Wstat(n, aocdataArray, m, backdataArray);
                 test_value = ProLib.HT.calc_Wilcoxon_Mann_Whitney_Large_Test_Value_Form_1(n, aocdataArray, m, backdataArray, out TiesCounts);
@@ -259,7 +259,7 @@ namespace LorriRa
 
             }
 
-            if (FormCode == 1)
+            if (FormCode == (int)FORM.FORM_2)
             {
                 SampleRank = ProLib.HT.calc_Wilcoxon_Mann_Whitney_Large_Wstat(n, aocdataArray, m, backdataArray);
                 test_value = ProLib.HT.calc_Wilcoxon_Mann_Whitney_Large_Test_Value_Form_2(n, aocdataArray, m, backdataArray, out TiesCounts);
@@ -270,7 +270,7 @@ namespace LorriRa
                 test_p_value = ProLib.HT.calc_P_Value_Form_2(test_value);
             }
 
-            if (FormCode == 2)
+            if (FormCode == (int)FORM.FORM_2_WITH_SUBDIFF)
             {
                 // Form 2 passes SubDiff into both the W statistic and the test value, so sample 2
                 // is compared as shifted by that difference. It shares the critical value and the
@@ -286,7 +286,7 @@ namespace LorriRa
             // The two-sided test splits alpha between the tails. For alpha 0.05, each critical
             // value uses 0.025, and the lower one is the negative of the upper, since the standard
             // normal is symmetric.
-            if (FormCode == 3) // 2-sided case, p = p/2
+            if (FormCode == (int)FORM.TWO_SIDED) // 2-sided case, p = p/2
             {
                 SampleRank = ProLib.HT.calc_Wilcoxon_Mann_Whitney_Large_Wstat(n, aocdataArray, m, backdataArray);
                 test_value = ProLib.HT.calc_Wilcoxon_Mann_Whitney_Large_Test_Value_2_Sided(n, aocdataArray, m, backdataArray, out TiesCounts);
@@ -313,7 +313,7 @@ namespace LorriRa
             outputF.PrintLine(new object[] { "Wilcoxon-Mann-Whitney (WMW) Test" }, new int[] { (int)Formatter.HP.L }, new FontStyle[] { FontStyle.Bold }, new Color[] { Color.Black }, new char[] { 'c' });
             outputF.PrintLine(new object[] { "" }, new int[] { (int)Formatter.HP.L }, new FontStyle[] { FontStyle.Bold }, new Color[] { Color.Black }, new char[] { 'l' });
 
-            if (FormCode == 0)
+            if (FormCode == (int)FORM.FORM_1)
             {
                 outputF.PrintLine(new object[] { "H0: Mean/Median of Sample 1 <= Mean/Median of Sample 2" }, new int[] { (int)Formatter.HP.L }, new FontStyle[] { FontStyle.Bold }, new Color[] { Color.Black }, new char[] { 'l' });
 
@@ -348,7 +348,7 @@ namespace LorriRa
                 outputF.PrintLine(new object[] { "    " + conclusion }, new int[] { (int)Formatter.HP.L }, new FontStyle[] { FontStyle.Bold }, new Color[] { Color.Blue }, new char[] { 'l' });
             }
 
-            if (FormCode == 1)
+            if (FormCode == (int)FORM.FORM_2)
             {
                 // Form 1 reverses the inequality of form 0, and its values come from the Form_2
                 // library calls set above.
@@ -380,7 +380,7 @@ namespace LorriRa
                 outputF.PrintLine(new object[] { "    " + conclusion }, new int[] { (int)Formatter.HP.L }, new FontStyle[] { FontStyle.Bold }, new Color[] { Color.Blue }, new char[] { 'l' });
             }
 
-            if (FormCode == 2)
+            if (FormCode == (int)FORM.FORM_2_WITH_SUBDIFF)
             {
                 // SubDiff is trimmed so it reads inline after the plus sign in the hypothesis.
                 outputF.PrintLine(new object[] { "H0: Mean/Median of Sample 1 >= Mean/Median of Sample 2 + " + ProLib.SForm.get_String(b_FULL_PRECISION, SubDiff).Trim() }, new int[] { (int)Formatter.HP.L }, new FontStyle[] { FontStyle.Bold }, new Color[] { Color.Black }, new char[] { 'l' });
@@ -410,7 +410,7 @@ namespace LorriRa
                 outputF.PrintLine(new object[] { "    " + conclusion }, new int[] { (int)Formatter.HP.L }, new FontStyle[] { FontStyle.Bold }, new Color[] { Color.Blue }, new char[] { 'l' });
             }
 
-            if (FormCode == 3)
+            if (FormCode == (int)FORM.TWO_SIDED)
             {
                 outputF.PrintLine(new object[] { "H0: Mean/Median of Sample 1 = Mean/Median of Sample 2" }, new int[] { (int)Formatter.HP.L }, new FontStyle[] { FontStyle.Bold }, new Color[] { Color.Black }, new char[] { 'l' });
 
