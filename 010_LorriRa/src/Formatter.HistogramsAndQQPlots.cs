@@ -758,7 +758,7 @@ namespace LorriRa
         /// Builds one flat set of Q-Q points for all groups together, with a parallel group label
         /// for each point; legends are kept only for groups that get statistics.
         /// </summary>
-        private void QQ_Plot_NoNDS_Results(double[] Raw_DataArray,
+        private void QQ_Plot_NoNDS_Grouped_Results(double[] Raw_DataArray,
             string[] Raw_Group_Vector,
             string varName,
             out int p,

@@ -580,7 +580,7 @@ namespace LorriRa
         private void HT_TS_NoNDs_WMW_Header(IOutputFormatter outputF, string sample1Name, string sample2Name)
         {
             const int n1W = 12;
-            int[] widths = { 12 };
+            int[] widths = { n1W };
             FontStyle[] fontStyle = { FontStyle.Bold };
             Color[] colors = { Color.Black };
             char[] align = { 'c' };
@@ -589,54 +589,54 @@ namespace LorriRa
             outputF.PrintLine(new object[] { "" }, widths, fontStyle, colors, align);
 
             // Label and value cells are split 3 to 9 across the 12-unit width.
-            int[] ws = { 3, 9 };
-            FontStyle[] ffs = { FontStyle.Bold, FontStyle.Regular };
-            Color[] colrs = { Color.Black, Color.Black };
+            int[] optionWidths = { 3, 9 };
+            FontStyle[] optionStyles = { FontStyle.Bold, FontStyle.Regular };
+            Color[] optionColors = { Color.Black, Color.Black };
             char[] aligns = { 'r', 'l' };
-            object[] ssss = { "User Selected Options", "" };
-            outputF.PrintLine(ssss, ws, ffs, colrs, aligns);
+            object[] optionRow = { "User Selected Options", "" };
+            outputF.PrintLine(optionRow, optionWidths, optionStyles, optionColors, aligns);
             outputF.PrintHeaderLine(3, 9, "Date/Time of Computation", "LorriRa " + Application.ProductVersion + " " + SForm.Date_Time_String);
-            ssss[0] = "From File   ";
-            ssss[1] = pathName;
-            outputF.PrintLine(ssss, ws, ffs, colrs, aligns);
-            ssss[0] = "Full Precision   ";
+            optionRow[0] = "From File   ";
+            optionRow[1] = pathName;
+            outputF.PrintLine(optionRow, optionWidths, optionStyles, optionColors, aligns);
+            optionRow[0] = "Full Precision   ";
             // The precision flag is read as a bool and shown as ON or OFF.
-            ssss[1] = ((bool)varValTable[VAR.b_FULL_PRECISION]) ? "ON" : "OFF";
-            outputF.PrintLine(ssss, ws, ffs, colrs, aligns);
+            optionRow[1] = ((bool)varValTable[VAR.b_FULL_PRECISION]) ? "ON" : "OFF";
+            outputF.PrintLine(optionRow, optionWidths, optionStyles, optionColors, aligns);
             string s = SForm.get_Confidence_Coefficient_String((double)varValTable[VAR.d_HT_TS_FULL_WMW_CC]) + "%";
-            ssss[0] = "Confidence Coefficient   ";
+            optionRow[0] = "Confidence Coefficient   ";
             // Leading spaces are trimmed from the formatted percentage so the value lines up with
             // the other left-aligned entries.
-            ssss[1] = s.TrimStart(' ');
-            outputF.PrintLine(ssss, ws, ffs, colrs, aligns);
+            optionRow[1] = s.TrimStart(' ');
+            outputF.PrintLine(optionRow, optionWidths, optionStyles, optionColors, aligns);
             double d = (double)varValTable[VAR.d_HT_TS_FULL_WMW_SUBDIFF];
-            ssss[0] = "Substantial Difference   ";
-            ssss[1] = d.ToString("F3");
-            outputF.PrintLine(ssss, ws, ffs, colrs, aligns);
+            optionRow[0] = "Substantial Difference   ";
+            optionRow[1] = d.ToString("F3");
+            outputF.PrintLine(optionRow, optionWidths, optionStyles, optionColors, aligns);
             // The form codes 0 to 3 match the ones the t-test body uses for its hypotheses.
             int formCode = (int)varValTable[VAR.i_HT_TS_FULL_WMW_FORM_CODE];
-            ssss[0] = "Selected Null Hypothesis   ";
+            optionRow[0] = "Selected Null Hypothesis   ";
             if (formCode == (int)FORM.FORM_1)
-                ssss[1] = "Sample 1 Mean/Median <= Sample 2 Mean/Median (Form 1)";
+                optionRow[1] = "Sample 1 Mean/Median <= Sample 2 Mean/Median (Form 1)";
             else if (formCode == (int)FORM.FORM_2)
-                ssss[1] = "Sample 1 Mean/Median >= Sample 2 Mean/Median (Form 2)";
+                optionRow[1] = "Sample 1 Mean/Median >= Sample 2 Mean/Median (Form 2)";
             else if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)
-                ssss[1] = "Sample 1 Mean/Median >= Sample 2 Mean/Median Plus Substantial Difference, S (Form 2)";
+                optionRow[1] = "Sample 1 Mean/Median >= Sample 2 Mean/Median Plus Substantial Difference, S (Form 2)";
             else if (formCode == (int)FORM.TWO_SIDED)
-                ssss[1] = "Sample 1 Mean/Median = Sample 2 Mean/Median (Two Sided Alternative)";
-            outputF.PrintLine(ssss, ws, ffs, colrs, aligns);
-            ssss[0] = "Alternative Hypothesis   ";
+                optionRow[1] = "Sample 1 Mean/Median = Sample 2 Mean/Median (Two Sided Alternative)";
+            outputF.PrintLine(optionRow, optionWidths, optionStyles, optionColors, aligns);
+            optionRow[0] = "Alternative Hypothesis   ";
             // Each alternative is the complement of the null hypothesis printed under the same
             // code.
             if (formCode == (int)FORM.FORM_1)
-                ssss[1] = "Sample 1 Mean/Median > Sample 2 Mean/Median";
+                optionRow[1] = "Sample 1 Mean/Median > Sample 2 Mean/Median";
             else if (formCode == (int)FORM.FORM_2)
-                ssss[1] = "Sample 1 Mean/Median < Sample 2 Mean/Median";
+                optionRow[1] = "Sample 1 Mean/Median < Sample 2 Mean/Median";
             else if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)
-                ssss[1] = "Sample 1 Mean/Median < Sample 2 Mean/Median Plus Substantial Difference, S";
+                optionRow[1] = "Sample 1 Mean/Median < Sample 2 Mean/Median Plus Substantial Difference, S";
             else if (formCode == (int)FORM.TWO_SIDED)
-                ssss[1] = "Sample 1 Mean/Median <> Sample 2 Mean/Median";
-            outputF.PrintLine(ssss, ws, ffs, colrs, aligns);
+                optionRow[1] = "Sample 1 Mean/Median <> Sample 2 Mean/Median";
+            outputF.PrintLine(optionRow, optionWidths, optionStyles, optionColors, aligns);
             // The closing heading spans the full 12-unit width, matching the title.
             outputF.PrintHeading("", n1W, Color.Black);
         }
