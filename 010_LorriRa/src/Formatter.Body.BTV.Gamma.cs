@@ -16,11 +16,11 @@ namespace LorriRa
         private void BTVS_wNDs_Gamma_Body(IOutputFormatter outF, bool fp_Flag, int nboot, int next_k, string columnName,
             double ConfCoef, double Coverage, double[] Raw_DataArray, double[] Raw_DetectArray)
         {
-            // Column width sets for the layouts used below: w3 for a label, value and message row,
-            // w5 for two label-value pairs, and w10 for two labels each with a WH and an HW value.
-            int[] w3 = { 5, 1, 6 };
-            int[] w5 = { 5, 1, 5, 1 };
-            int[] w10 = { 4, 1, 1, 4, 1, 1 };
+            // Column width sets for the layouts used below: a label, value and message row, two
+            // label-value pairs, and two labels each with a WH and an HW value.
+            int[] pair_And_Title_Widths = { 5, 1, 6 };
+            int[] two_Pair_Widths = { 5, 1, 5, 1 };
+            int[] two_Label_Two_Value_Widths = { 4, 1, 1, 4, 1, 1 };
             // The 90, 95 and 99 strings label the fixed percentile rows. CC labels the user's
             // confidence level, which may equal one of them.
             string CC = SForm.get_Confidence_Coefficient_String(ConfCoef).Trim();
@@ -47,7 +47,7 @@ namespace LorriRa
                 outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'l', columnName);
                 outF.PrintBlankLine(12);
                 outF.PrintTitleLine(12, "General Statistics");
-                outF.PrintSplitTwoBothColumns(w5, "Number of Data Entries", SForm.get_String(fp_Flag, Raw_DataArray.Length),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Data Entries", SForm.get_String(fp_Flag, Raw_DataArray.Length),
                     "Number of Detect Entries", SForm.get_String(fp_Flag, Raw_DetectArray.Length));
                 LogMessage.LogError("Encountered problems with non-detects column: " + columnName + "  Check the data!");
                 return;
@@ -310,28 +310,28 @@ namespace LorriRa
             outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'l', columnName);
             outF.PrintBlankLine(12);
             outF.PrintTitleLine(12, "General Statistics");
-            outF.PrintSplitTwoBothColumns(w5, "Total Number of Observations", SForm.get_String(fp_Flag, n),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Total Number of Observations", SForm.get_String(fp_Flag, n),
                 "Number of Distinct Observations", SForm.get_String(fp_Flag, nd1));
             if (missingObsCount > 0)
             {
-                outF.PrintSplitTwoBothColumns(w5, "Number of Missing Observations", SForm.get_String(fp_Flag, missingObsCount), "", "");
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Missing Observations", SForm.get_String(fp_Flag, missingObsCount), "", "");
             }
-            outF.PrintSplitTwoBothColumns(w5, "Number of Detects", SForm.get_String(fp_Flag, detSize),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Detects", SForm.get_String(fp_Flag, detSize),
                 "Number of Non-Detects", SForm.get_String(fp_Flag, nondetSize));
-            outF.PrintSplitTwoBothColumns(w5, "Number of Distinct Detects", SForm.get_String(fp_Flag, nd2), "Number of Distinct Non-Detects",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Distinct Detects", SForm.get_String(fp_Flag, nd2), "Number of Distinct Non-Detects",
                 SForm.get_String(fp_Flag, nd3));
-            outF.PrintSplitTwoBothColumns(w5, "Minimum Detect", SForm.get_String(fp_Flag, minUncen), "Minimum Non-Detect",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum Detect", SForm.get_String(fp_Flag, minUncen), "Minimum Non-Detect",
                 SForm.get_String(fp_Flag, minND));
-            outF.PrintSplitTwoBothColumns(w5, "Maximum Detect", SForm.get_String(fp_Flag, maxUncen), "Maximum Non-Detect",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Maximum Detect", SForm.get_String(fp_Flag, maxUncen), "Maximum Non-Detect",
                 SForm.get_String(fp_Flag, maxND));
             // The percent is formatted with fp_Flag like the other values, and the percent sign is
             // appended as text.
-            outF.PrintSplitTwoBothColumns(w5, "Variance Detected", SForm.get_String(fp_Flag, stdDevUncen), "Percent Non-Detects",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Variance Detected", SForm.get_String(fp_Flag, stdDevUncen), "Percent Non-Detects",
                 SForm.get_String(fp_Flag, Pct_ND) + "%");
-            outF.PrintSplitTwoBothColumns(w5, "Mean Detected", SForm.get_String(fp_Flag, meanUncen), "SD Detected", SForm.get_String(fp_Flag, sdUncen));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean Detected", SForm.get_String(fp_Flag, meanUncen), "SD Detected", SForm.get_String(fp_Flag, sdUncen));
             if (cant_Calculate_Log_Stats == false)
             {
-                outF.PrintSplitTwoBothColumns(w5, "Mean of Detected Logged Data", SForm.get_String(fp_Flag, logmeanUncensored),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean of Detected Logged Data", SForm.get_String(fp_Flag, logmeanUncensored),
                     "SD of Detected Logged Data", SForm.get_String(fp_Flag, logsdUncensored));
             }
             // On a validation failure the section stops after the general statistics. The critical
@@ -352,12 +352,12 @@ namespace LorriRa
             bool isK = Test.K_Factor(n, ConfCoef, Coverage);
             if (isK)
             {
-                outF.PrintSplitTwoBothColumns(w5, "Approximate Tolerance Factor K (for UTL)", SForm.get_String(fp_Flag, m1),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Approximate Tolerance Factor K (for UTL)", SForm.get_String(fp_Flag, m1),
                     "d2max (for USL)", SForm.get_String(fp_Flag, d2max));
             }
             else
             {
-                outF.PrintSplitTwoBothColumns(w5, "Tolerance Factor K (For UTL)", SForm.get_String(fp_Flag, m1),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Tolerance Factor K (For UTL)", SForm.get_String(fp_Flag, m1),
                    "d2max (for USL)", SForm.get_String(fp_Flag, d2max));
             }
             if (can_do_gamma)
@@ -378,11 +378,11 @@ namespace LorriRa
                     }
                     else
                     {
-                        outF.PrintSplitTwoColumnTitle(w3, "A-D Test Statistic", SForm.get_String(fp_Flag, ADstats), "Anderson-Darling GOF Test");
-                        outF.PrintSplitTwoColumnTitle(w3, "5% A-D Critical Value", SForm.get_String(fp_Flag, cv_AD1), FontStyle.Regular,
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "A-D Test Statistic", SForm.get_String(fp_Flag, ADstats), "Anderson-Darling GOF Test");
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "5% A-D Critical Value", SForm.get_String(fp_Flag, cv_AD1), FontStyle.Regular,
                             GammaMsg1);
-                        outF.PrintSplitTwoColumnTitle(w3, "K-S Test Statistic", SForm.get_String(fp_Flag, d), "Kolmogorov-Smirnov GOF");
-                        outF.PrintSplitTwoColumnTitle(w3, "5% K-S Critical Value", SForm.get_String(fp_Flag, critical_Value_KS1), FontStyle.Regular,
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "K-S Test Statistic", SForm.get_String(fp_Flag, d), "Kolmogorov-Smirnov GOF");
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "5% K-S Critical Value", SForm.get_String(fp_Flag, critical_Value_KS1), FontStyle.Regular,
                             GammaMsg2);
                         // The verdict line is blue when the detects are exactly or approximately
                         // gamma, and red otherwise.
@@ -403,12 +403,12 @@ namespace LorriRa
             }
             outF.PrintBlankLine(12);
             outF.PrintTitleLine(12, "Kaplan Meier (KM) Background Statistics Assuming Normal Distribution");
-            outF.PrintSplitTwoBothColumns(w5, "KM Mean", SForm.get_String(fp_Flag, mean), "KM SD", SForm.get_String(fp_Flag, sd));
-            outF.PrintSplitTwoBothColumns(w5, CC + "% UTL" + CC_Coverage + "% Coverage", SForm.get_String(fp_Flag, ttUTL),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Mean", SForm.get_String(fp_Flag, mean), "KM SD", SForm.get_String(fp_Flag, sd));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% UTL" + CC_Coverage + "% Coverage", SForm.get_String(fp_Flag, ttUTL),
                 CC + "% KM UPL (t)", SForm.get_String(fp_Flag, upl_t_Confidence_Coefficient));
             if (next_k > 1)
             {
-                outF.PrintSplitTwoBothColumns(w5, CC + "% KM UPL for Next " + next_k.ToString() + " Observations", SForm.get_String(fp_Flag, upl_t_next_k),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% KM UPL for Next " + next_k.ToString() + " Observations", SForm.get_String(fp_Flag, upl_t_next_k),
                    CC + "% KM UPL for Mean of Next " + next_k.ToString() + " Observations", SForm.get_String(fp_Flag, upl_t_mean_next_k));
             }
             // The order of the KM percentile rows depends on where ConfCoef falls among 90, 95 and
@@ -417,58 +417,58 @@ namespace LorriRa
             // sits alone on the last row.
             if (ConfCoef < 0.9)
             {
-                outF.PrintSplitTwoBothColumns(w5, CC + "% KM Chebyshev UPL", SForm.get_String(fp_Flag, Chebyshev_UCL),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% KM Chebyshev UPL", SForm.get_String(fp_Flag, Chebyshev_UCL),
                     CC + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentileConfCoef));
-                outF.PrintSplitTwoBothColumns(w5, CC90 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile90),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC90 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile90),
                     CC95 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile95));
-                outF.PrintSplitTwoBothColumns(w5, CC99 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile99),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC99 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile99),
                     CC + "% KM USL", SForm.get_String(fp_Flag, upl_z_Confidence_Coefficient));
             }
             else if ((ConfCoef > 0.90) && (ConfCoef < 0.95))
             {
-                outF.PrintSplitTwoBothColumns(w5, CC + "% KM Chebyshev UPL", SForm.get_String(fp_Flag, Chebyshev_UCL),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% KM Chebyshev UPL", SForm.get_String(fp_Flag, Chebyshev_UCL),
                   CC90 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile90));
-                outF.PrintSplitTwoBothColumns(w5, CC + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentileConfCoef),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentileConfCoef),
                     CC95 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile95));
-                outF.PrintSplitTwoBothColumns(w5, CC99 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile99),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC99 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile99),
                     CC + "% KM USL", SForm.get_String(fp_Flag, upl_z_Confidence_Coefficient));
             }
             else if ((ConfCoef > 0.95) && (ConfCoef < 0.99))
             {
-                outF.PrintSplitTwoBothColumns(w5, CC + "% KM Chebyshev UPL", SForm.get_String(fp_Flag, Chebyshev_UCL),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% KM Chebyshev UPL", SForm.get_String(fp_Flag, Chebyshev_UCL),
                     CC90 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile90));
-                outF.PrintSplitTwoBothColumns(w5, CC95 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile95),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC95 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile95),
                     CC + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentileConfCoef));
-                outF.PrintSplitTwoBothColumns(w5, CC99 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile99),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC99 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile99),
                     CC + "% KM USL", SForm.get_String(fp_Flag, upl_z_Confidence_Coefficient));
             }
             else if ((ConfCoef > 0.99))
             {
-                outF.PrintSplitTwoBothColumns(w5, CC + "% KM Chebyshev UPL", SForm.get_String(fp_Flag, Chebyshev_UCL),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% KM Chebyshev UPL", SForm.get_String(fp_Flag, Chebyshev_UCL),
                     CC90 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile90));
-                outF.PrintSplitTwoBothColumns(w5, CC95 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile95),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC95 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile95),
                     CC99 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile99));
-                outF.PrintSplitTwoBothColumns(w5, CC + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentileConfCoef),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentileConfCoef),
                     CC + "% KM USL", SForm.get_String(fp_Flag, upl_z_Confidence_Coefficient));
             }
             else
             {
-                outF.PrintSplitTwoBothColumns(w5, CC + "% KM Chebyshev UPL", SForm.get_String(fp_Flag, Chebyshev_UCL),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% KM Chebyshev UPL", SForm.get_String(fp_Flag, Chebyshev_UCL),
                     CC90 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile90));
-                outF.PrintSplitTwoBothColumns(w5, CC95 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile95),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC95 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile95),
                     CC99 + "% KM Percentile (z)", SForm.get_String(fp_Flag, percentile99));
-                outF.PrintSplitTwoBothColumns(w5, CC + "% KM USL", SForm.get_String(fp_Flag, upl_z_Confidence_Coefficient), "", "");
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% KM USL", SForm.get_String(fp_Flag, upl_z_Confidence_Coefficient), "", "");
             }
 
             if (can_do_gamma)
             {
                 outF.PrintBlankLine(12);
                 outF.PrintTitleLine(12, "Gamma Statistics on Detected Data Only");
-                outF.PrintSplitTwoBothColumns(w5, "k hat (MLE)", SForm.get_String(fp_Flag, kHat), "k star (bias corrected MLE)", SForm.get_String(fp_Flag, kStar));
-                outF.PrintSplitTwoBothColumns(w5, "Theta hat (MLE)", SForm.get_String(fp_Flag, theta), "Theta star (bias corrected MLE)", SForm.get_String(fp_Flag, thetaStar));
-                outF.PrintSplitTwoBothColumns(w5, "nu hat (MLE)", SForm.get_String(fp_Flag, nuHat), "nu star (bias corrected)", SForm.get_String(fp_Flag, nuStar));
-                outF.PrintSplitTwoColumnTitle(w3, "MLE Mean (bias corrected)", SForm.get_String(fp_Flag, meanStar), "");
-                outF.PrintSplitTwoBothColumns(w5, "MLE Sd (bias corrected)", SForm.get_String(fp_Flag, sdStar), CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_p));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "k hat (MLE)", SForm.get_String(fp_Flag, kHat), "k star (bias corrected MLE)", SForm.get_String(fp_Flag, kStar));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Theta hat (MLE)", SForm.get_String(fp_Flag, theta), "Theta star (bias corrected MLE)", SForm.get_String(fp_Flag, thetaStar));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "nu hat (MLE)", SForm.get_String(fp_Flag, nuHat), "nu star (bias corrected)", SForm.get_String(fp_Flag, nuStar));
+                outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "MLE Mean (bias corrected)", SForm.get_String(fp_Flag, meanStar), "");
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Sd (bias corrected)", SForm.get_String(fp_Flag, sdStar), CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_p));
             }
             else if (minUncen <= 0)
             {
@@ -487,66 +487,66 @@ namespace LorriRa
                 outF.PrintBlankLine(12);
                 outF.PrintTitleLine(12, "Gamma ROS Statistics using Imputed Non-Detects");
                 this.GROS_Note(outF);
-                outF.PrintSplitTwoBothColumns(w5, "Minimum", SForm.get_String(fp_Flag, min1), "Mean", SForm.get_String(fp_Flag, mean1));
-                outF.PrintSplitTwoBothColumns(w5, "Maximum", SForm.get_String(fp_Flag, max1), "Median", SForm.get_String(fp_Flag, median));
-                outF.PrintSplitTwoBothColumns(w5, "SD", SForm.get_String(fp_Flag, sd1), "CV", SForm.get_String(fp_Flag, cv1));
-                outF.PrintSplitTwoBothColumns(w5, "k hat (MLE)", SForm.get_String(fp_Flag, kHat1), "k star (bias corrected MLE)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum", SForm.get_String(fp_Flag, min1), "Mean", SForm.get_String(fp_Flag, mean1));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Maximum", SForm.get_String(fp_Flag, max1), "Median", SForm.get_String(fp_Flag, median));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "SD", SForm.get_String(fp_Flag, sd1), "CV", SForm.get_String(fp_Flag, cv1));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "k hat (MLE)", SForm.get_String(fp_Flag, kHat1), "k star (bias corrected MLE)",
                     SForm.get_String(fp_Flag, kStar1));
-                outF.PrintSplitTwoBothColumns(w5, "Theta hat (MLE)", SForm.get_String(fp_Flag, thetaHat1), "Theta star (bias corrected MLE)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Theta hat (MLE)", SForm.get_String(fp_Flag, thetaHat1), "Theta star (bias corrected MLE)",
                     SForm.get_String(fp_Flag, thetaStar1));
-                outF.PrintSplitTwoBothColumns(w5, "nu hat (MLE)", SForm.get_String(fp_Flag, nuHat1), "nu star (bias corrected)", SForm.get_String(fp_Flag, nuStar1));
-                outF.PrintSplitTwoBothColumns(w5, "MLE Mean (bias corrected)", SForm.get_String(fp_Flag, mean_Corrected), "MLE Sd (bias corrected)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "nu hat (MLE)", SForm.get_String(fp_Flag, nuHat1), "nu star (bias corrected)", SForm.get_String(fp_Flag, nuStar1));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Mean (bias corrected)", SForm.get_String(fp_Flag, mean_Corrected), "MLE Sd (bias corrected)",
                     SForm.get_String(fp_Flag, sd_Corrected));
                 // These range branches mirror the KM percentile rows above and use the same p-name
                 // to level pairing. At exactly 0.90, 0.95 or 0.99, the ConfCoef percentile p75 is
                 // left out because it matches a fixed row.
                 if (ConfCoef < 0.9)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, "", "", CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_1));
-                    outF.PrintSplitTwoBothColumns(w5, CC + "% Percentile", SForm.get_String(fp_Flag, p75), CC90 + "% Percentile",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "", "", CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_1));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% Percentile", SForm.get_String(fp_Flag, p75), CC90 + "% Percentile",
                         SForm.get_String(fp_Flag, p80));
-                    outF.PrintSplitTwoBothColumns(w5, CC95 + "% Percentile", SForm.get_String(fp_Flag, p90), CC99 + "% Percentile ", SForm.get_String(fp_Flag, p95));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC95 + "% Percentile", SForm.get_String(fp_Flag, p90), CC99 + "% Percentile ", SForm.get_String(fp_Flag, p95));
                 }
                 else if ((ConfCoef > 0.90) && ConfCoef < 0.95)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, "", "", CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_1));
-                    outF.PrintSplitTwoBothColumns(w5, CC90 + "% Percentile ", SForm.get_String(fp_Flag, p80), CC + "% Percentile", SForm.get_String(fp_Flag, p75));
-                    outF.PrintSplitTwoBothColumns(w5, CC95 + "% Percentile", SForm.get_String(fp_Flag, p90), CC99 + "% Percentile", SForm.get_String(fp_Flag, p95));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "", "", CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_1));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC90 + "% Percentile ", SForm.get_String(fp_Flag, p80), CC + "% Percentile", SForm.get_String(fp_Flag, p75));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC95 + "% Percentile", SForm.get_String(fp_Flag, p90), CC99 + "% Percentile", SForm.get_String(fp_Flag, p95));
                 }
                 else if ((ConfCoef > 0.95) && (ConfCoef < 0.99))
                 {
-                    outF.PrintSplitTwoBothColumns(w5, "", "", CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_1));
-                    outF.PrintSplitTwoBothColumns(w5, CC90 + "% Percentile ", SForm.get_String(fp_Flag, p80), CC95 + "% Percentile", SForm.get_String(fp_Flag, p90));
-                    outF.PrintSplitTwoBothColumns(w5, CC + "% Percentile", SForm.get_String(fp_Flag, p75), CC99 + "% Percentile", SForm.get_String(fp_Flag, p95));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "", "", CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_1));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC90 + "% Percentile ", SForm.get_String(fp_Flag, p80), CC95 + "% Percentile", SForm.get_String(fp_Flag, p90));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% Percentile", SForm.get_String(fp_Flag, p75), CC99 + "% Percentile", SForm.get_String(fp_Flag, p95));
                 }
                 else if ((ConfCoef > 0.99))
                 {
-                    outF.PrintSplitTwoBothColumns(w5, "", "", CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_1));
-                    outF.PrintSplitTwoBothColumns(w5, CC90 + "% Percentile ", SForm.get_String(fp_Flag, p80), CC95 + "% Percentile", SForm.get_String(fp_Flag, p90));
-                    outF.PrintSplitTwoBothColumns(w5, CC99 + "% Percentile", SForm.get_String(fp_Flag, p95), CC + "% Percentile", SForm.get_String(fp_Flag, p75));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "", "", CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_1));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC90 + "% Percentile ", SForm.get_String(fp_Flag, p80), CC95 + "% Percentile", SForm.get_String(fp_Flag, p90));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC99 + "% Percentile", SForm.get_String(fp_Flag, p95), CC + "% Percentile", SForm.get_String(fp_Flag, p75));
                 }
                 else
                 {
-                    outF.PrintSplitTwoBothColumns(w5, CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_1), CC90 + "% Percentile",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% Percentile of Chisquare (2kstar)", SForm.get_String(fp_Flag, chi_1), CC90 + "% Percentile",
                         SForm.get_String(fp_Flag, p80));
-                    outF.PrintSplitTwoBothColumns(w5, CC95 + "% Percentile", SForm.get_String(fp_Flag, p90), CC99 + "% Percentile ", SForm.get_String(fp_Flag, p95));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC95 + "% Percentile", SForm.get_String(fp_Flag, p90), CC99 + "% Percentile ", SForm.get_String(fp_Flag, p95));
                 }
                 outF.PrintTitleLine(12, "The following statistics are computed using Gamma ROS Statistics on Imputed Data");
                 outF.PrintTitleLine(12, "Upper Limits using Wilson Hilferty (WH) and Hawkins Wixley (HW) Methods");
-                outF.PrintSplitTwo_TwoColumns(w10, "", "     WH", "    HW", "", "     WH", "    HW");
-                outF.PrintSplitTwo_TwoColumns(w10, CC + "% Approx. Gamma UTL with " + CC_Coverage + "% Coverage", SForm.get_String(
+                outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, "", "     WH", "    HW", "", "     WH", "    HW");
+                outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, CC + "% Approx. Gamma UTL with " + CC_Coverage + "% Coverage", SForm.get_String(
                         fp_Flag, UTL_WH), SForm.get_String(fp_Flag, UTL_HW), CC + "% Approx. Gamma UPL", SForm.get_String(fp_Flag, UPL_WH), SForm.get_String(
                         fp_Flag, UPL_HW));
                 // The next-k UPL appears only when next_k > 1. Otherwise the USL row is padded
                 // with blank cells to keep the two-pair layout.
                 if (next_k > 1)
                 {
-                    outF.PrintSplitTwo_TwoColumns(w10, CC + "% Gamma USL", SForm.get_String(fp_Flag, USL_WH), SForm.get_String(fp_Flag, USL_HW),
+                    outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, CC + "% Gamma USL", SForm.get_String(fp_Flag, USL_WH), SForm.get_String(fp_Flag, USL_HW),
                             CC + "% UPL for Next " + next_k.ToString() + " Observations", SForm.get_String(fp_Flag, UPL_k), SForm.get_String(fp_Flag, UPL_k_HW));
                 }
                 else
                 {
-                    outF.PrintSplitTwo_TwoColumns(w10, CC + "% Gamma USL", SForm.get_String(fp_Flag, USL_WH), SForm.get_String(fp_Flag, USL_HW), "",
+                    outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, CC + "% Gamma USL", SForm.get_String(fp_Flag, USL_WH), SForm.get_String(fp_Flag, USL_HW), "",
                           "", "");
                 }
             }
@@ -556,26 +556,26 @@ namespace LorriRa
             {
                 outF.PrintBlankLine(12);
                 outF.PrintTitleLine(12, "Estimates of Gamma Parameters using KM Estimates");
-                outF.PrintSplitTwoBothColumns(w5, "Mean (KM)", SForm.get_String(fp_Flag, mean), "SD (KM)", SForm.get_String(fp_Flag, sd));
-                outF.PrintSplitTwoBothColumns(w5, "Variance (KM)", SForm.get_String(fp_Flag, variance), "SE of Mean (KM)", SForm.get_String(fp_Flag, sem));
-                outF.PrintSplitTwoBothColumns(w5, "k hat (KM)", SForm.get_String(fp_Flag, K_hatKM),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean (KM)", SForm.get_String(fp_Flag, mean), "SD (KM)", SForm.get_String(fp_Flag, sd));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Variance (KM)", SForm.get_String(fp_Flag, variance), "SE of Mean (KM)", SForm.get_String(fp_Flag, sem));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "k hat (KM)", SForm.get_String(fp_Flag, K_hatKM),
                      "k star (KM)", SForm.get_String(fp_Flag, K_starKM));
-                outF.PrintSplitTwoBothColumns(w5, "nu hat (KM)", SForm.get_String(fp_Flag, v_hat), "nu star (KM)", SForm.get_String(fp_Flag, nuStarKM));
-                outF.PrintSplitTwoBothColumns(w5, "theta hat (KM)", SForm.get_String(fp_Flag, theta_hatKM), "theta star (KM)", SForm.get_String(fp_Flag, theta_starKM));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "nu hat (KM)", SForm.get_String(fp_Flag, v_hat), "nu star (KM)", SForm.get_String(fp_Flag, nuStarKM));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "theta hat (KM)", SForm.get_String(fp_Flag, theta_hatKM), "theta star (KM)", SForm.get_String(fp_Flag, theta_starKM));
                 // The comparisons are exact floating-point equality. At one of these four standard
                 // levels the first row shows the fixed 80th percentile, and at any other level it
                 // shows the ConfCoef percentile instead.
                 if (ConfCoef == 0.80 || ConfCoef == 0.90 || ConfCoef == 0.95 || ConfCoef == 0.99)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, "80% gamma percentile (KM)", SForm.get_String(fp_Flag, percentile_KM95gamma),
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "80% gamma percentile (KM)", SForm.get_String(fp_Flag, percentile_KM95gamma),
                                            "90% gamma percentile (KM)", SForm.get_String(fp_Flag, percentile_KM90gamma));
                 }
                 else
                 {
-                    outF.PrintSplitTwoBothColumns(w5, CC + "% gamma percentile (KM)", SForm.get_String(fp_Flag, percentile_KM_Ch),
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, CC + "% gamma percentile (KM)", SForm.get_String(fp_Flag, percentile_KM_Ch),
                                   "90% gamma percentile (KM)", SForm.get_String(fp_Flag, percentile_KM90gamma));
                 }
-                outF.PrintSplitTwoBothColumns(w5, "95% gamma percentile (KM)", SForm.get_String(fp_Flag, percentile_KM95gamma1),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "95% gamma percentile (KM)", SForm.get_String(fp_Flag, percentile_KM95gamma1),
                     "99% gamma percentile (KM)", SForm.get_String(fp_Flag, percentile_KM99gamma));
             }
             if (!double.IsNaN(mean))
@@ -583,11 +583,11 @@ namespace LorriRa
                 outF.PrintBlankLine(12);
                 outF.PrintTitleLine(12, "The following statistics are computed using gamma distribution and KM estimates");
                 outF.PrintTitleLine(12, "Upper Limits using Wilson Hilferty (WH) and Hawkins Wixley (HW) Methods");
-                outF.PrintSplitTwo_TwoColumns(w10, "", "     WH", "    HW", "", "     WH", "    HW");
-                outF.PrintSplitTwo_TwoColumns(w10, CC + "% Approx. Gamma UTL with " + CC_Coverage + "% Coverage", SForm.get_String(
+                outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, "", "     WH", "    HW", "", "     WH", "    HW");
+                outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, CC + "% Approx. Gamma UTL with " + CC_Coverage + "% Coverage", SForm.get_String(
                         fp_Flag, utl_rtl_km), SForm.get_String(fp_Flag, UTL_KM_HW), CC + "% Approx. Gamma UPL", SForm.get_String(fp_Flag, upl_rtl_km), SForm.get_String(
                         fp_Flag, UPL_KM_HW));
-                outF.PrintSplitTwo_TwoColumns(w10, CC + "% KM Gamma Percentile", SForm.get_String(fp_Flag, percentile_km),
+                outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, CC + "% KM Gamma Percentile", SForm.get_String(fp_Flag, percentile_km),
                      SForm.get_String(fp_Flag, front), CC + "% Gamma USL", SForm.get_String(fp_Flag, usl_rtl_km), SForm.get_String(fp_Flag,
                          USL_KM_HW));
             }

@@ -23,17 +23,18 @@ namespace LorriRa
       double[] Raw_DataArray,
       double[] Raw_DetectArray)
         {
-            // Column width patterns for the report rows; w3, w5 and w10 are the ones used here.
-            int[] w1 = { 6, 6 };
-            int[] w2 = { 4, 8 };
-            int[] w3 = { 5, 1, 6 };
-            int[] w4 = { 6, 5, 1 };
-            int[] w5 = { 5, 1, 5, 1 };
-            int[] w6 = { 9, 1, 1, 1 };
-            int[] w7 = { 8, 1, 1, 1, 1 };
-            int[] w8 = { 8, 1, 1, 1, 1 };
-            int[] w9 = { 6, 2, 1, 1, 1, 1 };
-            int[] w10 = { 4, 1, 1, 4, 1, 1 };
+            // Column width patterns for the report rows; only the pair-and-title, two-pair and
+            // two-label-two-value ones are used here.
+            int[] two_Title_Widths = { 6, 6 };
+            int[] distribution_Stats_Widths = { 4, 8 };
+            int[] pair_And_Title_Widths = { 5, 1, 6 };
+            int[] title_And_Pair_Widths = { 6, 5, 1 };
+            int[] two_Pair_Widths = { 5, 1, 5, 1 };
+            int[] gof_Test_Widths = { 9, 1, 1, 1 };
+            int[] nonparametric_UPL_Widths = { 8, 1, 1, 1, 1 };
+            int[] outlier_Widths = { 8, 1, 1, 1, 1 };
+            int[] upl_Widths = { 6, 2, 1, 1, 1, 1 };
+            int[] two_Label_Two_Value_Widths = { 4, 1, 1, 4, 1, 1 };
 
             string cc_String = ProLib.SForm.get_Confidence_Coefficient_String(ConfCoef).Trim();
             string cc_90 = ProLib.SForm.get_Confidence_Coefficient_String(0.90).Trim();
@@ -66,7 +67,7 @@ namespace LorriRa
                 outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'l', columnName);
                 outF.PrintBlankLine(12);
                 outF.PrintTitleLine(12, "General Statistics");
-                outF.PrintSplitTwoBothColumns(w5, "Number of Data Entries",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Data Entries",
                   ProLib.SForm.get_String(fp_Flag, Raw_DataArray.Length),
                   "Number of Detect Entries",
                   ProLib.SForm.get_String(fp_Flag, Raw_DetectArray.Length));
@@ -661,30 +662,30 @@ namespace LorriRa
             outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'l', columnName);
             outF.PrintBlankLine(12);
             outF.PrintTitleLine(12, "General Statistics");
-            outF.PrintSplitTwoBothColumns(w5, "Total Number of Observations",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Total Number of Observations",
               ProLib.SForm.get_String(fp_Flag, n),
               "Number of Missing Observations", ProLib.SForm.get_String(fp_Flag, no_Missing_Obs));
-            outF.PrintSplitTwoBothColumns(w5, "Number of Distinct Observations",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Distinct Observations",
               ProLib.SForm.get_String(fp_Flag, nd), "", "");
-            outF.PrintSplitTwoBothColumns(w5, "Number of Detects",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Detects",
               ProLib.SForm.get_String(fp_Flag, ndt), "Number of Non-Detects", ProLib.SForm.get_String(fp_Flag, nnd));
-            outF.PrintSplitTwoBothColumns(w5, "Number of Distinct Detects",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Distinct Detects",
               ProLib.SForm.get_String(fp_Flag, ndd), "Number of Distinct Non-Detects", ProLib.SForm.get_String(fp_Flag, ndc));
-            outF.PrintSplitTwoBothColumns(w5, "Minimum Detect",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum Detect",
               ProLib.SForm.get_String(fp_Flag, min),
               "Minimum Non-Detect",
               ProLib.SForm.get_String(fp_Flag, minND));
-            outF.PrintSplitTwoBothColumns(w5, "Maximum Detect",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Maximum Detect",
               ProLib.SForm.get_String(fp_Flag, max),
               "Maximum Non-Detect", ProLib.SForm.get_String(fp_Flag, maxND));
-            outF.PrintSplitTwoBothColumns(w5, "Variance Detected",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Variance Detected",
               ProLib.SForm.get_String(fp_Flag, var),
               "Percent Non-Detects", ProLib.SForm.get_String(fp_Flag, perND) + "%");
-            outF.PrintSplitTwoBothColumns(w5, "Mean Detected",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean Detected",
             ProLib.SForm.get_String(fp_Flag, mean), "SD Detected", ProLib.SForm.get_String(fp_Flag, sd));
             if (canLog)
             {
-                outF.PrintSplitTwoBothColumns(w5, "Mean of Detected Logged Data",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean of Detected Logged Data",
                 ProLib.SForm.get_String(fp_Flag, meanLSData),
                 "SD of Detected Logged Data", ProLib.SForm.get_String(fp_Flag, sdLSData));
             }
@@ -714,11 +715,11 @@ namespace LorriRa
             // branches.
             if (ProLib.Test.K_Factor(n, ConfCoef, Coverage))
             {
-                outF.PrintSplitTwoBothColumns(w5, "Approximate Tolerance Factor K (for UTL)", ProLib.SForm.get_String(fp_Flag, kFactor), "d2max (for USL)", ProLib.SForm.get_String(fp_Flag, DONF));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Approximate Tolerance Factor K (for UTL)", ProLib.SForm.get_String(fp_Flag, kFactor), "d2max (for USL)", ProLib.SForm.get_String(fp_Flag, DONF));
             }
             else
             {
-                outF.PrintSplitTwoBothColumns(w5, "Tolerance Factor K (For UTL)", ProLib.SForm.get_String(fp_Flag, kFactor), "d2max (for USL)", ProLib.SForm.get_String(fp_Flag, DONF));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Tolerance Factor K (For UTL)", ProLib.SForm.get_String(fp_Flag, kFactor), "d2max (for USL)", ProLib.SForm.get_String(fp_Flag, DONF));
             }
 
             outF.PrintBlankLine(12);
@@ -738,25 +739,25 @@ namespace LorriRa
                 if ((!(Double.IsNaN(SW_Stat))) && (!(Double.IsNaN(SW_CV))) && (n1 <= 50))
                 {
 
-                    outF.PrintSplitTwoColumnTitle(w3, "Shapiro Wilk Test Statistic", ProLib.SForm.get_String(fp_Flag, SW_Stat),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Shapiro Wilk Test Statistic", ProLib.SForm.get_String(fp_Flag, SW_Stat),
                       "Shapiro Wilk GOF Test");
-                    outF.PrintSplitTwoColumnTitle(w3, "1% Shapiro Wilk Critical Value", ProLib.SForm.get_String(fp_Flag, SW_CV),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "1% Shapiro Wilk Critical Value", ProLib.SForm.get_String(fp_Flag, SW_CV),
                       FontStyle.Regular, NormalMessage_sw);
                 }
                 else if ((!(Double.IsNaN(SW_Stat))) && (!(Double.IsNaN(SW_PV))) && (n1 < 2001))
                 {
 
-                    outF.PrintSplitTwoColumnTitle(w3, "Shapiro Wilk Test Statistic", ProLib.SForm.get_String(fp_Flag, SW_Stat),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Shapiro Wilk Test Statistic", ProLib.SForm.get_String(fp_Flag, SW_Stat),
                       "Normal GOF Test on Detected Observations Only");
-                    outF.PrintSplitTwoColumnTitle(w3, "1% Shapiro Wilk P Value", ProLib.SForm.get_String(fp_Flag, SW_PV),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "1% Shapiro Wilk P Value", ProLib.SForm.get_String(fp_Flag, SW_PV),
                       FontStyle.Regular, NormalMessage_sw);
                 }
                 if ((!(Double.IsNaN(LStat))) && (!(Double.IsNaN(LCrit))))
                 {
 
-                    outF.PrintSplitTwoColumnTitle(w3, "Lilliefors Test Statistic", ProLib.SForm.get_String(fp_Flag, LStat),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Lilliefors Test Statistic", ProLib.SForm.get_String(fp_Flag, LStat),
                       "Lilliefors GOF Test");
-                    outF.PrintSplitTwoColumnTitle(w3, "1% Lilliefors Critical Value", ProLib.SForm.get_String(fp_Flag, LCrit),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "1% Lilliefors Critical Value", ProLib.SForm.get_String(fp_Flag, LCrit),
                       FontStyle.Regular, NormalMessage_l);
                 }
                 // The small-sample GOF warning appears only when a fit was accepted.
@@ -776,13 +777,13 @@ namespace LorriRa
 
             outF.PrintBlankLine(12);
             outF.PrintTitleLine(12, "Kaplan Meier (KM) Background Statistics Assuming Normal Distribution");
-            outF.PrintSplitTwoBothColumns(w5, "KM Mean", ProLib.SForm.get_String(fp_Flag, KMMean),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Mean", ProLib.SForm.get_String(fp_Flag, KMMean),
               "KM SD", ProLib.SForm.get_String(fp_Flag, KMSD));
-            outF.PrintSplitTwoBothColumns(w5, cc_String + "% UTL" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, UTLKMnorm),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% UTL" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, UTLKMnorm),
               cc_String + "% KM UPL (t)", ProLib.SForm.get_String(fp_Flag, NUPLChebyshev));
             if (next_k > 1)
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% KM UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, UPL_Next_k),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% KM UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, UPL_Next_k),
                 cc_String + "% KM UPL for Mean of Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, UP_Next_k));
             }
             // The row layout keeps the percentiles in rising order by slotting the ConfCoef
@@ -791,54 +792,54 @@ namespace LorriRa
             // percentile separately.
             if (ConfCoef < 0.90)
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% KM Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, Cic),
                 cc_90 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, Ten));
-                outF.PrintSplitTwoBothColumns(w5, cc_95 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_95 + "% KM Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, Fiftyfive),
                 cc_99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, Ninetynine));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% KM USL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% KM USL",
                 ProLib.SForm.get_String(fp_Flag, USL_NormTheory), "", "");
             }
             else if (ConfCoef > 0.90 && ConfCoef < 0.95)
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_90 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% KM Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, Ten),
                 cc_String + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, Cic));
-                outF.PrintSplitTwoBothColumns(w5, cc_95 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_95 + "% KM Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, Fiftyfive),
                 cc_99 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, Ninetynine));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% KM USL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% KM USL",
                 ProLib.SForm.get_String(fp_Flag, USL_NormTheory), "", "");
             }
             else if (ConfCoef > 0.95 && ConfCoef < 0.99)
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_90 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% KM Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, Ten),
                 cc_95 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, Fiftyfive));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% KM Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, Cic),
                 cc_99 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, Ninetynine));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% KM USL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% KM USL",
                 ProLib.SForm.get_String(fp_Flag, USL_NormTheory), "", "");
             }
             else if (ConfCoef > 0.99)
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_90 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% KM Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, Ten),
                 cc_95 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, Fiftyfive));
-                outF.PrintSplitTwoBothColumns(w5, cc_99 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_99 + "% KM Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, Ninetynine),
                 cc_String + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, Cic));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% KM USL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% KM USL",
                 ProLib.SForm.get_String(fp_Flag, USL_NormTheory), "", "");
             }
             else
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_90 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% KM Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, Ten),
                 cc_95 + "% KM Percentile (z)", ProLib.SForm.get_String(fp_Flag, Fiftyfive));
-                outF.PrintSplitTwoBothColumns(w5, cc_99 + "% KM Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_99 + "% KM Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, Ninetynine),
                 cc_String + "% KM USL",
                 ProLib.SForm.get_String(fp_Flag, USL_NormTheory));
@@ -846,65 +847,65 @@ namespace LorriRa
 
             outF.PrintBlankLine(12);
             outF.PrintTitleLine(12, "DL/2 Substitution Background Statistics Assuming Normal Distribution");
-            outF.PrintSplitTwoBothColumns(w5, "Mean", ProLib.SForm.get_String(fp_Flag, meanDLS2), "SD", ProLib.SForm.get_String(fp_Flag, sdDLS2));
-            outF.PrintSplitTwoBothColumns(w5, cc_String + "% UTL" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, UTLdls2), cc_String + "% UPL (t)", ProLib.SForm.get_String(fp_Flag, UPLdls2));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean", ProLib.SForm.get_String(fp_Flag, meanDLS2), "SD", ProLib.SForm.get_String(fp_Flag, sdDLS2));
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% UTL" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, UTLdls2), cc_String + "% UPL (t)", ProLib.SForm.get_String(fp_Flag, UPLdls2));
             if (next_k > 1)
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, UPL_Next_k_DLS2),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, UPL_Next_k_DLS2),
                 cc_String + "% UPL for Mean of Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, UP_Next_k_DLS2));
             }
             // Same layout rule as the KM rows: ConfCoef is slotted among 90, 95 and 99, and exact
             // matches take the final branch.
             if (ConfCoef < 0.90)
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, UPperCLDls2),
                 cc_90 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, TenP_DLS2));
-                outF.PrintSplitTwoBothColumns(w5, cc_95 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_95 + "% Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, FifP_DLS2),
                 cc_99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, NinP_DLS2));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% USL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% USL",
                 ProLib.SForm.get_String(fp_Flag, USL_DLS2), "", "");
             }
             else if (ConfCoef > 0.90 && ConfCoef < 0.95)
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, TenP_DLS2),
                 cc_String + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, UPperCLDls2));
-                outF.PrintSplitTwoBothColumns(w5, cc_95 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_95 + "% Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, FifP_DLS2),
                 cc_99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, NinP_DLS2));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% USL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% USL",
                 ProLib.SForm.get_String(fp_Flag, USL_DLS2), "", "");
             }
             else if (ConfCoef > 0.95 && ConfCoef < 0.99)
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, TenP_DLS2),
                 cc_95 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, FifP_DLS2));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, UPperCLDls2),
                 cc_99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, NinP_DLS2));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% USL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% USL",
                 ProLib.SForm.get_String(fp_Flag, USL_DLS2), "", "");
             }
             else if (ConfCoef > 0.99)
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, TenP_DLS2),
                 cc_95 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, FifP_DLS2));
-                outF.PrintSplitTwoBothColumns(w5, cc_99 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_99 + "% Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, NinP_DLS2),
                 cc_String + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, UPperCLDls2));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% USL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% USL",
                 ProLib.SForm.get_String(fp_Flag, USL_DLS2), "", "");
             }
             else
             {
-                outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, TenP_DLS2),
                 cc_95 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, FifP_DLS2));
-                outF.PrintSplitTwoBothColumns(w5, cc_99 + "% Percentile (z)",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_99 + "% Percentile (z)",
                 ProLib.SForm.get_String(fp_Flag, NinP_DLS2),
                 cc_String + "% USL",
                 ProLib.SForm.get_String(fp_Flag, USL_DLS2));
@@ -927,14 +928,14 @@ namespace LorriRa
                 }
                 else
                 {
-                    outF.PrintSplitTwoColumnTitle(w3, "A-D Test Statistic", ProLib.SForm.get_String(fp_Flag, ad_k),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "A-D Test Statistic", ProLib.SForm.get_String(fp_Flag, ad_k),
                       "Anderson-Darling GOF Test");
-                    outF.PrintSplitTwoColumnTitle(w3, "5% A-D Critical Value", ProLib.SForm.get_String(fp_Flag, ad),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "5% A-D Critical Value", ProLib.SForm.get_String(fp_Flag, ad),
                       FontStyle.Regular, gammaMessage_ad);
 
-                    outF.PrintSplitTwoColumnTitle(w3, "K-S Test Statistic", ProLib.SForm.get_String(fp_Flag, ks_k),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "K-S Test Statistic", ProLib.SForm.get_String(fp_Flag, ks_k),
                         "Kolmogorov-Smirnov GOF");
-                    outF.PrintSplitTwoColumnTitle(w3, "5% K-S Critical Value", ProLib.SForm.get_String(fp_Flag, ks),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "5% K-S Critical Value", ProLib.SForm.get_String(fp_Flag, ks),
                         FontStyle.Regular, gammaMessage_ks);
 
                     if (gammaDistr || appGammaDistr)
@@ -958,15 +959,15 @@ namespace LorriRa
             {
                 outF.PrintBlankLine(12);
                 outF.PrintTitleLine(12, "Gamma Statistics on Detected Data Only");
-                outF.PrintSplitTwoBothColumns(w5, "k hat (MLE)", ProLib.SForm.get_String(fp_Flag, k_Hat),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "k hat (MLE)", ProLib.SForm.get_String(fp_Flag, k_Hat),
                   "k star (bias corrected MLE)", ProLib.SForm.get_String(fp_Flag, k_Star));
-                outF.PrintSplitTwoBothColumns(w5, "Theta hat (MLE)", ProLib.SForm.get_String(fp_Flag, Theta_Hat),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Theta hat (MLE)", ProLib.SForm.get_String(fp_Flag, Theta_Hat),
                   "Theta star (bias corrected MLE)", ProLib.SForm.get_String(fp_Flag, Theta_Hat_Star));
-                outF.PrintSplitTwoBothColumns(w5, "nu hat (MLE)", ProLib.SForm.get_String(fp_Flag, NU_Hat),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "nu hat (MLE)", ProLib.SForm.get_String(fp_Flag, NU_Hat),
                   "nu star (bias corrected)", ProLib.SForm.get_String(fp_Flag, NU_Hat_Star));
-                outF.PrintSplitTwoColumnTitle(w3, "MLE Mean (bias corrected)", ProLib.SForm.get_String(fp_Flag, TMLE_Mean),
+                outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "MLE Mean (bias corrected)", ProLib.SForm.get_String(fp_Flag, TMLE_Mean),
                   "");
-                outF.PrintSplitTwoBothColumns(w5, "MLE Sd (bias corrected)", ProLib.SForm.get_String(fp_Flag, TMLE_SD),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Sd (bias corrected)", ProLib.SForm.get_String(fp_Flag, TMLE_SD),
                   cc_String + "% Percentile of Chisquare (2kstar)", ProLib.SForm.get_String(fp_Flag, Chi_Value));
             }
             else if (min <= 0)
@@ -989,71 +990,71 @@ namespace LorriRa
               outF.PrintBlankLine(12);
               outF.PrintTitleLine(12, "Gamma ROS Statistics using Imputed Non-Detects");
               GROS_Note(outF);
-              outF.PrintSplitTwoBothColumns(w5, "Minimum", ProLib.SForm.get_String(fp_Flag, u_Stat_Min),
+              outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum", ProLib.SForm.get_String(fp_Flag, u_Stat_Min),
                 "Mean", ProLib.SForm.get_String(fp_Flag, u_Stat_Mean));
-              outF.PrintSplitTwoBothColumns(w5, "Maximum", ProLib.SForm.get_String(fp_Flag, u_Stat_Max),
+              outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Maximum", ProLib.SForm.get_String(fp_Flag, u_Stat_Max),
                 "Median", ProLib.SForm.get_String(fp_Flag, u_Stat_Median));
-              outF.PrintSplitTwoBothColumns(w5, "SD", ProLib.SForm.get_String(fp_Flag, u_Stat_SD),
+              outF.PrintSplitTwoBothColumns(two_Pair_Widths, "SD", ProLib.SForm.get_String(fp_Flag, u_Stat_SD),
                           "CV", ProLib.SForm.get_String(fp_Flag, u_Stat_CV));
-              outF.PrintSplitTwoBothColumns(w5, "k hat (MLE)", ProLib.SForm.get_String(fp_Flag, u_Stat_k_Hat),
+              outF.PrintSplitTwoBothColumns(two_Pair_Widths, "k hat (MLE)", ProLib.SForm.get_String(fp_Flag, u_Stat_k_Hat),
                 "k star (bias corrected MLE)", ProLib.SForm.get_String(fp_Flag, u_Stat_k_Star));
-              outF.PrintSplitTwoBothColumns(w5, "Theta hat (MLE)", ProLib.SForm.get_String(fp_Flag, u_Stat_Theta_Hat),
+              outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Theta hat (MLE)", ProLib.SForm.get_String(fp_Flag, u_Stat_Theta_Hat),
                 "Theta star (bias corrected MLE)", ProLib.SForm.get_String(fp_Flag, u_Stat_Theta_Star));
-              outF.PrintSplitTwoBothColumns(w5, "nu hat (MLE)", ProLib.SForm.get_String(fp_Flag, u_Stat_NU_Hat),
+              outF.PrintSplitTwoBothColumns(two_Pair_Widths, "nu hat (MLE)", ProLib.SForm.get_String(fp_Flag, u_Stat_NU_Hat),
                 "nu star (bias corrected)", ProLib.SForm.get_String(fp_Flag, u_Stat_NU_Star));
-              outF.PrintSplitTwoBothColumns(w5, "MLE Mean (bias corrected)", ProLib.SForm.get_String(fp_Flag, u_Stat_TMLE_Mean),
+              outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Mean (bias corrected)", ProLib.SForm.get_String(fp_Flag, u_Stat_TMLE_Mean),
                 "MLE Sd (bias corrected)", ProLib.SForm.get_String(fp_Flag, u_Stat_TMLE_SD));
 
               // Same ConfCoef ordering rule for the gamma ROS percentiles. In the exact-match
               // branch the chi-square row takes the left column.
               if (ConfCoef < 0.90)
               {
-                outF.PrintSplitTwoBothColumns(w5, "", "",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "", "",
                   cc_String + "% Percentile of Chisquare (2kstar)", ProLib.SForm.get_String(fp_Flag, chi_Value));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_CC_percentile),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_CC_percentile),
                                     cc_90 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_90_percentile));
-                outF.PrintSplitTwoBothColumns(w5, cc_95 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_95_percentile),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_95 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_95_percentile),
                                     cc_99 + "% Percentile ", ProLib.SForm.get_String(fp_Flag, chi_Value_99_percentile));
               }
               else if (ConfCoef > 0.90 && ConfCoef < 0.95)
               {
-                outF.PrintSplitTwoBothColumns(w5, "", "",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "", "",
                   cc_String + "% Percentile of Chisquare (2kstar)", ProLib.SForm.get_String(fp_Flag, chi_Value));
-                outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile ", ProLib.SForm.get_String(fp_Flag, chi_Value_90_percentile),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile ", ProLib.SForm.get_String(fp_Flag, chi_Value_90_percentile),
                                     cc_String + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_CC_percentile));
-                outF.PrintSplitTwoBothColumns(w5, cc_95 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_95_percentile),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_95 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_95_percentile),
                                     cc_99 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_99_percentile));
               }
               else if (ConfCoef > 0.95 && ConfCoef < 0.99)
               {
-                outF.PrintSplitTwoBothColumns(w5, "", "",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "", "",
                   cc_String + "% Percentile of Chisquare (2kstar)", ProLib.SForm.get_String(fp_Flag, chi_Value));
-                outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile ", ProLib.SForm.get_String(fp_Flag, chi_Value_90_percentile),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile ", ProLib.SForm.get_String(fp_Flag, chi_Value_90_percentile),
                                     cc_95 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_95_percentile));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_CC_percentile),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_CC_percentile),
                                     cc_99 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_99_percentile));
               }
               else if (ConfCoef > 0.99)
               {
-                outF.PrintSplitTwoBothColumns(w5, "", "",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "", "",
                   cc_String + "% Percentile of Chisquare (2kstar)", ProLib.SForm.get_String(fp_Flag, chi_Value));
-                outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile ", ProLib.SForm.get_String(fp_Flag, chi_Value_90_percentile),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile ", ProLib.SForm.get_String(fp_Flag, chi_Value_90_percentile),
                                     cc_95 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_95_percentile));
-                outF.PrintSplitTwoBothColumns(w5, cc_99 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_99_percentile),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_99 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_99_percentile),
                                     cc_String + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_CC_percentile));
               }
               else
               {
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% Percentile of Chisquare (2kstar)", ProLib.SForm.get_String(fp_Flag, chi_Value),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% Percentile of Chisquare (2kstar)", ProLib.SForm.get_String(fp_Flag, chi_Value),
                                     cc_90 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_90_percentile));
-                outF.PrintSplitTwoBothColumns(w5, cc_95 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_95_percentile),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_95 + "% Percentile", ProLib.SForm.get_String(fp_Flag, chi_Value_95_percentile),
                                     cc_99 + "% Percentile ", ProLib.SForm.get_String(fp_Flag, chi_Value_99_percentile));
               }
 
               outF.PrintTitleLine(12, "The following statistics are computed using Gamma ROS Statistics on Imputed Data");
               outF.PrintTitleLine(12, "Upper Limits using Wilson Hilferty (WH) and Hawkins Wixley (HW) Methods");
-              outF.PrintSplitTwo_TwoColumns(w10, "", "     WH", "    HW", "", "     WH", "    HW");
-              outF.PrintSplitTwo_TwoColumns(w10, cc_String + "% Approx. Gamma UTL with " + cov_String + "% Coverage",
+              outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, "", "     WH", "    HW", "", "     WH", "    HW");
+              outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, cc_String + "% Approx. Gamma UTL with " + cov_String + "% Coverage",
                 ProLib.SForm.get_String(fp_Flag, Upper_Limit_Wilson_Hilferty_Approximate_Gamma), ProLib.SForm.get_String(fp_Flag, Upper_Limit_Hawkins_Wixley_Approximate_Gamma),
                 cc_String + "% Approx. Gamma UPL",
                 ProLib.SForm.get_String(fp_Flag, Upper_Limit_Wilson_Hilferty_Approximate_Gamma_UPL), ProLib.SForm.get_String(fp_Flag, Upper_Limit_Hawkins_Wixley_Approximate_Gamma_UPL));
@@ -1061,14 +1062,14 @@ namespace LorriRa
               // USL row has an empty right half.
               if (next_k > 1)
               {
-                outF.PrintSplitTwo_TwoColumns(w10, cc_String + "% Gamma USL",
+                outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, cc_String + "% Gamma USL",
                   ProLib.SForm.get_String(fp_Flag, Upper_Limit_Wilson_Hilferty_Approximate_Gamma_USL), ProLib.SForm.get_String(fp_Flag, Upper_Limit_Hawkins_Wixley_Approximate_Gamma_USL),
                   cc_String + "% UPL for Next " + next_k.ToString() + " Observations",
                   ProLib.SForm.get_String(fp_Flag, Upper_Limit_Wilson_Hilferty_Approximate_Gamma_UPL_Next_k), ProLib.SForm.get_String(fp_Flag, Upper_Limit_Hawkins_Wixley_Approximate_Gamma_UPL_Next_k));
               }
               else
               {
-                outF.PrintSplitTwo_TwoColumns(w10, cc_String + "% Gamma USL",
+                outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, cc_String + "% Gamma USL",
                   ProLib.SForm.get_String(fp_Flag, Upper_Limit_Wilson_Hilferty_Approximate_Gamma_USL), ProLib.SForm.get_String(fp_Flag, Upper_Limit_Hawkins_Wixley_Approximate_Gamma_USL),
                   "", "", "");
               }
@@ -1080,15 +1081,15 @@ namespace LorriRa
             {
                 outF.PrintBlankLine(12);
                 outF.PrintTitleLine(12, "Estimates of Gamma Parameters using KM Estimates");
-                outF.PrintSplitTwoBothColumns(w5, "Mean (KM)", ProLib.SForm.get_String(fp_Flag, KMMean),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean (KM)", ProLib.SForm.get_String(fp_Flag, KMMean),
                   "SD (KM)", ProLib.SForm.get_String(fp_Flag, KMSD));
-                outF.PrintSplitTwoBothColumns(w5, "Variance (KM)", ProLib.SForm.get_String(fp_Flag, KMVar),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Variance (KM)", ProLib.SForm.get_String(fp_Flag, KMVar),
                   "SE of Mean (KM)", ProLib.SForm.get_String(fp_Flag, KMSEM));
-                outF.PrintSplitTwoBothColumns(w5, "k hat (KM)", ProLib.SForm.get_String(fp_Flag, kStar),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "k hat (KM)", ProLib.SForm.get_String(fp_Flag, kStar),
                   "k star (KM)", ProLib.SForm.get_String(fp_Flag, kStarPlus));
-                outF.PrintSplitTwoBothColumns(w5, "nu hat (KM)", ProLib.SForm.get_String(fp_Flag, vStar),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "nu hat (KM)", ProLib.SForm.get_String(fp_Flag, vStar),
                   "nu star (KM)", ProLib.SForm.get_String(fp_Flag, vStarPlus));
-                outF.PrintSplitTwoBothColumns(w5, "theta hat (KM)", ProLib.SForm.get_String(fp_Flag, thetaStar),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "theta hat (KM)", ProLib.SForm.get_String(fp_Flag, thetaStar),
                   "theta star (KM)", ProLib.SForm.get_String(fp_Flag, thetaStarPlus));
                 // For ConfCoef at 0.80, 0.90, 0.95 or 0.99 the fixed percentile rows already cover
                 // it. Any other value puts the ConfCoef percentile in the first slot. The
@@ -1096,15 +1097,15 @@ namespace LorriRa
                 // else branch.
                 if (ConfCoef == 0.80 || ConfCoef == 0.90 || ConfCoef == 0.95 || ConfCoef == 0.99)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, "80% gamma percentile (KM)", ProLib.SForm.get_String(fp_Flag, percentile80),
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "80% gamma percentile (KM)", ProLib.SForm.get_String(fp_Flag, percentile80),
                       "90% gamma percentile (KM)", ProLib.SForm.get_String(fp_Flag, percentile95));
                 }
                 else
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_String + "% gamma percentile (KM)", ProLib.SForm.get_String(fp_Flag, cic_gam),
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% gamma percentile (KM)", ProLib.SForm.get_String(fp_Flag, cic_gam),
                       "90% gamma percentile (KM)", ProLib.SForm.get_String(fp_Flag, percentile95));
                 }
-                outF.PrintSplitTwoBothColumns(w5, "95% gamma percentile (KM)", ProLib.SForm.get_String(fp_Flag, percentile99),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "95% gamma percentile (KM)", ProLib.SForm.get_String(fp_Flag, percentile99),
                   "99% gamma percentile (KM)", ProLib.SForm.get_String(fp_Flag, percentileCC));
             }
 
@@ -1114,12 +1115,12 @@ namespace LorriRa
                 outF.PrintTitleLine(12, "The following statistics are computed using gamma distribution and KM estimates");
                 outF.PrintTitleLine(12, "Upper Limits using Wilson Hilferty (WH) and Hawkins Wixley (HW) Methods");
 
-                outF.PrintSplitTwo_TwoColumns(w10, "", "     WH", "    HW", "", "     WH", "    HW");
-                outF.PrintSplitTwo_TwoColumns(w10, cc_String + "% Approx. Gamma UTL with " + cov_String + "% Coverage",
+                outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, "", "     WH", "    HW", "", "     WH", "    HW");
+                outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, cc_String + "% Approx. Gamma UTL with " + cov_String + "% Coverage",
                 ProLib.SForm.get_String(fp_Flag, Wilson_KM_gamma_UTL), ProLib.SForm.get_String(fp_Flag, UTL_WH),
                 cc_String + "% Approx. Gamma UPL",
                 ProLib.SForm.get_String(fp_Flag, Wilson_KM_gamma_UPL), ProLib.SForm.get_String(fp_Flag, UPL_WH));
-                outF.PrintSplitTwo_TwoColumns(w10, cc_String + "% KM Gamma Percentile",
+                outF.PrintSplitTwo_TwoColumns(two_Label_Two_Value_Widths, cc_String + "% KM Gamma Percentile",
                 ProLib.SForm.get_String(fp_Flag, Wilson_Kye_percentile), ProLib.SForm.get_String(fp_Flag, HW_percentile),
                 cc_String + "% Gamma USL",
                 ProLib.SForm.get_String(fp_Flag, Wilson_KM_gamma_USL), ProLib.SForm.get_String(fp_Flag, USL_HW));
@@ -1147,23 +1148,23 @@ namespace LorriRa
                     outF.PrintTitleLine(12, "Lognormal GOF Test on Detected Observations Only");
                     if ((!(Double.IsNaN(LS_SW_Stat))) && (!(Double.IsNaN(LS_SW_CV))) && (n1 <= 50))
                     {
-                        outF.PrintSplitTwoColumnTitle(w3, "Shapiro Wilk Test Statistic", ProLib.SForm.get_String(fp_Flag, LS_SW_Stat),
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Shapiro Wilk Test Statistic", ProLib.SForm.get_String(fp_Flag, LS_SW_Stat),
                           "Shapiro Wilk GOF Test");
-                        outF.PrintSplitTwoColumnTitle(w3, "10% Shapiro Wilk Critical Value", ProLib.SForm.get_String(fp_Flag, LS_SW_CV),
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "10% Shapiro Wilk Critical Value", ProLib.SForm.get_String(fp_Flag, LS_SW_CV),
                           FontStyle.Regular, LSNormalMessage_sw);
                     }
                     else if ((!(Double.IsNaN(LS_SW_Stat))) && (!(Double.IsNaN(LS_SW_PV))) && (n1 < 2001))
                     {
-                        outF.PrintSplitTwoColumnTitle(w3, "Shapiro Wilk Approximate Test Statistic", ProLib.SForm.get_String(fp_Flag, LS_SW_Stat),
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Shapiro Wilk Approximate Test Statistic", ProLib.SForm.get_String(fp_Flag, LS_SW_Stat),
                           "Shapiro Wilk GOF Test");
-                        outF.PrintSplitTwoColumnTitle(w3, "10% Shapiro Wilk P Value", ProLib.SForm.get_String(fp_Flag, LS_SW_PV),
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "10% Shapiro Wilk P Value", ProLib.SForm.get_String(fp_Flag, LS_SW_PV),
                           FontStyle.Regular, LSNormalMessage_sw);
                     }
                     if ((!(Double.IsNaN(LS_LStat))) && (!(Double.IsNaN(LS_LCrit))))
                     {
-                        outF.PrintSplitTwoColumnTitle(w3, "Lilliefors Test Statistic", ProLib.SForm.get_String(fp_Flag, LS_LStat),
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Lilliefors Test Statistic", ProLib.SForm.get_String(fp_Flag, LS_LStat),
                           "Lilliefors GOF Test");
-                        outF.PrintSplitTwoColumnTitle(w3, "10% Lilliefors Critical Value", ProLib.SForm.get_String(fp_Flag, LS_LCrit),
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "10% Lilliefors Critical Value", ProLib.SForm.get_String(fp_Flag, LS_LCrit),
                           FontStyle.Regular, LSNormalMessage_l);
                     }
                     if (lsWNormal || lsLNormal)
@@ -1187,69 +1188,69 @@ namespace LorriRa
             {
                 outF.PrintBlankLine(12);
                 outF.PrintTitleLine(12, "Background Lognormal ROS Statistics Assuming Lognormal Distribution Using Imputed Non-Detects");
-                outF.PrintSplitTwoBothColumns(w5, "Mean in Original Scale", ProLib.SForm.get_String(fp_Flag, meanLSData_ROS),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean in Original Scale", ProLib.SForm.get_String(fp_Flag, meanLSData_ROS),
                     "Mean in Log Scale", ProLib.SForm.get_String(fp_Flag, meanLSData_ROS_T));
-                outF.PrintSplitTwoBothColumns(w5, "SD in Original Scale", ProLib.SForm.get_String(fp_Flag, sdLSData_ROS),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "SD in Original Scale", ProLib.SForm.get_String(fp_Flag, sdLSData_ROS),
                     "SD in Log Scale", ProLib.SForm.get_String(fp_Flag, sdLSData_ROS_T));
-              outF.PrintSplitTwoBothColumns(w5, cc_String + "% UTL" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, UTL_LS_Norm_ROS_T),
+              outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% UTL" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, UTL_LS_Norm_ROS_T),
                     cc_String + "% BCA UTL" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, UTL_BCA_ROS_L));
-              outF.PrintSplitTwoBothColumns(w5, cc_String + "% Bootstrap (%) UTL" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, LSData_Percentile_UTL_ROS),
+              outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% Bootstrap (%) UTL" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, LSData_Percentile_UTL_ROS),
                     cc_String + "% UPL (t)", ProLib.SForm.get_String(fp_Flag, UPL_LS_Norm_ROS_T));
                 if (next_k > 1)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_String + "% UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, UPLLS_k_ROS_T),
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, UPLLS_k_ROS_T),
                         cc_String + "% UPL for Mean of " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, Mean_UPLLS_k_ROS_T));
                 }
                 if (ConfCoef < 0.90)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_String + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, UPLC_LS_ROS_T),
                         cc_90 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, TenC_LS_ROS_T));
-                    outF.PrintSplitTwoBothColumns(w5, cc_95 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_95 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, FifC_LS_ROS_T),
                         cc_99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, NinC_LS_ROS_T));
-                    outF.PrintSplitTwoBothColumns(w5, cc_String + "% USL",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% USL",
                         ProLib.SForm.get_String(fp_Flag, LSData_ROS_T1), "", "");
                 }
                 else if (ConfCoef > 0.90 && ConfCoef < 0.95)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, TenC_LS_ROS_T),
                         cc_String + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, UPLC_LS_ROS_T));
-                    outF.PrintSplitTwoBothColumns(w5, cc_95 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_95 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, FifC_LS_ROS_T),
                         cc_99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, NinC_LS_ROS_T));
-                    outF.PrintSplitTwoBothColumns(w5, cc_String + "% USL",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% USL",
                         ProLib.SForm.get_String(fp_Flag, LSData_ROS_T1), "", "");
                 }
                 else if (ConfCoef > 0.95 && ConfCoef < 0.99)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, TenC_LS_ROS_T),
                         cc_95 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, FifC_LS_ROS_T));
-                    outF.PrintSplitTwoBothColumns(w5, cc_String + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, UPLC_LS_ROS_T),
                         cc_99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, NinC_LS_ROS_T));
-                    outF.PrintSplitTwoBothColumns(w5, cc_String + "% USL",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% USL",
                         ProLib.SForm.get_String(fp_Flag, LSData_ROS_T1), "", "");
                 }
                 else if (ConfCoef > 0.99)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, TenC_LS_ROS_T),
                         cc_95 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, FifC_LS_ROS_T));
-                    outF.PrintSplitTwoBothColumns(w5, cc_99 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_99 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, NinC_LS_ROS_T),
                         cc_String + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, UPLC_LS_ROS_T));
-                    outF.PrintSplitTwoBothColumns(w5, cc_String + "% USL",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% USL",
                         ProLib.SForm.get_String(fp_Flag, LSData_ROS_T1), "", "");
                 }
                 else
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, TenC_LS_ROS_T),
                         cc_95 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, FifC_LS_ROS_T));
-                    outF.PrintSplitTwoBothColumns(w5, cc_99 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_99 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, NinC_LS_ROS_T),
                         cc_String + "% USL",
                         ProLib.SForm.get_String(fp_Flag, LSData_ROS_T1));
@@ -1267,11 +1268,11 @@ namespace LorriRa
             // as NaN.
             outF.PrintBlankLine(12);
             outF.PrintTitleLine(12, "Statistics using KM estimates on Logged Data and Assuming Lognormal Distribution");
-            outF.PrintSplitTwoBothColumns(w5, "KM Mean of Logged Data", ProLib.SForm.get_String(fp_Flag, KM_mean_LSData),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Mean of Logged Data", ProLib.SForm.get_String(fp_Flag, KM_mean_LSData),
                 cc_String + "% KM UTL (Lognormal)" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, UTL_KM_Log));
-            outF.PrintSplitTwoBothColumns(w5, "KM SD of Logged Data", ProLib.SForm.get_String(fp_Flag, KM_SD_LSData),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM SD of Logged Data", ProLib.SForm.get_String(fp_Flag, KM_SD_LSData),
                 cc_String + "% KM UPL (Lognormal)", ProLib.SForm.get_String(fp_Flag, UPL_KM_Log));
-            outF.PrintSplitTwoBothColumns(w5, cc_String + "% KM Percentile Lognormal (z)", ProLib.SForm.get_String(fp_Flag, kmPercentileLSData),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% KM Percentile Lognormal (z)", ProLib.SForm.get_String(fp_Flag, kmPercentileLSData),
                 cc_String + "% KM USL (Lognormal)", ProLib.SForm.get_String(fp_Flag, USL_KM_Log));
 
             // The lognormal DL/2 section is printed when ros_L holds, not canLog. When log ROS
@@ -1280,67 +1281,67 @@ namespace LorriRa
             {
                 outF.PrintBlankLine(12);
                 outF.PrintTitleLine(12, "Background DL/2 Statistics Assuming Lognormal Distribution");
-                outF.PrintSplitTwoBothColumns(w5, "Mean in Original Scale", ProLib.SForm.get_String(fp_Flag, meanDLS2),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean in Original Scale", ProLib.SForm.get_String(fp_Flag, meanDLS2),
                     "Mean in Log Scale", ProLib.SForm.get_String(fp_Flag, meanLSDL2));
-                outF.PrintSplitTwoBothColumns(w5, "SD in Original Scale", ProLib.SForm.get_String(fp_Flag, sdDLS2),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "SD in Original Scale", ProLib.SForm.get_String(fp_Flag, sdDLS2),
                     "SD in Log Scale", ProLib.SForm.get_String(fp_Flag, sdLSDL2));
-                outF.PrintSplitTwoBothColumns(w5, cc_String + "% UTL" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, UTLLSDL2),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% UTL" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, UTLLSDL2),
                     cc_String + "% UPL (t)", ProLib.SForm.get_String(fp_Flag, UPLLSDL2));
                 if (next_k > 1)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_String + "% UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, UPL_Next_k_LSDL2),
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% UPL for Next " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, UPL_Next_k_LSDL2),
                         cc_String + "% UPL for Mean of " + next_k.ToString() + " Observations", ProLib.SForm.get_String(fp_Flag, UP_Next_k_LSDL2));
                 }
                 if (ConfCoef < 0.90)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_String + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, UPerCLLSDL2),
                         cc_90 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, TenLSDL2));
-                    outF.PrintSplitTwoBothColumns(w5, cc_95 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_95 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, FifLSDL2),
                         cc_99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, NinLSDL2));
-                    outF.PrintSplitTwoColumnTitle(w3, cc_String + "% USL",
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, cc_String + "% USL",
                         ProLib.SForm.get_String(fp_Flag, LSLogNormalUSL), "");
                 }
                 else if (ConfCoef > 0.90 && ConfCoef < 0.95)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, TenLSDL2),
                         cc_String + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, UPerCLLSDL2));
-                    outF.PrintSplitTwoBothColumns(w5, cc_95 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_95 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, FifLSDL2),
                         cc_99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, NinLSDL2));
-                    outF.PrintSplitTwoColumnTitle(w3, cc_String + "% USL",
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, cc_String + "% USL",
                         ProLib.SForm.get_String(fp_Flag, LSLogNormalUSL), "");
                 }
                 else if (ConfCoef > 0.95 && ConfCoef < 0.99)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, TenLSDL2),
                         cc_95 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, FifLSDL2));
-                    outF.PrintSplitTwoBothColumns(w5, cc_String + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, UPerCLLSDL2),
                         cc_99 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, NinLSDL2));
-                    outF.PrintSplitTwoColumnTitle(w3, cc_String + "% USL",
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, cc_String + "% USL",
                         ProLib.SForm.get_String(fp_Flag, LSLogNormalUSL), "");
                 }
                 else if (ConfCoef > 0.99)
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, TenLSDL2),
                         cc_95 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, FifLSDL2));
-                    outF.PrintSplitTwoBothColumns(w5, cc_99 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_99 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, NinLSDL2),
                         cc_String + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, UPerCLLSDL2));
-                    outF.PrintSplitTwoColumnTitle(w3, cc_String + "% USL",
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, cc_String + "% USL",
                         ProLib.SForm.get_String(fp_Flag, LSLogNormalUSL), "");
                 }
                 else
                 {
-                    outF.PrintSplitTwoBothColumns(w5, cc_90 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_90 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, TenLSDL2),
                         cc_95 + "% Percentile (z)", ProLib.SForm.get_String(fp_Flag, FifLSDL2));
-                    outF.PrintSplitTwoBothColumns(w5, cc_99 + "% Percentile (z)",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_99 + "% Percentile (z)",
                         ProLib.SForm.get_String(fp_Flag, NinLSDL2),
                         cc_String + "% USL",
                         ProLib.SForm.get_String(fp_Flag, LSLogNormalUSL));
@@ -1366,13 +1367,13 @@ namespace LorriRa
             outF.PrintTitleLine(12, "Nonparametric Upper Limits for BTVs"
             + "(no distinction made between detects and nondetects)");
             // r is k, the order used to pick pit_uval, except in the large-sample branch.
-            outF.PrintSplitTwoBothColumns(w5, "Order of Statistic, r", ProLib.SForm.get_String(fp_Flag, k),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Order of Statistic, r", ProLib.SForm.get_String(fp_Flag, k),
                 cc_String + "% UTL with" + cov_String + "% Coverage", ProLib.SForm.get_String(fp_Flag, pit_uval));
-            outF.PrintSplitTwoBothColumns(w5, "Approx, f used to compute achieved CC", ProLib.SForm.get_String(fp_Flag, achfnl),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Approx, f used to compute achieved CC", ProLib.SForm.get_String(fp_Flag, achfnl),
                 "Approximate Actual Confidence Coefficient achieved by UTL", ProLib.SForm.get_String(fp_Flag, aNCON));
-            outF.PrintSplitTwoBothColumns(w5, "Approximate Sample Size needed to achieve specified CC", ProLib.SForm.get_String(fp_Flag, ntl_),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Approximate Sample Size needed to achieve specified CC", ProLib.SForm.get_String(fp_Flag, ntl_),
                 cc_String + "% UPL", ProLib.SForm.get_String(fp_Flag, msUpperPLx));
-            outF.PrintSplitTwoBothColumns(w5, cc_String + "% USL", ProLib.SForm.get_String(fp_Flag, USL_NP_Dist_Fr),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, cc_String + "% USL", ProLib.SForm.get_String(fp_Flag, USL_NP_Dist_Fr),
               cc_String + "% KM Chebyshev UPL", ProLib.SForm.get_String(fp_Flag, KM_NUCLChebyshev));
             USL_Note(outF);
 

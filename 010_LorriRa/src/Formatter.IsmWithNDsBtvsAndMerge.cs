@@ -15,7 +15,7 @@ namespace LorriRa {
 		/// for normal, then gamma, then lognormal, and finally nonparametric limits are used.
 		/// </summary>
 		private void BIS_With_NDs_BTVs(IOutputFormatter outF, bool Fp_Flag, string existing_ismName, double[] existing_bisData, double[] existing_bisDetects) {
-			int[] wid4 = { 4,1, 1, 1};
+			int[] label_And_Confidence_Widths = { 4,1, 1, 1};
 			double[] BIS_wNDs_Data = ProLib.BIS.BIS_WNDS_Data;
 			double[] BIS_wNDs_Detects = ProLib.BIS.BIS_WNDS_Detects;
 			int n = BIS_wNDs_Data.Length;
@@ -254,19 +254,19 @@ namespace LorriRa {
 			outF.PrintMessageLine(7, FontStyle.Bold, Color.Blue, 'r', $"{detectStatus}  ");
 			// Columns run 99%, 95%, 90% from left to right. In the UTL rows the column is the
 			// confidence level and the row label gives the coverage.
-			outF.PrintFourColumnLine(wid4, "", "     99%", "     95%", "     90%");
-			outF.PrintFourColumnLine(wid4, "T Cutoff (For UPL)", SForm.get_String(Fp_Flag, T99_Cutoff), SForm.get_String(Fp_Flag, T95_Cutoff), SForm.get_String(Fp_Flag, T90_Cutoff));
-			outF.PrintFourColumnLine(wid4, "K Factor 90% Coverage (for UTL)", SForm.get_String(Fp_Flag, K90_01), SForm.get_String(Fp_Flag, K90_05), SForm.get_String(Fp_Flag, K90_10));
-			outF.PrintFourColumnLine(wid4, "K Factor 95% Coverage (for UTL)", SForm.get_String(Fp_Flag, K95_01), SForm.get_String(Fp_Flag, K95_05), SForm.get_String(Fp_Flag, K95_10));
-			outF.PrintFourColumnLine(wid4, "K Factor 99% Coverage (for UTL)", SForm.get_String(Fp_Flag, K99_01), SForm.get_String(Fp_Flag, K99_05), SForm.get_String(Fp_Flag, K99_10));
-			outF.PrintFourColumnLine(wid4, "d2max (for USL)", SForm.get_String(Fp_Flag, uslD2Max99), SForm.get_String(Fp_Flag, d2max95), SForm.get_String(Fp_Flag, d2max90));
-			outF.PrintFourColumnLine(wid4, "Percentile", SForm.get_String(Fp_Flag, BTVX99), SForm.get_String(Fp_Flag, BTVX95), SForm.get_String(Fp_Flag, BTVX90));
-			outF.PrintFourColumnLine(wid4, "Upper Prediction Limit (UPL)", SForm.get_String(Fp_Flag, BTV99), SForm.get_String(Fp_Flag, BTV95), SForm.get_String(Fp_Flag, BTV90));
-			outF.PrintFourColumnLine(wid4, "KM Chebyshev Upper Prediction Limit (UPL)", SForm.get_String(Fp_Flag, BTV99_KM_Cheby), SForm.get_String(Fp_Flag, BTV95_KM_Cheby), SForm.get_String(Fp_Flag, BTV90_KM_Cheby));
-			outF.PrintFourColumnLine(wid4, "Upper Tolerance Limit (UTL) 90% Coverage", SForm.get_String(Fp_Flag, BTV90_UTL90_99), SForm.get_String(Fp_Flag, BTV90_UTL90_95), SForm.get_String(Fp_Flag, BTV90_UTL90_90));
-			outF.PrintFourColumnLine(wid4, "Upper Tolerance Limit (UTL) 95% Coverage", SForm.get_String(Fp_Flag, BTV95_UTL95_99), SForm.get_String(Fp_Flag, BTV95_UTL95_95), SForm.get_String(Fp_Flag, BTV95_UTL95_90));
-			outF.PrintFourColumnLine(wid4, "Upper Tolerance Limit (UTL) 99% Coverage", SForm.get_String(Fp_Flag, BTV99_UTL99_99), SForm.get_String(Fp_Flag, BTV99_UTL99_95), SForm.get_String(Fp_Flag, BTV99_UTL99_90));
-			outF.PrintFourColumnLine(wid4, "Upper Simultaneous Limit (USL)", SForm.get_String(Fp_Flag, BTV99_USL), SForm.get_String(Fp_Flag, BTV95_USL), SForm.get_String(Fp_Flag, BTV90_USL));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "", "     99%", "     95%", "     90%");
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "T Cutoff (For UPL)", SForm.get_String(Fp_Flag, T99_Cutoff), SForm.get_String(Fp_Flag, T95_Cutoff), SForm.get_String(Fp_Flag, T90_Cutoff));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "K Factor 90% Coverage (for UTL)", SForm.get_String(Fp_Flag, K90_01), SForm.get_String(Fp_Flag, K90_05), SForm.get_String(Fp_Flag, K90_10));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "K Factor 95% Coverage (for UTL)", SForm.get_String(Fp_Flag, K95_01), SForm.get_String(Fp_Flag, K95_05), SForm.get_String(Fp_Flag, K95_10));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "K Factor 99% Coverage (for UTL)", SForm.get_String(Fp_Flag, K99_01), SForm.get_String(Fp_Flag, K99_05), SForm.get_String(Fp_Flag, K99_10));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "d2max (for USL)", SForm.get_String(Fp_Flag, uslD2Max99), SForm.get_String(Fp_Flag, d2max95), SForm.get_String(Fp_Flag, d2max90));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "Percentile", SForm.get_String(Fp_Flag, BTVX99), SForm.get_String(Fp_Flag, BTVX95), SForm.get_String(Fp_Flag, BTVX90));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "Upper Prediction Limit (UPL)", SForm.get_String(Fp_Flag, BTV99), SForm.get_String(Fp_Flag, BTV95), SForm.get_String(Fp_Flag, BTV90));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "KM Chebyshev Upper Prediction Limit (UPL)", SForm.get_String(Fp_Flag, BTV99_KM_Cheby), SForm.get_String(Fp_Flag, BTV95_KM_Cheby), SForm.get_String(Fp_Flag, BTV90_KM_Cheby));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "Upper Tolerance Limit (UTL) 90% Coverage", SForm.get_String(Fp_Flag, BTV90_UTL90_99), SForm.get_String(Fp_Flag, BTV90_UTL90_95), SForm.get_String(Fp_Flag, BTV90_UTL90_90));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "Upper Tolerance Limit (UTL) 95% Coverage", SForm.get_String(Fp_Flag, BTV95_UTL95_99), SForm.get_String(Fp_Flag, BTV95_UTL95_95), SForm.get_String(Fp_Flag, BTV95_UTL95_90));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "Upper Tolerance Limit (UTL) 99% Coverage", SForm.get_String(Fp_Flag, BTV99_UTL99_99), SForm.get_String(Fp_Flag, BTV99_UTL99_95), SForm.get_String(Fp_Flag, BTV99_UTL99_90));
+			outF.PrintFourColumnLine(label_And_Confidence_Widths, "Upper Simultaneous Limit (USL)", SForm.get_String(Fp_Flag, BTV99_USL), SForm.get_String(Fp_Flag, BTV95_USL), SForm.get_String(Fp_Flag, BTV90_USL));
 			outF.PrintBlankLine(7);
 		}
 
@@ -309,10 +309,10 @@ namespace LorriRa {
 
 		private void BIS_Merge_With_NDs_Body(IOutputFormatter outF, bool Fp_Flag, string existing_ismName, double[] raw_existing_data, double[] raw_existing_Detects) {
 			int n1, n0, missingCount1, Ndetcts, Nondetcts;
-			int[] wid2 = { 6, 6 };
-			int[] wid4 = { 5, 1, 6 };
-			int[] widlast = { 6, 5, 1 };
-			int[] wid4there = { 5, 1, 5, 1 };
+			int[] two_Title_Widths = { 6, 6 };
+			int[] pair_And_Title_Widths = { 5, 1, 6 };
+			int[] title_And_Pair_Widths = { 6, 5, 1 };
+			int[] two_Pair_Widths = { 5, 1, 5, 1 };
 
 			bool isNonDetectPresent = false;
 			double minX_existing = double.NaN;
@@ -385,27 +385,27 @@ namespace LorriRa {
 				// of throwing.
 				kmCV_existing = kmSD_existing / kmMean_existing;
 
-				outF.PrintSplitTwoTitle_Title(wid2, "General Statistics for Exisiting ISM Data", existing_ismName);
+				outF.PrintSplitTwoTitle_Title(two_Title_Widths, "General Statistics for Exisiting ISM Data", existing_ismName);
 					// The observation and missing counts line is printed only when some
 					// observations are missing.
 					if (missingCount1 > 0) {
-						outF.PrintSplitTwoBothColumns(wid4there, "Number of Observations  ", SForm.get_String(Fp_Flag, (double)n1), "Number of Missing Observations  ", SForm.get_String(Fp_Flag, (double)missingCount1));
+						outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Observations  ", SForm.get_String(Fp_Flag, (double)n1), "Number of Missing Observations  ", SForm.get_String(Fp_Flag, (double)missingCount1));
 					}
-					outF.PrintSplitTwoBothColumns(wid4there, "Data Set Size (n)  ", SForm.get_String(Fp_Flag, (double)n0), "Number of Detects  ", SForm.get_String(Fp_Flag, (double)Ndetcts));
-					outF.PrintSplitTwoBothColumns(wid4there, "Minimum  ", SForm.get_String(Fp_Flag, minX_existing), "Number of Non-Detects  ", SForm.get_String(Fp_Flag, (double)Nondetcts));
-					outF.PrintSplitTwoBothColumns(wid4there, "Mean  ", SForm.get_String(Fp_Flag, mean_existing), "Percentage of Non-Detects  ", SForm.get_String(Fp_Flag, percentNondetects_existing) + "%");
-					outF.PrintSplitTwoBothColumns(wid4there, "Geometric Mean  ", SForm.get_String(Fp_Flag, geomMean_existing), "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, (double)distinctData_existing));
-					outF.PrintSplitTwoBothColumns(wid4there, "Median  ", SForm.get_String(Fp_Flag, median_existing), "Minimum Non-Detect  ", SForm.get_String(Fp_Flag, minNondetects_existing));
-					outF.PrintSplitTwoBothColumns(wid4there, "Standard Deviation  ", SForm.get_String(Fp_Flag, sd_existing), "Maximum Non-Detect  ", SForm.get_String(Fp_Flag, maxNondetects_existing));
-					outF.PrintSplitTwoColumnTitle(wid4, "Maximum  ", SForm.get_String(Fp_Flag, maxX_existing), "");
+					outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Data Set Size (n)  ", SForm.get_String(Fp_Flag, (double)n0), "Number of Detects  ", SForm.get_String(Fp_Flag, (double)Ndetcts));
+					outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum  ", SForm.get_String(Fp_Flag, minX_existing), "Number of Non-Detects  ", SForm.get_String(Fp_Flag, (double)Nondetcts));
+					outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean  ", SForm.get_String(Fp_Flag, mean_existing), "Percentage of Non-Detects  ", SForm.get_String(Fp_Flag, percentNondetects_existing) + "%");
+					outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Geometric Mean  ", SForm.get_String(Fp_Flag, geomMean_existing), "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, (double)distinctData_existing));
+					outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Median  ", SForm.get_String(Fp_Flag, median_existing), "Minimum Non-Detect  ", SForm.get_String(Fp_Flag, minNondetects_existing));
+					outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Standard Deviation  ", SForm.get_String(Fp_Flag, sd_existing), "Maximum Non-Detect  ", SForm.get_String(Fp_Flag, maxNondetects_existing));
+					outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Maximum  ", SForm.get_String(Fp_Flag, maxX_existing), "");
 
-					outF.PrintSplitTwoTitle_Title(wid2, "", "Detects");
-					outF.PrintSplitTwoTitleColumn(widlast, "KM Statistics Using Existing ISM Data", "Minimum    ", SForm.get_String(Fp_Flag, minObsDetected_existing));
-					outF.PrintSplitTwoBothColumns(wid4there, "KM Mean  ", SForm.get_String(Fp_Flag, kmMean_existing), "Mean  ", SForm.get_String(Fp_Flag, meanObsDetected_existing));
-					outF.PrintSplitTwoBothColumns(wid4there, "KM SEM  ", SForm.get_String(Fp_Flag, kmsem_existing), "Median  ", SForm.get_String(Fp_Flag, medianObsDetected_existing));
-					outF.PrintSplitTwoBothColumns(wid4there, "KM Variance  ", SForm.get_String(Fp_Flag, kmVar_existing), "Geometric Mean  ", SForm.get_String(Fp_Flag, geomMeanObsDetected_existing));
-					outF.PrintSplitTwoBothColumns(wid4there, "KM Standard Deviation  ", SForm.get_String(Fp_Flag, kmSD_existing), "Maximum  ", SForm.get_String(Fp_Flag, maxObsDetected_existing));
-					outF.PrintSplitTwoBothColumns(wid4there, "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, kmCV_existing), "Standard Deviation  ", SForm.get_String(Fp_Flag, sdObsDetected_existing));
+					outF.PrintSplitTwoTitle_Title(two_Title_Widths, "", "Detects");
+					outF.PrintSplitTwoTitleColumn(title_And_Pair_Widths, "KM Statistics Using Existing ISM Data", "Minimum    ", SForm.get_String(Fp_Flag, minObsDetected_existing));
+					outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Mean  ", SForm.get_String(Fp_Flag, kmMean_existing), "Mean  ", SForm.get_String(Fp_Flag, meanObsDetected_existing));
+					outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM SEM  ", SForm.get_String(Fp_Flag, kmsem_existing), "Median  ", SForm.get_String(Fp_Flag, medianObsDetected_existing));
+					outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Variance  ", SForm.get_String(Fp_Flag, kmVar_existing), "Geometric Mean  ", SForm.get_String(Fp_Flag, geomMeanObsDetected_existing));
+					outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Standard Deviation  ", SForm.get_String(Fp_Flag, kmSD_existing), "Maximum  ", SForm.get_String(Fp_Flag, maxObsDetected_existing));
+					outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, kmCV_existing), "Standard Deviation  ", SForm.get_String(Fp_Flag, sdObsDetected_existing));
 				outF.PrintBlankLine(12);
 			}
 		
@@ -456,21 +456,21 @@ namespace LorriRa {
 
 				outF.PrintTitleLine(12, "General Statistics for the Merged ISM Data");
 
-				outF.PrintSplitTwoBothColumns(wid4there, "Discrete Data Set Size (n)  ", SForm.get_String(Fp_Flag, (double)n0), "Number of Detects  ", SForm.get_String(Fp_Flag, (double)Ndetcts));
-				outF.PrintSplitTwoBothColumns(wid4there, "Minimum  ", SForm.get_String(Fp_Flag, minX_existing), "Number of Non-Detects  ", SForm.get_String(Fp_Flag, (double)Nondetcts));
-				outF.PrintSplitTwoBothColumns(wid4there, "Mean  ", SForm.get_String(Fp_Flag, mean_existing), "Percentage of Non-Detects  ", SForm.get_String(Fp_Flag, percentNondetects_existing) + "%");
-				outF.PrintSplitTwoBothColumns(wid4there, "Geometric Mean  ", SForm.get_String(Fp_Flag, geomMean_existing), "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, (double)distinctData));
-				outF.PrintSplitTwoBothColumns(wid4there, "Median  ", SForm.get_String(Fp_Flag, median_existing), "Minimum Non-Detect  ", SForm.get_String(Fp_Flag, minNondetects_existing));
-				outF.PrintSplitTwoBothColumns(wid4there, "Standard Deviation  ", SForm.get_String(Fp_Flag, sd_existing), "Maximum Non-Detect  ", SForm.get_String(Fp_Flag, maxNondetects_existing));
-				outF.PrintSplitTwoColumnTitle(wid4, "Maximum  ", SForm.get_String(Fp_Flag, maxX_existing), "");
+				outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Discrete Data Set Size (n)  ", SForm.get_String(Fp_Flag, (double)n0), "Number of Detects  ", SForm.get_String(Fp_Flag, (double)Ndetcts));
+				outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum  ", SForm.get_String(Fp_Flag, minX_existing), "Number of Non-Detects  ", SForm.get_String(Fp_Flag, (double)Nondetcts));
+				outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean  ", SForm.get_String(Fp_Flag, mean_existing), "Percentage of Non-Detects  ", SForm.get_String(Fp_Flag, percentNondetects_existing) + "%");
+				outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Geometric Mean  ", SForm.get_String(Fp_Flag, geomMean_existing), "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, (double)distinctData));
+				outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Median  ", SForm.get_String(Fp_Flag, median_existing), "Minimum Non-Detect  ", SForm.get_String(Fp_Flag, minNondetects_existing));
+				outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Standard Deviation  ", SForm.get_String(Fp_Flag, sd_existing), "Maximum Non-Detect  ", SForm.get_String(Fp_Flag, maxNondetects_existing));
+				outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Maximum  ", SForm.get_String(Fp_Flag, maxX_existing), "");
 
-				outF.PrintSplitTwoTitle_Title(wid2, "", "Detects");
-				outF.PrintSplitTwoTitleColumn(widlast, "KM Statistics Using Merged Data", "Minimum Detect    ", SForm.get_String(Fp_Flag, minObsDetected_existing));
-				outF.PrintSplitTwoBothColumns(wid4there, "KM Mean  ", SForm.get_String(Fp_Flag, kmMean_existing), "Mean Detected  ", SForm.get_String(Fp_Flag, meanObsDetected_existing));
-				outF.PrintSplitTwoBothColumns(wid4there, "KM SEM  ", SForm.get_String(Fp_Flag, kmsem_existing), "Median Detected  ", SForm.get_String(Fp_Flag, medianObsDetected_existing));
-				outF.PrintSplitTwoBothColumns(wid4there, "KM Variance  ", SForm.get_String(Fp_Flag, kmVar_existing), "Geometric Mean Detected  ", SForm.get_String(Fp_Flag, geomMeanObsDetected_existing));
-				outF.PrintSplitTwoBothColumns(wid4there, "KM Standard Deviation  ", SForm.get_String(Fp_Flag, kmSD_existing), "Maximum Detect  ", SForm.get_String(Fp_Flag, maxObsDetected_existing));
-				outF.PrintSplitTwoBothColumns(wid4there, "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, kmCV_existing), "Standard Deviation of Detects  ", SForm.get_String(Fp_Flag, sdObsDetected_existing));
+				outF.PrintSplitTwoTitle_Title(two_Title_Widths, "", "Detects");
+				outF.PrintSplitTwoTitleColumn(title_And_Pair_Widths, "KM Statistics Using Merged Data", "Minimum Detect    ", SForm.get_String(Fp_Flag, minObsDetected_existing));
+				outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Mean  ", SForm.get_String(Fp_Flag, kmMean_existing), "Mean Detected  ", SForm.get_String(Fp_Flag, meanObsDetected_existing));
+				outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM SEM  ", SForm.get_String(Fp_Flag, kmsem_existing), "Median Detected  ", SForm.get_String(Fp_Flag, medianObsDetected_existing));
+				outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Variance  ", SForm.get_String(Fp_Flag, kmVar_existing), "Geometric Mean Detected  ", SForm.get_String(Fp_Flag, geomMeanObsDetected_existing));
+				outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Standard Deviation  ", SForm.get_String(Fp_Flag, kmSD_existing), "Maximum Detect  ", SForm.get_String(Fp_Flag, maxObsDetected_existing));
+				outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, kmCV_existing), "Standard Deviation of Detects  ", SForm.get_String(Fp_Flag, sdObsDetected_existing));
 				outF.PrintBlankLine(12);
 			}
 			// The BTV table is always produced, even when the merged statistics block was skipped.

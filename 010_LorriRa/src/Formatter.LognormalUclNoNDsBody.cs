@@ -9,16 +9,16 @@ public partial class Formatter
     private void UCLS_NoNDs_Lognormal_Body(IOutputFormatter outF, bool fp_Flag, int nboot, string columnName,
         double ConfCoef, double[] raw_dataArray)
     {
-        int[] w1 = { 6, 6 };
-        int[] w2 = { 4, 8 };
-        int[] w3 = { 5, 1, 6 };
-        int[] w4 = { 6, 5, 1 };
-        int[] w5 = { 5, 1, 5, 1 };
-        int[] w6 = { 9, 1, 1, 1 };
-        int[] w8 = { 8, 1, 1, 1, 1 };
-        int[] w9 = { 8, 1, 1, 1, 1 };
-        int[] w11 = { 6, 2, 1, 1, 1, 1 };
-        int[] w12 = { 4, 1, 1, 4, 1, 1 };
+        int[] two_Title_Widths = { 6, 6 };
+        int[] distribution_Stats_Widths = { 4, 8 };
+        int[] pair_And_Title_Widths = { 5, 1, 6 };
+        int[] title_And_Pair_Widths = { 6, 5, 1 };
+        int[] two_Pair_Widths = { 5, 1, 5, 1 };
+        int[] gof_Test_Widths = { 9, 1, 1, 1 };
+        int[] nonparametric_UPL_Widths = { 8, 1, 1, 1, 1 };
+        int[] outlier_Widths = { 8, 1, 1, 1, 1 };
+        int[] upl_Widths = { 6, 2, 1, 1, 1, 1 };
+        int[] two_Label_Two_Value_Widths = { 4, 1, 1, 4, 1, 1 };
         // The fixed labels 90, 95, 97.5 and 99% are built once and reused for every Chebyshev row,
         // whatever coefficient the user chose.
         string con_Coef_Str = SForm.get_Confidence_Coefficient_String(ConfCoef);
@@ -418,22 +418,22 @@ public partial class Formatter
         outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'l', columnName);
         outF.PrintBlankLine(12);
         outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'c', "General Statistics");
-        outF.PrintSplitTwoBothColumns(w5, "Total Number of Observations", SForm.get_String(fp_Flag, n),
+        outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Total Number of Observations", SForm.get_String(fp_Flag, n),
             "Number of Distinct Observations", SForm.get_String(fp_Flag, dist_n));
-        outF.PrintSplitTwoBothColumns(w5, "", "", "Number of Missing Observations",
+        outF.PrintSplitTwoBothColumns(two_Pair_Widths, "", "", "Number of Missing Observations",
             SForm.get_String(fp_Flag, no_Obs_Count));
-        outF.PrintSplitTwoBothColumns(w5, "Minimum", SForm.get_String(fp_Flag, minn_50), "Mean",
+        outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum", SForm.get_String(fp_Flag, minn_50), "Mean",
             SForm.get_String(fp_Flag, mean_50));
-        outF.PrintSplitTwoBothColumns(w5, "Maximum", SForm.get_String(fp_Flag, maxx_50), "Median",
+        outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Maximum", SForm.get_String(fp_Flag, maxx_50), "Median",
             SForm.get_String(fp_Flag, median));
         // The general counts, minimum, maximum, mean and median are printed before this check, so
         // they appear even when validation ends the report here. Everything after this point,
         // including the recommendation, is skipped on failure. All statistics above were already
         // computed either way.
         if (validate.Failed_No_NDs(n, data_Array, columnName, outF)) return;
-        outF.PrintSplitTwoBothColumns(w5, "SD", SForm.get_String(fp_Flag, sd), "Std. Error of Mean",
+        outF.PrintSplitTwoBothColumns(two_Pair_Widths, "SD", SForm.get_String(fp_Flag, sd), "Std. Error of Mean",
             SForm.get_String(fp_Flag, sem));
-        outF.PrintSplitTwoBothColumns(w5, "Coefficient of Variation", SForm.get_String(fp_Flag, cv), "Skewness",
+        outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Coefficient of Variation", SForm.get_String(fp_Flag, cv), "Skewness",
             SForm.get_String(fp_Flag, skew1));
         // The general small-sample note is printed for any n below 10, regardless of distribution
         // or coefficient.
@@ -473,25 +473,25 @@ public partial class Formatter
                 {
                     if (n <= 50)
                     {
-                        outF.PrintSplitTwoColumnTitle(w3, "Shapiro Wilk Test Statistic", SForm.get_String(fp_Flag, LH0),
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Shapiro Wilk Test Statistic", SForm.get_String(fp_Flag, LH0),
                             "Shapiro Wilk Lognormal GOF Test");
-                        outF.PrintSplitTwoColumnTitle(w3, "10% Shapiro Wilk Critical Value",
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "10% Shapiro Wilk Critical Value",
                             SForm.get_String(fp_Flag, LH1), FontStyle.Regular, cm5);
                     }
                     else if (n < 2001)
                     {
-                        outF.PrintSplitTwoColumnTitle(w3, "Shapiro Wilk Test Statistic", SForm.get_String(fp_Flag, LH0),
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Shapiro Wilk Test Statistic", SForm.get_String(fp_Flag, LH0),
                             "Shapiro Wilk Lognormal GOF Test");
-                        outF.PrintSplitTwoColumnTitle(w3, "10% Shapiro Wilk P Value", SForm.get_String(fp_Flag, LH2),
+                        outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "10% Shapiro Wilk P Value", SForm.get_String(fp_Flag, LH2),
                             FontStyle.Regular, cm5);
                     }
                 }
 
                 if (!double.IsNaN(LH4) && !double.IsNaN(LH3))
                 {
-                    outF.PrintSplitTwoColumnTitle(w3, "Lilliefors Test Statistic", SForm.get_String(fp_Flag, LH3),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Lilliefors Test Statistic", SForm.get_String(fp_Flag, LH3),
                         "Lilliefors Lognormal GOF Test");
-                    outF.PrintSplitTwoColumnTitle(w3, "10% Lilliefors Critical Value", SForm.get_String(fp_Flag, LH4),
+                    outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "10% Lilliefors Critical Value", SForm.get_String(fp_Flag, LH4),
                         FontStyle.Regular, cm4);
                 }
 
@@ -513,9 +513,9 @@ public partial class Formatter
         {
             outF.PrintBlankLine(12);
             outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'c', "Logged Statistics");
-            outF.PrintSplitTwoBothColumns(w5, "Minimum of Logged Data", SForm.get_String(fp_Flag, LminData),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum of Logged Data", SForm.get_String(fp_Flag, LminData),
                 "Mean of logged Data", SForm.get_String(fp_Flag, LmeanData));
-            outF.PrintSplitTwoBothColumns(w5, "Maximum of Logged Data", SForm.get_String(fp_Flag, LmaxData),
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Maximum of Logged Data", SForm.get_String(fp_Flag, LmaxData),
                 "SD of logged Data", SForm.get_String(fp_Flag, LsdData));
         }
         else
@@ -528,9 +528,9 @@ public partial class Formatter
             outF.PrintBlankLine(12);
             outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'c',
                 "Lognormal Maximum likelihood Estimates (MLEs)");
-            outF.PrintSplitTwoBothColumns(w5, "MLE Mean", SForm.get_String(fp_Flag, logmle1), "MLE Standard Deviation",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Mean", SForm.get_String(fp_Flag, logmle1), "MLE Standard Deviation",
                 SForm.get_String(fp_Flag, logmle2));
-            outF.PrintSplitTwoBothColumns(w5, "MLE Median", SForm.get_String(fp_Flag, logmle5), "MLE Skewness",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Median", SForm.get_String(fp_Flag, logmle5), "MLE Skewness",
                 SForm.get_String(fp_Flag, logmle4));
             // The branches place the user's coefficient quantile among the fixed 80/90/95/99% rows
             // in ascending order. A coefficient of exactly 0.8, 0.9, 0.95 or 0.99 matches none of
@@ -538,71 +538,71 @@ public partial class Formatter
             // rows with no separate coefficient row.
             if (ConfCoef < 0.8)
             {
-                outF.PrintSplitTwoBothColumns(w5, "MLE Coefficient of Variation", SForm.get_String(fp_Flag, logmle3),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Coefficient of Variation", SForm.get_String(fp_Flag, logmle3),
                     con_Coef_Str + "% " + "MLE Quantile", SForm.get_String(fp_Flag, logmle6));
-                outF.PrintSplitTwoBothColumns(w5, "80% MLE Quantile", SForm.get_String(fp_Flag, logmle7),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "80% MLE Quantile", SForm.get_String(fp_Flag, logmle7),
                     "90% MLE Quantile", SForm.get_String(fp_Flag, logmle8));
-                outF.PrintSplitTwoBothColumns(w5, "95% MLE Quantile", SForm.get_String(fp_Flag, logmle9),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "95% MLE Quantile", SForm.get_String(fp_Flag, logmle9),
                     "99% MLE Quantile", SForm.get_String(fp_Flag, logmle10));
             }
             else if (ConfCoef > 0.8 && ConfCoef < 0.9)
             {
-                outF.PrintSplitTwoBothColumns(w5, "MLE Coefficient of Variation", SForm.get_String(fp_Flag, logmle3),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Coefficient of Variation", SForm.get_String(fp_Flag, logmle3),
                     "80% MLE Quantile", SForm.get_String(fp_Flag, logmle7));
-                outF.PrintSplitTwoBothColumns(w5, con_Coef_Str + "% " + "MLE Quantile",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, con_Coef_Str + "% " + "MLE Quantile",
                     SForm.get_String(fp_Flag, logmle6), "90% MLE Quantile", SForm.get_String(fp_Flag, logmle8));
-                outF.PrintSplitTwoBothColumns(w5, "95% MLE Quantile", SForm.get_String(fp_Flag, logmle9),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "95% MLE Quantile", SForm.get_String(fp_Flag, logmle9),
                     "99% MLE Quantile", SForm.get_String(fp_Flag, logmle10));
             }
             else if (ConfCoef > 0.9 && ConfCoef < 0.95)
             {
-                outF.PrintSplitTwoBothColumns(w5, "MLE Coefficient of Variation",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Coefficient of Variation",
                     SForm.get_String(fp_Flag, logmle3), "80% MLE Quantile",
                     SForm.get_String(fp_Flag, logmle7));
-                outF.PrintSplitTwoBothColumns(w5, "90% MLE Quantile",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "90% MLE Quantile",
                     SForm.get_String(fp_Flag, logmle8), con_Coef_Str + "% " + "MLE Quantile",
                     SForm.get_String(fp_Flag, logmle6));
-                outF.PrintSplitTwoBothColumns(w5, "95% MLE Quantile",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "95% MLE Quantile",
                     SForm.get_String(fp_Flag, logmle9), "99% MLE Quantile",
                     SForm.get_String(fp_Flag, logmle10));
             }
             else if (ConfCoef > 0.95 && ConfCoef < 0.99)
             {
-                outF.PrintSplitTwoBothColumns(w5, "MLE Coefficient of Variation",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Coefficient of Variation",
                     SForm.get_String(fp_Flag, logmle3), "80% MLE Quantile",
                     SForm.get_String(fp_Flag, logmle7));
-                outF.PrintSplitTwoBothColumns(w5, "90% MLE Quantile",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "90% MLE Quantile",
                     SForm.get_String(fp_Flag, logmle8), "95% MLE Quantile",
                     SForm.get_String(fp_Flag, logmle9));
-                outF.PrintSplitTwoBothColumns(w5, con_Coef_Str + "% " + "MLE Quantile",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, con_Coef_Str + "% " + "MLE Quantile",
                     SForm.get_String(fp_Flag, logmle6), "99% MLE Quantile",
                     SForm.get_String(fp_Flag, logmle10));
             }
             else if (ConfCoef > 0.99)
             {
-                outF.PrintSplitTwoBothColumns(w5, "MLE Coefficient of Variation", SForm.get_String(fp_Flag, logmle3),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Coefficient of Variation", SForm.get_String(fp_Flag, logmle3),
                     "80% MLE Quantile", SForm.get_String(fp_Flag, logmle7));
-                outF.PrintSplitTwoBothColumns(w5, "90% MLE Quantile", SForm.get_String(fp_Flag, logmle8),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "90% MLE Quantile", SForm.get_String(fp_Flag, logmle8),
                     "95% MLE Quantile", SForm.get_String(fp_Flag, logmle9));
-                outF.PrintSplitTwoBothColumns(w5, "99% MLE Quantile", SForm.get_String(fp_Flag, logmle10),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "99% MLE Quantile", SForm.get_String(fp_Flag, logmle10),
                     con_Coef_Str + "% " + "MLE Quantile", SForm.get_String(fp_Flag, logmle6));
             }
             else
             {
-                outF.PrintSplitTwoBothColumns(w5, "MLE Coefficient of Variation", SForm.get_String(fp_Flag, logmle3),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MLE Coefficient of Variation", SForm.get_String(fp_Flag, logmle3),
                     "80% MLE Quantile", SForm.get_String(fp_Flag, logmle7));
-                outF.PrintSplitTwoBothColumns(w5, "90% MLE Quantile", SForm.get_String(fp_Flag, logmle8),
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "90% MLE Quantile", SForm.get_String(fp_Flag, logmle8),
                     "95% MLE Quantile", SForm.get_String(fp_Flag, logmle9));
-                outF.PrintSplitTwoColumnTitle(w3, "99% MLE Quantile", SForm.get_String(fp_Flag, logmle10),
+                outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "99% MLE Quantile", SForm.get_String(fp_Flag, logmle10),
                     "");
             }
 
             outF.PrintBlankLine(12);
             outF.PrintMessageLine(12, FontStyle.Bold, Color.Black, 'c',
                 "Lognormal Minimum Variance Unbiased Estimates (MVUEs)");
-            outF.PrintSplitTwoBothColumns(w5, "MVUE Mean", SForm.get_String(fp_Flag, Lmvue), "MVUE SD",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MVUE Mean", SForm.get_String(fp_Flag, Lmvue), "MVUE SD",
                 SForm.get_String(fp_Flag, logmvue2));
-            outF.PrintSplitTwoBothColumns(w5, "MVUE Median", SForm.get_String(fp_Flag, logmvue1), "MVUE SEM",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, "MVUE Median", SForm.get_String(fp_Flag, logmvue1), "MVUE SEM",
                 SForm.get_String(fp_Flag, Lsemvue));
         }
         else
@@ -621,61 +621,61 @@ public partial class Formatter
             // highlighting happens in practice only at 0.95.
             if (ConfCoef < 0.9)
             {
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "H-UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "H-UCL",
                     SForm.get_String(fp_Flag, LHUCLtest), Color.Black, con_Coef_Str + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH1));
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss900 + "% " + "Chebyshev (MVUE) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss900 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH2), Color.Black, ccss950 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH3));
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss975 + "% " + "Chebyshev (MVUE) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss975 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH4), Color.Black, ccss990 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH0));
             }
             else if (ConfCoef > 0.9 && ConfCoef < 0.95)
             {
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "H-UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "H-UCL",
                     SForm.get_String(fp_Flag, LHUCLtest), Color.Black, ccss900 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH2));
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "Chebyshev (MVUE) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH1), Color.Black, ccss950 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH3));
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss975 + "% " + "Chebyshev (MVUE) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss975 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH4), Color.Black, ccss990 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH0));
             }
             else if (ConfCoef > 0.95 && ConfCoef < 0.975)
             {
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "H-UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "H-UCL",
                     SForm.get_String(fp_Flag, LHUCLtest), Color.Black, ccss900 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH2));
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "Chebyshev (MVUE) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH1), Color.Black, ccss950 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH3));
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss975 + "% " + "Chebyshev (MVUE) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss975 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH4), Color.Black, ccss990 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH0));
             }
             else if (ConfCoef > 0.975 && ConfCoef < 0.99)
             {
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "H-UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "H-UCL",
                     SForm.get_String(fp_Flag, LHUCLtest), Color.Black, ccss900 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH2));
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss950 + "% " + "Chebyshev (MVUE) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss950 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH3), Color.Black, ccss975 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH4));
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "Chebyshev (MVUE) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH1), Color.Black, ccss990 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH0));
             }
             else if (ConfCoef > 0.99)
             {
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "H-UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "H-UCL",
                     SForm.get_String(fp_Flag, LHUCLtest), Color.Black, ccss900 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH2));
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss950 + "% " + "Chebyshev (MVUE) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss950 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH3), Color.Black, ccss975 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH4));
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss990 + "% " + "Chebyshev (MVUE) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss990 + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH0), Color.Black, con_Coef_Str + "% " + "Chebyshev (MVUE) UCL",
                     SForm.get_String(fp_Flag, OH1));
             }
@@ -685,59 +685,59 @@ public partial class Formatter
                 // third option at 349–352.
                 if (!Ok10 && (Low_Skw == UCL_Table.HUCL ||
                               Low_Skw == UCL_Table.Student_T_OR_Modified_T_OR_HUCL))
-                    outF.PrintSplitTwoBothColumns(w5, Color.Blue, con_Coef_Str + "% " + "H-UCL",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, con_Coef_Str + "% " + "H-UCL",
                         SForm.get_String(fp_Flag, LHUCLtest), Color.Black, ccss900 + "% " + "Chebyshev (MVUE) UCL",
                         SForm.get_String(fp_Flag, OH2));
                 else
-                    outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "H-UCL",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "H-UCL",
                         SForm.get_String(fp_Flag, LHUCLtest), Color.Black, ccss900 + "% " + "Chebyshev (MVUE) UCL",
                         SForm.get_String(fp_Flag, OH2));
                 if (!Ok10 && Low_Skw == UCL_Table.Cheb_MUVE_95)
-                    outF.PrintSplitTwoBothColumns(w5, Color.Blue, ccss950 + "% " + "Chebyshev (MVUE) UCL",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, ccss950 + "% " + "Chebyshev (MVUE) UCL",
                         SForm.get_String(fp_Flag, OH3), Color.Black, ccss975 + "% " + "Chebyshev (MVUE) UCL",
                         SForm.get_String(fp_Flag, OH4));
                 else if (!Ok10 && Low_Skw == UCL_Table.Cheb_MUVE_975)
-                    outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss950 + "% " + "Chebyshev (MVUE) UCL",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss950 + "% " + "Chebyshev (MVUE) UCL",
                         SForm.get_String(fp_Flag, OH3), Color.Blue, ccss975 + "% " + "Chebyshev (MVUE) UCL",
                         SForm.get_String(fp_Flag, OH4));
                 else
-                    outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss950 + "% " + "Chebyshev (MVUE) UCL",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss950 + "% " + "Chebyshev (MVUE) UCL",
                         SForm.get_String(fp_Flag, OH3), Color.Black, ccss975 + "% " + "Chebyshev (MVUE) UCL",
                         SForm.get_String(fp_Flag, OH4));
 
                 // The empty right-hand cell keeps the two-column layout. Its colour has no visible
                 // effect because no text is printed there.
                 if (!Ok10 && Low_Skw == UCL_Table.Cheb_MUVE_99)
-                    outF.PrintSplitTwoBothColumns(w5, Color.Blue, ccss990 + "% " + "Chebyshev (MVUE) UCL",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, ccss990 + "% " + "Chebyshev (MVUE) UCL",
                         SForm.get_String(fp_Flag, OH0), Color.Blue, "", "");
                 else
-                    outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss990 + "% " + "Chebyshev (MVUE) UCL",
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss990 + "% " + "Chebyshev (MVUE) UCL",
                         SForm.get_String(fp_Flag, OH0), Color.Blue, "", "");
             }
         }
 
         outF.PrintBlankLine(12);
         outF.PrintTitleLine(12, "Nonparametric Distribution Free UCLs");
-        outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "CLT UCL", SForm.get_String(fp_Flag, clt),
+        outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "CLT UCL", SForm.get_String(fp_Flag, clt),
             Color.Black, con_Coef_Str + "% " + "BCA Bootstrap UCL", SForm.get_String(fp_Flag, ns5));
         // Bootstrap-t is highlighted both when it is the sole pick and when it is paired with
         // Hall's. 652 highlights Hall's for the same two codes.
         if (!Ok10 && (Low_Skw == UCL_Table.Boot_T_OR_Halls ||
                       Low_Skw == UCL_Table.Bootstrap_T))
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "Standard Bootstrap UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "Standard Bootstrap UCL",
                 SForm.get_String(fp_Flag, ns1), Color.Blue, con_Coef_Str + "% " + "Bootstrap-t UCL",
                 SForm.get_String(fp_Flag, ns2));
         else
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "Standard Bootstrap UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "Standard Bootstrap UCL",
                 SForm.get_String(fp_Flag, ns1), Color.Black, con_Coef_Str + "% " + "Bootstrap-t UCL",
                 SForm.get_String(fp_Flag, ns2));
         if (!Ok10 && (Low_Skw == UCL_Table.Halls_Bootstrap ||
                       Low_Skw == UCL_Table.Boot_T_OR_Halls))
-            outF.PrintSplitTwoBothColumns(w5, Color.Blue, con_Coef_Str + "% " + "Hall's Bootstrap UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, con_Coef_Str + "% " + "Hall's Bootstrap UCL",
                 SForm.get_String(fp_Flag, ns3), Color.Black, con_Coef_Str + "% " + "Percentile Bootstrap UCL",
                 SForm.get_String(fp_Flag, ns4));
         else
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "Hall's Bootstrap UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "Hall's Bootstrap UCL",
                 SForm.get_String(fp_Flag, ns3), Color.Black, con_Coef_Str + "% " + "Percentile Bootstrap UCL",
                 SForm.get_String(fp_Flag, ns4));
         // This mirrors the Chebyshev (MVUE) layout above. The user's coefficient row is slotted in
@@ -745,79 +745,79 @@ public partial class Formatter
         // final else.
         if (ConfCoef < 0.9)
         {
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen1), Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen2));
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss950 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss950 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen3), Color.Black, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen4));
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen5), Color.Black, "", "");
         }
         else if (ConfCoef > 0.9 && ConfCoef < 0.95)
         {
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen2), Color.Black, con_Coef_Str + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen1));
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss950 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss950 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen3), Color.Black, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen4));
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen5), Color.Black, "", "");
         }
         else if (ConfCoef > 0.95 && ConfCoef < 0.975)
         {
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen2), Color.Black, ccss950 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen3));
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen1), Color.Black, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen4));
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen5), Color.Black, "", "");
         }
         else if (ConfCoef > 0.975 && ConfCoef < 0.99)
         {
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen2), Color.Black, ccss950 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen3));
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen4), Color.Black, con_Coef_Str + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen1));
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen5), Color.Black, "", "");
         }
         else if (ConfCoef > 0.99)
         {
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen2), Color.Black, ccss950 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen3));
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen4), Color.Black, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen5));
-            outF.PrintSplitTwoBothColumns(w5, Color.Black, con_Coef_Str + "% " + "Chebyshev(Mean, Sd) UCL",
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, con_Coef_Str + "% " + "Chebyshev(Mean, Sd) UCL",
                 SForm.get_String(fp_Flag, chen1), Color.Black, "", "");
         }
         else
         {
             if (!Ok10 && Low_Skw == UCL_Table.Cheb_Mean_SD_95)
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
                     SForm.get_String(fp_Flag, chen2), Color.Blue, ccss950 + "% " + "Chebyshev(Mean, Sd) UCL",
                     SForm.get_String(fp_Flag, chen3));
             else
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss900 + "% " + "Chebyshev(Mean, Sd) UCL",
                     SForm.get_String(fp_Flag, chen2), Color.Black, ccss950 + "% " + "Chebyshev(Mean, Sd) UCL",
                     SForm.get_String(fp_Flag, chen3));
             if (!Ok10 && Low_Skw == UCL_Table.Cheb_Mean_SD_975)
-                outF.PrintSplitTwoBothColumns(w5, Color.Blue, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
                     SForm.get_String(fp_Flag, chen4), Color.Black, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
                     SForm.get_String(fp_Flag, chen5));
             else if (!Ok10 && Low_Skw == UCL_Table.Cheb_Mean_SD_99)
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
                     SForm.get_String(fp_Flag, chen4), Color.Blue, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
                     SForm.get_String(fp_Flag, chen5));
             else
-                outF.PrintSplitTwoBothColumns(w5, Color.Black, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Black, ccss975 + "% " + "Chebyshev(Mean, Sd) UCL",
                     SForm.get_String(fp_Flag, chen4), Color.Black, ccss990 + "% " + "Chebyshev(Mean, Sd) UCL",
                     SForm.get_String(fp_Flag, chen5));
         }
@@ -829,7 +829,7 @@ public partial class Formatter
         // at this coefficient".
         if (ucl_order[0] == "   Recommendation Provided only for 95% Confidence Coefficient")
         {
-            outF.PrintSplitTwoBothColumns(w5, Color.Blue, "Recommendation cannot be provided", "", Color.Blue, "", "");
+            outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, "Recommendation cannot be provided", "", Color.Blue, "", "");
             // This red note appears only when no recommendation could be given, the data passed at
             // least one lognormal test, and the logged SD is at least 1.5. A NaN logged SD
             // suppresses it.
@@ -853,10 +853,10 @@ public partial class Formatter
                 // An empty label in slot 1 means a single recommended UCL, so the right half of
                 // the line is left blank.
                 if (ucl_order[1] == "")
-                    outF.PrintSplitTwoBothColumns(w5, Color.Blue, ucl_order[0], ucl_values[0], Color.Blue, "", "");
-                else outF.PrintSplitTwoBothColumns(w5, Color.Blue, ucl_order[0], ucl_values[0], Color.Blue, ucl_order[1], ucl_values[1]);
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, ucl_order[0], ucl_values[0], Color.Blue, "", "");
+                else outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, ucl_order[0], ucl_values[0], Color.Blue, ucl_order[1], ucl_values[1]);
                 if (ucl_order[2] != "")
-                    outF.PrintSplitTwoBothColumns(w5, Color.Blue, ucl_order[2], ucl_values[2], Color.Blue, "", "");
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, Color.Blue, ucl_order[2], ucl_values[2], Color.Blue, "", "");
             }
 
             // This is reached only when the H-UCL alone was recommended at 95% and the logged SD
