@@ -18,12 +18,12 @@ namespace LorriRa
              // These margin arrays set the column layout passed to the formatter. Each array's
              // length matches the number of cells in the row kind that uses it, so a row call
              // needs the array built for it.
-             int[] beg_margin = new int[] { 5, 1 };
-             int[] c30c70_margin = new int[] { 6, 6 };
-             int[] c20a10a20_margin = new int[] { 5, 1, 6 };
-             int[] textlineWtitle_margin = new int[] { 6, 5, 1 };
-             int[] c40c10c10c10_Margin = new int[] { 4, 1, 1, 1 };
-             int[] MergedC1_6_15_6_15_Margin = new int[] { 5, 1, 5, 1 };
+             int[] label_Value_Widths = new int[] { 5, 1 };
+             int[] two_Title_Widths = new int[] { 6, 6 };
+             int[] pair_And_Title_Widths = new int[] { 5, 1, 6 };
+             int[] title_And_Pair_Widths = new int[] { 6, 5, 1 };
+             int[] label_And_Confidence_Widths = new int[] { 4, 1, 1, 1 };
+             int[] two_Pair_Widths = new int[] { 5, 1, 5, 1 };
             
             // These flags are filled by Data_Fix but are not read again in this method.
             bool antherror, prev_antherror;
@@ -92,23 +92,23 @@ namespace LorriRa
                 outF.PrintTitleLine(12, varName + " - Discrete Statistics using Detects and Non-Detects");
                 // The missing-count row is printed only when some raw entries had no observation.
                 if (raw_num_miss > 0)
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Number of Observations  ", SForm.get_String(Fp_Flag, raw_num_obs), "Number of Missing Observations  ", SForm.get_String(Fp_Flag, raw_num_miss));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Existing Data Set Size (n)  ", SForm.get_String(Fp_Flag, N), "Number of Detects  ", SForm.get_String(Fp_Flag, num_detect));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Minimum  ", SForm.get_String(Fp_Flag, minimum), "Number of Non-Detects  ", SForm.get_String(Fp_Flag, num_nondetect));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Mean  ", SForm.get_String(Fp_Flag, bar), "Percentage of Non-Detects  ", SForm.get_String(Fp_Flag, percent_nondetect) + "%");
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Geometric Mean  ", SForm.get_String(Fp_Flag, geo_bar), "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, num_distinct));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Median  ", SForm.get_String(Fp_Flag, median), "Minimum Non-Detect  ", SForm.get_String(Fp_Flag, min_nondetect));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Standard Deviation  ", SForm.get_String(Fp_Flag, standard_deviation), "Maximum Non-Detect  ", SForm.get_String(Fp_Flag, max_nondetect));
-                outF.PrintSplitTwoColumnTitle(c20a10a20_margin, "Maximum  ", SForm.get_String(Fp_Flag, maximum), "");
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Observations  ", SForm.get_String(Fp_Flag, raw_num_obs), "Number of Missing Observations  ", SForm.get_String(Fp_Flag, raw_num_miss));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Existing Data Set Size (n)  ", SForm.get_String(Fp_Flag, N), "Number of Detects  ", SForm.get_String(Fp_Flag, num_detect));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum  ", SForm.get_String(Fp_Flag, minimum), "Number of Non-Detects  ", SForm.get_String(Fp_Flag, num_nondetect));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean  ", SForm.get_String(Fp_Flag, bar), "Percentage of Non-Detects  ", SForm.get_String(Fp_Flag, percent_nondetect) + "%");
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Geometric Mean  ", SForm.get_String(Fp_Flag, geo_bar), "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, num_distinct));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Median  ", SForm.get_String(Fp_Flag, median), "Minimum Non-Detect  ", SForm.get_String(Fp_Flag, min_nondetect));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Standard Deviation  ", SForm.get_String(Fp_Flag, standard_deviation), "Maximum Non-Detect  ", SForm.get_String(Fp_Flag, max_nondetect));
+                outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Maximum  ", SForm.get_String(Fp_Flag, maximum), "");
 
-                outF.PrintSplitTwoTitle_Title(c30c70_margin, "", "Detects");
+                outF.PrintSplitTwoTitle_Title(two_Title_Widths, "", "Detects");
 
-                outF.PrintSplitTwoTitleColumn(textlineWtitle_margin, "KM Statistics Using Discrete Data", "Minimum Detect    ", SForm.get_String(Fp_Flag, o_minimum));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Mean  ", SForm.get_String(Fp_Flag, kmMean), "Mean Detected  ", SForm.get_String(Fp_Flag, o_bar));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM SEM  ", SForm.get_String(Fp_Flag, kmSEM), "Median Detected  ", SForm.get_String(Fp_Flag, o_median));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Variance  ", SForm.get_String(Fp_Flag, kmVar), "Geometric Mean Detected  ", SForm.get_String(Fp_Flag, o_geo_bar));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Standard Deviation  ", SForm.get_String(Fp_Flag, kmStdDev), "Maximum Detect  ", SForm.get_String(Fp_Flag, o_maximum));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, kmCV), "Standard Deviation of Detects  ", SForm.get_String(Fp_Flag, o_standard_deviation));
+                outF.PrintSplitTwoTitleColumn(title_And_Pair_Widths, "KM Statistics Using Discrete Data", "Minimum Detect    ", SForm.get_String(Fp_Flag, o_minimum));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Mean  ", SForm.get_String(Fp_Flag, kmMean), "Mean Detected  ", SForm.get_String(Fp_Flag, o_bar));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM SEM  ", SForm.get_String(Fp_Flag, kmSEM), "Median Detected  ", SForm.get_String(Fp_Flag, o_median));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Variance  ", SForm.get_String(Fp_Flag, kmVar), "Geometric Mean Detected  ", SForm.get_String(Fp_Flag, o_geo_bar));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Standard Deviation  ", SForm.get_String(Fp_Flag, kmStdDev), "Maximum Detect  ", SForm.get_String(Fp_Flag, o_maximum));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, kmCV), "Standard Deviation of Detects  ", SForm.get_String(Fp_Flag, o_standard_deviation));
 
                 outF.PrintBlankLine(12);
                 // The warning depends on the count of distinct values, not on N. For example, 40
@@ -157,34 +157,34 @@ else
                     double prev_kmCV = prev_kmStdDev / prev_kmMean;
 
 
-                    outF.PrintSplitTwoTitle_Title(c30c70_margin, "Statistics Discrete Data", "Statistics Existing ISM Data");
-                    outF.PrintSplitTwoTitle_Title(c30c70_margin, varName, prev_ismName);
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Size of Data Set (n)  ", SForm.get_String(Fp_Flag, N), "Size of Exisiting ISM Data Set (k)  ", SForm.get_String(Fp_Flag, prev_Ni));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Number of detects  ", SForm.get_String(Fp_Flag, No), "Number of detects  ", SForm.get_String(Fp_Flag, prev_No));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Minimum of Detects  ", SForm.get_String(Fp_Flag, o_minimum), "Minimum  ", SForm.get_String(Fp_Flag, prev_o_minimum));                                            
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Mean of Detects  ", SForm.get_String(Fp_Flag, o_bar), "Mean of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_bar));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Geometric Mean of Detects  ", SForm.get_String(Fp_Flag, o_geo_bar), "Geometric Mean  of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_geo_bar));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Median of Detects  ", SForm.get_String(Fp_Flag, o_median), "Median of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_median));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Maximum of Detects  ", SForm.get_String(Fp_Flag, o_maximum), "Maximum of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_maximum));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Standard Deviation of Detects  ", SForm.get_String(Fp_Flag, o_standard_deviation), "Standard Deviation of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_standard_deviation));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Coefficient of Variation of Detects  ", SForm.get_String(Fp_Flag, o_standard_deviation / o_bar), "Coefficient of Variation of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_standard_deviation / prev_o_bar));
+                    outF.PrintSplitTwoTitle_Title(two_Title_Widths, "Statistics Discrete Data", "Statistics Existing ISM Data");
+                    outF.PrintSplitTwoTitle_Title(two_Title_Widths, varName, prev_ismName);
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Size of Data Set (n)  ", SForm.get_String(Fp_Flag, N), "Size of Exisiting ISM Data Set (k)  ", SForm.get_String(Fp_Flag, prev_Ni));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of detects  ", SForm.get_String(Fp_Flag, No), "Number of detects  ", SForm.get_String(Fp_Flag, prev_No));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum of Detects  ", SForm.get_String(Fp_Flag, o_minimum), "Minimum  ", SForm.get_String(Fp_Flag, prev_o_minimum));                                            
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean of Detects  ", SForm.get_String(Fp_Flag, o_bar), "Mean of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_bar));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Geometric Mean of Detects  ", SForm.get_String(Fp_Flag, o_geo_bar), "Geometric Mean  of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_geo_bar));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Median of Detects  ", SForm.get_String(Fp_Flag, o_median), "Median of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_median));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Maximum of Detects  ", SForm.get_String(Fp_Flag, o_maximum), "Maximum of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_maximum));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Standard Deviation of Detects  ", SForm.get_String(Fp_Flag, o_standard_deviation), "Standard Deviation of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_standard_deviation));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Coefficient of Variation of Detects  ", SForm.get_String(Fp_Flag, o_standard_deviation / o_bar), "Coefficient of Variation of ISM Detects  ", SForm.get_String(Fp_Flag, prev_o_standard_deviation / prev_o_bar));
 				// The distinct-count row appears only if at least one of the two sets has tied
 				// values. If every value is unique in both sets, it is left out.
 				if ((num_distinct < N) || (prev_num_distinct < prev_Ni))
 				{
-                                        outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, num_distinct), "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, prev_num_distinct));
+                                        outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, num_distinct), "Number of Distinct Observations  ", SForm.get_String(Fp_Flag, prev_num_distinct));
 				}
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Mean  ", SForm.get_String(Fp_Flag, kmMean), "KM Mean  ", SForm.get_String(Fp_Flag, prev_kmMean));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM SEM  ", SForm.get_String(Fp_Flag, kmSEM), "KM SEM  ", SForm.get_String(Fp_Flag, prev_kmSEM));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Variance  ", SForm.get_String(Fp_Flag, kmVar), "KM Variance  ", SForm.get_String(Fp_Flag, prev_kmVar));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, kmCV), "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, prev_kmCV));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Mean  ", SForm.get_String(Fp_Flag, kmMean), "KM Mean  ", SForm.get_String(Fp_Flag, prev_kmMean));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM SEM  ", SForm.get_String(Fp_Flag, kmSEM), "KM SEM  ", SForm.get_String(Fp_Flag, prev_kmSEM));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Variance  ", SForm.get_String(Fp_Flag, kmVar), "KM Variance  ", SForm.get_String(Fp_Flag, prev_kmVar));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, kmCV), "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, prev_kmCV));
                     // This value is printed right away. It is then overwritten below with the
                     // difference between the simulated and discrete KM means.
                     diff_Ms = System.Math.Abs(kmMean - prev_kmMean);
                  
                 // This label says "Means", but the value printed is the absolute difference of the
                 // two KM means computed just above.
-                outF.PrintSplitTwoColumnTitle(c20a10a20_margin, "Difference of ISM and Discrete Means  ", SForm.get_String(Fp_Flag, diff_Ms), "");
+                outF.PrintSplitTwoColumnTitle(pair_And_Title_Widths, "Difference of ISM and Discrete Means  ", SForm.get_String(Fp_Flag, diff_Ms), "");
                 if (num_distinct < 30)
                      outF.PrintMessageLine(12,FontStyle.Bold , Color.Blue , 'c', "Note: It is recommended to have at least 30 observations in the discrete data set to generate ISM equivalent samples.");
 
@@ -227,17 +227,17 @@ else
             if ((raw_prev_bisData == null) || (raw_prev_bisDetects == null))
             {         
                 
-                outF.PrintSplitTwoTitle_Title(c30c70_margin, "Simulated ISM Equivalent Data", "Statistics for ISM Equivalent Data (Detects Only)");
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Number of Simulated ISM Replicates (r)  ", SForm.get_String(Fp_Flag, r), "Number of ISM Detects  ", SForm.get_String(Fp_Flag, No_bis1));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Mean  ", SForm.get_String(Fp_Flag, km1Mean), "Minimum  ", SForm.get_String(Fp_Flag, minm));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM SEM  ", SForm.get_String(Fp_Flag, km1SEM), "Mean  ", SForm.get_String(Fp_Flag, meanm));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Variance  ", SForm.get_String(Fp_Flag, km1Var), "Geometric Mean  ", SForm.get_String(Fp_Flag, geo_barm));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Coeffficient of Variation (CV)  ", SForm.get_String(Fp_Flag, km1CV), "Median  ", SForm.get_String(Fp_Flag, medm ));
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Standard Deviation  ", SForm.get_String(Fp_Flag, km1StdDev), "Maximum  ", SForm.get_String(Fp_Flag, maxm ));                
-                outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Difference of ISM and Discrete KM Means  ", SForm.get_String(Fp_Flag, diff_Ms), "Standard Deviation  ", SForm.get_String(Fp_Flag, sdm ));
+                outF.PrintSplitTwoTitle_Title(two_Title_Widths, "Simulated ISM Equivalent Data", "Statistics for ISM Equivalent Data (Detects Only)");
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of Simulated ISM Replicates (r)  ", SForm.get_String(Fp_Flag, r), "Number of ISM Detects  ", SForm.get_String(Fp_Flag, No_bis1));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Mean  ", SForm.get_String(Fp_Flag, km1Mean), "Minimum  ", SForm.get_String(Fp_Flag, minm));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM SEM  ", SForm.get_String(Fp_Flag, km1SEM), "Mean  ", SForm.get_String(Fp_Flag, meanm));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Variance  ", SForm.get_String(Fp_Flag, km1Var), "Geometric Mean  ", SForm.get_String(Fp_Flag, geo_barm));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Coeffficient of Variation (CV)  ", SForm.get_String(Fp_Flag, km1CV), "Median  ", SForm.get_String(Fp_Flag, medm ));
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Standard Deviation  ", SForm.get_String(Fp_Flag, km1StdDev), "Maximum  ", SForm.get_String(Fp_Flag, maxm ));                
+                outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Difference of ISM and Discrete KM Means  ", SForm.get_String(Fp_Flag, diff_Ms), "Standard Deviation  ", SForm.get_String(Fp_Flag, sdm ));
                 // CV/RSD is the standard deviation over the mean of the simulated detects. For
                 // example, sdm 2 and meanm 8 give 0.25.
-                outF.PrintSplitTwoTitleColumn(textlineWtitle_margin, "", "CV/RSD  ", SForm.get_String(Fp_Flag, sdm/meanm));
+                outF.PrintSplitTwoTitleColumn(title_And_Pair_Widths, "", "CV/RSD  ", SForm.get_String(Fp_Flag, sdm/meanm));
                 outF.PrintBlankLine(12);
            }
 		else
@@ -270,22 +270,22 @@ else
                     // simulated one, so the two printed differences share the same reference.
                     double diff_km = System.Math.Abs(nkm1Mean - kmMean);
 
-                    outF.PrintSplitTwoTitle_Title(c30c70_margin, "Simulated ISM Equivalent Data", "Merged Simulated ISM and Existing ISM Data");
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Number of ISM Replicates (r)  ", SForm.get_String(Fp_Flag, r), "No. of Merged Simulated & Existing ISM Values  ", SForm.get_String(Fp_Flag, mNi));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Number of ISM Detects  ", SForm.get_String(Fp_Flag, No_bis1), "Number of Detects  ", SForm.get_String(Fp_Flag, mNo));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Minimum of ISM Detects  ", SForm.get_String(Fp_Flag, minm), "Minimum of Detects  ", SForm.get_String(Fp_Flag, nminm));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Mean of ISM Detects  ", SForm.get_String(Fp_Flag, meanm), "Mean of Detects  ", SForm.get_String(Fp_Flag, nmeanm));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Geometric Mean of ISM Detects  ", SForm.get_String(Fp_Flag, geo_barm), "Geometric Mean of ISM/ISM Detects  ", SForm.get_String(Fp_Flag, ngeo_barm));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Median of ISM Detects  ", SForm.get_String(Fp_Flag, medm), "Median of Detects  ", SForm.get_String(Fp_Flag, nmedm));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Maximum of ISM Detects  ", SForm.get_String(Fp_Flag, maxm), "Maximum of Detects  ", SForm.get_String(Fp_Flag, nmaxm));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Standard Deviation of ISM Detects  ", SForm.get_String(Fp_Flag, sdm), "Standard Deviation of Detects  ", SForm.get_String(Fp_Flag, nsdm));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Coefficient of Variation of ISM Detects  ", SForm.get_String(Fp_Flag, sdm / meanm), "Coefficient of Variation of Detects  ", SForm.get_String(Fp_Flag, nsdm / nmeanm));
+                    outF.PrintSplitTwoTitle_Title(two_Title_Widths, "Simulated ISM Equivalent Data", "Merged Simulated ISM and Existing ISM Data");
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of ISM Replicates (r)  ", SForm.get_String(Fp_Flag, r), "No. of Merged Simulated & Existing ISM Values  ", SForm.get_String(Fp_Flag, mNi));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Number of ISM Detects  ", SForm.get_String(Fp_Flag, No_bis1), "Number of Detects  ", SForm.get_String(Fp_Flag, mNo));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Minimum of ISM Detects  ", SForm.get_String(Fp_Flag, minm), "Minimum of Detects  ", SForm.get_String(Fp_Flag, nminm));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Mean of ISM Detects  ", SForm.get_String(Fp_Flag, meanm), "Mean of Detects  ", SForm.get_String(Fp_Flag, nmeanm));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Geometric Mean of ISM Detects  ", SForm.get_String(Fp_Flag, geo_barm), "Geometric Mean of ISM/ISM Detects  ", SForm.get_String(Fp_Flag, ngeo_barm));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Median of ISM Detects  ", SForm.get_String(Fp_Flag, medm), "Median of Detects  ", SForm.get_String(Fp_Flag, nmedm));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Maximum of ISM Detects  ", SForm.get_String(Fp_Flag, maxm), "Maximum of Detects  ", SForm.get_String(Fp_Flag, nmaxm));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Standard Deviation of ISM Detects  ", SForm.get_String(Fp_Flag, sdm), "Standard Deviation of Detects  ", SForm.get_String(Fp_Flag, nsdm));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Coefficient of Variation of ISM Detects  ", SForm.get_String(Fp_Flag, sdm / meanm), "Coefficient of Variation of Detects  ", SForm.get_String(Fp_Flag, nsdm / nmeanm));
 
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Mean  ", SForm.get_String(Fp_Flag, km1Mean), "KM Mean  ", SForm.get_String(Fp_Flag, nkm1Mean));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM SEM  ", SForm.get_String(Fp_Flag, km1SEM), "KM SEM  ", SForm.get_String(Fp_Flag, nkm1SEM));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Variance  ", SForm.get_String(Fp_Flag, km1Var), "KM Variance  ", SForm.get_String(Fp_Flag, nkm1Var));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, km1CV), "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, nkm1CV));
-                    outF.PrintSplitTwoBothColumns(MergedC1_6_15_6_15_Margin, "Difference of ISM and Discrete KM Means  ", SForm.get_String(Fp_Flag, diff_Ms), "Difference of Merged ISM and Discrete KM Means  ", SForm.get_String(Fp_Flag, diff_km));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Mean  ", SForm.get_String(Fp_Flag, km1Mean), "KM Mean  ", SForm.get_String(Fp_Flag, nkm1Mean));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM SEM  ", SForm.get_String(Fp_Flag, km1SEM), "KM SEM  ", SForm.get_String(Fp_Flag, nkm1SEM));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Variance  ", SForm.get_String(Fp_Flag, km1Var), "KM Variance  ", SForm.get_String(Fp_Flag, nkm1Var));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, km1CV), "KM Coeffficient of Variation  ", SForm.get_String(Fp_Flag, nkm1CV));
+                    outF.PrintSplitTwoBothColumns(two_Pair_Widths, "Difference of ISM and Discrete KM Means  ", SForm.get_String(Fp_Flag, diff_Ms), "Difference of Merged ISM and Discrete KM Means  ", SForm.get_String(Fp_Flag, diff_km));
 
                     outF.PrintBlankLine(12);
                 }
