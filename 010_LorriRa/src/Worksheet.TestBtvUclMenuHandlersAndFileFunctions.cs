@@ -860,7 +860,7 @@ namespace LorriRa
         /// </summary>
         private void headerNameToolStripMenuItem1_Click(object sender, EventArgs e)
         {
-            HeaderNameForm hns = new HeaderNameForm(wh);
+            HeaderNameForm hns = new HeaderNameForm(spreadHead);
             hns.ShowDialog();
         }
         #endregion

@@ -13,7 +13,7 @@ namespace LorriRa
         private MainForm mainForm;
 
         // Header helper
-        private SpreadHead wh = new SpreadHead();
+        private SpreadHead spreadHead = new SpreadHead();
 
         // Data Access Layer
         private IDataAccessLayer dal;
@@ -259,9 +259,9 @@ namespace LorriRa
 
             // Both the sheet and the spread control must be assigned before Initialize runs,
             // because it works on them.
-            wh.FpSpread1_Sheet1 = fpSpread1_Sheet1;
-            wh.FpSpread1 = fpSpread1;
-            wh.Initialize();
+            spreadHead.FpSpread1_Sheet1 = fpSpread1_Sheet1;
+            spreadHead.FpSpread1 = fpSpread1;
+            spreadHead.Initialize();
 
 
             // The IO helper gets the same sheet and control as the header helper. It also gets the
@@ -503,13 +503,13 @@ namespace LorriRa
         /// <param name="e"></param>
         private void headerNameToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // This local variable hides the field of the same name. The field, the worksheet's
-            // header helper, is what gets passed, so header edits apply to this sheet.
-            HeaderNameForm wh = new HeaderNameForm(this.wh);
+            // The worksheet's header helper is what gets passed, so header edits apply to this
+            // sheet.
+            HeaderNameForm headerForm = new HeaderNameForm(spreadHead);
 
             // The dialog is modal, so header changes are finished before the user can touch the
             // sheet again.
-            wh.ShowDialog();
+            headerForm.ShowDialog();
         }
 
         /// <summary>
