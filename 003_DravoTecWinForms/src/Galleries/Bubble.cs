@@ -162,8 +162,8 @@ namespace DravoTec.WinForms.Galleries
 		public BubbleSampleDesign()
 		{}
 
-		void IGalleryDesign.GetRandomData( double[] p, Random generator, int seriesI, int pointI,
-			int seriesCount, int pointCount )
+		void IGalleryDesign.GetRandomData( double[] p, Random generator, int seriesI, int seriesCount,
+			int pointI, int pointCount )
 		{
 			// Samples fall between the midpoint of the range and max - min. When the range starts
 			// at zero, that is the upper half.

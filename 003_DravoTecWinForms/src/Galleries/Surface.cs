@@ -24,14 +24,14 @@ namespace DravoTec.WinForms.Galleries {
 		public Surface() {
 		}
 
-		void IRequiresAmbient.SetAmbient( IAmbient A_0 ) {
-			ambient=A_0;
+		void IRequiresAmbient.SetAmbient( IAmbient ambient ) {
+			this.ambient=ambient;
 		}
 
-		void IPersistable.Serialize( bool A_0, IPersistBase A_1 ) {
-			A_1.Serialize("ShowContourLines", ref showContourLines, false );
-			A_1.Serialize("ShowGridLines", ref showGridLines, false );
-			colors = (Color[] )A_1.Serialize("Colors", colors, null, ObjFlags.ReadWrite );
+		void IPersistable.Serialize( bool saving, IPersistBase persist ) {
+			persist.Serialize("ShowContourLines", ref showContourLines, false );
+			persist.Serialize("ShowGridLines", ref showGridLines, false );
+			colors = (Color[] )persist.Serialize("Colors", colors, null, ObjFlags.ReadWrite );
 		}
 
 		void IGalleryType.Reset() {
@@ -41,52 +41,52 @@ namespace DravoTec.WinForms.Galleries {
 			}
 		}
 
-		int IGalleryType.GetNumSeries( int A_0 ) {
+		int IGalleryType.GetNumSeries( int index ) {
 			return 1;
 		}
 		
-		GalleryProp IGalleryType.GetProperties( int A_0 ) {
-			if( A_0 == 10 )
+		GalleryProp IGalleryType.GetProperties( int index ) {
+			if( index == 10 )
 				return GalleryProp.MustCluster | GalleryProp.NoDetect | GalleryProp.XY | GalleryProp.Centered | GalleryProp.Axis | GalleryProp.NoMulti | GalleryProp.NoClip | GalleryProp.ConnectedZAxis | GalleryProp.CustomLegend;
 			return GalleryProp.MustCluster | GalleryProp.NoDetect | GalleryProp.XY | GalleryProp.Centered | GalleryProp.Axis | GalleryProp.No3D | GalleryProp.NoMulti | GalleryProp.NoClip | GalleryProp.ConnectedZAxis | GalleryProp.CustomLegend;
 		}
 
-		object IGalleryType.GetAttr( int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3 ) {
-			switch( A_1 ) {
+		object IGalleryType.GetAttr( int index, GalleryAttribute attribute, object value, PaintMarkBase paintMark ) {
+			switch( attribute ) {
 			case GalleryAttribute.DesignObject:
 				return new SurfaceDesign();
 			case GalleryAttribute.DesignString:
-				designString=A_2 as String;
+				designString=value as String;
 				return null;
 			default:
 				return null;
 			}
 		}
 
-		void IGalleryType.Paint( int A_0, PaintMarkBase A_1, out int A_2, out int A_3 ) {
+		void IGalleryType.Paint( int index, PaintMarkBase paintMark, out int seriesStep, out int pointStep ) {
 			int l, m;
-			if( A_1.m_bFirst ) {
+			if( paintMark.m_bFirst ) {
 				// One slot per series plus one, holding the last painted pixel X/Y of each series;
 				// reallocated only when the series count changes.
-				if( lastPoints==null || lastPoints.Length!=A_1.m_scaleInfo.m_seriesCount+1 )
-					lastPoints=new Point[A_1.m_scaleInfo.m_seriesCount+1];
-				double minY=A_1.m_minY;
-				double maxY=A_1.m_maxY;
-				double step=GetStep( A_1.m_axisY, minY, maxY );
+				if( lastPoints==null || lastPoints.Length!=paintMark.m_scaleInfo.m_seriesCount+1 )
+					lastPoints=new Point[paintMark.m_scaleInfo.m_seriesCount+1];
+				double minY=paintMark.m_minY;
+				double maxY=paintMark.m_maxY;
+				double step=GetStep( paintMark.m_axisY, minY, maxY );
 				// Number of colour bands, e.g. range 0..50 with step 5 gives 10; a partial last
 				// band is rounded up.
 				colorCount=(int)Math.Abs(Math.Ceiling((maxY-minY)/step));
 			}
-			if( A_1.m_currentSeries==0 && A_1.m_currentPoint==A_1.m_firstPoint ) {
-				InitColorBlender( A_1.m_attributesThis.color, A_1.m_attributesThis.alternateColor, colorCount );
+			if( paintMark.m_currentSeries==0 && paintMark.m_currentPoint==paintMark.m_firstPoint ) {
+				InitColorBlender( paintMark.m_attributesThis.color, paintMark.m_attributesThis.alternateColor, colorCount );
 				if( showGridLines || showContourLines )
-					gridPen=(Pen)A_1.m_penBorder.Clone();
+					gridPen=(Pen)paintMark.m_penBorder.Clone();
 				else
 					gridPen=null;
 			}
-			l=A_1.m_p3DMarker.x;
-			if( A_1.m_bPaint ) {
-				m=A_1.m_xyValue;
+			l=paintMark.m_p3DMarker.x;
+			if( paintMark.m_bPaint ) {
+				m=paintMark.m_xyValue;
 			} else {
 				// -1 marks a point that is not painted; PaintSegment skips any quad with a -1
 				// corner.
@@ -95,11 +95,11 @@ namespace DravoTec.WinForms.Galleries {
 
 			// The first series and the first point have no neighbour yet, so they only record
 			// their position.
-			if( A_1.m_bPaint && A_1.m_currentSeries!=A_1.m_firstSeries && A_1.m_currentPoint!=A_1.m_firstPoint ) {
+			if( paintMark.m_bPaint && paintMark.m_currentSeries!=paintMark.m_firstSeries && paintMark.m_currentPoint!=paintMark.m_firstPoint ) {
 				int dir;
 				// Series may be walked in either direction; dir points back towards the series
 				// already painted.
-				if( A_1.m_lastSeries < A_1.m_firstSeries ) {
+				if( paintMark.m_lastSeries < paintMark.m_firstSeries ) {
 					dir=-1;
 				} else {
 					dir=1;
@@ -108,19 +108,19 @@ namespace DravoTec.WinForms.Galleries {
 				// with the same two points of the neighbouring series one step towards the first
 				// series (front edge); previousY holds the earlier point of the neighbour, so the
 				// paint order must be series-inner within each point.
-				PaintSegment( A_1, l, lastPoints[A_1.m_currentSeries].X, m, lastPoints[A_1.m_currentSeries].Y, previousY, lastPoints[A_1.m_currentSeries-dir].Y );
+				PaintSegment( paintMark, l, lastPoints[paintMark.m_currentSeries].X, m, lastPoints[paintMark.m_currentSeries].Y, previousY, lastPoints[paintMark.m_currentSeries-dir].Y );
 			}
-			previousY=lastPoints[A_1.m_currentSeries].Y;
-			lastPoints[A_1.m_currentSeries].X=l;
-			lastPoints[A_1.m_currentSeries].Y=m;
-			A_2=1;
-			A_3=0;
+			previousY=lastPoints[paintMark.m_currentSeries].Y;
+			lastPoints[paintMark.m_currentSeries].X=l;
+			lastPoints[paintMark.m_currentSeries].Y=m;
+			seriesStep=1;
+			pointStep=0;
 			// After the last point of the last series the cloned grid pen is released.
-			if( A_1.m_currentSeries == A_1.m_lastSeries && A_1.m_currentPoint==A_1.m_lastPoint )
+			if( paintMark.m_currentSeries == paintMark.m_lastSeries && paintMark.m_currentPoint==paintMark.m_lastPoint )
 				((IGalleryType)this).Reset();
 		}
 
-		private void PaintSegment( PaintMarkBase A_0, int A_1, int A_2, int A_3, int A_4, int A_5, int A_6 ) {
+		private void PaintSegment( PaintMarkBase paintMark, int x, int lastX, int y, int lastY, int frontLastY, int frontY ) {
 			IEngine3D gl3D;
 			Point3D[] P3marker;
 			Point3D[] P8marker;
@@ -141,37 +141,37 @@ namespace DravoTec.WinForms.Galleries {
 			Pen DrawPen;
 			int customCount;
 			
-			if( A_3 == -1 || A_4 == -1 || A_5 == -1 || A_6 == -1 ) 
+			if( y == -1 || lastY == -1 || frontLastY == -1 || frontY == -1 ) 
 				return;
-			gl3D = A_0.m_engine3D;
+			gl3D = paintMark.m_engine3D;
 			P3marker = new Point3D[4];
 			P8marker = new Point3D[8];
-			dir = ( A_0.m_lastSeries < A_0.m_firstSeries ? (-1) : 1 );
-			backZ = A_0.m_p3DMarker.z + ChartHelpers.a(A_0.m_zDist, A_0.m_currentSeries, A_0.m_scaleInfo.m_seriesCount );
+			dir = ( paintMark.m_lastSeries < paintMark.m_firstSeries ? (-1) : 1 );
+			backZ = paintMark.m_p3DMarker.z + ChartHelpers.a(paintMark.m_zDist, paintMark.m_currentSeries, paintMark.m_scaleInfo.m_seriesCount );
 			// The front edge sits one series depth (plus a pixel of overlap) in front of the back
 			// edge, so adjacent strips touch without gaps.
-			frontZ = backZ - dir * ( A_0.m_zDist/A_0.m_scaleInfo.m_seriesCount + 1 );
-			P3marker[0].x = A_2;
-			P3marker[0].y = A_4;
+			frontZ = backZ - dir * ( paintMark.m_zDist/paintMark.m_scaleInfo.m_seriesCount + 1 );
+			P3marker[0].x = lastX;
+			P3marker[0].y = lastY;
 			P3marker[0].z = backZ;
-			P3marker[1].x = A_2;
-			P3marker[1].y = A_5;
+			P3marker[1].x = lastX;
+			P3marker[1].y = frontLastY;
 			P3marker[1].z = frontZ;
-			P3marker[2].x = A_1;
-			P3marker[2].y = A_6;
+			P3marker[2].x = x;
+			P3marker[2].y = frontY;
 			P3marker[2].z = frontZ;
-			P3marker[3].x = A_1;
-			P3marker[3].y = A_3;
+			P3marker[3].x = x;
+			P3marker[3].y = y;
 			P3marker[3].z = backZ;
 			// A saddle has both diagonal corners above (or both below) the other two, so the quad
 			// is split into two triangles along the 0-2 diagonal instead of one flat polygon.
 			saddle = ( P3marker[0].y > P3marker[1].y && P3marker[0].y > P3marker[3].y && P3marker[2].y > P3marker[1].y && P3marker[2].y > P3marker[3].y )
 				|| ( P3marker[0].y < P3marker[1].y && P3marker[0].y < P3marker[3].y && P3marker[2].y < P3marker[1].y && P3marker[2].y < P3marker[3].y );
-			axis = A_0.m_axisY;
-			minVal = A_0.m_minY;
-			maxVal = A_0.m_maxY;
+			axis = paintMark.m_axisY;
+			minVal = paintMark.m_minY;
+			maxVal = paintMark.m_maxY;
 			increment = GetStep( axis, minVal, maxVal );
-			pix = A_0.m_minYPix;
+			pix = paintMark.m_minYPix;
 			val = minVal;
 			StartBlending();
 			colorIndex = 0;
@@ -195,7 +195,7 @@ namespace DravoTec.WinForms.Galleries {
 					val = maxVal;
 
 				lastPix = pix;
-				pix = axis.ValueToPixel( A_0.m_scaleInfo, val );
+				pix = axis.ValueToPixel( paintMark.m_scaleInfo, val );
 				// The lower clip line starts one pixel past the previous band's edge so
 				// neighbouring bands do not overdraw each other.
 				lastPix++;
@@ -203,27 +203,27 @@ namespace DravoTec.WinForms.Galleries {
 				if( saddle ) {
 					// First triangle uses corners 0, 1 and 2; the second reuses the array with
 					// corner 1 replaced by corner 3.
-					P3marker[1].x = A_2;
-					P3marker[1].y = A_5;
+					P3marker[1].x = lastX;
+					P3marker[1].y = frontLastY;
 					P3marker[1].z = frontZ;
 					customCount = Renderer3D.ClipPolygon( P3marker, P8marker, pix, lastPix, 3 );
 					if( customCount != 0 ) {
-						gl3D.Polygon3D( A_0.m_gx, P8marker, customCount, curBrush, fillPen );
-						Draw3Doutline( A_0.m_gx, gl3D, P8marker, customCount, lastPix, DrawPen );
+						gl3D.Polygon3D( paintMark.m_gx, P8marker, customCount, curBrush, fillPen );
+						Draw3Doutline( paintMark.m_gx, gl3D, P8marker, customCount, lastPix, DrawPen );
 					}
-					P3marker[1].x = A_1;
-					P3marker[1].y = A_3;
+					P3marker[1].x = x;
+					P3marker[1].y = y;
 					P3marker[1].z = backZ;
 					customCount = Renderer3D.ClipPolygon( P3marker, P8marker, pix, lastPix, 3 );
 					if( customCount != 0 ) {
-						gl3D.Polygon3D( A_0.m_gx, P8marker, customCount, curBrush, fillPen );
-						Draw3Doutline( A_0.m_gx, gl3D, P8marker, customCount, lastPix, DrawPen );
+						gl3D.Polygon3D( paintMark.m_gx, P8marker, customCount, curBrush, fillPen );
+						Draw3Doutline( paintMark.m_gx, gl3D, P8marker, customCount, lastPix, DrawPen );
 					}
 				} else {
 					customCount = Renderer3D.ClipPolygon( P3marker, P8marker, pix, lastPix, 4 );
 					if( customCount != 0 ) {
-						gl3D.Polygon3D( A_0.m_gx, P8marker, customCount, curBrush, fillPen );
-						Draw3Doutline( A_0.m_gx, gl3D, P8marker, customCount, lastPix, DrawPen );
+						gl3D.Polygon3D( paintMark.m_gx, P8marker, customCount, curBrush, fillPen );
+						Draw3Doutline( paintMark.m_gx, gl3D, P8marker, customCount, lastPix, DrawPen );
 					}
 				}
 
@@ -237,16 +237,16 @@ namespace DravoTec.WinForms.Galleries {
 			}
 		}
 
-		void Draw3Doutline( IGraphicsEx A_0, IEngine3D A_1, Point3D[] A_2, int A_3, int A_4, Pen A_5 ) {
+		void Draw3Doutline( IGraphicsEx g, IEngine3D engine, Point3D[] points, int count, int clipY, Pen pen ) {
 			int EndIndex;
 			if( showContourLines==false || showGridLines )
 				return;
-			for(int i=0;i<A_3;i++) {
-				EndIndex=(i+1)%A_3;
+			for(int i=0;i<count;i++) {
+				EndIndex=(i+1)%count;
 				// Only edges lying exactly on the band's lower clip line are drawn, which yields
 				// the contour at that level.
-				if( A_2[EndIndex].y==A_2[i].y && A_2[i].y==A_4 ) {
-					A_1.DrawLine( A_0, A_5, A_2[EndIndex].x, A_2[EndIndex].y, A_2[EndIndex].z , A_2[i].x, A_2[i].y, A_2[i].z );
+				if( points[EndIndex].y==points[i].y && points[i].y==clipY ) {
+					engine.DrawLine( g, pen, points[EndIndex].x, points[EndIndex].y, points[EndIndex].z , points[i].x, points[i].y, points[i].z );
 				}
 			}
 		}
@@ -257,11 +257,11 @@ namespace DravoTec.WinForms.Galleries {
 			}
 		}
 
-		void InitColorBlender( Color A_0, Color A_1, int A_2 ) {
+		void InitColorBlender( Color fromColor, Color toColor, int count ) {
 			if( UseColorBlender ) {
-				if( A_1.IsEmpty )
-					A_1=ChartHelpers.b( A_0, 0f );
-				colorBlender=new ColorBlender( A_0, A_1 , A_2 );
+				if( toColor.IsEmpty )
+					toColor=ChartHelpers.b( fromColor, 0f );
+				colorBlender=new ColorBlender( fromColor, toColor , count );
 			}
 		}
 
@@ -270,23 +270,23 @@ namespace DravoTec.WinForms.Galleries {
 				colorBlender.StartBlending();
 		}
 		
-		Color GetColor( int A_0 ) {
+		Color GetColor( int index ) {
 			if( UseColorBlender )
 				return colorBlender.NextColor();
 			// Custom colours cycle when there are more bands than colours; an empty entry falls
 			// back to the ambient default series colour.
-			if( colors[A_0%colors.Length].IsEmpty)
-				return ambient.GetDefaultSeriesColor(A_0%colors.Length);
-			return colors[A_0%colors.Length];
+			if( colors[index%colors.Length].IsEmpty)
+				return ambient.GetDefaultSeriesColor(index%colors.Length);
+			return colors[index%colors.Length];
 		}
 		
-		double GetStep( Axis A_0, double A_1, double A_2 ) {
+		double GetStep( Axis axis, double min, double max ) {
 			// A non-positive stepValue means no user step; the derived value is cached as a
 			// negative number so Step still reports 0 and ShouldSerializeStep stays false.
 			if( stepValue <= 0.0 ) {
-				stepValue=-A_0.CurrentStep;
+				stepValue=-axis.CurrentStep;
 				if( stepValue >= 0.0 )
-					stepValue=-Math.Abs((A_2-A_1)/10.0);
+					stepValue=-Math.Abs((max-min)/10.0);
 			}
 			return Math.Abs(stepValue);
 		}
@@ -313,49 +313,48 @@ namespace DravoTec.WinForms.Galleries {
 			}
 		}
 		
-		bool ILegendItemCollection.DrawLine( PaintMarkBase A_0 ) {
+		bool ILegendItemCollection.DrawLine( PaintMarkBase p ) {
 			return false;
 		}
 		
-		void ILegendItemCollection.BeforeLoop( PaintMarkBase A_0, bool A_1, bool A_2, ref bool A_3 ) {
+		void ILegendItemCollection.BeforeLoop( PaintMarkBase p, bool reverse, bool useSA, ref bool showall ) {
 			int count;
 			count=((ILegendItemCollection)this).CountVisible();
-			A_3=true;
-			// Legend items walk band indices from count-1 down to 0, or upwards when A_1 swaps the
+			showall=true;
+			// Legend items walk band indices from count-1 down to 0, or upwards when reverse swaps the
 			// bounds; the current index starts one step before the first so NextItem can advance
 			// before use.
-			A_0.m_firstSeries=count-1;
-			A_0.m_lastSeries=0;
-			if(A_1)
-				ChartHelpers.a(ref A_0.m_firstSeries, ref A_0.m_lastSeries);
-			PaintMarkBase tmp=A_0;
+			p.m_firstSeries=count-1;
+			p.m_lastSeries=0;
+			if(reverse)
+				ChartHelpers.a(ref p.m_firstSeries, ref p.m_lastSeries);
 			int dir;
-			if(A_1) dir=1;else dir=-1;
-			tmp.m_seriesSign=dir;
-			A_0.m_currentSeries=A_0.m_firstSeries-A_0.m_seriesSign;
-			A_0.SelectSeries(0);
-			if(A_1) {
-				this.InitColorBlender( A_0.m_attributesThis.color, A_0.m_attributesThis.alternateColor, count );
+			if(reverse) dir=1;else dir=-1;
+			p.m_seriesSign=dir;
+			p.m_currentSeries=p.m_firstSeries-p.m_seriesSign;
+			p.SelectSeries(0);
+			if(reverse) {
+				this.InitColorBlender( p.m_attributesThis.color, p.m_attributesThis.alternateColor, count );
 			} else {
 				// Colours are swapped when walking downwards so each legend entry gets the same
 				// blended colour as its band.
-				this.InitColorBlender( A_0.m_attributesThis.alternateColor, A_0.m_attributesThis.color, count );
+				this.InitColorBlender( p.m_attributesThis.alternateColor, p.m_attributesThis.color, count );
 			}
 		}
 		
-		void ILegendItemCollection.AfterLoop( PaintMarkBase A_0 ) {
+		void ILegendItemCollection.AfterLoop( PaintMarkBase p ) {
 		}
 		
-		bool ILegendItemCollection.NextItem( PaintMarkBase A_0, bool A_1, out String A_2, out String A_3, out ILegendBoxItem A_4, out int A_5 ) {
-			A_2=A_3=null;
-			A_4=null;
-			A_5=-1;
-			if( A_0.m_currentSeries == A_0.m_lastSeries )
+		bool ILegendItemCollection.NextItem( PaintMarkBase p, bool showall, out String attr_compare, out String pointLabel, out ILegendBoxItem pointMarker, out int point_index ) {
+			attr_compare=pointLabel=null;
+			pointMarker=null;
+			point_index=-1;
+			if( p.m_currentSeries == p.m_lastSeries )
 				return false;
-			A_0.m_currentSeries+=A_0.m_seriesSign;
-			A_5=A_0.m_currentSeries;
-			Axis axisY=A_0.m_axisY;
-			double step=GetStep( axisY, A_0.m_minY, A_0.m_maxY );
+			p.m_currentSeries+=p.m_seriesSign;
+			point_index=p.m_currentSeries;
+			Axis axisY=p.m_axisY;
+			double step=GetStep( axisY, p.m_minY, p.m_maxY );
 			ValueFormat vt=axisY.GetActiveValueFormat();
 			System.Text.StringBuilder builder=new System.Text.StringBuilder();
 			// Both range ends are padded to the wider of the formatted axis Min and Max so the
@@ -365,35 +364,35 @@ namespace DravoTec.WinForms.Galleries {
 			String str;
 			// Band n covers Min + n*step to Min + (n+1)*step, e.g. Min 0, step 5, n 2 gives "10 -
 			// 15".
-			val=axisY.Min+step*A_0.m_currentSeries;
+			val=axisY.Min+step*p.m_currentSeries;
 			str=vt.FormatNumber(val);
 			str=str.PadLeft( maxLength, ' ' );
 			builder.Append( str );
 			builder.Append( " - " );
-			val=axisY.Min+step*(A_0.m_currentSeries+1);
+			val=axisY.Min+step*(p.m_currentSeries+1);
 			str=vt.FormatNumber(val);
 			str=str.PadLeft( maxLength, ' ' );
 			builder.Append( str );
-			A_3=builder.ToString();
-			A_0.m_attributesThis.markerShape=MarkerShape.None;
-			A_0.m_attributesThis.color=this.GetColor( A_0.m_currentSeries );
-			A_0.CreateGDIObjects( true );
+			pointLabel=builder.ToString();
+			p.m_attributesThis.markerShape=MarkerShape.None;
+			p.m_attributesThis.color=this.GetColor( p.m_currentSeries );
+			p.CreateGDIObjects( true );
 			return true;
 		}
 		
-		Size ILegendItemCollection.GetTextExtent( IGraphicsEx A_0, Font A_1, out bool A_2, out Size A_3 ) {
-			A_3=Size.Empty;
+		Size ILegendItemCollection.GetTextExtent( IGraphicsEx g, Font f, out bool useNumericText, out Size minSize ) {
+			minSize=Size.Empty;
 			Axis axisY=ambient.GlobalAttributes.axisY;
 			ValueFormat vt=axisY.GetActiveValueFormat();
 			int maxLength=Math.Max( vt.FormatNumber(axisY.Max).Length, vt.FormatNumber(axisY.Min).Length );
 			// Measures a worst-case label of nines at twice the padded width plus the separator.
 			String str=String.Empty.PadLeft( maxLength*2, '9' );
 			str+=" - ";
-			A_2=true;
-			return A_0.MeasureString( str, A_1 ).ToSize();
+			useNumericText=true;
+			return g.MeasureString( str, f ).ToSize();
 		}
 
-		bool ILegendItemCollection.GetHighlightArgs( Chart A_0, int A_1, HighlightEventArgs A_2 ) {
+		bool ILegendItemCollection.GetHighlightArgs( Chart chart, int pointIdx, HighlightEventArgs args ) {
 			return false;
 		}
 
@@ -407,8 +406,8 @@ namespace DravoTec.WinForms.Galleries {
 			Repaint( RepaintFlags.AxesDirty );
 		}
 
-		void Repaint( RepaintFlags A_0 ) {
-			if(ambient!=null) ambient.Repaint( A_0 | RepaintFlags.InvalidateFlag );
+		void Repaint( RepaintFlags flags ) {
+			if(ambient!=null) ambient.Repaint( flags | RepaintFlags.InvalidateFlag );
 		}
 
 		public override string ToString() {
@@ -486,17 +485,17 @@ namespace DravoTec.WinForms.Galleries {
 		public SurfaceDesign() {
 		}
 
-		void IGalleryDesign.GetRandomData( double[] A_0, Random A_1, int A_2, int A_3, int A_4, int A_5 ) {
-			int periodX=A_3;
-			// Sample surface: a sine over the point index times a cosine over the series index,
+		void IGalleryDesign.GetRandomData( double[] p, Random generator, int seriesI, int seriesCount, int pointI, int pointCount ) {
+			int periodX=seriesCount;
+			// Sample surface: a sine over the series index times a cosine over the point index,
 			// mapped into fl..fm; the factor 1+sin*cos stays within 0..2, so the result stays
 			// within the range.
-			A_0[0]=fl+(1+Math.Sin(A_2*2*Math.PI/(periodX-1))*Math.Cos((A_4+5)*2*Math.PI/(periodX-1) ) ) * ( fm-fl )/2;
+			p[0]=fl+(1+Math.Sin(seriesI*2*Math.PI/(periodX-1))*Math.Cos((pointI+5)*2*Math.PI/(periodX-1) ) ) * ( fm-fl )/2;
 		}
 
-		void IGalleryDesign.SetRange( double A_0, double A_1 ) {
-			fl=A_0;
-			fm=A_1;
+		void IGalleryDesign.SetRange( double min, double max ) {
+			fl=min;
+			fm=max;
 		}
 
 		int IGalleryDesign.DesiredSeries {
@@ -511,7 +510,7 @@ namespace DravoTec.WinForms.Galleries {
 			}
 		}
 
-		String IGalleryDesign.GetLabel( int A_0 ) {
+		String IGalleryDesign.GetLabel( int s ) {
 			return null;
 		}
 	};

@@ -5,7 +5,7 @@ namespace DravoTec.WinForms.Internal
 {
     public interface IGalleryDesign
     {
-        void GetRandomData(double[] p, Random generator, int seriesI, int pointI, int seriesCount, int pointCount);
+        void GetRandomData(double[] p, Random generator, int seriesI, int seriesCount, int pointI, int pointCount);
         void SetRange(double min, double max);
         int DesiredSeries { get; }
         int DesiredPoints { get; }
