@@ -11,234 +11,234 @@ namespace DravoTec.WinForms
 {
   public abstract partial class Axis : AxisSectionBase, IPersistable, DravoTec.WinForms.Internal.ILegendItemCollection, IScrollBarContainer, IUIObjPaint, IUIObjectTrack, IHighlightObject, IRequiresAmbient, IRequiresIndex, IDisposable
   {
-    private static void DrawTickMarks(GalleryPaintMark A_0, ref AxisPaintInfo A_1, int A_2, ref SectionAttributes A_3, int A_4)
+    private static void DrawTickMarks(GalleryPaintMark paint, ref AxisPaintInfo info, int y, ref SectionAttributes attributes, int tickSize)
     {
       // In 3D the tick is replaced by a wall grid line, so tick and grid never both draw here.
-      if (A_0.IsFlag(AttributesFlags.Show3D))
+      if (paint.IsFlag(AttributesFlags.Show3D))
       {
         // Back grid line
-        DrawWallGrid(A_0, A_3.penGrid, A_2, A_3.showGrid, ref A_1, A_4);
+        DrawWallGrid(paint, attributes.penGrid, y, attributes.showGrid, ref info, tickSize);
         return;
       }
       // Ticks
-      if (A_3.tickMark != TickMark.None)
+      if (attributes.tickMark != TickMark.None)
       {
-        // Outside or cross ticks start A_4 before the axis, and inside ticks start at the axis.
-        // Only outside ticks stop at the axis, so cross ticks reach A_4 past it. iDir shifts both
+        // Outside or cross ticks start tickSize before the axis, and inside ticks start at the axis.
+        // Only outside ticks stop at the axis, so cross ticks reach tickSize past it. iDir shifts both
         // ends off the axis line.
-        A_0.m_gx.DrawLine(A_3.penGrid,
-          A_3.tickMark != TickMark.Inside ? A_1.xyAxis - A_4 + A_1.iDir : A_1.xyAxis + A_1.iDir, A_2,
-          A_3.tickMark != TickMark.Outside ? A_1.xyAxis + A_4 + A_1.iDir : A_1.xyAxis, A_2);
+        paint.m_gx.DrawLine(attributes.penGrid,
+          attributes.tickMark != TickMark.Inside ? info.xyAxis - tickSize + info.iDir : info.xyAxis + info.iDir, y,
+          attributes.tickMark != TickMark.Outside ? info.xyAxis + tickSize + info.iDir : info.xyAxis, y);
       }
-      if (!A_3.showGrid)
+      if (!attributes.showGrid)
         return;
-      A_0.DrawHorizontalWallLines(A_3.penGrid, A_2, true);
+      paint.DrawHorizontalWallLines(attributes.penGrid, y, true);
     }
 
-    private static void DrawOppositeTickMarks(GalleryPaintMark A_0, ref AxisPaintInfo A_1, int A_2, ref SectionAttributes A_3, int A_4)
+    private static void DrawOppositeTickMarks(GalleryPaintMark paint, ref AxisPaintInfo info, int x, ref SectionAttributes attributes, int tickSize)
     {
-      if (A_0.IsFlag(AttributesFlags.Show3D))
+      if (paint.IsFlag(AttributesFlags.Show3D))
       {
         // Back grid line
-        DrawFloorGrid(A_0, A_3.penGrid, A_2, A_3.showGrid, ref A_1, A_4);
+        DrawFloorGrid(paint, attributes.penGrid, x, attributes.showGrid, ref info, tickSize);
         return;
       }
       // Ticks
-      if (A_3.tickMark != TickMark.None)
+      if (attributes.tickMark != TickMark.None)
       {
-        // Same rule mirrored for the other direction, with iDir subtracted and the signs of A_4
+        // Same rule mirrored for the other direction, with iDir subtracted and the signs of tickSize
         // reversed.
-        A_0.m_gx.DrawLine(A_3.penGrid, A_2,
-          A_3.tickMark == TickMark.Inside ? A_1.xyAxis - A_1.iDir : A_1.xyAxis + A_4 - A_1.iDir,
-          A_2, A_3.tickMark != TickMark.Outside ? A_1.xyAxis - A_4 - A_1.iDir : A_1.xyAxis);
+        paint.m_gx.DrawLine(attributes.penGrid, x,
+          attributes.tickMark == TickMark.Inside ? info.xyAxis - info.iDir : info.xyAxis + tickSize - info.iDir,
+          x, attributes.tickMark != TickMark.Outside ? info.xyAxis - tickSize - info.iDir : info.xyAxis);
       }
-      if (!A_3.showGrid)
+      if (!attributes.showGrid)
         return;
-      A_0.DrawVerticalWallLines(A_3.penGrid, A_2, true);
+      paint.DrawVerticalWallLines(attributes.penGrid, x, true);
     }
 
-    private static void DrawWallGrid(GalleryPaintMark A_0, Pen A_1, int A_2, bool A_3, ref AxisPaintInfo A_4, int A_5)
+    private static void DrawWallGrid(GalleryPaintMark paint, Pen pen, int y, bool showGrid, ref AxisPaintInfo info, int size)
     {
-      ScaleInfoBase scaleInfo = A_0.m_scaleInfo;
-      if (A_3)
+      ScaleInfoBase scaleInfo = paint.m_scaleInfo;
+      if (showGrid)
       {
-        A_0.DrawHorizontalWallLines(A_1, A_2, A_4.back);
+        paint.DrawHorizontalWallLines(pen, y, info.back);
       }
       // A non-zero nWall replaces the tick length. On the wall plane the line then runs along z
       // instead of x, one pixel left of the axis.
-      if (A_4.nWall != 0)
+      if (info.nWall != 0)
       {
-        A_5 = A_4.nWall;
-        if (A_4.zAxis == scaleInfo.m_zWall)
+        size = info.nWall;
+        if (info.zAxis == scaleInfo.m_zWall)
         {
-          A_0.m_engine3D.DrawLine(A_0.m_gx, A_1, A_4.xyAxis - 1, A_2, scaleInfo.m_zWall, A_4.xyAxis - 1, A_2, scaleInfo.m_zWall + scaleInfo.m_zSig * A_5);
+          paint.m_engine3D.DrawLine(paint.m_gx, pen, info.xyAxis - 1, y, scaleInfo.m_zWall, info.xyAxis - 1, y, scaleInfo.m_zWall + scaleInfo.m_zSig * size);
           return;
         }
       }
-      A_0.m_engine3D.DrawLine(A_0.m_gx, A_1, A_4.xyAxis, A_2, A_4.zAxis, A_4.xyAxis + scaleInfo.m_x3DSig * (A_5 - 1), A_2, A_4.zAxis);
+      paint.m_engine3D.DrawLine(paint.m_gx, pen, info.xyAxis, y, info.zAxis, info.xyAxis + scaleInfo.m_x3DSig * (size - 1), y, info.zAxis);
     }
 
-    private static void DrawFloorGrid(GalleryPaintMark A_0, Pen A_1, int A_2, bool A_3, ref AxisPaintInfo A_4, int A_5)
+    private static void DrawFloorGrid(GalleryPaintMark paint, Pen pen, int x, bool showGrid, ref AxisPaintInfo info, int size)
     {
-      ScaleInfoBase scaleInfo = A_0.m_scaleInfo;
-      if (A_4.nWall != 0)
+      ScaleInfoBase scaleInfo = paint.m_scaleInfo;
+      if (info.nWall != 0)
       {
-        A_5 = A_4.nWall;
+        size = info.nWall;
       }
       // Without a floor only the vertical line on the back wall is drawn, spanning the chart from
       // bottom to top - 1.
       if (!scaleInfo.HasFloor)
       {
-        if (A_3)
+        if (showGrid)
         {
-          A_0.m_engine3D.DrawLine(A_0.m_gx, A_1, A_2, scaleInfo.m_rcChart.bottom, scaleInfo.m_zWall, A_2, scaleInfo.m_rcChart.top - 1, scaleInfo.m_zWall);
+          paint.m_engine3D.DrawLine(paint.m_gx, pen, x, scaleInfo.m_rcChart.bottom, scaleInfo.m_zWall, x, scaleInfo.m_rcChart.top - 1, scaleInfo.m_zWall);
         }
         return;
       }
-      if (A_3)
+      if (showGrid)
       {
-        A_0.DrawVerticalWallLines(A_1, A_2, A_4.back);
+        paint.DrawVerticalWallLines(pen, x, info.back);
       }
       // Same rule as the wall grid, but one pixel below the axis and only when nWall is set.
-      if (A_4.zAxis == scaleInfo.m_zWall && A_4.nWall != 0)
+      if (info.zAxis == scaleInfo.m_zWall && info.nWall != 0)
       {
-        A_0.m_engine3D.DrawLine(A_0.m_gx, A_1, A_2, A_4.xyAxis + 1, scaleInfo.m_zWall, A_2, A_4.xyAxis + 1, scaleInfo.m_zWall + scaleInfo.m_zSig * A_5);
+        paint.m_engine3D.DrawLine(paint.m_gx, pen, x, info.xyAxis + 1, scaleInfo.m_zWall, x, info.xyAxis + 1, scaleInfo.m_zWall + scaleInfo.m_zSig * size);
         return;
       }
-      A_0.m_engine3D.DrawLine(A_0.m_gx, A_1, A_2, A_4.xyAxis, A_4.zAxis, A_2, A_4.xyAxis + A_5 - 1, A_4.zAxis);
+      paint.m_engine3D.DrawLine(paint.m_gx, pen, x, info.xyAxis, info.zAxis, x, info.xyAxis + size - 1, info.zAxis);
     }
 
-    private void PaintCustomGrid(GalleryPaintMark A_0, AxisPaint A_1, ref AxisPaintInfo A_2)
+    private void PaintCustomGrid(GalleryPaintMark paint, AxisPaint axisPaint, ref AxisPaintInfo info)
     {
-      if (!A_0.m_bDetecting)
+      if (!paint.m_bDetecting)
       {
-        if ((A_1 & AxisPaint.CustomGrid) != 0)
+        if ((axisPaint & AxisPaint.CustomGrid) != 0)
         {
           if (null != customGridLines)
           {
-            this.customGridLines.UpdateItems(A_0, this, (A_1 & AxisPaint.Before) != 0);
-            A_2.axisPaintRet |= AxisPaint.CustomGrid | AxisPaint.After;
+            this.customGridLines.UpdateItems(paint, this, (axisPaint & AxisPaint.Before) != 0);
+            info.axisPaintRet |= AxisPaint.CustomGrid | AxisPaint.After;
           }
         }
       }
     }
 
-    private void PaintTitle(GalleryPaintMark A_0, Rectangle A_1, ref AxisPaintInfo A_2, HighlightState A_3)
+    private void PaintTitle(GalleryPaintMark paint, Rectangle bounds, ref AxisPaintInfo info, HighlightState state)
     {
       Rectangle r = new Rectangle();
 
       if (null == title)
         return;
 
-      r = ComputeTitleBounds(A_0, A_1, ref A_2);
+      r = ComputeTitleBounds(paint, bounds, ref info);
 
       // In detection mode the title area is filled in black so DetectCheck can test whether the
       // point lies inside it. No title text is drawn.
-      if (A_0.m_bDetecting)
+      if (paint.m_bDetecting)
       {
-        A_0.m_gx.FillRectangle(Brushes.Black, r);
-        if (A_0.DetectCheck())
+        paint.m_gx.FillRectangle(Brushes.Black, r);
+        if (paint.DetectCheck())
         {
-          A_2.axisPaintRet |= AxisPaint.After;
+          info.axisPaintRet |= AxisPaint.After;
           // With DetectArea set, a title hit clears Detected, so HitTest returns the title instead
           // of a value.
           if ((axisStyles & AxisStyles.DetectArea) != 0)
-            A_2.axisPaintRet &= ~AxisPaint.Detected;
+            info.axisPaintRet &= ~AxisPaint.Detected;
         }
       }
       else
-        this.title.DrawTitle(A_0, null, ref r, false, A_3);
+        this.title.DrawTitle(paint, null, ref r, false, state);
     }
 
-    static Rectangle ComputeTitleBounds(GalleryPaintMark A_0, Rectangle A_1, ref AxisPaintInfo A_2)
+    static Rectangle ComputeTitleBounds(GalleryPaintMark paint, Rectangle bounds, ref AxisPaintInfo info)
     {
-      ScaleInfoBase scaleInfo = A_0.m_scaleInfo;
+      ScaleInfoBase scaleInfo = paint.m_scaleInfo;
       // The secondary axis sits on the front plane, so its area moves by the 3D depth offset.
-      if (A_2.bAxis2)
-        A_1.Offset(scaleInfo.m_zDesp, -scaleInfo.m_zDesp);
+      if (info.bAxis2)
+        bounds.Offset(scaleInfo.m_zDesp, -scaleInfo.m_zDesp);
 
-      if (A_2.bHorz)
+      if (info.bHorz)
       {
-        if (A_2.bAxis2)
-          A_1.Y += A_2.nSeparation;
+        if (info.bAxis2)
+          bounds.Y += info.nSeparation;
         else
-          A_1.Y = A_1.Bottom - A_2.sizeTitle - A_2.nSeparation + 1;
-        A_1.Height = A_2.sizeTitle;
+          bounds.Y = bounds.Bottom - info.sizeTitle - info.nSeparation + 1;
+        bounds.Height = info.sizeTitle;
       }
       else
       {
-        if (A_0.IsFlag(AttributesFlags.Show3D))
+        if (paint.IsFlag(AttributesFlags.Show3D))
         {
-          int width = A_1.Width;
-          A_1.Width = A_2.sizeTitle;
-          if (A_2.bAxis2)
+          int width = bounds.Width;
+          bounds.Width = info.sizeTitle;
+          if (info.bAxis2)
           {
-            A_1.X = A_2.xyAxis;
-            Point3D top = new Point3D(A_1.X, A_1.Y, A_2.zAxis);
-            Point3D bottom = new Point3D(A_1.X, A_1.Bottom, A_2.zAxis);
+            bounds.X = info.xyAxis;
+            Point3D top = new Point3D(bounds.X, bounds.Y, info.zAxis);
+            Point3D bottom = new Point3D(bounds.X, bounds.Bottom, info.zAxis);
             // The vertical title edges are projected at the axis depth so the title height matches
             // the projected axis.
-            Point ptTop = A_0.m_engine3D.Project(ref top);
-            Point ptBottom = A_0.m_engine3D.Project(ref bottom);
-            A_1.X = ptTop.X + width - A_1.Width;
-            A_1.Y = ptTop.Y;
-            A_1.Height = ptBottom.Y - ptTop.Y;
+            Point ptTop = paint.m_engine3D.Project(ref top);
+            Point ptBottom = paint.m_engine3D.Project(ref bottom);
+            bounds.X = ptTop.X + width - bounds.Width;
+            bounds.Y = ptTop.Y;
+            bounds.Height = ptBottom.Y - ptTop.Y;
           }
           else
           {
-            A_1.X = A_2.xyAxis - width;
-            Point3D top = new Point3D(A_1.X + width, A_1.Y, A_2.zAxis);
-            Point3D bottom = new Point3D(A_1.X + width, A_1.Bottom, A_2.zAxis);
-            Point ptTop = A_0.m_engine3D.Project(ref top);
-            Point ptBottom = A_0.m_engine3D.Project(ref bottom);
-            A_1.X = ptTop.X - width;
-            A_1.Y = ptTop.Y;
-            A_1.Height = ptBottom.Y - ptTop.Y;
+            bounds.X = info.xyAxis - width;
+            Point3D top = new Point3D(bounds.X + width, bounds.Y, info.zAxis);
+            Point3D bottom = new Point3D(bounds.X + width, bounds.Bottom, info.zAxis);
+            Point ptTop = paint.m_engine3D.Project(ref top);
+            Point ptBottom = paint.m_engine3D.Project(ref bottom);
+            bounds.X = ptTop.X - width;
+            bounds.Y = ptTop.Y;
+            bounds.Height = ptBottom.Y - ptTop.Y;
           }
         }
         // This also runs after the 3D branch, so X and Width are set again from the projected
         // rectangle.
-        if (A_2.bAxis2)
-          A_1.X = A_1.Right - A_2.sizeTitle - A_2.nSeparation + 1;
+        if (info.bAxis2)
+          bounds.X = bounds.Right - info.sizeTitle - info.nSeparation + 1;
         else
-          A_1.X += A_2.nSeparation;
-        A_1.Width = A_2.sizeTitle;
+          bounds.X += info.nSeparation;
+        bounds.Width = info.sizeTitle;
       }
-      return A_1;
+      return bounds;
     }
 
-    void ApplyTitleDock(ScaleInfoBase A_0)
+    void ApplyTitleDock(ScaleInfoBase scaleInfo)
     {
       if (null != this.title)
       {
         // AutoDock is cleared while Dock is set and then restored, presumably so the assignment
         // does not count as a user choice.
         this.title.Flags &= ~TitleFlags.AutoDock;
-        if (this.IsFarSide(A_0))
+        if (this.IsFarSide(scaleInfo))
         {
           // Vertical axes dock Left on either side. Only horizontal axes switch between Top and
           // Bottom.
-          this.title.Dock = this.IsHorizontal(A_0) ? DockArea.Top : DockArea.Left;
+          this.title.Dock = this.IsHorizontal(scaleInfo) ? DockArea.Top : DockArea.Left;
         }
         else
         {
-          this.title.Dock = this.IsHorizontal(A_0) ? DockArea.Bottom : DockArea.Left;
+          this.title.Dock = this.IsHorizontal(scaleInfo) ? DockArea.Bottom : DockArea.Left;
         }
         this.title.Flags |= TitleFlags.AutoDock;
       }
     }
 
-    internal void PaintSections(GalleryPaintMark A_0)
+    internal void PaintSections(GalleryPaintMark paint)
     {
-      if (!A_0.m_bDetecting)
+      if (!paint.m_bDetecting)
       {
         if (this.sections != null)
           foreach (AxisSection wcf in this.sections)
           {
             HighlightState axisPaint;
             HighlightState fhs;
-            wcf.GetHighlightState(A_0, out axisPaint, out fhs);
-            wcf.Paint(A_0, this, axisPaint);
+            wcf.GetHighlightState(paint, out axisPaint, out fhs);
+            wcf.Paint(paint, this, axisPaint);
           }
       }
     }
@@ -247,22 +247,22 @@ namespace DravoTec.WinForms
     /// The call and its arguments are removed unless SERVER is defined.
     /// </summary>
     [Conditional("SERVER")]
-    private void PaintBackground(GalleryPaintMark A_0, Rectangle[] A_1, ref AxisPaintInfo A_2)
+    private void PaintBackground(GalleryPaintMark paint, Rectangle[] rects, ref AxisPaintInfo info)
     {
-      IGraphicsEx gr = A_0.m_gx;
+      IGraphicsEx gr = paint.m_gx;
       if (null == this.sections || 0 == this.sections.Count)
       {
         gr.CurrentObject = this;
-        if (A_0.IsFlag(AttributesFlags.Show3D))
+        if (paint.IsFlag(AttributesFlags.Show3D))
         {
           // fill a transparent polygon over the axis area
           // so the transparent area can be hit test
           Point3D[] pts = new Point3D[]
               {
-                new Point3D(areaBounds.X, areaBounds.Y, A_2.zAxis), new Point3D(areaBounds.Right, areaBounds.Y, A_2.zAxis),
-                new Point3D(areaBounds.Right, areaBounds.Bottom, A_2.zAxis), new Point3D(areaBounds.X, areaBounds.Bottom, A_2.zAxis)
+                new Point3D(areaBounds.X, areaBounds.Y, info.zAxis), new Point3D(areaBounds.Right, areaBounds.Y, info.zAxis),
+                new Point3D(areaBounds.Right, areaBounds.Bottom, info.zAxis), new Point3D(areaBounds.X, areaBounds.Bottom, info.zAxis)
               };
-          A_0.m_engine3D.Polygon3D(A_0.m_gx, pts, 4, Brushes.Transparent, null);
+          paint.m_engine3D.Polygon3D(paint.m_gx, pts, 4, Brushes.Transparent, null);
         }
         else
         {
@@ -270,28 +270,28 @@ namespace DravoTec.WinForms
         }
         gr.CurrentObject = null;
       }
-      if (A_2.scrollBarVisible)
+      if (info.scrollBarVisible)
       {
         gr.CurrentObject = this;
-        this.PaintScrollBarArea(A_0, A_1[5], ref A_2);
+        this.PaintScrollBarArea(paint, rects[5], ref info);
         gr.CurrentObject = null;
       }
     }
 
-    internal IUIObject HitTest(GalleryPaintMark A_0, int A_1, int A_2, Rectangle[] A_3, ref RepaintFlags A_4, bool A_5)
+    internal IUIObject HitTest(GalleryPaintMark paint, int x, int y, Rectangle[] rects, ref RepaintFlags flags, bool customGridOnly)
     {
       AxisSection wcf;
 
       this.hitDetected = false;
       // This path only searches the custom grid lines and skips the axis paint.
-      if (A_5)
+      if (customGridOnly)
       {
         if (null != this.customGridLines)
-          return this.customGridLines.FindUIObject(A_0, this, false);
+          return this.customGridLines.FindUIObject(paint, this, false);
         return null;
       }
 
-      AxisPaint paintRet = this.PaintAxis(A_0, A_3, ref A_4, AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before, out wcf);
+      AxisPaint paintRet = this.PaintAxis(paint, rects, ref flags, AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before, out wcf);
       // Without Detected, After means the title was hit and Before means the axis itself was hit.
       if ((paintRet & AxisPaint.Detected) == 0)
       {
@@ -308,17 +308,17 @@ namespace DravoTec.WinForms
       int desp;
       double dif;
 
-      if (IsHorizontal(A_0.m_scaleInfo))
+      if (IsHorizontal(paint.m_scaleInfo))
       {
-        desp = A_1;
+        desp = x;
       }
       else
       {
-        desp = A_2;
+        desp = y;
       }
       double val = this.PixelToValue(desp);
 
-      if (this.IsWallVisible(A_0.m_scaleInfo.m_bUseXData))
+      if (this.IsWallVisible(paint.m_scaleInfo.m_bUseXData))
       {
         // With the wall visible, values seem to sit half a unit off the pixel, so the half is
         // removed before snapping.
@@ -354,13 +354,13 @@ namespace DravoTec.WinForms
 
     internal double LastHitValue { get { return contextValue; } }
 
-    internal void SwapLabelCollections(ref ILabelCollection A_0, ref ILabelCollection A_1)
+    internal void SwapLabelCollections(ref ILabelCollection labels, ref ILabelCollection keyLabels)
     {
       // The caller's collections become this axis's and the old ones are handed back through the
       // same refs. Both are read before either field is overwritten.
-      ILabelCollection lbl = A_0, key = A_1;
-      A_0 = this.Labels;
-      A_1 = this.KeyLabels;
+      ILabelCollection lbl = labels, key = keyLabels;
+      labels = this.Labels;
+      keyLabels = this.KeyLabels;
       customLabels = lbl;
       keyLabelCollection = key;
     }
@@ -396,10 +396,10 @@ namespace DravoTec.WinForms
       Repaint(flags);
     }
 
-    bool IsValidValue(double A_0)
+    bool IsValidValue(double value)
     {
       // double.MaxValue and its negative act as "unset" markers rather than real limits.
-      return A_0 != double.MaxValue && A_0 != -double.MaxValue;
+      return value != double.MaxValue && value != -double.MaxValue;
     }
 
     [EldevexDescription("Axis.Min")][RefreshProperties(RefreshProperties.All)][TypeConverter(typeof(MinMaxConverter))][NotifyParentProperty(true)]
