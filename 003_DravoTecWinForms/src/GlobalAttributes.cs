@@ -30,16 +30,16 @@ namespace DravoTec.WinForms {
     private bool warnOfGalleryChange;
     private PointLabelOrganizer pointLabelOrganizer;
 
-    internal GlobalAttributes(Chart A_0) : base(A_0,-1) {
-      this.InitializeAttributes(A_0);
-      this.BindChart(A_0);
+    internal GlobalAttributes(Chart chart) : base(chart,-1) {
+      this.InitializeAttributes(chart);
+      this.BindChart(chart);
     }
 
-    internal void InitializeAttributes(IAmbient A_0) {
+    internal void InitializeAttributes(IAmbient ambient) {
       // Default values
       baseAttributes = new AttributesBase();
       baseAttributes.source = this;
-      seriesAttributes = new SeriesAttributes(A_0,-1);
+      seriesAttributes = new SeriesAttributes(ambient,-1);
       baseAttributes.markerFont = new Font("Wingdings",8);
       baseAttributes.pointLabels.borderWidth = 1;
       // The link takes the ambient object as its host, so the ambient must be a link host.
@@ -48,11 +48,11 @@ namespace DravoTec.WinForms {
       warnOfGalleryChange = true;
     }
 
-    internal void BindChart(Chart A_0) {
-      chart = A_0;
+    internal void BindChart(Chart chart) {
+      this.chart = chart;
       baseAttributes.axisX = chart.AxisX;
       baseAttributes.axisY = chart.AxisY;
-      AmbientUtils.SetAmbient(this.pointLabelOrganizer,A_0);
+      AmbientUtils.SetAmbient(this.pointLabelOrganizer,chart);
     }
 
     internal AttributesBase Attributes {
@@ -74,83 +74,83 @@ namespace DravoTec.WinForms {
       galleryTypes = null;
     }
 
-    void IPersistable.Serialize(bool A_0,IPersistBase A_1) {
-      FileContents fileContents = (FileContents)A_1.FileContents;
+    void IPersistable.Serialize(bool saving,IPersistBase persist) {
+      FileContents fileContents = (FileContents)persist.FileContents;
 
       if( (fileContents&FileContents.ColorsAndStyles) != 0 ) {
         // In XML each flag bit is saved as its own named value and rebuilt bit by bit. Other
         // formats save the whole flag word at once.
-        if( ((int)A_1.Flags&XmlFormatFlag) != 0 ) {
+        if( ((int)persist.Flags&XmlFormatFlag) != 0 ) {
           uint newFlags = (uint)baseAttributes.flags;
-          newFlags = ChartHelpers.SerializeFlag(A_1,"Horizontal",newFlags,(uint)AttributesFlags.Horizontal,false,true);
-          newFlags = ChartHelpers.SerializeFlag(A_1,"MultipleColors",newFlags,(uint)AttributesFlags.EachBar,false,true);
-          if( A_1.OpenElement("Border") ) {
-            A_1.Serialize("Width",ref baseAttributes.border.width,1);
-            A_1.Serialize("Color",ref baseAttributes.border.color);
-            baseAttributes.border.dashStyle = (DashStyle)A_1.Serialize("Style",baseAttributes.border.dashStyle,DashStyle.Solid);
-            baseAttributes.borderEffect = (BorderEffect)A_1.Serialize("Effect",baseAttributes.borderEffect,BorderEffect.Dark);
-            newFlags = ChartHelpers.SerializeFlag(A_1,"Visible",newFlags,(uint)AttributesFlags.Border,true,false);
-            newFlags = ChartHelpers.SerializeFlag(A_1,"UseForLines",newFlags,(uint)AttributesFlags.OutlineAsLine,false,true);
-            newFlags = ChartHelpers.SerializeFlag(A_1,"BetweenSegments",newFlags,(uint)AttributesFlags.BorderBetweenSegments,false,true);
-            A_1.CloseElement();
+          newFlags = ChartHelpers.SerializeFlag(persist,"Horizontal",newFlags,(uint)AttributesFlags.Horizontal,false,true);
+          newFlags = ChartHelpers.SerializeFlag(persist,"MultipleColors",newFlags,(uint)AttributesFlags.EachBar,false,true);
+          if( persist.OpenElement("Border") ) {
+            persist.Serialize("Width",ref baseAttributes.border.width,1);
+            persist.Serialize("Color",ref baseAttributes.border.color);
+            baseAttributes.border.dashStyle = (DashStyle)persist.Serialize("Style",baseAttributes.border.dashStyle,DashStyle.Solid);
+            baseAttributes.borderEffect = (BorderEffect)persist.Serialize("Effect",baseAttributes.borderEffect,BorderEffect.Dark);
+            newFlags = ChartHelpers.SerializeFlag(persist,"Visible",newFlags,(uint)AttributesFlags.Border,true,false);
+            newFlags = ChartHelpers.SerializeFlag(persist,"UseForLines",newFlags,(uint)AttributesFlags.OutlineAsLine,false,true);
+            newFlags = ChartHelpers.SerializeFlag(persist,"BetweenSegments",newFlags,(uint)AttributesFlags.BorderBetweenSegments,false,true);
+            persist.CloseElement();
           }
-          if( A_1.OpenElement("Line") ) {
-            A_1.Serialize("Width",ref baseAttributes.line.width,2);
-            baseAttributes.line.dashStyle = (DashStyle)A_1.Serialize("Style",baseAttributes.line.dashStyle,DashStyle.Solid);
-            baseAttributes.line.startCap = (LineCap)A_1.Serialize("StartCap",baseAttributes.line.startCap,LineCap.Flat);
-            baseAttributes.line.endCap = (LineCap)A_1.Serialize("EndCap",baseAttributes.line.endCap,LineCap.Flat);
-            A_1.CloseElement();
+          if( persist.OpenElement("Line") ) {
+            persist.Serialize("Width",ref baseAttributes.line.width,2);
+            baseAttributes.line.dashStyle = (DashStyle)persist.Serialize("Style",baseAttributes.line.dashStyle,DashStyle.Solid);
+            baseAttributes.line.startCap = (LineCap)persist.Serialize("StartCap",baseAttributes.line.startCap,LineCap.Flat);
+            baseAttributes.line.endCap = (LineCap)persist.Serialize("EndCap",baseAttributes.line.endCap,LineCap.Flat);
+            persist.CloseElement();
           }
           baseAttributes.flags = (AttributesFlags)newFlags;
         }
         else {
-          baseAttributes.flags = (AttributesFlags)A_1.Serialize(null,baseAttributes.flags,AttributesFlags.None);
+          baseAttributes.flags = (AttributesFlags)persist.Serialize(null,baseAttributes.flags,AttributesFlags.None);
           // The per-series mask is kept only when series or per-point settings go into the same
           // file, since it describes those settings.
           if( (fileContents&(FileContents.SeriesAttributes|FileContents.PerPointAttributes)) != 0 )
-            baseAttributes.multiMask = (MultiFlag)A_1.Serialize(null,baseAttributes.multiMask,default(MultiFlag));
-          baseAttributes.border.Serialize(A_0,A_1);
-          baseAttributes.borderEffect = (BorderEffect)A_1.Serialize(null,baseAttributes.borderEffect,BorderEffect.Dark);
-          baseAttributes.line.Serialize(A_0,A_1);
+            baseAttributes.multiMask = (MultiFlag)persist.Serialize(null,baseAttributes.multiMask,default(MultiFlag));
+          baseAttributes.border.Serialize(saving,persist);
+          baseAttributes.borderEffect = (BorderEffect)persist.Serialize(null,baseAttributes.borderEffect,BorderEffect.Dark);
+          baseAttributes.line.Serialize(saving,persist);
         }
-        A_1.Serialize("Color",ref baseAttributes.color);
-        baseAttributes.fillMode = (FillMode)A_1.Serialize("FillMode",baseAttributes.fillMode,FillMode.Solid);
+        persist.Serialize("Color",ref baseAttributes.color);
+        baseAttributes.fillMode = (FillMode)persist.Serialize("FillMode",baseAttributes.fillMode,FillMode.Solid);
       }
 
-      if( A_1.OpenElement("PointLabels") ) {
-        baseAttributes.pointLabels.Serialize(A_0,A_1);
-        A_1.CloseElement();
+      if( persist.OpenElement("PointLabels") ) {
+        baseAttributes.pointLabels.Serialize(saving,persist);
+        persist.CloseElement();
       }
 
       if( (fileContents&FileContents.General) != 0 ) {
-        galleryTypes = (IGalleryType[])A_1.Serialize("GalleryArray",galleryTypes,null,ObjFlags.Array|ObjFlags.ElementType);
-        A_1.Serialize("Volume",ref baseAttributes.volume,75);
-        A_1.Serialize("MarkerSize",ref baseAttributes.markerSize,3);
-        baseAttributes.markerShape = (MarkerShape)A_1.Serialize("MarkerShape",baseAttributes.markerShape,MarkerShape.Marble);
-        baseAttributes.barShape = (BarShape)A_1.Serialize("BarShape",baseAttributes.barShape,BarShape.Rectangle);
-        A_1.Serialize("Picture",ref baseAttributes.image);
-        baseAttributes.link = Link.SerializeLink(A_1,baseAttributes.link);
-        baseAttributes.stacked = (Stacked)A_1.Serialize("Stacked",baseAttributes.stacked,Stacked.No);
-        A_1.Serialize("MarkerStep",ref baseAttributes.markerStep,1);
+        galleryTypes = (IGalleryType[])persist.Serialize("GalleryArray",galleryTypes,null,ObjFlags.Array|ObjFlags.ElementType);
+        persist.Serialize("Volume",ref baseAttributes.volume,75);
+        persist.Serialize("MarkerSize",ref baseAttributes.markerSize,3);
+        baseAttributes.markerShape = (MarkerShape)persist.Serialize("MarkerShape",baseAttributes.markerShape,MarkerShape.Marble);
+        baseAttributes.barShape = (BarShape)persist.Serialize("BarShape",baseAttributes.barShape,BarShape.Rectangle);
+        persist.Serialize("Picture",ref baseAttributes.image);
+        baseAttributes.link = Link.SerializeLink(persist,baseAttributes.link);
+        baseAttributes.stacked = (Stacked)persist.Serialize("Stacked",baseAttributes.stacked,Stacked.No);
+        persist.Serialize("MarkerStep",ref baseAttributes.markerStep,1);
 
-        Gallery gallery = (Gallery)A_1.Serialize("Gallery",baseAttributes.gallery,Gallery.Lines);
-        pointLabelOrganizer = (PointLabelOrganizer)A_1.Serialize("PointLabelOrganizer",pointLabelOrganizer,"PointLabelOrganizer",ObjFlags.None);
+        Gallery gallery = (Gallery)persist.Serialize("Gallery",baseAttributes.gallery,Gallery.Lines);
+        pointLabelOrganizer = (PointLabelOrganizer)persist.Serialize("PointLabelOrganizer",pointLabelOrganizer,"PointLabelOrganizer",ObjFlags.None);
         IGalleryType galleryBefore = null;
 
         // Extension galleries (above Gantt) also need their index and settings object. These go
         // only into non-XML formats, but in both cases the loaded type is passed on when the
         // gallery is activated.
         if( gallery > Gallery.Gantt ) {
-          if( ((int)A_1.Flags&XmlFormatFlag) == 0 ) {
-            A_1.Serialize("GalleryIndex",ref baseAttributes.galleryIndex,0);
-            baseAttributes.galleryType = (IGalleryType)A_1.Serialize("GalleryAttributes",baseAttributes.galleryType,null,ObjFlags.Internal);
+          if( ((int)persist.Flags&XmlFormatFlag) == 0 ) {
+            persist.Serialize("GalleryIndex",ref baseAttributes.galleryIndex,0);
+            baseAttributes.galleryType = (IGalleryType)persist.Serialize("GalleryAttributes",baseAttributes.galleryType,null,ObjFlags.Internal);
           }
           galleryBefore = baseAttributes.galleryType;
         }
 
         // On load the gallery is activated without the activation callbacks, and warnings are held
         // off so no dialog appears. Each cached type is then bound to this chart.
-        if( !A_0 ) {
+        if( !saving ) {
           warningSuppressCount++;
           ActivateGalleryType(gallery,(int)gallery,galleryBefore,galleryBefore as IGalleryTypeEx,true);
           AmbientUtils.SetAmbient(baseAttributes.galleryType,Ambient);
@@ -207,29 +207,29 @@ namespace DravoTec.WinForms {
     }
 
     /// <exclude/>
-    internal void ActivateGalleryType(Gallery A_0,int A_1,IGalleryType A_2,IGalleryTypeEx A_3,bool A_4) {
-      if( !A_4 && GalleryTypeEx != null )
-        GalleryTypeEx.Activate(A_1,false,-1,chart);
+    internal void ActivateGalleryType(Gallery gallery,int galleryIndex,IGalleryType galleryType,IGalleryTypeEx galleryTypeEx,bool skipActivation) {
+      if( !skipActivation && GalleryTypeEx != null )
+        GalleryTypeEx.Activate(galleryIndex,false,-1,chart);
 
-      ApplyGalleryState(A_0,A_1,A_2,A_3);
+      ApplyGalleryState(gallery,galleryIndex,galleryType,galleryTypeEx);
       SyncGalleryState();
 
-      if( !A_4 && GalleryTypeEx != null )
-        GalleryTypeEx.Activate(A_1,true,-1,chart);
+      if( !skipActivation && GalleryTypeEx != null )
+        GalleryTypeEx.Activate(galleryIndex,true,-1,chart);
     }
 
     /// <exclude/>
-    internal void StoreGalleryType(Gallery A_0,IGalleryType A_1,bool A_2) {
+    internal void StoreGalleryType(Gallery gallery,IGalleryType galleryType,bool apply) {
       // The cache has one slot per gallery value from 1 to 20. Slot index is (int)gallery - 1, so
       // a value outside that range throws.
       if( galleryTypes == null )
         galleryTypes = new IGalleryType[20];
 
-      AmbientUtils.SetAmbient(A_1,Ambient);
-      galleryTypes[(int)A_0-1] = A_1;
+      AmbientUtils.SetAmbient(galleryType,Ambient);
+      galleryTypes[(int)gallery-1] = galleryType;
 
-      if( A_2 ) {
-        ApplyGalleryState(A_0,(int)A_0,A_1,A_1 as IGalleryTypeEx);
+      if( apply ) {
+        ApplyGalleryState(gallery,(int)gallery,galleryType,galleryType as IGalleryTypeEx);
         SyncGalleryState();
       }
     }
@@ -246,107 +246,107 @@ namespace DravoTec.WinForms {
     /// that is cached without being activated. Galleries sharing a class, such as Pie and Doughnut,
     /// still use separate slots.
     /// </summary>
-    internal void ResolveGalleryType(Gallery A_0,out IGalleryType A_1,out IGalleryTypeEx A_2) {
-      A_2 = null;
-      if( A_0 == baseAttributes.gallery && GalleryType != null ) {
-        A_1 = GalleryType;
-        A_2 = GalleryTypeEx;
+    internal void ResolveGalleryType(Gallery gallery,out IGalleryType galleryType,out IGalleryTypeEx galleryTypeEx) {
+      galleryTypeEx = null;
+      if( gallery == baseAttributes.gallery && GalleryType != null ) {
+        galleryType = GalleryType;
+        galleryTypeEx = GalleryTypeEx;
         return;
       }
 
       if( galleryTypes != null ) {
-        A_1 = GetGalleryType(A_0);
-        if( A_1 != null ) {
-          A_2 = A_1 as IGalleryTypeEx;
+        galleryType = GetGalleryType(gallery);
+        if( galleryType != null ) {
+          galleryTypeEx = galleryType as IGalleryTypeEx;
           return;
         }
       }
 
-      switch( A_0 ) {
+      switch( gallery ) {
         case Gallery.Lines:
         case Gallery.Step:
-          A_1 = new Galleries.Line();
+          galleryType = new Galleries.Line();
           break;
         case Gallery.Area:
-          A_1 = new Area();
+          galleryType = new Area();
           break;
         case Gallery.Scatter:
-          A_1 = new Scatter();
+          galleryType = new Scatter();
           break;
         case Gallery.Pie:
         case Gallery.Doughnut:
-          A_1 = new Pie();
+          galleryType = new Pie();
           break;
         case Gallery.Curve:
         case Gallery.CurveArea:
-          A_1 = new Curve();
+          galleryType = new Curve();
           break;
         case Gallery.Radar:
-          A_1 = new Radar();
+          galleryType = new Radar();
           break;
         case Gallery.Pareto:
-          A_1 = new Pareto();
+          galleryType = new Pareto();
           break;
         case Gallery.Surface:
         case Gallery.Contour:
-          A_1 = new Surface();
+          galleryType = new Surface();
           break;
         case Gallery.Bubble:
-          A_1 = new Bubble();
+          galleryType = new Bubble();
           break;
         case Gallery.Pyramid:
-          A_1 = new Pyramid();
+          galleryType = new Pyramid();
           break;
         case Gallery.HighLowClose:
         case Gallery.OpenHighLowClose:
         case Gallery.Candlestick:
-          A_1 = new HighLow();
+          galleryType = new HighLow();
           break;
         case Gallery.Bar:
         case Gallery.Cube:
         case Gallery.Gantt:
         default:
-          A_1 = new Bar();
+          galleryType = new Bar();
           break;
       }
 
-      StoreGalleryType(A_0,A_1,false);
-      A_2 = A_1 as IGalleryTypeEx;
+      StoreGalleryType(gallery,galleryType,false);
+      galleryTypeEx = galleryType as IGalleryTypeEx;
     }
 
     /// <summary>
-    /// Switches A_0 (this object for the whole chart, or one series) to gallery A_1. A_2 asks for a
+    /// Switches attributes (this object for the whole chart, or one series) to newGallery. perSeries asks for a
     /// per-series change; it is forced off while designer output loads and whenever the change
     /// falls back to the whole chart (series == -1). Returns false, with nothing changed, when the
     /// gallery cannot fit the available series.
     /// </summary>
-    internal bool ApplyGalleryChange(SeriesAttributes A_0,Gallery A_1,bool A_2) {
+    internal bool ApplyGalleryChange(SeriesAttributes attributes,Gallery newGallery,bool perSeries) {
       IGalleryType galleryType1 = null;
       IGalleryTypeEx galleryTypeEx1;
       int galleryIndex;
 
       if( chart.IsInitializingFromDesignerOutput )
-        A_2 = false;
+        perSeries = false;
 
       // Values above Gantt are extension galleries, created by the chart's extensions, which also
       // supply the gallery index.
-      if( A_1 > Gallery.Gantt )
-        galleryType1 = chart.Extensions.FindGalleryType((int)A_1,out galleryIndex);
+      if( newGallery > Gallery.Gantt )
+        galleryType1 = chart.Extensions.FindGalleryType((int)newGallery,out galleryIndex);
       else
-        galleryIndex = (int)A_1;
+        galleryIndex = (int)newGallery;
 
       int availableSeries = 1;
       if( galleryType1 != null )
         galleryTypeEx1 = galleryType1 as IGalleryTypeEx;
       else
-        ResolveGalleryType(A_1,out galleryType1,out galleryTypeEx1);
+        ResolveGalleryType(newGallery,out galleryType1,out galleryTypeEx1);
 
-      int newPts = galleryType1.GetNumSeries((int)A_1);
-      GalleryProp props = galleryType1.GetProperties((int)A_1);
-      int series = A_0.Series;
+      int newPts = galleryType1.GetNumSeries((int)newGallery);
+      GalleryProp props = galleryType1.GetProperties((int)newGallery);
+      int series = attributes.Series;
 
-      if( A_2 ) {
-        if( galleryTypeEx1 != null && !galleryTypeEx1.CanActivate((int)A_0.Gallery,series) )
+      if( perSeries ) {
+        if( galleryTypeEx1 != null && !galleryTypeEx1.CanActivate((int)attributes.Gallery,series) )
           return false;
         if( series != -1 )
           availableSeries = ((IDualData)chart).Data.Series;
@@ -365,19 +365,19 @@ namespace DravoTec.WinForms {
           series = -1;
       }
 
-      Gallery gallery = A_0.Gallery;
-      IGalleryType galleryType = A_0.GalleryType;
+      Gallery gallery = attributes.Gallery;
+      IGalleryType galleryType = attributes.GalleryType;
       GalleryProp oldProps = galleryType.GetProperties((int)gallery);
       RepaintFlags paintPoints = RepaintFlags.RedrawAll;
 
       if( series == -1 ) {
-        A_2 = false;
+        perSeries = false;
         if( (oldProps&(GalleryProp.SeriesLayout|GalleryProp.ScaleLayout)) != (props&(GalleryProp.SeriesLayout|GalleryProp.ScaleLayout)) )
           paintPoints |= RepaintFlags.ResetAxes|RepaintFlags.Sort;
-        ActivateGalleryType(A_1,galleryIndex,galleryType1,galleryTypeEx1,false);
+        ActivateGalleryType(newGallery,galleryIndex,galleryType1,galleryTypeEx1,false);
       }
 
-      if( A_2 ) {
+      if( perSeries ) {
         int OldPts = galleryType.GetNumSeries((int)gallery);
         int first = series;
         // Walk back to the first series of the group that shares the old gallery, at most OldPts-1
@@ -404,7 +404,7 @@ namespace DravoTec.WinForms {
         int seriesIndex = first;
         int count = 0;
         for( ; count < newPts; ++count )
-          chart.GetSeriesAttributes(seriesIndex++).ApplyGalleryState(A_1,galleryIndex,galleryType1,galleryTypeEx1);
+          chart.GetSeriesAttributes(seriesIndex++).ApplyGalleryState(newGallery,galleryIndex,galleryType1,galleryTypeEx1);
         // Series of the old group that the new gallery does not use go back to Lines, gallery
         // index 1.
         for( ; count < OldPts; ++count )
@@ -414,23 +414,23 @@ namespace DravoTec.WinForms {
         // gallery is switched too. Warnings are held off for that step.
         if( chart.Data.X.HasData && (props&GalleryProp.XY) == 0 && (TypeProp&GalleryProp.XY) != 0 ) {
           warningSuppressCount++;
-          ActivateGalleryType(A_1,galleryIndex,galleryType1,galleryTypeEx1,false);
+          ActivateGalleryType(newGallery,galleryIndex,galleryType1,galleryTypeEx1,false);
           warningSuppressCount--;
         }
       }
       else if( series != -1 )
-        A_0.ApplyGalleryState(A_1,galleryIndex,galleryType1,galleryTypeEx1);
+        attributes.ApplyGalleryState(newGallery,galleryIndex,galleryType1,galleryTypeEx1);
 
       bool hBefore = Ambient.ScaleInfo.m_bHorizontal;
       Ambient.ScaleInfo.m_bHorizontal = ComputeHorizontal();
       if( hBefore != Ambient.ScaleInfo.m_bHorizontal )
         paintPoints |= RepaintFlags.Orientation;
-      if( !A_2 )
+      if( !perSeries )
         paintPoints |= RepaintFlags.ZPos;
       // A gallery change can turn stacking on or off in effect; only then is the legend updated as
       // well.
       if( series == -1 && baseAttributes.stacked != Stacked.No
-        && (oldProps&GalleryProp.Stackable) != (GalleryType.GetProperties((int)A_1)&GalleryProp.Stackable) )
+        && (oldProps&GalleryProp.Stackable) != (GalleryType.GetProperties((int)newGallery)&GalleryProp.Stackable) )
         paintPoints |= RepaintFlags.UpdateWithLegend;
 
       Ambient.Repaint(paintPoints);
@@ -439,8 +439,8 @@ namespace DravoTec.WinForms {
     }
 
     /// <exclude/>
-    internal IGalleryType GetGalleryType(Gallery A_0) {
-      return galleryTypes[(int)A_0-1];
+    internal IGalleryType GetGalleryType(Gallery gallery) {
+      return galleryTypes[(int)gallery-1];
     }
 
     /// <exclude/>
@@ -453,20 +453,20 @@ namespace DravoTec.WinForms {
     }
 
     /// <exclude/>
-    internal bool HasMultiFlag(MultiFlag A_0) {
-      return (MultiMask & A_0) != 0;
+    internal bool HasMultiFlag(MultiFlag flag) {
+      return (MultiMask & flag) != 0;
     }
 
     /// <exclude/>
-    internal SeriesAttributes GetSeriesAttributes(int A_0) {
-      seriesAttributes.Series = A_0;
+    internal SeriesAttributes GetSeriesAttributes(int series) {
+      seriesAttributes.Series = series;
       return seriesAttributes;
     }
 
     /// <exclude/>
-    internal void ActivateGallery(bool A_0) {
+    internal void ActivateGallery(bool activate) {
       if( GalleryTypeEx != null )
-        GalleryTypeEx.Activate(GalleryIndex,A_0,-1,chart);
+        GalleryTypeEx.Activate(GalleryIndex,activate,-1,chart);
     }
 
     /// <exclude/>
