@@ -65,69 +65,69 @@ namespace DravoTec.WinForms
             this.font_.Dispose();
         }
 
-        void DravoTec.WinForms.Internal.IRequiresAmbient.SetAmbient(DravoTec.WinForms.Internal.IAmbient A_0)
+        void DravoTec.WinForms.Internal.IRequiresAmbient.SetAmbient(DravoTec.WinForms.Internal.IAmbient ambient)
         {
-            this.SetAmbient(A_0);
+            this.SetAmbient(ambient);
             if (this.link_ != null)
             {
-                this.link_.Init(this, (DravoTec.WinForms.Internal.ILinkHost)A_0);
+                this.link_.Init(this, (DravoTec.WinForms.Internal.ILinkHost)ambient);
             }
         }
 
-        void ICollectionOwner.SetCollection(AttributeCollection A_0)
+        void ICollectionOwner.SetCollection(AttributeCollection owner)
         {
-            this.container_ = A_0;
+            this.container_ = owner;
         }
 
-        void DravoTec.WinForms.Internal.IRequiresIndex.SetIndex(int A_0)
+        void DravoTec.WinForms.Internal.IRequiresIndex.SetIndex(int index)
         {
-            this.m_index = A_0;
+            this.m_index = index;
         }
 
-        void DravoTec.WinForms.Internal.IPersistable.Serialize(bool A_0, DravoTec.WinForms.Internal.IPersistBase A_1)
+        void DravoTec.WinForms.Internal.IPersistable.Serialize(bool saving, DravoTec.WinForms.Internal.IPersistBase persist)
         {
             FileContents fileContents;
-            fileContents = (FileContents)A_1.FileContents;
+            fileContents = (FileContents)persist.FileContents;
             if ((fileContents & FileContents.Scale) != 0)
             {
-                A_1.Serialize("Value", ref this.value_, 0d);
+                persist.Serialize("Value", ref this.value_, 0d);
             }
             // Text is restored when either general text or gridline-text content is requested.
             if ((fileContents & (FileContents.Text | FileContents.CustomGridlinesText)) != 0)
             {
-                A_1.Serialize("Text", ref this.text_);
+                persist.Serialize("Text", ref this.text_);
             }
             if ((fileContents & FileContents.General) != 0)
             {
-                this.style_ = (CustomGridLineStyles)A_1.Serialize("Flags", (Enum)this.style_, (Enum)CustomGridLineStyles.None);
+                this.style_ = (CustomGridLineStyles)persist.Serialize("Flags", (Enum)this.style_, (Enum)CustomGridLineStyles.None);
                 // When this flag is set, the separate ShowText, ShowLine and OutsideText entries
                 // are merged into the style bits after the Flags value is read, so they override
                 // it.
-                if (((int)A_1.Flags & 2) != 0)
+                if (((int)persist.Flags & 2) != 0)
                 {
                     uint num;
                     num = (uint)this.style_;
-                    num = ChartHelpers.a(A_1, "ShowText", num, 1U, true, false);
-                    num = ChartHelpers.a(A_1, "ShowLine", num, 32U, true, false);
-                    num = ChartHelpers.a(A_1, "OutsideText", num, 64U, false, true);
+                    num = ChartHelpers.a(persist, "ShowText", num, 1U, true, false);
+                    num = ChartHelpers.a(persist, "ShowLine", num, 32U, true, false);
+                    num = ChartHelpers.a(persist, "OutsideText", num, 64U, false, true);
                     this.style_ = (CustomGridLineStyles)num;
                 }
-                this.alignment_ = (StringAlignment)A_1.Serialize("Alignment", (Enum)this.alignment_, (Enum)StringAlignment.Near);
-                this.lineAlignment_ = (StringAlignment)A_1.Serialize("LineAlignment", (Enum)this.lineAlignment_, (Enum)StringAlignment.Near);
+                this.alignment_ = (StringAlignment)persist.Serialize("Alignment", (Enum)this.alignment_, (Enum)StringAlignment.Near);
+                this.lineAlignment_ = (StringAlignment)persist.Serialize("LineAlignment", (Enum)this.lineAlignment_, (Enum)StringAlignment.Near);
                 // The link may be created or replaced here, so the reference is reassigned from
                 // the result.
-                this.link_ = DravoTec.WinForms.Link.SerializeLink(A_1, this.link_);
-                this.highlight_ = (ConditionalHighlightAttributes)A_1.Serialize("Highlight", this.highlight_, "ConditionalHighlightAttributes", default(DravoTec.WinForms.Internal.ObjFlags));
+                this.link_ = DravoTec.WinForms.Link.SerializeLink(persist, this.link_);
+                this.highlight_ = (ConditionalHighlightAttributes)persist.Serialize("Highlight", this.highlight_, "ConditionalHighlightAttributes", default(DravoTec.WinForms.Internal.ObjFlags));
             }
             if ((fileContents & FileContents.Fonts) != 0)
             {
-                this.font_.Serialize("Font", A_1);
+                this.font_.Serialize("Font", persist);
             }
             if ((fileContents & FileContents.ColorsAndStyles) != 0)
             {
-                this.textColor_.Serialize("TextColor", A_1);
+                this.textColor_.Serialize("TextColor", persist);
                 // The base Line color and style go with the colors-and-styles content.
-                this.Serialize(A_1);
+                this.Serialize(persist);
             }
         }
 
@@ -135,7 +135,7 @@ namespace DravoTec.WinForms
         /// Returns a string for display of the value.
         /// Uses the axes formatting information along with the Text property.
         /// </summary>
-        internal string BuildLabelText(Axis A_0)
+        internal string BuildLabelText(Axis axis)
         {
             // Without ShowValue the label is the plain text, even when empty; no axis formatting
             // is applied.
@@ -148,7 +148,7 @@ namespace DravoTec.WinForms
             str = new StringBuilder(this.text_);
             // A null axis (as from the context menu caption) means no number is appended, so the
             // result is just the text, possibly empty.
-            if (A_0 != null)
+            if (axis != null)
             {
                 // The "=" separator only appears when there is text before the number; e.g. text
                 // "Limit" and value 50 give "Limit=50", empty text gives "50".
@@ -157,7 +157,7 @@ namespace DravoTec.WinForms
                     str.Append("=");
                 }
 
-                str.Append(A_0.GetActiveValueFormat().FormatNumber(this.value_));
+                str.Append(axis.GetActiveValueFormat().FormatNumber(this.value_));
             }
 
             return str.ToString();
@@ -166,10 +166,10 @@ namespace DravoTec.WinForms
         /// <summary>
         /// Paints a custom gridline.
         /// </summary>
-        internal void DrawLabel(GalleryPaintMark A_0, Axis A_1, bool A_2)
+        internal void DrawLabel(GalleryPaintMark paint, Axis axis, bool back)
         {
             IGraphicsEx gx;
-            gx = A_0.m_gx;
+            gx = paint.m_gx;
             // A hidden gridline draws neither line nor label, and CurrentObject is left untouched
             // on this early return.
             if ((this.style_ & CustomGridLineStyles.Hide) != 0)
@@ -178,19 +178,19 @@ namespace DravoTec.WinForms
             }
 
             DravoTec.WinForms.Internal.ScaleInfoBase scaleInfo;
-            scaleInfo = A_0.m_scaleInfo;
+            scaleInfo = paint.m_scaleInfo;
             // Everything drawn until CurrentObject is reset below is attributed to this gridline.
             gx.CurrentObject = this;
             // Find if we have a horiz or vertical axis
             bool isHoriz;
-            isHoriz = A_1.IsHorizontal(scaleInfo);
+            isHoriz = axis.IsHorizontal(scaleInfo);
             // The state of the gridline to draw
             HighlightState gridLineState;
             gridLineState = HighlightState.Normal;
             // Without a highlight mode the state stays Normal and the manager is never consulted.
-            if (A_0.HasHighlightMode)
+            if (paint.HasHighlightMode)
             {
-                gridLineState = A_0.m_highlightManager.GetState(DravoTec.WinForms.Internal.Highlight.HighlightType.CustomGridLine, this);
+                gridLineState = paint.m_highlightManager.GetState(DravoTec.WinForms.Internal.Highlight.HighlightType.CustomGridLine, this);
             }
 
             int point;
@@ -199,17 +199,17 @@ namespace DravoTec.WinForms
             point = -1;
             bool backOnly;
             backOnly = (this.style_ & CustomGridLineStyles.BackOnly) != 0;
-            // When A_2 is set, only back-only gridlines are drawn, or all of them in 3D; when it
+            // When back is set, only back-only gridlines are drawn, or all of them in 3D; when it
             // is clear, only those that are not back-only. Each gridline's line and label
             // therefore appear in one pass in 2D.
-            if (A_2 ? (backOnly || A_0.IsFlag(DravoTec.WinForms.Internal.AttributesFlags.Show3D)) : !backOnly)
+            if (back ? (backOnly || paint.IsFlag(DravoTec.WinForms.Internal.AttributesFlags.Show3D)) : !backOnly)
             {
-                point = A_0.DrawAxisLine(A_2, this.value_, A_1, isHoriz, this, (this.style_ & CustomGridLineStyles.HideLine) == 0, gridLineState);
+                point = paint.DrawAxisLine(back, this.value_, axis, isHoriz, this, (this.style_ & CustomGridLineStyles.HideLine) == 0, gridLineState);
             }
 
             // Labels are skipped in a rotated view, when text is hidden, or when this pass drew no
             // line.
-            if (!A_0.m_rotatedView && (this.style_ & CustomGridLineStyles.HideText) == 0 && point != -1)
+            if (!paint.m_rotatedView && (this.style_ & CustomGridLineStyles.HideText) == 0 && point != -1)
             {
                 Font textFont;
                 textFont = this.Font;
@@ -220,7 +220,7 @@ namespace DravoTec.WinForms
                 Color drawColor;
                 // Monochrome takes priority over ColorText and TextColor; highlighting may still
                 // adjust the result below.
-                if (A_0.IsStyle(ChartStyles.Monochrome))
+                if (paint.IsStyle(ChartStyles.Monochrome))
                 {
                     drawColor = Color.Black;
                 }
@@ -233,9 +233,9 @@ namespace DravoTec.WinForms
                     drawColor = this.TextColor;
                 }
 
-                if (A_0.HasHighlightMode)
+                if (paint.HasHighlightMode)
                 {
-                    drawColor = A_0.ResolveColor(drawColor, gridLineState);
+                    drawColor = paint.ResolveColor(drawColor, gridLineState);
                 }
 
                 StringAlignment textAlignment;
@@ -273,7 +273,7 @@ namespace DravoTec.WinForms
 
                 // Create the string to print
                 string text;
-                text = this.BuildLabelText(A_1);
+                text = this.BuildLabelText(axis);
                 Size textSize;
                 textSize = gx.MeasureString(text, textFont).ToSize();
 
@@ -304,7 +304,7 @@ namespace DravoTec.WinForms
 
                 // In hit-detection mode only the label's rectangle is filled with the detection
                 // brush, so clicks on the text resolve to this gridline.
-                if (A_0.m_bDetecting)
+                if (paint.m_bDetecting)
                 {
                     // On a horizontal axis the text is rotated, so the measured width and height
                     // are swapped before the hit rectangle is placed.
@@ -317,7 +317,7 @@ namespace DravoTec.WinForms
                     // Rotated text swaps which alignment applies along which direction, so the two
                     // alignments are passed in swapped order for horizontal axes.
                     hitRect = ChartHelpers.a(ref textBounds, ref textSize, isHoriz ? this.lineAlignment_ : textAlignment, isHoriz ? textAlignment : this.lineAlignment_, isHoriz, false);
-                    gx.FillRectangle(A_0.m_brushFill, hitRect);
+                    gx.FillRectangle(paint.m_brushFill, hitRect);
                 }
                 else
                 {
@@ -356,7 +356,7 @@ namespace DravoTec.WinForms
         /// area. It is zero when there is no outside text, when the alignment is Center, or when
         /// the text is hidden, matching the cases in which DrawLabel draws inside.
         /// </summary>
-        internal DravoTec.WinForms.Internal.RepaintFlags GetRepaintFlags(DravoTec.WinForms.Internal.ScaleInfoBase A_0, Axis A_1)
+        internal DravoTec.WinForms.Internal.RepaintFlags GetRepaintFlags(DravoTec.WinForms.Internal.ScaleInfoBase scaleInfo, Axis axis)
         {
             DravoTec.WinForms.Internal.RepaintFlags visualChange;
             visualChange = 0;
@@ -369,7 +369,7 @@ namespace DravoTec.WinForms
                 return visualChange;
             }
             bool isHoriz;
-            isHoriz = A_1.IsHorizontal(A_0);
+            isHoriz = axis.IsHorizontal(scaleInfo);
             switch (this.alignment_)
             {
             case StringAlignment.Near:
@@ -456,9 +456,9 @@ namespace DravoTec.WinForms
             }
         }
 
-        string DravoTec.WinForms.Internal.IUIObject.GetString(DravoTec.WinForms.Internal.UIString A_0)
+        string DravoTec.WinForms.Internal.IUIObject.GetString(DravoTec.WinForms.Internal.UIString id)
         {
-            switch (A_0)
+            switch (id)
             {
             case DravoTec.WinForms.Internal.UIString.Caption:
                 // No axis is passed, so the caption is only the text, without a formatted value.
@@ -478,9 +478,9 @@ namespace DravoTec.WinForms
             return null;
         }
 
-        object DravoTec.WinForms.Internal.IUIObject.GetValue(DravoTec.WinForms.Internal.UIValue A_0)
+        object DravoTec.WinForms.Internal.IUIObject.GetValue(DravoTec.WinForms.Internal.UIValue element)
         {
-            switch (A_0)
+            switch (element)
             {
             case DravoTec.WinForms.Internal.UIValue.FillColor:
                 return this.Color;
@@ -499,10 +499,10 @@ namespace DravoTec.WinForms
 
         #region IHighlightObject
 
-        bool IHighlightObject.IsHighlight(Chart A_0, object A_1, DravoTec.WinForms.Internal.Highlight.HighlightEventArgs A_2)
+        bool IHighlightObject.IsHighlight(Chart chart, object hitPoint, DravoTec.WinForms.Internal.Highlight.HighlightEventArgs e)
         {
             // A resolver is always attached, so this gridline always takes part in highlighting.
-            A_2.Resolver = new DravoTec.WinForms.Internal.Highlight.CustomGridLineResolver(A_0, this);
+            e.Resolver = new DravoTec.WinForms.Internal.Highlight.CustomGridLineResolver(chart, this);
             return true;
         }
 
