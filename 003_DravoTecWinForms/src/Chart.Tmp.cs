@@ -213,29 +213,29 @@ namespace DravoTec.WinForms
         this.frame.IgnoreLayout -= 1;
     }
 
-    private void QueueRepaint(ref RepaintFlags A_0)
+    private void QueueRepaint(ref RepaintFlags flags)
     {
       // The attributes-changed notification is raised before the flags are widened, so it depends
       // only on the flags the caller passed in.
-      if ((A_0 & NotifyAttributesFlag) != 0)
+      if ((flags & NotifyAttributesFlag) != 0)
         this.OnAttributesChanged(EventArgs.Empty);
 
       // Flags are widened in a fixed order: layout triggers imply layout, layout implies its
       // dependent flags, and paint triggers imply the paint flag. Changing the order would drop
       // implied flags.
-      if ((A_0 & LayoutTriggerFlags) != 0)
-        A_0 |= LayoutFlag;
+      if ((flags & LayoutTriggerFlags) != 0)
+        flags |= LayoutFlag;
 
-      if ((A_0 & LayoutFlag) != 0)
-        A_0 |= LayoutImpliedFlags;
+      if ((flags & LayoutFlag) != 0)
+        flags |= LayoutImpliedFlags;
 
-      if ((A_0 & PaintTriggerFlags) != 0)
-        A_0 |= PaintImpliedFlag;
+      if ((flags & PaintTriggerFlags) != 0)
+        flags |= PaintImpliedFlag;
 
       // Pending flags are OR-accumulated, so repeated requests merge rather than replace one
       // another. The widened flags are also written back through the ref parameter.
       ChartScaleInfo scaleInfo = this.scaleInfo;
-      scaleInfo.m_pendingUpdates |= A_0;
+      scaleInfo.m_pendingUpdates |= flags;
     }
 
     private void BindDataIfNeeded()

@@ -130,8 +130,8 @@ namespace DravoTec.WinForms {
 				}
 			}
 		}
-		IUIObject IPaintDCHost.BuildUIObject(object A_0) {
-			SeriesPointIndex pair = A_0 as SeriesPointIndex;
+		IUIObject IPaintDCHost.BuildUIObject(object context) {
+			SeriesPointIndex pair = context as SeriesPointIndex;
 			if (pair != null) {
 				// A pair with both indexes negative hits nothing, so no UI object is built.
 				if (pair.series < 0 && pair.point < 0)
@@ -141,7 +141,7 @@ namespace DravoTec.WinForms {
 				return new SeriesPointUIObject(this, pair.series, pair.point, !pair.inBetween, pair.inBetween);
 			}
 			else
-				return A_0 as IUIObject;
+				return context as IUIObject;
 		}
 #region Event Declarations
 		public event CustomPaintEventHandler PrePaint {

@@ -8,11 +8,11 @@ namespace DravoTec.WinForms
 	{
 		private ICommandCollection commands;
 
-		public CommandComboBox(ICommandCollection A_0)
+		public CommandComboBox(ICommandCollection commands)
 			: base()
 		{
 			this.DrawMode = DrawMode.OwnerDrawFixed;
-			this.commands = A_0;
+			this.commands = commands;
 		}
 
 		public void PopulateItems(int selectorIndex, int index, int count)
@@ -101,12 +101,12 @@ namespace DravoTec.WinForms
 			}
 		}
 
-		protected override void OnDrawItem(DrawItemEventArgs A_0)
+		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
 			CommandPaintFlags left;
 			int cmd;
 			Command command;
-			int index = A_0.Index;
+			int index = e.Index;
 			// Index -1 comes with no item to draw.
 			if (index == -1)
 			{
@@ -116,21 +116,21 @@ namespace DravoTec.WinForms
 			command = (Command)this.commands.GetCommandFromIndex(cmd);
 			left = CommandPaintFlags.List | CommandPaintFlags.NoSelector | CommandPaintFlags.NoCheck | CommandPaintFlags.Text | CommandPaintFlags.Combo;
 			// The edit portion of the combo is painted in its own ComboEdit style.
-			if ((A_0.State & DrawItemState.ComboBoxEdit) != 0)
+			if ((e.State & DrawItemState.ComboBoxEdit) != 0)
 			{
 				left |= CommandPaintFlags.ComboEdit;
 			}
-			this.commands.Painter.OnDrawItem(this.commands, ChartHelpers.a(A_0, null, cmd), left, command, cmd);
+			this.commands.Painter.OnDrawItem(this.commands, ChartHelpers.a(e, null, cmd), left, command, cmd);
 		}
 
-		protected override void OnMeasureItem(MeasureItemEventArgs A_0)
+		protected override void OnMeasureItem(MeasureItemEventArgs e)
 		{
-			int index = A_0.Index;
+			int index = e.Index;
 			if (index != -1)
 			{
 				int cmd = (int)base.Items[index];
 				Command command = (Command)this.commands.GetCommandFromIndex(cmd);
-				this.commands.Painter.OnMeasureItem(this.commands, ChartHelpers.a(A_0, null, cmd, A_0.Index), CommandPaintFlags.List | CommandPaintFlags.NoSelector | CommandPaintFlags.NoCheck | CommandPaintFlags.Text, command, cmd);
+				this.commands.Painter.OnMeasureItem(this.commands, ChartHelpers.a(e, null, cmd, e.Index), CommandPaintFlags.List | CommandPaintFlags.NoSelector | CommandPaintFlags.NoCheck | CommandPaintFlags.Text, command, cmd);
 			}
 		}
 	}

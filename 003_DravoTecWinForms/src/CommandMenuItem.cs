@@ -150,57 +150,57 @@ namespace DravoTec.WinForms
 			}
 		}
 
-		internal static void SyncPainter(ICommandCollection A_0, CommandStyles A_1)
+		internal static void SyncPainter(ICommandCollection commands, CommandStyles cmdStyle)
 		{
-			A_0.Painter.SyncSystem(true, A_1);
+			commands.Painter.SyncSystem(true, cmdStyle);
 		}
 
-		protected override void OnDrawItem(DrawItemEventArgs A_0)
+		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
 			CommandPaintFlags flags = this.entry.PaintFlags;
 			if (this.depth != 0)
 			{
 				flags |= CommandPaintFlags.IndentText;
 			}
-			this.entry.Collection.Painter.OnDrawItem(this.entry.Collection, ChartHelpers.a(A_0, null, this.nID), flags, this.command, this.nID);
+			this.entry.Collection.Painter.OnDrawItem(this.entry.Collection, ChartHelpers.a(e, null, this.nID), flags, this.command, this.nID);
 		}
 
 		/// <summary>
 		/// Owner-drawn entries measure against the entry's own command, not this item's.
 		/// </summary>
-		private void GetTarget(out ICommand A_0, out int A_1)
+		private void GetTarget(out ICommand command, out int commandId)
 		{
 			if (this.entry.IsOwnerDraw)
 			{
-				A_0 = this.entry.Command;
-				A_1 = this.entry.CommandId;
+				command = this.entry.Command;
+				commandId = this.entry.CommandId;
 			}
 			else
 			{
-				A_0 = this.command;
-				A_1 = this.nID;
+				command = this.command;
+				commandId = this.nID;
 			}
 		}
 
-		protected override void OnMeasureItem(MeasureItemEventArgs A_0)
+		protected override void OnMeasureItem(MeasureItemEventArgs e)
 		{
 			CommandPaintFlags flags;
 			ICommand command;
 			int num;
-			MeasureItemCmdEventArgs A_2;
+			MeasureItemCmdEventArgs measureArgs;
 			this.GetTarget(out command, out num);
-			A_2 = ChartHelpers.a(A_0, null, num, A_0.Index);
+			measureArgs = ChartHelpers.a(e, null, num, e.Index);
 			flags = this.entry.PaintFlags;
 			if (this.depth != 0)
 			{
 				flags |= CommandPaintFlags.IndentText;
 			}
-			this.entry.Collection.Painter.OnMeasureItem(this.entry.Collection, A_2, flags, command, num);
-			A_0.ItemWidth = A_2.ItemWidth;
-			A_0.ItemHeight = A_2.ItemHeight;
+			this.entry.Collection.Painter.OnMeasureItem(this.entry.Collection, measureArgs, flags, command, num);
+			e.ItemWidth = measureArgs.ItemWidth;
+			e.ItemHeight = measureArgs.ItemHeight;
 		}
 
-		protected override void OnClick(EventArgs A_0)
+		protected override void OnClick(EventArgs args)
 		{
 			int id = this.nID;
 			// Virtual-list ids are pushed negated.

@@ -20,22 +20,22 @@ namespace DravoTec.WinForms
 		private int ownerIndex;
 		private event EventHandler commandChanged;
 
-		public CommandSelectorControl(ICommandCollection A_0, int A_1, int A_2)
+		public CommandSelectorControl(ICommandCollection commands, int commandIndex, int ownerIndex)
 			: base()
 		{
-			this.commands = A_0;
-			this.command = A_0.GetCommandFromIndex(A_1);
-			this.commandIndex = A_1;
+			this.commands = commands;
+			this.command = commands.GetCommandFromIndex(commandIndex);
+			this.commandIndex = commandIndex;
 			this.selectedId = -1;
-			this.ownerIndex = A_2;
+			this.ownerIndex = ownerIndex;
 		}
 
-		private void PaintControl(Graphics A_0)
+		private void PaintControl(Graphics g)
 		{
 			Rectangle cell;
 			HiliteFlags flags;
 			cell = this.ClientRectangle;
-			cell = ChartHelpers.a(A_0, cell, this.Enabled);
+			cell = ChartHelpers.a(g, cell, this.Enabled);
 			if (this.Focused)
 			{
 				flags = HiliteFlags.On;
@@ -49,24 +49,24 @@ namespace DravoTec.WinForms
 			// Shrinks the cell inside the border so the painter stays within the control's edge.
 			cell.Width--;
 			cell.Inflate(-1, -1);
-			IGraphicsEx graphics = new GraphicsEx(A_0);
+			IGraphicsEx graphics = new GraphicsEx(g);
 			this.commands.Painter.Paint(this.commands, graphics, ref cell, CommandPaintFlags.NoSelector | CommandPaintFlags.NoListSel | CommandPaintFlags.ComboEdit | CommandPaintFlags.Combo, this.command, flags, ref paint, this.selectedId, this.ownerIndex, null);
 		}
 
-		protected override void OnPaint(PaintEventArgs A_0)
+		protected override void OnPaint(PaintEventArgs e)
 		{
-			this.PaintControl(A_0.Graphics);
+			this.PaintControl(e.Graphics);
 		}
 
-		private void OnCommandSelected(object A_0, CommandsEventArgs A_1)
+		private void OnCommandSelected(object sender, CommandsEventArgs e)
 		{
-			this.selectedId = A_1.nID;
+			this.selectedId = e.nID;
 			this.dropped = false;
 			this.Refresh();
 			this.RaiseCommandChanged(EventArgs.Empty);
 		}
 
-		protected override void OnMouseDown(MouseEventArgs A_0)
+		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			// Every mouse down toggles the drop-down state, so a second click while the menu is open
 			// only resets it and opens nothing.
@@ -97,12 +97,12 @@ namespace DravoTec.WinForms
 			graphics.Dispose();
 		}
 
-		protected override void OnLostFocus(EventArgs A_0)
+		protected override void OnLostFocus(EventArgs e)
 		{
 			this.Repaint();
 		}
 
-		protected override void OnGotFocus(EventArgs A_0)
+		protected override void OnGotFocus(EventArgs e)
 		{
 			this.Repaint();
 		}
@@ -117,27 +117,27 @@ namespace DravoTec.WinForms
 			return this.ownerIndex;
 		}
 
-		internal void AddCommandChanged(EventHandler A_0)
+		internal void AddCommandChanged(EventHandler handler)
 		{
 			lock (this)
 			{
-				this.commandChanged += A_0;
+				this.commandChanged += handler;
 			}
 		}
 
-		internal void RemoveCommandChanged(EventHandler A_0)
+		internal void RemoveCommandChanged(EventHandler handler)
 		{
 			lock (this)
 			{
-				this.commandChanged -= A_0;
+				this.commandChanged -= handler;
 			}
 		}
 
-		internal void RaiseCommandChanged(EventArgs A_0)
+		internal void RaiseCommandChanged(EventArgs e)
 		{
 			if (this.commandChanged != null)
 			{
-				this.commandChanged(this, A_0);
+				this.commandChanged(this, e);
 			}
 		}
 	}

@@ -309,9 +309,9 @@ namespace DravoTec.WinForms {
 				m_chart.Extensions.InvokeExtensionMethod((ExtensionKind) 1, IPaintXMethod.PaintAfter, new object[] { m_gx, (Rectangle) m_scaleInfo.m_rcControl, m_scaleInfo.IsPrinting, m_scaleInfo.m_nLogX, m_scaleInfo.m_nLogY });
 			}
 		}
-		internal Color GetColorOrDefault(ElementColor A_0, Color A_1) {
+		internal Color GetColorOrDefault(ElementColor element, Color color) {
 			// An empty colour means "use the ambient colour for this element".
-			return (A_1.IsEmpty) ? ((IAmbientDisplay) uc).GetElementColor(A_0) : A_1;
+			return (color.IsEmpty) ? ((IAmbientDisplay) uc).GetElementColor(element) : color;
 		}
 		public void Apply3DLayout() {
 			if (!IsFlag(AttributesFlags.Show3D))
