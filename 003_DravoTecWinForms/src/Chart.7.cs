@@ -239,11 +239,11 @@ namespace DravoTec.WinForms
 			}
 		}
 
-		SeriesAttributesCollection IDataAmbient.GetSeriesAttributes(IData a)
+		SeriesAttributesCollection IDataAmbient.GetSeriesAttributes(IData data)
 		{
 			// The shown data always uses the live Series. Any other data uses the attributes saved
 			// in clipState while dual mode is active.
-			if(a == dataValues2)
+			if(data == dataValues2)
 			{
 				return this.Series;
 			}

@@ -11,19 +11,19 @@ namespace DravoTec.WinForms
 	{
         private partial struct GridCellState
         {
-            public GridCellState( DataGrid dg, GalleryPaintMark c, IGraphicsEx gx ) {
-                this.paint = c;
+            public GridCellState( DataGrid dg, GalleryPaintMark paint, IGraphicsEx gx ) {
+                this.paint = paint;
                 this.graphics = gx;
                 this.font = dg.Font;
                 // Keep the grid font so it can be restored after a bold cell changes this.font.
                 this.defaultFont = this.font;
                 this.textColor = Color.Empty;
                 this.grid = dg;
-                this.monochrome = c.IsStyle( ChartStyles.Monochrome );
+                this.monochrome = paint.IsStyle( ChartStyles.Monochrome );
                 // The text inset is 2 logical units vertically and 1 horizontally, scaled to
                 // device pixels.
-                this.insetY = c.m_scaleInfo.LogicalToPhysical( 2 );
-                this.insetX = c.m_scaleInfo.LogicalToPhysical( 1 );
+                this.insetY = paint.m_scaleInfo.LogicalToPhysical( 2 );
+                this.insetX = paint.m_scaleInfo.LogicalToPhysical( 1 );
 
                 HighlightModes hm = HighlightModes.None;
                 if ( dg.highlightAttributes != null && dg.highlightAttributes.HighlightManager != null )

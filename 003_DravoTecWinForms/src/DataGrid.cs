@@ -1698,7 +1698,7 @@ namespace DravoTec.WinForms
 		/// <summary>
 		/// The fill is inset by one pixel so that the border and grid lines stay visible.
 		/// </summary>
-		private static void PaintCellFrame(IGraphicsEx gx, Rectangle rect, Brush b, Pen pen)
+		private static void PaintCellFrame(IGraphicsEx gx, Rectangle rect, Brush brush, Pen pen)
 		{
 			Rectangle rectangle = rect;
 			Rectangle rectangle2 = rect;
@@ -1706,9 +1706,9 @@ namespace DravoTec.WinForms
 			rectangle2.Y += 1;
 			rectangle2.Height -= 1;
 			rectangle2.Width -= 1;
-			if (b != null)
+			if (brush != null)
 			{
-				gx.FillRectangle(b, rectangle2);
+				gx.FillRectangle(brush, rectangle2);
 			}
 			if (pen != null)
 			{

@@ -723,9 +723,9 @@ namespace DravoTec.WinForms
 			set { style = value; }
 		}
 	
-		internal void SetDataSource(Object d)
+		internal void SetDataSource(Object source)
 		{
-			dataSource = d;
+			dataSource = source;
 			dataProvider = DetectDataProvider( dataSource, chart );
 		}
 

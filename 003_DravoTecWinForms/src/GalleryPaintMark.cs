@@ -12,12 +12,12 @@ namespace DravoTec.WinForms {
 			m_wPaintBar = PaintBar.Background;
 			m_highlightState = HighlightState.Normal;
 		}
-		public GalleryPaintMark(Chart c, IGraphicsEx gx) : this(c, false, true) {
+		public GalleryPaintMark(Chart chart, IGraphicsEx gx) : this(chart, false, true) {
 			m_gx = gx;
 		}
-		public GalleryPaintMark(Chart c, bool bDetecting, bool bFull) {
-			m_chart = c;
-			uc = c;
+		public GalleryPaintMark(Chart chart, bool bDetecting, bool bFull) {
+			m_chart = chart;
+			uc = chart;
 			m_culture = uc.Culture;
 			m_scaleInfo = uc.ScaleInfo;
 			m_engine3D = m_scaleInfo.m_engine3D;
@@ -27,7 +27,7 @@ namespace DravoTec.WinForms {
 				m_flags |= PaintMarkFlags.UseXData;
 			m_nDepth = m_scaleInfo.m_nDepth;
 			m_nSideBySide = m_scaleInfo.m_nSideBySide;
-			m_highlightManager = c.Highlight;
+			m_highlightManager = chart.Highlight;
 			m_highlightState = HighlightState.Normal;
 			if (!bDetecting) {
 				m_modeHighlight = m_highlightManager.Mode;
@@ -134,7 +134,7 @@ namespace DravoTec.WinForms {
 			// may replace the engine.
 			if (bFull)
 				this.Apply3DLayout();
-			m_axesStyle = c.AxesStyle;
+			m_axesStyle = chart.AxesStyle;
 			m_axisX = m_attribBase.axisX;
 			m_axisY = m_attribBase.axisY;
 			m_bUniformSpacing = (m_axisX.Flags & AxisFlags.NonLinear) == 0;

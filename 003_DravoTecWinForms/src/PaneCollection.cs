@@ -199,11 +199,11 @@ namespace DravoTec.WinForms
             return res;
         }
 
-        internal void Display(GalleryPaintMark g, IAdornment a, bool behind)
+        internal void Display(GalleryPaintMark g, IAdornment adornment, bool behind)
         {
             foreach (Pane nitem in this)
             {
-                nitem.PaintPane(g, a, behind);
+                nitem.PaintPane(g, adornment, behind);
             }
         }
 

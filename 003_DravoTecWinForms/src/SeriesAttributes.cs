@@ -41,9 +41,9 @@ namespace DravoTec.WinForms
 			this.orgPos = index;
 		}
 
-		void IRequiresAmbient.SetAmbient(IAmbient a)
+		void IRequiresAmbient.SetAmbient(IAmbient ambient)
 		{
-			base.SetAmbient(a);
+			base.SetAmbient(ambient);
 
 			// The gallery is read with no fallback, so only a gallery set on this series is
 			// re-resolved against the new ambient. The same boxed value is passed both as the enum
@@ -52,7 +52,7 @@ namespace DravoTec.WinForms
 			if (gallery != null)
 				this.ApplyGalleryState((Gallery)gallery, (int)gallery, null, null);
 
-			Chart chart = a as Chart;
+			Chart chart = ambient as Chart;
 
 			object axisY = this.GetAttribute(AttributeCode.AxisY, false);
 			if (axisY is Point)

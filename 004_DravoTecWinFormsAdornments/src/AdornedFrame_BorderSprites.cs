@@ -10,10 +10,10 @@ namespace DravoTec.WinForms.Adornments
 	{
 		#region Constructors
 
-		private BorderSprites(Rectangle[] res, Bitmap a)
+		private BorderSprites(Rectangle[] res, Bitmap bitmap)
 		{
 			rectangles = res;
-			this.image = this.stockImage = a;
+			this.image = this.stockImage = bitmap;
 		}
 
 		public BorderSprites()

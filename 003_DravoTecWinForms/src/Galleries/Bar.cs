@@ -20,14 +20,14 @@ namespace DravoTec.WinForms.Galleries
 		{
 		}
 
-		void IRequiresAmbient.SetAmbient( IAmbient a )
+		void IRequiresAmbient.SetAmbient( IAmbient ambient )
 		{
-			m_ambient = a;
+			m_ambient = ambient;
 		}
 
-		void IPersistable.Serialize( bool r, IPersistBase a )
+		void IPersistable.Serialize( bool saving, IPersistBase persist )
 		{
-			a.Serialize( "Overlap", ref m_overlap, false );
+			persist.Serialize( "Overlap", ref m_overlap, false );
 		}
 
 		void IGalleryType.Reset()

@@ -18,14 +18,14 @@ namespace DravoTec.WinForms.Galleries
 			m_sizeOrder = __default;
 		}
 
-		void IRequiresAmbient.SetAmbient( IAmbient a )
+		void IRequiresAmbient.SetAmbient( IAmbient ambient )
 		{
-			m_ambient = a;
+			m_ambient = ambient;
 		}
 
-		void IPersistable.Serialize( bool r, IPersistBase a )
+		void IPersistable.Serialize( bool saving, IPersistBase persist )
 		{
-			a.Serialize( "MaximumBubbleSize", ref m_sizeOrder, __default );
+			persist.Serialize( "MaximumBubbleSize", ref m_sizeOrder, __default );
 		}
 
 		void IGalleryType.Reset()

@@ -58,9 +58,9 @@ namespace DravoTec.WinForms.Galleries
             return (((GalleryProp.NoDetect | GalleryProp.Percentage) | GalleryProp.NoCluster) | GalleryProp.OneSeries) | GalleryProp.AcumSeries;
         }
 
-        object IGalleryType.GetAttr(int nSeries, GalleryAttribute a, object defaultValue, PaintMarkBase pmb)
+        object IGalleryType.GetAttr(int nSeries, GalleryAttribute attribute, object defaultValue, PaintMarkBase pmb)
         {
-            if (a == GalleryAttribute.Highlight)
+            if (attribute == GalleryAttribute.Highlight)
             {
                 // Highlighting reuses the pie gallery's point attributes.
                 return Chart.GetPointAttributes(Gallery.Pie, defaultValue);

@@ -11,7 +11,7 @@ namespace DravoTec.WinForms.Internal
         void DataChanged(IData data);
         void AdjustAxesScale();
         void ResetAxesScale();
-        SeriesAttributesCollection GetSeriesAttributes(IData a);
+        SeriesAttributesCollection GetSeriesAttributes(IData data);
         ILabelCollection GetValuesLegend(IData data, bool horizontal);
         void ReadFromDataProvider(IDataProvider provider);
         void SetData(DataValues data);

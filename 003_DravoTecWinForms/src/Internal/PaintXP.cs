@@ -805,14 +805,14 @@ namespace DravoTec.WinForms.Internal
 		}
 
 
-		private Bitmap			GetResizedImage(Image a, ImageAttributes attr)
+		private Bitmap			GetResizedImage(Image image, ImageAttributes attr)
 		{
 			int wImg = m_img.Size.Width;
 			Rectangle rectX = new Rectangle(0, 0, wImg, imgHeight);
 
 			Bitmap bitmap = new Bitmap(wImg, imgHeight);
 			Graphics gc = Graphics.FromImage(bitmap);
-			gc.DrawImage(a, rectX, 0, 0, wImg, imgHeight, GraphicsUnit.Pixel, attr.Attributes);
+			gc.DrawImage(image, rectX, 0, 0, wImg, imgHeight, GraphicsUnit.Pixel, attr.Attributes);
 			gc.Dispose();
 			return bitmap;
 		}
