@@ -34,103 +34,103 @@ namespace DravoTec.WinForms
             return SerializationHelpers.GetAssemblyShortName(asm, (flags & DravoTec.WinForms.Internal.PersFlags.UseFullAssemblyName) != 0);
         }
 
-        public bool Serialize(string w,ref bool v,bool d)
+        public bool Serialize(string name,ref bool value,bool defaultValue)
         {
-            _writer.Write(v);
+            _writer.Write(value);
             return true;
         }
 
-        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string w, ref int v, int d)
+        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string name, ref int value, int defaultValue)
         {
-            _writer.Write(v);
+            _writer.Write(value);
             return true;
         }
 
-        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string w, ref short v, short d)
+        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string name, ref short value, short defaultValue)
         {
-            _writer.Write(v);
+            _writer.Write(value);
             return true;
         }
 
-        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string w, ref double v, double d)
+        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string name, ref double value, double defaultValue)
         {
-            _writer.Write(v);
+            _writer.Write(value);
             return true;
         }
 
-        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string w, ref float v, float d)
+        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string name, ref float value, float defaultValue)
         {
-            _writer.Write(v);
+            _writer.Write(value);
             return true;
         }
 
-        public bool Serialize(string w, ref string v)
+        public bool Serialize(string name, ref string value)
         {
             byte hasValue = 0;
-            if (v != null)
+            if (value != null)
             {
                 hasValue = 1;
             }
             _writer.Write(hasValue);
-            if (v != null)
+            if (value != null)
             {
-                _writer.Write(v);
+                _writer.Write(value);
             }
             return true;
         }
 
-        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string w, ref System.Drawing.Color v)
+        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string name, ref System.Drawing.Color value)
         {
             // These two marker bytes come before every color. After them, -2 means an empty color,
             // -1 means ARGB bytes follow, and any other value is a KnownColor code.
             _writer.Write((byte)1);
             _writer.Write((byte)1);
-            if (v.IsEmpty)
+            if (value.IsEmpty)
             {
                 _writer.Write((Int16)(-2));
             }
-            else if (v.IsSystemColor)
+            else if (value.IsSystemColor)
             {
-                _writer.Write((Int16)v.ToKnownColor());
+                _writer.Write((Int16)value.ToKnownColor());
             }
             else
             {
                 _writer.Write((Int16)(-1));
-                _writer.Write(v.A);
-                _writer.Write(v.R);
-                _writer.Write(v.G);
-                _writer.Write(v.B);
+                _writer.Write(value.A);
+                _writer.Write(value.R);
+                _writer.Write(value.G);
+                _writer.Write(value.B);
             }
             return true;
         }
 
-        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string w, ref System.Drawing.Point v)
+        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string name, ref System.Drawing.Point value)
         {
-            _writer.Write(v.X);
-            _writer.Write(v.Y);
+            _writer.Write(value.X);
+            _writer.Write(value.Y);
             return true;
         }
 
-        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string w, ref Image v)
+        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string name, ref Image value)
         {
             MemoryStream ms;
 
-            if (v != null)
+            if (value != null)
             {
                 ms = new MemoryStream();
                 // Saving in the image's own format can throw when no encoder exists for it. Both
                 // exceptions fall back to PNG.
                 try
                 {
-                    v.Save(ms, v.RawFormat);
+                    value.Save(ms, value.RawFormat);
                 }                
                 catch (ArgumentException)
                 {
-                    v.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                    value.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
                 }
                 catch (System.Runtime.InteropServices.COMException)
                 {
-                    v.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                    value.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
                 byte[] data = ms.ToArray();
@@ -145,69 +145,69 @@ namespace DravoTec.WinForms
             return true;
         }
 
-        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string w, ref Font v)
+        bool DravoTec.WinForms.Internal.IPersistBase.Serialize(string name, ref Font value)
         {
             // The font fields follow only when the font is written for the first time. A repeated
             // font is written as its id alone.
-            if (Serialize(v))
+            if (Serialize(value))
             {
-                FontStyle style = v.Style;
-                string name = v.Name;
+                FontStyle style = value.Style;
+                string fontName = value.Name;
                 // Format version of the font record, followed by name, size in points and style.
                 int version = 1;
-                float size = v.SizeInPoints;
-                ((DravoTec.WinForms.Internal.IPersistBase) this).Serialize(w, ref version, 1);
-                Serialize(w, ref name);
-                ((DravoTec.WinForms.Internal.IPersistBase) this).Serialize(w, ref size, 8f);
-                SerializeEnum(w, style, System.Drawing.FontStyle.Regular);
+                float size = value.SizeInPoints;
+                ((DravoTec.WinForms.Internal.IPersistBase) this).Serialize(name, ref version, 1);
+                Serialize(name, ref fontName);
+                ((DravoTec.WinForms.Internal.IPersistBase) this).Serialize(name, ref size, 8f);
+                SerializeEnum(name, style, System.Drawing.FontStyle.Regular);
             }
             return true;
         }
 
-        public System.Enum SerializeEnum(string w, System.Enum v, System.Enum d)
+        public System.Enum SerializeEnum(string name, System.Enum value, System.Enum defaultValue)
         {
             // Enums backed by int take 4 bytes. All other underlying types are widened to 8 bytes.
             // The value is returned unchanged.
-            if (System.Enum.GetUnderlyingType(v.GetType()) == typeof(int))
+            if (System.Enum.GetUnderlyingType(value.GetType()) == typeof(int))
             {
-                _writer.Write(Convert.ToInt32(v, culture));
+                _writer.Write(Convert.ToInt32(value, culture));
             }
             else
             {
-                _writer.Write(Convert.ToInt64(v, culture));
+                _writer.Write(Convert.ToInt64(value, culture));
             }
-            return v;
+            return value;
         }
 
-        Enum DravoTec.WinForms.Internal.IPersistBase.Serialize(string w, System.Enum v, System.Enum d)
+        Enum DravoTec.WinForms.Internal.IPersistBase.Serialize(string name, System.Enum value, System.Enum defaultValue)
         {
-            return SerializeEnum(w,v,d);
+            return SerializeEnum(name,value,defaultValue);
         }
 
-        public object Serialize(string w, object v, string w2, ObjFlags fl)
+        public object Serialize(string name, object value, string typeName, ObjFlags flags)
         {
-            if (Serialize(v))
+            if (Serialize(value))
             {
-                if (w2 != null)
+                if (typeName != null)
                 {
                     // Setting WrittenByHost makes the type entries for this object omit the
                     // assembly.
-                    fl |= ObjFlags.WrittenByHost;
+                    flags |= ObjFlags.WrittenByHost;
                 }
-                SerializeObjectRaw(v, fl);
+                SerializeObjectRaw(value, flags);
             }
-            return v;
+            return value;
         }
 
         /// <summary>
         /// Header: the tag as raw chars with no length prefix, so the reader must know its length,
         /// then a UInt16 0 and an int 0, then the assembly and namespace of the root object.
         /// </summary>
-        public bool Start(object o, string w, PersFlags pf)
+        public bool Start(object o, string tag, PersFlags pf)
         {
             UInt16 v = 0;
             int d = 0;
-            _writer.Write(w.ToCharArray());
+            _writer.Write(tag.ToCharArray());
             _writer.Write(v);
             _writer.Write(d);
             // Kept so that types from this assembly can later be written with an empty assembly
@@ -232,7 +232,7 @@ namespace DravoTec.WinForms
             _writer.Flush();
         }
 
-        public bool CanSerialize(string w)
+        public bool CanSerialize(string name)
         {
             return true;
         }
@@ -464,7 +464,7 @@ namespace DravoTec.WinForms
             persistable.Serialize(true, this);
         }
 
-        void SerializeValue(object o, Type t, string w, bool writeTypeCode)
+        void SerializeValue(object o, Type t, string name, bool writeTypeCode)
         {
             TypeCode tc;
             if (o != null)
@@ -517,7 +517,7 @@ namespace DravoTec.WinForms
                 // Enum: a 0 marker, then the type, then the value as its underlying primitive.
                 _writer.Write((byte)0);
                 SerializeType(t);
-                SerializeValue(o, Enum.GetUnderlyingType(t), w, writeTypeCode);
+                SerializeValue(o, Enum.GetUnderlyingType(t), name, writeTypeCode);
             }
             else if (t.IsValueType)
             {
@@ -526,7 +526,7 @@ namespace DravoTec.WinForms
                     Color color = (Color)o;
                     // Marker 1 is followed by the color's own two marker bytes.
                     this._writer.Write((byte)1);
-                    ((IPersistBase)this).Serialize(w, ref color);
+                    ((IPersistBase)this).Serialize(name, ref color);
                 }
                 else if (o is Point)
                 {
@@ -553,7 +553,7 @@ namespace DravoTec.WinForms
                 // Reference objects go through the id path, so a repeated reference writes only
                 // its id.
                 _writer.Write((byte)2);
-                Serialize(w, o, null, ObjFlags.None);
+                Serialize(name, o, null, ObjFlags.None);
             }
         }
     }
