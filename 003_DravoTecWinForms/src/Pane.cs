@@ -195,31 +195,31 @@ namespace DravoTec.WinForms
 				axis.LayoutAxis(si, grfx, x, y, OffMin, OffMax);
 		}
 
-		internal AxisPaint ResolveAxisPaint(GalleryPaintMark ep, Rectangle[] arRect, AxisPaint aPaintWhat)
+		internal AxisPaint ResolveAxisPaint(GalleryPaintMark paint, Rectangle[] arRect, AxisPaint aPaintWhat)
 		{
 			if (!visible) return AxisPaint.None;
 
 			if ((aPaintWhat & AxisPaint.Before) != 0)
-				Paint(ep);
-			return axes.GetAxisPaint(ep, arRect, aPaintWhat);
+				Paint(paint);
+			return axes.GetAxisPaint(paint, arRect, aPaintWhat);
 		}
 
-		internal void PaintPane(GalleryPaintMark ep, IAdornment aDefaultEndBackground, bool bAxes)
+		internal void PaintPane(GalleryPaintMark paint, IAdornment aDefaultEndBackground, bool bAxes)
 		{
 			if (!visible) return;
-			if (ep.IsFlag(AttributesFlags.Show3D))
-				PaintWalls(ep);
+			if (paint.IsFlag(AttributesFlags.Show3D))
+				PaintWalls(paint);
 			else
-				this.Paint(ep, aDefaultEndBackground);
-			if (bAxes) axes.ApplyScaleInfo(ep);
+				this.Paint(paint, aDefaultEndBackground);
+			if (bAxes) axes.ApplyScaleInfo(paint);
 		}
 
-		private void Paint(PaintMarkBase wa, IAdornment aDefaultEndBackground)
+		private void Paint(PaintMarkBase paint, IAdornment aDefaultEndBackground)
 		{
-			ScaleInfoBase sib = wa.m_scaleInfo;
+			ScaleInfoBase sib = paint.m_scaleInfo;
 
 			Color backColor;
-			if (wa.IsStyle(ChartStyles.Monochrome))
+			if (paint.IsStyle(ChartStyles.Monochrome))
 				backColor = System.Drawing.Color.Transparent;
 			else
 				backColor = this.BackColor;
@@ -234,20 +234,20 @@ namespace DravoTec.WinForms
 			Rectangle rcVis = GetInnerBounds(sib);
 
 			// background of the pane
-			if (paintBack && ((wa.m_wPaintBar & PaintBar.Background) != 0))
+			if (paintBack && ((paint.m_wPaintBar & PaintBar.Background) != 0))
 			{
-				wa.m_gx.CurrentObject = this;
-				ChartHelpers.DrawBackground(wa.m_gx, ref rcVis, aDefaultEndBackground, backColor);
-				wa.m_gx.CurrentObject = null;
+				paint.m_gx.CurrentObject = this;
+				ChartHelpers.DrawBackground(paint.m_gx, ref rcVis, aDefaultEndBackground, backColor);
+				paint.m_gx.CurrentObject = null;
 			}
 
-			switch (wa.m_axesStyle)
+			switch (paint.m_axesStyle)
 			{
 				case AxesStyle.None:
 					return;
 
 				case AxesStyle.Frame3D:
-					if (!wa.IsStyle(ChartStyles.Monochrome))
+					if (!paint.IsStyle(ChartStyles.Monochrome))
 					{
 						// The rectangle is widened by one pixel so the 3D edge covers the far
 						// border line.
@@ -258,7 +258,7 @@ namespace DravoTec.WinForms
 						// colour, so the edge still gets visible shading.
 						if (cEdge.A == 0)
 							cEdge = ((IAmbientDisplay)Ambient).GetElementColor(ElementColor.Background);
-						SimpleBorderCore.DrawEdge(wa.m_gx, ref rcVis, BorderCoreType.RectTopLeft | BorderCoreType.RectRightBottomInside, BorderCoreFlag.Left | BorderCoreFlag.Right | BorderCoreFlag.Top | BorderCoreFlag.Bottom, cEdge, false);
+						SimpleBorderCore.DrawEdge(paint.m_gx, ref rcVis, BorderCoreType.RectTopLeft | BorderCoreType.RectRightBottomInside, BorderCoreFlag.Left | BorderCoreFlag.Right | BorderCoreFlag.Top | BorderCoreFlag.Bottom, cEdge, false);
 						return;
 					}
 					break;
@@ -276,7 +276,7 @@ namespace DravoTec.WinForms
 			bool paintRight;
 			bool paintTop;
 
-			if (wa.m_axesStyle != AxesStyle.Math)
+			if (paint.m_axesStyle != AxesStyle.Math)
 			{
 				paintLeft = paintBottom = paintRight = paintTop = true;
 			}
@@ -312,12 +312,12 @@ namespace DravoTec.WinForms
 			}
 
 			Color cPen;
-			if (wa.IsStyle(ChartStyles.Monochrome))
+			if (paint.IsStyle(ChartStyles.Monochrome))
 				cPen = System.Drawing.Color.Black;
 			else
 				cPen = System.Drawing.Color.Empty;
 
-			Axis axisY = wa.m_axisY;
+			Axis axisY = paint.m_axisY;
 			Pen penY = axisY.Line.CreatePen(cPen);
 			try
 			{
@@ -326,16 +326,16 @@ namespace DravoTec.WinForms
 					// The line direction follows axis inversion. This likely matters for dashed or
 					// patterned pens, which start their pattern from the first point.
 					if ((axisY.Style & AxisStyles.Inverted) != 0)
-						wa.m_gx.DrawLine(penY, rcVis.Left, rcVis.Top, rcVis.Left, rcVis.Bottom);
+						paint.m_gx.DrawLine(penY, rcVis.Left, rcVis.Top, rcVis.Left, rcVis.Bottom);
 					else
-						wa.m_gx.DrawLine(penY, rcVis.Left, rcVis.Bottom, rcVis.Left, rcVis.Top);
+						paint.m_gx.DrawLine(penY, rcVis.Left, rcVis.Bottom, rcVis.Left, rcVis.Top);
 				}
 				if (paintRight)
 				{
 					if ((axisY.Style & AxisStyles.Inverted) != 0)
-						wa.m_gx.DrawLine(penY, rcVis.Right, rcVis.Top, rcVis.Right, rcVis.Bottom);
+						paint.m_gx.DrawLine(penY, rcVis.Right, rcVis.Top, rcVis.Right, rcVis.Bottom);
 					else
-						wa.m_gx.DrawLine(penY, rcVis.Right, rcVis.Bottom, rcVis.Right, rcVis.Top);
+						paint.m_gx.DrawLine(penY, rcVis.Right, rcVis.Bottom, rcVis.Right, rcVis.Top);
 				}
 			}
 			finally
@@ -344,23 +344,23 @@ namespace DravoTec.WinForms
 					penY.Dispose();
 			}
 
-			Axis axisX = wa.m_axisX;
+			Axis axisX = paint.m_axisX;
 			Pen penX = axisX.Line.CreatePen(cPen);
 			try
 			{
 				if (paintTop)
 				{
 					if ((axisX.Style & AxisStyles.Inverted) != 0)
-						wa.m_gx.DrawLine(penX, rcVis.Right, rcVis.Top, rcVis.Left, rcVis.Top);
+						paint.m_gx.DrawLine(penX, rcVis.Right, rcVis.Top, rcVis.Left, rcVis.Top);
 					else
-						wa.m_gx.DrawLine(penX, rcVis.Left, rcVis.Top, rcVis.Right, rcVis.Top);
+						paint.m_gx.DrawLine(penX, rcVis.Left, rcVis.Top, rcVis.Right, rcVis.Top);
 				}
 				if (paintBottom)
 				{
 					if ((axisX.Style & AxisStyles.Inverted) != 0)
-						wa.m_gx.DrawLine(penX, rcVis.Right, rcVis.Bottom, rcVis.Left, rcVis.Bottom);
+						paint.m_gx.DrawLine(penX, rcVis.Right, rcVis.Bottom, rcVis.Left, rcVis.Bottom);
 					else
-						wa.m_gx.DrawLine(penX, rcVis.Left, rcVis.Bottom, rcVis.Right, rcVis.Bottom);
+						paint.m_gx.DrawLine(penX, rcVis.Left, rcVis.Bottom, rcVis.Right, rcVis.Bottom);
 				}
 			}
 			finally
@@ -370,14 +370,14 @@ namespace DravoTec.WinForms
 			}
 		}
 
-		private void PaintWalls(PaintMarkBase wa)
+		private void PaintWalls(PaintMarkBase paint)
 		{
-			ScaleInfoBase sib = wa.m_scaleInfo;
+			ScaleInfoBase sib = paint.m_scaleInfo;
 			bool bFloor = sib.HasFloor;
 
 			// Inside chart area
 			Color bColor;
-			if (wa.IsStyle(ChartStyles.Monochrome))
+			if (paint.IsStyle(ChartStyles.Monochrome))
 			{
 				bColor = System.Drawing.Color.Transparent;
 			}
@@ -386,12 +386,12 @@ namespace DravoTec.WinForms
 				bColor = this.BackColor;
 			}
 
-			int wallWidth = wa.m_scaleInfo.LogicalToPhysical(sib.m_wallWidth);
+			int wallWidth = paint.m_scaleInfo.LogicalToPhysical(sib.m_wallWidth);
 			Rectangle rcVis = GetInnerBounds(sib);
 
-			wa.m_gx.CurrentObject = null;
+			paint.m_gx.CurrentObject = null;
 
-			switch (wa.m_axesStyle)
+			switch (paint.m_axesStyle)
 			{
 				case AxesStyle.Frame3D:
 				case AxesStyle.FlatFrame:
@@ -400,17 +400,17 @@ namespace DravoTec.WinForms
 				case AxesStyle.Math:
 				{
 					Color cPen;
-					if (wa.IsStyle(ChartStyles.Monochrome))
+					if (paint.IsStyle(ChartStyles.Monochrome))
 						cPen = System.Drawing.Color.Black;
 					else
 						cPen = System.Drawing.Color.Empty;
 
-					Pen pen = wa.m_axisY.Line.CreatePen(cPen);
-					wa.m_engine3D.DrawLine(wa.m_gx, pen, sib.m_xWall, rcVis.Y - 1, 0, sib.m_xWall, rcVis.Bottom, 0);
+					Pen pen = paint.m_axisY.Line.CreatePen(cPen);
+					paint.m_engine3D.DrawLine(paint.m_gx, pen, sib.m_xWall, rcVis.Y - 1, 0, sib.m_xWall, rcVis.Bottom, 0);
 					pen.Dispose();
-					pen = wa.m_axisX.Line.CreatePen(cPen);
-					wa.m_engine3D.DrawLine(wa.m_gx, pen, rcVis.Left, rcVis.Bottom, 0, rcVis.Right + 1, rcVis.Bottom, 0);
-					wa.m_engine3D.DrawLine(wa.m_gx, pen, sib.m_xWall, rcVis.Bottom, 0, sib.m_xWall, rcVis.Bottom, sib.m_zMax);
+					pen = paint.m_axisX.Line.CreatePen(cPen);
+					paint.m_engine3D.DrawLine(paint.m_gx, pen, rcVis.Left, rcVis.Bottom, 0, rcVis.Right + 1, rcVis.Bottom, 0);
+					paint.m_engine3D.DrawLine(paint.m_gx, pen, sib.m_xWall, rcVis.Bottom, 0, sib.m_xWall, rcVis.Bottom, sib.m_zMax);
 					pen.Dispose();
 					return;
 				}
@@ -419,21 +419,21 @@ namespace DravoTec.WinForms
 					return;
 			}
 
-			if (!wa.IsStyle(ChartStyles.Monochrome) && bColor.A == 0)
+			if (!paint.IsStyle(ChartStyles.Monochrome) && bColor.A == 0)
 				bColor = ((IAmbientDisplay)Ambient).GetElementColor(ElementColor.Background);
 
 			bool more;
-			Pen shadowPen = wa.CreateBorderPen(bColor, BorderEffect.Opposite, out more);
+			Pen shadowPen = paint.CreateBorderPen(bColor, BorderEffect.Opposite, out more);
 			Brush brush1 = new SolidBrush(bColor);
-			wa.m_engine3D.SelectColor(wa.m_gx, brush1, bColor, BorderEffect.None);
+			paint.m_engine3D.SelectColor(paint.m_gx, brush1, bColor, BorderEffect.None);
 
 			bool scrolls = sib.IsStyle(ChartStyles.ScrollBars) && sib.IsStyle(ChartStyles.AllowScroll);
 			// When autoscroll bars are enabled, walls on that axis are at least 8 logical units
 			// thick, leaving room for the scroll bar drawn on them.
-			int yWallWidth = (scrolls && wa.m_axisY.AutoScroll) ? Math.Max(wallWidth, 8) : wallWidth;
-			int xWallWidth = (scrolls && wa.m_axisX.AutoScroll) ? Math.Max(wallWidth, 8) : wallWidth;
+			int yWallWidth = (scrolls && paint.m_axisY.AutoScroll) ? Math.Max(wallWidth, 8) : wallWidth;
+			int xWallWidth = (scrolls && paint.m_axisX.AutoScroll) ? Math.Max(wallWidth, 8) : wallWidth;
 
-			wa.m_gx.CurrentObject = this;
+			paint.m_gx.CurrentObject = this;
 
 			Point3D PickPoint3D = new Point3D();
 			Point3D WallPoint3D = new Point3D();
@@ -446,13 +446,13 @@ namespace DravoTec.WinForms
 			// depends on the sign of m_zSig.
 			PickPoint3D.z = sib.m_zSig > 0 ? 0 : -wallWidth;
 			WallPoint3D.z = sib.m_zSig > 0 ? sib.m_zMax + wallWidth : sib.m_zMax;
-			wa.m_engine3D.Cuboid(wa.m_gx, PickPoint3D, WallPoint3D, brush1, shadowPen, null, Face.All, Flag3D.None);
+			paint.m_engine3D.Cuboid(paint.m_gx, PickPoint3D, WallPoint3D, brush1, shadowPen, null, Face.All, Flag3D.None);
 
 			PickPoint3D.x = rcVis.Left;
 			WallPoint3D.x = rcVis.Right;
 			PickPoint3D.z = sib.m_zWall;
 			WallPoint3D.z = sib.m_zWall + wallWidth * sib.m_zSig;
-			wa.m_engine3D.Cuboid(wa.m_gx, PickPoint3D, WallPoint3D, brush1, shadowPen, null, Face.All, Flag3D.None);
+			paint.m_engine3D.Cuboid(paint.m_gx, PickPoint3D, WallPoint3D, brush1, shadowPen, null, Face.All, Flag3D.None);
 
 			if (bFloor)
 			{
@@ -462,7 +462,7 @@ namespace DravoTec.WinForms
 				WallPoint3D.y = rcVis.Bottom + xWallWidth;
 				PickPoint3D.z = 0;
 				WallPoint3D.z = sib.m_zMax;
-				wa.m_engine3D.Cuboid(wa.m_gx, PickPoint3D, WallPoint3D, brush1, shadowPen, null, Face.All, Flag3D.None);
+				paint.m_engine3D.Cuboid(paint.m_gx, PickPoint3D, WallPoint3D, brush1, shadowPen, null, Face.All, Flag3D.None);
 			}
 
 			brush1.Dispose();
@@ -471,42 +471,42 @@ namespace DravoTec.WinForms
 			if (more)
 				shadowPen.Dispose();
 
-			wa.m_gx.CurrentObject = null;
+			paint.m_gx.CurrentObject = null;
 		}
 
-		private void Paint(GalleryPaintMark ep)
+		private void Paint(GalleryPaintMark paint)
 		{
-			ScaleInfoBase si = ep.m_scaleInfo;
-			if (HasTitle(ep))
+			ScaleInfoBase si = paint.m_scaleInfo;
+			if (HasTitle(paint))
 			{
 				Rectangle r = GetHeadingRectangle(si);
 				HighlightState hs;
-				hs = (ep.m_modeHighlight == HighlightModes.None) ? HighlightState.Never : ep.m_highlightManager.Resolver.GetState(HighlightType.Pane, this);
-				Heading.DrawTitle(ep, null, ref r, true, hs);
+				hs = (paint.m_modeHighlight == HighlightModes.None) ? HighlightState.Never : paint.m_highlightManager.Resolver.GetState(HighlightType.Pane, this);
+				Heading.DrawTitle(paint, null, ref r, true, hs);
 			}
 		}
 
-		private bool HasTitle(PaintMarkBase wa)
+		private bool HasTitle(PaintMarkBase paint)
 		{
-			return Heading != null && !wa.m_rotatedView;
+			return Heading != null && !paint.m_rotatedView;
 		}
 
 		/// <summary>
 		/// Axes are tested first so they win over the pane area. A soft hit test skips the pane
 		/// body and can only hit the title.
 		/// </summary>
-		internal IUIObject HitTest(GalleryPaintMark ep, Rectangle[] arRect, int x, int y, bool bSoft)
+		internal IUIObject HitTest(GalleryPaintMark paint, Rectangle[] arRect, int x, int y, bool bSoft)
 		{
-			IUIObject get = axes.HitTestAxes(ep, arRect, x, y, bSoft);
+			IUIObject get = axes.HitTestAxes(paint, arRect, x, y, bSoft);
 			if (get != null) return get;
 			Rectangle rc;
 			if (!bSoft)
 			{
-				rc = GetInnerBounds(ep.m_scaleInfo);
+				rc = GetInnerBounds(paint.m_scaleInfo);
 				if (rc.Contains(x, y)) return this;
 			}
-			if (!HasTitle(ep)) return null;
-			rc = GetHeadingRectangle(ep.m_scaleInfo);
+			if (!HasTitle(paint)) return null;
+			rc = GetHeadingRectangle(paint.m_scaleInfo);
 			if (rc.Contains(x, y)) return Heading;
 			return null;
 		}

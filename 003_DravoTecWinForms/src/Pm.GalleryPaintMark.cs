@@ -82,7 +82,7 @@ namespace DravoTec.WinForms
 		/// <summary>
 		/// Call this for each element in the series, it will evaluate which element is going to be painted using which attributes
 		/// </summary>
-		public override bool SelectPoint( int gp, int internalPoint, bool paint )
+		public override bool SelectPoint( int series, int internalPoint, bool paint )
 		{
 			// Flags changed by the previous point's attributes are captured before
 			// m_attributesThis is replaced, so m_changedMask covers both the old and new values.
@@ -116,7 +116,7 @@ namespace DravoTec.WinForms
 			{
 				if( !oneSeries )
 					m_attributesThis = m_attributesOriginal.Clone();
-				if( m_chart.Points.ApplyAttributesAt( gp, internalPoint, m_attributesThis ) )
+				if( m_chart.Points.ApplyAttributesAt( series, internalPoint, m_attributesThis ) )
 					m_flags |= PaintMarkFlags.ChangedAttr;
 				else
 					m_flags &= ~PaintMarkFlags.ChangedAttr;
@@ -154,7 +154,7 @@ namespace DravoTec.WinForms
 			// Dimming or highlighting runs after axis attributes so it acts on the final attribute
 			// set.
 			if( highlight )
-				repaintsHighlight |= DimOrHighlight( gp, point, paint );
+				repaintsHighlight |= DimOrHighlight( series, point, paint );
 			// Monochrome is applied last so it overrides any per-point, axis or highlight color.
 			ApplyMonochromeStyle( m_attributesThis );
 			if( m_attributesThis != m_attributesOriginal )

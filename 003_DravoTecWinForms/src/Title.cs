@@ -487,12 +487,12 @@ namespace DravoTec.WinForms
 			set { uiObject = value; }
 		}
 
-		internal void DrawTitle(GalleryPaintMark t, System.Drawing.Rectangle[] rects, ref System.Drawing.Rectangle r, bool doIt, HighlightState highlight)
+		internal void DrawTitle(GalleryPaintMark paint, System.Drawing.Rectangle[] rects, ref System.Drawing.Rectangle r, bool doIt, HighlightState highlight)
 		{
 			// When only measuring (doIt false), a title flagged Free is skipped as well as a
 			// Hidden one; when actually painting, only Hidden suppresses it.
 			TitleFlags skipFlags = doIt ? TitleFlags.Hidden : (TitleFlags.Hidden | TitleFlags.Free);
-			IGraphicsEx gx = t.m_gx;
+			IGraphicsEx gx = paint.m_gx;
 			if ((this.flags & skipFlags) != 0)
 				return;
 			Size textSize = MeasureText(gx, true);
@@ -541,9 +541,9 @@ namespace DravoTec.WinForms
 				tr = new Rectangle(r.X, (r.Top + r.Bottom - textSize.Height) / 2, r.Width, textSize.Height);
 
 			gx.CurrentObject = this;
-			if (t.m_bDetecting)
+			if (paint.m_bDetecting)
 			{
-				t.m_gx.FillRectangle(t.m_brushFill, tr);
+				paint.m_gx.FillRectangle(paint.m_brushFill, tr);
 			}
 			else
 			{
@@ -551,10 +551,10 @@ namespace DravoTec.WinForms
 				Color bgColor = this.BackColor;
 				if (highlight == HighlightState.Dimmed)
 				{
-					bgColor = t.DimmedColor(bgColor);
-					fgColor = t.DimmedColor(fgColor);
+					bgColor = paint.DimmedColor(bgColor);
+					fgColor = paint.DimmedColor(fgColor);
 				}
-				if (t.IsStyle(ChartStyles.Monochrome))
+				if (paint.IsStyle(ChartStyles.Monochrome))
 				{
 					if (bgColor != Color.Transparent)
 					{
@@ -573,20 +573,20 @@ namespace DravoTec.WinForms
 				// titleRect is kept only from a real paint pass; in-place editing positions its
 				// text box from it.
 				titleRect = tr;
-				Draw(t, tr, vbox, fgColor);
+				Draw(paint, tr, vbox, fgColor);
 			}
 			gx.CurrentObject = null;
 		}
 
-		private void Draw(GalleryPaintMark t, Rectangle r, bool vbox, Color fgColor)
+		private void Draw(GalleryPaintMark paint, Rectangle r, bool vbox, Color fgColor)
 		{
 			int sep;
 			int angle;
 			if (string.IsNullOrEmpty(titleString))
 				return;
 			sep = indentation;
-			if (t.m_scaleInfo != null)
-				sep = t.m_scaleInfo.LogicalToPhysical(sep);
+			if (paint.m_scaleInfo != null)
+				sep = paint.m_scaleInfo.LogicalToPhysical(sep);
 			else if (ambientDisplay != null)
 				sep = ((IAmbientDisplay)ambientDisplay).LogicalToPhysical(sep);
 
@@ -640,7 +640,7 @@ namespace DravoTec.WinForms
 			}
 			DrawTextStyles rstyle = RichText ? (DrawTextStyles.RichText | DrawTextStyles.AlignToPixels) : DrawTextStyles.AlignToPixels;
 			DravoTec.WinForms.Internal.DrawText dt = new DravoTec.WinForms.Internal.DrawText(fgColor, alignment, lineAlignment, rstyle, angle, true);
-			dt.DrawString(t.m_gx, Font, titleString, ref r);
+			dt.DrawString(paint.m_gx, Font, titleString, ref r);
 			dt.Dispose();
 		}
 

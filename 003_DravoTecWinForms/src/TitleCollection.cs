@@ -110,10 +110,10 @@ namespace DravoTec.WinForms
         /// Draws every title in the strips of rects (one per dock side). Titles an adornment has
         /// drawn already are left out. While a highlight dims the chart, the titles are dimmed too.
         /// </summary>
-        internal void PaintTitles(GalleryPaintMark t, Rectangle[] rects)
+        internal void PaintTitles(GalleryPaintMark paint, Rectangle[] rects)
         {
             HighlightState state = HighlightState.Normal;
-            if ((t.m_modeHighlight & (HighlightModes.On | HighlightModes.Dimmed)) == (HighlightModes.On | HighlightModes.Dimmed))
+            if ((paint.m_modeHighlight & (HighlightModes.On | HighlightModes.Dimmed)) == (HighlightModes.On | HighlightModes.Dimmed))
                 state = HighlightState.Dimmed;
             for (int i = 0; i < Count; i++)
             {
@@ -121,21 +121,21 @@ namespace DravoTec.WinForms
                 if ((title.Flags & TitleFlags.AdornmentDrawn) != 0)
                     continue;
                 Rectangle r = Rectangle.Empty;
-                title.DrawTitle(t, rects, ref r, true, state);
+                title.DrawTitle(paint, rects, ref r, true, state);
             }
         }
 
         /// <summary>
         /// The title under the point the detecting paint mark tests, or null.
         /// </summary>
-        internal IUIObject HitTest(GalleryPaintMark t, Rectangle[] rects)
+        internal IUIObject HitTest(GalleryPaintMark paint, Rectangle[] rects)
         {
             for (int i = 0; i < Count; i++)
             {
                 Title title = this[i];
                 Rectangle r = Rectangle.Empty;
-                title.DrawTitle(t, rects, ref r, true, HighlightState.Normal);
-                if (t.DetectCheck())
+                title.DrawTitle(paint, rects, ref r, true, HighlightState.Normal);
+                if (paint.DetectCheck())
                     return title;
             }
             return null;

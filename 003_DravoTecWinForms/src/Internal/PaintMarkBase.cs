@@ -195,7 +195,7 @@ namespace DravoTec.WinForms.Internal
 
         // point and series loop
         public abstract int SelectSeries( int series );
-        public abstract bool SelectPoint( int gp, int internalPoint, bool paint );
+        public abstract bool SelectPoint( int series, int internalPoint, bool paint );
         public abstract void BeginLoop();
         public abstract void EndLoop( int scaleY, int index );
         public abstract int GetReqSeries( int series );
