@@ -1078,16 +1078,16 @@ namespace DravoTec.WinForms
 			bool print = ((int)paint & (int)(PaintBar.Printing)) != 0;
 
 			Chart chart = this.ambient as Chart;
-			GalleryPaintMark c = new GalleryPaintMark(chart, paintInfo.gx);
-			c.InitializePaint(false);
+			GalleryPaintMark paintMark = new GalleryPaintMark(chart, paintInfo.gx);
+			paintMark.InitializePaint(false);
 
 			if (this.needsRefresh)
 			{
 				this.LayoutGridWithBounds(paintInfo.gx, ref paintInfo.rClient, print, ref paintInfo.rMain);
 			}
 
-			this.PaintBody(c, paintInfo.rClient, print);
-			c.ReleaseResources();
+			this.PaintBody(paintMark, paintInfo.rClient, print);
+			paintMark.ReleaseResources();
 			return true;
 		}
 

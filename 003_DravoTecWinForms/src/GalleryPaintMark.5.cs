@@ -11,14 +11,14 @@ namespace DravoTec.WinForms
 
 		void UpdateFillBrush(ref Rectangle rect, bool bRaised)
 		{
-			Color c1,c2,c3;
+			Color fillColor,altColor,color3D;
 			Brush br = null;
 			FillMode fillMode, fillModeNew;
 			if (m_bDetecting)
 				return;								// -> nothing to do
-			c1 = m_attributesThis.color;
-			c2 = m_attributesThis.alternateColor;
-			c3 = c1;
+			fillColor = m_attributesThis.color;
+			altColor = m_attributesThis.alternateColor;
+			color3D = fillColor;
 			br = null;
 			fillMode = m_attributesThis.fillMode;
 			fillModeNew = fillMode;
@@ -28,24 +28,24 @@ namespace DravoTec.WinForms
 					// The cached brush is reused while mode and colors match the last ones kept in
 					// uq and up; a new brush is made only on a change, which keeps NewBrush
 					// meaning "brush really changed".
-					if (uq != FillMode.Solid || c1 != clrFill)
-						br = new SolidBrush(c1);
+					if (uq != FillMode.Solid || fillColor != clrFill)
+						br = new SolidBrush(fillColor);
 					break;
 				case FillMode.Monochrome:
 				case FillMode.Pattern:
 					// Monochrome is treated as a black-on-white pattern, so it shares the pattern
-					// cache check and c3 becomes white for the 3D color.
+					// cache check and color3D becomes white for the 3D color.
 					if (fillModeNew == FillMode.Monochrome)
 					{
-						c1 = Color.Black;
-						c3 = c2 = Color.White;
+						fillColor = Color.Black;
+						color3D = altColor = Color.White;
 					}
-					if (uq != FillMode.Pattern || c1 != clrFill || c2 != clrBorder || m_attributesThis.pattern != nHatchStyle)
-						br = CreatePatternBrush(c1,c2);
+					if (uq != FillMode.Pattern || fillColor != clrFill || altColor != clrBorder || m_attributesThis.pattern != nHatchStyle)
+						br = CreatePatternBrush(fillColor,altColor);
 					break;
 				case FillMode.Gradient:
-					if (uq != FillMode.Gradient || c1 != clrFill || c2 != clrBorder)
-						br = CreateGradientBrush(c1,c2,rect,bRaised);
+					if (uq != FillMode.Gradient || fillColor != clrFill || altColor != clrBorder)
+						br = CreateGradientBrush(fillColor,altColor,rect,bRaised);
 					break;
 				default:
 					br = null;
@@ -58,12 +58,12 @@ namespace DravoTec.WinForms
 			// The 3D engine gets the new brush before the old one is disposed and the cache
 			// updated.
 			if (m_engine3D != null)
-				m_engine3D.SelectColor(m_gx,br,c3,m_attributesThis.borderEffect);
+				m_engine3D.SelectColor(m_gx,br,color3D,m_attributesThis.borderEffect);
 			if (m_brushFill != null)
 				m_brushFill.Dispose ();
 			m_brushFill = br;
-			clrFill = c1;
-			clrBorder = c2;
+			clrFill = fillColor;
+			clrBorder = altColor;
 			// uq keeps the mode as set, not the resolved one, so Monochrome is stored as
 			// Monochrome and compared as such on the next call; since the pattern check asks for
 			// Pattern, a Monochrome fill builds a new brush on every call.

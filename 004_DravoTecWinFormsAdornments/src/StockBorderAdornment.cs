@@ -69,18 +69,18 @@ namespace DravoTec.WinForms.Adornments
 
 		protected override void ReadExtras(IResourceProvider hf)
 		{
-			Bitmap w = (Bitmap) hf.b("ImgBorder.bmp");
-			Bitmap x = (Bitmap) hf.b("ImgMask.bmp");
+			Bitmap borderImage = (Bitmap) hf.b("ImgBorder.bmp");
+			Bitmap maskImage = (Bitmap) hf.b("ImgMask.bmp");
 			// Black mask pixels become transparent so only the shaped area shows through.
-			x.MakeTransparent(Color.Black);
+			maskImage.MakeTransparent(Color.Black);
 
-			this.Borders2 = BorderSprites.Build(hf, w);
+			this.Borders2 = BorderSprites.Build(hf, borderImage);
 			if (this.Borders2 == null)
 				this.Borders2 = new BorderSprites();
 
-			this.Masks = BorderSprites.Build(hf, x);
+			this.Masks = BorderSprites.Build(hf, maskImage);
 			if (this.Masks == null)
-				this.Masks = new BorderSprites(this.Borders2, x);
+				this.Masks = new BorderSprites(this.Borders2, maskImage);
 		}
 		
 		private static void LoadStockImages()
@@ -113,13 +113,13 @@ namespace DravoTec.WinForms.Adornments
 
         public override AdornmentPainter GetState()
 		{
-			TiledBorderPainter m = new TiledBorderPainter(this);
+			TiledBorderPainter painter = new TiledBorderPainter(this);
 			// An empty color leaves BaseColor empty so the painter can fall back to the ambient
 			// color.
 			if (!this.Color.IsEmpty)
-				m.BaseColor = this.Color;
+				painter.BaseColor = this.Color;
 
-			return m;
+			return painter;
 		}
 	}
 }

@@ -64,7 +64,7 @@ namespace DravoTec.WinForms.Galleries {
 		}
 
 		void IGalleryType.Paint( int index, PaintMarkBase paintMark, out int seriesStep, out int pointStep ) {
-			int l, m;
+			int x, y;
 			if( paintMark.m_bFirst ) {
 				// One slot per series plus one, holding the last painted pixel X/Y of each series;
 				// reallocated only when the series count changes.
@@ -84,13 +84,13 @@ namespace DravoTec.WinForms.Galleries {
 				else
 					gridPen=null;
 			}
-			l=paintMark.m_p3DMarker.x;
+			x=paintMark.m_p3DMarker.x;
 			if( paintMark.m_bPaint ) {
-				m=paintMark.m_xyValue;
+				y=paintMark.m_xyValue;
 			} else {
 				// -1 marks a point that is not painted; PaintSegment skips any quad with a -1
 				// corner.
-				m=-1;
+				y=-1;
 			}
 
 			// The first series and the first point have no neighbour yet, so they only record
@@ -108,11 +108,11 @@ namespace DravoTec.WinForms.Galleries {
 				// with the same two points of the neighbouring series one step towards the first
 				// series (front edge); previousY holds the earlier point of the neighbour, so the
 				// paint order must be series-inner within each point.
-				PaintSegment( paintMark, l, lastPoints[paintMark.m_currentSeries].X, m, lastPoints[paintMark.m_currentSeries].Y, previousY, lastPoints[paintMark.m_currentSeries-dir].Y );
+				PaintSegment( paintMark, x, lastPoints[paintMark.m_currentSeries].X, y, lastPoints[paintMark.m_currentSeries].Y, previousY, lastPoints[paintMark.m_currentSeries-dir].Y );
 			}
 			previousY=lastPoints[paintMark.m_currentSeries].Y;
-			lastPoints[paintMark.m_currentSeries].X=l;
-			lastPoints[paintMark.m_currentSeries].Y=m;
+			lastPoints[paintMark.m_currentSeries].X=x;
+			lastPoints[paintMark.m_currentSeries].Y=y;
 			seriesStep=1;
 			pointStep=0;
 			// After the last point of the last series the cloned grid pen is released.
