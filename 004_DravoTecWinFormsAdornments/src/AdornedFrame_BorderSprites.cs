@@ -10,9 +10,9 @@ namespace DravoTec.WinForms.Adornments
 	{
 		#region Constructors
 
-		private BorderSprites(Rectangle[] res, Bitmap bitmap)
+		private BorderSprites(Rectangle[] parts, Bitmap bitmap)
 		{
-			rectangles = res;
+			rectangles = parts;
 			this.image = this.stockImage = bitmap;
 		}
 
@@ -20,7 +20,7 @@ namespace DravoTec.WinForms.Adornments
 		{
 		}
 
-		public BorderSprites(BorderSprites res, Bitmap pic):this((Rectangle[]) res.rectangles.Clone(), pic)
+		public BorderSprites(BorderSprites sprites, Bitmap pic):this((Rectangle[]) sprites.rectangles.Clone(), pic)
 		{
 		}
 
@@ -33,38 +33,38 @@ namespace DravoTec.WinForms.Adornments
 		/// x, y, width, height. Indices skipped before an entry are filled with empty rectangles;
 		/// slots after the last entry stay default. Returns null when the count is -1.
 		/// </summary>
-		public static Rectangle[] ReadParts(IResourceProvider hf)
+		public static Rectangle[] ReadParts(IResourceProvider resources)
 		{
-			int blo = hf.ReadInt32();
-			if (blo == -1)
+			int count = resources.ReadInt32();
+			if (count == -1)
 				return null;
 
-			Rectangle[] im = new Rectangle[blo];
-			int num1 = hf.ReadInt32();
-			int num2 = 0;
-			for (int num3 = 0; num3 < num1; ++num3)
+			Rectangle[] parts = new Rectangle[count];
+			int entryCount = resources.ReadInt32();
+			int slot = 0;
+			for (int entry = 0; entry < entryCount; ++entry)
 			{
-				int num4 = hf.ReadInt32();
-				while (num2 < num4)
-					im[num2++] = Rectangle.Empty;
+				int index = resources.ReadInt32();
+				while (slot < index)
+					parts[slot++] = Rectangle.Empty;
 
-				int x = hf.ReadInt32();
-				int y = hf.ReadInt32();
-				int w = hf.ReadInt32();
-				int h = hf.ReadInt32();
-				im[num2++] = new Rectangle(x, y, w, h);
+				int x = resources.ReadInt32();
+				int y = resources.ReadInt32();
+				int w = resources.ReadInt32();
+				int h = resources.ReadInt32();
+				parts[slot++] = new Rectangle(x, y, w, h);
 			}
 
-			return im;
+			return parts;
 		}
 
-		public static BorderSprites Build(IResourceProvider fs, Bitmap src)
+		public static BorderSprites Build(IResourceProvider resources, Bitmap src)
 		{
-			Rectangle[] im = BorderSprites.ReadParts(fs);
-			if (im == null)
+			Rectangle[] parts = BorderSprites.ReadParts(resources);
+			if (parts == null)
 				return null;
 
-			return new BorderSprites(im, src);
+			return new BorderSprites(parts, src);
 		}
 
 		#endregion

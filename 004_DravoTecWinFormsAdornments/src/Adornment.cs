@@ -51,12 +51,12 @@ namespace DravoTec.WinForms.Adornments
         /// Reads four integers in the order X, Y, Width, Height, and this order must match the
         /// resource layout.
         /// </summary>
-        internal static Rectangle ReadRectangle(IResourceProvider x)
+        internal static Rectangle ReadRectangle(IResourceProvider resources)
         {
-            int nX = x.ReadInt32();
-            int nY = x.ReadInt32();
-            int nWidth = x.ReadInt32();
-            int nHeight = x.ReadInt32();
+            int nX = resources.ReadInt32();
+            int nY = resources.ReadInt32();
+            int nWidth = resources.ReadInt32();
+            int nHeight = resources.ReadInt32();
             return new Rectangle(nX, nY, nWidth, nHeight);
         }
 
@@ -71,51 +71,51 @@ namespace DravoTec.WinForms.Adornments
             {
                 if (s.Length == 0)
                     return Color.Transparent;
-                string[] a = s.Split(',');
+                string[] parts = s.Split(',');
                 int pos;
                 int alpha;
-                if (a.Length == 3)
+                if (parts.Length == 3)
                 {
                     pos = 0;
                     alpha = 255;
                 }
-                else if (a.Length == 4)
+                else if (parts.Length == 4)
                 {
                     pos = 0;
-                    alpha = int.Parse(a[pos++]);
+                    alpha = int.Parse(parts[pos++]);
                 }
                 else
                     return Color.Empty;
-                int r = int.Parse(a[pos++]);
-                int g = int.Parse(a[pos++]);
-                int b = int.Parse(a[pos++]);
+                int r = int.Parse(parts[pos++]);
+                int g = int.Parse(parts[pos++]);
+                int b = int.Parse(parts[pos++]);
                 return Color.FromArgb(alpha, r, g, b);
             }
             return Color.Transparent;
         }
 
-        internal static Color ReadColor(IResourceProvider x)
+        internal static Color ReadColor(IResourceProvider resources)
         {
-            string sColor = x.ReadString();
+            string sColor = resources.ReadString();
             return ParseColor(sColor);
         }
 
-        internal static BorderSegment[] ReadSegments(IResourceProvider x)
+        internal static BorderSegment[] ReadSegments(IResourceProvider resources)
         {
             // A count of zero yields null rather than an empty array, so callers must test for
             // null. A negative count throws when the array is allocated.
-            int nCount = x.ReadInt32();
+            int nCount = resources.ReadInt32();
             if (nCount == 0)
                 return null;
             BorderSegment[] segments = new BorderSegment[nCount];
             for (int i = 0; i < nCount; i++)
             {
                 // Each segment takes five integers, read as edge, X, Y, Width and Height.
-                segments[i].Edge = (BorderEdge)x.ReadInt32();
-                segments[i].X = x.ReadInt32();
-                segments[i].Y = x.ReadInt32();
-                segments[i].Width = x.ReadInt32();
-                segments[i].Height = x.ReadInt32();
+                segments[i].Edge = (BorderEdge)resources.ReadInt32();
+                segments[i].X = resources.ReadInt32();
+                segments[i].Y = resources.ReadInt32();
+                segments[i].Width = resources.ReadInt32();
+                segments[i].Height = resources.ReadInt32();
             }
             return segments;
         }
@@ -124,9 +124,9 @@ namespace DravoTec.WinForms.Adornments
         /// Matching ignores case and accepts comma lists for flag enums such as "A, B". An unknown
         /// name throws.
         /// </summary>
-        private static Enum ParseEnum(IResourceProvider x, Type tEnum)
+        private static Enum ParseEnum(IResourceProvider resources, Type tEnum)
         {
-            string str = x.ReadString();
+            string str = resources.ReadString();
             return (Enum)Enum.Parse(tEnum, str, true);
         }
 
@@ -134,22 +134,22 @@ namespace DravoTec.WinForms.Adornments
         /// Reads run in the exact order of the resource layout, and moving or dropping any read
         /// shifts every later field. If the key cannot be opened, all fields keep their defaults.
         /// </summary>
-        protected void LoadFrom(IResourceProvider x, string strName, string strText)
+        protected void LoadFrom(IResourceProvider resources, string strName, string strText)
         {
-            if (x != null)
+            if (resources != null)
             {
                 // With no text given, the resource text is looked up by name with the ".txt"
                 // suffix.
                 if (strText == null)
-                    strText = x.LoadText(null, strName, ".txt", ResourceKind.Text);
-                if (x.OpenKey(strText))
+                    strText = resources.LoadText(null, strName, ".txt", ResourceKind.Text);
+                if (resources.OpenKey(strText))
                 {
-                    Flags = (PainterFlags)ParseEnum(x, typeof(PainterFlags));
+                    Flags = (PainterFlags)ParseEnum(resources, typeof(PainterFlags));
                     if ((Flags & PainterFlags.InternalRectObj) != 0)
-                        BorderType = (SimpleBorderType)ParseEnum(x, typeof(SimpleBorderType));
+                        BorderType = (SimpleBorderType)ParseEnum(resources, typeof(SimpleBorderType));
                     if ((Flags & PainterFlags.BorderColor) != 0)
                     {
-                        string str = x.ReadString();
+                        string str = resources.ReadString();
                         // A comma marks an explicit color, and anything else is taken as an
                         // element color name.
                         if (str.IndexOf(',') != -1)
@@ -157,43 +157,43 @@ namespace DravoTec.WinForms.Adornments
                         else
                             ColorSource = (ElementColor)Enum.Parse(typeof(ElementColor), str, true);
                     }
-                    Caption = x.ReadString();
-                    Description = x.ReadString();
-                    OuterBounds = ReadRectangle(x);
-                    InnerBounds = ReadRectangle(x);
-                    Margin = ReadRectangle(x);
-                    ContentBounds = ReadRectangle(x);
-                    TextMargin = ReadRectangle(x);
-                    BorderWidth = x.ReadInt32();
-                    Padding = ReadRectangle(x);
-                    ShadowWidth = x.ReadInt32();
-                    LabelPadding = ReadRectangle(x);
-                    ShadowOffset = ReadRectangle(x);
-                    Borders = ReadSegments(x);
-                    ClipBounds = ReadRectangle(x);
+                    Caption = resources.ReadString();
+                    Description = resources.ReadString();
+                    OuterBounds = ReadRectangle(resources);
+                    InnerBounds = ReadRectangle(resources);
+                    Margin = ReadRectangle(resources);
+                    ContentBounds = ReadRectangle(resources);
+                    TextMargin = ReadRectangle(resources);
+                    BorderWidth = resources.ReadInt32();
+                    Padding = ReadRectangle(resources);
+                    ShadowWidth = resources.ReadInt32();
+                    LabelPadding = ReadRectangle(resources);
+                    ShadowOffset = ReadRectangle(resources);
+                    Borders = ReadSegments(resources);
+                    ClipBounds = ReadRectangle(resources);
                     // Entries stays null when the count is zero.
-                    int nCount = x.ReadInt32();
+                    int nCount = resources.ReadInt32();
                     if (nCount != 0)
                     {
                         Entries = new AdornmentElementRenderer[nCount];
                         for (int i = 0; i < nCount; i++)
-                            Entries[i] = new AdornmentElementRenderer(x);
+                            Entries[i] = new AdornmentElementRenderer(resources);
                     }
                     // Gradient fields are present in the resource only when this flag is set.
                     if ((Flags & PainterFlags.GradientList) != 0)
                     {
-                        GradientMode = (LinearGradientMode)ParseEnum(x, typeof(LinearGradientMode));
-                        GradientColor = (ElementColor)ParseEnum(x, typeof(ElementColor));
-                        Frames = ReadSegments(x);
+                        GradientMode = (LinearGradientMode)ParseEnum(resources, typeof(LinearGradientMode));
+                        GradientColor = (ElementColor)ParseEnum(resources, typeof(ElementColor));
+                        Frames = ReadSegments(resources);
                     }
                     // Runs before CloseKey so derived types keep reading from the same key.
-                    ReadExtras(x);
-                    x.CloseKey();
+                    ReadExtras(resources);
+                    resources.CloseKey();
                 }
             }
         }
 
-        protected virtual void ReadExtras(IResourceProvider x)
+        protected virtual void ReadExtras(IResourceProvider resources)
         {
         }
 
@@ -201,16 +201,16 @@ namespace DravoTec.WinForms.Adornments
         /// Reads only the header. The border type string is read and discarded so that the stream
         /// position matches LoadFrom. Returns 0 if the key cannot be opened.
         /// </summary>
-        public static PainterFlags ReadFlags(IResourceProvider x, string strName, out string strText)
+        public static PainterFlags ReadFlags(IResourceProvider resources, string strName, out string strText)
         {
             PainterFlags f = 0;
             strText = null;
-            if (x.OpenKey(strName))
+            if (resources.OpenKey(strName))
             {
-                f = (PainterFlags)ParseEnum(x, typeof(PainterFlags));
+                f = (PainterFlags)ParseEnum(resources, typeof(PainterFlags));
                 if ((f & PainterFlags.InternalRectObj) != 0)
-                    x.ReadString();
-                x.CloseKey();
+                    resources.ReadString();
+                resources.CloseKey();
             }
             return f;
         }

@@ -132,18 +132,18 @@ namespace DravoTec.WinForms.Adornments
 		/// </summary>
 		internal void ApplyColor(Adornment ctl, Color amb)
 		{
-			Color b;
+			Color tint;
 			// MaskExternal forces the passed ambient color; else the ambient element color is used
 			// only if no base color is set.
 			if (ctl != null && (ctl.Flags & PainterFlags.MaskExternal) != 0)
-				b = amb;
+				tint = amb;
 			else if (ctl != null && this.Ambient != null && this.BaseColor.IsEmpty)
-				b = this.Ambient.GetElementColor(ctl.ColorSource);
+				tint = this.Ambient.GetElementColor(ctl.ColorSource);
 			else
-				b = this.BaseColor;
+				tint = this.BaseColor;
 
 			// Attributes are rebuilt only when the tint changes, since creating them is costly.
-			if (b != this.Tint && this.ColorAttributes != null)
+			if (tint != this.Tint && this.ColorAttributes != null)
 			{
 				this.ColorAttributes.Dispose();
 				this.ColorAttributes = null;
@@ -151,8 +151,8 @@ namespace DravoTec.WinForms.Adornments
 
 			if (this.ColorAttributes == null)
 			{
-				this.Tint = b;
-				this.ColorAttributes = AdornmentPainter.CreateColorAttributes(b);
+				this.Tint = tint;
+				this.ColorAttributes = AdornmentPainter.CreateColorAttributes(tint);
 			}
 		}
 

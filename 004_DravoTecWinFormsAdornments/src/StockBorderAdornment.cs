@@ -16,9 +16,9 @@ namespace DravoTec.WinForms.Adornments
 		private static BorderImageSet squareStock;
 
 		// Methods
-		public StockBorderAdornment(IResourceProvider fs, IResourceProvider isBorder, IResourceProvider isMask, string bg, string cm, Bitmap n)
+		public StockBorderAdornment(IResourceProvider fs, IResourceProvider isBorder, IResourceProvider resources, string name, string text, Bitmap n)
 		{
-			this.LoadFrom(isMask, bg, cm);
+			this.LoadFrom(resources, name, text);
 			if ((this.Flags & PainterFlags.InternalRectObj) != 0)
 				this.Flags |= (PainterFlags) 0x3000000;
 			else if ((this.Flags & (PainterFlags) 0x50) != 0)
@@ -67,33 +67,33 @@ namespace DravoTec.WinForms.Adornments
 				this.Masks.TryStorePart(fragments, true);
 		}
 
-		protected override void ReadExtras(IResourceProvider hf)
+		protected override void ReadExtras(IResourceProvider resources)
 		{
-			Bitmap borderImage = (Bitmap) hf.b("ImgBorder.bmp");
-			Bitmap maskImage = (Bitmap) hf.b("ImgMask.bmp");
+			Bitmap borderImage = (Bitmap) resources.b("ImgBorder.bmp");
+			Bitmap maskImage = (Bitmap) resources.b("ImgMask.bmp");
 			// Black mask pixels become transparent so only the shaped area shows through.
 			maskImage.MakeTransparent(Color.Black);
 
-			this.Borders2 = BorderSprites.Build(hf, borderImage);
+			this.Borders2 = BorderSprites.Build(resources, borderImage);
 			if (this.Borders2 == null)
 				this.Borders2 = new BorderSprites();
 
-			this.Masks = BorderSprites.Build(hf, maskImage);
+			this.Masks = BorderSprites.Build(resources, maskImage);
 			if (this.Masks == null)
 				this.Masks = new BorderSprites(this.Borders2, maskImage);
 		}
 		
 		private static void LoadStockImages()
 		{
-			using (IResourceProvider ev = new ResourceFile("Res.", "Stock"))
+			using (IResourceProvider resources = new ResourceFile("Res.", "Stock"))
 			{
 				// Stock sets are built only when the Stock.txt entry is found; otherwise both stay
 				// null.
-				if (ev.OpenKey("Stock.txt"))
+				if (resources.OpenKey("Stock.txt"))
 				{
-					StockBorderAdornment.roundStock = new BorderImageSet(ev, "Round");
-					StockBorderAdornment.squareStock = new BorderImageSet(ev, "Square");
-					ev.CloseKey();
+					StockBorderAdornment.roundStock = new BorderImageSet(resources, "Round");
+					StockBorderAdornment.squareStock = new BorderImageSet(resources, "Square");
+					resources.CloseKey();
 				}
 			}
 		}
