@@ -36,22 +36,22 @@ namespace DravoTec.WinForms.Adornments
 		/// <summary>
 		/// Make area rectangle fit to multiply of border sizes
 		/// </summary>
-		internal void ApplyInset(ref Rectangle r, Adornment cbi)
+		internal void ApplyInset(ref Rectangle r, Adornment adornment)
 		{
-			if (cbi.ContentBounds.Top > 0)
+			if (adornment.ContentBounds.Top > 0)
 			{
 				Size size = this.MeasurePart(BorderPart.TopLeft);
 				Size s2 = this.MeasurePart(BorderPart.TopRight);
 				int num9 = r.Width - size.Width - s2.Width;
-				r.Width -= num9 % cbi.ContentBounds.Top;
+				r.Width -= num9 % adornment.ContentBounds.Top;
 			}
 
-			if (cbi.ContentBounds.Left > 0)
+			if (adornment.ContentBounds.Left > 0)
 			{
 				Size size1 = this.MeasurePart(BorderPart.TopLeft);
 				Size size3 = this.MeasurePart(BorderPart.BottomLeft);
 				int height2 = r.Height - size1.Height - size3.Height;
-				r.Height -= height2 % cbi.ContentBounds.Left;
+				r.Height -= height2 % adornment.ContentBounds.Left;
 			}
 		}
 
@@ -130,15 +130,15 @@ namespace DravoTec.WinForms.Adornments
 		/// Create color attributes for current color
 		/// Expensive!
 		/// </summary>
-		internal void ApplyColor(Adornment ctl, Color amb)
+		internal void ApplyColor(Adornment adornment, Color ambientColor)
 		{
 			Color tint;
 			// MaskExternal forces the passed ambient color; else the ambient element color is used
 			// only if no base color is set.
-			if (ctl != null && (ctl.Flags & PainterFlags.MaskExternal) != 0)
-				tint = amb;
-			else if (ctl != null && this.Ambient != null && this.BaseColor.IsEmpty)
-				tint = this.Ambient.GetElementColor(ctl.ColorSource);
+			if (adornment != null && (adornment.Flags & PainterFlags.MaskExternal) != 0)
+				tint = ambientColor;
+			else if (adornment != null && this.Ambient != null && this.BaseColor.IsEmpty)
+				tint = this.Ambient.GetElementColor(adornment.ColorSource);
 			else
 				tint = this.BaseColor;
 
@@ -169,17 +169,17 @@ namespace DravoTec.WinForms.Adornments
 
 		#region Public Members
 
-		public virtual bool TryPaint(ref Rectangle r, bool ml, Adornment ctl)
+		public virtual bool TryPaint(ref Rectangle r, bool applyInset, Adornment adornment)
 		{
-			if (ml)
-				this.ApplyInset(ref r, ctl);
+			if (applyInset)
+				this.ApplyInset(ref r, adornment);
 
 			// A zero-width inner bounds means no content inset, so nothing is painted and r stays
 			// as trimmed.
-			if (ctl.InnerBounds.Width == 0)
+			if (adornment.InnerBounds.Width == 0)
 				return false;
 
-			r = this.Inset(ref r, ref ctl.InnerBounds);
+			r = this.Inset(ref r, ref adornment.InnerBounds);
 			return true;
 		}
 
@@ -209,24 +209,24 @@ namespace DravoTec.WinForms.Adornments
 
 		#region IBorderPainter Members
 
-		void IBorderPainter.DrawCorner(Graphics gfx, Point pt, ContentAlignment ca)
+		void IBorderPainter.DrawCorner(Graphics gfx, Point pt, ContentAlignment alignment)
 		{
-			BorderPart id = this.ToPart(ca);
+			BorderPart id = this.ToPart(alignment);
 			Size size = this.MeasurePart(id);
 			Rectangle plr = new Rectangle(pt, size);
 
 			this.Draw(new GraphicsEx(gfx), id, ref plr);
 		}
 
-		void IBorderPainter.DrawMiddle(Graphics gfx, Rectangle pr, ContentAlignment ca)
+		void IBorderPainter.DrawMiddle(Graphics gfx, Rectangle bounds, ContentAlignment alignment)
 		{
-			bool bh = ca == ContentAlignment.TopCenter || ca == ContentAlignment.BottomCenter;
-			this.DrawTiled(new GraphicsEx(gfx), this.ToPart(ca), ref pr, 1, bh);
+			bool bh = alignment == ContentAlignment.TopCenter || alignment == ContentAlignment.BottomCenter;
+			this.DrawTiled(new GraphicsEx(gfx), this.ToPart(alignment), ref bounds, 1, bh);
 		}
 
-		Size IBorderPainter.GetSize(ContentAlignment ca)
+		Size IBorderPainter.GetSize(ContentAlignment alignment)
 		{
-			return this.MeasurePart(this.ToPart(ca));
+			return this.MeasurePart(this.ToPart(alignment));
 		}
 
 		#endregion

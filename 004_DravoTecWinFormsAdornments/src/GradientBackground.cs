@@ -101,7 +101,7 @@ namespace DravoTec.WinForms.Adornments
 			gx.Graphics = null;
 		}
 
-		AdornmentFlags IAdornment.Draw(AdornmentItem item, IGraphicsEx gx, ref Rectangle rc, ref AdornmentInfo ai, ref PaintInfo pi)
+		AdornmentFlags IAdornment.Draw(AdornmentItem item, IGraphicsEx gx, ref Rectangle rc, ref AdornmentInfo info, ref PaintInfo pi)
 		{
 			Rectangle r;
 			Blend blend = null;
@@ -132,8 +132,8 @@ namespace DravoTec.WinForms.Adornments
 				// itself is painted.
 				if ((pi.paintBar & PaintBarType.CLIPPED_CLIENT) == 0)
 				{
-					r.X = rcColor.X - (rc.X + ai.ptOffset.X);
-					r.Y = rcColor.Y - (rc.Y + ai.ptOffset.Y);
+					r.X = rcColor.X - (rc.X + info.ptOffset.X);
+					r.Y = rcColor.Y - (rc.Y + info.ptOffset.Y);
 				}
 				else if ((pi.paintBar & PaintBarType.CLIENT) == 0)
 					r = rc;

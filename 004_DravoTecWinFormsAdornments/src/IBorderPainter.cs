@@ -10,8 +10,8 @@ namespace DravoTec.WinForms.Adornments
 	/// </summary>
 	public interface IBorderPainter
 	{
-		void DrawCorner(Graphics gfx, Point pt, ContentAlignment ca);
-		void DrawMiddle(Graphics gfx, Rectangle pr, ContentAlignment ca);
-		Size GetSize(ContentAlignment ca);
+		void DrawCorner(Graphics gfx, Point pt, ContentAlignment alignment);
+		void DrawMiddle(Graphics gfx, Rectangle bounds, ContentAlignment alignment);
+		Size GetSize(ContentAlignment alignment);
 	}
 }

@@ -111,12 +111,12 @@ namespace DravoTec.WinForms.Adornments
             gx.Graphics = null;
         }
 
-        AdornmentFlags IAdornment.Draw(AdornmentItem ai, IGraphicsEx gx, ref Rectangle rc, ref AdornmentInfo info, ref PaintInfo pi) {
+        AdornmentFlags IAdornment.Draw(AdornmentItem item, IGraphicsEx gx, ref Rectangle rc, ref AdornmentInfo info, ref PaintInfo pi) {
             if (m_type != SimpleBorderType.None) {
                 // For docked bars nParam carries the DockArea; GetFlags falls back to all four
                 // sides for any other value.
                 DockArea dockArea = (DockArea)info.nParam;
-                BorderCoreFlag flags = GetFlags(ai, dockArea);
+                BorderCoreFlag flags = GetFlags(item, dockArea);
                 BorderCoreType type = GetBorderType();
                 Color color = Color;
 
@@ -126,7 +126,7 @@ namespace DravoTec.WinForms.Adornments
                     color = info.clrExternal;
                 }
 
-                switch (ai) {
+                switch (item) {
                     case AdornmentItem.Frame:
                         SimpleBorderCore.DrawEdge(gx, ref rc, type, flags, color, false);
                         break;
@@ -237,23 +237,23 @@ namespace DravoTec.WinForms.Adornments
         /// Must shrink rc by exactly what Draw consumes, using the same flag reductions, or content
         /// overlaps the edge or leaves a gap.
         /// </summary>
-        void IAdornment.RecalcLayout(AdornmentItem ai, ref Rectangle rc, ref Rectangle rcRelative, int nParam) {
+        void IAdornment.RecalcLayout(AdornmentItem item, ref Rectangle rc, ref Rectangle rcRelative, int nParam) {
             if (m_type == SimpleBorderType.None)
                 return;
 
             DockArea dockArea = (DockArea)nParam;
-            BorderCoreFlag flags = GetFlags(ai, dockArea);
+            BorderCoreFlag flags = GetFlags(item, dockArea);
             BorderCoreType type = GetBorderType();
             Rectangle rcOriginal = rc;
 
-            if (ai == AdornmentItem.Bar) {
+            if (item == AdornmentItem.Bar) {
                 if ((type == (BorderCoreType.RaisedInner | BorderCoreType.SunkenOuter)) || (type == (BorderCoreType.SunkenInner | BorderCoreType.RaisedOuter)) || ((type & BorderCoreType.Flat) != 0))
                     flags &= ~(BorderCoreFlag.Right | BorderCoreFlag.Bottom);
             }
 
             SimpleBorderCore.CalcEdge(ref rc, type, flags, true);
 
-            if (ai == AdornmentItem.Bar) {
+            if (item == AdornmentItem.Bar) {
                 // Left and top bars keep their original origin, so the whole inset is taken from
                 // the far side. This matches Draw placing the strip at the right or bottom of
                 // those bars.
@@ -265,7 +265,7 @@ namespace DravoTec.WinForms.Adornments
                     rc.Y = rcOriginal.Y;
                     return;
                 }
-            } else if (ai == AdornmentItem.Internal) {
+            } else if (item == AdornmentItem.Internal) {
                 // Reserves the second inset for the doubled internal chamfer drawn by Draw.
                 if (!m_internalOpposite && (type & BorderCoreType.Flat) == 0)
                     SimpleBorderCore.CalcEdge(ref rc, type, flags, true);
@@ -374,9 +374,9 @@ namespace DravoTec.WinForms.Adornments
         /// horizontal ones. Everything else gets all four sides. Adjust makes the edge shrink the
         /// rectangle.
         /// </summary>
-        BorderCoreFlag GetFlags(AdornmentItem ai, DockArea dockArea) {    
+        BorderCoreFlag GetFlags(AdornmentItem item, DockArea dockArea) {    
             BorderCoreFlag flags;
-            if (ai == AdornmentItem.Bar) {
+            if (item == AdornmentItem.Bar) {
                 switch (dockArea) {
                     case DockArea.Left:
                     case DockArea.Right:

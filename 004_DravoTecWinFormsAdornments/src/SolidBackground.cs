@@ -49,12 +49,12 @@ namespace DravoTec.WinForms.Adornments
 			gx.Graphics = null;
 		}
 
-		AdornmentFlags IAdornment.Draw(AdornmentItem item, IGraphicsEx gx, ref Rectangle rc, ref AdornmentInfo ai, ref PaintInfo pi)
+		AdornmentFlags IAdornment.Draw(AdornmentItem item, IGraphicsEx gx, ref Rectangle rc, ref AdornmentInfo info, ref PaintInfo pi)
 		{
 			// The own color wins, then the back color handed in, then the ambient background.
 			Color c = this.color;
 			if (c.IsEmpty)
-				c = ai.clrBack;
+				c = info.clrBack;
 			if (c.IsEmpty && this.host != null && this.host.FrameAmbient != null)
 				c = ((IAmbientDisplay) this.host.FrameAmbient).GetElementColor(ElementColor.Background);
 			if (!c.IsEmpty && c.A != 0)

@@ -176,11 +176,11 @@ namespace DravoTec.WinForms.Adornments {
 		}
 
 
-        public override bool TryPaint(ref Rectangle innerRect, bool bIncludeCorners, Adornment adornment) {
+        public override bool TryPaint(ref Rectangle innerRect, bool applyInset, Adornment adornment) {
 
 			// When the base class does not handle the rectangle, it is shrunk by the measured
 			// border thickness on each side.
-			if (!base.TryPaint(ref innerRect, bIncludeCorners, adornment)) {
+			if (!base.TryPaint(ref innerRect, applyInset, adornment)) {
 				Size sizeTop = MeasurePart(BorderPart.Top);
 				Size sizeBottom = MeasurePart(BorderPart.Bottom);
 				Size sizeLeft = MeasurePart(BorderPart.Left);
