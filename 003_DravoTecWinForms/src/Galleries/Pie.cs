@@ -65,33 +65,33 @@ namespace DravoTec.WinForms.Galleries {
 			startAngle = 90;
 		}
 
-		void IPersistable.Serialize(bool loading, IPersistBase ppb) {
+		void IPersistable.Serialize(bool loading, IPersistBase persist) {
 			// Older saved data stores each option as its own named value, using the same bits as
 			// PieOptions. Newer data stores the whole flag set at once.
-			if ((ppb.Flags & DravoTec.WinForms.Internal.PersFlags.EarlyVersion) != 0) {
+			if ((persist.Flags & DravoTec.WinForms.Internal.PersFlags.EarlyVersion) != 0) {
 				uint options = (uint)flags;
-				options = ChartHelpers.a(ppb, "Square", options, 1u, true, true);
-				options = ChartHelpers.a(ppb, "Shadows", options, 2u, false, true);
-				options = ChartHelpers.a(ppb, "LabelsInside", options, 4u, true, true);
-				options = ChartHelpers.a(ppb, "ShowLines", options, 8u, true, true);
-				options = ChartHelpers.a(ppb, "Stacked", options, 16u, false, true);
+				options = ChartHelpers.a(persist, "Square", options, 1u, true, true);
+				options = ChartHelpers.a(persist, "Shadows", options, 2u, false, true);
+				options = ChartHelpers.a(persist, "LabelsInside", options, 4u, true, true);
+				options = ChartHelpers.a(persist, "ShowLines", options, 8u, true, true);
+				options = ChartHelpers.a(persist, "Stacked", options, 16u, false, true);
 				flags = (PieOptions)options;
 			}
 			else {
-				flags = (PieOptions)ppb.Serialize ("Flags", (Enum)flags, (Enum)PieOptions.Defaults);
+				flags = (PieOptions)persist.Serialize ("Flags", (Enum)flags, (Enum)PieOptions.Defaults);
 			}
 
-			ppb.Serialize ("MaximumLabelMargin", ref maximumLabelMargin, 70);
+			persist.Serialize ("MaximumLabelMargin", ref maximumLabelMargin, 70);
 
-			ppb.Serialize ("SliceSeparation", ref sliceSeparation, 20);
+			persist.Serialize ("SliceSeparation", ref sliceSeparation, 20);
 
-			explodingMode = (ExplodingMode)ppb.Serialize ("ExplodingMode", (Enum)explodingMode, (Enum)ExplodingMode.None);
+			explodingMode = (ExplodingMode)persist.Serialize ("ExplodingMode", (Enum)explodingMode, (Enum)ExplodingMode.None);
 
-			ppb.Serialize ("DoughnutThickness", ref doughnutThickness, 50);
+			persist.Serialize ("DoughnutThickness", ref doughnutThickness, 50);
 
-			ppb.Serialize ("LabelLineBreak", ref labelLineBreak, 10);
+			persist.Serialize ("LabelLineBreak", ref labelLineBreak, 10);
 
-			ppb.Serialize ("StartAngle", ref startAngle, 90);
+			persist.Serialize ("StartAngle", ref startAngle, 90);
 		}
 
 		#region IGalleryType Members
@@ -113,8 +113,8 @@ namespace DravoTec.WinForms.Galleries {
 			return (GalleryProp.CanUseSubGallery | GalleryProp.IsPolar | GalleryProp.CanOverrideLegend | GalleryProp.IsPie) | (Stacked ? GalleryProp.CanReverseLegend : GalleryProp.GridLayout);
 		}
 
-		object IGalleryType.GetAttr(int galleryAttribute, GalleryAttribute ga, object param, PaintMarkBase pmb) {
-			switch (ga) {
+		object IGalleryType.GetAttr(int galleryAttribute, GalleryAttribute attribute, object param, PaintMarkBase pmb) {
+			switch (attribute) {
 				case GalleryAttribute.Reset:
 					Reset();
 					break;
@@ -134,30 +134,30 @@ namespace DravoTec.WinForms.Galleries {
 		}
 
 		#region Paint
-		private void LoopRect (PaintMarkBase gp, ref Rectangle rc, out int bias, ref int cx, ref int cy, ref int rx, ref int by, out int nSliceSeparation) {
+		private void LoopRect (PaintMarkBase paint, ref Rectangle rc, out int bias, ref int cx, ref int cy, ref int rx, ref int by, out int nSliceSeparation) {
 			nSliceSeparation = 0;
-			if ( ( gp.m_attributesThis.sliceSeparation != 0 ) || gp.IsMulti( MultiFlag.SeparateSlice ) || ( explodingMode != ExplodingMode.None ) ) {
-				nSliceSeparation = gp.m_attributesThis.sliceSeparation;
+			if ( ( paint.m_attributesThis.sliceSeparation != 0 ) || paint.IsMulti( MultiFlag.SeparateSlice ) || ( explodingMode != ExplodingMode.None ) ) {
+				nSliceSeparation = paint.m_attributesThis.sliceSeparation;
 				if ( ( nSliceSeparation == 0 ) && ( explodingMode != ExplodingMode.None ) ) {
 					nSliceSeparation = sliceSeparation;
 				}
 
 				// Takes the largest separation among all points so the shrink fits the most
 				// exploded slice. Each BeginLoop/EndLoop pair advances the point cursor.
-				if ( gp.IsMulti( MultiFlag.SeparateSlice ) ) {
-					int nPoints = gp.m_scaleInfo.m_data.Points;
+				if ( paint.IsMulti( MultiFlag.SeparateSlice ) ) {
+					int nPoints = paint.m_scaleInfo.m_data.Points;
 					for ( int i = 0; i < nPoints; i++ ) {
-						gp.BeginLoop();
-						int sep = gp.m_attributesThis.sliceSeparation;
+						paint.BeginLoop();
+						int sep = paint.m_attributesThis.sliceSeparation;
 						if ( sep > nSliceSeparation ) {
 							nSliceSeparation = sep;
 						}
-						gp.EndLoop( 0, 1 );
+						paint.EndLoop( 0, 1 );
 					}
 					// Clears the loop cursor the scan moved, so painting starts from a fresh
 					// state.
-					gp.m_previousPoint = -1;
-					gp.m_previousSeries = -1;
+					paint.m_previousPoint = -1;
+					paint.m_previousSeries = -1;
 				}
 
 				if ( nSliceSeparation != 0 ) {
@@ -176,10 +176,10 @@ namespace DravoTec.WinForms.Galleries {
 
 			bias = 0;
 
-			if( gp.IsFlag( AttributesFlags.Show3D ) ) {
+			if( paint.IsFlag( AttributesFlags.Show3D ) ) {
 				// Folds the 3D X angle into 0..85. For example, 300 becomes 60, and 120 becomes
 				// 60. At 90 the pie would be flat on edge, so it is capped at 85.
-				int an = gp.m_engine3D.Rotated ? gp.m_engine3D.AngleX : 40;
+				int an = paint.m_engine3D.Rotated ? paint.m_engine3D.AngleX : 40;
 
 				if ( an > 180 ) {
 					an = 360 - an;
@@ -207,9 +207,9 @@ namespace DravoTec.WinForms.Galleries {
 			cy = ( rc.Top + rc.Bottom ) / 2;
 		}
 
-		private Rectangle CalcChartArea( PaintMarkBase gp, out PercLabelInfo label, out int cx, out int cy, out int rx, out int by, out Rectangle BorderRect, out bool splitBorder, out int bias, out int nSliceSeparation ) {
-			Rectangle rc = gp.m_rcChart;
-			gp.InitPercentageLabel( out label );
+		private Rectangle CalcChartArea( PaintMarkBase paint, out PercLabelInfo label, out int cx, out int cy, out int rx, out int by, out Rectangle BorderRect, out bool splitBorder, out int bias, out int nSliceSeparation ) {
+			Rectangle rc = paint.m_rcChart;
+			paint.InitPercentageLabel( out label );
 
 			splitBorder = false;
 
@@ -217,7 +217,7 @@ namespace DravoTec.WinForms.Galleries {
 			BorderRect.Width += 1;
 			BorderRect.Height += 1;
 
-			if( gp.m_attributesThis.pointLabels.visible ) {
+			if( paint.m_attributesThis.pointLabels.visible ) {
 				int hx = label.m_szSizeLabel.Width + labelLineBreak;
 				int hy = label.m_szSizeLabel.Height + labelLineBreak;
 				// At least (100 - maximumLabelMargin) percent of each dimension stays for the pie.
@@ -244,7 +244,7 @@ namespace DravoTec.WinForms.Galleries {
 			}
 
 			ChartHelpers.a( ref rc, out cx, out cy, out rx, out by, ( flags & PieOptions.Square2 ) != 0 );
-			LoopRect( gp, ref rc, out bias, ref cx, ref cy, ref rx, ref by, out nSliceSeparation );
+			LoopRect( paint, ref rc, out bias, ref cx, ref cy, ref rx, ref by, out nSliceSeparation );
 
 			return rc;
 		}

@@ -27,26 +27,26 @@ namespace DravoTec.WinForms.Galleries
          m_flags = RadarOptions.Default;
       }
 
-      void IPersistable.Serialize(bool bSave, IPersistBase io)
+      void IPersistable.Serialize(bool bSave, IPersistBase persist)
       {
          // Serialize1 stores each option as a named boolean. Any other format stores the whole
          // flag set as one value.
-         if ((io.Flags & PersFlags.EarlyVersion) != 0) 
+         if ((persist.Flags & PersFlags.EarlyVersion) != 0) 
          {
             uint v = (uint) m_flags;
-            v = ChartHelpers.SerializeFlag(io, "ShowLines", v, (uint) RadarOptions.ShowLines, true, true);
-            v = ChartHelpers.SerializeFlag(io, "FillArea", v, (uint) RadarOptions.FillArea, false, true);
-            v = ChartHelpers.SerializeFlag(io, "Circular", v, (uint) RadarOptions.Circular, false, true);
-            v = ChartHelpers.SerializeFlag(io, "Closed", v, (uint) RadarOptions.Closed, true, true);
-            v = ChartHelpers.SerializeFlag(io, "Clockwise", v, (uint) RadarOptions.Clockwise, true, true);
-            v = ChartHelpers.SerializeFlag(io, "Shadows", v, (uint) RadarOptions.Shadows, false, true);
+            v = ChartHelpers.SerializeFlag(persist, "ShowLines", v, (uint) RadarOptions.ShowLines, true, true);
+            v = ChartHelpers.SerializeFlag(persist, "FillArea", v, (uint) RadarOptions.FillArea, false, true);
+            v = ChartHelpers.SerializeFlag(persist, "Circular", v, (uint) RadarOptions.Circular, false, true);
+            v = ChartHelpers.SerializeFlag(persist, "Closed", v, (uint) RadarOptions.Closed, true, true);
+            v = ChartHelpers.SerializeFlag(persist, "Clockwise", v, (uint) RadarOptions.Clockwise, true, true);
+            v = ChartHelpers.SerializeFlag(persist, "Shadows", v, (uint) RadarOptions.Shadows, false, true);
             m_flags = (RadarOptions) v;
             return;
          }
          
          // With the other formats the flags are read or written as one value, with
          // RadarOptions.Default as the default.
-         m_flags = (RadarOptions) io.Serialize(null, m_flags, RadarOptions.Default);
+         m_flags = (RadarOptions) persist.Serialize(null, m_flags, RadarOptions.Default);
       }
 
       void IGalleryType.Reset()
