@@ -233,12 +233,12 @@ namespace DravoTec.WinForms
       if (!paint.m_bDetecting)
       {
         if (this.sections != null)
-          foreach (AxisSection wcf in this.sections)
+          foreach (AxisSection section in this.sections)
           {
-            HighlightState axisPaint;
-            HighlightState fhs;
-            wcf.GetHighlightState(paint, out axisPaint, out fhs);
-            wcf.Paint(paint, this, axisPaint);
+            HighlightState state;
+            HighlightState textState;
+            section.GetHighlightState(paint, out state, out textState);
+            section.Paint(paint, this, state);
           }
       }
     }
@@ -280,7 +280,7 @@ namespace DravoTec.WinForms
 
     internal IUIObject HitTest(GalleryPaintMark paint, int x, int y, Rectangle[] rects, ref RepaintFlags flags, bool customGridOnly)
     {
-      AxisSection wcf;
+      AxisSection section;
 
       this.hitDetected = false;
       // This path only searches the custom grid lines and skips the axis paint.
@@ -291,7 +291,7 @@ namespace DravoTec.WinForms
         return null;
       }
 
-      AxisPaint paintRet = this.PaintAxis(paint, rects, ref flags, AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before, out wcf);
+      AxisPaint paintRet = this.PaintAxis(paint, rects, ref flags, AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before, out section);
       // Without Detected, After means the title was hit and Before means the axis itself was hit.
       if ((paintRet & AxisPaint.Detected) == 0)
       {
@@ -344,9 +344,9 @@ namespace DravoTec.WinForms
         val = dif;
 
       this.contextValue = val;
-      if (null == wcf)
+      if (null == section)
         return this;
-      return wcf;
+      return section;
     }
 
     internal double ValidatedMin { get { return rangeMin; } }

@@ -11,14 +11,14 @@ namespace DravoTec.WinForms
 	{
         private partial struct GridCellState
         {
-            public GridCellState( DataGrid dg, GalleryPaintMark paint, IGraphicsEx gx ) {
+            public GridCellState( DataGrid grid, GalleryPaintMark paint, IGraphicsEx gx ) {
                 this.paint = paint;
                 this.graphics = gx;
-                this.font = dg.Font;
+                this.font = grid.Font;
                 // Keep the grid font so it can be restored after a bold cell changes this.font.
                 this.defaultFont = this.font;
                 this.textColor = Color.Empty;
-                this.grid = dg;
+                this.grid = grid;
                 this.monochrome = paint.IsStyle( ChartStyles.Monochrome );
                 // The text inset is 2 logical units vertically and 1 horizontally, scaled to
                 // device pixels.
@@ -26,16 +26,16 @@ namespace DravoTec.WinForms
                 this.insetX = paint.m_scaleInfo.LogicalToPhysical( 1 );
 
                 HighlightModes hm = HighlightModes.None;
-                if ( dg.highlightAttributes != null && dg.highlightAttributes.HighlightManager != null )
+                if ( grid.highlightAttributes != null && grid.highlightAttributes.HighlightManager != null )
                 {
-                    hm = dg.highlightAttributes.HighlightManager.Mode;
+                    hm = grid.highlightAttributes.HighlightManager.Mode;
                 }
                 // Highlight state is built only when the mode has the On flag. Otherwise highlight
                 // stays null and every cell returns Normal.
                 if ( ( hm & HighlightModes.On ) != 0 ) {
-                    this.highlight = new HighlightPaintState( dg.highlightAttributes.HighlightManager );
+                    this.highlight = new HighlightPaintState( grid.highlightAttributes.HighlightManager );
                     this.highlight.font = this.font;
-                    dg.highlightAttributes.ApplyPaintState( this.highlight );
+                    grid.highlightAttributes.ApplyPaintState( this.highlight );
                 } else {
                     this.highlight = null;
                 }
