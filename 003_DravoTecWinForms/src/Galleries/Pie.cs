@@ -103,17 +103,17 @@ namespace DravoTec.WinForms.Galleries {
 		{
 		}
 
-		int IGalleryType.GetNumSeries(int galleryAttribute)
+		int IGalleryType.GetNumSeries(int index)
 		{
 			return 1;
 		}
 
-		GalleryProp IGalleryType.GetProperties(int galleryAttribute) {
+		GalleryProp IGalleryType.GetProperties(int index) {
 			// The legend can be reversed only when stacked, and grid layout is used otherwise.
 			return (GalleryProp.CanUseSubGallery | GalleryProp.IsPolar | GalleryProp.CanOverrideLegend | GalleryProp.IsPie) | (Stacked ? GalleryProp.CanReverseLegend : GalleryProp.GridLayout);
 		}
 
-		object IGalleryType.GetAttr(int galleryAttribute, GalleryAttribute attribute, object param, PaintMarkBase pmb) {
+		object IGalleryType.GetAttr(int index, GalleryAttribute attribute, object param, PaintMarkBase pmb) {
 			switch (attribute) {
 				case GalleryAttribute.Reset:
 					Reset();
@@ -274,7 +274,7 @@ namespace DravoTec.WinForms.Galleries {
 			return sepSlice;
 		}
 
-		void IGalleryType.Paint( int galleryAttribute, PaintMarkBase pmb, out int numSeries, out int numSeriesPrecedingMe )
+		void IGalleryType.Paint( int index, PaintMarkBase pmb, out int numSeries, out int numSeriesPrecedingMe )
 		{
 			int cx, cy, rx, by, bias, sepSlice;
 
@@ -751,7 +751,7 @@ namespace DravoTec.WinForms.Galleries {
 		}
 		#endregion Paint
 
-		bool IGalleryTypeHitTest.HitTest( int galleryAttribute, PaintMarkBase pmb, int X, int Y, out IUIObject io )
+		bool IGalleryTypeHitTest.HitTest( int index, PaintMarkBase pmb, int X, int Y, out IUIObject io )
 		{
 			double ang_test;
 			IData ppData;
@@ -838,7 +838,7 @@ namespace DravoTec.WinForms.Galleries {
 					GeometryHelper.PolarToCartesianRounded( ang, rx + offX, by + offY, 0, 0, out px, out py );
 					outer = (int)Math.Sqrt( (double)( px * px + py * py ) );
 
-					if ( galleryAttribute == 13 ) {
+					if ( index == 13 ) {
 						offX += rx * doughnutThickness / 100;
 						offY += by * doughnutThickness / 100;
 					}

@@ -5,6 +5,6 @@ namespace DravoTec.WinForms.Internal
 {
     public interface IGalleryTypeHitTest
     {
-        bool HitTest(int galleryAttribute, PaintMarkBase pmb, int X, int Y, out IUIObject io);
+        bool HitTest(int index, PaintMarkBase pmb, int X, int Y, out IUIObject io);
     }
 }
