@@ -66,16 +66,16 @@ namespace DravoTec.WinForms
         }
 
         void
-            IPersistable.Serialize(bool __Writing, IPersistBase __PersistBase)
+            IPersistable.Serialize(bool saving, IPersistBase persist)
         {
             // Only bits in SavedMask are written. When reading, the loaded value replaces the
             // whole flag set, so runtime bits such as Ignored, Hovered, Pending and UrlFlag come
             // back cleared.
-            HighlightFlags flags = (HighlightFlags)__PersistBase.Serialize("Flags", (Enum)(m_flags & HighlightFlags.SavedMask), (Enum)HighlightFlags.DefaultFlags);
-            if (!__Writing)
+            HighlightFlags flags = (HighlightFlags)persist.Serialize("Flags", (Enum)(m_flags & HighlightFlags.SavedMask), (Enum)HighlightFlags.DefaultFlags);
+            if (!saving)
                 m_flags = flags;
-            m_speed = (HighlightSpeed)__PersistBase.Serialize("Speed", (Enum)m_speed, (Enum)HighlightSpeed.Normal);
-            m_pointAttributes = (PointAttributes)__PersistBase.Serialize("PointAttributes", (object)m_pointAttributes, null, ObjFlags.None);
+            m_speed = (HighlightSpeed)persist.Serialize("Speed", (Enum)m_speed, (Enum)HighlightSpeed.Normal);
+            m_pointAttributes = (PointAttributes)persist.Serialize("PointAttributes", m_pointAttributes, null, ObjFlags.None);
         }
 
         void
