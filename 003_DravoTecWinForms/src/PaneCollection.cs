@@ -118,10 +118,10 @@ namespace DravoTec.WinForms
             // Each pane measures its axes from the same basis rectangle, and the result keeps the
             // largest value of each edge and size across all panes.
             Rectangle rc = rcBasis;
-            foreach (Pane nitem in this)
+            foreach (Pane pane in this)
             {
                 Rectangle rc3d = rcBasis;
-                nitem.PaintAxes(aInfo, g, flags, ref rc3d);
+                pane.PaintAxes(aInfo, g, flags, ref rc3d);
                 rc.X = Math.Max(rc.X, rc3d.X);
                 rc.Y = Math.Max(rc.Y, rc3d.Y);
                 rc.Width = Math.Max(rc.Width, rc3d.Width);
@@ -140,14 +140,14 @@ namespace DravoTec.WinForms
             int sumF = 0, y = 0;
             bool first = true;
             int avail;
-            foreach (Pane nitem in this)
+            foreach (Pane pane in this)
             {
-                if (nitem.Visible)
+                if (pane.Visible)
                 {
-                    nitem.UpdateTitleDock(aInfo);
+                    pane.UpdateTitleDock(aInfo);
                     // Only the first visible pane is measured with first set to true.
-                    sumF += nitem.MeasureAxisExtent(g, first);
-                    sumP += nitem.Proportion;
+                    sumF += pane.MeasureAxisExtent(g, first);
+                    sumP += pane.Proportion;
                     first = false;
                 }
             }
@@ -161,25 +161,25 @@ namespace DravoTec.WinForms
                 // p counts down the proportion still to be placed, so each pane sees the remaining
                 // share when it computes its offsets.
                 double p = sumP;
-                foreach (Pane nitem in this)
+                foreach (Pane pane in this)
                 {
-                    if (nitem.Visible)
+                    if (pane.Visible)
                     {
-                        nitem.ComputeOffsets(avail, p, sumP, ref y, ref sumF);
-                        p -= nitem.Proportion;
+                        pane.ComputeOffsets(avail, p, sumP, ref y, ref sumF);
+                        p -= pane.Proportion;
                     }
                 }
             }
             else
             {
-                foreach (Pane nitem in this)
+                foreach (Pane pane in this)
                 {
-                    nitem.ResetOffsets();
+                    pane.ResetOffsets();
                 }
             }
-            foreach (Pane nitem in this)
+            foreach (Pane pane in this)
             {
-                nitem.PaintAxesWithOffsets(aInfo, g, imageWidth, imageHeight);
+                pane.PaintAxesWithOffsets(aInfo, g, imageWidth, imageHeight);
             }
         }
 
@@ -188,12 +188,12 @@ namespace DravoTec.WinForms
             Rectangle[] rcTranslatedTemp = (Rectangle[])rcAxes.Clone();
             Rectangle[] r = new Rectangle[rcAxes.Length];
             AxisPaint res = AxisPaint.None;
-            foreach (Pane nitem in this)
+            foreach (Pane pane in this)
             {
                 // Every pane starts from a fresh copy of the original axis rectangles, so one
                 // pane's changes do not feed into the next pane.
                 rcTranslatedTemp.CopyTo(r, 0);
-                res |= nitem.ResolveAxisPaint(g, r, flags);
+                res |= pane.ResolveAxisPaint(g, r, flags);
                 ChartHelpers.a(rcAxes, r);
             }
             return res;
@@ -201,9 +201,9 @@ namespace DravoTec.WinForms
 
         internal void Display(GalleryPaintMark g, IAdornment adornment, bool behind)
         {
-            foreach (Pane nitem in this)
+            foreach (Pane pane in this)
             {
-                nitem.PaintPane(g, adornment, behind);
+                pane.PaintPane(g, adornment, behind);
             }
         }
 
@@ -212,10 +212,10 @@ namespace DravoTec.WinForms
             Rectangle[] rcTranslatedTemp = (Rectangle[])rcAxes.Clone();
             Rectangle[] r = new Rectangle[rcAxes.Length];
             IUIObject result = null;
-            foreach (Pane nitem in this)
+            foreach (Pane pane in this)
             {
                 rcTranslatedTemp.CopyTo(r, 0);
-                result = nitem.HitTest(g, r, imageWidth, imageHeight, hover);
+                result = pane.HitTest(g, r, imageWidth, imageHeight, hover);
                 if(result != null)
                 {
                     return result;
@@ -295,11 +295,11 @@ namespace DravoTec.WinForms
         /// <returns>Pane found, or null if mouse not over a pane</returns>
         public Pane HitTest(int x, int y)
         {
-            foreach (Pane nitem in this)
+            foreach (Pane pane in this)
             {
-                Rectangle rc = nitem.BoundingRectangle;
+                Rectangle rc = pane.BoundingRectangle;
                 if (rc.Contains(x, y))
-                    return nitem;
+                    return pane;
             }
 
             return null;
