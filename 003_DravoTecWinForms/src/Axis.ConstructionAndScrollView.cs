@@ -424,12 +424,12 @@ namespace DravoTec.WinForms
                 if ((persist.Flags & PersFlags.Importing) != 0)
                 {
                     uint num = (uint)this.axisStyles;
-                    num = ChartHelpers.a(persist, "AutoScale", num, (uint)AxisStyles.AutoScale, true, true);
-                    num = ChartHelpers.a(persist, "Notify", num, (uint)AxisStyles.Notify, false, true);
-                    num = ChartHelpers.a(persist, "Visible", num, (uint)AxisStyles.Hide, true, false);
-                    num = ChartHelpers.a(persist, "ForceZero", num, (uint)AxisStyles.ForceZero, true, true);
-                    num = ChartHelpers.a(persist, "Staggered", num, (uint)AxisStyles.Staggered, false, true);
-                    num = ChartHelpers.a(persist, "Inverted", num, (uint)AxisStyles.Inverted, false, true);
+                    num = ChartHelpers.SerializeFlag(persist, "AutoScale", num, (uint)AxisStyles.AutoScale, true, true);
+                    num = ChartHelpers.SerializeFlag(persist, "Notify", num, (uint)AxisStyles.Notify, false, true);
+                    num = ChartHelpers.SerializeFlag(persist, "Visible", num, (uint)AxisStyles.Hide, true, false);
+                    num = ChartHelpers.SerializeFlag(persist, "ForceZero", num, (uint)AxisStyles.ForceZero, true, true);
+                    num = ChartHelpers.SerializeFlag(persist, "Staggered", num, (uint)AxisStyles.Staggered, false, true);
+                    num = ChartHelpers.SerializeFlag(persist, "Inverted", num, (uint)AxisStyles.Inverted, false, true);
                     this.axisStyles = (AxisStyles)num;
                 }
                 this.valueFormat = ((ValueFormat)persist.Serialize("LabelsFormat", this.valueFormat, "ValueFormat", ObjFlags.None));
@@ -539,7 +539,7 @@ namespace DravoTec.WinForms
         }
 
         /// <summary>
-        /// The title is released twice, so ChartHelpers.a must accept a title that has already been
+        /// The title is released twice, so ChartHelpers.DisposeObject must accept a title that has already been
         /// released.
         /// </summary>
         void System.IDisposable.Dispose()
@@ -547,10 +547,10 @@ namespace DravoTec.WinForms
             this.ClearLabelCollections();
             this.DisposeSections();
             this.DisposeCustomGridLines();
-            ChartHelpers.a(this.title);
+            ChartHelpers.DisposeObject(this.title);
             ambientFont.Dispose();
-            ChartHelpers.a(this.scrollBar);
-            ChartHelpers.a(this.title);
+            ChartHelpers.DisposeObject(this.scrollBar);
+            ChartHelpers.DisposeObject(this.title);
         }
 
         void DravoTec.WinForms.Internal.IRequiresAmbient.SetAmbient(IAmbient ambient)

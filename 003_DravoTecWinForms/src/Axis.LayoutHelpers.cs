@@ -308,7 +308,7 @@ namespace DravoTec.WinForms
 			this.rangeMax=this.rangeMin+scaleInfo.m_pointCount;
 			if ((this.axisStyles & AxisStyles.Inverted) != 0)
 			{
-				ChartHelpers.a(ref this.rangeMin, ref this.rangeMax);
+				ChartHelpers.Swap(ref this.rangeMin, ref this.rangeMax);
 			}
 		}
 

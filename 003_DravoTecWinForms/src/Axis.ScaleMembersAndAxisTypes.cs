@@ -206,13 +206,13 @@ namespace DravoTec.WinForms {
 			// UpdateAxisData. Min above Max, or the Inverted style, both count.
 			isInverted = (dataMin > dataMax) || ((axisStyles & AxisStyles.Inverted) != AxisStyles.None);
 			if (isInverted)
-				ChartHelpers.a(ref dataMin, ref dataMax);
+				ChartHelpers.Swap(ref dataMin, ref dataMax);
 
 			UpdateAxisData(Ambient.ScaleInfo);
 			axisData.ClampRange(ref dataMin, ref dataMax);
 
 			if (isInverted)
-				ChartHelpers.a(ref dataMin, ref dataMax);
+				ChartHelpers.Swap(ref dataMin, ref dataMax);
 
 			this.Repaint(this.repaintFlags | RepaintFlags.UpdateView);
 		}
@@ -389,7 +389,7 @@ namespace DravoTec.WinForms {
 			foreach (Axis axis in this) {
 				axis.PaintAxis(scaleInfo, g, ref tempmargin, repaint);
 			}
-			ChartHelpers.a(out outMargin, ref tempmargin);
+			ChartHelpers.CopyRectangle(out outMargin, ref tempmargin);
 		}
 
 		internal AxisPaint GetAxisPaint(GalleryPaintMark paintableContext, Rectangle[] outpaneClientRect, AxisPaint cull) {

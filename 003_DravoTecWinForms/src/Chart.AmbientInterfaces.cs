@@ -24,9 +24,9 @@ namespace DravoTec.WinForms
 		void IAmbient.PrepareGraphics(IGraphicsEx g)
 		{
 			SmoothFlags flags = this.smoothFlags;
-			if(ChartHelpers.b())
+			if(ChartHelpers.IsHighContrast())
 			{
-				// When ChartHelpers.b() holds, smoothing mode and text rendering hint are left out
+				// In high-contrast mode, smoothing mode and text rendering hint are left out
 				// of the flags applied to the graphics.
 				flags &= ~(SmoothFlags.SmoothingMode | SmoothFlags.TextRenderingHint);
 			}
@@ -127,7 +127,7 @@ namespace DravoTec.WinForms
 		{
 			get
 			{
-				return ChartHelpers.a(this.Culture);
+				return ChartHelpers.IsRightToLeft(this.Culture);
 			}
 		}
 

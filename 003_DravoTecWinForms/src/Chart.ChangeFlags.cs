@@ -138,11 +138,11 @@ namespace DravoTec.WinForms
       {
         if (releasing)
         {
-          DravoTec.WinForms.ChartHelpers.a(this.Background);
+          DravoTec.WinForms.ChartHelpers.DisposeObject(this.Background);
           this.Background = null;
-          DravoTec.WinForms.ChartHelpers.a(this.Border);
+          DravoTec.WinForms.ChartHelpers.DisposeObject(this.Border);
           this.Border = null;
-          DravoTec.WinForms.ChartHelpers.a(this.adornment);
+          DravoTec.WinForms.ChartHelpers.DisposeObject(this.adornment);
           this.adornment = null;
         }
         else
@@ -205,7 +205,7 @@ namespace DravoTec.WinForms
       if ((flags & ChartChangeFlags.q) != 0)
       {
         if (releasing)
-          DravoTec.WinForms.ChartHelpers.a(this.dataSourceConfig);
+          DravoTec.WinForms.ChartHelpers.DisposeObject(this.dataSourceConfig);
         this.dataSourceConfig = null;
       }
 
@@ -266,22 +266,22 @@ namespace DravoTec.WinForms
       {
         // Horizontal charts swap the roles of the screen axes, so the rectangle's x and y values
         // are exchanged before ordering.
-        DravoTec.WinForms.ChartHelpers.a(ref left, ref top);
-        DravoTec.WinForms.ChartHelpers.a(ref right, ref bottom);
+        DravoTec.WinForms.ChartHelpers.Swap(ref left, ref top);
+        DravoTec.WinForms.ChartHelpers.Swap(ref right, ref bottom);
 
         if (left < right)
-          DravoTec.WinForms.ChartHelpers.a(ref left, ref right);
+          DravoTec.WinForms.ChartHelpers.Swap(ref left, ref right);
         if (top < bottom)
-          DravoTec.WinForms.ChartHelpers.a(ref top, ref bottom);
+          DravoTec.WinForms.ChartHelpers.Swap(ref top, ref bottom);
       }
       else
       {
         // Vertical charts need left <= right and top <= bottom so each axis receives an ordered
         // pixel range.
         if (left > right)
-          DravoTec.WinForms.ChartHelpers.a(ref left, ref right);
+          DravoTec.WinForms.ChartHelpers.Swap(ref left, ref right);
         if (top > bottom)
-          DravoTec.WinForms.ChartHelpers.a(ref top, ref bottom);
+          DravoTec.WinForms.ChartHelpers.Swap(ref top, ref bottom);
       }
 
       // BeginUpdate/EndUpdate group all axis zooms so they are applied as one change rather than

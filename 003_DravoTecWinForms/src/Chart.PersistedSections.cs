@@ -30,14 +30,14 @@ namespace DravoTec.WinForms
 				uint bits = (uint)allowChanges;
 				// The legacy format keeps each flag as its own entry; each call sets or clears one
 				// bit of the mask.
-				bits = ChartHelpers.a(persist, "AllowDrag", bits, 1u, false, true);
+				bits = ChartHelpers.SerializeFlag(persist, "AllowDrag", bits, 1u, false, true);
 				allowChanges = (AllowChanges)bits;
 
 				bits = (uint)styles;
-				bits = ChartHelpers.a(persist, "CrossHairs", bits, 65536u, false, true);
-				bits = ChartHelpers.a(persist, "ContextMenus", bits, 262144u, true, true);
-				bits = ChartHelpers.a(persist, "ToolTips", bits, 131072u, true, true);
-				bits = ChartHelpers.a(persist, "Monochrome", bits, 512u, false, true);
+				bits = ChartHelpers.SerializeFlag(persist, "CrossHairs", bits, 65536u, false, true);
+				bits = ChartHelpers.SerializeFlag(persist, "ContextMenus", bits, 262144u, true, true);
+				bits = ChartHelpers.SerializeFlag(persist, "ToolTips", bits, 131072u, true, true);
+				bits = ChartHelpers.SerializeFlag(persist, "Monochrome", bits, 512u, false, true);
 				styles = (ChartStyles)bits;
 			}
 

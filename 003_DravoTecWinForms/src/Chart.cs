@@ -69,7 +69,7 @@ namespace DravoTec.WinForms
 		}
 		internal static object GetResourceObject(string name, bool option)
 		{
-			return ChartHelpers.a(resourceSet, name, option);
+			return ChartHelpers.GetResourceObject(resourceSet, name, option);
 		}
 
 		/// <summary>
@@ -286,7 +286,7 @@ namespace DravoTec.WinForms
 			}
 			// The chart font is passed together with whether flag i is clear. ApplyFont sets flag
 			// i when a font is supplied.
-			ChartHelpers.a(ref chartFont, (stateFlags & ChartState.i) == 0);
+			ChartHelpers.DisposeFont(ref chartFont, (stateFlags & ChartState.i) == 0);
 			if (globalAttributes != null) { ((IDisposable) globalAttributes).Dispose(); }
 			if (frame != null) { frame.Dispose(); }
 			if ((object) this.adornment != null) { ((IDisposable) this.adornment).Dispose(); this.adornment = null; }
@@ -294,12 +294,12 @@ namespace DravoTec.WinForms
 			if (scaleInfo.m_engine3D != null) { ((IDisposable) scaleInfo.m_engine3D).Dispose(); }
 			((IDisposable) axisXCollection).Dispose();
 			((IDisposable) panes).Dispose();
-			ChartHelpers.a(toolBar);
-			ChartHelpers.a(menuBar);
-			ChartHelpers.a(legendBox);
-			ChartHelpers.a(dataGrid);
-			ChartHelpers.a(highlightAttributes);
-			ChartHelpers.a(printer);
+			ChartHelpers.DisposeObject(toolBar);
+			ChartHelpers.DisposeObject(menuBar);
+			ChartHelpers.DisposeObject(legendBox);
+			ChartHelpers.DisposeObject(dataGrid);
+			ChartHelpers.DisposeObject(highlightAttributes);
+			ChartHelpers.DisposeObject(printer);
 		}
 		#endregion
 
@@ -360,7 +360,7 @@ namespace DravoTec.WinForms
 		{
 			if (this.chartFont != font)
 			{
-				ChartHelpers.a(ref chartFont, (stateFlags & ChartState.i) == 0);
+				ChartHelpers.DisposeFont(ref chartFont, (stateFlags & ChartState.i) == 0);
 			}
 			if (font != null)
 			{
@@ -541,7 +541,7 @@ namespace DravoTec.WinForms
 			// Without a supplied graphics object, one is made here and disposed before returning.
 			if (gx == null)
 			{
-				gx = ChartHelpers.b(this);
+				gx = ChartHelpers.CreateGraphics(this);
 				ownsGraphics = true;
 			}
 			if ((scaleInfo.m_pendingUpdates & RepaintFlags.Layout) != 0)

@@ -13,13 +13,13 @@ using DravoTec.WinForms.Internal;
 namespace DravoTec.WinForms
 {
     /// <summary>
-    /// Small helpers shared by the whole chart. Several are called under more than one name (the
-    /// short names are the ones the older pieces use); each name is kept as its callers write it.
+    /// Small helpers shared by the whole chart. Several are called under more than one name; each
+    /// name is kept as its callers write it.
     /// </summary>
     internal static class ChartHelpers
     {
-        /// <summary>How a.(IGraphicsEx, ..., Image, de, ...) places the image: e centres it.</summary>
-        internal enum de
+        /// <summary>How DrawFadedImage places the image: e centres it.</summary>
+        internal enum ImagePlacement
         {
             e
         }
@@ -31,16 +31,6 @@ namespace DravoTec.WinForms
             T temp = first;
             first = second;
             second = temp;
-        }
-
-        internal static void a(ref int first, ref int second)
-        {
-            Swap(ref first, ref second);
-        }
-
-        internal static void a(ref double first, ref double second)
-        {
-            Swap(ref first, ref second);
         }
 
         internal static void SwapValues(ref int first, ref int second)
@@ -56,16 +46,6 @@ namespace DravoTec.WinForms
         internal static void SwapDimensions(ref Size size)
         {
             size = new Size(size.Height, size.Width);
-        }
-
-        internal static void a(ref Rectangle r)
-        {
-            SwapDimensions(ref r);
-        }
-
-        internal static void a(ref Size size)
-        {
-            SwapDimensions(ref size);
         }
 
         internal static void SortMinMax(ref double min, ref double max)
@@ -104,11 +84,6 @@ namespace DravoTec.WinForms
             return (int)(rounded / denominator);
         }
 
-        internal static int a(int value, int numerator, int denominator)
-        {
-            return MulDiv(value, numerator, denominator);
-        }
-
         /// <summary>Scales a value given in hundredths by the device resolution.</summary>
         internal static int Scale(int value, short resolution, int unit)
         {
@@ -122,7 +97,7 @@ namespace DravoTec.WinForms
         }
 
         /// <summary>A distance in pixels, never below one.</summary>
-        internal static int a(int distance)
+        internal static int AtLeastOnePixel(int distance)
         {
             return Math.Max(distance, 1);
         }
@@ -139,11 +114,6 @@ namespace DravoTec.WinForms
         internal static DateTime a(double oleDate)
         {
             return DateTime.FromOADate(oleDate);
-        }
-
-        internal static double a(DateTime date)
-        {
-            return date.ToOADate();
         }
 
         internal static double ToDateValue(DateTime date)
@@ -173,7 +143,7 @@ namespace DravoTec.WinForms
             return string.IsNullOrEmpty(text);
         }
 
-        internal static bool a(CultureInfo culture)
+        internal static bool IsRightToLeft(CultureInfo culture)
         {
             return culture != null && culture.TextInfo.IsRightToLeft;
         }
@@ -233,14 +203,14 @@ namespace DravoTec.WinForms
             return new Point(values[0], values[1]);
         }
 
-        internal static object a(ResourceSet resources, string name, bool ignoreCase)
+        internal static object GetResourceObject(ResourceSet resources, string name, bool ignoreCase)
         {
             if (resources == null)
                 return null;
             return resources.GetObject(name, ignoreCase);
         }
 
-        internal static Version a()
+        internal static Version GetAssemblyVersion()
         {
             return typeof(Chart).Assembly.GetName().Version;
         }
@@ -249,7 +219,7 @@ namespace DravoTec.WinForms
 
         #region Colors
 
-        internal static Color a(int alpha, int red, int green, int blue)
+        internal static Color FromArgbClamped(int alpha, int red, int green, int blue)
         {
             return Color.FromArgb(Clamp255(alpha), Clamp255(red), Clamp255(green), Clamp255(blue));
         }
@@ -259,19 +229,19 @@ namespace DravoTec.WinForms
             return value < 0 ? 0 : (value > 255 ? 255 : value);
         }
 
-        internal static Color a(int alpha, Color color)
+        internal static Color FromArgbClamped(int alpha, Color color)
         {
             return Color.FromArgb(Clamp255(alpha), color);
         }
 
         internal static Color Blend(int alpha, Color color)
         {
-            return a(alpha, color);
+            return FromArgbClamped(alpha, color);
         }
 
         internal static Color TextColor(int alpha, Color color)
         {
-            return a(alpha, color);
+            return FromArgbClamped(alpha, color);
         }
 
         /// <summary>The color with the given alpha, e.g. a palette color keeping the current transparency.</summary>
@@ -281,7 +251,7 @@ namespace DravoTec.WinForms
         }
 
         /// <summary>Moves the color toward white by factor (0 leaves it, 1 gives white).</summary>
-        internal static Color b(Color color, float factor)
+        internal static Color Lighten(Color color, float factor)
         {
             if (factor == 0f)
                 return color;
@@ -315,13 +285,8 @@ namespace DravoTec.WinForms
             return GetEffectColor(effect, color);
         }
 
-        internal static Color a(BorderEffect effect, Color color)
-        {
-            return GetEffectColor(effect, color);
-        }
-
         /// <summary>Four shades from darkest to lightest, for 3D edges.</summary>
-        internal static void a(Color color, out Color shade0, out Color shade1, out Color shade2, out Color shade3)
+        internal static void GetFourShades(Color color, out Color shade0, out Color shade1, out Color shade2, out Color shade3)
         {
             shade0 = Color.FromArgb(color.A, ControlPaint.DarkDark(color));
             shade1 = Color.FromArgb(color.A, ControlPaint.Dark(color));
@@ -335,13 +300,8 @@ namespace DravoTec.WinForms
             light = Color.FromArgb(color.A, ControlPaint.Light(color));
         }
 
-        internal static void b(Color color, out Color dark, out Color light)
-        {
-            GetShadeColors(color, out dark, out light);
-        }
-
         /// <summary>True in the system's high-contrast mode.</summary>
-        internal static bool b()
+        internal static bool IsHighContrast()
         {
             return SystemInformation.HighContrast;
         }
@@ -355,30 +315,25 @@ namespace DravoTec.WinForms
             return new Pen(color, width);
         }
 
-        internal static Pen a(Color color, float width)
-        {
-            return CreatePen(color, width);
-        }
-
-        internal static Pen a(Brush brush)
+        internal static Pen CreatePenFromBrush(Brush brush)
         {
             SolidBrush solid = brush as SolidBrush;
             return new Pen(solid != null ? solid.Color : Color.Black);
         }
 
-        internal static Pen b(Pen pen)
+        internal static Pen ClonePen(Pen pen)
         {
             return pen == null ? null : (Pen)pen.Clone();
         }
 
-        internal static Pen a(Pen pen, Color color, BorderEffect effect)
+        internal static Pen CloneWithEffectColor(Pen pen, Color color, BorderEffect effect)
         {
             Pen result = (Pen)pen.Clone();
             result.Color = GetEffectColor(effect, color);
             return result;
         }
 
-        internal static bool a(Pen pen)
+        internal static bool IsDashed(Pen pen)
         {
             return pen != null && pen.DashStyle != DashStyle.Solid;
         }
@@ -387,19 +342,19 @@ namespace DravoTec.WinForms
 
         #region Rectangles and geometry
 
-        internal static void a(out Rectangle target, ref Rectangle source)
+        internal static void CopyRectangle(out Rectangle target, ref Rectangle source)
         {
             target = source;
         }
 
-        internal static void a(Size size, ref Size largest)
+        internal static void GrowToInclude(Size size, ref Size largest)
         {
             largest.Width = Math.Max(largest.Width, size.Width);
             largest.Height = Math.Max(largest.Height, size.Height);
         }
 
         /// <summary>Each target rectangle grows to take in the matching source one.</summary>
-        internal static void a(Rectangle[] target, Rectangle[] source)
+        internal static void UnionEach(Rectangle[] target, Rectangle[] source)
         {
             for (int i = 0; i < target.Length && i < source.Length; i++)
             {
@@ -414,7 +369,7 @@ namespace DravoTec.WinForms
         /// Places size inside r with the two alignments. rotated swaps the alignments' axes (text
         /// turned 90 degrees), mirror swaps near and far horizontally.
         /// </summary>
-        internal static Rectangle a(ref Rectangle r, ref Size size, StringAlignment alignment, StringAlignment lineAlignment, bool rotated, bool mirror)
+        internal static Rectangle AlignInRectangle(ref Rectangle r, ref Size size, StringAlignment alignment, StringAlignment lineAlignment, bool rotated, bool mirror)
         {
             if (rotated)
                 Swap(ref alignment, ref lineAlignment);
@@ -448,11 +403,6 @@ namespace DravoTec.WinForms
             centerY = r.Y + r.Height / 2;
         }
 
-        internal static void a(ref Rectangle r, out int centerX, out int centerY, out int radiusX, out int radiusY, bool square)
-        {
-            GetCenterAndRadius(ref r, out centerX, out centerY, out radiusX, out radiusY, square);
-        }
-
         /// <summary>
         /// The four strips between outer and inner, in DockArea order (left, top, right, bottom);
         /// the bottom strip leaves out reserved pixels at the very bottom.
@@ -467,7 +417,7 @@ namespace DravoTec.WinForms
             };
         }
 
-        internal static Rectangle[] a(ref RECT outer, ref RECT inner, int reserved)
+        internal static Rectangle[] GetBorderRectangles(ref RECT outer, ref RECT inner, int reserved)
         {
             Rectangle o = Rectangle.FromLTRB(outer.left, outer.top, outer.right, outer.bottom);
             Rectangle i = Rectangle.FromLTRB(inner.left, inner.top, inner.right, inner.bottom);
@@ -508,28 +458,18 @@ namespace DravoTec.WinForms
             return dock == DockArea.Top || dock == DockArea.Bottom;
         }
 
-        internal static bool a(DockArea dock)
-        {
-            return IsVertical(dock);
-        }
-
-        internal static bool b(DockArea dock)
-        {
-            return IsHorizontalDock(dock);
-        }
-
         #endregion
 
         #region Mouse
 
         /// <summary>The click that opens the credits: Control, Shift and Alt held together.</summary>
-        internal static bool a(MouseEventArgs e)
+        internal static bool IsCreditsClick(MouseEventArgs e)
         {
             Keys keys = Control.ModifierKeys;
             return (keys & (Keys.Control | Keys.Shift | Keys.Alt)) == (Keys.Control | Keys.Shift | Keys.Alt);
         }
 
-        internal static int b(MouseEventArgs e)
+        internal static int ClickCount(MouseEventArgs e)
         {
             return e.Clicks;
         }
@@ -555,11 +495,6 @@ namespace DravoTec.WinForms
             return flags;
         }
 
-        internal static uint a(IPersistBase persist, string name, uint flags, uint flag, bool defaultValue, bool bitMeansTrue)
-        {
-            return SerializeFlag(persist, name, flags, flag, defaultValue, bitMeansTrue);
-        }
-
         #endregion
 
         #region Disposing
@@ -569,11 +504,6 @@ namespace DravoTec.WinForms
             IDisposable disposable = obj as IDisposable;
             if (disposable != null)
                 disposable.Dispose();
-        }
-
-        internal static void a(object obj)
-        {
-            DisposeObject(obj);
         }
 
         internal static void DisposeObj(IGalleryType galleryType)
@@ -600,11 +530,6 @@ namespace DravoTec.WinForms
         }
 
         internal static void Dispose(ref Font font, bool owned)
-        {
-            DisposeObject(ref font, owned);
-        }
-
-        internal static void a(ref Font font, bool owned)
         {
             DisposeObject(ref font, owned);
         }
@@ -643,11 +568,6 @@ namespace DravoTec.WinForms
             return ChooseFont(font, ref changed);
         }
 
-        internal static Font a(Font font, ref bool changed)
-        {
-            return ChooseFont(font, ref changed);
-        }
-
         #endregion
 
         #region Combo boxes
@@ -659,11 +579,6 @@ namespace DravoTec.WinForms
                 combo.Items.Add(value);
         }
 
-        internal static void a(ComboBox combo, Type enumType)
-        {
-            FillWithEnum(combo, enumType);
-        }
-
         internal static void FillWithRange(ComboBox combo, int first, int last)
         {
             combo.Items.Clear();
@@ -671,13 +586,8 @@ namespace DravoTec.WinForms
                 combo.Items.Add(i);
         }
 
-        internal static void a(ComboBox combo, int first, int last)
-        {
-            FillWithRange(combo, first, last);
-        }
-
         /// <summary>Adds count strings from the chart's table, keyed format with 0..count-1.</summary>
-        internal static void a(ComboBox combo, IAmbient ambient, string format, int count)
+        internal static void FillWithTableStrings(ComboBox combo, IAmbient ambient, string format, int count)
         {
             combo.Items.Clear();
             for (int i = 0; i < count; i++)
@@ -696,11 +606,6 @@ namespace DravoTec.WinForms
             if (ambient != null)
                 ambient.PrepareGraphics(gx);
             return gx;
-        }
-
-        internal static IGraphicsEx b(Chart chart)
-        {
-            return CreateGraphics(chart);
         }
 
         /// <summary>Paints a background: the adornment when there is one, otherwise the plain color.</summary>
@@ -724,11 +629,6 @@ namespace DravoTec.WinForms
             PaintBackground(ref paintInfo, ref r, adornment, color);
         }
 
-        internal static void a(ref PaintInfo paintInfo, ref Rectangle r, IAdornment adornment, Color color)
-        {
-            PaintBackground(ref paintInfo, ref r, adornment, color);
-        }
-
         internal static void DrawBackground(IGraphicsEx gx, ref Rectangle r, IAdornment adornment, Color color)
         {
             PaintInfo paintInfo = new PaintInfo();
@@ -738,7 +638,7 @@ namespace DravoTec.WinForms
         }
 
         /// <summary>Draws the image centred in r, faded to opacity (0..1).</summary>
-        internal static void a(IGraphicsEx gx, ref Rectangle r, Image image, de placement, Color backColor, float opacity)
+        internal static void DrawFadedImage(IGraphicsEx gx, ref Rectangle r, Image image, ImagePlacement placement, Color backColor, float opacity)
         {
             Rectangle target = new Rectangle(r.X + (r.Width - image.Width) / 2, r.Y + (r.Height - image.Height) / 2, image.Width, image.Height);
             ColorMatrix matrix = new ColorMatrix();
@@ -751,7 +651,7 @@ namespace DravoTec.WinForms
         }
 
         /// <summary>Draws a sunken frame around a selector cell and returns the area inside it.</summary>
-        internal static Rectangle a(Graphics graphics, Rectangle cell, bool enabled)
+        internal static Rectangle DrawSelectorCellFrame(Graphics graphics, Rectangle cell, bool enabled)
         {
             ControlPaint.DrawBorder3D(graphics, cell, enabled ? Border3DStyle.Sunken : Border3DStyle.Flat);
             cell.Inflate(-2, -2);
@@ -784,11 +684,11 @@ namespace DravoTec.WinForms
                 TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.SingleLine);
         }
 
-        /// <summary>Scrolls the surface's rectangle by repainting it; a5.Immediate paints at once.</summary>
-        internal static void a(ChartSurface surface, int dx, int dy, Rectangle r, a5 flags)
+        /// <summary>Scrolls the surface's rectangle by repainting it; ScrollRepaintFlags.Immediate paints at once.</summary>
+        internal static void RepaintScrolledArea(ChartSurface surface, int dx, int dy, Rectangle r, ScrollRepaintFlags flags)
         {
-            surface.Invalidate(r, (flags & a5.EraseBackground) != 0);
-            if ((flags & a5.Immediate) != 0)
+            surface.Invalidate(r, (flags & ScrollRepaintFlags.EraseBackground) != 0);
+            if ((flags & ScrollRepaintFlags.Immediate) != 0)
                 surface.Update();
         }
 
@@ -796,7 +696,7 @@ namespace DravoTec.WinForms
 
         #region Command painting
 
-        internal static DrawItemCmdEventArgs a(DrawItemEventArgs e, Font font, int commandIndex)
+        internal static DrawItemCmdEventArgs CreateDrawItemCmdArgs(DrawItemEventArgs e, Font font, int commandIndex)
         {
             DrawItemCmdState state = 0;
             if ((e.State & DrawItemState.Selected) != 0)
@@ -808,7 +708,7 @@ namespace DravoTec.WinForms
             return new DrawItemCmdEventArgs(e.Graphics, font ?? e.Font, e.Bounds, commandIndex, state, e.Index, 0);
         }
 
-        internal static MeasureItemCmdEventArgs a(MeasureItemEventArgs e, Font font, int commandIndex, int subIndex)
+        internal static MeasureItemCmdEventArgs CreateMeasureItemCmdArgs(MeasureItemEventArgs e, Font font, int commandIndex, int subIndex)
         {
             return new MeasureItemCmdEventArgs(e.Graphics, font ?? Control.DefaultFont, commandIndex, subIndex);
         }
@@ -848,9 +748,9 @@ namespace DravoTec.WinForms
         #endregion
     }
 
-    /// <summary>How ChartHelpers.a(ChartSurface, ...) repaints a scrolled area.</summary>
+    /// <summary>How ChartHelpers.RepaintScrolledArea repaints a scrolled area.</summary>
     [Flags]
-    internal enum a5
+    internal enum ScrollRepaintFlags
     {
         Immediate = 0x1,
         EraseBackground = 0x2

@@ -110,9 +110,9 @@ namespace DravoTec.WinForms
 					wb.AxisY.Recalculate(this, 0, true);
 					if (m_pointCount != 0)
 					{
-						m_xyDist = ChartHelpers.a(m_rcChart.Width / m_pointCount);
+						m_xyDist = ChartHelpers.AtLeastOnePixel(m_rcChart.Width / m_pointCount);
 					}
-					m_engine3D.Resize(ref m_rcControl, 0, ChartHelpers.a(m_rcChart.Width, paint.m_nDepthVal, 100), m_nDepth);
+					m_engine3D.Resize(ref m_rcControl, 0, ChartHelpers.MulDiv(m_rcChart.Width, paint.m_nDepthVal, 100), m_nDepth);
 					paint.ReleaseResources();
 					return false;
 				}
@@ -143,7 +143,7 @@ namespace DravoTec.WinForms
 				int height = m_rcChart.Height;
 				if (m_bHorizontal)
 				{
-					ChartHelpers.a(ref width, ref height);
+					ChartHelpers.Swap(ref width, ref height);
 				}
 				bool autoScroll = wb.AxisX.AutoScroll;
 				if (wb.AxisX.CalculateScrollFromMinMax && !m_bUseXData)
@@ -201,7 +201,7 @@ namespace DravoTec.WinForms
 				if (gx == null)
 				{
 					ownsGraphics = true;
-					gx = ChartHelpers.b(wb);
+					gx = ChartHelpers.CreateGraphics(wb);
 					paint.m_gx = gx;
 				}
 				paint.Apply3DLayout();
@@ -217,7 +217,7 @@ namespace DravoTec.WinForms
 				}
 				if (m_nNumMark != 0)
 				{
-					m_xyDist = ChartHelpers.a(width / m_nNumMark);
+					m_xyDist = ChartHelpers.AtLeastOnePixel(width / m_nNumMark);
 					// The remainder keeps the pixels left over after whole marks. For example, a
 					// width of 605 with 20 marks gives 30 per mark and 5 spare.
 					m_nRemainder = (short)(width % m_nNumMark);
@@ -491,28 +491,28 @@ namespace DravoTec.WinForms
 			if (!paint.IsFlag(DravoTec.WinForms.Internal.AttributesFlags.Show3D))
 			{
 				m_zMax = 0;
-				m_xWall = ChartHelpers.a(m_rcChart.left);
+				m_xWall = ChartHelpers.AtLeastOnePixel(m_rcChart.left);
 				m_zWall = 1;
 				return;
 			}
 			// Total Z depth equals mark size times the depth ratio times the number of depth rows.
 			// Seen from the back, the wall sits at z 0; otherwise it sits at the far depth, at
 			// least 1.
-			m_zMax = ChartHelpers.a((int)(markSize * depthRatio * m_nDepth));
+			m_zMax = ChartHelpers.AtLeastOnePixel((int)(markSize * depthRatio * m_nDepth));
 			if (m_zSig < 0)
 			{
 				m_zWall = 0;
 			}
 			else
 			{
-				m_zWall = ChartHelpers.a(Math.Max(m_zMax, 1));
+				m_zWall = ChartHelpers.AtLeastOnePixel(Math.Max(m_zMax, 1));
 			}
 			if (m_x3DSig < 0)
 			{
-				m_xWall = ChartHelpers.a(m_rcChart.left);
+				m_xWall = ChartHelpers.AtLeastOnePixel(m_rcChart.left);
 				return;
 			}
-			m_xWall = ChartHelpers.a(m_rcChart.right);
+			m_xWall = ChartHelpers.AtLeastOnePixel(m_rcChart.right);
 		}
 
 		internal void UpdatePixelMapping()
@@ -523,18 +523,18 @@ namespace DravoTec.WinForms
 			{
 				m_ySign = 1;
 				m_xSign = -1;
-				m_minYPix = ChartHelpers.a(m_rcChart.left);
-				m_maxYPix = ChartHelpers.a(m_rcChart.right);
-				m_minXPix = ChartHelpers.a(m_rcChart.bottom);
-				m_maxXPix = ChartHelpers.a(m_rcChart.top);
+				m_minYPix = ChartHelpers.AtLeastOnePixel(m_rcChart.left);
+				m_maxYPix = ChartHelpers.AtLeastOnePixel(m_rcChart.right);
+				m_minXPix = ChartHelpers.AtLeastOnePixel(m_rcChart.bottom);
+				m_maxXPix = ChartHelpers.AtLeastOnePixel(m_rcChart.top);
 				return;
 			}
 			m_ySign = -1;
 			m_xSign = 1;
-			m_minYPix = ChartHelpers.a(m_rcChart.bottom);
-			m_maxYPix = ChartHelpers.a(m_rcChart.top);
-			m_minXPix = ChartHelpers.a(m_rcChart.left);
-			m_maxXPix = ChartHelpers.a(m_rcChart.right);
+			m_minYPix = ChartHelpers.AtLeastOnePixel(m_rcChart.bottom);
+			m_maxYPix = ChartHelpers.AtLeastOnePixel(m_rcChart.top);
+			m_minXPix = ChartHelpers.AtLeastOnePixel(m_rcChart.left);
+			m_maxXPix = ChartHelpers.AtLeastOnePixel(m_rcChart.right);
 		}
 
 		private void ComputeSpacing(int width)
@@ -554,7 +554,7 @@ namespace DravoTec.WinForms
 			// Even spacing uses a whole number of pixels per mark and then shrinks the plot to
 			// exactly marks times spacing, anchored to the start side of the axis. For that reason
 			// the remainder is reset to zero.
-			m_xyDist = ChartHelpers.a((width - 1) / m_nNumMark);
+			m_xyDist = ChartHelpers.AtLeastOnePixel((width - 1) / m_nNumMark);
 			wb.AxisX.NormalizeStep();
 			if (m_bHorizontal)
 			{
@@ -692,7 +692,7 @@ namespace DravoTec.WinForms
 			}))
 			{
 				Rectangle insideRectangle = wb.Frame.InsideRectangle;
-				ChartHelpers.a(out bounds, ref insideRectangle);
+				ChartHelpers.CopyRectangle(out bounds, ref insideRectangle);
 			}
 			m_flags &= ~DravoTec.WinForms.Internal.ScaleFlags.IgnoreInvalDraw;
 			return false;
@@ -777,7 +777,7 @@ namespace DravoTec.WinForms
 		public override Rectangle[] GetMarginsArray()
 		{
 			int nHeight = wb.NagMessageHeight;
-			return ChartHelpers.a(ref m_rcControl, ref m_rcChart, nHeight);
+			return ChartHelpers.GetBorderRectangles(ref m_rcControl, ref m_rcChart, nHeight);
 		}
 
 		public override void GetSeriesRange(int series, out int first, out int last)
@@ -797,7 +797,7 @@ namespace DravoTec.WinForms
 			// disposed at the end only if it was created here.
 			if (iGraphicsEx == null || (m_flags & DravoTec.WinForms.Internal.ScaleFlags.Print) != (DravoTec.WinForms.Internal.ScaleFlags)0)
 			{
-				iGraphicsEx = ChartHelpers.b(wb);
+				iGraphicsEx = ChartHelpers.CreateGraphics(wb);
 				flag = true;
 			}
 			// The pending flags are copied before being cleared, so each side is recalculated only

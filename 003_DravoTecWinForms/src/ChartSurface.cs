@@ -319,7 +319,7 @@ namespace DravoTec.WinForms
 				this.HideCreditBanner();
 				return true;
 			}
-			if (ChartHelpers.a(e))
+			if (ChartHelpers.IsCreditsClick(e))
 			{
 				this.ShowCreditBanner();
 				return false;
@@ -386,7 +386,7 @@ namespace DravoTec.WinForms
 			}
 			IUIObject iUIObject = this.ObjectAt(e.X, e.Y);
 			HitTestEventArgs hitTestEventArgs = new HitTestEventArgs(e, this, iUIObject);
-			int modKey = ChartHelpers.b(e);
+			int modKey = ChartHelpers.ClickCount(e);
 			this.chart.OnMouseDown(hitTestEventArgs);
 			if (hitTestEventArgs.Handled)
 			{
@@ -399,7 +399,7 @@ namespace DravoTec.WinForms
 			}
 			this.pressedObject = iUIObject;
 			this.trackObject = null;
-			// Tracking starts only for a plain left press; ChartHelpers.b returns 1 in that case,
+			// Tracking starts only for a plain left press; ChartHelpers.ClickCount returns 1 in that case,
 			// and any other button or modifier keeps just the pressed object for mouse-up.
 			if (e.Button != MouseButtons.Left || modKey != 1)
 			{
@@ -672,7 +672,7 @@ namespace DravoTec.WinForms
 			// converting pixels to values.
 			if (this.scaleInfo.m_bHorizontal)
 			{
-				ChartHelpers.a(ref x, ref y);
+				ChartHelpers.Swap(ref x, ref y);
 			}
 			text = string.Format(this.chart.Culture,
 				"{0}, {1}",
@@ -837,14 +837,14 @@ namespace DravoTec.WinForms
 					rcChart.Width += axisSize;
 					rcChart.Height -= margin;
 					rcChart.Y = rcChart.Bottom - length + 1;
-					ChartHelpers.a(this, 0, -offset, rcChart, a5.Immediate | a5.EraseBackground);
+					ChartHelpers.RepaintScrolledArea(this, 0, -offset, rcChart, ScrollRepaintFlags.Immediate | ScrollRepaintFlags.EraseBackground);
 				}
 				else
 				{
 					rcChart.Height += axisSize;
 					rcChart.X += margin + 1;
 					rcChart.Width = length - 1;
-					ChartHelpers.a(this, offset, 0, rcChart, a5.Immediate | a5.EraseBackground);
+					ChartHelpers.RepaintScrolledArea(this, offset, 0, rcChart, ScrollRepaintFlags.Immediate | ScrollRepaintFlags.EraseBackground);
 					Rectangle rect = rcChart;
 					int markerSize;
 					if ((this.scaleInfo.m_dwTypeProp & GalleryProp.Marker) != 0)

@@ -120,7 +120,7 @@ namespace DravoTec.WinForms
 			{
 				left |= CommandPaintFlags.ComboEdit;
 			}
-			this.commands.Painter.OnDrawItem(this.commands, ChartHelpers.a(A_0, null, cmd), left, command, cmd);
+			this.commands.Painter.OnDrawItem(this.commands, ChartHelpers.CreateDrawItemCmdArgs(A_0, null, cmd), left, command, cmd);
 		}
 
 		protected override void OnMeasureItem(MeasureItemEventArgs A_0)
@@ -130,7 +130,7 @@ namespace DravoTec.WinForms
 			{
 				int cmd = (int)base.Items[index];
 				Command command = (Command)this.commands.GetCommandFromIndex(cmd);
-				this.commands.Painter.OnMeasureItem(this.commands, ChartHelpers.a(A_0, null, cmd, A_0.Index), CommandPaintFlags.List | CommandPaintFlags.NoSelector | CommandPaintFlags.NoCheck | CommandPaintFlags.Text, command, cmd);
+				this.commands.Painter.OnMeasureItem(this.commands, ChartHelpers.CreateMeasureItemCmdArgs(A_0, null, cmd, A_0.Index), CommandPaintFlags.List | CommandPaintFlags.NoSelector | CommandPaintFlags.NoCheck | CommandPaintFlags.Text, command, cmd);
 			}
 		}
 	}

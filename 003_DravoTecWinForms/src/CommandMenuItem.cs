@@ -162,7 +162,7 @@ namespace DravoTec.WinForms
 			{
 				flags |= CommandPaintFlags.IndentText;
 			}
-			this.entry.Collection.Painter.OnDrawItem(this.entry.Collection, ChartHelpers.a(A_0, null, this.nID), flags, this.command, this.nID);
+			this.entry.Collection.Painter.OnDrawItem(this.entry.Collection, ChartHelpers.CreateDrawItemCmdArgs(A_0, null, this.nID), flags, this.command, this.nID);
 		}
 
 		/// <summary>
@@ -189,7 +189,7 @@ namespace DravoTec.WinForms
 			int num;
 			MeasureItemCmdEventArgs A_2;
 			this.GetTarget(out command, out num);
-			A_2 = ChartHelpers.a(A_0, null, num, A_0.Index);
+			A_2 = ChartHelpers.CreateMeasureItemCmdArgs(A_0, null, num, A_0.Index);
 			flags = this.entry.PaintFlags;
 			if (this.depth != 0)
 			{

@@ -35,7 +35,7 @@ namespace DravoTec.WinForms
 			Rectangle cell;
 			HiliteFlags flags;
 			cell = this.ClientRectangle;
-			cell = ChartHelpers.a(A_0, cell, this.Enabled);
+			cell = ChartHelpers.DrawSelectorCellFrame(A_0, cell, this.Enabled);
 			if (this.Focused)
 			{
 				flags = HiliteFlags.On;

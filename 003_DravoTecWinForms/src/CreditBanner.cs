@@ -43,7 +43,7 @@ namespace DravoTec.WinForms
 				m_startY = m_random.Next(m_parentControl.Height / 2);
 			}
 
-			m_color = ChartHelpers.a(170, m_ambient.GetDefaultSeriesColor(m_colorIndex));
+			m_color = ChartHelpers.FromArgbClamped(170, m_ambient.GetDefaultSeriesColor(m_colorIndex));
 			m_colorText = ((IAmbientDisplay)m_ambient).GetElementColor(ElementColor.Text);
 
 			m_size = (StringIndex == 0) ? 10 : 14;

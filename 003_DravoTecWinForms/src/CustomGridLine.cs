@@ -107,9 +107,9 @@ namespace DravoTec.WinForms
                 {
                     uint num;
                     num = (uint)this.style_;
-                    num = ChartHelpers.a(A_1, "ShowText", num, 1U, true, false);
-                    num = ChartHelpers.a(A_1, "ShowLine", num, 32U, true, false);
-                    num = ChartHelpers.a(A_1, "OutsideText", num, 64U, false, true);
+                    num = ChartHelpers.SerializeFlag(A_1, "ShowText", num, 1U, true, false);
+                    num = ChartHelpers.SerializeFlag(A_1, "ShowLine", num, 32U, true, false);
+                    num = ChartHelpers.SerializeFlag(A_1, "OutsideText", num, 64U, false, true);
                     this.style_ = (CustomGridLineStyles)num;
                 }
                 this.alignment_ = (StringAlignment)A_1.Serialize("Alignment", (Enum)this.alignment_, (Enum)StringAlignment.Near);
@@ -310,13 +310,13 @@ namespace DravoTec.WinForms
                     // are swapped before the hit rectangle is placed.
                     if (isHoriz)
                     {
-                        ChartHelpers.a(ref textSize);
+                        ChartHelpers.SwapDimensions(ref textSize);
                     }
 
                     Rectangle hitRect;
                     // Rotated text swaps which alignment applies along which direction, so the two
                     // alignments are passed in swapped order for horizontal axes.
-                    hitRect = ChartHelpers.a(ref textBounds, ref textSize, isHoriz ? this.lineAlignment_ : textAlignment, isHoriz ? textAlignment : this.lineAlignment_, isHoriz, false);
+                    hitRect = ChartHelpers.AlignInRectangle(ref textBounds, ref textSize, isHoriz ? this.lineAlignment_ : textAlignment, isHoriz ? textAlignment : this.lineAlignment_, isHoriz, false);
                     gx.FillRectangle(A_0.m_brushFill, hitRect);
                 }
                 else
@@ -325,7 +325,7 @@ namespace DravoTec.WinForms
                     {
                         // The band is transformed to match the rotated drawing before the text is
                         // drawn into it.
-                        ChartHelpers.a(ref textBounds);
+                        ChartHelpers.SwapDimensions(ref textBounds);
                     }
 
                     // Render the value text label
@@ -444,7 +444,7 @@ namespace DravoTec.WinForms
                 this.Color = Color.FromArgb((int)colLine.A, this.Ambient.GetPaletteColor(e.nID2));
                 break;
             case CommandId.Font:
-                this.Font = ChartHelpers.a(this.Font, ref bRefresh);
+                this.Font = ChartHelpers.ChooseFont(this.Font, ref bRefresh);
                 break;
             case CommandId.ShowText:
                 this.ShowText = !this.ShowText;

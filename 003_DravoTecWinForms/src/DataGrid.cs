@@ -665,7 +665,7 @@ namespace DravoTec.WinForms
 
 			Color solidBackColor;
 			Color otherColor;
-			ChartHelpers.b(backColor, out solidBackColor, out otherColor);
+			ChartHelpers.GetShadeColors(backColor, out solidBackColor, out otherColor);
 			textbox.CausesValidation = false;
 			textbox.ForeColor = foreColor;
 			if (solidBackColor.A == 255)
@@ -721,7 +721,7 @@ namespace DravoTec.WinForms
 
 			if (isVerticalChart)
 			{
-				ChartHelpers.a(ref nPoint, ref nSeries);
+				ChartHelpers.Swap(ref nPoint, ref nSeries);
 			}
 
 			if (hasAxisLabels && nSeries > 0)
@@ -751,7 +751,7 @@ namespace DravoTec.WinForms
 				nSeries *= 2;
 
 			if (this.isVerticalChart)
-				ChartHelpers.a(ref nPoint, ref nSeries);
+				ChartHelpers.Swap(ref nPoint, ref nSeries);
 
 			nPointIndex = nPoint + 1;
 			nSeriesIndex = this.showHeader ? nSeries + 1 : nSeries;
@@ -857,7 +857,7 @@ namespace DravoTec.WinForms
 			if (e.Button != System.Windows.Forms.MouseButtons.Left)
 				return false;
 
-			int clicks = ChartHelpers.b(e);
+			int clicks = ChartHelpers.ClickCount(e);
 			if (clicks == 1)
 			{
 				if (columnScroll.scrollBar != null && columnScroll.scrollBar.IsHit(x, y))
@@ -978,8 +978,8 @@ namespace DravoTec.WinForms
 					{
 						int cx, cy;
 						BarBestSize barBestSize = (BarBestSize)param;
-						bool horz = ChartHelpers.b(barBestSize.nDockPos);
-						bool vert = ChartHelpers.a(barBestSize.nDockPos);
+						bool horz = ChartHelpers.IsHorizontalDock(barBestSize.nDockPos);
+						bool vert = ChartHelpers.IsVertical(barBestSize.nDockPos);
 						cx = barBestSize.rTotal.Width;
 						cy = barBestSize.rTotal.Height;
 
@@ -1163,7 +1163,7 @@ namespace DravoTec.WinForms
 					break;
 
 				case CommandId.Font:
-					Font = ChartHelpers.a(Font, ref handled);
+					Font = ChartHelpers.ChooseFont(Font, ref handled);
 					break;
 			}
 		}
@@ -1275,7 +1275,7 @@ namespace DravoTec.WinForms
 			int nPoints = 0;
 			while (nPoints < rowScroll.visibleCount)
 			{
-				rlbl.Height = contentBounds.Y + ChartHelpers.a(nPoints + 1, contentBounds.Height, rowScroll.visibleCount) - rlbl.Y;
+				rlbl.Height = contentBounds.Y + ChartHelpers.MulDiv(nPoints + 1, contentBounds.Height, rowScroll.visibleCount) - rlbl.Y;
 				rseries.Y = rlbl.Y;
 
 				bool bPaintLines = this.interlacedStyle == Interlaced.Horizontal && (nPoints + rowScroll.firstIndex) % 2 == 1;
@@ -1317,7 +1317,7 @@ namespace DravoTec.WinForms
 			int nSeries = 0;
 			while (nSeries < columnScroll.visibleCount)
 			{
-				rlbl.Width = contentBounds.X + ChartHelpers.a(nSeries + 1, contentBounds.Width, columnScroll.visibleCount) - rlbl.X;
+				rlbl.Width = contentBounds.X + ChartHelpers.MulDiv(nSeries + 1, contentBounds.Width, columnScroll.visibleCount) - rlbl.X;
 				rseries.X = rlbl.X;
 
 				if (this.interlacedStyle == Interlaced.Vertical && (nSeries + columnScroll.firstIndex) % 2 == 0)
@@ -1383,7 +1383,7 @@ namespace DravoTec.WinForms
 			Rectangle rect = new Rectangle(frameBounds.X, contentBounds.Y, rowScroll.sizeOffset, cellHeight);
 			while (nRow < nMax)
 			{
-				rect.Height = contentBounds.Y + ChartHelpers.a(nRow - rowScroll.firstIndex + 1, contentBounds.Height, rowScroll.visibleCount) - rect.Y;
+				rect.Height = contentBounds.Y + ChartHelpers.MulDiv(nRow - rowScroll.firstIndex + 1, contentBounds.Height, rowScroll.visibleCount) - rect.Y;
 
 				if (!bDouble || (nRow & 1) == 0)
 				{
@@ -1435,7 +1435,7 @@ namespace DravoTec.WinForms
 			Rectangle rect = new Rectangle(this.contentBounds.X, this.frameBounds.Y, this.cellWidth, this.cellHeight);
 			while (nColumn < nMax)
 			{
-				rect.Width = contentBounds.X + ChartHelpers.a(nColumn - columnScroll.firstIndex + 1, contentBounds.Width, columnScroll.visibleCount) - rect.X;
+				rect.Width = contentBounds.X + ChartHelpers.MulDiv(nColumn - columnScroll.firstIndex + 1, contentBounds.Width, columnScroll.visibleCount) - rect.X;
 
 				if (!bDouble || (nColumn & 1) == 0)
 				{
@@ -1478,7 +1478,7 @@ namespace DravoTec.WinForms
 			Rectangle rect = contentBounds;
 			for (int nRow = rowScroll.firstIndex; nRow < nMaxRow; nRow++, nRowIndex++, rect.Y = rect.Bottom)
 			{
-				rect.Height = contentBounds.Y + ChartHelpers.a(nRow - rowScroll.firstIndex + 1, height, rowScroll.visibleCount) - rect.Y;
+				rect.Height = contentBounds.Y + ChartHelpers.MulDiv(nRow - rowScroll.firstIndex + 1, height, rowScroll.visibleCount) - rect.Y;
 				if (rect.Bottom < frameBounds.Y)
 					continue;
 
@@ -1496,7 +1496,7 @@ namespace DravoTec.WinForms
 				rect.X = contentBounds.X;
 				for (int nColumn = columnScroll.firstIndex; nColumn < nMaxColumn; nColumn++, nColumnIndex++, rect.X = rect.Right)
 				{
-					rect.Width = contentBounds.X + ChartHelpers.a(nColumn - columnScroll.firstIndex + 1, width, columnScroll.visibleCount) - rect.X;
+					rect.Width = contentBounds.X + ChartHelpers.MulDiv(nColumn - columnScroll.firstIndex + 1, width, columnScroll.visibleCount) - rect.X;
 
 					// Looking for first visible column
 					if (rect.Right < frameBounds.X)
@@ -1757,7 +1757,7 @@ namespace DravoTec.WinForms
 			ipoint = iPoint;
 			if (isVerticalChart)
 			{
-				ChartHelpers.a(ref iseries, ref ipoint);
+				ChartHelpers.Swap(ref iseries, ref ipoint);
 			}
 
 			bool bXValue = false;
@@ -1879,12 +1879,12 @@ namespace DravoTec.WinForms
 				AxisY axisY;
 				this.ambient.GetSeriesAxes(index, out axisX, out axisY);
 				Size size = axisY.MeasureLabelSize(gx, font, true);
-				ChartHelpers.a(size, ref ptSize);
+				ChartHelpers.GrowToInclude(size, ref ptSize);
 
 				if (this.hasAxisLabels)
 				{
 					size = axisX.MeasureLabelSize(gx, font, true);
-					ChartHelpers.a(size, ref ptSize);
+					ChartHelpers.GrowToInclude(size, ref ptSize);
 				}
 
 				index++;
@@ -2107,8 +2107,8 @@ namespace DravoTec.WinForms
 
 		private void SwapScrollState()
 		{
-			ChartHelpers.a(ref columnScroll.pixelOffset, ref rowScroll.pixelOffset);
-			ChartHelpers.a(ref columnScroll.totalCount, ref rowScroll.totalCount);
+			ChartHelpers.Swap(ref columnScroll.pixelOffset, ref rowScroll.pixelOffset);
+			ChartHelpers.Swap(ref columnScroll.totalCount, ref rowScroll.totalCount);
 
 			var temp = rowScroll.legendItems;
 			rowScroll.legendItems = columnScroll.legendItems;

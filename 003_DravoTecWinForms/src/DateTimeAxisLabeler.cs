@@ -221,7 +221,7 @@ namespace DravoTec.WinForms {
                 time = ChartHelpers.a(System.Math.Ceiling(value / this.stepSize) * this.stepSize);
             }
 
-            double num5 = ChartHelpers.a(time);
+            double num5 = ChartHelpers.ToDateValue(time);
             return this.FindNextValue(true, num5 - value, ref num5);
         }
 
@@ -254,11 +254,11 @@ namespace DravoTec.WinForms {
                         time = time.AddDays(day - time.Day);
                     }
                 }
-                return ChartHelpers.a(time);
+                return ChartHelpers.ToDateValue(time);
             }
             if (isYearStep) {
                 time = time.AddYears((int)(this.stepSize / 365));
-                return ChartHelpers.a(time);
+                return ChartHelpers.ToDateValue(time);
             }
             // Half-month ticks alternate between the 15th and the month end; from month end the
             // next tick is the 15th of the following month.
@@ -272,7 +272,7 @@ namespace DravoTec.WinForms {
                     time = new DateTime(time.Year, time.Month, 15);
                     time = time.AddMonths(1);
                 }
-                return ChartHelpers.a(time);
+                return ChartHelpers.ToDateValue(time);
             }
             return value + this.stepSize;
         }

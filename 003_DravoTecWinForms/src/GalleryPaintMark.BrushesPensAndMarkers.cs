@@ -131,7 +131,7 @@ namespace DravoTec.WinForms
 			if (m_penMarker != null && !m_bDetecting)
 				this.m_penMarker.Dispose();
 			bool b = !m_bBorders;
-			p = ChartHelpers.a(GetBorderColor(b),(float)m_attributesThis.border.width);
+			p = ChartHelpers.CreatePen(GetBorderColor(b),(float)m_attributesThis.border.width);
 			m_penMarker = p;
 			// With a raised effect the top and left edges are drawn in white while the others use
 			// the marker pen, giving the raised look.
@@ -154,7 +154,7 @@ namespace DravoTec.WinForms
 			if (black)
 				color = m_attributesThis.color;
 			else if (m_attributesThis.borderEffect != BorderEffect.None)
-				color = ChartHelpers.a(m_attributesThis.borderEffect, m_attributesThis.color);
+				color = ChartHelpers.GetEffectColor(m_attributesThis.borderEffect, m_attributesThis.color);
 
 			return color;
 		}
@@ -163,7 +163,7 @@ namespace DravoTec.WinForms
 		{
 			Color color;
 			if (m_bDetecting)
-				return ChartHelpers.b(m_penBorder);
+				return ChartHelpers.ClonePen(m_penBorder);
 			color = Color.Empty;
 			if (IsStyle(ChartStyles.Monochrome))
 				color = Color.Black;
@@ -178,7 +178,7 @@ namespace DravoTec.WinForms
 			Color color;
 			Pen pen=null;
 			if (m_bDetecting)
-				return ChartHelpers.b(m_penBorder);
+				return ChartHelpers.ClonePen(m_penBorder);
 			color = line.Color;
 			if(IsStyle(ChartStyles.Monochrome))
 				color = Color.Black;
@@ -200,7 +200,7 @@ namespace DravoTec.WinForms
 			else
 			{
 				drawing = true;
-				return new Pen(ChartHelpers.a(effect, color));
+				return new Pen(ChartHelpers.GetEffectColor(effect, color));
 			}
 		}
 
@@ -310,7 +310,7 @@ namespace DravoTec.WinForms
 				case MarkerShape.X:
 					// The X is drawn as a fill-colored center line between two border-colored
 					// lines on each diagonal, with short caps at the four ends.
-					Pen penFill = ChartHelpers.a(fill);
+					Pen penFill = ChartHelpers.CreatePenFromBrush(fill);
 					g.DrawLine(penBorder, bl-1, bt, br-1, bb);
 					g.DrawLine(penFill, bl, bt, br, bb);
 					g.DrawLine(penBorder, bl+1, bt, br+1, bb);

@@ -109,7 +109,7 @@ namespace DravoTec.WinForms {
 					paintInfo.adornmentInfo.ptOffset = offset;
 					paintInfo.adornmentInfo.host = m_chart;
 					paintInfo.paintBar = paintBar;
-					ChartHelpers.a( ref paintInfo, ref rc, adornment, backColor );
+					ChartHelpers.PaintBackground( ref paintInfo, ref rc, adornment, backColor );
 					}
 				}
 			m_engine3D.EraseBkgnd(m_gx, BackColor);
@@ -157,7 +157,7 @@ namespace DravoTec.WinForms {
 			for ( int series = 0; series < seriesCount; series++ ) {
 				if ( !m_chart.GetSeriesAttributes(series).Visible ) continue;
 				string text = labels[series];
-				if ( connected ) position.z = depthStep * series + ChartHelpers.a( depthStep, series, seriesCount );
+				if ( connected ) position.z = depthStep * series + ChartHelpers.MulDiv( depthStep, series, seriesCount );
 				else position.z = depthStep * series + depthStep / 2;
 				Point point = m_engine3D.Project( ref position );
 				m_gx.DrawString( text, font, brush, point.X, point.Y, format );
@@ -196,21 +196,21 @@ namespace DravoTec.WinForms {
 			IAmbient ambient = chart;
 			ScaleInfoBase scaleInfo = ambient.ScaleInfo;
 			Rectangle rc = ( Rectangle )scaleInfo.m_rcChart;
-			ChartHelpers.a(gx, ref rc, image, ChartHelpers.de.e, chart.PlotAreaColor, opacity);
-			Version version = ChartHelpers.a();
+			ChartHelpers.DrawFadedImage(gx, ref rc, image, ChartHelpers.ImagePlacement.e, chart.PlotAreaColor, opacity);
+			Version version = ChartHelpers.GetAssemblyVersion();
 			string productText = string.Format( ambient.Culture, "DravoTec {0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision );
 			version = System.Environment.Version;
 			string frameworkText = string.Format( ambient.Culture, "Framework {0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision );
 			rc = ( Rectangle )scaleInfo.m_rcControl;
 			// Opacity becomes the alpha of black text; opacity 0.5 gives alpha 127.
-			DrawText drawText = new DrawText( ChartHelpers.a( ( int )( opacity * 255f ), 0, 0, 0 ), StringAlignment.Far, StringAlignment.Far );
+			DrawText drawText = new DrawText( ChartHelpers.FromArgbClamped( ( int )( opacity * 255f ), 0, 0, 0 ), StringAlignment.Far, StringAlignment.Far );
 			drawText.DrawString( gx, ((IAmbientDisplay)ambient).AmbientFont, frameworkText + " - " + productText, ref rc );
 			drawText.Dispose();
 			string serialText = ambient.GetStringFromTable( "Serial" );
 			serialText = string.Format( ambient.Culture, serialText, chart.License.d() );
 			// Same control rectangle as above: version text goes bottom-right and serial text
 			// top-right.
-			drawText = new DrawText( ChartHelpers.a( ( int )( opacity * 255f ), 0, 0, 0 ), StringAlignment.Far, StringAlignment.Near );
+			drawText = new DrawText( ChartHelpers.FromArgbClamped( ( int )( opacity * 255f ), 0, 0, 0 ), StringAlignment.Far, StringAlignment.Near );
 			drawText.DrawString( gx, ((IAmbientDisplay)ambient).AmbientFont, serialText, ref rc );
 			drawText.Dispose();
 			}
@@ -284,7 +284,7 @@ namespace DravoTec.WinForms {
 				}
 			// Borders are drawn at least 3 pixels wide while hit-testing so thin borders can still
 			// be hit; a 1-pixel border becomes 3.
-			m_penBorder = ChartHelpers.a( Color.Black, ( float )Math.Max( 3, ( int )m_attribBase.border.width ) );
+			m_penBorder = ChartHelpers.CreatePen( Color.Black, ( float )Math.Max( 3, ( int )m_attribBase.border.width ) );
 			m_brushFill = Brushes.Black;
 			m_penMarker = Pens.Black;
 			m_penMarkerLeft = Pens.Black;

@@ -255,7 +255,7 @@ namespace DravoTec.WinForms {
                     dw = (m_xyWidth / (m_scaleInfo.m_nSideBySide * 2));
                     dh = 3;
                     if (m_scaleInfo.m_bHorizontal) {
-                        ChartHelpers.a (ref dw, ref dh);
+                        ChartHelpers.Swap (ref dw, ref dh);
                     }
                 }
                 else {

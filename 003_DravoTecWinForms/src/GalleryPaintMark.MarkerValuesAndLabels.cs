@@ -226,14 +226,14 @@ namespace DravoTec.WinForms
 				int rowDelta=(nVolumes/nColVol);
 				// The inset shrinks each cell by (100 - volume)% split between both sides. This is
 				// why the divisor is 200 times the column or row count.
-				int tLeft=ChartHelpers.a(width,100-volume,200*nColVol);
-				tTop=ChartHelpers.a(height,100-volume,200*rowVolumes);
+				int tLeft=ChartHelpers.MulDiv(width,100-volume,200*nColVol);
+				tTop=ChartHelpers.MulDiv(height,100-volume,200*rowVolumes);
 
 				rcControl=new RECT(
-					m_scaleInfo.m_rcChart.left+ChartHelpers.a(width,remainingVol,nColVol),
-					m_scaleInfo.m_rcChart.top+ChartHelpers.a(height,rowDelta,rowVolumes),
-					m_scaleInfo.m_rcChart.left+ChartHelpers.a(width,remainingVol+1,nColVol),
-					m_scaleInfo.m_rcChart.top+ChartHelpers.a(height,rowDelta+1,rowVolumes)
+					m_scaleInfo.m_rcChart.left+ChartHelpers.MulDiv(width,remainingVol,nColVol),
+					m_scaleInfo.m_rcChart.top+ChartHelpers.MulDiv(height,rowDelta,rowVolumes),
+					m_scaleInfo.m_rcChart.left+ChartHelpers.MulDiv(width,remainingVol+1,nColVol),
+					m_scaleInfo.m_rcChart.top+ChartHelpers.MulDiv(height,rowDelta+1,rowVolumes)
 					);
 				m_rcChart=(Rectangle)rcControl;
 				m_rcChart.Inflate(-tLeft,-tTop);
@@ -242,7 +242,7 @@ namespace DravoTec.WinForms
 			m_scaleInfo.m_zDesp=0;
 			if(IsFlag(AttributesFlags.Show3D))
 			{
-				m_scaleInfo.m_zMax=ChartHelpers.a(ChartHelpers.a(m_rcChart.Width,m_nDepthVal,100));
+				m_scaleInfo.m_zMax=ChartHelpers.AtLeastOnePixel(ChartHelpers.MulDiv(m_rcChart.Width,m_nDepthVal,100));
 				if(!m_engine3D.Rotated)
 				{
 					// Without rotation, depth is drawn obliquely, so the depth is reduced and the

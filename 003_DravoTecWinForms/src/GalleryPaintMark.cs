@@ -108,7 +108,7 @@ namespace DravoTec.WinForms {
 					// The height guard skips the depth recalculation for a zero-height control,
 					// leaving the View3D depth in place.
 					if (m_scaleInfo.m_rcControl.Height != 0)
-						m_nDepthVal = ChartHelpers.a(100, m_scaleInfo.m_rcControl.Width, m_scaleInfo.m_rcControl.Height);
+						m_nDepthVal = ChartHelpers.MulDiv(100, m_scaleInfo.m_rcControl.Width, m_scaleInfo.m_rcControl.Height);
 					uj = true;
 				}
 			}

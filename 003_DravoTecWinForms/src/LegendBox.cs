@@ -142,7 +142,7 @@ namespace DravoTec.WinForms {
 		protected override void Dispose(bool disposing) {
 			base.Dispose(disposing);
             m_FontAmbient.Dispose();
-			ChartHelpers.a(m_CustomItems);
+			ChartHelpers.DisposeObject(m_CustomItems);
 		}
 		void Repaint(RepaintFlags paintFlags) {
 			if (ambient != null)
@@ -358,7 +358,7 @@ namespace DravoTec.WinForms {
 			CommandId	nCmd = (CommandId)commandEvent.nID;
 			switch (nCmd) {
 			case CommandId.Font:
-				Font = ChartHelpers.a (Font, ref bDirty);
+				Font = ChartHelpers.ChooseFont (Font, ref bDirty);
 				break;
 
 			default:
@@ -565,7 +565,7 @@ namespace DravoTec.WinForms {
 					// detection brush so DetectCheck can test the hit.
 					size = gx.MeasureString (sValueText, fText).ToSize ();
 					Rectangle
-						rValue = ChartHelpers.a (ref rect, ref size, strAlign0, strAlign12, false, strAlign0 == StringAlignment.Far);
+						rValue = ChartHelpers.AlignInRectangle (ref rect, ref size, strAlign0, strAlign12, false, strAlign0 == StringAlignment.Far);
 					gx.FillRectangle (doMe.m_brushFill, rValue);
 				}
 
@@ -590,7 +590,7 @@ namespace DravoTec.WinForms {
 					else {
 						size = gx.MeasureString (sLabelText, fText).ToSize ();
 						Rectangle
-							rFillLabel = ChartHelpers.a (ref rFill, ref size, StringAlignment.Near, StringAlignment.Near, false, strAlign0 == StringAlignment.Far);
+							rFillLabel = ChartHelpers.AlignInRectangle (ref rFill, ref size, StringAlignment.Near, StringAlignment.Near, false, strAlign0 == StringAlignment.Far);
 						gx.FillRectangle (doMe.m_brushFill, rFillLabel);
 					}
 				}
@@ -809,7 +809,7 @@ namespace DravoTec.WinForms {
 			cPossiblePerLine = Math.Min (m_nItemCount, sizeAvail.Width / m_nMaxWidth);
 			iPossiblePerLine = Math.Min (m_nItemCount, iAvail / m_nFontHeight);
 
-			if (ChartHelpers.a (da)) {
+			if (ChartHelpers.IsVertical (da)) {
 				if (iPossiblePerLine == 0) {
 					lines = cols = 0;
 					return;
@@ -918,11 +918,11 @@ namespace DravoTec.WinForms {
 			nCellHeight = m_nFontHeight;
 			// Cells stretch to fill the available space only along the docked direction, or in
 			// both directions for Spread. Otherwise they keep their measured size.
-			if (ChartHelpers.b(Dock) || m_LayoutStyle == ContentLayout.Spread)
+			if (ChartHelpers.IsHorizontalDock(Dock) || m_LayoutStyle == ContentLayout.Spread)
 				nCellHeight = Math.Max(nCellHeight, r.Height / m_nLines);
 
 			nCellWidth = m_nMaxWidth;
-			if (ChartHelpers.a(Dock) || m_LayoutStyle == ContentLayout.Spread)
+			if (ChartHelpers.IsVertical(Dock) || m_LayoutStyle == ContentLayout.Spread)
 				nCellWidth = Math.Max(nCellWidth, r.Width / m_nCols);
 		}
 

@@ -506,7 +506,7 @@ namespace DravoTec.WinForms
                     case TypeCode.Decimal: _writer.Write((Decimal)o); break;
                     // DateTime is stored as its OLE date (a double), not as DateTime.ToBinary:
                     // BinaryPersistenceReader reads a double and turns it back with ChartHelpers.a.
-                    case TypeCode.DateTime: _writer.Write(ChartHelpers.a((DateTime)o)); break;
+                    case TypeCode.DateTime: _writer.Write(ChartHelpers.ToDateValue((DateTime)o)); break;
                     case TypeCode.String: _writer.Write((String)o); break;
                 }
                 return;

@@ -127,7 +127,7 @@ namespace DravoTec.WinForms
                 rc.Width = Math.Max(rc.Width, rc3d.Width);
                 rc.Height = Math.Max(rc.Height, rc3d.Height);
             }
-            ChartHelpers.a(out rcBasis, ref rc);
+            ChartHelpers.CopyRectangle(out rcBasis, ref rc);
         }
 
         /// <summary>
@@ -194,7 +194,7 @@ namespace DravoTec.WinForms
                 // pane's changes do not feed into the next pane.
                 rcTranslatedTemp.CopyTo(r, 0);
                 res |= nitem.ResolveAxisPaint(g, r, flags);
-                ChartHelpers.a(rcAxes, r);
+                ChartHelpers.UnionEach(rcAxes, r);
             }
             return res;
         }
@@ -220,7 +220,7 @@ namespace DravoTec.WinForms
                 {
                     return result;
                 }
-                ChartHelpers.a(rcAxes, r);
+                ChartHelpers.UnionEach(rcAxes, r);
             }
             return null;
         }

@@ -287,7 +287,7 @@ namespace DravoTec.WinForms
             if (def == null)
                 this.borderPen = new Pen(c);
             else
-                this.borderPen = ChartHelpers.a(def);
+                this.borderPen = ChartHelpers.CreatePenFromBrush(def);
 
             // In flat mode only the border pen exists. The shadow and highlight pens are added
             // just for the raised border effect.
@@ -296,7 +296,7 @@ namespace DravoTec.WinForms
                 if (eff != BorderEffect.Raised)
                     return;
                 Color shade0, shade1, shade2, shade3;
-                ChartHelpers.a(c, out shade0, out shade1, out shade2, out shade3);
+                ChartHelpers.GetFourShades(c, out shade0, out shade1, out shade2, out shade3);
                 this.shadowPen = new Pen(shade0);
                 this.highlightPen = new Pen(shade2);
                 return;
@@ -308,7 +308,7 @@ namespace DravoTec.WinForms
             {
                 // painting without shadows
                 this.sideBrush = new SolidBrush(c);
-                this.sidePen = ChartHelpers.a(this.sideBrush);
+                this.sidePen = ChartHelpers.CreatePenFromBrush(this.sideBrush);
                 return;
             }
 
@@ -325,24 +325,24 @@ namespace DravoTec.WinForms
                 Point3D p;
                 this.IsVisible(50, 0, 0, out p);
                 p.z = Math.Abs(p.z) + 50;
-                this.sideBrush = new SolidBrush(ChartHelpers.a(A, R * p.z / 100, G * p.z / 100, B * p.z / 100));
+                this.sideBrush = new SolidBrush(ChartHelpers.FromArgbClamped(A, R * p.z / 100, G * p.z / 100, B * p.z / 100));
                 this.IsVisible(0, -50, 0, out p);
                 p.z = Math.Abs(p.z) + 50;
-                this.topBrush = new SolidBrush(ChartHelpers.a(A, R * p.z / 100, G * p.z / 100, B * p.z / 100));
+                this.topBrush = new SolidBrush(ChartHelpers.FromArgbClamped(A, R * p.z / 100, G * p.z / 100, B * p.z / 100));
                 this.IsVisible(0, 0, -50, out p);
                 p.z = Math.Abs(p.z) + 50;
-                this.frontBrush = new SolidBrush(ChartHelpers.a(A, R * p.z / 100, G * p.z / 100, B * p.z / 100));
-                this.frontPen = ChartHelpers.a(this.frontBrush);
+                this.frontBrush = new SolidBrush(ChartHelpers.FromArgbClamped(A, R * p.z / 100, G * p.z / 100, B * p.z / 100));
+                this.frontPen = ChartHelpers.CreatePenFromBrush(this.frontBrush);
             }
             else
             {
                 Color c1, c2;
-                ChartHelpers.b(c, out c1, out c2);
+                ChartHelpers.GetShadeColors(c, out c1, out c2);
                 this.sideBrush = new SolidBrush(c2);
                 this.topBrush = new SolidBrush(c1);
             }
-            this.sidePen = ChartHelpers.a(this.sideBrush);
-            this.topPen = ChartHelpers.a(this.topBrush);
+            this.sidePen = ChartHelpers.CreatePenFromBrush(this.sideBrush);
+            this.topPen = ChartHelpers.CreatePenFromBrush(this.topBrush);
         } // SelectColor
 
         /// <summary>
@@ -471,11 +471,11 @@ namespace DravoTec.WinForms
             int top = p0.y;
             int bottom = p1.y;
             if (p1.y < p0.y)
-                ChartHelpers.a(ref top, ref bottom);
+                ChartHelpers.Swap(ref top, ref bottom);
             int left = p0.x;
             int right = p1.x;
             if (p1.x < p0.x)
-                ChartHelpers.a(ref left, ref right);
+                ChartHelpers.Swap(ref left, ref right);
 
             int width = right - left;
             int height = bottom - top;
@@ -565,9 +565,9 @@ namespace DravoTec.WinForms
             // x and z are normalized so p0 holds the smaller values. Face visibility and the
             // near/far choice below assume this.
             if (p0.x > p1.x)
-                ChartHelpers.a(ref p0.x, ref p1.x);
+                ChartHelpers.Swap(ref p0.x, ref p1.x);
             if (p0.z > p1.z)
-                ChartHelpers.a(ref p0.z, ref p1.z);
+                ChartHelpers.Swap(ref p0.z, ref p1.z);
 
             // When the skewed top lies below the bottom, the y values are swapped and the offsets
             // are exchanged and negated, which keeps the same outline. For example, p0.y = 100 and
@@ -618,7 +618,7 @@ namespace DravoTec.WinForms
             // end.
             if (colorBrush != null)
             {
-                colorPen = ChartHelpers.a(colorBrush);
+                colorPen = ChartHelpers.CreatePenFromBrush(colorBrush);
                 if ((flags & Flag3D.Horizontal) == 0)
                 {
                     topFill = colorBrush;
@@ -1227,10 +1227,10 @@ namespace DravoTec.WinForms
                 if (topOffset != 0)
                 {
                     int length = horizontal ? p1.x - p0.x : p1.y - p0.y;
-                    topInsetZ = ChartHelpers.a(bottomOffset + length, halfDepth, topOffset);
-                    bottomInsetZ = ChartHelpers.a(bottomOffset, halfDepth, topOffset);
-                    topInsetX = ChartHelpers.a(bottomOffset + length, halfWidth, topOffset);
-                    bottomInsetX = ChartHelpers.a(bottomOffset, halfWidth, topOffset);
+                    topInsetZ = ChartHelpers.MulDiv(bottomOffset + length, halfDepth, topOffset);
+                    bottomInsetZ = ChartHelpers.MulDiv(bottomOffset, halfDepth, topOffset);
+                    topInsetX = ChartHelpers.MulDiv(bottomOffset + length, halfWidth, topOffset);
+                    bottomInsetX = ChartHelpers.MulDiv(bottomOffset, halfWidth, topOffset);
                 }
                 else
                 {
@@ -1463,7 +1463,7 @@ namespace DravoTec.WinForms
                 return brush;
 
             Color shade0, shade1, shade2, shade3;
-            ChartHelpers.a(this.color, out shade0, out shade1, out shade2, out shade3);
+            ChartHelpers.GetFourShades(this.color, out shade0, out shade1, out shade2, out shade3);
             if (this.gradientBlend == null)
             {
                 this.gradientBlend = new Blend(3);
@@ -1538,7 +1538,7 @@ namespace DravoTec.WinForms
                 RotatePoint(ref p0, cx, cy);
                 RotatePoint(ref p1, cx, cy);
                 if (p0.x > p1.x)
-                    ChartHelpers.a(ref p0.x, ref p1.x);
+                    ChartHelpers.Swap(ref p0.x, ref p1.x);
                 if (odd)
                     p1.y--;
             }
@@ -1565,11 +1565,11 @@ namespace DravoTec.WinForms
             }
             else
             {
-                int insetX = ChartHelpers.a(bottomOffset, radiusX, topOffset);
-                int insetZ = ChartHelpers.a(bottomOffset, radiusZ, topOffset);
+                int insetX = ChartHelpers.MulDiv(bottomOffset, radiusX, topOffset);
+                int insetZ = ChartHelpers.MulDiv(bottomOffset, radiusZ, topOffset);
                 count = ComputePolygon(sides, cx, p1.y, cz, radiusX - insetX, radiusZ - insetZ, basePoints, out angleStep, -1);
-                insetX = ChartHelpers.a(bottomOffset + height, radiusX, topOffset);
-                insetZ = ChartHelpers.a(bottomOffset + height, radiusZ, topOffset);
+                insetX = ChartHelpers.MulDiv(bottomOffset + height, radiusX, topOffset);
+                insetZ = ChartHelpers.MulDiv(bottomOffset + height, radiusZ, topOffset);
                 if (horizontal)
                     apex = topOffset - bottomOffset == p1.x - p0.x;
                 else
@@ -1651,7 +1651,7 @@ namespace DravoTec.WinForms
                 {
                     int next = (current + 1) % count;
                     if (reversed)
-                        ChartHelpers.a(ref current, ref next);
+                        ChartHelpers.Swap(ref current, ref next);
 
                     BuildSideFace(apex, sideFace, ref p0, ref p1, basePoints, topPoints, current, next);
                     if (horizontal)
@@ -1699,7 +1699,7 @@ namespace DravoTec.WinForms
                     else
                     {
                         shade = ComputeShade(count / 4, alpha, red, green, blue, count, half, divisor);
-                        edgePen = ChartHelpers.a(pen, shade, borderType);
+                        edgePen = ChartHelpers.CloneWithEffectColor(pen, shade, borderType);
                     }
                     g.DrawLine(pen, outline[0].X, outline[0].Y, outline[vertexCount - 1].X, outline[vertexCount - 1].Y);
                     if ((eff & Face.Top) != 0 && !apex)
@@ -1838,7 +1838,7 @@ namespace DravoTec.WinForms
                 distance = index;
             else
                 distance = count - index;
-            return ChartHelpers.a(alpha, red - distance * red * 4 / divisor, green - distance * green * 4 / divisor, blue - distance * blue * 4 / divisor);
+            return ChartHelpers.FromArgbClamped(alpha, red - distance * red * 4 / divisor, green - distance * green * 4 / divisor, blue - distance * blue * 4 / divisor);
         } // ComputeShade
 
         public void Sphere(IGraphicsEx g, Point3D center, int radius, Brush brush, Pen pen)
@@ -1867,7 +1867,7 @@ namespace DravoTec.WinForms
             PathGradientBrush gradient = new PathGradientBrush(path);
             path.Dispose();
             Color shade0, shade1, shade2, shade3;
-            ChartHelpers.a(color, out shade0, out shade1, out shade2, out shade3);
+            ChartHelpers.GetFourShades(color, out shade0, out shade1, out shade2, out shade3);
             gradient.CenterColor = shade3;
             gradient.CenterPoint = new Point(x + width / 2, y + height / 3);
             gradient.SurroundColors = new Color[] { shade1 };
@@ -1926,7 +1926,7 @@ namespace DravoTec.WinForms
         public void PieSlice(IGraphicsEx g, ref Rectangle rect, double startAngle, double sweepAngle, Brush brush, Pen pen, Flag3D flags, int depth, ref Rectangle innerRect, bool drawWalls, bool shaded)
         {
             Color shade0, shade1, shade2, shade3;
-            ChartHelpers.a(this.color, out shade0, out shade1, out shade2, out shade3);
+            ChartHelpers.GetFourShades(this.color, out shade0, out shade1, out shade2, out shade3);
             // This changes the caller's pen for every later use.
             pen.Alignment = PenAlignment.Inset;
             GraphicsPath path;

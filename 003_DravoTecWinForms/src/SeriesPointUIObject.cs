@@ -131,7 +131,7 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
                   case CommandId.Color: C = (Color) this.GetAttribute(Internal.AttributeCode.Color); this.SetAttribute(Internal.AttributeCode.Color, Color.FromArgb(C.A, this.ambient.GetPaletteColor(args.nID2))); break;
                   case CommandId.Font: {
                         Font oldFont = (Font) this.GetAttribute(Internal.AttributeCode.PointLabels_Font);
-                        Font newFont = ChartHelpers.a(oldFont, ref handled);
+                        Font newFont = ChartHelpers.ChooseFont(oldFont, ref handled);
                         // The attribute is written only when the font changed, which avoids a
                         // repaint when the dialog returns the same font.
                         if (newFont != oldFont)
@@ -204,7 +204,7 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
           // On horizontal charts the coordinates are swapped so the X axis still receives the
           // category coordinate and the Y axis the value coordinate.
           if ( SIB.m_bHorizontal ) {
-              ChartHelpers.a( ref x, ref y );
+              ChartHelpers.Swap( ref x, ref y );
           }
 
           AxisX axisX;
@@ -245,7 +245,7 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
       void Internal.IUIObjectTrack.MouseTracking(int x, int y) {
             Internal.ScaleInfoBase SIB = this.ambient.ScaleInfo;
             if (SIB.m_bHorizontal)
-                  ChartHelpers.a(ref x, ref y);
+                  ChartHelpers.Swap(ref x, ref y);
             AxisX AX;
             AxisY AY;
             this.ambient.GetSeriesAxes(this.seriesIndex, out AX, out AY);

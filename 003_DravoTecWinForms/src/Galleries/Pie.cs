@@ -70,11 +70,11 @@ namespace DravoTec.WinForms.Galleries {
 			// PieOptions. Newer data stores the whole flag set at once.
 			if ((ppb.Flags & DravoTec.WinForms.Internal.PersFlags.EarlyVersion) != 0) {
 				uint options = (uint)flags;
-				options = ChartHelpers.a(ppb, "Square", options, 1u, true, true);
-				options = ChartHelpers.a(ppb, "Shadows", options, 2u, false, true);
-				options = ChartHelpers.a(ppb, "LabelsInside", options, 4u, true, true);
-				options = ChartHelpers.a(ppb, "ShowLines", options, 8u, true, true);
-				options = ChartHelpers.a(ppb, "Stacked", options, 16u, false, true);
+				options = ChartHelpers.SerializeFlag(ppb, "Square", options, 1u, true, true);
+				options = ChartHelpers.SerializeFlag(ppb, "Shadows", options, 2u, false, true);
+				options = ChartHelpers.SerializeFlag(ppb, "LabelsInside", options, 4u, true, true);
+				options = ChartHelpers.SerializeFlag(ppb, "ShowLines", options, 8u, true, true);
+				options = ChartHelpers.SerializeFlag(ppb, "Stacked", options, 16u, false, true);
 				flags = (PieOptions)options;
 			}
 			else {
@@ -193,8 +193,8 @@ namespace DravoTec.WinForms.Galleries {
 					an = 85;
 				}
 
-				int incv0 = ChartHelpers.a( rc.Height, an, 90 );
-				bias = ChartHelpers.a( rc.Height / 3, an, 90 );
+				int incv0 = ChartHelpers.MulDiv( rc.Height, an, 90 );
+				bias = ChartHelpers.MulDiv( rc.Height / 3, an, 90 );
 				rc.Height -= incv0;
 				// Height lost to tilting is split above and below, and the depth (bias) is left
 				// for the slice sides.
@@ -243,7 +243,7 @@ namespace DravoTec.WinForms.Galleries {
 				rc.Y += hy;
 			}
 
-			ChartHelpers.a( ref rc, out cx, out cy, out rx, out by, ( flags & PieOptions.Square2 ) != 0 );
+			ChartHelpers.GetCenterAndRadius( ref rc, out cx, out cy, out rx, out by, ( flags & PieOptions.Square2 ) != 0 );
 			LoopRect( gp, ref rc, out bias, ref cx, ref cy, ref rx, ref by, out nSliceSeparation );
 
 			return rc;
@@ -501,7 +501,7 @@ namespace DravoTec.WinForms.Galleries {
 								GeometryHelper.NormalizeAngle( ref ea );
 
 								if ( sweep < 0 ) {
-									ChartHelpers.a( ref sa, ref ea );
+									ChartHelpers.Swap( ref sa, ref ea );
 								}
 
 								double tanStart = Math.Tan( GeometryHelper.ToRadians( sa ) );

@@ -147,7 +147,7 @@ namespace DravoTec.WinForms.Galleries {
 			P3marker = new Point3D[4];
 			P8marker = new Point3D[8];
 			dir = ( A_0.m_lastSeries < A_0.m_firstSeries ? (-1) : 1 );
-			backZ = A_0.m_p3DMarker.z + ChartHelpers.a(A_0.m_zDist, A_0.m_currentSeries, A_0.m_scaleInfo.m_seriesCount );
+			backZ = A_0.m_p3DMarker.z + ChartHelpers.MulDiv(A_0.m_zDist, A_0.m_currentSeries, A_0.m_scaleInfo.m_seriesCount );
 			// The front edge sits one series depth (plus a pixel of overlap) in front of the back
 			// edge, so adjacent strips touch without gaps.
 			frontZ = backZ - dir * ( A_0.m_zDist/A_0.m_scaleInfo.m_seriesCount + 1 );
@@ -260,7 +260,7 @@ namespace DravoTec.WinForms.Galleries {
 		void InitColorBlender( Color A_0, Color A_1, int A_2 ) {
 			if( UseColorBlender ) {
 				if( A_1.IsEmpty )
-					A_1=ChartHelpers.b( A_0, 0f );
+					A_1=ChartHelpers.Lighten( A_0, 0f );
 				colorBlender=new ColorBlender( A_0, A_1 , A_2 );
 			}
 		}
@@ -327,7 +327,7 @@ namespace DravoTec.WinForms.Galleries {
 			A_0.m_firstSeries=count-1;
 			A_0.m_lastSeries=0;
 			if(A_1)
-				ChartHelpers.a(ref A_0.m_firstSeries, ref A_0.m_lastSeries);
+				ChartHelpers.Swap(ref A_0.m_firstSeries, ref A_0.m_lastSeries);
 			PaintMarkBase tmp=A_0;
 			int dir;
 			if(A_1) dir=1;else dir=-1;

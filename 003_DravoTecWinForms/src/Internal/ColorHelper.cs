@@ -9,7 +9,7 @@ namespace DravoTec.WinForms.Internal
         /// </summary>
         public static Color FromArgbClamped(int alpha, int red, int green, int blue)
         {
-            return ChartHelpers.a(alpha, red, green, blue);
+            return ChartHelpers.FromArgbClamped(alpha, red, green, blue);
         }
     }
 }

@@ -66,7 +66,7 @@ namespace DravoTec.WinForms.Internal
 			switch( nIndex)
 			{
 				case 242:
-					return ChartHelpers.a( 32, SystemColors.Highlight);
+					return ChartHelpers.FromArgbClamped( 32, SystemColors.Highlight);
 				case 243:
 					return SystemColors.HighlightText;
 				case 244:
@@ -78,9 +78,9 @@ namespace DravoTec.WinForms.Internal
 				case 247:
 					return SystemColors.ControlDarkDark;
 				case 248:
-					return ChartHelpers.b() ? SystemColors.Control : SystemColors.ControlLightLight;
+					return ChartHelpers.IsHighContrast() ? SystemColors.Control : SystemColors.ControlLightLight;
 				case 249:
-					return ChartHelpers.b() ? SystemColors.Control : SystemColors.ControlLight;
+					return ChartHelpers.IsHighContrast() ? SystemColors.Control : SystemColors.ControlLight;
 				case 250:
 					return SystemColors.ControlText;
 				case 251:
@@ -138,14 +138,14 @@ namespace DravoTec.WinForms.Internal
 							Assembly src = Assembly.Load( asFileParts [0]);
 							var rm = new ResourceManager( asFileParts [1], src, null);
 							rs = rm.GetResourceSet( CultureInfo.InvariantCulture, true, true);
-							asBytes = (byte [])ChartHelpers.a( rs, asFileParts [2], true);
+							asBytes = (byte [])ChartHelpers.GetResourceObject( rs, asFileParts [2], true);
 							sSubName = asFileParts [3];
 						}
 						if( asBytes == null)
 						{
 							sSubName = asFileParts.Length < 3 ? null : asFileParts [2];
 							rs = new ResourceSet( asFileParts [0]);
-							asBytes = (byte [])ChartHelpers.a( rs, asFileParts [1], true);
+							asBytes = (byte [])ChartHelpers.GetResourceObject( rs, asFileParts [1], true);
 							m_bUser = true;
 						}
 						if( rs != null)

@@ -72,7 +72,7 @@ namespace DravoTec.WinForms.Internal
 			penGrid = pms.CreatePenWithDimming(line, highlightState);
 			// Dashes are used only when 3D is off; the pen test is made after the pen has been
 			// created.
-			dashLine = !pms.IsFlag(AttributesFlags.Show3D) && ChartHelpers.a(penGrid);
+			dashLine = !pms.IsFlag(AttributesFlags.Show3D) && ChartHelpers.IsDashed(penGrid);
 		}
 
 		/// <summary>

@@ -152,15 +152,15 @@ namespace DravoTec.WinForms.Internal.UI
 			labelLabelAngle = PropertiesDialog.CreateLabel(ResManager, "lbLabelAngle");
 			groupLabels = PropertiesDialog.CreateGroupBox(ResManager, "groupLabels", new System.Windows.Forms.Control[] { check2Levels, labelLabelAngle, comboLabelAngle });
 			// update view
-			ChartHelpers.a(comboGridStyle, typeof(DashStyle));
+			ChartHelpers.FillWithEnum(comboGridStyle, typeof(DashStyle));
 			// Drops the last DashStyle entry (Custom) so that a combo index cast back to DashStyle
 			// stays within the standard styles.
 			comboGridStyle.Items.RemoveAt(comboGridStyle.Items.Count - 1);	// no Custom
 			// Weights 1 to 5 sit at indexes 0 to 4, so ApplySettings adds 1 and LoadSettings
 			// subtracts 1.
-			ChartHelpers.a(comboGridWeight, 1, 5);
-			ChartHelpers.a(comboTickmark, typeof(TickMark));
-			ChartHelpers.a(comboLabelAngle, (IAmbient)chart, "Label{0}", 3);
+			ChartHelpers.FillWithRange(comboGridWeight, 1, 5);
+			ChartHelpers.FillWithEnum(comboTickmark, typeof(TickMark));
+			ChartHelpers.FillWithTableStrings(comboLabelAngle, (IAmbient)chart, "Label{0}", 3);
 			comboGridStyle.DrawMode = DrawMode.OwnerDrawFixed;
 			comboGridWeight.DrawMode = DrawMode.OwnerDrawFixed;
 			comboFormat.DrawMode = DrawMode.OwnerDrawFixed;
@@ -285,11 +285,11 @@ namespace DravoTec.WinForms.Internal.UI
 			// offset by 5 for time formats.
 			if (timeFormats = (valueFormat.IsDateTime))
 			{
-				ChartHelpers.a(comboFormat, 5, 8);
+				ChartHelpers.FillWithRange(comboFormat, 5, 8);
 			}
 			else
 			{
-				ChartHelpers.a(comboFormat, 0, 4);
+				ChartHelpers.FillWithRange(comboFormat, 0, 4);
 			}
 			comboFormat.SelectedIndexChanged -= OnFormatChanged;
 			comboFormat.SelectedIndex = timeFormats ? (int)valueFormat.Format - 5 : (int)valueFormat.Format;
