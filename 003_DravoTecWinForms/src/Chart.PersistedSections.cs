@@ -235,8 +235,8 @@ namespace DravoTec.WinForms
 			{
 				EnsureCommands(false, false, false);
 
-				CommandBinder.a(commands, toolBar, false, this.InteractiveImage);
-				CommandBinder.a(commands, menuBar, true, this.InteractiveImage);
+				CommandBinder.BindBarIfPresent(commands, toolBar, false, this.InteractiveImage);
+				CommandBinder.BindBarIfPresent(commands, menuBar, true, this.InteractiveImage);
 			}
 		}
 

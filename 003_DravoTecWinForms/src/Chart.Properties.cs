@@ -527,7 +527,7 @@ namespace DravoTec.WinForms {
 					// command collection, which this forces into existence.
 					this.toolBar = new ToolBar(this);
 					AddDockableBar(this.toolBar);
-					CommandBinder.b(Commands, this.toolBar, false, this.InteractiveImage);
+					CommandBinder.BindBar(Commands, this.toolBar, false, this.InteractiveImage);
 				}
 				return this.toolBar;
 			}
@@ -545,7 +545,7 @@ namespace DravoTec.WinForms {
 					// true for menu behaviour, where ToolBar passes false.
 					this.menuBar.ShowImages = false;
 					AddDockableBar(this.menuBar);
-					CommandBinder.b(Commands, this.menuBar, true, this.InteractiveImage);
+					CommandBinder.BindBar(Commands, this.menuBar, true, this.InteractiveImage);
 				}
 				return this.menuBar;
 			}

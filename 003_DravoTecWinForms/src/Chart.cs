@@ -404,7 +404,7 @@ namespace DravoTec.WinForms
 			}
 			if (bind)
 			{
-				CommandBinder.a(this, created, option);
+				CommandBinder.BindCommands(this, created, option);
 			}
 		}
 

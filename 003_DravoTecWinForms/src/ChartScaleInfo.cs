@@ -10,12 +10,12 @@ namespace DravoTec.WinForms
 	internal sealed class ChartScaleInfo : DravoTec.WinForms.Internal.ScaleInfoBase
 	{
 		private const DravoTec.WinForms.Internal.RepaintFlags MarginFlags = DravoTec.WinForms.Internal.RepaintFlags.MarginLeft | DravoTec.WinForms.Internal.RepaintFlags.MarginTop | DravoTec.WinForms.Internal.RepaintFlags.MarginRight | DravoTec.WinForms.Internal.RepaintFlags.MarginBottom;
-		private Chart wb;
-		private DravoTec.WinForms.Internal.RECT wc; // plot-area margins: left, top, right, bottom
+		private Chart m_chart;
+		private DravoTec.WinForms.Internal.RECT m_plotMargins; // plot-area margins: left, top, right, bottom
 
 		internal ChartScaleInfo(Chart chart)
 		{
-			wb = chart;
+			m_chart = chart;
 			m_nLogY = 0;
 			m_nLogX = 0;
 			m_nScrollPos = 0;
@@ -23,7 +23,7 @@ namespace DravoTec.WinForms
 			m_zMax = 0;
 			m_nRemainder = 0;
 			m_pendingUpdates = MarginFlags | DravoTec.WinForms.Internal.RepaintFlags.Size | DravoTec.WinForms.Internal.RepaintFlags.Data;
-			m_engine3D = new Renderer3D(wb.View3D);
+			m_engine3D = new Renderer3D(m_chart.View3D);
 		}
 
 		internal void Render(IGraphicsEx gx, bool printing, ref System.Drawing.Rectangle bounds)
@@ -48,12 +48,12 @@ namespace DravoTec.WinForms
 		private bool Recalculate(IGraphicsEx gx, ref System.Drawing.Rectangle bounds, bool printing)
 		{
 			m_pendingUpdates &= ~DravoTec.WinForms.Internal.RepaintFlags.Size;
-			GlobalAttributes allSeries = wb.AllSeries;
+			GlobalAttributes allSeries = m_chart.AllSeries;
 			m_dwTypeProp = allSeries.TypeProp;
 			m_attributesFlags = allSeries.Attributes.flags;
 			m_bUseXData = UseXData;
-			m_chartAllowChanges = wb.AllowChanges;
-			m_wallWidth = wb.View3D.BoxThickness;
+			m_chartAllowChanges = m_chart.AllowChanges;
+			m_wallWidth = m_chart.View3D.BoxThickness;
 			m_seriesCount = m_data.Series;
 			m_pointCount = m_data.Points;
 			this.UpdateAttributes();
@@ -61,9 +61,9 @@ namespace DravoTec.WinForms
 			m_flags &= ~DravoTec.WinForms.Internal.ScaleFlags.WorkAround;
 			this.CalculateControlRect(gx, ref bounds, printing);
 			PaneCollection panes = null;
-			if ((m_dwTypeProp & DravoTec.WinForms.Internal.GalleryProp.Axis) != 0 && wb.ShouldSerializePanes())
+			if ((m_dwTypeProp & DravoTec.WinForms.Internal.GalleryProp.Axis) != 0 && m_chart.ShouldSerializePanes())
 			{
-				panes = wb.Panes;
+				panes = m_chart.Panes;
 			}
 			while (true)
 			{
@@ -89,7 +89,7 @@ namespace DravoTec.WinForms
 				bool ownsGraphics = false;
 				m_nNumMark = m_pointCount;
 				m_visibleSeriesCount = m_seriesCount;
-				GalleryPaintMark paint = new GalleryPaintMark(wb, false, false);
+				GalleryPaintMark paint = new GalleryPaintMark(m_chart, false, false);
 				paint.m_gx = gx;
 				paint.InitializePaint(false);
 				m_rotatedView = paint.m_rotatedView;
@@ -104,10 +104,10 @@ namespace DravoTec.WinForms
 				// the method returns early. Walls, spacing and draw order are left as they were.
 				if (!m_data.Y.HasData || (m_dwTypeProp & DravoTec.WinForms.Internal.GalleryProp.Axis) == 0)
 				{
-					wb.AxisX.ApplyScaleBounds(this);
-					wb.AxisX.Recalculate(this, 0, true);
-					wb.AxisY.ApplyScaleBounds(this);
-					wb.AxisY.Recalculate(this, 0, true);
+					m_chart.AxisX.ApplyScaleBounds(this);
+					m_chart.AxisX.Recalculate(this, 0, true);
+					m_chart.AxisY.ApplyScaleBounds(this);
+					m_chart.AxisY.Recalculate(this, 0, true);
 					if (m_pointCount != 0)
 					{
 						m_xyDist = ChartHelpers.AtLeastOnePixel(m_rcChart.Width / m_pointCount);
@@ -145,17 +145,17 @@ namespace DravoTec.WinForms
 				{
 					ChartHelpers.Swap(ref width, ref height);
 				}
-				bool autoScroll = wb.AxisX.AutoScroll;
-				if (wb.AxisX.CalculateScrollFromMinMax && !m_bUseXData)
+				bool autoScroll = m_chart.AxisX.AutoScroll;
+				if (m_chart.AxisX.CalculateScrollFromMinMax && !m_bUseXData)
 				{
 					double scrollMin;
 					double scrollMax;
-					wb.AxisX.GetScrollView(out scrollMin, out scrollMax);
+					m_chart.AxisX.GetScrollView(out scrollMin, out scrollMax);
 					m_nNumMark = Math.Abs((int)(scrollMax - scrollMin));
 				}
 				else if (autoScroll && !m_bUseXData)
 				{
-					double pixelsPerUnit = LogicalToPhysical(wb.AxisX.PixelsPerUnit);
+					double pixelsPerUnit = LogicalToPhysical(m_chart.AxisX.PixelsPerUnit);
 					// Number of points that fit: width divided by pixels per unit, minus the 3D
 					// depth shift. For example, a width of 600, 20 pixels per unit and a shift of
 					// 0.7 give 29 marks.
@@ -201,18 +201,18 @@ namespace DravoTec.WinForms
 				if (gx == null)
 				{
 					ownsGraphics = true;
-					gx = ChartHelpers.CreateGraphics(wb);
+					gx = ChartHelpers.CreateGraphics(m_chart);
 					paint.m_gx = gx;
 				}
 				paint.Apply3DLayout();
-				wb.AxesX.a(this, gx, width - 1, height - 1);
-				wb.Panes.LayoutPanes(this, gx, width - 1, height - 1);
+				m_chart.AxesX.LayoutAll(this, gx, width - 1, height - 1);
+				m_chart.Panes.LayoutPanes(this, gx, width - 1, height - 1);
 				this.UpdatePaneBounds();
 				if (!m_bUseXData && autoScroll)
 				{
 					double viewMin;
 					double viewMax;
-					wb.AxisX.GetScaleRange(out viewMin, out viewMax, true);
+					m_chart.AxisX.GetScaleRange(out viewMin, out viewMax, true);
 					m_nNumMark = Math.Abs((int)(viewMax - viewMin));
 				}
 				if (m_nNumMark != 0)
@@ -260,7 +260,7 @@ namespace DravoTec.WinForms
 		/// </summary>
 		private void ComputeSeriesLayout(GalleryPaintMark paint)
 		{
-			GlobalAttributes allSeries = wb.AllSeries;
+			GlobalAttributes allSeries = m_chart.AllSeries;
 			m_multiStacked = paint.IsMulti(DravoTec.WinForms.Internal.MultiFlag.Stacked);
 			m_bHorizontal = allSeries.ComputeHorizontal();
 			int firstVisible = 0;
@@ -288,7 +288,7 @@ namespace DravoTec.WinForms
 				// multi-value gallery counts as one group.
 				for (int series = 0; series < m_seriesCount; series += requiredSeries)
 				{
-					SeriesAttributes attributes = wb.GetSeriesAttributes(series);
+					SeriesAttributes attributes = m_chart.GetSeriesAttributes(series);
 					Gallery gallery = attributes.Gallery;
 					DravoTec.WinForms.Internal.GalleryProp typeProp = attributes.TypeProp;
 					requiredSeries = attributes.RequiredSeries;
@@ -304,7 +304,7 @@ namespace DravoTec.WinForms
 						}
 						for (int other = series + 1; other < end; other++)
 						{
-							if (wb.GetSeriesAttributes(other).Gallery != gallery)
+							if (m_chart.GetSeriesAttributes(other).Gallery != gallery)
 							{
 								valid = false;
 								break;
@@ -324,7 +324,7 @@ namespace DravoTec.WinForms
 						firstVisible = series;
 					}
 					lastVisible = series + requiredSeries - 1;
-					bool stacked = wb.GetSeriesAttributes(series).Stacked && (typeProp & DravoTec.WinForms.Internal.GalleryProp.Stacked) != 0;
+					bool stacked = m_chart.GetSeriesAttributes(series).Stacked && (typeProp & DravoTec.WinForms.Internal.GalleryProp.Stacked) != 0;
 					if (!stacked || gallery != previousGallery)
 					{
 						if (paint.IsFlag(DravoTec.WinForms.Internal.AttributesFlags.Cluster))
@@ -359,7 +359,7 @@ namespace DravoTec.WinForms
 					// reset, so each pane adds up only its own series.
 					if (m_paneInfo != null)
 					{
-						AxisY axisY = wb.GetSeriesAttributes(series).AxisY;
+						AxisY axisY = m_chart.GetSeriesAttributes(series).AxisY;
 						int paneIndex = axisY.Pane.Index;
 						m_paneInfo[paneIndex].seriesCount++;
 						m_paneInfo[paneIndex].depth += depth;
@@ -442,7 +442,7 @@ namespace DravoTec.WinForms
 			}
 			for (int i = 0; i < m_paneInfo.Length; i++)
 			{
-				m_paneInfo[i].bounds = wb.Panes[i].GetInnerBounds(this);
+				m_paneInfo[i].bounds = m_chart.Panes[i].GetInnerBounds(this);
 			}
 		}
 
@@ -539,7 +539,7 @@ namespace DravoTec.WinForms
 
 		private void ComputeSpacing(int width)
 		{
-			if (wb.RealTime.FastScroll)
+			if (m_chart.RealTime.FastScroll)
 			{
 				m_flags |= DravoTec.WinForms.Internal.ScaleFlags.EvenSpacing;
 			}
@@ -555,10 +555,10 @@ namespace DravoTec.WinForms
 			// exactly marks times spacing, anchored to the start side of the axis. For that reason
 			// the remainder is reset to zero.
 			m_xyDist = ChartHelpers.AtLeastOnePixel((width - 1) / m_nNumMark);
-			wb.AxisX.NormalizeStep();
+			m_chart.AxisX.NormalizeStep();
 			if (m_bHorizontal)
 			{
-				if (wb.AxisX.Inverted)
+				if (m_chart.AxisX.Inverted)
 				{
 					m_rcChart.top = m_rcChart.bottom - m_nNumMark * m_xyDist;
 				}
@@ -567,7 +567,7 @@ namespace DravoTec.WinForms
 					m_rcChart.bottom = m_rcChart.top + m_nNumMark * m_xyDist;
 				}
 			}
-			else if (wb.AxisX.Inverted)
+			else if (m_chart.AxisX.Inverted)
 			{
 				m_rcChart.left = m_rcChart.right - m_nNumMark * m_xyDist;
 			}
@@ -580,7 +580,7 @@ namespace DravoTec.WinForms
 
 		internal DravoTec.WinForms.Internal.IDataEx RefreshData()
 		{
-			DravoTec.WinForms.Internal.IDualData dualData = wb;
+			DravoTec.WinForms.Internal.IDualData dualData = m_chart;
 			DravoTec.WinForms.Internal.IDataEx rawData = dualData.RawData;
 			m_dataRaw = rawData;
 			m_data = dualData.Data;
@@ -622,10 +622,10 @@ namespace DravoTec.WinForms
 					m_flags |= DravoTec.WinForms.Internal.ScaleFlags.Print;
 				}
 			}
-			m_rcChart.left = m_rcControl.left + LogicalToPhysical(wc.left);
-			m_rcChart.top = m_rcControl.top + LogicalToPhysical(wc.top);
-			m_rcChart.right = m_rcControl.right - LogicalToPhysical(wc.right);
-			m_rcChart.bottom = m_rcControl.bottom - LogicalToPhysical(wc.bottom);
+			m_rcChart.left = m_rcControl.left + LogicalToPhysical(m_plotMargins.left);
+			m_rcChart.top = m_rcControl.top + LogicalToPhysical(m_plotMargins.top);
+			m_rcChart.right = m_rcControl.right - LogicalToPhysical(m_plotMargins.right);
+			m_rcChart.bottom = m_rcControl.bottom - LogicalToPhysical(m_plotMargins.bottom);
 		}
 
 		private void PrepareScale()
@@ -641,7 +641,7 @@ namespace DravoTec.WinForms
 			if ((m_pendingUpdates & DravoTec.WinForms.Internal.RepaintFlags.Internal) != (DravoTec.WinForms.Internal.RepaintFlags)0)
 			{
 				m_pendingUpdates &= ~DravoTec.WinForms.Internal.RepaintFlags.Internal;
-				wb.DataSourceSettings.RefreshChart();
+				m_chart.DataSourceSettings.RefreshChart();
 				result = true;
 			}
 			else
@@ -649,7 +649,7 @@ namespace DravoTec.WinForms
 				iDataEx.RandomIfNeeded(DravoTec.WinForms.Internal.RandomFlags.None);
 				result = iDataEx.CommitChanges();
 			}
-			wb.Series.SyncWithData(m_data);
+			m_chart.Series.SyncWithData(m_data);
 			m_seriesCount = m_data.Series;
 			m_pointCount = m_data.Points;
 			return result;
@@ -659,15 +659,15 @@ namespace DravoTec.WinForms
 		{
 			// Saved settings load only once per chart and never in design mode. PersLoading is set
 			// while Load runs, so code that checks it can tell a load from a user change.
-			if (wb.IsDesignMode || (m_flags & DravoTec.WinForms.Internal.ScaleFlags.AutoLoaded) != (DravoTec.WinForms.Internal.ScaleFlags)0)
+			if (m_chart.IsDesignMode || (m_flags & DravoTec.WinForms.Internal.ScaleFlags.AutoLoaded) != (DravoTec.WinForms.Internal.ScaleFlags)0)
 			{
 				return false;
 			}
-			if (wb.Personalize.AutoLoad)
+			if (m_chart.Personalize.AutoLoad)
 			{
-				wb.Personalize.SetAsDefault();
+				m_chart.Personalize.SetAsDefault();
 				m_flags |= (DravoTec.WinForms.Internal.ScaleFlags.AutoLoaded | DravoTec.WinForms.Internal.ScaleFlags.PersLoading);
-				wb.Personalize.Load();
+				m_chart.Personalize.Load();
 				m_flags &= ~DravoTec.WinForms.Internal.ScaleFlags.PersLoading;
 				return true;
 			}
@@ -676,7 +676,7 @@ namespace DravoTec.WinForms
 
 		private bool CalculateControlRect(IGraphicsEx gx, ref System.Drawing.Rectangle bounds, bool printing)
 		{
-			if (!wb.ShouldSerializeExtensions())
+			if (!m_chart.ShouldSerializeExtensions())
 			{
 				return false;
 			}
@@ -684,14 +684,14 @@ namespace DravoTec.WinForms
 			// it causes does not trigger a redraw. When the extension handles it, the bounds
 			// become the frame's inside rectangle.
 			m_flags |= DravoTec.WinForms.Internal.ScaleFlags.IgnoreInvalDraw;
-			if (wb.Extensions.InvokeExtensionMethod(ExtensionKind.Paint, DravoTec.WinForms.Internal.IPaintXMethod.PaintRecalc, new object[]
+			if (m_chart.Extensions.InvokeExtensionMethod(ExtensionKind.Paint, DravoTec.WinForms.Internal.IPaintXMethod.PaintRecalc, new object[]
 			{
 				gx,
 				bounds,
 				printing
 			}))
 			{
-				Rectangle insideRectangle = wb.Frame.InsideRectangle;
+				Rectangle insideRectangle = m_chart.Frame.InsideRectangle;
 				ChartHelpers.CopyRectangle(out bounds, ref insideRectangle);
 			}
 			m_flags &= ~DravoTec.WinForms.Internal.ScaleFlags.IgnoreInvalDraw;
@@ -713,9 +713,9 @@ namespace DravoTec.WinForms
 		{
 			if ((m_pendingUpdates & DravoTec.WinForms.Internal.RepaintFlags.Attribute) != (DravoTec.WinForms.Internal.RepaintFlags)0)
 			{
-				DravoTec.WinForms.Internal.AttributesBase attributesBase = wb.AllSeries.Attributes;
-				attributesBase.SetFlag(DravoTec.WinForms.Internal.AttributesFlags.Show3D, wb.View3D.Enabled);
-				attributesBase.SetFlag(DravoTec.WinForms.Internal.AttributesFlags.Cluster, wb.View3D.Cluster);
+				DravoTec.WinForms.Internal.AttributesBase attributesBase = m_chart.AllSeries.Attributes;
+				attributesBase.SetFlag(DravoTec.WinForms.Internal.AttributesFlags.Show3D, m_chart.View3D.Enabled);
+				attributesBase.SetFlag(DravoTec.WinForms.Internal.AttributesFlags.Cluster, m_chart.View3D.Cluster);
 				m_attributesFlags = attributesBase.flags;
 				m_pendingUpdates &= ~DravoTec.WinForms.Internal.RepaintFlags.Attribute;
 			}
@@ -735,7 +735,7 @@ namespace DravoTec.WinForms
 			// Series indexes are renumbered to match the collection order. The old indexes go into
 			// the array passed to ReorderSeries. The SeriesOrder flag is cleared only when every
 			// series is back at its original position.
-			foreach (SeriesAttributes seriesAttributes in (IEnumerable)wb.Series)
+			foreach (SeriesAttributes seriesAttributes in (IEnumerable)m_chart.Series)
 			{
 				int series = seriesAttributes.Series;
 				if (series != num)
@@ -751,19 +751,19 @@ namespace DravoTec.WinForms
 			}
 			if (!inOrder)
 			{
-				wb.AllSeries.Attributes.multiMask |= DravoTec.WinForms.Internal.MultiFlag.SeriesOrder;
+				m_chart.AllSeries.Attributes.multiMask |= DravoTec.WinForms.Internal.MultiFlag.SeriesOrder;
 				((DravoTec.WinForms.Internal.IDataEx)m_data).ReorderSeries(array);
 				return;
 			}
 			if (originalOrder)
 			{
-				wb.AllSeries.Attributes.multiMask &= ~DravoTec.WinForms.Internal.MultiFlag.SeriesOrder;
+				m_chart.AllSeries.Attributes.multiMask &= ~DravoTec.WinForms.Internal.MultiFlag.SeriesOrder;
 			}
 		}
 
 		public override bool HasXYData()
 		{
-			if ((wb.ExtraStyle & ChartStyles.ForceDataDriven) != 0)
+			if ((m_chart.ExtraStyle & ChartStyles.ForceDataDriven) != 0)
 			{
 				return false;
 			}
@@ -771,25 +771,25 @@ namespace DravoTec.WinForms
 			{
 				return false;
 			}
-			return (wb.AllSeries.TypeProp & DravoTec.WinForms.Internal.GalleryProp.XY) != 0;
+			return (m_chart.AllSeries.TypeProp & DravoTec.WinForms.Internal.GalleryProp.XY) != 0;
 		}
 
 		public override Rectangle[] GetMarginsArray()
 		{
-			int nHeight = wb.NagMessageHeight;
+			int nHeight = m_chart.NagMessageHeight;
 			return ChartHelpers.GetBorderRectangles(ref m_rcControl, ref m_rcChart, nHeight);
 		}
 
 		public override void GetSeriesRange(int series, out int first, out int last)
 		{
-			wb.GetSeriesRange(series, out first, out last);
+			m_chart.GetSeriesRange(series, out first, out last);
 		}
 
 		private void CalculateMargins(GalleryPaintMark paint)
 		{
 			if (paint == null)
 			{
-				paint = new GalleryPaintMark(wb, false, false);
+				paint = new GalleryPaintMark(m_chart, false, false);
 			}
 			IGraphicsEx iGraphicsEx = paint.m_gx;
 			bool flag = false;
@@ -797,7 +797,7 @@ namespace DravoTec.WinForms
 			// disposed at the end only if it was created here.
 			if (iGraphicsEx == null || (m_flags & DravoTec.WinForms.Internal.ScaleFlags.Print) != (DravoTec.WinForms.Internal.ScaleFlags)0)
 			{
-				iGraphicsEx = ChartHelpers.CreateGraphics(wb);
+				iGraphicsEx = ChartHelpers.CreateGraphics(m_chart);
 				flag = true;
 			}
 			// The pending flags are copied before being cleared, so each side is recalculated only
@@ -805,11 +805,11 @@ namespace DravoTec.WinForms
 			DravoTec.WinForms.Internal.RepaintFlags repaintFlags = m_pendingUpdates;
 			m_pendingUpdates &= ~MarginFlags;
 			Rectangle b = new Rectangle(0, 0, 0, 0);
-			bool hasAxes = (wb.AllSeries.TypeProp & DravoTec.WinForms.Internal.GalleryProp.Axis) != 0;
+			bool hasAxes = (m_chart.AllSeries.TypeProp & DravoTec.WinForms.Internal.GalleryProp.Axis) != 0;
 			if (hasAxes)
 			{
-				wb.Panes.ArrangeBounds(this, iGraphicsEx, repaintFlags, ref b);
-				wb.AxesX.PaintAxes(this, iGraphicsEx, repaintFlags, ref b);
+				m_chart.Panes.ArrangeBounds(this, iGraphicsEx, repaintFlags, ref b);
+				m_chart.AxesX.PaintAxes(this, iGraphicsEx, repaintFlags, ref b);
 				if (paint.IsFlag(DravoTec.WinForms.Internal.AttributesFlags.Show3D))
 				{
 					int wallWidth = LogicalToPhysical(m_wallWidth);
@@ -822,15 +822,15 @@ namespace DravoTec.WinForms
 					}
 					if (m_x3DSig >= 0)
 					{
-						b.Width += wb.AxisY.AutoScroll ? num : wallWidth;
+						b.Width += m_chart.AxisY.AutoScroll ? num : wallWidth;
 					}
 					else
 					{
-						b.X += wb.AxisY.AutoScroll ? num : wallWidth;
+						b.X += m_chart.AxisY.AutoScroll ? num : wallWidth;
 					}
 					if (HasFloor)
 					{
-						b.Height += wb.AxisX.AutoScroll ? num : wallWidth;
+						b.Height += m_chart.AxisX.AutoScroll ? num : wallWidth;
 					}
 					if (!paint.m_rotatedView)
 					{
@@ -842,7 +842,7 @@ namespace DravoTec.WinForms
 					if (depthLabels != null)
 					{
 						bool inPixels;
-						Size extent = depthLabels.GetTextExtent(iGraphicsEx, wb.AxisX.Font, false, out inPixels);
+						Size extent = depthLabels.GetTextExtent(iGraphicsEx, m_chart.AxisX.Font, false, out inPixels);
 						if (!inPixels)
 						{
 							extent.Width = LogicalToPhysical(extent.Width);
@@ -851,11 +851,11 @@ namespace DravoTec.WinForms
 					}
 				}
 			}
-			if (wb.ShouldSerializeTitles())
+			if (m_chart.ShouldSerializeTitles())
 			{
-				wb.Titles.MeasureTitles(iGraphicsEx, repaintFlags, ref b);
+				m_chart.Titles.MeasureTitles(iGraphicsEx, repaintFlags, ref b);
 			}
-			DravoTec.WinForms.Internal.RECT gaps = wb.Frame.Gaps;
+			DravoTec.WinForms.Internal.RECT gaps = m_chart.Frame.Gaps;
 			DravoTec.WinForms.Internal.RECT defaults;
 			if (hasAxes)
 			{
@@ -870,7 +870,7 @@ namespace DravoTec.WinForms
 			// space the axes and titles need.
 			if ((repaintFlags & DravoTec.WinForms.Internal.RepaintFlags.MarginLeft) != (DravoTec.WinForms.Internal.RepaintFlags)0)
 			{
-				int left = wb.PlotAreaMargin.Left;
+				int left = m_chart.PlotAreaMargin.Left;
 				if (left == 0)
 				{
 					left = gaps.left;
@@ -883,11 +883,11 @@ namespace DravoTec.WinForms
 						left = defaults.left;
 					}
 				}
-				wc.left = Math.Max(left, b.X);
+				m_plotMargins.left = Math.Max(left, b.X);
 			}
 			if ((repaintFlags & DravoTec.WinForms.Internal.RepaintFlags.MarginTop) != (DravoTec.WinForms.Internal.RepaintFlags)0)
 			{
-				int top = wb.PlotAreaMargin.Top;
+				int top = m_chart.PlotAreaMargin.Top;
 				if (top == 0)
 				{
 					top = gaps.top;
@@ -900,11 +900,11 @@ namespace DravoTec.WinForms
 						top = defaults.top;
 					}
 				}
-				wc.top = Math.Max(top, b.Y);
+				m_plotMargins.top = Math.Max(top, b.Y);
 			}
 			if ((repaintFlags & DravoTec.WinForms.Internal.RepaintFlags.MarginRight) != (DravoTec.WinForms.Internal.RepaintFlags)0)
 			{
-				int right = wb.PlotAreaMargin.Right;
+				int right = m_chart.PlotAreaMargin.Right;
 				if (right == 0)
 				{
 					right = gaps.right;
@@ -917,14 +917,14 @@ namespace DravoTec.WinForms
 						right = defaults.right;
 					}
 				}
-				wc.right = Math.Max(right, b.Width);
+				m_plotMargins.right = Math.Max(right, b.Width);
 			}
 			if ((repaintFlags & DravoTec.WinForms.Internal.RepaintFlags.MarginBottom) != (DravoTec.WinForms.Internal.RepaintFlags)0)
 			{
 				// The message height is added to the bottom space needed before the margin is
 				// chosen.
-				b.Height += wb.NagMessageHeight;
-				int num3 = wb.PlotAreaMargin.Bottom;
+				b.Height += m_chart.NagMessageHeight;
+				int num3 = m_chart.PlotAreaMargin.Bottom;
 				if (num3 == 0)
 				{
 					num3 = gaps.bottom;
@@ -937,7 +937,7 @@ namespace DravoTec.WinForms
 						num3 = defaults.bottom;
 					}
 				}
-				wc.bottom = Math.Max(num3, b.Height);
+				m_plotMargins.bottom = Math.Max(num3, b.Height);
 			}
 			if (flag)
 			{
@@ -951,10 +951,10 @@ namespace DravoTec.WinForms
 			{
 				this.CalculateMargins(null);
 			}
-			topLeft.Width = wc.left;
-			topLeft.Height = wc.top;
-			bottomRight.Width = wc.right;
-			bottomRight.Height = wc.bottom;
+			topLeft.Width = m_plotMargins.left;
+			topLeft.Height = m_plotMargins.top;
+			bottomRight.Width = m_plotMargins.right;
+			bottomRight.Height = m_plotMargins.bottom;
 		}
 
 		private void ComputeDrawOrder(GalleryPaintMark paint, int firstSeries, int lastSeries)
@@ -1008,7 +1008,7 @@ namespace DravoTec.WinForms
 				m_lastSeries = lastSeries;
 			}
 			// An inverted X axis reverses the order in which points are drawn.
-			if (wb.AxisX.Inverted)
+			if (m_chart.AxisX.Inverted)
 			{
 				m_pointSign = (short)(-m_pointSign);
 			}
@@ -1037,13 +1037,13 @@ namespace DravoTec.WinForms
 			{
 				position = -position;
 			}
-			if (wb.ShouldSerializeDataGrid() && wb.DataGrid.UseChartSize)
+			if (m_chart.ShouldSerializeDataGrid() && m_chart.DataGrid.UseChartSize)
 			{
-				wb.DataGrid.ScrollPosition = position;
+				m_chart.DataGrid.ScrollPosition = position;
 			}
-			if (wb.ShouldSerializeLegendBox() && ((DravoTec.WinForms.Internal.ILegendItemCollection)wb.AxisX).ShowInLegend)
+			if (m_chart.ShouldSerializeLegendBox() && ((DravoTec.WinForms.Internal.ILegendItemCollection)m_chart.AxisX).ShowInLegend)
 			{
-				wb.LegendBox.Repaint();
+				m_chart.LegendBox.Repaint();
 			}
 		}
 	}

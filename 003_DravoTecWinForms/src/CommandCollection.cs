@@ -97,9 +97,9 @@ namespace DravoTec.WinForms {
 			}
 
 			// Both the reader and its stream are closed together, since they are created together.
-			if (resources.c != null) {
-				resources.c.Close ();
-				resources.b.Close ();
+			if (resources.reader != null) {
+				resources.reader.Close ();
+				resources.stream.Close ();
 			}
 
 			if (imageStrip != null) {
@@ -162,7 +162,7 @@ namespace DravoTec.WinForms {
 		}
 
 		Image Load (string name) {
-			Image loaded = (Image)resources.a.GetObject (name);
+			Image loaded = (Image)resources.resourceSet.GetObject (name);
 			return loaded;
 		}
 
@@ -230,9 +230,9 @@ namespace DravoTec.WinForms {
 		/// texts of loaded resource commands, keyed by index formatted in the collection's culture.
 		/// </summary>
 		void ICommandCollection.Init (System.Resources.ResourceSet resourceSet, int itemWidth, int startId, int endId, int reserveStart, object host) {
-			ResourceSet previous = resources.a;
-			resources.a = resourceSet;
-			object data = resources.a.GetObject ("Commands");
+			ResourceSet previous = resources.resourceSet;
+			resources.resourceSet = resourceSet;
+			object data = resources.resourceSet.GetObject ("Commands");
 			string text = data as string;
 			byte[] bytes;
 
@@ -241,8 +241,8 @@ namespace DravoTec.WinForms {
 			else
 				bytes = (byte[])data;
 
-			resources.b = new MemoryStream (bytes, false);
-			resources.c = new BinaryReader (resources.b);
+			resources.stream = new MemoryStream (bytes, false);
+			resources.reader = new BinaryReader (resources.stream);
 
 			if (previous != null && startId == -1) {
 				for (int i = 0; i < resourceCount; i++) {
@@ -253,7 +253,7 @@ namespace DravoTec.WinForms {
 				return;
 			}
 
-			resourceCount = resources.c.ReadInt32 ();
+			resourceCount = resources.reader.ReadInt32 ();
 			if (count == 0)
 				count = resourceCount;
 
@@ -282,12 +282,12 @@ namespace DravoTec.WinForms {
 		/// </summary>
 		int ICommandCollection.Merge (System.Resources.ResourceSet resourceSet, int commandCount) {
 			((ICommandCollection)this).DelayedInit (true);
-			ResourceSet oldSet = resources.a;
-			MemoryStream oldStream = resources.b;
-			BinaryReader oldReader = resources.c;
-			resources.a = resourceSet;
+			ResourceSet oldSet = resources.resourceSet;
+			MemoryStream oldStream = resources.stream;
+			BinaryReader oldReader = resources.reader;
+			resources.resourceSet = resourceSet;
 
-			object data = resources.a.GetObject ("Commands");
+			object data = resources.resourceSet.GetObject ("Commands");
 			byte[] bytes;
 
 			if (data is string)
@@ -295,8 +295,8 @@ namespace DravoTec.WinForms {
 			else
 				bytes = (byte[])data;
 
-			resources.b = new MemoryStream (bytes, false);
-			resources.c = new BinaryReader (resources.b);
+			resources.stream = new MemoryStream (bytes, false);
+			resources.reader = new BinaryReader (resources.stream);
 
 			Image merged = Load ("Image");
 			int imageIndex = AppendImage (merged);
@@ -306,16 +306,16 @@ namespace DravoTec.WinForms {
 
 			this.CreateArray (count + commandCount);
 			for (int i = 0; i < commandCount; i++) {
-				DataReader reader = new DataReader (resources.a, resources.b, resources.c);
+				DataReader reader = new DataReader (resources.resourceSet, resources.stream, resources.reader);
 				Command added = new Command (this, ref reader, count, i, reservedId, imageIndex);
 				commands [count++] = added;
 			}
 
-			resources.b.Close ();
-			resources.c.Close ();
-			resources.a = oldSet;
-			resources.b = oldStream;
-			resources.c = oldReader;
+			resources.stream.Close ();
+			resources.reader.Close ();
+			resources.resourceSet = oldSet;
+			resources.stream = oldStream;
+			resources.reader = oldReader;
 
 			// Selector sub-lists are processed only after every new command exists and the
 			// original resources are back in place.
@@ -405,7 +405,7 @@ namespace DravoTec.WinForms {
 		internal Command LoadCommand (int index) {
 			Command command = commands [index];
 			if (command == null) {
-				DataReader reader = new DataReader (resources.a, resources.b, resources.c);
+				DataReader reader = new DataReader (resources.resourceSet, resources.stream, resources.reader);
 				commands [index] = command = new Command (this, ref reader, index, index, firstId, 0);
 				// As in Merge, a selector's sub-commands become its sub-items.
 				if ((command.Style & CommandStyles.Selector) != 0)

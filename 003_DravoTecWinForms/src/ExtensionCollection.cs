@@ -142,7 +142,7 @@ namespace DravoTec.WinForms
 				galleryTypes.Remove(gallery);
 				if (chart != null)
 				{
-					CommandBinder.a(chart, gallery);
+					CommandBinder.RemoveGalleryCommand(chart, gallery);
 				}
 			}
 		}
@@ -306,12 +306,12 @@ namespace DravoTec.WinForms
 				}
 				if (chart != null)
 				{
-					CommandBinder.a(chart, galleryType);
+					CommandBinder.AddGalleryCommand(chart, galleryType);
 				}
 			}
 			if (extensionX != null)
 			{
-				CommandBinder.a();
+				CommandBinder.EnsureCommandUI();
 				int listIndex = 0;
 				foreach (Type type in listTypes)
 				{
@@ -472,7 +472,7 @@ namespace DravoTec.WinForms
 					IGalleryType galleryType = obj2 as IGalleryType;
 					if (galleryType != null)
 					{
-						CommandBinder.a(newChart, galleryType);
+						CommandBinder.AddGalleryCommand(newChart, galleryType);
 					}
 				}
 				return;
@@ -488,7 +488,7 @@ namespace DravoTec.WinForms
 			{
 				foreach (DictionaryEntry dictionaryEntry in galleryTypes)
 				{
-					CommandBinder.a(chart, (int) dictionaryEntry.Key);
+					CommandBinder.RemoveGalleryCommand(chart, (int) dictionaryEntry.Key);
 				}
 				galleryTypes = null;
 			}

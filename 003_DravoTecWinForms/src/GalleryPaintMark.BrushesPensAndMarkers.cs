@@ -26,9 +26,9 @@ namespace DravoTec.WinForms
 			{
 				case FillMode.Solid:
 					// The cached brush is reused while mode and colors match the last ones kept in
-					// uq and up; a new brush is made only on a change, which keeps NewBrush
+					// cachedFillMode and clrFill; a new brush is made only on a change, which keeps NewBrush
 					// meaning "brush really changed".
-					if (uq != FillMode.Solid || c1 != clrFill)
+					if (cachedFillMode != FillMode.Solid || c1 != clrFill)
 						br = new SolidBrush(c1);
 					break;
 				case FillMode.Monochrome:
@@ -40,11 +40,11 @@ namespace DravoTec.WinForms
 						c1 = Color.Black;
 						c3 = c2 = Color.White;
 					}
-					if (uq != FillMode.Pattern || c1 != clrFill || c2 != clrBorder || m_attributesThis.pattern != nHatchStyle)
+					if (cachedFillMode != FillMode.Pattern || c1 != clrFill || c2 != clrBorder || m_attributesThis.pattern != nHatchStyle)
 						br = CreatePatternBrush(c1,c2);
 					break;
 				case FillMode.Gradient:
-					if (uq != FillMode.Gradient || c1 != clrFill || c2 != clrBorder)
+					if (cachedFillMode != FillMode.Gradient || c1 != clrFill || c2 != clrBorder)
 						br = CreateGradientBrush(c1,c2,rect,bRaised);
 					break;
 				default:
@@ -64,10 +64,10 @@ namespace DravoTec.WinForms
 			m_brushFill = br;
 			clrFill = c1;
 			clrBorder = c2;
-			// uq keeps the mode as set, not the resolved one, so Monochrome is stored as
+			// cachedFillMode keeps the mode as set, not the resolved one, so Monochrome is stored as
 			// Monochrome and compared as such on the next call; since the pattern check asks for
 			// Pattern, a Monochrome fill builds a new brush on every call.
-			uq = fillMode;
+			cachedFillMode = fillMode;
 			nHatchStyle = m_attributesThis.pattern;
 			m_flags |= PaintMarkFlags.NewBrush;
 		}

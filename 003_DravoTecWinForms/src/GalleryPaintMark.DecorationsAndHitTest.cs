@@ -63,7 +63,7 @@ namespace DravoTec.WinForms {
 			get {
 				// Monochrome charts always use white.
 				if ( !IsStyle(ChartStyles.Monochrome) ) {
-					return ((IAmbientDisplay)uc).GetElementColor(ElementColor.BackColor);
+					return ((IAmbientDisplay)m_ambient).GetElementColor(ElementColor.BackColor);
 					}
 				return  Color.White;
 				}
@@ -72,7 +72,7 @@ namespace DravoTec.WinForms {
 		public override Color SecondaryColor {
 			get {
 				if ( !IsStyle(ChartStyles.Monochrome) ) {
-					return ((IAmbientDisplay)uc).GetElementColor(ElementColor.BorderColor);
+					return ((IAmbientDisplay)m_ambient).GetElementColor(ElementColor.BorderColor);
 					}
 				return  Color.White;
 				}
@@ -190,8 +190,8 @@ namespace DravoTec.WinForms {
 		public static void DrawWatermark( IGraphicsEx gx, Chart chart, float opacity ) {
 			// The watermark image is loaded once and kept in a static field; if loading yields
 			// null it is tried again on the next paint.
-			if ( uz == null ) uz = ( Image )Chart.GetResourceObject( "Watermark.png", true );
-			Image image = uz;
+			if ( watermarkImage == null ) watermarkImage = ( Image )Chart.GetResourceObject( "Watermark.png", true );
+			Image image = watermarkImage;
 			if ( image == null ) return;
 			IAmbient ambient = chart;
 			ScaleInfoBase scaleInfo = ambient.ScaleInfo;

@@ -95,7 +95,7 @@ namespace DravoTec.WinForms {
             // A hit reported with no object of its own becomes a point object for the current
             // series and point.
             if (se && oi is null) {
-                var ap = new SeriesPointUIObject (m_chart, m_currentSeries, m_currentPoint, (m_flags & DravoTec.WinForms.Internal.PaintMarkFlags.InBetween)==0, ux);
+                var ap = new SeriesPointUIObject (m_chart, m_currentSeries, m_currentPoint, (m_flags & DravoTec.WinForms.Internal.PaintMarkFlags.InBetween)==0, m_addDataTip);
                 oi = ap;
             }
             return oi;
@@ -150,7 +150,7 @@ namespace DravoTec.WinForms {
 
             // Stacked data keeps looping after a hit so an upper series can replace a lower one at
             // the same point.
-            va = (m_attribBase.stacked != Stacked.No) || m_scaleInfo.m_multiStacked;
+            m_keepLoopingAfterHit = (m_attribBase.stacked != Stacked.No) || m_scaleInfo.m_multiStacked;
             int hitSeries = -1;
             int hitPoint = -1;
             bool savedOnPoint = false;
@@ -204,7 +204,7 @@ namespace DravoTec.WinForms {
                     }
                     ProcessPoints (out int mx, out int my);
                     if (m_bHitMarker || DetectCheck ()) {
-                        if (!va) {
+                        if (!m_keepLoopingAfterHit) {
                             // Unstacked data takes the first hit found.
                             hitSeries = m_currentSeriesAttributes;
                             hitPoint = m_currentPoint;
@@ -229,7 +229,7 @@ namespace DravoTec.WinForms {
             if (hitSeries < 0 || hitPoint < 0) {
                 return HitTestChrome (detectPoints, x, y, true);
             }
-            if (va) {
+            if (m_keepLoopingAfterHit) {
                 onPoint = savedOnPoint;
             }
             m_attributesThis.galleryType.Reset ();
@@ -242,7 +242,7 @@ namespace DravoTec.WinForms {
                 }
             }
 
-            SeriesPointUIObject ap = new SeriesPointUIObject (m_chart, hitSeries, hitPoint, onPoint, ux);
+            SeriesPointUIObject ap = new SeriesPointUIObject (m_chart, hitSeries, hitPoint, onPoint, m_addDataTip);
             System.Drawing.Rectangle r = System.Drawing.Rectangle.Empty;
             if (onPoint) {
                 var pt0 = m_engine3D.Project (ref m_p3DMarker);

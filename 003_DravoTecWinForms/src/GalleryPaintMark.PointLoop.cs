@@ -91,7 +91,7 @@ namespace DravoTec.WinForms
 					do
 					{
 						m_currentSeries += m_seriesSign;
-						visible = uc.IsSeriesVisible(m_currentSeries);
+						visible = m_ambient.IsSeriesVisible(m_currentSeries);
 					}
 					while (m_currentSeries != m_lastSeries && (IsMulti(MultiFlag.Visible) || paneOffsets != null) && !visible);
 					ComputeSeriesOffsets(series);

@@ -17,9 +17,9 @@ namespace DravoTec.WinForms {
 		}
 		public GalleryPaintMark(Chart c, bool bDetecting, bool bFull) {
 			m_chart = c;
-			uc = c;
-			m_culture = uc.Culture;
-			m_scaleInfo = uc.ScaleInfo;
+			m_ambient = c;
+			m_culture = m_ambient.Culture;
+			m_scaleInfo = m_ambient.ScaleInfo;
 			m_engine3D = m_scaleInfo.m_engine3D;
 			m_wPaintBar = PaintBar.Background;
 			m_bDetecting = bDetecting;
@@ -52,14 +52,14 @@ namespace DravoTec.WinForms {
 			m_nValidated++;
 			if (m_nValidated > 1)
 				return;
-			m_attribBase = uc.GlobalAttributes.Clone();
+			m_attribBase = m_ambient.GlobalAttributes.Clone();
 			m_attributesOriginal = m_attributesThis = m_attribBase;
 			m_attributesThis.markerSize = (short) m_scaleInfo.LogicalToPhysical(m_attributesThis.markerSize);
 			m_attributesThis.pointLabels.textColor = GetColorOrDefault(ElementColor.Palette, m_attribBase.pointLabels.textColor);
 			m_nDepthVal = m_chart.View3D.Depth;
 			m_rotatedView = m_chart.View3D.Rotated;
 			m_dwTypeExVal = m_chart.ExtraStyle;
-			dwMultiMask = uc.GlobalAttributes.multiMask;
+			dwMultiMask = m_ambient.GlobalAttributes.multiMask;
 			m_dwMultiMask = dwMultiMask;
 			this.ApplyGalleryProps(m_attribBase.typeProp);
 			// Per-pane marks are allocated only for axis galleries whose panes are serialized;
@@ -109,7 +109,7 @@ namespace DravoTec.WinForms {
 					// leaving the View3D depth in place.
 					if (m_scaleInfo.m_rcControl.Height != 0)
 						m_nDepthVal = ChartHelpers.MulDiv(100, m_scaleInfo.m_rcControl.Width, m_scaleInfo.m_rcControl.Height);
-					uj = true;
+					m_topDownView = true;
 				}
 			}
 			// Without 3D, any engine chosen earlier is replaced by the default one. Contour is
@@ -122,7 +122,7 @@ namespace DravoTec.WinForms {
 			// shapes do not depend on visual effects.
 			if (bDetecting) {
 				if (m_engine3D.Shadow != Shadow.None) {
-					Attributes3D noShadow = a3d.e();
+					Attributes3D noShadow = a3d.CopyWithoutAmbient();
 					noShadow.Shadow = Shadow.None;
 					noShadow.Enabled = a3d.Enabled;
 					m_engine3D = new Renderer3D(noShadow);
@@ -146,7 +146,7 @@ namespace DravoTec.WinForms {
 				if (A_0) {
 					string bstr;
 					string key = m_chart.GetLicenseStatus(out bstr);
-					A_1 = uc.GetStringFromTable(key);
+					A_1 = m_ambient.GetStringFromTable(key);
 					if (bstr != null)
 						A_1 = String.Format(m_culture, A_1, bstr);
 				}
@@ -154,12 +154,12 @@ namespace DravoTec.WinForms {
 			}
 			if (m_chart.IsSerializing || m_scaleInfo.m_seriesCount == 0 || m_scaleInfo.m_pointCount == 0) {
 				if (A_0)
-					A_1 = uc.GetStringFromTable("NoData");
+					A_1 = m_ambient.GetStringFromTable("NoData");
 				return false;
 			}
 			if ((m_scaleInfo.m_flags & ScaleFlags.InvalidGallery) != 0) {
 				if (A_0)
-					A_1 = uc.GetStringFromTable("GalleryInconsistency");
+					A_1 = m_ambient.GetStringFromTable("GalleryInconsistency");
 				return false;
 			}
 			return true;
@@ -185,7 +185,7 @@ namespace DravoTec.WinForms {
 			// adornment has already been drawn.
 			if ((m_scaleInfo.m_rcChart.right <= m_scaleInfo.m_rcChart.left) || (m_scaleInfo.m_rcChart.bottom <= m_scaleInfo.m_rcChart.top))
 				return;
-			uc.PrepareGraphics(m_gx);
+			m_ambient.PrepareGraphics(m_gx);
 			if ((wPaintBar & PaintBar.PaintUpdateRect) != 0) {
 				m_gx.Smooth = SmoothFlags.Default;
 			}
@@ -226,8 +226,8 @@ namespace DravoTec.WinForms {
 			// failed validation.
 			m_chart.OnPostPaint(preArgs);
 			if (licenseText != null && !m_chart.License.b()) {
-				Font font = ((IAmbientDisplay) uc).AmbientFont;
-				using (Brush brush = new SolidBrush(((IAmbientDisplay) uc).GetElementColor(ElementColor.BorderLine)))
+				Font font = ((IAmbientDisplay) m_ambient).AmbientFont;
+				using (Brush brush = new SolidBrush(((IAmbientDisplay) m_ambient).GetElementColor(ElementColor.BorderLine)))
 				{
 					Rectangle rc = (Rectangle) m_scaleInfo.m_rcControl;
 					int height = font.Height;
@@ -257,11 +257,11 @@ namespace DravoTec.WinForms {
 			}
 			else
 			{
-				m_chart.Panes.Display(this, m_chart.PlotAreaBackground, !uj);
+				m_chart.Panes.Display(this, m_chart.PlotAreaBackground, !m_topDownView);
 				m_chart.AxesX.ApplyScaleInfo(this);
 				// In contour mode the panes get only the Before pass, and the full axis passes go
 				// to the X axes alone.
-				AxisPaint axisPaintFlag_0 = (uj ? AxisPaint.Before : (AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before));
+				AxisPaint axisPaintFlag_0 = (m_topDownView ? AxisPaint.Before : (AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before));
 				AxisPaint axisPaintFlag_1 = (AxisPaint.Axis | AxisPaint.Grid | AxisPaint.Labels | AxisPaint.Title | AxisPaint.CustomGrid | AxisPaint.Before);
 				if ((wPaintBar & PaintBar.PaintGrid) == 0)
 				{
@@ -301,7 +301,7 @@ namespace DravoTec.WinForms {
 					System.Drawing.Rectangle[] marginsArray;
 					marginsArray = m_scaleInfo.GetMarginsArray();
 					m_chart.AxesX.GetAxisPaint(this, marginsArray, axisPaintFlag);
-					m_chart.Panes.ResolveAxisPaint(this, marginsArray, (uj) ? AxisPaint.None : axisPaintFlag);
+					m_chart.Panes.ResolveAxisPaint(this, marginsArray, (m_topDownView) ? AxisPaint.None : axisPaintFlag);
 				}
 				this.DrawLoopMarker();
 			}
@@ -311,7 +311,7 @@ namespace DravoTec.WinForms {
 		}
 		internal Color GetColorOrDefault(ElementColor A_0, Color A_1) {
 			// An empty colour means "use the ambient colour for this element".
-			return (A_1.IsEmpty) ? ((IAmbientDisplay) uc).GetElementColor(A_0) : A_1;
+			return (A_1.IsEmpty) ? ((IAmbientDisplay) m_ambient).GetElementColor(A_0) : A_1;
 		}
 		public void Apply3DLayout() {
 			if (!IsFlag(AttributesFlags.Show3D))

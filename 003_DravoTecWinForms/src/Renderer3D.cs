@@ -125,7 +125,7 @@ namespace DravoTec.WinForms
                 p.x -= this.centerX;
                 p.y = this.centerY - p.y;
 
-                this.attributes.a(ref p);
+                this.attributes.Rotate(ref p);
 
                 this.ApplyPerspective(ref p);
 
@@ -237,7 +237,7 @@ namespace DravoTec.WinForms
                 p.x = x;
                 p.y = y;
                 p.z = z;
-                this.attributes.a(ref p);
+                this.attributes.Rotate(ref p);
                 this.ApplyPerspective(ref p);
             }
             else

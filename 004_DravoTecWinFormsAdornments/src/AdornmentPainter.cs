@@ -76,33 +76,33 @@ namespace DravoTec.WinForms.Adornments
 				// Flag a anchors the part at the left with offset a; with flag c it stretches to c
 				// from the right, otherwise its width is c. Without a, it sits c from the right
 				// with width a.
-				if ((frames[index1].e & BorderEdge.a) != 0)
+				if ((frames[index1].edge & BorderEdge.a) != 0)
 				{
-					numArr[index1].X = frames[index1].a + ar.X;
-					if ((frames[index1].e & BorderEdge.c) != 0)
-						numArr[index1].Width = ar.Right - frames[index1].c - numArr[index1].X;
+					numArr[index1].X = frames[index1].x + ar.X;
+					if ((frames[index1].edge & BorderEdge.c) != 0)
+						numArr[index1].Width = ar.Right - frames[index1].width - numArr[index1].X;
 					else
-						numArr[index1].Width = frames[index1].c;
+						numArr[index1].Width = frames[index1].width;
 				}
 				else
 				{
-					numArr[index1].X = ar.Right - frames[index1].c - frames[index1].a;
-					numArr[index1].Width = frames[index1].a;
+					numArr[index1].X = ar.Right - frames[index1].width - frames[index1].x;
+					numArr[index1].Width = frames[index1].x;
 				}
 
 				// Same rule vertically, using b, d and flags b and d.
-				if ((frames[index1].e & BorderEdge.b) != 0)
+				if ((frames[index1].edge & BorderEdge.b) != 0)
 				{
-					numArr[index1].Y = frames[index1].b + ar.Y;
-					if ((frames[index1].e & BorderEdge.d) != 0)
-						numArr[index1].Height = ar.Bottom - frames[index1].d - numArr[index1].Y;
+					numArr[index1].Y = frames[index1].y + ar.Y;
+					if ((frames[index1].edge & BorderEdge.d) != 0)
+						numArr[index1].Height = ar.Bottom - frames[index1].height - numArr[index1].Y;
 					else
-						numArr[index1].Height = frames[index1].d;
+						numArr[index1].Height = frames[index1].height;
 				}
 				else
 				{
-					numArr[index1].Y = ar.Bottom - frames[index1].d - frames[index1].b;
-					numArr[index1].Height = frames[index1].b;
+					numArr[index1].Y = ar.Bottom - frames[index1].height - frames[index1].y;
+					numArr[index1].Height = frames[index1].y;
 				}
 			}
 

@@ -20,8 +20,8 @@ namespace DravoTec.WinForms.Adornments
 		/// </summary>
 		public BorderImageSet(IResourceProvider res, string bt)
 		{
-			this.Border = (Bitmap) res.b(string.Format("ImgBorder{0}.bmp", bt));
-			this.Mask = (Bitmap) res.b(string.Format("ImgMask{0}.bmp", bt));
+			this.Border = (Bitmap) res.GetObject(string.Format("ImgBorder{0}.bmp", bt));
+			this.Mask = (Bitmap) res.GetObject(string.Format("ImgMask{0}.bmp", bt));
 			// Black becomes transparent in the mask, as for frame masks.
 			this.Mask.MakeTransparent(Color.Black);
 			this.Parts = BorderSprites.ReadParts(res);

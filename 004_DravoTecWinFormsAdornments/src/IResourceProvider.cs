@@ -24,6 +24,6 @@ namespace DravoTec.WinForms.Adornments
 		int InstanceCreate();
 
 		/// <summary>The image (or other object) entry of that name; null if there is none.</summary>
-		object b(string name);
+		object GetObject(string name);
 	}
 }

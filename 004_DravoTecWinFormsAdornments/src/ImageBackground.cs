@@ -19,7 +19,7 @@ namespace DravoTec.WinForms.Adornments
         private Rectangle GrayAreaRect;
         private IAdornmentHost IHost;
         private Color backgroundColor;
-        private PixelFormat pf;
+        private PixelFormat pixelFormat;
 
         ///<summary>Initializes a new instance of the <see cref="ImageBackground"/> Class.</summary>
         public ImageBackground()
@@ -30,7 +30,7 @@ namespace DravoTec.WinForms.Adornments
         ///<param name="path">The file path of the image.</param>
         public ImageBackground(string path)
         {
-            // The image is loaded through the Image setter, so pf is set at the same time.
+            // The image is loaded through the Image setter, so pixelFormat is set at the same time.
             Image = Image.FromFile(path);
         }
 
@@ -53,9 +53,9 @@ namespace DravoTec.WinForms.Adornments
             persister.Serialize("BackColor", ref this.backgroundColor);
 
             if(!read) {
-                // pf caches the pixel format so Draw can test for alpha without querying the
+                // pixelFormat caches the pixel format so Draw can test for alpha without querying the
                 // image. It is refreshed here only when writing.
-                this.pf = (Bitmap == null) ? PixelFormat.Undefined : this.Bitmap.PixelFormat;
+                this.pixelFormat = (Bitmap == null) ? PixelFormat.Undefined : this.Bitmap.PixelFormat;
             }
         }
 
@@ -155,7 +155,7 @@ namespace DravoTec.WinForms.Adornments
             switch(fStyle) {
             case ImageMode.Stretch:
                 // Transparent images need the background drawn first
-                if((this.pf & (PixelFormat.Alpha | PixelFormat.PAlpha)) != 0) {
+                if((this.pixelFormat & (PixelFormat.Alpha | PixelFormat.PAlpha)) != 0) {
                     FillBackground(gx, r, clrFrom);
                 }
                 // The clip keeps a stretched image from spilling outside r when destRegion is
@@ -231,7 +231,7 @@ namespace DravoTec.WinForms.Adornments
                 break;
             case ImageMode.Tile:
                 // Transparent images need the background drawn first
-                if((this.pf & (PixelFormat.Alpha | PixelFormat.PAlpha)) != 0) {
+                if((this.pixelFormat & (PixelFormat.Alpha | PixelFormat.PAlpha)) != 0) {
                     FillBackground(gx, r, clrFrom);
                 }
 			    Point ptStart = r.Location;
@@ -343,9 +343,9 @@ namespace DravoTec.WinForms.Adornments
             set
             {
                 this.Bitmap = value;
-                // pf must stay in step with the image, because Draw's alpha test reads pf, not the
+                // pixelFormat must stay in step with the image, because Draw's alpha test reads pixelFormat, not the
                 // image.
-                this.pf = Bitmap==null? PixelFormat.Undefined: Bitmap.PixelFormat;
+                this.pixelFormat = Bitmap==null? PixelFormat.Undefined: Bitmap.PixelFormat;
                 if(IHost != null) {
                     IHost.OnAdornmentDirty(false, false);
                 }

@@ -71,7 +71,7 @@ namespace DravoTec.WinForms.Adornments
 			return ReadInt32();
 		}
 
-		public object b(string name)
+		public object GetObject(string name)
 		{
 			if (this.resources == null)
 				return null;

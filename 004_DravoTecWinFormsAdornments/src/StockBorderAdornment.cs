@@ -69,8 +69,8 @@ namespace DravoTec.WinForms.Adornments
 
 		protected override void ReadExtras(IResourceProvider hf)
 		{
-			Bitmap w = (Bitmap) hf.b("ImgBorder.bmp");
-			Bitmap x = (Bitmap) hf.b("ImgMask.bmp");
+			Bitmap w = (Bitmap) hf.GetObject("ImgBorder.bmp");
+			Bitmap x = (Bitmap) hf.GetObject("ImgMask.bmp");
 			// Black mask pixels become transparent so only the shaped area shows through.
 			x.MakeTransparent(Color.Black);
 

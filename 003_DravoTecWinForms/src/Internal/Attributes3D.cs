@@ -190,7 +190,7 @@ namespace DravoTec.WinForms.Internal
         /// <summary>
         /// A copy that does not repaint the chart when changed.
         /// </summary>
-        internal Attributes3D e()
+        internal Attributes3D CopyWithoutAmbient()
         {
             Attributes3D copy = (Attributes3D)this.MemberwiseClone();
             copy.ambient = null;
@@ -202,7 +202,7 @@ namespace DravoTec.WinForms.Internal
         /// screen: first about the vertical axis by AngleY (the far side turns right), then about
         /// the horizontal axis by AngleX (the far side turns up, as seen from above).
         /// </summary>
-        internal void a(ref Point3D p)
+        internal void Rotate(ref Point3D p)
         {
             double ay = this.angleY * Math.PI / 180.0;
             double ax = this.angleX * Math.PI / 180.0;

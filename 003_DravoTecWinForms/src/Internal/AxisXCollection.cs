@@ -36,7 +36,7 @@ namespace DravoTec.WinForms.Internal
         /// <summary>
         /// Lays out every X axis over the whole plot width and height.
         /// </summary>
-        internal void a(ScaleInfoBase scaleInfo, IGraphicsEx gx, int width, int height)
+        internal void LayoutAll(ScaleInfoBase scaleInfo, IGraphicsEx gx, int width, int height)
         {
             foreach (Axis axis in this)
                 axis.LayoutAxis(scaleInfo, gx, width, height, 0, 0);

@@ -32,7 +32,7 @@ namespace DravoTec.WinForms.Internal
         /// <summary>
         /// Makes sure the command menus have their UI (the chart's context menus).
         /// </summary>
-        internal static void a()
+        internal static void EnsureCommandUI()
         {
             if (CommandCollection.CmdUI == null)
                 CommandCollection.CmdUI = new ContextMenuUI();
@@ -44,9 +44,9 @@ namespace DravoTec.WinForms.Internal
         /// FirstReservedId. The command handler is hooked once per collection, and the extensions
         /// add their commands to a created collection, or after a load (option).
         /// </summary>
-        internal static void a(Chart chart, bool created, bool option)
+        internal static void BindCommands(Chart chart, bool created, bool option)
         {
-            a();
+            EnsureCommandUI();
             CommandCollection commands = chart.Commands;
             if (created)
             {
@@ -59,19 +59,19 @@ namespace DravoTec.WinForms.Internal
         }
 
         /// <summary>
-        /// Binds a bar that may not exist (after a load): see b.
+        /// Binds a bar that may not exist (after a load): see BindBar.
         /// </summary>
-        internal static void a(CommandCollection commands, ToolBar bar, bool menu, bool interactiveImage)
+        internal static void BindBarIfPresent(CommandCollection commands, ToolBar bar, bool menu, bool interactiveImage)
         {
             if (bar != null)
-                b(commands, bar, menu, interactiveImage);
+                BindBar(commands, bar, menu, interactiveImage);
         }
 
         /// <summary>
         /// Binds a toolbar (or, with menu, the menu bar) to the commands. A bar without items gets
         /// the default ones; interactiveImage tells whether the commands paint hot spots.
         /// </summary>
-        internal static void b(CommandCollection commands, ToolBar bar, bool menu, bool interactiveImage)
+        internal static void BindBar(CommandCollection commands, ToolBar bar, bool menu, bool interactiveImage)
         {
             IToolBar toolBar = bar;
             if (toolBar.Commands != commands)
@@ -85,7 +85,7 @@ namespace DravoTec.WinForms.Internal
         /// Adds the command of an extension gallery (its ID is the gallery value) to the gallery
         /// selector, when the chart has commands.
         /// </summary>
-        internal static void a(Chart chart, IGalleryType galleryType)
+        internal static void AddGalleryCommand(Chart chart, IGalleryType galleryType)
         {
             if (!chart.ShouldSerializeCommands())
                 return;
@@ -111,7 +111,7 @@ namespace DravoTec.WinForms.Internal
         /// <summary>
         /// Removes the command of an extension gallery from the selector and the collection.
         /// </summary>
-        internal static void a(Chart chart, int gallery)
+        internal static void RemoveGalleryCommand(Chart chart, int gallery)
         {
             if (!chart.ShouldSerializeCommands())
                 return;

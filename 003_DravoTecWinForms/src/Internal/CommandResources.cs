@@ -6,12 +6,12 @@ namespace DravoTec.WinForms.Internal
 {
     /// <summary>
     /// The packed command table a CommandCollection reads: the resource set holding it and the
-    /// command texts (a), the stream over its "Commands" bytes (b) and the reader on that stream (c).
+    /// command texts (resourceSet), the stream over its "Commands" bytes (stream) and the reader on that stream (reader).
     /// </summary>
     public struct CommandResources
     {
-        internal ResourceSet a;
-        internal MemoryStream b;
-        internal BinaryReader c;
+        internal ResourceSet resourceSet;
+        internal MemoryStream stream;
+        internal BinaryReader reader;
     }
 }

@@ -16,7 +16,7 @@ namespace DravoTec.WinForms.Internal
     {
         // owner and graphics
         public Chart                    m_chart;
-        public IAmbient                 uc;                     // the chart seen as ambient
+        public IAmbient                 m_ambient;                     // the chart seen as ambient
         public IGraphicsEx              m_gx;
         public IGraphicsEx              m_gxUtil;               // graphics of the detect bitmap
         public ScaleInfoBase            m_scaleInfo;
@@ -30,7 +30,7 @@ namespace DravoTec.WinForms.Internal
         public bool                     m_bDetecting;           // hit testing instead of painting
         public bool                     m_fullPaint;            // ignore scrolling, paint every point
         public bool                     m_rotatedView;
-        public bool                     uj;                     // contour: top-down 3D view
+        public bool                     m_topDownView;                     // contour: top-down 3D view
         public int                      m_nValidated;
         public int                      m_nDepthVal;            // 3D depth in percent of the plot width
 
@@ -76,8 +76,8 @@ namespace DravoTec.WinForms.Internal
         public bool                     m_bBorders;
         public bool                     m_bHitMarker;
         public bool                     m_bUniformSpacing;      // X axis is linear: equal distance between points
-        public bool                     ux;                     // add the data tip to hit objects
-        public bool                     va;                     // stacked hit test keeps looping after a hit
+        public bool                     m_addDataTip;                     // add the data tip to hit objects
+        public bool                     m_keepLoopingAfterHit;                     // stacked hit test keeps looping after a hit
 
         // values
         public double                   m_dValue;
@@ -122,7 +122,7 @@ namespace DravoTec.WinForms.Internal
         public Brush                    m_brushFill;
         public Brush                    m_brushClipped;
         public Font                     m_markerFont;
-        public FillMode                 uq;                     // fill mode of the cached brush
+        public FillMode                 cachedFillMode;                     // fill mode of the cached brush
         public Color                    clrFill;                // first color of the cached brush
         public Color                    clrBorder;              // second color of the cached brush
         public HatchStyle               nHatchStyle;            // pattern of the cached brush
@@ -130,7 +130,7 @@ namespace DravoTec.WinForms.Internal
         public Bitmap                   m_bitmapDetect;
         public GraphicsRegion           m_regionClip;
         public GraphicsRegion           m_regionFull;
-        public static Image             uz;                     // watermark
+        public static Image             watermarkImage;                     // watermark
         public int                      m_xDetect, m_yDetect;
 
         // point labels
@@ -183,14 +183,14 @@ namespace DravoTec.WinForms.Internal
         }
         public Color BackColor
         {
-            get { return ( (IAmbientDisplay)uc ).GetElementColor( ElementColor.BackColor ); }
+            get { return ( (IAmbientDisplay)m_ambient ).GetElementColor( ElementColor.BackColor ); }
         }
         /// <summary>
         /// The plot-area color.
         /// </summary>
         public Color InsideColor
         {
-            get { return ( (IAmbientDisplay)uc ).GetElementColor( ElementColor.ForeColor ); }
+            get { return ( (IAmbientDisplay)m_ambient ).GetElementColor( ElementColor.ForeColor ); }
         }
 
         // point and series loop

@@ -4,9 +4,9 @@ using System.Resources;
 namespace DravoTec.WinForms.Internal
 {
     /// <summary>
-    /// Reads the designer layout of a form from its resource set: b selects the control whose
-    /// properties follow ("$this" is the form itself), c reads one of its properties (the entry
-    /// "control.Property", null when absent), gs the same as a string, and d is the selected
+    /// Reads the designer layout of a form from its resource set: Select selects the control whose
+    /// properties follow ("$this" is the form itself), GetObject reads one of its properties (the entry
+    /// "control.Property", null when absent), GetString the same as a string, and ControlName is the selected
     /// control's name (the form type's name for "$this").
     /// </summary>
     public class PropertyReader
@@ -22,22 +22,22 @@ namespace DravoTec.WinForms.Internal
             this.name = "$this";
         }
 
-        public void b(string name)
+        public void Select(string name)
         {
             this.name = name;
         }
 
-        public object c(string property)
+        public object GetObject(string property)
         {
             return resources.GetObject(name + "." + property);
         }
 
-        public string gs(string property)
+        public string GetString(string property)
         {
-            return c(property) as string;
+            return GetObject(property) as string;
         }
 
-        public string d
+        public string ControlName
         {
             get
             {

@@ -113,55 +113,55 @@ namespace DravoTec.WinForms.Internal.UI
 		{
 			// "$this" selects the form's own entries. Each later lookup reads under the name
 			// passed to reader.b.
-			reader.b("$this");
+			reader.Select("$this");
 			ApplyControlProperties(reader, form);
-			object value = reader.c("AutoScaleBaseSize");
+			object value = reader.GetObject("AutoScaleBaseSize");
 			if (value != null)
 			{
 				// The resource stores a whole-pixel Size, which is widened to SizeF here.
 				form.AutoScaleDimensions = (SizeF)(Size)value;
 			}
-			value = reader.c("AutoScroll");
+			value = reader.GetObject("AutoScroll");
 			if (value != null)
 			{
 				form.AutoScroll = (bool)value;
 			}
-			value = reader.c("AutoScrollMargin");
+			value = reader.GetObject("AutoScrollMargin");
 			if (value != null)
 			{
 				form.AutoScrollMargin = (Size)value;
 			}
-			value = reader.c("AutoScrollMinSize");
+			value = reader.GetObject("AutoScrollMinSize");
 			if (value != null)
 			{
 				form.AutoScrollMinSize = (Size)value;
 			}
-			value = reader.c("BackgroundImage");
+			value = reader.GetObject("BackgroundImage");
 			if (value != null)
 			{
 				form.BackgroundImage = (Image)value;
 			}
-			value = reader.c("ClientSize");
+			value = reader.GetObject("ClientSize");
 			if (value != null)
 			{
 				form.ClientSize = (Size)value;
 			}
-			value = reader.c("Icon");
+			value = reader.GetObject("Icon");
 			if (value != null)
 			{
 				form.Icon = (Icon)value;
 			}
-			value = reader.c("MaximumSize");
+			value = reader.GetObject("MaximumSize");
 			if (value != null)
 			{
 				form.MaximumSize = (Size)value;
 			}
-			value = reader.c("MinimumSize");
+			value = reader.GetObject("MinimumSize");
 			if (value != null)
 			{
 				form.MinimumSize = (Size)value;
 			}
-			value = reader.c("StartPosition");
+			value = reader.GetObject("StartPosition");
 			if (value != null)
 			{
 				form.StartPosition = (FormStartPosition)value;
@@ -174,70 +174,70 @@ namespace DravoTec.WinForms.Internal.UI
 		/// </summary>
 		internal static void ApplyControlProperties(PropertyReader reader, Control control)
 		{
-			object value = reader.c("Location");
+			object value = reader.GetObject("Location");
 			if (value != null)
 			{
 				control.Location = (Point)value;
 			}
-			value = reader.c("Size");
+			value = reader.GetObject("Size");
 			if (value != null)
 			{
 				control.Size = (Size)value;
 			}
-			value = reader.c("TabIndex");
+			value = reader.GetObject("TabIndex");
 			if (value != null)
 			{
 				control.TabIndex = (int)value;
 			}
-			control.AccessibleDescription = reader.gs("AccessibleDescription");
-			control.AccessibleName = reader.gs("AccessibleName");
-			value = reader.gs("Text");
+			control.AccessibleDescription = reader.GetString("AccessibleDescription");
+			control.AccessibleName = reader.GetString("AccessibleName");
+			value = reader.GetString("Text");
 			if (value != null)
 			{
 				control.Text = (string)value;
 			}
-			value = reader.c("Anchor");
+			value = reader.GetObject("Anchor");
 			if (value != null)
 			{
 				control.Anchor = (AnchorStyles)value;
 			}
-			value = reader.c("Cursor");
+			value = reader.GetObject("Cursor");
 			if (value != null)
 			{
 				control.Cursor = (Cursor)value;
 			}
-			value = reader.c("Dock");
+			value = reader.GetObject("Dock");
 			if (value != null)
 			{
 				control.Dock = (DockStyle)value;
 			}
-			value = reader.c("Enabled");
+			value = reader.GetObject("Enabled");
 			if (value != null)
 			{
 				control.Enabled = (bool)value;
 			}
-			value = reader.c("Font");
+			value = reader.GetObject("Font");
 			if (value != null)
 			{
 				control.Font = (Font)value;
 			}
-			value = reader.c("ImeMode");
+			value = reader.GetObject("ImeMode");
 			if (value != null)
 			{
 				control.ImeMode = (ImeMode)value;
 			}
-			value = reader.c("RightToLeft");
+			value = reader.GetObject("RightToLeft");
 			if (value != null)
 			{
 				control.RightToLeft = (System.Windows.Forms.RightToLeft)value;
 			}
-			value = reader.c("Visible");
+			value = reader.GetObject("Visible");
 			if (value != null)
 			{
 				control.Visible = (bool)value;
 			}
 			// The control takes its name from the entry selected by the last reader.b call.
-			control.Name = reader.d;
+			control.Name = reader.ControlName;
 			// Location and size come from the resources in 96 DPI units and are scaled afterwards.
 			// For example, 144 DPI gives a factor of 1.5, so a 100×20 button becomes 150×30. At 96
 			// DPI nothing changes.
@@ -250,9 +250,9 @@ namespace DravoTec.WinForms.Internal.UI
 		internal static GroupBox CreateGroupBox(PropertyReader reader, string name, Control[] children)
 		{
 			GroupBox groupBox = new GroupBox();
-			reader.b(name);
+			reader.Select(name);
 			ApplyControlProperties(reader, groupBox);
-			object value = reader.c("BackgroundImage");
+			object value = reader.GetObject("BackgroundImage");
 			if (value != null)
 			{
 				groupBox.BackgroundImage = (Image)value;
@@ -268,31 +268,31 @@ namespace DravoTec.WinForms.Internal.UI
 		internal static Label CreateLabel(PropertyReader reader, string name)
 		{
 			Label label = new Label();
-			reader.b(name);
+			reader.Select(name);
 			// AutoSize is read before the common properties so that the stored Size is applied
 			// under the final AutoSize setting.
-			object value = reader.c("AutoSize");
+			object value = reader.GetObject("AutoSize");
 			if (value != null)
 			{
 				label.AutoSize = (bool)value;
 			}
 			ApplyControlProperties(reader, label);
-			value = reader.c("Image");
+			value = reader.GetObject("Image");
 			if (value != null)
 			{
 				label.Image = (Image)value;
 			}
-			value = reader.c("ImageAlign");
+			value = reader.GetObject("ImageAlign");
 			if (value != null)
 			{
 				label.ImageAlign = (ContentAlignment)value;
 			}
-			value = reader.c("ImageIndex");
+			value = reader.GetObject("ImageIndex");
 			if (value != null)
 			{
 				label.ImageIndex = (int)value;
 			}
-			value = reader.c("TextAlign");
+			value = reader.GetObject("TextAlign");
 			if (value != null)
 			{
 				label.TextAlign = (ContentAlignment)value;
@@ -302,34 +302,34 @@ namespace DravoTec.WinForms.Internal.UI
 		internal static Button CreateButton(PropertyReader reader, string name)
 		{
 			Button button = new Button();
-			reader.b(name);
+			reader.Select(name);
 			ApplyControlProperties(reader, button);
-			object value = reader.c("BackgroundImage");
+			object value = reader.GetObject("BackgroundImage");
 			if (value != null)
 			{
 				button.BackgroundImage = (Image)value;
 			}
-			value = reader.c("FlatStyle");
+			value = reader.GetObject("FlatStyle");
 			if (value != null)
 			{
 				button.FlatStyle = (FlatStyle)value;
 			}
-			value = reader.c("Image");
+			value = reader.GetObject("Image");
 			if (value != null)
 			{
 				button.Image = (Image)value;
 			}
-			value = reader.c("ImageAlign");
+			value = reader.GetObject("ImageAlign");
 			if (value != null)
 			{
 				button.ImageAlign = (ContentAlignment)value;
 			}
-			value = reader.c("ImageIndex");
+			value = reader.GetObject("ImageIndex");
 			if (value != null)
 			{
 				button.ImageIndex = (int)value;
 			}
-			value = reader.c("TextAlign");
+			value = reader.GetObject("TextAlign");
 			if (value != null)
 			{
 				button.TextAlign = (ContentAlignment)value;
@@ -339,39 +339,39 @@ namespace DravoTec.WinForms.Internal.UI
 		private static TabControl CreateTabControl(PropertyReader reader, string name)
 		{
 			TabControl tabControl = new TabControl();
-			reader.b(name);
+			reader.Select(name);
 			ApplyControlProperties(reader, tabControl);
-			object value = reader.c("Alignment");
+			object value = reader.GetObject("Alignment");
 			if (value != null)
 			{
 				tabControl.Alignment = (TabAlignment)value;
 			}
-			value = reader.c("Appearance");
+			value = reader.GetObject("Appearance");
 			if (value != null)
 			{
 				tabControl.Appearance = (TabAppearance)value;
 			}
-			value = reader.c("BackgroundImage");
+			value = reader.GetObject("BackgroundImage");
 			if (value != null)
 			{
 				tabControl.BackgroundImage = (Image)value;
 			}
-			value = reader.c("ItemSize");
+			value = reader.GetObject("ItemSize");
 			if (value != null)
 			{
 				tabControl.ItemSize = (Size)value;
 			}
-			value = reader.c("Padding");
+			value = reader.GetObject("Padding");
 			if (value != null)
 			{
 				tabControl.Padding = (Point)value;
 			}
-			value = reader.c("SelectedIndex");
+			value = reader.GetObject("SelectedIndex");
 			if (value != null)
 			{
 				tabControl.SelectedIndex = (int)value;
 			}
-			value = reader.c("ShowToolTips");
+			value = reader.GetObject("ShowToolTips");
 			if (value != null)
 			{
 				tabControl.ShowToolTips = (bool)value;
@@ -380,30 +380,30 @@ namespace DravoTec.WinForms.Internal.UI
 		}
 		private static void ApplyComboBoxProperties(System.Windows.Forms.ComboBox comboBox, PropertyReader reader, string name)
 		{
-			reader.b(name);
+			reader.Select(name);
 			ApplyControlProperties(reader, comboBox);
-			object value = reader.c("BackgroundImage");
+			object value = reader.GetObject("BackgroundImage");
 			if (value != null)
 			{
 				comboBox.BackgroundImage = (Image)value;
 			}
-			value = reader.c("IntegralHeight");
+			value = reader.GetObject("IntegralHeight");
 			if (value != null)
 			{
 				comboBox.IntegralHeight = (bool)value;
 			}
-			value = reader.c("MaxLength");
+			value = reader.GetObject("MaxLength");
 			if (value != null)
 			{
 				comboBox.MaxLength = (int)value;
 			}
-			value = reader.c("ItemHeight");
+			value = reader.GetObject("ItemHeight");
 			if (value != null)
 			{
 				// Item height is stored in logical units and converted to screen units here.
 				comboBox.ItemHeight = ScaleInfoBase.LogicalToScreen((int)value);
 			}
-			value = reader.c("MaxDropDownItems");
+			value = reader.GetObject("MaxDropDownItems");
 			if (value != null)
 			{
 				comboBox.MaxDropDownItems = (int)value;
@@ -430,7 +430,7 @@ namespace DravoTec.WinForms.Internal.UI
 		internal static CommandSelectorControl CreateCommandView(PropertyReader reader, string name, CommandCollection commands, int first, int last)
 		{
 			CommandSelectorControl view = new CommandSelectorControl(commands, first, last);
-			reader.b(name);
+			reader.Select(name);
 			ApplyControlProperties(reader, view);
 			return view;
 		}
@@ -462,44 +462,44 @@ namespace DravoTec.WinForms.Internal.UI
 		internal static CheckBox CreateCheckBox(PropertyReader reader, string name)
 		{
 			CheckBox checkBox = new CheckBox();
-			reader.b(name);
+			reader.Select(name);
 			ApplyControlProperties(reader, checkBox);
-			object value = reader.c("Appearance");
+			object value = reader.GetObject("Appearance");
 			if (value != null)
 			{
 				checkBox.Appearance = (Appearance)value;
 			}
-			value = reader.c("BackgroundImage");
+			value = reader.GetObject("BackgroundImage");
 			if (value != null)
 			{
 				checkBox.BackgroundImage = (Image)value;
 			}
-			value = reader.c("CheckAlign");
+			value = reader.GetObject("CheckAlign");
 			if (value != null)
 			{
 				checkBox.CheckAlign = (ContentAlignment)value;
 			}
-			value = reader.c("FlatStyle");
+			value = reader.GetObject("FlatStyle");
 			if (value != null)
 			{
 				checkBox.FlatStyle = (FlatStyle)value;
 			}
-			value = reader.c("Image");
+			value = reader.GetObject("Image");
 			if (value != null)
 			{
 				checkBox.Image = (Image)value;
 			}
-			value = reader.c("ImageAlign");
+			value = reader.GetObject("ImageAlign");
 			if (value != null)
 			{
 				checkBox.ImageAlign = (ContentAlignment)value;
 			}
-			value = reader.c("ImageIndex");
+			value = reader.GetObject("ImageIndex");
 			if (value != null)
 			{
 				checkBox.ImageIndex = (int)value;
 			}
-			value = reader.c("TextAlign");
+			value = reader.GetObject("TextAlign");
 			if (value != null)
 			{
 				checkBox.TextAlign = (ContentAlignment)value;
@@ -509,44 +509,44 @@ namespace DravoTec.WinForms.Internal.UI
 		internal static RadioButton CreateRadioButton(PropertyReader reader, string name)
 		{
 			RadioButton radioButton = new RadioButton();
-			reader.b(name);
+			reader.Select(name);
 			ApplyControlProperties(reader, radioButton);
-			object value = reader.c("Appearance");
+			object value = reader.GetObject("Appearance");
 			if (value != null)
 			{
 				radioButton.Appearance = (Appearance)value;
 			}
-			value = reader.c("BackgroundImage");
+			value = reader.GetObject("BackgroundImage");
 			if (value != null)
 			{
 				radioButton.BackgroundImage = (Image)value;
 			}
-			value = reader.c("CheckAlign");
+			value = reader.GetObject("CheckAlign");
 			if (value != null)
 			{
 				radioButton.CheckAlign = (ContentAlignment)value;
 			}
-			value = reader.c("FlatStyle");
+			value = reader.GetObject("FlatStyle");
 			if (value != null)
 			{
 				radioButton.FlatStyle = (FlatStyle)value;
 			}
-			value = reader.c("Image");
+			value = reader.GetObject("Image");
 			if (value != null)
 			{
 				radioButton.Image = (Image)value;
 			}
-			value = reader.c("ImageAlign");
+			value = reader.GetObject("ImageAlign");
 			if (value != null)
 			{
 				radioButton.ImageAlign = (ContentAlignment)value;
 			}
-			value = reader.c("ImageIndex");
+			value = reader.GetObject("ImageIndex");
 			if (value != null)
 			{
 				radioButton.ImageIndex = (int)value;
 			}
-			value = reader.c("TextAlign");
+			value = reader.GetObject("TextAlign");
 			if (value != null)
 			{
 				radioButton.TextAlign = (ContentAlignment)value;
@@ -556,46 +556,46 @@ namespace DravoTec.WinForms.Internal.UI
 		internal static TextBox CreateTextBox(PropertyReader reader, string name)
 		{
 			TextBox textBox = new TextBox();
-			reader.b(name);
+			reader.Select(name);
 			// As with labels, AutoSize goes before the common properties so the stored Size is
 			// applied under it.
-			object value = reader.c("AutoSize");
+			object value = reader.GetObject("AutoSize");
 			if (value != null)
 			{
 				textBox.AutoSize = (bool)value;
 			}
 			ApplyControlProperties(reader, textBox);
-			value = reader.c("BackgroundImage");
+			value = reader.GetObject("BackgroundImage");
 			if (value != null)
 			{
 				textBox.BackgroundImage = (Image)value;
 			}
-			value = reader.c("TextAlign");
+			value = reader.GetObject("TextAlign");
 			if (value != null)
 			{
 				textBox.TextAlign = (HorizontalAlignment)value;
 			}
-			value = reader.c("MaxLength");
+			value = reader.GetObject("MaxLength");
 			if (value != null)
 			{
 				textBox.MaxLength = (int)value;
 			}
-			value = reader.c("Multiline");
+			value = reader.GetObject("Multiline");
 			if (value != null)
 			{
 				textBox.Multiline = (bool)value;
 			}
-			value = reader.c("PasswordChar");
+			value = reader.GetObject("PasswordChar");
 			if (value != null)
 			{
 				textBox.PasswordChar = (char)value;
 			}
-			value = reader.c("ScrollBars");
+			value = reader.GetObject("ScrollBars");
 			if (value != null)
 			{
 				textBox.ScrollBars = (ScrollBars)value;
 			}
-			value = reader.c("WordWrap");
+			value = reader.GetObject("WordWrap");
 			if (value != null)
 			{
 				textBox.WordWrap = (bool)value;
@@ -605,24 +605,24 @@ namespace DravoTec.WinForms.Internal.UI
 		internal static Panel CreatePanel(PropertyReader reader, string name)
 		{
 			Panel panel = new System.Windows.Forms.Panel();
-			reader.b(name);
+			reader.Select(name);
 			ApplyControlProperties(reader, panel);
-			object value = reader.c("AutoScroll");
+			object value = reader.GetObject("AutoScroll");
 			if (value != null)
 			{
 				panel.AutoScroll = (bool)value;
 			}
-			value = reader.c("AutoScrollMargin");
+			value = reader.GetObject("AutoScrollMargin");
 			if (value != null)
 			{
 				panel.AutoScrollMargin = (Size)value;
 			}
-			value = reader.c("AutoScrollMinSize");
+			value = reader.GetObject("AutoScrollMinSize");
 			if (value != null)
 			{
 				panel.AutoScrollMinSize = (Size)value;
 			}
-			value = reader.c("BackgroundImage");
+			value = reader.GetObject("BackgroundImage");
 			if (value != null)
 			{
 				panel.BackgroundImage = (Image)value;
@@ -632,19 +632,19 @@ namespace DravoTec.WinForms.Internal.UI
 		internal static NumericUpDown CreateNumericUpDown(PropertyReader reader, string name)
 		{
 			NumericUpDown upDown = new NumericUpDown();
-			reader.b(name);
+			reader.Select(name);
 			ApplyControlProperties(reader, upDown);
-			object value = reader.c("TextAlign");
+			object value = reader.GetObject("TextAlign");
 			if (value != null)
 			{
 				upDown.TextAlign = (HorizontalAlignment)value;
 			}
-			value = reader.c("ThousandsSeparator");
+			value = reader.GetObject("ThousandsSeparator");
 			if (value != null)
 			{
 				upDown.ThousandsSeparator = (bool)value;
 			}
-			value = reader.c("UpDownAlign");
+			value = reader.GetObject("UpDownAlign");
 			if (value != null)
 			{
 				upDown.UpDownAlign = (System.Windows.Forms.LeftRightAlignment)value;
@@ -654,19 +654,19 @@ namespace DravoTec.WinForms.Internal.UI
 		internal static PictureBox CreatePictureBox(PropertyReader reader, string name)
 		{
 			PictureBox pictureBox = new System.Windows.Forms.PictureBox();
-			reader.b(name);
+			reader.Select(name);
 			ApplyControlProperties(reader, pictureBox);
-			object value = reader.c("BackgroundImage");
+			object value = reader.GetObject("BackgroundImage");
 			if (value != null)
 			{
 				pictureBox.BackgroundImage = (Image)value;
 			}
-			value = reader.c("Image");
+			value = reader.GetObject("Image");
 			if (value != null)
 			{
 				pictureBox.Image = (System.Drawing.Image)value;
 			}
-			value = reader.c("SizeMode");
+			value = reader.GetObject("SizeMode");
 			if (value != null)
 			{
 				pictureBox.SizeMode = (PictureBoxSizeMode)value;
