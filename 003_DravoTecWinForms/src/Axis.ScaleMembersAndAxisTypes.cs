@@ -310,10 +310,10 @@ namespace DravoTec.WinForms {
 			((IRequiresIndex)this).SetIndex(index);
 		}
 
-		Pane md;
+		Pane pane;
 
 		internal override Pane GetPane() {
-			return md;
+			return pane;
 		}
 
 		public override string ToString() {
@@ -329,11 +329,11 @@ namespace DravoTec.WinForms {
 
 		[ Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public Pane Pane { get {
-			return md;
+			return pane;
 		}}
 
 		internal void SetPane(Pane value) {
-			md = value;
+			pane = value;
 		}
 	}
 		

@@ -1057,7 +1057,7 @@ namespace DravoTec.WinForms
 			base.Controls.Add(this.commandMenu);
 			this.commandMenu.Visible = true;
 		}
-		EditorPageBase[] SettingsSource.a(PropertiesDialog dialog)
+		EditorPageBase[] SettingsSource.CreatePages(PropertiesDialog dialog)
 		{
 			EditorPageBase[] result = new EditorPageBase[3];
 			this.chart.EnsureStrings();

@@ -29,7 +29,7 @@ namespace DravoTec.WinForms
 		int SepPane;
 		int MaxSize;
 		AxisYCollection axes;
-		IAdornment bg;
+		IAdornment insideBackground;
 		int Indx;
 		bool visible;
 
@@ -112,7 +112,7 @@ namespace DravoTec.WinForms
 			if ((contents & FileContents.ColorsAndStyles) != 0)
 			{
 				Color.Serialize("BackColor", aBase);
-				bg = (IAdornment)aBase.Serialize("InsideBackground", bg, null, ObjFlags.SaveType);
+				insideBackground = (IAdornment)aBase.Serialize("InsideBackground", insideBackground, null, ObjFlags.SaveType);
 			}
 			// Assigning the result back matters because loading may return a different collection
 			// instance.
@@ -226,7 +226,7 @@ namespace DravoTec.WinForms
 
 			// The pane's own Background overrides the default supplied by the caller.
 			if (this.Background != null)
-				aDefaultEndBackground = bg;
+				aDefaultEndBackground = insideBackground;
 
 			// The background is drawn only when there is a colour that is not transparent or an
 			// adornment. Monochrome forces the colour to transparent.
@@ -733,14 +733,14 @@ namespace DravoTec.WinForms
 		{
 			get
 			{
-				return bg;
+				return insideBackground;
 			}
 			set
 			{
-				bg = value;
-				if (bg != null)
+				insideBackground = value;
+				if (insideBackground != null)
 				{
-					bg.Host = Ambient as IAdornmentHost;
+					insideBackground.Host = Ambient as IAdornmentHost;
 				}
 				Repaint();
 			}

@@ -386,8 +386,8 @@ namespace DravoTec.WinForms
         Pane first;
         Pane second;
         Rectangle bounds;
-        double d;
-        bool e;
+        double totalProportion;
+        bool horizontal;
 
         internal PaneBoundaryTrack(Pane firstPane, Pane secondPane, bool horizontal)
         {
@@ -395,9 +395,9 @@ namespace DravoTec.WinForms
             second = secondPane;
             // The pair's combined proportion stays fixed while dragging; only the split between
             // the two panes changes.
-            this.d = first.Proportion + second.Proportion;
+            this.totalProportion = first.Proportion + second.Proportion;
             bounds = Rectangle.Union(firstPane.BoundingRectangle, secondPane.BoundingRectangle);
-            this.e = horizontal;
+            this.horizontal = horizontal;
         }
 
         #region IUIObject Members
@@ -450,7 +450,7 @@ namespace DravoTec.WinForms
         void IUIObjectTrack.MouseTracking(int x, int y)
         {
             double P = 0.0;
-            if (this.e)
+            if (this.horizontal)
             {
                 if (x < bounds.X)
                 {
@@ -462,7 +462,7 @@ namespace DravoTec.WinForms
                 }
                 // Horizontally the share falls as x moves right; with a total of 2 and a width of
                 // 200, x at bounds.X + 50 gives 2 - 0.5 = 1.5.
-                P = this.d - ((x - bounds.X) * this.d) / (double)bounds.Width;
+                P = this.totalProportion - ((x - bounds.X) * this.totalProportion) / (double)bounds.Width;
             }
             else
             {
@@ -476,15 +476,15 @@ namespace DravoTec.WinForms
                 }
                 // Vertically the share grows with y; with a total of 2 and a height of 200, y at
                 // bounds.Y + 50 gives 0.5.
-                P = (y - bounds.Y) * this.d / (double)bounds.Height;
+                P = (y - bounds.Y) * this.totalProportion / (double)bounds.Height;
             }
             // Neither pane drops below 1% of the combined proportion, so a drag can never collapse
             // a pane to zero.
-            P = Math.Min(Math.Max(P, this.d * 0.01), this.d * 0.99);
+            P = Math.Min(Math.Max(P, this.totalProportion * 0.01), this.totalProportion * 0.99);
             first.Proportion = P;
             // The second pane takes whatever remains, keeping the pair's sum equal to the value
             // captured at construction.
-            second.Proportion = this.d - first.Proportion;
+            second.Proportion = this.totalProportion - first.Proportion;
         }
 
         void IUIObjectTrack.EndMouseTrack(int x, int y)

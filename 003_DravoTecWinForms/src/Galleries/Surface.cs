@@ -481,7 +481,7 @@ namespace DravoTec.WinForms.Galleries {
 	}
 
 	sealed class SurfaceDesign : IGalleryDesign {
-		double fl, fm;
+		double rangeMin, rangeMax;
 
 		public SurfaceDesign() {
 		}
@@ -489,14 +489,14 @@ namespace DravoTec.WinForms.Galleries {
 		void IGalleryDesign.GetRandomData( double[] A_0, Random A_1, int A_2, int A_3, int A_4, int A_5 ) {
 			int periodX=A_3;
 			// Sample surface: a sine over the point index times a cosine over the series index,
-			// mapped into fl..fm; the factor 1+sin*cos stays within 0..2, so the result stays
+			// mapped into rangeMin..rangeMax; the factor 1+sin*cos stays within 0..2, so the result stays
 			// within the range.
-			A_0[0]=fl+(1+Math.Sin(A_2*2*Math.PI/(periodX-1))*Math.Cos((A_4+5)*2*Math.PI/(periodX-1) ) ) * ( fm-fl )/2;
+			A_0[0]=rangeMin+(1+Math.Sin(A_2*2*Math.PI/(periodX-1))*Math.Cos((A_4+5)*2*Math.PI/(periodX-1) ) ) * ( rangeMax-rangeMin )/2;
 		}
 
 		void IGalleryDesign.SetRange( double A_0, double A_1 ) {
-			fl=A_0;
-			fm=A_1;
+			rangeMin=A_0;
+			rangeMax=A_1;
 		}
 
 		int IGalleryDesign.DesiredSeries {

@@ -16,7 +16,7 @@ namespace DravoTec.WinForms.Internal
 			// Start with no explicit colour, so Get falls back to the ambient colour for this
 			// element.
 			_element = element;
-			_cr = Color.Empty;
+			_color = Color.Empty;
 		}
 
 		/// <summary>
@@ -41,7 +41,7 @@ namespace DravoTec.WinForms.Internal
 		{
 			get
 			{
-				return _cr.IsEmpty;
+				return _color.IsEmpty;
 			}
 		}
 
@@ -52,8 +52,8 @@ namespace DravoTec.WinForms.Internal
 		{
 			// An explicit colour always wins. Without an ambient display, an unset colour stays
 			// Color.Empty.
-			if (!_cr.IsEmpty)
-				return _cr;
+			if (!_color.IsEmpty)
+				return _color;
 			if (ambient == null)
 				return Color.Empty;
 			else
@@ -66,15 +66,15 @@ namespace DravoTec.WinForms.Internal
 		public void Set(Color color)
 		{
 			// Passing Color.Empty makes the colour follow the ambient one again.
-			_cr = color;
+			_color = color;
 		}
 
 		public void Serialize(string tagName, IPersistBase pers)
 		{
-			pers.Serialize(tagName, ref _cr);
+			pers.Serialize(tagName, ref _color);
 		}
 
-		Color _cr;
+		Color _color;
 		ElementColor _element;
 	}
 }

@@ -6,6 +6,6 @@ namespace DravoTec.WinForms.Internal
 {
     internal interface SettingsSource
     {
-        EditorPageBase[] a(PropertiesDialog dialog);
+        EditorPageBase[] CreatePages(PropertiesDialog dialog);
     }
 }

@@ -81,23 +81,23 @@ namespace DravoTec.WinForms.Internal.Highlight {
     /// Axis section test.
     /// </summary>
     public sealed class AxisSectionTest {
-        Axis a;
-        AxisSection s;
+        Axis axis;
+        AxisSection section;
 
         public AxisSectionTest(Axis axis, AxisSection section) {
-            this.a = axis;
-            this.s = section;
+            this.axis = axis;
+            this.section = section;
         }
 
         public AxisSection Section {
             get {
-                return s;
+                return section;
             }
         }
 
         public Axis Axis {
             get {
-                return this.a;
+                return this.axis;
             }
         }
     }

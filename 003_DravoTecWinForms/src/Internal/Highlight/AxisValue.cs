@@ -10,7 +10,7 @@ namespace DravoTec.WinForms.Internal.Highlight {
         /// The value stays 0 when the single-argument constructor is used.
         /// </summary>
         Axis axis;
-        double d;
+        double value;
 
         /// <summary>
         /// Constructs a new AxisValue.
@@ -19,7 +19,7 @@ namespace DravoTec.WinForms.Internal.Highlight {
         /// <param name="value">The value in axis coordinates.</param>
         public AxisValue(Axis axis, double value) {
             this.axis = axis;
-            this.d = value;
+            this.value = value;
             }
 
         /// <summary>
@@ -47,10 +47,10 @@ namespace DravoTec.WinForms.Internal.Highlight {
         /// </summary>
         public double Value {
             get {
-                return this.d;
+                return this.value;
                 }
             set {
-                this.d = value;
+                this.value = value;
                 }
             }
         }

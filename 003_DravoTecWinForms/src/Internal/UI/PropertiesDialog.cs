@@ -28,7 +28,7 @@ namespace DravoTec.WinForms.Internal.UI
 			// from the resources with 96 DPI.
 			this.AutoScaleDimensions = new SizeF(96F, 96F);
 			this.AutoScaleMode = AutoScaleMode.Dpi;
-			pages = source.a(this);
+			pages = source.CreatePages(this);
 			// This holds one flag per page, in the same order as the tabs. Only flagged pages are
 			// validated and applied.
 			pageLoaded = new bool[(pages).Length];
