@@ -389,7 +389,7 @@ namespace DravoTec.WinForms
         keyLabelCollection = null;
       }
 
-      RepaintFlags flags = (RepaintFlags)0x20;
+      RepaintFlags flags = RepaintFlags.Plot;
 
       if (this.IsPrimaryX())
         flags |= (RepaintFlags)0x11200;
@@ -425,7 +425,7 @@ namespace DravoTec.WinForms
         }
         // The extra repaint is only needed at design time. Labels are repainted in every case.
         if (Ambient != null && Ambient.DesignMode)
-          Repaint((RepaintFlags)0x800000);
+          Repaint(RepaintFlags.Design);
         this.RepaintLabels();
       }
     }

@@ -185,7 +185,7 @@ namespace DravoTec.WinForms
 		{
 			if (!dirty)
 			{
-				this.RepaintFor((RepaintFlags)(1056800));
+				this.RepaintFor(BackgroundRepaintFlags);
 			}
 			else if (recalcLayout)
 			{
@@ -193,7 +193,7 @@ namespace DravoTec.WinForms
 			}
 			else
 			{
-				this.RepaintFor((RepaintFlags)(4096));
+				this.RepaintFor(RepaintFlags.Layout);
 			}
 		}
 		
@@ -207,18 +207,18 @@ namespace DravoTec.WinForms
 			switch (state)
 			{
 				case LayoutClientState.PreLayout:
-					this.RepaintFor((RepaintFlags)(16 | 8 | 4 | 2 | 1));
+					this.RepaintFor(RepaintFlags.Size | RepaintFlags.UpdateMargin);
 					break;
 				case LayoutClientState.Layout:
 					canvas.SetBounds(args.m_rect.X, args.m_rect.Y, args.m_rect.Width, args.m_rect.Height);
-					this.RepaintFor((RepaintFlags)(8192 | 16));
+					this.RepaintFor(RepaintFlags.Control | RepaintFlags.Size);
 					break;
 				case LayoutClientState.PreLayoutPaint:
-					this.RepaintFor((RepaintFlags)(16));
+					this.RepaintFor(RepaintFlags.Size);
 					this.ComputeChartBounds(args.graphics, 0 != (args.m_flags & Internal.LayoutFlag.Print), ref args.m_rect);
 					break;
 				case LayoutClientState.LayoutPaint:
-					this.RepaintFor((RepaintFlags)(16));
+					this.RepaintFor(RepaintFlags.Size);
 					break;
 			}
 		}
@@ -236,7 +236,7 @@ namespace DravoTec.WinForms
 			else
 				canvas.Invalidate(rect);
 
-			scaleInfo.m_pendingUpdates |= (RepaintFlags)32;
+			scaleInfo.m_pendingUpdates |= RepaintFlags.Invalidate;
 		}
 
 		System.Drawing.Graphics IContainerX.CreateGraphics()

@@ -376,7 +376,7 @@ namespace DravoTec.WinForms
 			((IDeserializationCallback)this).OnDeserialization (null);
 
 			if (bTemplate || (fi & FileContents.Scale) == 0)
-				RepaintFor((RepaintFlags)2097152);
+				RepaintFor(RepaintFlags.Resize);
 		}
 
 		private void DisableGlobalAttributes ()
