@@ -340,7 +340,7 @@ namespace DravoTec.WinForms {
 				}
 
 				case CommandId.Font: {
-					Font = ChartHelpers.SelectFont(Font, ref isModified);
+					Font = ChartHelpers.ChooseFont(Font, ref isModified);
 					break;
 				}
 

@@ -234,18 +234,8 @@ namespace DravoTec.WinForms
             return Color.FromArgb(Clamp255(alpha), color);
         }
 
-        internal static Color Blend(int alpha, Color color)
-        {
-            return FromArgbClamped(alpha, color);
-        }
-
-        internal static Color TextColor(int alpha, Color color)
-        {
-            return FromArgbClamped(alpha, color);
-        }
-
         /// <summary>The color with the given alpha, e.g. a palette color keeping the current transparency.</summary>
-        internal static Color NearestColor(byte alpha, Color color)
+        internal static Color WithAlpha(byte alpha, Color color)
         {
             return Color.FromArgb(alpha, color);
         }
@@ -443,11 +433,6 @@ namespace DravoTec.WinForms
                 r.Height -= size;
         }
 
-        internal static void Append(ref Rectangle r, RepaintFlags sides, int size)
-        {
-            ReserveMargin(ref r, sides, size);
-        }
-
         internal static bool IsVertical(DockArea dock)
         {
             return dock == DockArea.Left || dock == DockArea.Right;
@@ -556,16 +541,6 @@ namespace DravoTec.WinForms
                 }
             }
             return font;
-        }
-
-        internal static Font SelectFont(Font font, ref bool changed)
-        {
-            return ChooseFont(font, ref changed);
-        }
-
-        internal static Font Font(Font font, ref bool changed)
-        {
-            return ChooseFont(font, ref changed);
         }
 
         #endregion

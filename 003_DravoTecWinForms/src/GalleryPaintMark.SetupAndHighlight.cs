@@ -289,7 +289,7 @@ namespace DravoTec.WinForms
 			const int nDimming = 96;
 			// Single-series galleries dim less strongly (96) than multi-series ones (32).
 			int nAlpha = ((prop & GalleryProp.OneSeries) != 0)?nDimming:32;
-			color = ChartHelpers.Blend(nAlpha, color);
+			color = ChartHelpers.FromArgbClamped(nAlpha, color);
 			// Without transparency the dimmed color is painted over white on a one-pixel bitmap
 			// and read back, giving the opaque color the blend would show on white.
 			if ((prop & GalleryProp.NoTransparency) != 0)

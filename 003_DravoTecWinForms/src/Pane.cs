@@ -668,7 +668,7 @@ namespace DravoTec.WinForms
 					else if (Color.IsFromAmbient)
 					{
 						Color c = ((Chart)Amb).PlotAreaColor;
-						((Chart)Amb).PlotAreaColor = ChartHelpers.NearestColor(c.A,
+						((Chart)Amb).PlotAreaColor = ChartHelpers.WithAlpha(c.A,
 							Amb.GetPaletteColor(e.nID2));
 					}
 					else
@@ -676,7 +676,7 @@ namespace DravoTec.WinForms
 						// Color.Get(null) reads the pane's own colour without ambient fallback, so
 						// its alpha is kept.
 						Color c = Color.Get(null);
-						BackColor = ChartHelpers.NearestColor(c.A, clPalette);
+						BackColor = ChartHelpers.WithAlpha(c.A, clPalette);
 					}
 					return;
 				}

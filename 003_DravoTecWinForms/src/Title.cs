@@ -108,7 +108,7 @@ namespace DravoTec.WinForms
 			case CommandId.TextColor:
 				Color TextColorColor = this.TextColor;
 				// The new palette color keeps the alpha of the current text color.
-				TextColor = ChartHelpers.TextColor((int)TextColorColor.A, rootAmbient.GetPaletteColor(e.nID2));
+				TextColor = ChartHelpers.FromArgbClamped((int)TextColorColor.A, rootAmbient.GetPaletteColor(e.nID2));
 				break;
 
 			case CommandId.EditTitle:
@@ -117,7 +117,7 @@ namespace DravoTec.WinForms
 				break;
 
 			case CommandId.Font:
-				Font = ChartHelpers.Font(Font, ref execute);
+				Font = ChartHelpers.ChooseFont(Font, ref execute);
 				break;
 
 			default:
@@ -677,7 +677,7 @@ namespace DravoTec.WinForms
 			{
 				Size sz = MeasureText(graphicsEx, false);
 				width = Math.Max(width, sz.Width);
-				ChartHelpers.Append(ref rect, (rflags & ToRepaintFlags(dock)), sz.Height);
+				ChartHelpers.ReserveMargin(ref rect, (rflags & ToRepaintFlags(dock)), sz.Height);
 			}
 		}
 

@@ -24,8 +24,8 @@ namespace DravoTec.WinForms.Galleries
 		private int m_nPoints;
 		private bool m_bDrawing;
 		private Point[] m_points;
-		private double[] m_w;
-		private double[] m_u;
+		private double[] m_diagonal;
+		private double[] m_rightSide;
 		private double[] m_beta;
 		private ArrayList m_detectCache;
 		private int[] m_aiCacheDetect;
@@ -225,8 +225,8 @@ namespace DravoTec.WinForms.Galleries
 			i								+= 2 * m_nFirstPoints;
 			if(m_points == null || m_points.Length != i) {
 				m_points					= new Point[i];
-				m_w							= new double[i];
-				m_u							= new double[i];
+				m_diagonal							= new double[i];
+				m_rightSide							= new double[i];
 				m_beta						= new double[i];
 			}
 		}
@@ -601,13 +601,13 @@ namespace DravoTec.WinForms.Galleries
 		/// are replaced by 1 to avoid dividing by zero.
 		/// </summary>
 		void SplineInterpolation(int iFirst, int iLast)
-		{// compute w (for tri-diagonal inversion), beta
+		{// compute the diagonal (for tri-diagonal inversion), beta
 			int i;
 			double dX1, dX2;
 			for(i = iFirst + 1; i < iLast; i++) {
-				m_w[i]					= 2 * (m_points[i + 1].X - m_points[i - 1].X);
-				if(m_w[i] == 0.0)
-					m_w[i]				= 1.0;
+				m_diagonal[i]					= 2 * (m_points[i + 1].X - m_points[i - 1].X);
+				if(m_diagonal[i] == 0.0)
+					m_diagonal[i]				= 1.0;
 			}
 			for(i = iFirst + 1; i < iLast; i++) {
 				dX2						= SegmentWidth(i);
@@ -616,16 +616,16 @@ namespace DravoTec.WinForms.Galleries
 				dX1						= SegmentWidth(i - 1);
 				if(dX1 == 0)
 					dX1					= 1.0;
-				m_u[i]					= 6.0 * ((m_points[i + 1].Y - m_points[i].Y) / dX2 - (m_points[i].Y - m_points[i - 1].Y) / dX1);
+				m_rightSide[i]					= 6.0 * ((m_points[i + 1].Y - m_points[i].Y) / dX2 - (m_points[i].Y - m_points[i - 1].Y) / dX1);
 			}
 			m_beta[iFirst]				= 0.0;
 			m_beta[iLast]				= 0.0;
 			for(i = iFirst + 1; i < iLast - 1; i++) {
-				m_u[i + 1]				-= m_u[i] * SegmentWidth(i) / m_w[i];
-				m_w[i + 1]				-= SegmentWidth(i) * SegmentWidth(i) / m_w[i];
+				m_rightSide[i + 1]				-= m_rightSide[i] * SegmentWidth(i) / m_diagonal[i];
+				m_diagonal[i + 1]				-= SegmentWidth(i) * SegmentWidth(i) / m_diagonal[i];
 			}
 			for(i = iLast - 1; i > iFirst; i--)
-				m_beta[i]				= (m_u[i] - SegmentWidth(i) * m_beta[i + 1]) / m_w[i];
+				m_beta[i]				= (m_rightSide[i] - SegmentWidth(i) * m_beta[i + 1]) / m_diagonal[i];
 		}
 		#endregion
 		#region IGalleryProperties members
