@@ -18,11 +18,11 @@ namespace DravoTec.WinForms.DataProviders
       TextReader reader;
       char[] separators;
       string line, previousLine;
-      StringBuilder num;
+      StringBuilder fieldText;
       string value;
       int valuesCount;
       bool headers;
-      char sep;
+      char decimalSeparator;
       bool disposeReader;
       string format;
       string[] strings;
@@ -83,9 +83,9 @@ namespace DravoTec.WinForms.DataProviders
       private void Init()
       {
          separators = new char[]{',','\t'};
-         num= new System.Text.StringBuilder();
+         fieldText= new System.Text.StringBuilder();
          headers = false;
-         sep = '.';
+         decimalSeparator = '.';
          culture = new System.Globalization.CultureInfo("en-US");
          itemProps = null;
       }
@@ -390,7 +390,7 @@ namespace DravoTec.WinForms.DataProviders
          get{return culture;}
          // Only the first character of the decimal separator is kept. ParseLine uses it to tell
          // number cells from text.
-         set{culture = value; sep = culture.NumberFormat.NumberDecimalSeparator[0];}
+         set{culture = value; decimalSeparator = culture.NumberFormat.NumberDecimalSeparator[0];}
       }
       #endregion
 
@@ -412,7 +412,7 @@ namespace DravoTec.WinForms.DataProviders
          bool append;
          FieldFlags dd = 0;
 
-         num.Length = 0;
+         fieldText.Length = 0;
 
          while(!endValue && pos<len)
          {
@@ -421,7 +421,7 @@ namespace DravoTec.WinForms.DataProviders
             if(ch == '\\')
             {
                if(inString)
-                  num.Append("\\");
+                  fieldText.Append("\\");
                else
                {
                   // A double backslash toggles back off, so "\\\\" leaves a single backslash in
@@ -430,8 +430,8 @@ namespace DravoTec.WinForms.DataProviders
                   if(escaped)
                   {
                      // The backslash is stored as a placeholder; the next escape char overwrites
-                     // it at num[count-1].
-                     num.Append('\\');
+                     // it at fieldText[count-1].
+                     fieldText.Append('\\');
                      count++;
                      isNumber = false;
                   }
@@ -448,7 +448,7 @@ namespace DravoTec.WinForms.DataProviders
 
                case '"':
                   if(escaped && !inString)
-                     num[count-1] = '"';
+                     fieldText[count-1] = '"';
                   else
                      inString = !inString;
                   isNumber = false;
@@ -458,21 +458,21 @@ namespace DravoTec.WinForms.DataProviders
                   if(escaped)
                   {
                      // "\n" becomes CR+LF, two characters for one escape.
-                     num[count-1] = '\r';
-                     num.Append('\n');
+                     fieldText[count-1] = '\r';
+                     fieldText.Append('\n');
                   }
                   else
-                     num.Append('n');
+                     fieldText.Append('n');
                   count++;
                   isNumber = false;
                   break;
 
                case 't':
                   if(escaped)
-                     num[count-1] = '\t';
+                     fieldText[count-1] = '\t';
                   else
                   {
-                     num.Append('t');
+                     fieldText.Append('t');
                      count++;
                   }
                   isNumber = false;
@@ -486,7 +486,7 @@ namespace DravoTec.WinForms.DataProviders
                   append = true;
                   // Digits, the decimal separator and '-' keep the cell numeric, so "1-2" still
                   // counts as a number, while '+' or an exponent makes it text.
-                  if(((ch < '0') || (ch > '9')) && (ch != sep) && (ch != '-'))
+                  if(((ch < '0') || (ch > '9')) && (ch != decimalSeparator) && (ch != '-'))
                   {
                      if(Array.IndexOf(separators, ch) >= 0)
                      {
@@ -500,7 +500,7 @@ namespace DravoTec.WinForms.DataProviders
 
                   if(append)
                   {
-                     num.Append(ch);
+                     fieldText.Append(ch);
                      count++;
                   }
                   break;
@@ -510,7 +510,7 @@ namespace DravoTec.WinForms.DataProviders
             pos++;
          }
 
-         this.value = num.ToString();
+         this.value = fieldText.ToString();
 
          if(header)
          {

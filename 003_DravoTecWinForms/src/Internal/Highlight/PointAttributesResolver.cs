@@ -14,12 +14,12 @@ namespace DravoTec.WinForms.Internal.Highlight
 	/// </summary>
     public sealed class PointAttributesResolver : IHighlightResolver
     {
-        PointAttributes pa;
+        PointAttributes pointAttributes;
         Chart chart;
 
         public PointAttributesResolver(Chart chart, PointAttributes attributes) {
             this.chart = chart;
-            this.pa = attributes;
+            this.pointAttributes = attributes;
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace DravoTec.WinForms.Internal.Highlight
             if (par == null)
                 return false;
 
-            return Object.ReferenceEquals(pa, par.pa);
+            return Object.ReferenceEquals(pointAttributes, par.pointAttributes);
         }
 
         public override int GetHashCode() {
@@ -51,7 +51,7 @@ namespace DravoTec.WinForms.Internal.Highlight
                     return HighlightState.Normal;
                 case HighlightType.Attributes:
                     npa = (PointAttributes)item;
-                    return Object.ReferenceEquals(npa, pa) ? HighlightState.Highlighted : HighlightState.Dimmed;
+                    return Object.ReferenceEquals(npa, pointAttributes) ? HighlightState.Highlighted : HighlightState.Dimmed;
                 default:
                     return HighlightState.Normal;
 				// Negative series or point values are wildcards and cannot index GetAttributes, so
@@ -65,7 +65,7 @@ namespace DravoTec.WinForms.Internal.Highlight
 					if (spi.Point < 0)
 						return HighlightState.Normal;
 					npa = chart.Points.GetAttributes(spi.Series, spi.Point);
-					return Object.ReferenceEquals(npa, pa) ? HighlightState.Highlighted : HighlightState.Dimmed;
+					return Object.ReferenceEquals(npa, pointAttributes) ? HighlightState.Highlighted : HighlightState.Dimmed;
 				}
             }
         }
@@ -89,7 +89,7 @@ namespace DravoTec.WinForms.Internal.Highlight
         }
 
         HighlightingEventArgs IHighlightResolver.GetHighlightingEventArgs() {
-            return new HighlightingEventArgs(this.pa);
+            return new HighlightingEventArgs(this.pointAttributes);
         }
         #endregion
 

@@ -11,9 +11,9 @@ namespace DravoTec.WinForms.Internal.UI
   /// </summary>
   internal sealed class ChartOptionsPanel: EditorPageBase
   {
-    ResourceSet rm;
+    ResourceSet resources;
     Chart m_Control;
-    IAmbient Ic;
+    IAmbient ambient;
     GroupBox groupColors, groupEffects, group3D;
     Label lbStacked, lbBackColor, lbInsideColor, lbPalette, lbAxes, lbXAngle, lbYAngle;
     CommandComboBox cbAxes, cbStacked;
@@ -30,15 +30,15 @@ namespace DravoTec.WinForms.Internal.UI
 
     public ChartOptionsPanel(ResourceSet rm)
     {
-      this.rm = rm;
+      this.resources = rm;
       center= new Point();
     }
 
     public override void Bind(object control, IUIObject parent, PropertiesDialog dialog)
     {
       m_Control = (Chart)control;
-      Ic = m_Control;
-      Text = Ic.GetStringFromTable("General");
+      ambient = m_Control;
+      Text = ambient.GetStringFromTable("General");
     }
     public override bool IsValid()
     {
@@ -55,7 +55,7 @@ namespace DravoTec.WinForms.Internal.UI
     private void CreateComponent()
     {
 			SuspendLayout();
-      PropertyReader uib = new PropertyReader(rm, typeof(ChartOptionsPanel));
+      PropertyReader uib = new PropertyReader(resources, typeof(ChartOptionsPanel));
 
       CommandCollection commands = m_Control.Commands;
       cbAxes = PropertiesDialog.CreateCommandComboBox(uib, "cbAxes", commands, -1, 64, -1);
@@ -135,10 +135,10 @@ namespace DravoTec.WinForms.Internal.UI
         m_Control.Palette= ((IContainerX)m_Control).PaletteNames[cbPalette.SelectedIndex];
       int backColor = cbBackColor.SelectedId();
       if (backColor != -1)
-        m_Control.BackColor= Ic.GetPaletteColor(backColor);
+        m_Control.BackColor= ambient.GetPaletteColor(backColor);
       int paletteColor = cbInsideColor.SelectedId();
       if (paletteColor != -1)
-        m_Control.PlotAreaColor= Ic.GetPaletteColor(paletteColor);
+        m_Control.PlotAreaColor= ambient.GetPaletteColor(paletteColor);
 
       m_Control.RepaintFor((RepaintFlags)0x1F0020);
     }
