@@ -242,16 +242,16 @@ namespace DravoTec.WinForms
 		SeriesAttributesCollection IDataAmbient.GetSeriesAttributes(IData a)
 		{
 			// The shown data always uses the live Series. Any other data uses the attributes saved
-			// in clipState while dual mode is active.
+			// in dualModeState while dual mode is active.
 			if(a == dataValues2)
 			{
 				return this.Series;
 			}
-			if(this.clipState == null)
+			if(this.dualModeState == null)
 			{
 				return this.Series;
 			}
-			return this.clipState.SeriesAttributes;
+			return this.dualModeState.SeriesAttributes;
 		}
 
 		ILabelCollection IDataAmbient.GetValuesLegend(IData data, bool horizontal)
@@ -260,7 +260,7 @@ namespace DravoTec.WinForms
 			// uses the saved label collections.
 			if(data != dataValues2)
 			{
-				if(this.clipState == null)
+				if(this.dualModeState == null)
 				{
 					if(horizontal)
 					{
@@ -272,9 +272,9 @@ namespace DravoTec.WinForms
 				{
 					if(horizontal)
 					{
-						return this.clipState.SecondaryLabels;
+						return this.dualModeState.SecondaryLabels;
 					}
-					return this.clipState.PrimaryLabels;
+					return this.dualModeState.PrimaryLabels;
 				}
 			}
 			else
@@ -433,19 +433,19 @@ namespace DravoTec.WinForms
 					return;
 				}
 				// Entering dual mode saves the current multi-flags, series and point attributes,
-				// and labels into clipState. It then gives the shown data its own copy of the raw
+				// and labels into dualModeState. It then gives the shown data its own copy of the raw
 				// data, so the two can diverge.
 				if(value)
 				{
-					this.clipState = new Chart.ChartCollections();
-					this.clipState.Flags = this.globalAttributes.MultiMask;
-					this.clipState.SeriesAttributes = this.Series;
-					this.clipState.PointAttributes = this.Points;
+					this.dualModeState = new Chart.ChartCollections();
+					this.dualModeState.Flags = this.globalAttributes.MultiMask;
+					this.dualModeState.SeriesAttributes = this.Series;
+					this.dualModeState.PointAttributes = this.Points;
 					// The label collections are swapped on both entering and leaving. The second
 					// swap restores the first, so the two calls must stay paired.
-					this.AxisX.SwapLabelCollections(ref this.clipState.PrimaryLabels, ref this.clipState.SecondaryLabels);
+					this.AxisX.SwapLabelCollections(ref this.dualModeState.PrimaryLabels, ref this.dualModeState.SecondaryLabels);
 					// Nulling the attribute fields lets the Series and Points getters build fresh
-					// collections for the cloned data. The originals stay in clipState.
+					// collections for the cloned data. The originals stay in dualModeState.
 					this.seriesAttributes = null;
 					this.pointAttributes = null;
 					this.globalAttributes.MultiMask = DravoTec.WinForms.Internal.MultiFlag.None;
@@ -454,17 +454,17 @@ namespace DravoTec.WinForms
 				else
 				{
 					// Leaving dual mode points the shown data back at the raw data before
-					// restoring the saved state. When clipState is null, only the data reference
+					// restoring the saved state. When dualModeState is null, only the data reference
 					// changes.
 					this.dataValues2 = this.dataValues;
-					if(this.clipState != null)
+					if(this.dualModeState != null)
 					{
-						this.globalAttributes.MultiMask = this.clipState.Flags;
-						this.seriesAttributes = this.clipState.SeriesAttributes;
-						this.pointAttributes = this.clipState.PointAttributes;
-						this.AxisX.SwapLabelCollections(ref this.clipState.PrimaryLabels, ref this.clipState.SecondaryLabels);
+						this.globalAttributes.MultiMask = this.dualModeState.Flags;
+						this.seriesAttributes = this.dualModeState.SeriesAttributes;
+						this.pointAttributes = this.dualModeState.PointAttributes;
+						this.AxisX.SwapLabelCollections(ref this.dualModeState.PrimaryLabels, ref this.dualModeState.SecondaryLabels);
 					}
-					this.clipState = null;
+					this.dualModeState = null;
 				}
 				// Scale data, conditional attributes and the cached legend items all depend on
 				// which data is shown, so every one is refreshed after the switch.

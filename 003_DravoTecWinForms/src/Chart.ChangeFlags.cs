@@ -130,7 +130,7 @@ namespace DravoTec.WinForms
         if (this.personalizeAttributes != null && releasing)
           this.personalizeAttributes.Dispose();
 
-        this.paintCoordinator = null;
+        this.commandHandler = null;
         this.SetDrawSurfaceAttached(releasing);
       }
 
@@ -473,7 +473,7 @@ namespace DravoTec.WinForms
         this.globalAttributes.WarnOfGalleryChange = false;
         this.globalAttributes.ActivateGalleryType((Gallery)galleryIndex, subIndex, galleryType, value as IGalleryTypeEx, false);
         this.globalAttributes.WarnOfGalleryChange = true;
-        this.RequestRepaint(GalleryChangeResetFlags);
+        this.UpdateCommandStates(GalleryChangeResetFlags);
         this.RepaintFor(GalleryChangeRepaintFlags);
 
         if (IsDesignMode)

@@ -174,7 +174,7 @@ namespace DravoTec.WinForms
       void RefreshLayout()
       {
          if ((int)globalAttributes.Attributes.gallery > LastBuiltInGallery)
-            RequestRepaint(RepaintFlags.Scale);
+            UpdateCommandStates(RepaintFlags.Scale);
 
          // refresh layout
          PerformLayout();
@@ -560,7 +560,7 @@ namespace DravoTec.WinForms
             Invalidate(true);
 
          if ((flags & RepaintFlags.Deferred) != 0)
-            RequestRepaint(flags);
+            UpdateCommandStates(flags);
       }
 
       /// <summary>

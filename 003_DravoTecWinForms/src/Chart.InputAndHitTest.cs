@@ -110,7 +110,7 @@ namespace DravoTec.WinForms
 			highlightShown = true;
 			bhm.Lock(1);
 			// Marks a paint as pending so the highlighted object gets drawn.
-			paintCoordinator.isPending = true;
+			commandHandler.isPending = true;
 		}
 
 		private IGraphicsEx CreateGraphicsEx()

@@ -167,12 +167,12 @@ namespace DravoTec.WinForms
 		private CommandCollection commands;
 		private ToolBar toolBar;
 		private ToolBar menuBar;
-		private ChartCommandHandler paintCoordinator;
+		private ChartCommandHandler commandHandler;
 		private string[] paletteNames;
 		private Hashtable messages;
 		private int codePage;
 
-		private ChartCollections clipState;
+		private ChartCollections dualModeState;
 		private ILegendItemCollection[] legendBoxItems;
 
 		private CustomPaintEventHandler customPaintBeforeHandler;
@@ -377,18 +377,18 @@ namespace DravoTec.WinForms
 		#endregion
 
 		/// <summary>
-		/// A newly created helper is always initialized, whatever the argument says.
+		/// A newly created command handler is always initialized, whatever the argument says.
 		/// </summary>
-		internal void EnsurePaintHelper(bool initialize)
+		internal void EnsureCommandHandler(bool initialize)
 		{
-			if (paintCoordinator == null)
+			if (commandHandler == null)
 			{
-				paintCoordinator = new ChartCommandHandler();
+				commandHandler = new ChartCommandHandler();
 				initialize = true;
 			}
 			if (initialize)
 			{
-				paintCoordinator.Initialize(this);
+				commandHandler.Initialize(this);
 			}
 		}
 		/// <summary>
@@ -410,15 +410,15 @@ namespace DravoTec.WinForms
 
 
 		/// <summary>
-		/// Repaint requests are dropped until the paint helper exists.
+		/// Command state updates are dropped until the command handler exists.
 		/// </summary>
-		internal void RequestRepaint(RepaintFlags flags) { if (paintCoordinator != null) paintCoordinator.UpdateCommandStates(flags); }
+		internal void UpdateCommandStates(RepaintFlags flags) { if (commandHandler != null) commandHandler.UpdateCommandStates(flags); }
 
 		internal void HandleCommand(object sender, CommandsEventArgs e)
 		{
-			// The helper is created on demand, so command events never hit a null coordinator.
-			EnsurePaintHelper(false);
-			paintCoordinator.OnCommandEvent2(sender, e);
+			// The helper is created on demand, so command events never hit a null handler.
+			EnsureCommandHandler(false);
+			commandHandler.HandleCommandEvent(sender, e);
 		}
 
 		internal void ChangeGallery(int series, int commandId)
@@ -451,7 +451,7 @@ namespace DravoTec.WinForms
 			// swallowed.
 			if (!globalAttributes.ApplyGalleryChange(attributes, gallery, true))
 			{
-				this.RequestRepaint(RepaintFlags.RecreateScene);
+				this.UpdateCommandStates(RepaintFlags.RecreateScene);
 				try
 				{
 					System.Media.SystemSounds.Beep.Play();

@@ -35,7 +35,7 @@ namespace DravoTec.WinForms
 			this.chart = owner;
 			this.ambient = (IAmbient) owner;
 			ICommandCollection commands = this.chart.Commands;
-			commands.CommandEvent += new CommandEventHandler(this.OnCommandEvent2);
+			commands.CommandEvent += new CommandEventHandler(this.HandleCommandEvent);
 			commands.MeasureItem += new MeasureItemCmdEventHandler(this.OnMeasureItem);
 			this.HookDrawItem(commands);
 		}
@@ -227,7 +227,7 @@ namespace DravoTec.WinForms
 				this.isPending = false;
 			}
 			// IDs above 0x75FF are not dispatched at all; the chart only runs ApplyRestore and the
-			// event falls through to ExecuteCommand in OnCommandEvent2.
+			// event falls through to ExecuteCommand in HandleCommandEvent.
 			if (args.nID > 0x75FF) {
 				this.chart.ApplyRestore();
 				return(false);
@@ -241,7 +241,7 @@ namespace DravoTec.WinForms
 			}
 			this.chart.OnInternalCommand(uiArgs);
 			// An internal command that no handler marks as Handled returns false, so
-			// OnCommandEvent2 goes on to run the built-in action for it.
+			// HandleCommandEvent goes on to run the built-in action for it.
 			if (!uiArgs.Handled) {
 				this.chart.ApplyRestore();
 				return(false);
@@ -250,7 +250,7 @@ namespace DravoTec.WinForms
 		}
 
 		// Handles command events
-		internal void OnCommandEvent2(object sender, CommandsEventArgs args) {
+		internal void HandleCommandEvent(object sender, CommandsEventArgs args) {
 			IUIObject uiObject = args.uiObject as IUIObject;
 			bool changed;
 			if (this.RouteCommand(args, out changed))

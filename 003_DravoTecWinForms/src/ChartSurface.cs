@@ -1047,7 +1047,7 @@ namespace DravoTec.WinForms
 				this.chart.HighlightObject(this.pressedObject);
 			}
 			((ICommandCollection)this.chart.Commands).ShowCommandMenu(null, num, this.commandMenu, point, null, CommandMenuFlags.ExternalHandler, uiObject);
-			this.chart.RequestRepaint(RepaintFlags.NeedPaintCommands | RepaintFlags.NeedPaintData);
+			this.chart.UpdateCommandStates(RepaintFlags.NeedPaintCommands | RepaintFlags.NeedPaintData);
 		}
 		private void CreateCommandMenu()
 		{

@@ -139,7 +139,7 @@ internal sealed class SeriesPointUIObject : Internal.Highlight.IHighlightObject,
                         break;
                   }
                   // Label visibility is toggled, and the legend is marked dirty as well.
-                  case CommandId.PointLabels: this.SetAttribute(Internal.AttributeCode.PointLabels_Visible, !(bool) this.GetAttribute(Internal.AttributeCode.PointLabels_Visible)); this.chart.RequestRepaint(Internal.RepaintFlags.LegendDirty); break;
+                  case CommandId.PointLabels: this.SetAttribute(Internal.AttributeCode.PointLabels_Visible, !(bool) this.GetAttribute(Internal.AttributeCode.PointLabels_Visible)); this.chart.UpdateCommandStates(Internal.RepaintFlags.LegendDirty); break;
                   case CommandId.Options: handled = false; this.ambient.ShowPropertiesDialog(this, 1); break;
                   case CommandId.Gallery:
                         if (args.nNotify == CommandEventNotify.Select)

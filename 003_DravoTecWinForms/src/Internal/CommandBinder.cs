@@ -53,7 +53,7 @@ namespace DravoTec.WinForms.Internal
                 ResourceSet resources = chart.LoadResourceSet("Tools.Commands", null);
                 ((ICommandCollection)commands).Init(resources, ImageWidth, (int)CommandId.FirstPredefined, -1, FirstReservedId, chart);
             }
-            chart.EnsurePaintHelper(created);
+            chart.EnsureCommandHandler(created);
             if (created || option)
                 chart.Extensions.InitializeCommands(commands);
         }
