@@ -7,7 +7,7 @@ namespace DravoTec.WinForms.Galleries
 	/// <include file='users/chart_type_gallery_bubble_class.xml' path='doc/class/*'/>
 	public sealed class Bubble: IGalleryType, IRequiresAmbient, IPersistable
 	{
-		const int __default = 20;
+		const int DefaultMaximumBubbleSize = 20;
 		IAmbient m_ambient;
 		int m_sizeOrder;
 		bool m_switch;
@@ -15,7 +15,7 @@ namespace DravoTec.WinForms.Galleries
 		/// <include file='users/chart_type_gallery_bubble_ctor_void.xml' path='doc/class/ctor[not(@params)]/*'/>
 		public Bubble()
 		{
-			m_sizeOrder = __default;
+			m_sizeOrder = DefaultMaximumBubbleSize;
 		}
 
 		void IRequiresAmbient.SetAmbient( IAmbient a )
@@ -25,7 +25,7 @@ namespace DravoTec.WinForms.Galleries
 
 		void IPersistable.Serialize( bool r, IPersistBase a )
 		{
-			a.Serialize( "MaximumBubbleSize", ref m_sizeOrder, __default );
+			a.Serialize( "MaximumBubbleSize", ref m_sizeOrder, DefaultMaximumBubbleSize );
 		}
 
 		void IGalleryType.Reset()
