@@ -263,7 +263,7 @@ namespace DravoTec.WinForms
       {
          get
          {
-            return new Size(375, 250);
+            return new Size(DefaultWidth, DefaultHeight);
          }
       }
 

@@ -794,10 +794,10 @@ namespace DravoTec.WinForms
 				return;
 
 			double v;
-			// Empty text stores the value 1e108 instead of failing to parse.
+			// Empty text stores the value Chart.Hidden instead of failing to parse.
 			if (str.Length == 0)
 			{
-				v = 1e108;
+				v = Chart.Hidden;
 			}
 			else
 			{
@@ -2840,7 +2840,7 @@ namespace DravoTec.WinForms
 					return string.Empty;
 				}
 				// A negative index is folded back, for example -1 becomes 0 and -3 becomes 2.
-				// Empty text stores 1e108. Text that fails to parse, or a value equal to the old
+				// Empty text stores Chart.Hidden. Text that fails to parse, or a value equal to the old
 				// one, is ignored.
 				set
 				{
@@ -2855,7 +2855,7 @@ namespace DravoTec.WinForms
 						double oldValue = data.X[index];
 						if (string.IsNullOrEmpty(value))
 						{
-							newValue = 1e108;
+							newValue = Chart.Hidden;
 						}
 						else
 						{

@@ -515,9 +515,9 @@ namespace DravoTec.WinForms
 						switch ( fm.Usage ) 
 						{ 
 							case FieldUsage.Value: 
-								// A null or DBNull field is never converted; the point gets 1E108
+								// A null or DBNull field is never converted; the point gets Chart.Hidden
 								// instead, while a FromValue field in the same case gets 0.
-								yArray[seri,pointIndex] = domainError? 1E108 : _xy_from_dataitem( curTypeCode, val );
+								yArray[seri,pointIndex] = domainError? Chart.Hidden : _xy_from_dataitem( curTypeCode, val );
 								// When the provider reports a fixed series index, the value and X
 								// cursors stay where ColumnHeading or RowHeading put them;
 								// otherwise each Value field moves to the next series, or to the
@@ -531,7 +531,7 @@ namespace DravoTec.WinForms
 								}
 								break;
 							case FieldUsage.XValue: 
-								xArray[xSeri,xPointIndex] = domainError? 1E108 : _xy_from_dataitem( curTypeCode, val );
+								xArray[xSeri,xPointIndex] = domainError? Chart.Hidden : _xy_from_dataitem( curTypeCode, val );
 								if (advance)
 								{
 									if (transposed)
