@@ -16,20 +16,20 @@ namespace DravoTec.WinForms
     private const RepaintFlags GalleryChangeResetFlags = (RepaintFlags)0xF0000;
     private const RepaintFlags GalleryChangeRepaintFlags = (RepaintFlags)0x1F003F;
     private const RepaintFlags ExtraStyleRepaintFlags = (RepaintFlags)0x30;
-    private const RepaintFlags NotifyAttributesFlag = (RepaintFlags)0x2000000;
+    private const RepaintFlags NotifyAttributesFlag = RepaintFlags.Attribute;
     private const RepaintFlags LayoutTriggerFlags = (RepaintFlags)0x204000;
-    private const RepaintFlags LayoutFlag = (RepaintFlags)0x1000;
+    private const RepaintFlags LayoutFlag = RepaintFlags.Layout;
     private const RepaintFlags LayoutImpliedFlags = (RepaintFlags)0x2F;
     private const RepaintFlags PaintTriggerFlags = (RepaintFlags)0xCF;
-    private const RepaintFlags PaintImpliedFlag = (RepaintFlags)0x10;
+    private const RepaintFlags PaintImpliedFlag = RepaintFlags.Size;
 
     private const SmoothFlags TextSmoothingFlag = (SmoothFlags)8;
     private const SmoothFlags AllSmoothingFlags = (SmoothFlags)11;
 
-    private const ChartStyles BufferingStyles = (ChartStyles)(2 | 1024);
+    private const ChartStyles BufferingStyles = ChartStyles.DoubleBuffer | ChartStyles.CacheImage;
 
-    private const GradientType DefaultGradientType = (GradientType)1;
-    private const ImageBorderType DefaultImageBorderType = (ImageBorderType)18;
+    private const GradientType DefaultGradientType = GradientType.Angled;
+    private const ImageBorderType DefaultImageBorderType = ImageBorderType.RoundedShadow;
 
     private void ApplyChangeFlags(ChartChangeFlags flags)
     {
