@@ -122,7 +122,7 @@ namespace DravoTec.WinForms
 			{
 				palette = new DravoTec.WinForms.Internal.Palette();
 			}
-			palette = (DravoTec.WinForms.Internal.Palette)persist.Serialize("Palette", (object)palette, (string)null, (DravoTec.WinForms.Internal.ObjFlags)0);
+			palette = (DravoTec.WinForms.Internal.Palette)persist.Serialize("Palette", (object)palette, (string)null, ObjFlags.None);
 		}
 
 
@@ -130,7 +130,7 @@ namespace DravoTec.WinForms
 		{
 			if (saving)
 			{
-				persist.Serialize("Extensions", extensions, "ExtensionCollection", (DravoTec.WinForms.Internal.ObjFlags)0);
+				persist.Serialize("Extensions", extensions, "ExtensionCollection", ObjFlags.None);
 				return;
 			}
 
@@ -151,7 +151,7 @@ namespace DravoTec.WinForms
 				ApplyChangeFlags(ChartChangeFlags.l);
 			}
 
-			extensions = (ExtensionCollection)persist.Serialize("Extensions", extensions, "ExtensionCollection", (DravoTec.WinForms.Internal.ObjFlags)0);
+			extensions = (ExtensionCollection)persist.Serialize("Extensions", extensions, "ExtensionCollection", ObjFlags.None);
 
 			// Only puts the factory back if it was replaced above.
 			if (hooked)
@@ -166,7 +166,7 @@ namespace DravoTec.WinForms
 			if (!legacy)
 			{
 				CommandCollection previous = commands;
-				commands = (CommandCollection)persist.Serialize(null, commands, "CommandCollection", (DravoTec.WinForms.Internal.ObjFlags)0);
+				commands = (CommandCollection)persist.Serialize(null, commands, "CommandCollection", ObjFlags.None);
 
 				if (!saving && commands != null)
 				{
@@ -176,17 +176,17 @@ namespace DravoTec.WinForms
 				}
 			}
 
-			toolBar = (ToolBar)persist.Serialize("ToolBar", toolBar, "ToolBar", (DravoTec.WinForms.Internal.ObjFlags)0);
+			toolBar = (ToolBar)persist.Serialize("ToolBar", toolBar, "ToolBar", ObjFlags.None);
 
-			menuBar = (ToolBar)persist.Serialize("MenuBar", menuBar, "ToolBar", (DravoTec.WinForms.Internal.ObjFlags)0);
+			menuBar = (ToolBar)persist.Serialize("MenuBar", menuBar, "ToolBar", ObjFlags.None);
 
-			legendBox = (LegendBox)persist.Serialize("LegendBox", legendBox, "LegendBox", (DravoTec.WinForms.Internal.ObjFlags)0);
+			legendBox = (LegendBox)persist.Serialize("LegendBox", legendBox, "LegendBox", ObjFlags.None);
 
 			// When bit 0x800000 of the file contents is set, the data grid is neither written nor
 			// read.
 			if ((persist.FileContents & 0x800000) == 0)
 			{
-				dataGrid = (DataGrid)persist.Serialize("DataGrid", dataGrid, "DataGrid", (DravoTec.WinForms.Internal.ObjFlags)0);
+				dataGrid = (DataGrid)persist.Serialize("DataGrid", dataGrid, "DataGrid", ObjFlags.None);
 			}
 
 			if (legacy)
@@ -227,7 +227,7 @@ namespace DravoTec.WinForms
 					// deserialized one.
 					SetDrawSurfaceAttached(false);
 				}
-				frame = (DockableFrame)persist.Serialize(null, frame, null, (DravoTec.WinForms.Internal.ObjFlags)0);
+				frame = (DockableFrame)persist.Serialize(null, frame, null, ObjFlags.None);
 			}
 
 			// Commands must exist before they are bound to the toolbar and the menu bar.
