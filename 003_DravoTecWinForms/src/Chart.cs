@@ -69,7 +69,7 @@ namespace DravoTec.WinForms
 		}
 		internal static object GetResourceObject(string name, bool option)
 		{
-			return ChartHelpers.a(resourceSet, name, option);
+			return ChartHelpers.GetResourceObject(resourceSet, name, option);
 		}
 
 		/// <summary>
@@ -167,12 +167,12 @@ namespace DravoTec.WinForms
 		private CommandCollection commands;
 		private ToolBar toolBar;
 		private ToolBar menuBar;
-		private ChartCommandHandler paintCoordinator;
+		private ChartCommandHandler commandHandler;
 		private string[] paletteNames;
 		private Hashtable messages;
 		private int codePage;
 
-		private ChartCollections clipState;
+		private ChartCollections dualModeState;
 		private ILegendItemCollection[] legendBoxItems;
 
 		private CustomPaintEventHandler customPaintBeforeHandler;
@@ -286,7 +286,7 @@ namespace DravoTec.WinForms
 			}
 			// The chart font is passed together with whether flag i is clear. ApplyFont sets flag
 			// i when a font is supplied.
-			ChartHelpers.a(ref chartFont, (stateFlags & ChartState.i) == 0);
+			ChartHelpers.DisposeFont(ref chartFont, (stateFlags & ChartState.i) == 0);
 			if (globalAttributes != null) { ((IDisposable) globalAttributes).Dispose(); }
 			if (frame != null) { frame.Dispose(); }
 			if ((object) this.adornment != null) { ((IDisposable) this.adornment).Dispose(); this.adornment = null; }
@@ -294,12 +294,12 @@ namespace DravoTec.WinForms
 			if (scaleInfo.m_engine3D != null) { ((IDisposable) scaleInfo.m_engine3D).Dispose(); }
 			((IDisposable) axisXCollection).Dispose();
 			((IDisposable) panes).Dispose();
-			ChartHelpers.a(toolBar);
-			ChartHelpers.a(menuBar);
-			ChartHelpers.a(legendBox);
-			ChartHelpers.a(dataGrid);
-			ChartHelpers.a(highlightAttributes);
-			ChartHelpers.a(printer);
+			ChartHelpers.DisposeObject(toolBar);
+			ChartHelpers.DisposeObject(menuBar);
+			ChartHelpers.DisposeObject(legendBox);
+			ChartHelpers.DisposeObject(dataGrid);
+			ChartHelpers.DisposeObject(highlightAttributes);
+			ChartHelpers.DisposeObject(printer);
 		}
 		#endregion
 
@@ -360,7 +360,7 @@ namespace DravoTec.WinForms
 		{
 			if (this.chartFont != font)
 			{
-				ChartHelpers.a(ref chartFont, (stateFlags & ChartState.i) == 0);
+				ChartHelpers.DisposeFont(ref chartFont, (stateFlags & ChartState.i) == 0);
 			}
 			if (font != null)
 			{
@@ -377,18 +377,18 @@ namespace DravoTec.WinForms
 		#endregion
 
 		/// <summary>
-		/// A newly created helper is always initialized, whatever the argument says.
+		/// A newly created command handler is always initialized, whatever the argument says.
 		/// </summary>
-		internal void EnsurePaintHelper(bool initialize)
+		internal void EnsureCommandHandler(bool initialize)
 		{
-			if (paintCoordinator == null)
+			if (commandHandler == null)
 			{
-				paintCoordinator = new ChartCommandHandler();
+				commandHandler = new ChartCommandHandler();
 				initialize = true;
 			}
 			if (initialize)
 			{
-				paintCoordinator.Initialize(this);
+				commandHandler.Initialize(this);
 			}
 		}
 		/// <summary>
@@ -404,21 +404,21 @@ namespace DravoTec.WinForms
 			}
 			if (bind)
 			{
-				CommandBinder.a(this, created, option);
+				CommandBinder.BindCommands(this, created, option);
 			}
 		}
 
 
 		/// <summary>
-		/// Repaint requests are dropped until the paint helper exists.
+		/// Command state updates are dropped until the command handler exists.
 		/// </summary>
-		internal void RequestRepaint(RepaintFlags flags) { if (paintCoordinator != null) paintCoordinator.UpdateCommandStates(flags); }
+		internal void UpdateCommandStates(RepaintFlags flags) { if (commandHandler != null) commandHandler.UpdateCommandStates(flags); }
 
 		internal void HandleCommand(object sender, CommandsEventArgs e)
 		{
-			// The helper is created on demand, so command events never hit a null coordinator.
-			EnsurePaintHelper(false);
-			paintCoordinator.OnCommandEvent2(sender, e);
+			// The helper is created on demand, so command events never hit a null handler.
+			EnsureCommandHandler(false);
+			commandHandler.HandleCommandEvent(sender, e);
 		}
 
 		internal void ChangeGallery(int series, int commandId)
@@ -451,7 +451,7 @@ namespace DravoTec.WinForms
 			// swallowed.
 			if (!globalAttributes.ApplyGalleryChange(attributes, gallery, true))
 			{
-				this.RequestRepaint(RepaintFlags.RecreateScene);
+				this.UpdateCommandStates(RepaintFlags.RecreateScene);
 				try
 				{
 					System.Media.SystemSounds.Beep.Play();
@@ -541,7 +541,7 @@ namespace DravoTec.WinForms
 			// Without a supplied graphics object, one is made here and disposed before returning.
 			if (gx == null)
 			{
-				gx = ChartHelpers.b(this);
+				gx = ChartHelpers.CreateGraphics(this);
 				ownsGraphics = true;
 			}
 			if ((scaleInfo.m_pendingUpdates & RepaintFlags.Layout) != 0)

@@ -162,7 +162,7 @@ namespace DravoTec.WinForms
 			{
 				flags |= CommandPaintFlags.IndentText;
 			}
-			this.entry.Collection.Painter.OnDrawItem(this.entry.Collection, ChartHelpers.a(e, null, this.nID), flags, this.command, this.nID);
+			this.entry.Collection.Painter.OnDrawItem(this.entry.Collection, ChartHelpers.CreateDrawItemCmdArgs(e, null, this.nID), flags, this.command, this.nID);
 		}
 
 		/// <summary>
@@ -189,7 +189,7 @@ namespace DravoTec.WinForms
 			int num;
 			MeasureItemCmdEventArgs measureArgs;
 			this.GetTarget(out command, out num);
-			measureArgs = ChartHelpers.a(e, null, num, e.Index);
+			measureArgs = ChartHelpers.CreateMeasureItemCmdArgs(e, null, num, e.Index);
 			flags = this.entry.PaintFlags;
 			if (this.depth != 0)
 			{

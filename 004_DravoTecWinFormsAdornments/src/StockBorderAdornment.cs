@@ -69,8 +69,8 @@ namespace DravoTec.WinForms.Adornments
 
 		protected override void ReadExtras(IResourceProvider resources)
 		{
-			Bitmap borderImage = (Bitmap) resources.b("ImgBorder.bmp");
-			Bitmap maskImage = (Bitmap) resources.b("ImgMask.bmp");
+			Bitmap borderImage = (Bitmap) resources.GetObject("ImgBorder.bmp");
+			Bitmap maskImage = (Bitmap) resources.GetObject("ImgMask.bmp");
 			// Black mask pixels become transparent so only the shaped area shows through.
 			maskImage.MakeTransparent(Color.Black);
 

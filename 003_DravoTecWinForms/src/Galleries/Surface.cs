@@ -147,7 +147,7 @@ namespace DravoTec.WinForms.Galleries {
 			P3marker = new Point3D[4];
 			P8marker = new Point3D[8];
 			dir = ( paintMark.m_lastSeries < paintMark.m_firstSeries ? (-1) : 1 );
-			backZ = paintMark.m_p3DMarker.z + ChartHelpers.a(paintMark.m_zDist, paintMark.m_currentSeries, paintMark.m_scaleInfo.m_seriesCount );
+			backZ = paintMark.m_p3DMarker.z + ChartHelpers.MulDiv(paintMark.m_zDist, paintMark.m_currentSeries, paintMark.m_scaleInfo.m_seriesCount );
 			// The front edge sits one series depth (plus a pixel of overlap) in front of the back
 			// edge, so adjacent strips touch without gaps.
 			frontZ = backZ - dir * ( paintMark.m_zDist/paintMark.m_scaleInfo.m_seriesCount + 1 );
@@ -260,7 +260,7 @@ namespace DravoTec.WinForms.Galleries {
 		void InitColorBlender( Color fromColor, Color toColor, int count ) {
 			if( UseColorBlender ) {
 				if( toColor.IsEmpty )
-					toColor=ChartHelpers.b( fromColor, 0f );
+					toColor=ChartHelpers.Lighten( fromColor, 0f );
 				colorBlender=new ColorBlender( fromColor, toColor , count );
 			}
 		}
@@ -327,7 +327,7 @@ namespace DravoTec.WinForms.Galleries {
 			p.m_firstSeries=count-1;
 			p.m_lastSeries=0;
 			if(reverse)
-				ChartHelpers.a(ref p.m_firstSeries, ref p.m_lastSeries);
+				ChartHelpers.Swap(ref p.m_firstSeries, ref p.m_lastSeries);
 			int dir;
 			if(reverse) dir=1;else dir=-1;
 			p.m_seriesSign=dir;
@@ -480,7 +480,7 @@ namespace DravoTec.WinForms.Galleries {
 	}
 
 	sealed class SurfaceDesign : IGalleryDesign {
-		double fl, fm;
+		double rangeMin, rangeMax;
 
 		public SurfaceDesign() {
 		}
@@ -488,14 +488,14 @@ namespace DravoTec.WinForms.Galleries {
 		void IGalleryDesign.GetRandomData( double[] p, Random generator, int seriesI, int seriesCount, int pointI, int pointCount ) {
 			int periodX=seriesCount;
 			// Sample surface: a sine over the series index times a cosine over the point index,
-			// mapped into fl..fm; the factor 1+sin*cos stays within 0..2, so the result stays
+			// mapped into rangeMin..rangeMax; the factor 1+sin*cos stays within 0..2, so the result stays
 			// within the range.
-			p[0]=fl+(1+Math.Sin(seriesI*2*Math.PI/(periodX-1))*Math.Cos((pointI+5)*2*Math.PI/(periodX-1) ) ) * ( fm-fl )/2;
+			p[0]=rangeMin+(1+Math.Sin(seriesI*2*Math.PI/(periodX-1))*Math.Cos((pointI+5)*2*Math.PI/(periodX-1) ) ) * ( rangeMax-rangeMin )/2;
 		}
 
 		void IGalleryDesign.SetRange( double min, double max ) {
-			fl=min;
-			fm=max;
+			rangeMin=min;
+			rangeMax=max;
 		}
 
 		int IGalleryDesign.DesiredSeries {

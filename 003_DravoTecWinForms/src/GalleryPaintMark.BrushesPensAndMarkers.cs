@@ -26,9 +26,9 @@ namespace DravoTec.WinForms
 			{
 				case FillMode.Solid:
 					// The cached brush is reused while mode and colors match the last ones kept in
-					// uq and up; a new brush is made only on a change, which keeps NewBrush
+					// cachedFillMode and clrFill; a new brush is made only on a change, which keeps NewBrush
 					// meaning "brush really changed".
-					if (uq != FillMode.Solid || fillColor != clrFill)
+					if (cachedFillMode != FillMode.Solid || fillColor != clrFill)
 						br = new SolidBrush(fillColor);
 					break;
 				case FillMode.Monochrome:
@@ -40,11 +40,11 @@ namespace DravoTec.WinForms
 						fillColor = Color.Black;
 						color3D = altColor = Color.White;
 					}
-					if (uq != FillMode.Pattern || fillColor != clrFill || altColor != clrBorder || m_attributesThis.pattern != nHatchStyle)
+					if (cachedFillMode != FillMode.Pattern || fillColor != clrFill || altColor != clrBorder || m_attributesThis.pattern != nHatchStyle)
 						br = CreatePatternBrush(fillColor,altColor);
 					break;
 				case FillMode.Gradient:
-					if (uq != FillMode.Gradient || fillColor != clrFill || altColor != clrBorder)
+					if (cachedFillMode != FillMode.Gradient || fillColor != clrFill || altColor != clrBorder)
 						br = CreateGradientBrush(fillColor,altColor,rect,bRaised);
 					break;
 				default:
@@ -64,10 +64,10 @@ namespace DravoTec.WinForms
 			m_brushFill = br;
 			clrFill = fillColor;
 			clrBorder = altColor;
-			// uq keeps the mode as set, not the resolved one, so Monochrome is stored as
+			// cachedFillMode keeps the mode as set, not the resolved one, so Monochrome is stored as
 			// Monochrome and compared as such on the next call; since the pattern check asks for
 			// Pattern, a Monochrome fill builds a new brush on every call.
-			uq = fillMode;
+			cachedFillMode = fillMode;
 			nHatchStyle = m_attributesThis.pattern;
 			m_flags |= PaintMarkFlags.NewBrush;
 		}
@@ -131,7 +131,7 @@ namespace DravoTec.WinForms
 			if (m_penMarker != null && !m_bDetecting)
 				this.m_penMarker.Dispose();
 			bool b = !m_bBorders;
-			p = ChartHelpers.a(GetBorderColor(b),(float)m_attributesThis.border.width);
+			p = ChartHelpers.CreatePen(GetBorderColor(b),(float)m_attributesThis.border.width);
 			m_penMarker = p;
 			// With a raised effect the top and left edges are drawn in white while the others use
 			// the marker pen, giving the raised look.
@@ -154,7 +154,7 @@ namespace DravoTec.WinForms
 			if (black)
 				color = m_attributesThis.color;
 			else if (m_attributesThis.borderEffect != BorderEffect.None)
-				color = ChartHelpers.a(m_attributesThis.borderEffect, m_attributesThis.color);
+				color = ChartHelpers.GetEffectColor(m_attributesThis.borderEffect, m_attributesThis.color);
 
 			return color;
 		}
@@ -163,7 +163,7 @@ namespace DravoTec.WinForms
 		{
 			Color color;
 			if (m_bDetecting)
-				return ChartHelpers.b(m_penBorder);
+				return ChartHelpers.ClonePen(m_penBorder);
 			color = Color.Empty;
 			if (IsStyle(ChartStyles.Monochrome))
 				color = Color.Black;
@@ -178,7 +178,7 @@ namespace DravoTec.WinForms
 			Color color;
 			Pen pen=null;
 			if (m_bDetecting)
-				return ChartHelpers.b(m_penBorder);
+				return ChartHelpers.ClonePen(m_penBorder);
 			color = line.Color;
 			if(IsStyle(ChartStyles.Monochrome))
 				color = Color.Black;
@@ -200,7 +200,7 @@ namespace DravoTec.WinForms
 			else
 			{
 				drawing = true;
-				return new Pen(ChartHelpers.a(effect, color));
+				return new Pen(ChartHelpers.GetEffectColor(effect, color));
 			}
 		}
 
@@ -310,7 +310,7 @@ namespace DravoTec.WinForms
 				case MarkerShape.X:
 					// The X is drawn as a fill-colored center line between two border-colored
 					// lines on each diagonal, with short caps at the four ends.
-					Pen penFill = ChartHelpers.a(fill);
+					Pen penFill = ChartHelpers.CreatePenFromBrush(fill);
 					g.DrawLine(penBorder, bl-1, bt, br-1, bb);
 					g.DrawLine(penFill, bl, bt, br, bb);
 					g.DrawLine(penBorder, bl+1, bt, br+1, bb);

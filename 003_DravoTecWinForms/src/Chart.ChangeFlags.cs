@@ -16,20 +16,20 @@ namespace DravoTec.WinForms
     private const RepaintFlags GalleryChangeResetFlags = (RepaintFlags)0xF0000;
     private const RepaintFlags GalleryChangeRepaintFlags = (RepaintFlags)0x1F003F;
     private const RepaintFlags ExtraStyleRepaintFlags = (RepaintFlags)0x30;
-    private const RepaintFlags NotifyAttributesFlag = (RepaintFlags)0x2000000;
+    private const RepaintFlags NotifyAttributesFlag = RepaintFlags.Attribute;
     private const RepaintFlags LayoutTriggerFlags = (RepaintFlags)0x204000;
-    private const RepaintFlags LayoutFlag = (RepaintFlags)0x1000;
+    private const RepaintFlags LayoutFlag = RepaintFlags.Layout;
     private const RepaintFlags LayoutImpliedFlags = (RepaintFlags)0x2F;
     private const RepaintFlags PaintTriggerFlags = (RepaintFlags)0xCF;
-    private const RepaintFlags PaintImpliedFlag = (RepaintFlags)0x10;
+    private const RepaintFlags PaintImpliedFlag = RepaintFlags.Size;
 
     private const SmoothFlags TextSmoothingFlag = (SmoothFlags)8;
     private const SmoothFlags AllSmoothingFlags = (SmoothFlags)11;
 
-    private const ChartStyles BufferingStyles = (ChartStyles)(2 | 1024);
+    private const ChartStyles BufferingStyles = ChartStyles.DoubleBuffer | ChartStyles.CacheImage;
 
-    private const GradientType DefaultGradientType = (GradientType)1;
-    private const ImageBorderType DefaultImageBorderType = (ImageBorderType)18;
+    private const GradientType DefaultGradientType = GradientType.Angled;
+    private const ImageBorderType DefaultImageBorderType = ImageBorderType.RoundedShadow;
 
     private void ApplyChangeFlags(ChartChangeFlags flags)
     {
@@ -130,7 +130,7 @@ namespace DravoTec.WinForms
         if (this.personalizeAttributes != null && releasing)
           this.personalizeAttributes.Dispose();
 
-        this.paintCoordinator = null;
+        this.commandHandler = null;
         this.SetDrawSurfaceAttached(releasing);
       }
 
@@ -138,11 +138,11 @@ namespace DravoTec.WinForms
       {
         if (releasing)
         {
-          DravoTec.WinForms.ChartHelpers.a(this.Background);
+          DravoTec.WinForms.ChartHelpers.DisposeObject(this.Background);
           this.Background = null;
-          DravoTec.WinForms.ChartHelpers.a(this.Border);
+          DravoTec.WinForms.ChartHelpers.DisposeObject(this.Border);
           this.Border = null;
-          DravoTec.WinForms.ChartHelpers.a(this.adornment);
+          DravoTec.WinForms.ChartHelpers.DisposeObject(this.adornment);
           this.adornment = null;
         }
         else
@@ -205,7 +205,7 @@ namespace DravoTec.WinForms
       if ((flags & ChartChangeFlags.q) != 0)
       {
         if (releasing)
-          DravoTec.WinForms.ChartHelpers.a(this.dataSourceConfig);
+          DravoTec.WinForms.ChartHelpers.DisposeObject(this.dataSourceConfig);
         this.dataSourceConfig = null;
       }
 
@@ -266,22 +266,22 @@ namespace DravoTec.WinForms
       {
         // Horizontal charts swap the roles of the screen axes, so the rectangle's x and y values
         // are exchanged before ordering.
-        DravoTec.WinForms.ChartHelpers.a(ref left, ref top);
-        DravoTec.WinForms.ChartHelpers.a(ref right, ref bottom);
+        DravoTec.WinForms.ChartHelpers.Swap(ref left, ref top);
+        DravoTec.WinForms.ChartHelpers.Swap(ref right, ref bottom);
 
         if (left < right)
-          DravoTec.WinForms.ChartHelpers.a(ref left, ref right);
+          DravoTec.WinForms.ChartHelpers.Swap(ref left, ref right);
         if (top < bottom)
-          DravoTec.WinForms.ChartHelpers.a(ref top, ref bottom);
+          DravoTec.WinForms.ChartHelpers.Swap(ref top, ref bottom);
       }
       else
       {
         // Vertical charts need left <= right and top <= bottom so each axis receives an ordered
         // pixel range.
         if (left > right)
-          DravoTec.WinForms.ChartHelpers.a(ref left, ref right);
+          DravoTec.WinForms.ChartHelpers.Swap(ref left, ref right);
         if (top > bottom)
-          DravoTec.WinForms.ChartHelpers.a(ref top, ref bottom);
+          DravoTec.WinForms.ChartHelpers.Swap(ref top, ref bottom);
       }
 
       // BeginUpdate/EndUpdate group all axis zooms so they are applied as one change rather than
@@ -473,7 +473,7 @@ namespace DravoTec.WinForms
         this.globalAttributes.WarnOfGalleryChange = false;
         this.globalAttributes.ActivateGalleryType((Gallery)galleryIndex, subIndex, galleryType, value as IGalleryTypeEx, false);
         this.globalAttributes.WarnOfGalleryChange = true;
-        this.RequestRepaint(GalleryChangeResetFlags);
+        this.UpdateCommandStates(GalleryChangeResetFlags);
         this.RepaintFor(GalleryChangeRepaintFlags);
 
         if (IsDesignMode)
