@@ -48,7 +48,7 @@ namespace DravoTec.WinForms
     /// The defaults given here match the constructor values, so only values that differ from them
     /// are written.
     /// </summary>
-    void IPersistable.Serialize(bool forInternalUse, Internal.IPersistBase serializer)
+    void IPersistable.Serialize(bool saving, Internal.IPersistBase serializer)
     {
       serializer.Serialize("From", ref mFrom, double.NegativeInfinity);
       serializer.Serialize("To", ref mTo, double.PositiveInfinity);
@@ -223,12 +223,12 @@ namespace DravoTec.WinForms
     /// The owner is reattached after loading so that later edits to the loaded condition reach this
     /// object. For internal-use serialization this step is skipped.
     /// </summary>
-    void IPersistable.Serialize(bool forInternalUse, Internal.IPersistBase serializer)
+    void IPersistable.Serialize(bool saving, Internal.IPersistBase serializer)
     {
-      SerializeAttributes(forInternalUse, serializer);
+      SerializeAttributes(saving, serializer);
       serializer.Serialize("Series", ref mSeries, -1);
       mCondition = (Condition)serializer.Serialize("Condition", mCondition, "Condition", Internal.ObjFlags.None);
-      if (!forInternalUse && mCondition != null)
+      if (!saving && mCondition != null)
         mCondition.owner = this;
     }
 

@@ -31,7 +31,7 @@ namespace DravoTec.WinForms
 		}
 		#endregion
 
-		void IPersistable.Serialize(bool streaming, IPersistBase writer)
+		void IPersistable.Serialize(bool saving, IPersistBase writer)
 		{
 			writer.Serialize("Name", ref m_FieldName);
 			writer.Serialize("DisplayName", ref m_DisplayName);

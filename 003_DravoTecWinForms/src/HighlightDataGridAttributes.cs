@@ -51,7 +51,7 @@ namespace DravoTec.WinForms {
     /// Saves under its own keys after the base flags. The key names and defaults must stay stable
     /// so saved charts still load.
     /// </summary>
-    void IPersistable.Serialize(bool persist, IPersistBase pb) {
+    void IPersistable.Serialize(bool saving, IPersistBase pb) {
       base.SerializeFlags(pb);
 
       this.gridFlags  = (HighlightDataGridFlags) pb.Serialize("GridFlags", this.gridFlags, HighlightDataGridFlags.Immediate2);

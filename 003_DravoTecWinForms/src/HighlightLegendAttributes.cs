@@ -55,7 +55,7 @@ namespace DravoTec.WinForms {
       target = _target;
     }
   
-    void IPersistable.Serialize(bool persist, IPersistBase pb) {
+    void IPersistable.Serialize(bool saving, IPersistBase pb) {
       this.SerializeFlags(pb);
     }
     

@@ -18,7 +18,7 @@ namespace DravoTec.WinForms
         /// One method serves both saving and loading; each value is passed by reference and written
         /// back, so after a load the property holds the read value.
         /// </summary>
-        void IPersistable.Serialize(bool load, IPersistBase persist)
+        void IPersistable.Serialize(bool saving, IPersistBase persist)
         {
             int n = Left;
             // 50 is the default passed for every margin; the same default is used for all four

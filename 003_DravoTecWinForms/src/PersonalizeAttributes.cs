@@ -44,7 +44,7 @@ public class PersonalizeAttributes : IPersistable, IDisposable
 	/// </summary>
 	/// <param name="loading"></param>
 	/// <param name="persist"></param>
-	void IPersistable.Serialize(bool loading, IPersistBase persist)
+	void IPersistable.Serialize(bool saving, IPersistBase persist)
 	{
 		// use our information from persist to re-create/save this object
 		persist.Serialize("Name", ref name);

@@ -33,7 +33,7 @@ namespace DravoTec.WinForms
             m_ambient = ambient;
             m_control = (Chart)ambient;
         }
-        void IPersistable.Serialize( bool reading, IPersistBase serializer )
+        void IPersistable.Serialize( bool saving, IPersistBase serializer )
         {
             serializer.Serialize( "ForceColors", ref m_bForceColors, false );
             serializer.Serialize( "UsePrinterResolution", ref m_bUsePrinterResolution, false );

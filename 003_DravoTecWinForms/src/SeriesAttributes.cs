@@ -112,12 +112,12 @@ namespace DravoTec.WinForms
 			this.Dispose();
 		}
 
-		void IPersistable.Serialize(bool serializeDefaults, IPersistBase persist)
+		void IPersistable.Serialize(bool saving, IPersistBase persist)
 		{
 			// OriginalPosition is persisted against Series as its default, so it is written only
 			// when the two differ.
 			persist.Serialize("OriginalPosition", ref this.orgPos, this.Series);
-			this.SerializeAttributes(serializeDefaults, persist);
+			this.SerializeAttributes(saving, persist);
 		}
 
 		// properties

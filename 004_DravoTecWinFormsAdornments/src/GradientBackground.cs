@@ -64,7 +64,7 @@ namespace DravoTec.WinForms.Adornments
 
 		#region IPersistable implementation
 
-		void IPersistable.Serialize(bool loading, IPersistBase pStorage)
+		void IPersistable.Serialize(bool saving, IPersistBase pStorage)
 		{
 			// One routine both loads and saves: each call returns the stored value when loading
 			// and writes the current one when saving. Null and empty collections are masked so

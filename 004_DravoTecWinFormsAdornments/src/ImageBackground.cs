@@ -45,16 +45,16 @@ namespace DravoTec.WinForms.Adornments
         ///<param name="read"><b>true</b> to de-serialize data from the persister, <b>false</b> to serialize data 
         ///to the persister.</param>
         ///<param name="persister">The persister to serialize data to.</param>
-        void IPersistable.Serialize(bool read, IPersistBase persister)
+        void IPersistable.Serialize(bool saving, IPersistBase persister)
         {
             // Stretch is the default passed to the persister, matching the DefaultValue on Mode.
             Style = (ImageMode)persister.Serialize("Mode", Style, ImageMode.Stretch);
             persister.Serialize("Image", ref this.Bitmap);
             persister.Serialize("BackColor", ref this.backgroundColor);
 
-            if(!read) {
+            if(!saving) {
                 // pixelFormat caches the pixel format so Draw can test for alpha without querying the
-                // image. It is refreshed here only when writing.
+                // image. It is refreshed here only when loading.
                 this.pixelFormat = (Bitmap == null) ? PixelFormat.Undefined : this.Bitmap.PixelFormat;
             }
         }

@@ -27,7 +27,7 @@ namespace DravoTec.WinForms.Adornments
 			return "Solid";
 		}
 
-		void IPersistable.Serialize(bool loading, IPersistBase pStorage)
+		void IPersistable.Serialize(bool saving, IPersistBase pStorage)
 		{
 			pStorage.Serialize("Color", ref this.color);
 		}

@@ -56,7 +56,7 @@ namespace DravoTec.WinForms.Galleries
 		/// Names and defaults here must stay in step with the constructor and the DefaultValue
 		/// attributes, so that a value equal to its default round-trips unchanged.
 		/// </summary>
-		void IPersistable.Serialize(bool loading, IPersistBase p)
+		void IPersistable.Serialize(bool saving, IPersistBase p)
 		{
 			p.Serialize("Native", ref m_native, true);
             p.Serialize("Tension", ref m_tension, 0.5f);

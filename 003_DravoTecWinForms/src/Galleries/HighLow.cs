@@ -48,7 +48,7 @@ namespace DravoTec.WinForms.Galleries {
 
 		// IPersistable implementation
 		#region IPersistable Implementation
-		void IPersistable.Serialize( bool firstSeries, IPersistBase persistTo ) {
+		void IPersistable.Serialize( bool saving, IPersistBase persistTo ) {
 			persistTo.Serialize( "HiLowClose4Series", ref this.HiLowClose4Ser, false );
 		}
 		#endregion IPersistable Implementation
