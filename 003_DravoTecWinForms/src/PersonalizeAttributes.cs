@@ -42,7 +42,7 @@ public class PersonalizeAttributes : IPersistable, IDisposable
 	/// <summary>
 	/// Used internally by DravoTec to serialize its data.
 	/// </summary>
-	/// <param name="loading"></param>
+	/// <param name="saving"></param>
 	/// <param name="persist"></param>
 	void IPersistable.Serialize(bool saving, IPersistBase persist)
 	{
