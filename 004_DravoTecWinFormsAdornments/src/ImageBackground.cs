@@ -42,8 +42,8 @@ namespace DravoTec.WinForms.Adornments
         }
 
         ///<summary>Serializes or de-serializes this adornment.</summary>
-        ///<param name="read"><b>true</b> to de-serialize data from the persister, <b>false</b> to serialize data 
-        ///to the persister.</param>
+        ///<param name="saving"><b>true</b> to serialize data to the persister, <b>false</b> to de-serialize data 
+        ///from the persister.</param>
         ///<param name="persister">The persister to serialize data to.</param>
         void IPersistable.Serialize(bool saving, IPersistBase persister)
         {
