@@ -65,7 +65,7 @@ namespace DravoTec.WinForms.Galleries {
 			startAngle = 90;
 		}
 
-		void IPersistable.Serialize(bool loading, IPersistBase persist) {
+		void IPersistable.Serialize(bool saving, IPersistBase persist) {
 			// Older saved data stores each option as its own named value, using the same bits as
 			// PieOptions. Newer data stores the whole flag set at once.
 			if ((persist.Flags & DravoTec.WinForms.Internal.PersFlags.EarlyVersion) != 0) {
