@@ -7,31 +7,31 @@ public abstract partial class IntervalChartWithNormal
     /// <summary>
     /// Which limit marker the mouse holds: none, the left one or the right one.
     /// </summary>
-    enum af
+    enum LimitHit
     {
-        a,
-        b,
-        c
+        None,
+        Left,
+        Right
     }
 
     // Limit positions, as interval edge indexes.
-    int f;
-    int g;
+    int m_limitLeft;
+    int m_limitRight;
 
     // ShowNormal and ShowLimits.
-    bool bj;
-    bool bl;
+    bool m_showNormal;
+    bool m_showLimits;
 
     // Colour of the limit markers and labels.
-    AmbientColor bk;
+    AmbientColor m_limitsColor;
 
     // Normal-curve share below the left limit and above the right limit.
-    double bm;
-    double e;
+    double m_percentageLeft;
+    double m_percentageRight;
 
     // The limit being dragged.
-    af h;
+    LimitHit m_draggedLimit;
 
     // The chart rectangle of the last paint, where the limits are hit-tested.
-    RECT i;
+    RECT m_chartRect;
 }

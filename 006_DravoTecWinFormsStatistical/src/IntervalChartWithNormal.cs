@@ -16,10 +16,10 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
     /// </summary>
     public IntervalChartWithNormal()
     {
-        g = Intervals;
-        bl = true;
-        bj = true;
-        bk = new AmbientColor(ElementColor.LimitsColor);
+        m_limitRight = Intervals;
+        m_showLimits = true;
+        m_showNormal = true;
+        m_limitsColor = new AmbientColor(ElementColor.LimitsColor);
     }
 
     /// <summary>
@@ -29,13 +29,13 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
     void IPersistable.Serialize(bool writing, IPersistBase io)
     {
         Serialize(writing, io);
-        io.Serialize("ShowNormal", ref bj, true);
-        io.Serialize("ShowLimits", ref bl, true);
-        bk.Serialize("LimitsColor", io);
-        io.Serialize("LimitLeft", ref f, 0);
+        io.Serialize("ShowNormal", ref m_showNormal, true);
+        io.Serialize("ShowLimits", ref m_showLimits, true);
+        m_limitsColor.Serialize("LimitsColor", io);
+        io.Serialize("LimitLeft", ref m_limitLeft, 0);
         // The stored default of 20 can differ from the constructor's Intervals. Serialize gives a
         // loaded value no clamp, unlike the LimitRight setter.
-        io.Serialize("LimitRight", ref g, 20);
+        io.Serialize("LimitRight", ref m_limitRight, 20);
     }
 
     protected override void UpdateLimits()
@@ -45,34 +45,34 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
     }
 
     /// <summary>
-    /// bm is the normal CDF at the left limit's data value, the share below it. Example: MinData
-    /// 10, f 2, IntervalSize 5 gives z for 20. With no calculator, bm keeps its old value.
+    /// m_percentageLeft is the normal CDF at the left limit's data value, the share below it. Example: MinData
+    /// 10, m_limitLeft 2, IntervalSize 5 gives z for 20. With no calculator, m_percentageLeft keeps its old value.
     /// </summary>
     void UpdateLeftLimit()
     {
         if (m_sx.Calculators.Count > 0)
-            bm = Distributions.CumulativeNormal(m_sx.Calculators[0].CalculateZScore(MinData + f * IntervalSize));
+            m_percentageLeft = Distributions.CumulativeNormal(m_sx.Calculators[0].CalculateZScore(MinData + m_limitLeft * IntervalSize));
     }
 
     /// <summary>
-    /// e is the share above the right limit, one minus the CDF at MinData + g * IntervalSize.
+    /// m_percentageRight is the share above the right limit, one minus the CDF at MinData + m_limitRight * IntervalSize.
     /// </summary>
     void UpdateRightLimit()
     {
         if (m_sx.Calculators.Count > 0)
-            e = 1.0 - Distributions.CumulativeNormal(m_sx.Calculators[0].CalculateZScore(MinData + g * IntervalSize));
+            m_percentageRight = 1.0 - Distributions.CumulativeNormal(m_sx.Calculators[0].CalculateZScore(MinData + m_limitRight * IntervalSize));
     }
 
     void IGalleryType.Paint(int dummy, PaintMarkBase paintX, out int iStart, out int iEnd)
     {
         // The curve is painted once per series, at its first point, before the bars or lines. This
         // puts it underneath them. Detecting passes skip it because it is not hit-testable.
-        if (!paintX.m_bDetecting && bj && paintX.m_currentPoint == paintX.m_firstPoint)
+        if (!paintX.m_bDetecting && m_showNormal && paintX.m_currentPoint == paintX.m_firstPoint)
             Paint(paintX, m_sx.Calculators[paintX.m_currentSeries]);
 
         m_gallery.Paint(2, paintX, out iStart, out iEnd);
 
-        if (!paintX.m_bDetecting && bl)
+        if (!paintX.m_bDetecting && m_showLimits)
         {
             // Limits are drawn only after the last point, so they sit on top. They need exactly
             // one visible series and an unrotated view, since they use the horizontal X pixels.
@@ -127,7 +127,7 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
         Color colorBorder = Color.FromArgb(paintX.m_attributesThis.color.A / 5, paintX.m_attributesThis.color);
         Color colorMid = Color.FromArgb(paintX.m_attributesThis.color.A * 3 / 4, paintX.m_attributesThis.color);
 
-        if (!bl)
+        if (!m_showLimits)
         {
             PaintArea(paintX, points, 0, Intervals, colorBorder, colorMid, 1.0);
         }
@@ -136,9 +136,9 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
             // The areas outside the limits use a much fainter fill, 1/30 of the alpha, than the
             // area between them at 1/5.
             Color colorLeftArea = Color.FromArgb(paintX.m_attributesThis.color.A / 30, paintX.m_attributesThis.color);
-            PaintArea(paintX, points, 0, f, colorLeftArea, colorMid, bm);
-            PaintArea(paintX, points, f, g, colorBorder, colorMid, (1.0 - (bm + e)));
-            PaintArea(paintX, points, g, Intervals, colorLeftArea, colorMid, e);
+            PaintArea(paintX, points, 0, m_limitLeft, colorLeftArea, colorMid, m_percentageLeft);
+            PaintArea(paintX, points, m_limitLeft, m_limitRight, colorBorder, colorMid, (1.0 - (m_percentageLeft + m_percentageRight)));
+            PaintArea(paintX, points, m_limitRight, Intervals, colorLeftArea, colorMid, m_percentageRight);
         }
 
         paintX.m_gx.CurrentObject = currentObject;
@@ -229,72 +229,72 @@ background.Dispose();
     void PaintLimits(PaintMarkBase paintX)
     {
         int horLeft, horRight;
-        horLeft = ((Axis)AxisX).ValueToPixel(MinData + f * IntervalSize);
-        horRight = ((Axis)AxisX).ValueToPixel(MinData + g * IntervalSize);
+        horLeft = ((Axis)AxisX).ValueToPixel(MinData + m_limitLeft * IntervalSize);
+        horRight = ((Axis)AxisX).ValueToPixel(MinData + m_limitRight * IntervalSize);
 
         // The chart rectangle is cached here, and Overlapping uses it for hit testing.
-        this.i = paintX.m_scaleInfo.m_rcChart;
+        this.m_chartRect = paintX.m_scaleInfo.m_rcChart;
 
 		var background = new SolidBrush(this.LimitsColor);
-        paintX.m_gx.FillRectangle(background, horLeft, this.i.top, 2, this.i.Height);
-        paintX.m_gx.FillRectangle(background, horRight - 2, this.i.top, 2, this.i.Height);
+        paintX.m_gx.FillRectangle(background, horLeft, this.m_chartRect.top, 2, this.m_chartRect.Height);
+        paintX.m_gx.FillRectangle(background, horRight - 2, this.m_chartRect.top, 2, this.m_chartRect.Height);
         background.Dispose();
 
-        // Each share is labelled only when its region exists. The left share needs f > 0 and the
-        // right share needs g < Intervals. The middle share is skipped when the limits coincide or
+        // Each share is labelled only when its region exists. The left share needs m_limitLeft > 0 and the
+        // right share needs m_limitRight < Intervals. The middle share is skipped when the limits coincide or
         // span everything.
-        if (f > 0)
-            PaintLimit(paintX, i.left, horLeft, bm);
-        if (f != g && (f > 0 || g < Intervals))
-            PaintLimit(paintX, horLeft, horRight, 1.0 - (bm + e));
-        if (g < Intervals) 
-            PaintLimit(paintX, horRight, i.right, e);
+        if (m_limitLeft > 0)
+            PaintLimit(paintX, m_chartRect.left, horLeft, m_percentageLeft);
+        if (m_limitLeft != m_limitRight && (m_limitLeft > 0 || m_limitRight < Intervals))
+            PaintLimit(paintX, horLeft, horRight, 1.0 - (m_percentageLeft + m_percentageRight));
+        if (m_limitRight < Intervals) 
+            PaintLimit(paintX, horRight, m_chartRect.right, m_percentageRight);
     }
 
-    af Overlapping(System.Windows.Forms.MouseEventArgs X)
+    LimitHit Overlapping(System.Windows.Forms.MouseEventArgs X)
     {
         int horLeft, horRight;
-        horLeft = ((Axis)AxisX).ValueToPixel(MinData + f * IntervalSize);
-        horRight = ((Axis)AxisX).ValueToPixel(MinData + g * IntervalSize);
+        horLeft = ((Axis)AxisX).ValueToPixel(MinData + m_limitLeft * IntervalSize);
+        horRight = ((Axis)AxisX).ValueToPixel(MinData + m_limitRight * IntervalSize);
 
         // The hit area is 4 px wide, centred on the limit's pixel position.
-        var rc = new System.Drawing.Rectangle(horLeft - 2, i.top, 4, i.Height);
+        var rc = new System.Drawing.Rectangle(horLeft - 2, m_chartRect.top, 4, m_chartRect.Height);
         if (rc.Contains(X.X, X.Y))
-            return af.b;
+            return LimitHit.Left;
 
-        rc = new System.Drawing.Rectangle(horRight - 2, i.top, 4, i.Height);
+        rc = new System.Drawing.Rectangle(horRight - 2, m_chartRect.top, 4, m_chartRect.Height);
         if (rc.Contains(X.X, X.Y))
-            return af.c;
+            return LimitHit.Right;
 
-        return af.a;
+        return LimitHit.None;
     }
 
     bool IMouseX.MouseDown(MouseEventArgs X)
     {
         // Dragging is disabled when limits are hidden or the view is cumulative.
-        if (!bl)
+        if (!m_showLimits)
             return false;
         else if (Cumulative)
             return false;
 
-        h = Overlapping(X);
-        return h != af.a;
+        m_draggedLimit = Overlapping(X);
+        return m_draggedLimit != LimitHit.None;
     }
 
     bool IMouseX.MouseUp(MouseEventArgs X)
     {
-        h = af.a;
+        m_draggedLimit = LimitHit.None;
 		return false;
     }
 
     bool IMouseX.MouseMove(MouseEventArgs X)
     {
         // When nothing is being dragged, only the cursor is updated, a split cursor over a limit.
-        if (h == af.a)
+        if (m_draggedLimit == LimitHit.None)
         {
-			af overlapping = Overlapping(X);
+			LimitHit overlapping = Overlapping(X);
             Control control = (Control)m_sx.ContainerX.Window;
-            control.Cursor = overlapping == af.a ? Cursors.Arrow : Cursors.VSplit;
+            control.Cursor = overlapping == LimitHit.None ? Cursors.Arrow : Cursors.VSplit;
             return false;
         }
 
@@ -304,28 +304,28 @@ background.Dispose();
         // valueX, which keeps them symmetric.
         int index = (int)Math.Round((((Axis)AxisX).Max - MinData) / IntervalSize);
 
-        if (h == af.b)
+        if (m_draggedLimit == LimitHit.Left)
         {
             // Dragging left past the right limit hands the drag to the right limit, so the limits
             // never cross.
-            if (valueX > g)
+            if (valueX > m_limitRight)
             {
-                h = af.c;
+                m_draggedLimit = LimitHit.Right;
                 return ((IMouseX)this).MouseMove(X);
             }
 
             if (valueX >= 0)
             {
                 // There is no repaint when the snapped edge is unchanged.
-                if (valueX == f)
+                if (valueX == m_limitLeft)
                     return false;
 
-                f = valueX;
+                m_limitLeft = valueX;
                 UpdateLeftLimit();
 
                 if ((Control.ModifierKeys & Keys.Shift) != 0)
                 {
-                    g = Math.Max(index - valueX, f);
+                    m_limitRight = Math.Max(index - valueX, m_limitLeft);
                     UpdateRightLimit();
                 }
             }
@@ -335,21 +335,21 @@ background.Dispose();
             if (valueX <= Intervals)
             {
                 // Dragging right below the left limit hands the drag to the left limit.
-                if (valueX < f)
+                if (valueX < m_limitLeft)
                 {
-                    h = af.b;
+                    m_draggedLimit = LimitHit.Left;
                     return ((IMouseX)this).MouseMove(X);
                 }
 
-                if (valueX == g)
+                if (valueX == m_limitRight)
                     return false;
 
-                g = valueX;
+                m_limitRight = valueX;
                 UpdateRightLimit();
 
                 if ((Control.ModifierKeys & Keys.Shift) != 0)
                 {
-                    f = index - valueX;
+                    m_limitLeft = index - valueX;
                     UpdateLeftLimit();
                 }
             }
@@ -363,10 +363,10 @@ background.Dispose();
     [DefaultValue(true)]
     public bool ShowNormal
     {
-        get { return bj; }
+        get { return m_showNormal; }
         set
         {
-            bj = value;
+            m_showNormal = value;
             Repaint();
         }
     }
@@ -375,10 +375,10 @@ background.Dispose();
     [DefaultValue(true)]
     public bool ShowLimits
     {
-        get { return bl; }
+        get { return m_showLimits; }
         set
         {
-            bl = value;
+            m_showLimits = value;
             Repaint();
         }
     }
@@ -386,10 +386,10 @@ background.Dispose();
     [NotifyParentProperty(true)]
     public Color LimitsColor
     {
-        get { return bk.Get((IAmbientDisplay)Ambient); }
+        get { return m_limitsColor.Get((IAmbientDisplay)Ambient); }
         set
         {
-            bk.Set(value);
+            m_limitsColor.Set(value);
             Repaint();
         }
     }
@@ -398,10 +398,10 @@ background.Dispose();
     [NotifyParentProperty(true)]
     public int LimitLeft
     {
-        get { return f; }
+        get { return m_limitLeft; }
         set
         {
-            f = value;
+            m_limitLeft = value;
             UpdateLeftLimit();
             Repaint();
         }
@@ -411,11 +411,11 @@ background.Dispose();
     [DefaultValue(20)]
     public int LimitRight
     {
-        get { return g; }
+        get { return m_limitRight; }
         set
         {
             // Only the right limit is clamped to Intervals. LimitLeft takes any value.
-            g = Math.Min(value, Intervals);
+            m_limitRight = Math.Min(value, Intervals);
             UpdateRightLimit();
             Repaint();
         }
@@ -425,14 +425,14 @@ background.Dispose();
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
     public double PercentageLeft
     {
-        get { return bm; }
+        get { return m_percentageLeft; }
     }
 
     [Browsable(false)]
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
     public double PercentageRight
     {
-        get { return e; }
+        get { return m_percentageRight; }
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -440,7 +440,7 @@ background.Dispose();
     {
         // The color is persisted only when set explicitly, not when it comes from the ambient
         // display.
-        return !bk.IsFromAmbient;
+        return !m_limitsColor.IsFromAmbient;
     }
 
     /// <summary>
@@ -449,7 +449,7 @@ background.Dispose();
     [EditorBrowsable(EditorBrowsableState.Never)]
     public void ResetShowNormal()
     {
-        bj = true;
+        m_showNormal = true;
     }
 
     /// <summary>
@@ -458,7 +458,7 @@ background.Dispose();
     [EditorBrowsable(EditorBrowsableState.Never)]
     public void ResetShowLimits()
     {
-        bl = true;
+        m_showLimits = true;
     }
 
     /// <summary>
@@ -467,7 +467,7 @@ background.Dispose();
     [EditorBrowsable(EditorBrowsableState.Never)]
     public void ResetLimitsColor()
     {
-        bk.Set(Color.Empty);
+        m_limitsColor.Set(Color.Empty);
     }
 
     /// <summary>
@@ -476,7 +476,7 @@ background.Dispose();
     [EditorBrowsable(EditorBrowsableState.Never)]
     public void ResetLimitLeft()
     {
-        f = 0;
+        m_limitLeft = 0;
     }
 
     /// <summary>
@@ -485,6 +485,6 @@ background.Dispose();
     [EditorBrowsable(EditorBrowsableState.Never)]
     public void ResetLimitRight()
     {
-        g = 20;
+        m_limitRight = 20;
     }
 }
