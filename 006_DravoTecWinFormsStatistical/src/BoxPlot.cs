@@ -47,11 +47,11 @@ namespace DravoTec.WinForms.Statistical
     }
 
     /* begin IPersistable */
-    void IPersistable.Serialize(bool A_0, IPersistBase A_1)
+    void IPersistable.Serialize(bool saving, IPersistBase persist)
     {
-      A_1.Serialize( "Notched", ref m_bNotched, false );
-      A_1.Serialize( "Monochrome", ref m_bMonochrome, false );
-      A_1.Serialize( "ShowOutliers", ref m_bShowOutliers, true );
+      persist.Serialize( "Notched", ref m_bNotched, false );
+      persist.Serialize( "Monochrome", ref m_bMonochrome, false );
+      persist.Serialize( "ShowOutliers", ref m_bShowOutliers, true );
     }
     /* end IPersistable */
 
@@ -59,32 +59,32 @@ namespace DravoTec.WinForms.Statistical
     void IGalleryType.Reset()
     {
     }
-    int IGalleryType.GetNumSeries(int A_0)
+    int IGalleryType.GetNumSeries(int index)
     {
       return 1;
     }
-    GalleryProp IGalleryType.GetProperties(int A_0)
+    GalleryProp IGalleryType.GetProperties(int index)
     {
       return GalleryProp.Axis | GalleryProp.Centered;
     }
-    object IGalleryType.GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3)
+    object IGalleryType.GetAttr(int index, GalleryAttribute attribute, object value, PaintMarkBase paintMark)
     {
       return null;
     }
-    void IGalleryType.Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3)
+    void IGalleryType.Paint(int index, PaintMarkBase paintMark, out int seriesStep, out int pointStep)
     {
-      A_2 = 1;
-      A_3 = 0;
+      seriesStep = 1;
+      pointStep = 0;
 
       // The whole box of a point is drawn with its first part; the other parts only carry the
       // values (and their point labels).
-      if ( A_1.m_currentSeries != (int)BoxPlotSeries.LowWhisker || A_1.m_hidden || !A_1.m_bPaint )
+      if ( paintMark.m_currentSeries != (int)BoxPlotSeries.LowWhisker || paintMark.m_hidden || !paintMark.m_bPaint )
 	return;
-      if ( m_sx == null || A_1.m_scaleInfo.m_bHorizontal )
+      if ( m_sx == null || paintMark.m_scaleInfo.m_bHorizontal )
 	return;
 
-      IDataArray y = A_1.m_scaleInfo.m_data.Y;
-      int point = A_1.m_currentPoint;
+      IDataArray y = paintMark.m_scaleInfo.m_data.Y;
+      int point = paintMark.m_currentPoint;
       double lowWhisker = y[(int)BoxPlotSeries.LowWhisker, point];
       double lowBox = y[(int)BoxPlotSeries.LowBox, point];
       double median = y[(int)BoxPlotSeries.Median, point];
@@ -93,9 +93,9 @@ namespace DravoTec.WinForms.Statistical
       if ( DataValues.IsHiddenValue( median ) || DataValues.IsHiddenValue( lowBox ) || DataValues.IsHiddenValue( highBox ) )
 	return;
 
-      Axis axisY = A_1.m_axisY;
-      int x = A_1.m_xyIndex;
-      int half = Math.Max( A_1.m_xyWidth, 6 ) / 2;
+      Axis axisY = paintMark.m_axisY;
+      int x = paintMark.m_xyIndex;
+      int half = Math.Max( paintMark.m_xyWidth, 6 ) / 2;
       int yLowWhisker = axisY.ValueToPixel( lowWhisker );
       int yLowBox = axisY.ValueToPixel( lowBox );
       int yMedian = axisY.ValueToPixel( median );
@@ -104,20 +104,20 @@ namespace DravoTec.WinForms.Statistical
 
       // Monochrome boxes all take the series colour; otherwise each box takes its own palette
       // colour.
-      Color color = A_1.m_attributesThis.color;
+      Color color = paintMark.m_attributesThis.color;
       if ( !m_bMonochrome && m_sx.Ambient != null )
 	color = m_sx.Ambient.GetDefaultSeriesColor( point );
-      Pen pen = (A_1.m_penBorder != null) ? (Pen)A_1.m_penBorder.Clone() : new Pen( Color.Black );
+      Pen pen = (paintMark.m_penBorder != null) ? (Pen)paintMark.m_penBorder.Clone() : new Pen( Color.Black );
 
       Calculator calc = (m_sx.CalculatorsRaw.Count > point) ? m_sx.CalculatorsRaw[point] : null;
 
-      A_1.m_gx.Clip = A_1.m_regionClip;
+      paintMark.m_gx.Clip = paintMark.m_regionClip;
 
       // Whiskers: a line from each end of the box to the whisker, capped half as wide as the box.
-      A_1.m_gx.DrawLine( pen, x, yHighBox, x, yHighWhisker );
-      A_1.m_gx.DrawLine( pen, x, yLowBox, x, yLowWhisker );
-      A_1.m_gx.DrawLine( pen, x - half / 2, yHighWhisker, x + half / 2, yHighWhisker );
-      A_1.m_gx.DrawLine( pen, x - half / 2, yLowWhisker, x + half / 2, yLowWhisker );
+      paintMark.m_gx.DrawLine( pen, x, yHighBox, x, yHighWhisker );
+      paintMark.m_gx.DrawLine( pen, x, yLowBox, x, yLowWhisker );
+      paintMark.m_gx.DrawLine( pen, x - half / 2, yHighWhisker, x + half / 2, yHighWhisker );
+      paintMark.m_gx.DrawLine( pen, x - half / 2, yLowWhisker, x + half / 2, yLowWhisker );
 
       Point[] box;
       if ( m_bNotched && calc != null && calc.N > 0 )
@@ -141,12 +141,12 @@ namespace DravoTec.WinForms.Statistical
       }
 
       Brush brush = new SolidBrush( color );
-      A_1.m_gx.FillPolygon( brush, box );
-      A_1.m_gx.DrawPolygon( pen, box );
+      paintMark.m_gx.FillPolygon( brush, box );
+      paintMark.m_gx.DrawPolygon( pen, box );
       brush.Dispose();
 
       int medianHalf = m_bNotched ? half / 2 : half;
-      A_1.m_gx.DrawLine( pen, x - medianHalf, yMedian, x + medianHalf, yMedian );
+      paintMark.m_gx.DrawLine( pen, x - medianHalf, yMedian, x + medianHalf, yMedian );
 
       // Outliers: every value beyond the whiskers, as a small circle.
       if ( m_bShowOutliers && calc != null )
@@ -157,25 +157,25 @@ namespace DravoTec.WinForms.Statistical
 	  if ( values[i] >= lowWhisker && values[i] <= highWhisker )
 	    continue;
 	  int yOutlier = axisY.ValueToPixel( values[i] );
-	  A_1.m_gx.DrawEllipse( pen, x - 3, yOutlier - 3, 6, 6 );
+	  paintMark.m_gx.DrawEllipse( pen, x - 3, yOutlier - 3, 6, 6 );
 	}
       }
 
-      A_1.m_gx.Clip = null;
+      paintMark.m_gx.Clip = null;
       pen.Dispose();
     }
     /* end IGalleryType */
 
     /* begin IGalleryTypeEx */
-    void IGalleryTypeEx.Activate(int A_0, bool A_1, int A_2, IDualData A_3)
+    void IGalleryTypeEx.Activate(int index, bool active, int series, IDualData dualData)
     {
-      Chart ch = (Chart)A_3;
+      Chart ch = (Chart)dualData;
       m_axisY = ch.AxisY;
-      if ( A_1 == false )						// Deactivate, reset defaults
+      if ( active == false )						// Deactivate, reset defaults
       {
 	m_sx.Gallery.CurrentGallery = Galleries.Gallery.None;
 	m_dualData = null;
-	A_3.DualData = false;
+	dualData.DualData = false;
 	// The Y scale is put back only while it scales automatically.
 	if ( m_axisY.AutoScale )
 	{
@@ -188,15 +188,15 @@ namespace DravoTec.WinForms.Statistical
       m_sx.Gallery.CurrentGallery = Galleries.Gallery.BoxPlot;
       m_oldMin = m_axisY.Min;
       m_oldMax = m_axisY.Max;
-      A_3.DualData = true;
-      m_dualData = A_3;
-      ConvertData( A_3 );
+      dualData.DualData = true;
+      m_dualData = dualData;
+      ConvertData( dualData );
     }
-    bool IGalleryTypeEx.CanActivate(int A_0, int A_1)
+    bool IGalleryTypeEx.CanActivate(int index, int series)
     {
-      return A_1 == -1;
+      return series == -1;
     }
-    bool IGalleryTypeEx.ConvertData( int A_0)
+    bool IGalleryTypeEx.ConvertData( int index)
     {
       // Nothing to convert while the gallery is not active.
       if ( m_dualData == null )
@@ -204,7 +204,7 @@ namespace DravoTec.WinForms.Statistical
       ConvertData( m_dualData );
       return true;
     }
-    bool IGalleryTypeEx.ScaleResize( int A_0, IGraphicsEx A_1, ref Rectangle A_2, bool A_3)
+    bool IGalleryTypeEx.ScaleResize( int index, IGraphicsEx graphics, ref Rectangle bounds, bool printing)
     {
       return false;
     }
