@@ -34,7 +34,7 @@ namespace DravoTec.WinForms.Statistical
     }
     
     /* begin IPersistable */
-    void IPersistable.Serialize(bool A_0, IPersistBase A_1)
+    void IPersistable.Serialize(bool saving, IPersistBase persist)
     {
     }
     /* end IPersistable */
@@ -43,20 +43,20 @@ namespace DravoTec.WinForms.Statistical
     void IGalleryType.Reset()
     {
     }
-    int IGalleryType.GetNumSeries(int A_0)
+    int IGalleryType.GetNumSeries(int index)
     {
       return 1;
     }
-    GalleryProp IGalleryType.GetProperties(int A_0)
+    GalleryProp IGalleryType.GetProperties(int index)
     {
       return (GalleryProp)0x3662;
     }
-    object IGalleryType.GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3)
+    object IGalleryType.GetAttr(int index, GalleryAttribute attribute, object value, PaintMarkBase paintMark)
     {
       GalleryAttrFlag	flag;
       HitType	type;
 
-      switch ( A_1 )
+      switch ( attribute )
       {
       case GalleryAttribute.Name:
 	return StudyHelpers.CreateBitmap("Regression" );
@@ -65,7 +65,7 @@ namespace DravoTec.WinForms.Statistical
 	break;
       case GalleryAttribute.Detect:
 	// The hit type is in the low byte of the flag.
-	flag = (GalleryAttrFlag)A_2;
+	flag = (GalleryAttrFlag)value;
 	type = (HitType)(((int)flag)&0xFF);
 	if ( type != HitType.Graph )
 	  return null;
@@ -81,20 +81,20 @@ namespace DravoTec.WinForms.Statistical
       }
       return null;
     }
-    void IGalleryType.Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3)
+    void IGalleryType.Paint(int index, PaintMarkBase paintMark, out int seriesStep, out int pointStep)
     {
       int		currentSeries;
       Calculator	calc;
 
       // The points are drawn by the scatter gallery, and the regression line is drawn over them
       // afterwards.
-      m_gallery.Paint( (int)Gallery.Scatter, A_1, out A_2, out A_3 );
+      m_gallery.Paint( (int)Gallery.Scatter, paintMark, out seriesStep, out pointStep );
 
       // The line is drawn once per series, when the last point is painted. It is never drawn
       // during hit detection.
-      if ( A_1.m_bDetecting || (A_1.m_currentPoint != A_1.m_lastPoint) )
+      if ( paintMark.m_bDetecting || (paintMark.m_currentPoint != paintMark.m_lastPoint) )
 	return;
-      currentSeries = m_sx.ViewToOriginal( A_1.m_currentSeries );
+      currentSeries = m_sx.ViewToOriginal( paintMark.m_currentSeries );
       // A negative value means this series has no calculator, so no line is drawn.
       if ( currentSeries < 0 )
 	return;
@@ -104,34 +104,34 @@ namespace DravoTec.WinForms.Statistical
 	return;
       // Clips to the plot region, so a line whose end values fall outside the Y range is cut at
       // the edge. The clip is cleared after drawing, so later painting is unaffected.
-      A_1.m_gx.Clip = A_1.m_regionClip;
+      paintMark.m_gx.Clip = paintMark.m_regionClip;
       // The line runs across the full X range of the axis, not just between the first and last
       // points.
-      double leftValueX = A_1.m_minX;
-      double rightValueX = A_1.m_maxX;
+      double leftValueX = paintMark.m_minX;
+      double rightValueX = paintMark.m_maxX;
       double leftValueY = calc.CalculateRegression( leftValueX );
       double rightValueY = calc.CalculateRegression( rightValueX );
 
-      int leftPixelX = A_1.m_axisX.ValueToPixel( leftValueX );
-      int leftPixelY = A_1.m_axisY.ValueToPixel( leftValueY );
-      int rightPixelX = A_1.m_axisX.ValueToPixel( rightValueX );
-      int rightPixelY = A_1.m_axisY.ValueToPixel( rightValueY );
+      int leftPixelX = paintMark.m_axisX.ValueToPixel( leftValueX );
+      int leftPixelY = paintMark.m_axisY.ValueToPixel( leftValueY );
+      int rightPixelX = paintMark.m_axisX.ValueToPixel( rightValueX );
+      int rightPixelY = paintMark.m_axisY.ValueToPixel( rightValueY );
 
       // The line uses the series border pen, so it matches the color of the series.
-      A_1.m_gx.DrawLine( A_1.m_penBorder, leftPixelX, leftPixelY, rightPixelX, rightPixelY );
-      A_1.m_gx.Clip = null;
+      paintMark.m_gx.DrawLine( paintMark.m_penBorder, leftPixelX, leftPixelY, rightPixelX, rightPixelY );
+      paintMark.m_gx.Clip = null;
     }
     /* end IGalleryType */
 
     /* begin IGalleryTypeEx */
-    void IGalleryTypeEx.Activate(int A_0, bool A_1, int A_2, IDualData A_3)
+    void IGalleryTypeEx.Activate(int index, bool active, int series, IDualData dualData)
     {
-      if ( A_1 == false )
+      if ( active == false )
 	return;
       // Only activation changes the current gallery. Deactivation leaves it as it is.
       m_sx.Gallery.CurrentGallery = Galleries.Gallery.Regression;
     }
-    bool IGalleryTypeEx.CanActivate(int A_0, int A_1)
+    bool IGalleryTypeEx.CanActivate(int index, int series)
     {
       return true;
     }
@@ -139,11 +139,11 @@ namespace DravoTec.WinForms.Statistical
     /// <summary>
     /// This gallery keeps the source data unchanged and only draws over it.
     /// </summary>
-    bool IGalleryTypeEx.ConvertData( int A_0)
+    bool IGalleryTypeEx.ConvertData( int index)
     {
       return false;
     }
-    bool IGalleryTypeEx.ScaleResize( int A_0, IGraphicsEx A_1, ref Rectangle A_2, bool A_3)
+    bool IGalleryTypeEx.ScaleResize( int index, IGraphicsEx graphics, ref Rectangle bounds, bool printing)
     {
       return	false;
     }
