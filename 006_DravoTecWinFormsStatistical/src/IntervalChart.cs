@@ -82,31 +82,31 @@ namespace DravoTec.WinForms.Statistical
     void IGalleryType.Reset()
     {
     }
-    int IGalleryType.GetNumSeries(int A_0)
+    int IGalleryType.GetNumSeries(int index)
     {
       return 1;
     }
-    GalleryProp IGalleryType.GetProperties(int A_0)
+    GalleryProp IGalleryType.GetProperties(int index)
     {
       return (GalleryProp)0x401144C;
     }
-    object IGalleryType.GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3)
+    object IGalleryType.GetAttr(int index, GalleryAttribute attribute, object value, PaintMarkBase paintMark)
     {
       return null;
     }
-    void IGalleryType.Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3)
+    void IGalleryType.Paint(int index, PaintMarkBase paintMark, out int seriesStep, out int pointStep)
     {
-      A_2 = A_3 = 0;
+      seriesStep = pointStep = 0;
     }
-    void IGalleryTypeEx.Activate(int A_0, bool A_1, int A_2, IDualData A_3)
+    void IGalleryTypeEx.Activate(int index, bool active, int series, IDualData dualData)
     {
-      Chart ch = (Chart)A_3;					// It's OK to use this now
+      Chart ch = (Chart)dualData;					// It's OK to use this now
       m_axisYtmp = ch.AxisY;
-      if ( A_1 == false )						// Deactivate, reset defaults
+      if ( active == false )						// Deactivate, reset defaults
       {
 	m_sx.Gallery.CurrentGallery = Galleries.Gallery.None;
 	m_dualData = null;
-	A_3.DualData = false;
+	dualData.DualData = false;
 	// ResetAxisYScale returns early when AutoScale is off, so the restored limits only take effect
 	// while AutoScale is on. It must run before Step and the other values are put back.
 	ResetAxisYScale();
@@ -144,9 +144,9 @@ namespace DravoTec.WinForms.Statistical
       // ConvertData clears the data, which would lose the series labels, so they are saved here
       // and restored afterwards.
       string[] aOld = StudyHelpers.CreateLegend( (ILabelCollection)ch.Series );				// Save old labels
-      A_3.DualData = true;
-      m_dualData = A_3;
-      ConvertData(A_3);
+      dualData.DualData = true;
+      m_dualData = dualData;
+      ConvertData(dualData);
       StudyHelpers.ApplyLegend( (ILabelCollection)ch.Series, aOld);		// Restore old labels
     }
     private void UpdateAxisYScale()
@@ -163,13 +163,13 @@ namespace DravoTec.WinForms.Statistical
       m_axisYtmp.Max = m_oldMax;
       m_axisYtmp.AutoScale = true;
     }
-    bool IGalleryTypeEx.CanActivate(int A_0, int A_1)
+    bool IGalleryTypeEx.CanActivate(int index, int series)
     {
-      // This gallery can be activated only when the second argument is -1.
-      return A_1 == -1;
+      // This gallery can be activated only for all series (series -1).
+      return series == -1;
     }
 
-    bool IGalleryTypeEx.ConvertData( int A_0)
+    bool IGalleryTypeEx.ConvertData( int index)
     {
       // Returns false when the gallery is not active, because there is no data container to
       // convert.
@@ -180,7 +180,7 @@ namespace DravoTec.WinForms.Statistical
       ConvertData( m_dualData );
       return true;
     }
-    bool IGalleryTypeEx.ScaleResize( int A_0, IGraphicsEx A_1, ref Rectangle A_2, bool A_3) {
+    bool IGalleryTypeEx.ScaleResize( int index, IGraphicsEx graphics, ref Rectangle bounds, bool printing) {
       double	dValue;
       dValue = m_axisX.Step;
       if ( dValue < 0 )
