@@ -43,10 +43,10 @@ namespace DravoTec.WinForms.Statistical
 		
 		#region IPersistable Members
 		/// <summary>
-		/// The archive reads or writes each field depending on isLoading. IgnoredSeries is only
+		/// The archive reads or writes each field depending on saving. IgnoredSeries is only
 		/// present in archives of version 2 or later, so older files leave the field as it was.
 		/// </summary>
-		void DravoTec.WinForms.Internal.IPersistable.Serialize(bool isLoading, DravoTec.WinForms.Internal.IPersistBase archive)
+		void DravoTec.WinForms.Internal.IPersistable.Serialize(bool saving, DravoTec.WinForms.Internal.IPersistBase archive)
 		{
 			results = (double[]) archive.Serialize("Results", results, null, DravoTec.WinForms.Internal.ObjFlags.SubObject);
 			calculators = (Calculator[]) archive.Serialize("Calculators", calculators, null, DravoTec.WinForms.Internal.ObjFlags.SubObject | DravoTec.WinForms.Internal.ObjFlags.MultiItem);

@@ -66,9 +66,9 @@ namespace DravoTec.WinForms.Statistical
     /// <summary>
     /// serialization
     /// </summary>
-    /// <param name="bRead">true if deserialization</param>
+    /// <param name="saving">true when saving, false when loading</param>
     /// <param name="pb">Interface to serialize</param>
-    internal void Serialize(bool bRead, IPersistBase pb)
+    internal void Serialize(bool saving, IPersistBase pb)
     {
       // The defaults here must match the values set in Init and the DefaultValue attributes,
       // because values equal to the default are treated as unset.

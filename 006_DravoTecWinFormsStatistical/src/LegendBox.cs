@@ -95,9 +95,9 @@ namespace DravoTec.WinForms.Statistical
 			font.Dispose();
 		}
 
-		void IPersistable.Serialize(bool reading, IPersistBase p)
+		void IPersistable.Serialize(bool saving, IPersistBase p)
 		{
-			base.Serialize(reading, p);
+			base.Serialize(saving, p);
 
 			FileContents fc = (FileContents)p.FileContents;
 
