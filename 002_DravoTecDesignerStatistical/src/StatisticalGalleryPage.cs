@@ -128,7 +128,7 @@ namespace DravoTec.Designer.Statistical
 			/// Empty override; applying a preset relies on the delegate passed to the base
 			/// constructor.
 			/// </summary>
-			public override void a(Chart chart)
+			public override void ApplyGallery(Chart chart)
 			{
 			}
 		}

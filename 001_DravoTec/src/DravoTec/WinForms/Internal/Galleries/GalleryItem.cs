@@ -1,7 +1,7 @@
 namespace DravoTec.WinForms.Internal.Galleries
 {
     /// <summary>
-    /// One entry of the wizard's gallery page: a named chart type, applied to the chart by a(...)
+    /// One entry of the wizard's gallery page: a named chart type, applied to the chart by ApplyGallery
     /// (the gallery and its 3D setting) and then by the item's delegate.
     /// </summary>
     public class GalleryItem
@@ -51,12 +51,12 @@ namespace DravoTec.WinForms.Internal.Galleries
         /// </summary>
         public void Apply(Chart chart)
         {
-            a(chart);
+            ApplyGallery(chart);
             if (m_applyDelegate != null)
                 m_applyDelegate(chart);
         }
 
-        public virtual void a(Chart chart)
+        public virtual void ApplyGallery(Chart chart)
         {
             chart.Gallery = m_gallery;
             chart.View3D.Enabled = m_is3D;
