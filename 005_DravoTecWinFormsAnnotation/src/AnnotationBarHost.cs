@@ -17,12 +17,12 @@ namespace DravoTec.WinForms.Annotation
 
         private ToolBar m_tb;   // main toolbar
         private CommandCollection cc;    // toolbar commands
-        private Annotations a;    // our business logic
+        private Annotations annotations;    // our business logic
         private DravoTec.WinForms.Internal.IContainerX con;
         private int toolbarid;
         private Type[] annottypes;  // kept in synch with list of commands
 
-        public AnnotationBarHost(Annotations a)
+        public AnnotationBarHost(Annotations annotations)
         {
             // Index i here pairs with command FirstCommand + i, which UpdateCommandStates relies
             // on to check the button for the current default type.
@@ -37,7 +37,7 @@ namespace DravoTec.WinForms.Annotation
                 typeof(AnnotationBalloon),
                 typeof(AnnotationPolygon)
             };
-            this.a = a;
+            this.annotations = annotations;
             Create();
             toolbarid = 0;
         }
@@ -104,7 +104,7 @@ namespace DravoTec.WinForms.Annotation
         {
             // Turning the toolbar on sets EnableUI, which refreshes the UI for the current object.
             if (m_tb.Visible)
-                a.EnableUI = true;      // determine the ui of the current object
+                annotations.EnableUI = true;      // determine the ui of the current object
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace DravoTec.WinForms.Annotation
         private void CreateCommands()
         {
             ((ICommandCollection)cc).CommandEvent += new CommandEventHandler(OnInternalCommand);
-            ResourceSet rs = a.LoadResourceSet("Commands", null);
+            ResourceSet rs = annotations.LoadResourceSet("Commands", null);
 
             // init command container
             ICommandCollection y = cc;
@@ -175,7 +175,7 @@ namespace DravoTec.WinForms.Annotation
             Command c;
             c = new Command(toolbarid);
             cc.Add(c);
-            c.Text = a.GetString("Toolbar");
+            c.Text = annotations.GetString("Toolbar");
             // Image index -1 leaves the toggle as text only in the menu.
             c.Style = (CommandStyles)1;
             c.ImageIndex = -1;
@@ -280,11 +280,11 @@ namespace DravoTec.WinForms.Annotation
             // never processed here.
             if (e.nID < (int)AnnCommandID.FirstCommand)
             {
-                a.OnUserCommand(args);
+                annotations.OnUserCommand(args);
                 return false;
             }
 
-            a.OnInternalCommand(args);
+            annotations.OnInternalCommand(args);
             // Built-in commands run here unless the owner marked them handled.
             return !args.Handled;
         }
@@ -305,7 +305,7 @@ namespace DravoTec.WinForms.Annotation
                     // nID2 is the index of the chosen sub-item and selects from annottypes, so the
                     // order of annottypes must match the order of the shape buttons; index 0
                     // (null) is the selection tool.
-                    a.List.AnnotationType = annottypes[e.nID2];
+                    annotations.List.AnnotationType = annottypes[e.nID2];
                     break;
                 case AnnCommandID.NewRectangle:
                 case AnnCommandID.NewCircle:
@@ -384,7 +384,7 @@ namespace DravoTec.WinForms.Annotation
         private void OnColor(CommandsEventArgs e, AnnCommandID id)
         {
             if (e.nNotify == 0)
-                a.List.SetPaletteColor(e.nID2, id == AnnCommandID.FillColor);
+                annotations.List.SetPaletteColor(e.nID2, id == AnnCommandID.FillColor);
         }
 
         private void OnBorderStyle(CommandsEventArgs e, AnnCommandID id)
@@ -392,10 +392,10 @@ namespace DravoTec.WinForms.Annotation
             if (e.nNotify == 0)
             {
                 if (id == AnnCommandID.BorderWidth)
-                    a.List.Selection.SetAttribute(StdAttr.BorderWidth, 0, e.nID2 + 1);
+                    annotations.List.Selection.SetAttribute(StdAttr.BorderWidth, 0, e.nID2 + 1);
                 else
-                    a.List.Selection.SetAttribute(StdAttr.BorderStyle, 0, (DashStyle)e.nID2);
-                a.List.ClearSelection(true);
+                    annotations.List.Selection.SetAttribute(StdAttr.BorderStyle, 0, (DashStyle)e.nID2);
+                annotations.List.ClearSelection(true);
             }
             else if (e.nNotify == (CommandEventNotify)1)
             {
@@ -405,12 +405,12 @@ namespace DravoTec.WinForms.Annotation
 
         private void OnDetach(CommandsEventArgs e)
         {
-            a.List.Selection.Attach((AttachMode)e.nID2);
+            annotations.List.Selection.Attach((AttachMode)e.nID2);
         }
 
         private void OnCopy(CommandsEventArgs e)
         {
-            a.List.CopySelection();
+            annotations.List.CopySelection();
             UpdateCommandStates();
             // Copy fills the clipboard, so Paste is enabled again.
             CanPaste();
@@ -421,21 +421,21 @@ namespace DravoTec.WinForms.Annotation
             // Checked reflects the state before the click, so a checked Lock means unlocking; Kind
             // 2 and 3 are the two Enable values written to the selection.
             Kind enable = cc[(int)AnnCommandID.Lock].Checked ? (Kind)3 : (Kind)2;
-            a.List.Selection.SetAttribute(StdAttr.Enable, 0, enable);
+            annotations.List.Selection.SetAttribute(StdAttr.Enable, 0, enable);
             UpdateCommandStates();
         }
 
         private void OnGroup(CommandsEventArgs e)
         {
-            a.List.GroupSelected();
-            a.OnSelectionChanged();
+            annotations.List.GroupSelected();
+            annotations.OnSelectionChanged();
             UpdateCommandStates();
         }
 
         private void OnUngroup(CommandsEventArgs e)
         {
-            a.List.UngroupSelected();
-            a.OnSelectionChanged();
+            annotations.List.UngroupSelected();
+            annotations.OnSelectionChanged();
             UpdateCommandStates();
         }
 
@@ -445,41 +445,41 @@ namespace DravoTec.WinForms.Annotation
         /// </summary>
         private void OnFlipVertical(CommandsEventArgs e)
         {
-            a.List.ClearSelection(true);
-            a.List.Selection.SetFlag(false, -1);
-            a.List.ClearSelection(false);
+            annotations.List.ClearSelection(true);
+            annotations.List.Selection.SetFlag(false, -1);
+            annotations.List.ClearSelection(false);
         }
 
         private void OnFlipHorizontal(CommandsEventArgs e)
         {
-            a.List.ClearSelection(true);
-            a.List.Selection.SetFlag(true, -1);
-            a.List.ClearSelection(false);
+            annotations.List.ClearSelection(true);
+            annotations.List.Selection.SetFlag(true, -1);
+            annotations.List.ClearSelection(false);
         }
 
         private void OnRotateRight(CommandsEventArgs e)
         {
-            a.List.ClearSelection(true);
-            a.List.Selection.SetFlagAt(true, Point.Empty);
-            a.List.ClearSelection(false);
+            annotations.List.ClearSelection(true);
+            annotations.List.Selection.SetFlagAt(true, Point.Empty);
+            annotations.List.ClearSelection(false);
         }
 
         private void OnRotateLeft(CommandsEventArgs e)
         {
-            a.List.ClearSelection(true);
-            a.List.Selection.SetFlagAt(false, Point.Empty);
-            a.List.ClearSelection(false);
+            annotations.List.ClearSelection(true);
+            annotations.List.Selection.SetFlagAt(false, Point.Empty);
+            annotations.List.ClearSelection(false);
         }
 
         private void OnBringToFront(CommandsEventArgs e)
         {
-            a.List.BringToFront();
+            annotations.List.BringToFront();
         }
 
         private void OnDelete(CommandsEventArgs e)
         {
-            a.List.DeleteSelected();
-            a.OnSelectionDeleted();
+            annotations.List.DeleteSelected();
+            annotations.OnSelectionDeleted();
             UpdateCommandStates();
         }
 
@@ -489,7 +489,7 @@ namespace DravoTec.WinForms.Annotation
             {
                 // Only the first selected object is used; any failure, including a selection that
                 // is not text, is ignored.
-                AnnotationText text = (AnnotationText)a.List.Selection[0];
+                AnnotationText text = (AnnotationText)annotations.List.Selection[0];
                 System.Windows.Forms.FontDialog fd = new System.Windows.Forms.FontDialog();
                 fd.ShowColor = true;
                 fd.Color = text.TextColor;
@@ -512,22 +512,22 @@ namespace DravoTec.WinForms.Annotation
             // updates.
             if (CanPaste())
             {
-                a.List.PasteSelection();
-                a.OnSelectionChanged();
+                annotations.List.PasteSelection();
+                annotations.OnSelectionChanged();
                 UpdateCommandStates();
             }
         }
 
         private void OnSendToBack(CommandsEventArgs e)
         {
-            a.List.SendToBack();
+            annotations.List.SendToBack();
         }
 
         private void OnCut(CommandsEventArgs e)
         {
-            a.List.CopySelection();
-            a.List.DeleteSelected();
-            a.OnSelectionDeleted();
+            annotations.List.CopySelection();
+            annotations.List.DeleteSelected();
+            annotations.OnSelectionDeleted();
             UpdateCommandStates();
         }
 
@@ -537,9 +537,9 @@ namespace DravoTec.WinForms.Annotation
             {
                 // Only the first selected object is used; a selection that is not a picture, or an
                 // unreadable file, is ignored.
-                AnnotationPicture picture = (AnnotationPicture)a.List.Selection[0];
+                AnnotationPicture picture = (AnnotationPicture)annotations.List.Selection[0];
                 System.Windows.Forms.OpenFileDialog fd = new System.Windows.Forms.OpenFileDialog();
-                fd.Filter = a.GetString("PictureFilter");
+                fd.Filter = annotations.GetString("PictureFilter");
                 if (fd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     // The first Refresh repaints the old area before the picture and possibly its
@@ -665,7 +665,7 @@ namespace DravoTec.WinForms.Annotation
             {   // crashes for some reason on startup
                 // Clipboard access can throw, so any failure leaves Paste disabled; it is only
                 // read while the UI is enabled.
-                if (a.EnableUI)
+                if (annotations.EnableUI)
                     present = System.Windows.Forms.Clipboard.GetDataObject().GetDataPresent(typeof(StreamRewinder));
             }
             catch
@@ -686,17 +686,17 @@ namespace DravoTec.WinForms.Annotation
             // Reverse of the lookup in OnInternalCommand: the position of the default type in
             // annottypes is the offset from FirstCommand of the button to check; a type not in the
             // array leaves every button unchanged.
-            int typeIndex = Array.IndexOf(annottypes, a.List.AnnotationType);
+            int typeIndex = Array.IndexOf(annottypes, annotations.List.AnnotationType);
             if (typeIndex >= 0)
                 cc[(int)AnnCommandID.FirstCommand + typeIndex].Checked = true;
 
             // Starts with both Kind bits set so the AND over the selection keeps only the bits
             // common to every object.
             Kind enable = (Kind)3;
-            bool selected = a.List.HasSelectedObjects();
+            bool selected = annotations.List.HasSelectedObjects();
             if (selected)
             {
-                foreach (AnnotationObject obj in a.List.Selection)
+                foreach (AnnotationObject obj in annotations.List.Selection)
                 {
                     Kind objEnable = (Kind)obj.GetStandardAttribute(StdAttr.Enable, 0);
                     enable &= objEnable;
@@ -720,7 +720,7 @@ namespace DravoTec.WinForms.Annotation
             bool colorsEnabled = (enable & Kind.Kind2) != 0;
             cc[(int)AnnCommandID.FillColor].Enabled = colorsEnabled;
             cc[(int)AnnCommandID.BorderColor].Enabled = colorsEnabled;
-            bool multiple = a.List.HasMultipleSelected();
+            bool multiple = annotations.List.HasMultipleSelected();
 
             // Colour pickers show one object's colours or the list defaults; with several objects
             // selected they keep their last index.
@@ -730,14 +730,14 @@ namespace DravoTec.WinForms.Annotation
                 Color borderColor;
                 if (selected)
                 {
-                    AnnotationObject first = a.List.Selection[0];
+                    AnnotationObject first = annotations.List.Selection[0];
                     fillColor = first.Color;
                     borderColor = first.Border.Color;
                 }
                 else
                 {
-                    fillColor = a.List.FillColor;
-                    borderColor = a.List.BorderColor;
+                    fillColor = annotations.List.FillColor;
+                    borderColor = annotations.List.BorderColor;
                 }
 
                 // The palette comes from the container, so before AttachToContainer the pickers
@@ -758,7 +758,7 @@ namespace DravoTec.WinForms.Annotation
             if (!selected)
                 return;
 
-            bool group = a.List.CanMoveSelection();
+            bool group = annotations.List.CanMoveSelection();
             cc[(int)AnnCommandID.Group].Enabled = multiple;
             cc[(int)AnnCommandID.Ungroup].Enabled = group;
             cc[(int)AnnCommandID.Group].Checked = group;
@@ -768,7 +768,7 @@ namespace DravoTec.WinForms.Annotation
 
             if (!multiple)
             {
-                AnnotationObject current = a.List.Selection[0];
+                AnnotationObject current = annotations.List.Selection[0];
                 int position = (int)current.AttachedPosition;
                 // The attach commands start at Detach and run in AttachedPosition order, so the
                 // position is an offset from Detach.
