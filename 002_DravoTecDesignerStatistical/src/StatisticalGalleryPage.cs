@@ -36,19 +36,19 @@ namespace DravoTec.Designer.Statistical
 					// series or point counts. (The chart names plain random Y values None: no
 					// other style on top.)
 					chart.RandomData.Style = RandomDataStyles.None;
-					Statistics statistics2 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					Statistics statistics = (Statistics)chart.Extensions.Find(typeof(Statistics));
 					chart.AxisY.CustomGridLines.Clear();
-					statistics2.Studies.Clear();
-					statistics2.Gallery.Current = StatisticalGallery.Regression;
+					statistics.Studies.Clear();
+					statistics.Gallery.Current = StatisticalGallery.Regression;
 				}),
 				new StatisticalGalleryItem("Histogram", delegate (Chart chart)
 				{
 					chart.RandomData.Series = 1;
 					chart.RandomData.Points = 100;
-					Statistics statistics3 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					Statistics statistics = (Statistics)chart.Extensions.Find(typeof(Statistics));
 					chart.AxisY.CustomGridLines.Clear();
-					statistics3.Studies.Clear();
-					statistics3.Gallery.Current = StatisticalGallery.Histogram;
+					statistics.Studies.Clear();
+					statistics.Gallery.Current = StatisticalGallery.Histogram;
 				}),
 				new StatisticalGalleryItem("LineErrorBar", delegate (Chart chart)
 				{
@@ -56,62 +56,62 @@ namespace DravoTec.Designer.Statistical
 					// Error bars have no statistical gallery of their own, so this preset shows
 					// plain lines with a visible error-bar study added on top.
 					chart.Gallery = Gallery.Lines;
-					Statistics statistics4 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					Statistics statistics = (Statistics)chart.Extensions.Find(typeof(Statistics));
 					chart.AxisY.CustomGridLines.Clear();
-					statistics4.Studies.Clear();
+					statistics.Studies.Clear();
 					StudyErrorBars studyErrorBars = new StudyErrorBars();
 					studyErrorBars.Visible = true;
-					statistics4.Studies.Add(studyErrorBars);
+					statistics.Studies.Add(studyErrorBars);
 				}),
 				new StatisticalGalleryItem("FrequencyPolygon", delegate (Chart chart)
 				{
 					chart.RandomData.Series = 1;
 					chart.RandomData.Points = 100;
-					Statistics statistics5 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					Statistics statistics = (Statistics)chart.Extensions.Find(typeof(Statistics));
 					chart.AxisY.CustomGridLines.Clear();
-					statistics5.Studies.Clear();
-					statistics5.Gallery.Current = StatisticalGallery.FrequencyPolygon;
+					statistics.Studies.Clear();
+					statistics.Gallery.Current = StatisticalGallery.FrequencyPolygon;
 				}),
 				new StatisticalGalleryItem("Ogive", delegate (Chart chart)
 				{
 					// Only the point count is set here, so the series count left by an earlier
 					// preset stays in effect.
 					chart.RandomData.Points = 100;
-					Statistics statistics6 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					Statistics statistics = (Statistics)chart.Extensions.Find(typeof(Statistics));
 					chart.AxisY.CustomGridLines.Clear();
-					statistics6.Studies.Clear();
-					statistics6.Gallery.Current = StatisticalGallery.Ogive;
+					statistics.Studies.Clear();
+					statistics.Gallery.Current = StatisticalGallery.Ogive;
 				}),
 				new StatisticalGalleryItem("xChart", delegate (Chart chart)
 				{
 					chart.RandomData.Series = 10;
-					Statistics statistics7 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					Statistics statistics = (Statistics)chart.Extensions.Find(typeof(Statistics));
 					chart.AxisY.CustomGridLines.Clear();
-					statistics7.Studies.Clear();
-					statistics7.Gallery.Current = StatisticalGallery.XChart;
+					statistics.Studies.Clear();
+					statistics.Gallery.Current = StatisticalGallery.XChart;
 				}),
 				new StatisticalGalleryItem("RChart", delegate (Chart chart)
 				{
 					chart.RandomData.Series = 10;
-					Statistics statistics8 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					Statistics statistics = (Statistics)chart.Extensions.Find(typeof(Statistics));
 					chart.AxisY.CustomGridLines.Clear();
-					statistics8.Studies.Clear();
-					statistics8.Gallery.Current = StatisticalGallery.RChart;
+					statistics.Studies.Clear();
+					statistics.Gallery.Current = StatisticalGallery.RChart;
 				}),
 				new StatisticalGalleryItem("pChart", delegate (Chart chart)
 				{
 					// The p and np charts keep whatever random data the chart already has.
-					Statistics statistics9 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					Statistics statistics = (Statistics)chart.Extensions.Find(typeof(Statistics));
 					chart.AxisY.CustomGridLines.Clear();
-					statistics9.Studies.Clear();
-					statistics9.Gallery.Current = StatisticalGallery.PChart;
+					statistics.Studies.Clear();
+					statistics.Gallery.Current = StatisticalGallery.PChart;
 				}),
 				new StatisticalGalleryItem("npChart", delegate (Chart chart)
 				{
-					Statistics statistics10 = (Statistics)chart.Extensions.Find(typeof(Statistics));
+					Statistics statistics = (Statistics)chart.Extensions.Find(typeof(Statistics));
 					chart.AxisY.CustomGridLines.Clear();
-					statistics10.Studies.Clear();
-					statistics10.Gallery.Current = StatisticalGallery.NPChart;
+					statistics.Studies.Clear();
+					statistics.Gallery.Current = StatisticalGallery.NPChart;
 				})
 			};
 		}
