@@ -446,28 +446,28 @@ namespace DravoTec.WinForms.Annotation
         private void OnFlipVertical(CommandsEventArgs e)
         {
             annotations.List.ClearSelection(true);
-            annotations.List.Selection.SetFlag(false, -1);
+            annotations.List.Selection.FlipAround(false, -1);
             annotations.List.ClearSelection(false);
         }
 
         private void OnFlipHorizontal(CommandsEventArgs e)
         {
             annotations.List.ClearSelection(true);
-            annotations.List.Selection.SetFlag(true, -1);
+            annotations.List.Selection.FlipAround(true, -1);
             annotations.List.ClearSelection(false);
         }
 
         private void OnRotateRight(CommandsEventArgs e)
         {
             annotations.List.ClearSelection(true);
-            annotations.List.Selection.SetFlagAt(true, Point.Empty);
+            annotations.List.Selection.RotateAround(true, Point.Empty);
             annotations.List.ClearSelection(false);
         }
 
         private void OnRotateLeft(CommandsEventArgs e)
         {
             annotations.List.ClearSelection(true);
-            annotations.List.Selection.SetFlagAt(false, Point.Empty);
+            annotations.List.Selection.RotateAround(false, Point.Empty);
             annotations.List.ClearSelection(false);
         }
 

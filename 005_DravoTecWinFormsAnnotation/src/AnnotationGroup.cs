@@ -199,7 +199,7 @@ namespace DravoTec.WinForms.Annotation
         internal override void MoveBy(int x, int y, bool negCheck, bool h3)
         {
             base.MoveBy(x, y, negCheck, h3);
-            this.Members.SetPosition(x, y, negCheck, h3);
+            this.Members.MoveBy(x, y, negCheck, h3);
         }
 
         internal override void ResizeBy(int x, int y, bool negCheck, HitFlag flag, bool h4)
@@ -231,7 +231,7 @@ namespace DravoTec.WinForms.Annotation
                     v = rectangle1.Left + rectangle1.Right;
                 }
             }
-            this.Members.SetFlag(horiz, v);
+            this.Members.FlipAround(horiz, v);
         }
 
         internal override void RotateAround(bool start, Point position)
@@ -246,7 +246,7 @@ namespace DravoTec.WinForms.Annotation
             }
 
             base.RotateAround(start, position);
-            this.Members.SetFlagAt(start, position);
+            this.Members.RotateAround(start, position);
         }
 
         internal override void SetBounds(Rectangle offsets, bool h5)

@@ -491,7 +491,7 @@ namespace DravoTec.WinForms.Annotation
         internal void ResizeSelection(int dx, int dy, bool commit)
         {
             base.isDirty = true;
-            Selection.SetPosition(dx, dy, commit, true);
+            Selection.MoveBy(dx, dy, commit, true);
         }
 
         internal bool DeleteSelected()
@@ -526,7 +526,7 @@ namespace DravoTec.WinForms.Annotation
         internal void ResizeSelectionWithFlags(int dx, int dy, bool commit, HitFlag flags)
         {
             base.isDirty = true;
-            Selection.ApplyHit(dx, dy, commit, flags);
+            Selection.ResizeBy(dx, dy, commit, flags);
         }
 
         /// <summary>

@@ -63,10 +63,10 @@ namespace DravoTec.WinForms.Annotation
 			return rect;
 		}
 
-		internal void SetPosition(int nWidth, int nHeight, bool bRadio, bool bCheck)
+		internal void MoveBy(int dx, int dy, bool commit, bool reAttach)
 		{
 			foreach (AnnotationObject o in this)
-				o.MoveBy(nWidth, nHeight, bRadio, bCheck);
+				o.MoveBy(dx, dy, commit, reAttach);
 		}
 
 		internal void Draw(IGraphicsEx gr)
@@ -89,26 +89,26 @@ namespace DravoTec.WinForms.Annotation
 			}
 		}
 
-		internal void SetFlag(bool visible, int hit)
+		internal void FlipAround(bool horizontal, int axis)
 		{
 			foreach (AnnotationObject o in this)
-				o.FlipAround(visible, hit);
+				o.FlipAround(horizontal, axis);
 		}
 
-		internal void SetFlagAt(bool visible, Point p)
+		internal void RotateAround(bool clockWise, Point point)
 		{
 			foreach (AnnotationObject o in this)
-				o.RotateAround(visible, p);
+				o.RotateAround(clockWise, point);
 		}
 
 		/// <summary>
-		/// Every selected annotation gets the same hit, mask and state, so a resize applies equally
+		/// Every selected annotation gets the same offsets, commit flag and edges, so a resize applies equally
 		/// to all of them.
 		/// </summary>
-		internal void ApplyHit(int hit, int mask, bool canResize, HitFlag state)
+		internal void ResizeBy(int dx, int dy, bool commit, HitFlag hit)
 		{
 			foreach (AnnotationObject o in this)
-				o.ResizeBy(hit, mask, canResize, state);
+				o.ResizeBy(dx, dy, commit, hit);
 		}
 
 		internal void Attach(AttachMode attachMode)
