@@ -488,7 +488,7 @@ namespace DravoTec.WinForms.Annotation
             }
         }
 
-        internal void ResizeSelection(int dx, int dy, bool commit)
+        internal void MoveSelection(int dx, int dy, bool commit)
         {
             base.isDirty = true;
             Selection.MoveBy(dx, dy, commit, true);
@@ -931,7 +931,7 @@ namespace DravoTec.WinForms.Annotation
             ComputeResizeSize(ref delta, point, HitState, keepAspect);
             if ((HitState & HitFlag.Move) == HitFlag.Move)
             {
-                ResizeSelection(delta.Width, delta.Height, false);
+                MoveSelection(delta.Width, delta.Height, false);
             }
             else
             {
@@ -984,7 +984,7 @@ namespace DravoTec.WinForms.Annotation
 
                 if (AnnotationType == null)
                 {
-                    ResizeSelection(0, 0, true);
+                    MoveSelection(0, 0, true);
                 }
                 else
                 {
@@ -999,7 +999,7 @@ namespace DravoTec.WinForms.Annotation
 
             if ((HitState & HitFlag.Move) == HitFlag.Move)
             {
-                ResizeSelection(delta.Width, delta.Height, true);
+                MoveSelection(delta.Width, delta.Height, true);
             }
             else
             {
