@@ -196,21 +196,21 @@ namespace DravoTec.WinForms.Annotation
 
         internal override bool CanDrop() => true;
 
-        internal override void MoveBy(int x, int y, bool negCheck, bool h3)
+        internal override void MoveBy(int x, int y, bool commit, bool reAttach)
         {
-            base.MoveBy(x, y, negCheck, h3);
-            this.Members.MoveBy(x, y, negCheck, h3);
+            base.MoveBy(x, y, commit, reAttach);
+            this.Members.MoveBy(x, y, commit, reAttach);
         }
 
-        internal override void ResizeBy(int x, int y, bool negCheck, HitFlag flag, bool h4)
+        internal override void ResizeBy(int x, int y, bool commit, HitFlag flag, bool reAttach)
         {
-            // When negCheck is set the group's own resize is skipped and its current base bounds
+            // When commit is set the group's own resize is skipped and its current base bounds
             // are applied to the members as they are.
-            if (!negCheck)
+            if (!commit)
             {
-                base.ResizeBy(x, y, negCheck, flag, h4);
+                base.ResizeBy(x, y, commit, flag, reAttach);
             }
-            this.SetBounds(this.BaseBounds, negCheck);
+            this.SetBounds(this.BaseBounds, commit);
         }
 
         internal override void FlipAround(bool horiz, int v)
@@ -249,7 +249,7 @@ namespace DravoTec.WinForms.Annotation
             this.Members.RotateAround(start, position);
         }
 
-        internal override void SetBounds(Rectangle offsets, bool h5)
+        internal override void SetBounds(Rectangle offsets, bool commit)
         {
             Size size1 = Size.Empty;
             Point point1 = Point.Empty;
@@ -258,7 +258,7 @@ namespace DravoTec.WinForms.Annotation
             // members are scaled from the old frame into the new one.
             Point point2 = this.Position;
             Size size2 = this.Size;
-            base.SetBounds(offsets, h5);
+            base.SetBounds(offsets, commit);
             size1.Width = offsets.Right - offsets.Left;
             size1.Height = offsets.Bottom - offsets.Top;
             point1.X = offsets.Left;
@@ -274,7 +274,7 @@ namespace DravoTec.WinForms.Annotation
                     ((size1.Height * (rectangle3.Top - point2.Y)) / size2.Height) + point1.Y,
                     ((size1.Width * (rectangle3.Right - point2.X)) / size2.Width) + point1.X,
                     ((size1.Height * (rectangle3.Bottom - point2.Y)) / size2.Height) + point1.Y);
-                item.SetBounds(rectangle3, h5);
+                item.SetBounds(rectangle3, commit);
             }
         }
 
