@@ -22,17 +22,17 @@ namespace DravoTec.WinForms.Annotation
 		/// Only the first selected annotation is asked, so the list must not be empty and the value
 		/// stands for the whole selection.
 		/// </summary>
-		internal object GetAttribute(StdAttr index, int flags)
+		internal object GetAttribute(StdAttr attribute, int index)
 		{
 			AnnotationObject o = this[0];
 			
-			return o.GetStandardAttribute(index, flags);
+			return o.GetStandardAttribute(attribute, index);
 		}
 
-		internal void SetAttribute(StdAttr type, int stateFlags, object obj)
+		internal void SetAttribute(StdAttr attribute, int index, object value)
 		{
 			foreach (AnnotationObject o in this)
-				o.SetStandardAttribute(type, stateFlags, obj);
+				o.SetStandardAttribute(attribute, index, value);
 		}
 
 		internal void SetUIObject(IUIObject obj)
