@@ -418,9 +418,9 @@ namespace DravoTec.WinForms.Annotation
 
         private void OnLock(CommandsEventArgs e)
         {
-            // Checked reflects the state before the click, so a checked Lock means unlocking; Kind
-            // 2 and 3 are the two Enable values written to the selection.
-            Kind enable = cc[(int)AnnCommandID.Lock].Checked ? (Kind)3 : (Kind)2;
+            // Checked reflects the state before the click, so a checked Lock means unlocking;
+            // Kind.Kind2 alone (locked) and Kind.Kind1 | Kind.Kind2 are the two Enable values written to the selection.
+            Kind enable = cc[(int)AnnCommandID.Lock].Checked ? Kind.Kind1 | Kind.Kind2 : Kind.Kind2;
             annotations.List.Selection.SetAttribute(StdAttr.Enable, 0, enable);
             UpdateCommandStates();
         }
@@ -692,7 +692,7 @@ namespace DravoTec.WinForms.Annotation
 
             // Starts with both Kind bits set so the AND over the selection keeps only the bits
             // common to every object.
-            Kind enable = (Kind)3;
+            Kind enable = Kind.Kind1 | Kind.Kind2;
             bool selected = annotations.List.HasSelectedObjects();
             if (selected)
             {
