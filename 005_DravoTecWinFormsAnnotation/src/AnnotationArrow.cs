@@ -174,8 +174,8 @@ namespace DravoTec.WinForms.Annotation
 		protected override void Serialize(bool saving, IPersistBase pers)
 		{
 			base.Serialize(saving, pers);
-			startCap = (SerializableArrowCap)pers.Serialize("StartCap", startCap, null, (ObjFlags)64);
-			endCap = (SerializableArrowCap)pers.Serialize("EndCap", endCap, null, (ObjFlags)64);
+			startCap = (SerializableArrowCap)pers.Serialize("StartCap", startCap, null, ObjFlags.KeepInstance);
+			endCap = (SerializableArrowCap)pers.Serialize("EndCap", endCap, null, ObjFlags.KeepInstance);
 		}
 	}
 }

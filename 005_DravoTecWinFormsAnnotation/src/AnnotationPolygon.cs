@@ -19,7 +19,7 @@ namespace DravoTec.WinForms.Annotation
         /// is routed to ResizeBy for that vertex.
         /// </summary>
         const HitFlag VERTEX_HIT = (HitFlag)2630;
-        const ObjFlags VERTICES_FLAGS = (ObjFlags)32;
+        const ObjFlags VERTICES_FLAGS = ObjFlags.RequestUI;
 
         int		numVertex;
         int		switch_on_vertex;
