@@ -18,24 +18,24 @@ namespace DravoTec.WinForms.Statistical
 	[TypeConverter(typeof(InstanceDescriptorConverter))]
 	sealed public class StudyLowess : StudyFormula, IStudy
 	{
-		const double dv = 0.2;
+		const double DefaultTension = 0.2;
 		double[][] PrivateCalculatedCurve;
 		double[][] PrivateWeights;
 		double[][] PrivateResiduals;
 		double[][] PrivateSortedX;
-		double AM;
+		double tension;
 
 		/// <include file='Doc/Statistical.xml' path='Members[@name="StudyLowess"]/ctor/*'/>
 		public StudyLowess() : base(StudyType.Analysis, 33)
 		{
-			AM = dv;
+			tension = DefaultTension;
 		}
 
 		/// <exclude/>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public StudyLowess(int id) : base(id)
 		{
-			AM = dv;
+			tension = DefaultTension;
 		}
 
 		///<exclude/>
@@ -47,7 +47,7 @@ namespace DravoTec.WinForms.Statistical
 #endif
 		{
 			  base.Serialize(bSaving, pers);
-			 pers.Serialize("Tension", ref AM, dv);
+			 pers.Serialize("Tension", ref tension, DefaultTension);
 		}
 
 		/// <include file='Doc/Statistical.xml' path='Members[@name="StudyLowess"]/CalculateCurve/*'/>
@@ -70,7 +70,7 @@ namespace DravoTec.WinForms.Statistical
 				Array.Sort(x1, y1);
 				// The curve comes out in ascending X order, so it is painted against these X values.
 				PrivateSortedX[i] = x1;
-				lowess(x1, y1, n, AM, 0, 0, PrivateCalculatedCurve[i], PrivateWeights[i], PrivateResiduals[i]);
+				lowess(x1, y1, n, tension, 0, 0, PrivateCalculatedCurve[i], PrivateWeights[i], PrivateResiduals[i]);
 			}
 		}
 
@@ -232,17 +232,17 @@ namespace DravoTec.WinForms.Statistical
 		}
 
 	/// <include file='Doc/Statistical.xml' path='Members[@name="Tension"]/Tension/*'/>
-	[DefaultValue(dv)]
+	[DefaultValue(DefaultTension)]
 	[NotifyParentProperty(true)]
 	public double Tension
 	{
 		get
 		{
-			return AM;
+			return tension;
 		}
 		set
 		{
-			AM = value;
+			tension = value;
 			SetDirty();
 		}
 	}
