@@ -18,7 +18,7 @@ namespace DravoTec.WinForms.Statistical
 	[TypeConverter(typeof(InstanceDescriptorConverter))]
 	sealed public class StudyPolynomialRegression : StudyFormula, IStudy
 	{
-		const int dw = 2;
+		const int DefaultDegree = 2;
 		double[][] PrivateCalculatedCurve;
 		double[][] PrivateCoefficients;
 		int degree;
@@ -38,7 +38,7 @@ namespace DravoTec.WinForms.Statistical
 
 		void Init()
 		{
-			degree = dw;
+			degree = DefaultDegree;
 			Formula = new FormulaDelegate(Evaluate);
 			PerSeries = true;
 		}
@@ -52,7 +52,7 @@ namespace DravoTec.WinForms.Statistical
 #endif
 		{
 			base.Serialize(bSaving, pers);
-			pers.Serialize("Degree", ref degree, dw);
+			pers.Serialize("Degree", ref degree, DefaultDegree);
 		}
 
 		/// <include file='Doc/Statistical.xml' path='Members[@name="PolynomialRegressionCalculateCurve"]/CalculateCurve/*'/>
@@ -233,7 +233,7 @@ namespace DravoTec.WinForms.Statistical
 		}
 
 		/// <include file='Doc/Statistical.xml' path='Members[@name="Degree"]/Degree/*'/>
-		[DefaultValue(dw)]
+		[DefaultValue(DefaultDegree)]
 		[NotifyParentProperty(true)]
 		public int Degree
 		{
