@@ -668,7 +668,7 @@ namespace DravoTec.WinForms.Annotation
         /// Both passes run from the last index down, so the topmost object is hit first. The hit
         /// state is left at the last tested value when nothing is hit.
         /// </summary>
-        internal AnnotationObject HitTest2(Point point, ref HitFlag hitState)
+        internal AnnotationObject HitTestSelectedFirst(Point point, ref HitFlag hitState)
         {
             for (int i = Selection.Count - 1; i >= 0; i--)
             {
@@ -891,7 +891,7 @@ namespace DravoTec.WinForms.Annotation
                     return true;
                 }
 
-                AnnotationObject hovered = this.HitTest2(point, ref HitState);
+                AnnotationObject hovered = this.HitTestSelectedFirst(point, ref HitState);
                 HoveredObject = hovered;
                 if (hovered == null)
                 {

@@ -735,7 +735,7 @@ namespace DravoTec.WinForms.Annotation
 			// The hit flag result is discarded; only the object matters here.
 			HitFlag hit = HitFlag.NoHit;
 
-			return List.HitTest2(new Point(x, y), ref hit);
+			return List.HitTestSelectedFirst(new Point(x, y), ref hit);
 		}
 
 #region Events
