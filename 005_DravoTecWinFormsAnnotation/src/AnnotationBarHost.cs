@@ -121,7 +121,7 @@ namespace DravoTec.WinForms.Annotation
             // The command container reads CommandEvent, DrawItem and MeasureItem, so these
             // handlers must be in place before the toolbar uses them.
             y.Init(rs, 16, (int)AnnCommandID.FirstCommand,
-                26112, 26111, (object)con as ILinkHost);
+                (int)AnnCommandID.LastCommand, (int)AnnCommandID.Reserved, (object)con as ILinkHost);
             y.DrawItem += new DrawItemCmdEventHandler(OnDrawItem);
             y.MeasureItem += new MeasureItemCmdEventHandler (OnMeasureItem);
             y.Interactive = false;
