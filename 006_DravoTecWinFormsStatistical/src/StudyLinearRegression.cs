@@ -15,7 +15,7 @@ namespace DravoTec.WinForms.Statistical
 		/// Initializes a new instance of the StudyLinearRegression class
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public StudyLinearRegression() : base(StudyType.Analysis, 30) {}
+		public StudyLinearRegression() : base(StudyType.Analysis, (int)Analysis.RegressionLine) {}
 
 		/// <summary>
 		/// Initializes a new instance of the StudyLinearRegression class

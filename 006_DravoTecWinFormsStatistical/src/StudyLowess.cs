@@ -26,7 +26,7 @@ namespace DravoTec.WinForms.Statistical
 		double tension;
 
 		/// <include file='Doc/Statistical.xml' path='Members[@name="StudyLowess"]/ctor/*'/>
-		public StudyLowess() : base(StudyType.Analysis, 33)
+		public StudyLowess() : base(StudyType.Analysis, (int)Analysis.Lowess)
 		{
 			tension = DefaultTension;
 		}

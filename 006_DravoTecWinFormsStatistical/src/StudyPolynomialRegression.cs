@@ -24,7 +24,7 @@ namespace DravoTec.WinForms.Statistical
 		int degree;
 
 		/// <include file='Doc/Statistical.xml' path='Members[@name="StudyPolynomialRegression"]/ctor/*'/>
-		public StudyPolynomialRegression() : base(StudyType.Analysis, 44)
+		public StudyPolynomialRegression() : base(StudyType.Analysis, (int)Analysis.PolynomialRegression)
 		{
 			Init();
 		}
