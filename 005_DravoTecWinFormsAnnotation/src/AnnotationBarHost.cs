@@ -16,9 +16,9 @@ namespace DravoTec.WinForms.Annotation
         private const int AnnotationMenu = 29478;   // "Annotation" submenu of the main menu
 
         private ToolBar m_tb;   // main toolbar
-        private CommandCollection cc;    // toolbar commands
+        private CommandCollection commands;    // toolbar commands
         private Annotations annotations;    // our business logic
-        private DravoTec.WinForms.Internal.IContainerX con;
+        private DravoTec.WinForms.Internal.IContainerX container;
         private int toolbarid;
         private Type[] annottypes;  // kept in synch with list of commands
 
@@ -49,7 +49,7 @@ namespace DravoTec.WinForms.Annotation
 
         internal CommandCollection GetCommands()
         {
-            return cc;
+            return commands;
         }
 
         internal void SerializeState(bool write, IPersistBase bag)
@@ -66,9 +66,9 @@ namespace DravoTec.WinForms.Annotation
             // not added twice.
             if (!((IToolBar)m_tb).HasItems)
             {
-                prev = cc;
-                cc = m_tb.Commands;
-                if (cc != null && (((int)bag.Flags & 1) == 0 || prev != cc))
+                prev = commands;
+                commands = m_tb.Commands;
+                if (commands != null && (((int)bag.Flags & 1) == 0 || prev != commands))
                     CreateCommands();
                 InitToolBar();
             }
@@ -79,8 +79,8 @@ namespace DravoTec.WinForms.Annotation
         internal void Release()
         {
             DetachFromContainer();
-            if (cc != null)
-                cc.Dispose();
+            if (commands != null)
+                commands.Dispose();
         }
 
         /// <summary>
@@ -89,12 +89,12 @@ namespace DravoTec.WinForms.Annotation
         private void Create()
         {
             // create container for the tools and the main toolbar
-            cc = new CommandCollection();
+            commands = new CommandCollection();
             CreateCommands();
 
             // create the toolbar
             m_tb = new ToolBar();
-            ((IToolBar)m_tb).Commands = cc;
+            ((IToolBar)m_tb).Commands = commands;
             InitToolBar();
             m_tb.Visible = false;
             m_tb.VisibleChanged += new EventHandler(VisibleChanged);
@@ -113,15 +113,15 @@ namespace DravoTec.WinForms.Annotation
         /// </summary>
         private void CreateCommands()
         {
-            ((ICommandCollection)cc).CommandEvent += new CommandEventHandler(OnInternalCommand);
+            ((ICommandCollection)commands).CommandEvent += new CommandEventHandler(OnInternalCommand);
             ResourceSet rs = annotations.LoadResourceSet("Commands", null);
 
             // init command container
-            ICommandCollection y = cc;
+            ICommandCollection y = commands;
             // The command container reads CommandEvent, DrawItem and MeasureItem, so these
             // handlers must be in place before the toolbar uses them.
             y.Init(rs, 16, (int)AnnCommandID.FirstCommand,
-                (int)AnnCommandID.LastCommand, (int)AnnCommandID.Reserved, (object)con as ILinkHost);
+                (int)AnnCommandID.LastCommand, (int)AnnCommandID.Reserved, (object)container as ILinkHost);
             y.DrawItem += new DrawItemCmdEventHandler(OnDrawItem);
             y.MeasureItem += new MeasureItemCmdEventHandler (OnMeasureItem);
             y.Interactive = false;
@@ -164,9 +164,9 @@ namespace DravoTec.WinForms.Annotation
         /// <summary>
         /// inserts a Toolbar command into the command collection
         /// </summary>
-        internal void AddToggleCommand(CommandCollection cc)
+        internal void AddToggleCommand(CommandCollection commands)
         {
-            ICommandCollection y = cc;
+            ICommandCollection y = commands;
 
             // insert launch toolbar command
             int size = 1;
@@ -174,7 +174,7 @@ namespace DravoTec.WinForms.Annotation
             toolbarid = y.ReserveCommands(size);
             Command c;
             c = new Command(toolbarid);
-            cc.Add(c);
+            commands.Add(c);
             c.Text = annotations.GetString("Toolbar");
             // Image index -1 leaves the toggle as text only in the menu.
             c.Style = (CommandStyles)1;
@@ -182,7 +182,7 @@ namespace DravoTec.WinForms.Annotation
             c.Checked = m_tb.Visible;
 
             // insert into 'main menu', "Annotation" submenu
-            Command sub1 = cc[AnnotationMenu];
+            Command sub1 = commands[AnnotationMenu];
             sub1.SubCommands.Add(toolbarid);
 
             y.CommandEvent += new CommandEventHandler(OnToggleCommandEvent);
@@ -195,14 +195,14 @@ namespace DravoTec.WinForms.Annotation
         {
             // If the UI read the commands before initialisation finished, the toolbar is told to
             // rebuild.
-            if (((ICommandCollection)cc).DelayedInit(true))
+            if (((ICommandCollection)commands).DelayedInit(true))
             {
                 // in the case of a UI querying commands collection before we have time to do the init
                 ((DravoTec.WinForms.Internal.IDockableBar)m_tb).BarEvent((DravoTec.WinForms.Internal.BarEvent)2, null);
             }
 
-            con = par;
-            con.AddBar(m_tb, false);
+            container = par;
+            container.AddBar(m_tb, false);
 
             // toolbarid is 0 until AddToggleCommand runs, so the menu check is only synchronised
             // after that.
@@ -217,10 +217,10 @@ namespace DravoTec.WinForms.Annotation
         /// </summary>
         internal void DetachFromContainer()
         {
-            if (con == null)
+            if (container == null)
                 return;
 
-            CommandCollection c = con.Commands;
+            CommandCollection c = container.Commands;
             ICommandCollection y = c;
             // Marks the collection as not dirty while the toggle and bar are removed, then
             // restores the previous setting.
@@ -234,11 +234,11 @@ namespace DravoTec.WinForms.Annotation
             if (i >= 0)
                 submenu.SubCommands.RemoveAt(i);
 
-            con.RemoveBar(m_tb);
+            container.RemoveBar(m_tb);
 
             y.IgnoreDirty = ignoreDirty;
 
-            con = null;
+            container = null;
 
             y.CommandEvent -= new CommandEventHandler(OnToggleCommandEvent);
 
@@ -420,7 +420,7 @@ namespace DravoTec.WinForms.Annotation
         {
             // Checked reflects the state before the click, so a checked Lock means unlocking;
             // Kind.Kind2 alone (locked) and Kind.Kind1 | Kind.Kind2 are the two Enable values written to the selection.
-            Kind enable = cc[(int)AnnCommandID.Lock].Checked ? Kind.Kind1 | Kind.Kind2 : Kind.Kind2;
+            Kind enable = commands[(int)AnnCommandID.Lock].Checked ? Kind.Kind1 | Kind.Kind2 : Kind.Kind2;
             annotations.List.Selection.SetAttribute(StdAttr.Enable, 0, enable);
             UpdateCommandStates();
         }
@@ -598,7 +598,7 @@ namespace DravoTec.WinForms.Annotation
             Color[] colors;
             Color c;
 
-            colors = con.GetPaletteColors();
+            colors = container.GetPaletteColors();
             // A negative sub-index is drawn with the first palette colour.
             c = colors[si < 0 ? 0 : si];
             r.Width = r.Height;
@@ -672,7 +672,7 @@ namespace DravoTec.WinForms.Annotation
             {
             }
 
-            cc[(int)AnnCommandID.Paste].Enabled = present;
+            commands[(int)AnnCommandID.Paste].Enabled = present;
 
             return present;
         }
@@ -688,7 +688,7 @@ namespace DravoTec.WinForms.Annotation
             // array leaves every button unchanged.
             int typeIndex = Array.IndexOf(annottypes, annotations.List.AnnotationType);
             if (typeIndex >= 0)
-                cc[(int)AnnCommandID.FirstCommand + typeIndex].Checked = true;
+                commands[(int)AnnCommandID.FirstCommand + typeIndex].Checked = true;
 
             // Starts with both Kind bits set so the AND over the selection keeps only the bits
             // common to every object.
@@ -710,16 +710,16 @@ namespace DravoTec.WinForms.Annotation
             // These two ranges depend on the numeric order of AnnCommandID; reordering the enum
             // changes which commands follow the selection.
             for (int id = (int)AnnCommandID.BringToFront; id <= (int)AnnCommandID.AttachElastic; id++)
-                cc[id].Enabled = selected;
+                commands[id].Enabled = selected;
             for (int id = (int)AnnCommandID.Delete; id <= (int)AnnCommandID.LoadPicture; id++)
-                cc[id].Enabled = selected;
+                commands[id].Enabled = selected;
 
-            cc[(int)AnnCommandID.Delete].Enabled = selected;
-            cc[(int)AnnCommandID.Cut].Enabled = selected;
-            cc[(int)AnnCommandID.Copy].Enabled = selected;
+            commands[(int)AnnCommandID.Delete].Enabled = selected;
+            commands[(int)AnnCommandID.Cut].Enabled = selected;
+            commands[(int)AnnCommandID.Copy].Enabled = selected;
             bool colorsEnabled = (enable & Kind.Kind2) != 0;
-            cc[(int)AnnCommandID.FillColor].Enabled = colorsEnabled;
-            cc[(int)AnnCommandID.BorderColor].Enabled = colorsEnabled;
+            commands[(int)AnnCommandID.FillColor].Enabled = colorsEnabled;
+            commands[(int)AnnCommandID.BorderColor].Enabled = colorsEnabled;
             bool multiple = annotations.List.HasMultipleSelected();
 
             // Colour pickers show one object's colours or the list defaults; with several objects
@@ -742,15 +742,15 @@ namespace DravoTec.WinForms.Annotation
 
                 // The palette comes from the container, so before AttachToContainer the pickers
                 // are not synchronised.
-                if (con != null)
+                if (container != null)
                 {
-                    Color[] palette = con.GetPaletteColors();
+                    Color[] palette = container.GetPaletteColors();
                     int index = Array.IndexOf(palette, fillColor);
                     if (index >= 0)
-                        cc[(int)AnnCommandID.FillColor].SubCommands.SelectedIndex = index;
+                        commands[(int)AnnCommandID.FillColor].SubCommands.SelectedIndex = index;
                     index = Array.IndexOf(palette, borderColor);
                     if (index >= 0)
-                        cc[(int)AnnCommandID.BorderColor].SubCommands.SelectedIndex = index;
+                        commands[(int)AnnCommandID.BorderColor].SubCommands.SelectedIndex = index;
                 }
             }
 
@@ -759,12 +759,12 @@ namespace DravoTec.WinForms.Annotation
                 return;
 
             bool group = annotations.List.CanMoveSelection();
-            cc[(int)AnnCommandID.Group].Enabled = multiple;
-            cc[(int)AnnCommandID.Ungroup].Enabled = group;
-            cc[(int)AnnCommandID.Group].Checked = group;
+            commands[(int)AnnCommandID.Group].Enabled = multiple;
+            commands[(int)AnnCommandID.Ungroup].Enabled = group;
+            commands[(int)AnnCommandID.Group].Checked = group;
             // Lock shows as checked when any selected object lacks Kind1, because the loop ANDs
             // every object's Enable value into enable.
-            cc[(int)AnnCommandID.Lock].Checked = (enable & Kind.Kind1) == 0;
+            commands[(int)AnnCommandID.Lock].Checked = (enable & Kind.Kind1) == 0;
 
             if (!multiple)
             {
@@ -772,23 +772,23 @@ namespace DravoTec.WinForms.Annotation
                 int position = (int)current.AttachedPosition;
                 // The attach commands start at Detach and run in AttachedPosition order, so the
                 // position is an offset from Detach.
-                cc[(int)AnnCommandID.Detach + position].Checked = true;
+                commands[(int)AnnCommandID.Detach + position].Checked = true;
                 // Width sub-items are zero-based while widths start at 1, so width 3 selects item
                 // 2; OnBorderStyle and DrawLineSample add the 1 back.
-                cc[(int)AnnCommandID.BorderWidth].SubCommands.SelectedIndex = current.Border.Width - 1;
-                cc[(int)AnnCommandID.BorderStyle].SubCommands.SelectedIndex = (int)current.Border.Style;
-                cc[(int)AnnCommandID.ChangeFont].Enabled = current is AnnotationText;
-                cc[(int)AnnCommandID.LoadPicture].Enabled = current is AnnotationPicture;
+                commands[(int)AnnCommandID.BorderWidth].SubCommands.SelectedIndex = current.Border.Width - 1;
+                commands[(int)AnnCommandID.BorderStyle].SubCommands.SelectedIndex = (int)current.Border.Style;
+                commands[(int)AnnCommandID.ChangeFont].Enabled = current is AnnotationText;
+                commands[(int)AnnCommandID.LoadPicture].Enabled = current is AnnotationPicture;
             }
 
-            ((ICommandCollection)cc).OnCommandChange(null, -1, -1, -1, -1, true);
+            ((ICommandCollection)commands).OnCommandChange(null, -1, -1, -1, -1, true);
         }
 
         internal void ShowContextMenu(Point pt, Mode mode)
         {
             // States are refreshed first so the menu matches the current selection.
             UpdateCommandStates();
-            ((ICommandCollection)cc).ShowCommandMenu(null, 28, con.Window, pt, null, 0, null);
+            ((ICommandCollection)commands).ShowCommandMenu(null, 28, container.Window, pt, null, 0, null);
         }
     }
 }
