@@ -62,13 +62,13 @@ namespace DravoTec.WinForms.Annotation
                 return;
 
             // A toolbar read back without items gets its commands rebuilt; handlers are
-            // re-attached only when flag 1 is clear or the collection object changed, so they are
+            // re-attached only when the Reading flag is clear or the collection object changed, so they are
             // not added twice.
             if (!((IToolBar)m_tb).HasItems)
             {
                 prev = commands;
                 commands = m_tb.Commands;
-                if (commands != null && (((int)bag.Flags & 1) == 0 || prev != commands))
+                if (commands != null && ((bag.Flags & PersFlags.Reading) == 0 || prev != commands))
                     CreateCommands();
                 InitToolBar();
             }
