@@ -27,12 +27,12 @@ namespace DravoTec.WinForms.Statistical
 			BaseGallery=stat.ContainerX.GetGalleryObj(Gallery.Lines);
 		}
 
-		int IGalleryType.GetNumSeries(int self) 
+		int IGalleryType.GetNumSeries(int index) 
 		{
 			return 1;
 		}
 
-		bool IGalleryTypeEx.CanActivate(int self, int condensed) 
+		bool IGalleryTypeEx.CanActivate(int index, int series) 
 		{
 			// Two raw calculators are required, one for the counts and one for the sample sizes.
 			return Statistics.CalculatorsRaw.Count==2;

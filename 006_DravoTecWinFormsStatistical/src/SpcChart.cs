@@ -342,12 +342,12 @@ namespace DravoTec.WinForms.Statistical
 		{
 		}
 
-		int IGalleryType.GetNumSeries(int self) 
+		int IGalleryType.GetNumSeries(int index) 
 		{
 			return 1;
 		}
 
-		GalleryProp IGalleryType.GetProperties(int self) 
+		GalleryProp IGalleryType.GetProperties(int index) 
 		{
 			return Gallery_3d.PROP_3D|
 				Gallery_SLines.PROP_LINES|
@@ -355,12 +355,12 @@ namespace DravoTec.WinForms.Statistical
 				Gallery_Lines.PROP_MARKER;
 		}
 
-		object IGalleryType.GetAttr(int self, GalleryAttribute attr, object attrArg, PaintMarkBase pmb) 
+		object IGalleryType.GetAttr(int index, GalleryAttribute attr, object attrArg, PaintMarkBase pmb) 
 		{
 			return null;
 		} 
 
-		void IGalleryType.Paint(int self, PaintMarkBase pmb, out int xyCount, out int cxyCount) 
+		void IGalleryType.Paint(int galleryIndex, PaintMarkBase pmb, out int xyCount, out int cxyCount) 
 		{
 			int index=pmb.m_xyIndex;
 			int padding=(pmb.m_xyDist-pmb.m_xyWidth)/2;
@@ -373,7 +373,7 @@ namespace DravoTec.WinForms.Statistical
 			cxyCount=1;
 		}
 
-		void IGalleryTypeEx.Activate(int self, bool active, int condensed, IDualData dualData) 
+		void IGalleryTypeEx.Activate(int index, bool active, int series, IDualData dualData) 
 		{
 			Chart chart=(Chart)dualData;
 
@@ -456,13 +456,13 @@ namespace DravoTec.WinForms.Statistical
 			}
 		}
 
-		bool IGalleryTypeEx.CanActivate(int self, int condensed) 
+		bool IGalleryTypeEx.CanActivate(int index, int series) 
 		{
-			// Only the non-condensed mode, -1, can host this gallery.
-			return condensed==-1;
+			// Only all series, -1, can host this gallery.
+			return series==-1;
 		}
 
-		bool IGalleryTypeEx.ConvertData(int self) 
+		bool IGalleryTypeEx.ConvertData(int index) 
 		{
 			if (m_dualData==null)
 				return false;
@@ -474,7 +474,7 @@ namespace DravoTec.WinForms.Statistical
 			CalculateData(m_dualData);
 			return true;
 		}
-		bool IGalleryTypeEx.ScaleResize(int self, IGraphicsEx g, ref Rectangle rectAvail, bool measureOnly) 
+		bool IGalleryTypeEx.ScaleResize(int index, IGraphicsEx g, ref Rectangle rectAvail, bool measureOnly) 
 		{
 			return false;
 		}
