@@ -324,16 +324,16 @@ namespace DravoTec.WinForms.Statistical
 		}
 
 
-		void IPersistable.Serialize(bool write, IPersistBase v3section)
+		void IPersistable.Serialize(bool write, IPersistBase persist)
 		{
-			v3section.Serialize("Mean", ref m_mean, Double.NaN);
-			v3section.Serialize("Sigma", ref m_sigma, Double.NaN);
-			v3section.Serialize("ShowLimits", ref m_showLimits, true);
+			persist.Serialize("Mean", ref m_mean, Double.NaN);
+			persist.Serialize("Sigma", ref m_sigma, Double.NaN);
+			persist.Serialize("ShowLimits", ref m_showLimits, true);
 			// The studies are replaced by the deserialized instances, so references taken earlier
 			// from MeanStudy, LclStudy or UclStudy go stale after a read.
-			m_meanStudy=(StudyConstant)v3section.Serialize("StudyMean", m_meanStudy, null, ObjFlags.Optional);
-			m_lclStudy=(StudyConstant)v3section.Serialize("StudyLCL", m_lclStudy, null, ObjFlags.Optional);
-			m_uclStudy=(StudyConstant)v3section.Serialize("StudyUCL", m_uclStudy, null, ObjFlags.Optional);
+			m_meanStudy=(StudyConstant)persist.Serialize("StudyMean", m_meanStudy, null, ObjFlags.Optional);
+			m_lclStudy=(StudyConstant)persist.Serialize("StudyLCL", m_lclStudy, null, ObjFlags.Optional);
+			m_uclStudy=(StudyConstant)persist.Serialize("StudyUCL", m_uclStudy, null, ObjFlags.Optional);
 		}
 
 		
