@@ -367,12 +367,12 @@ namespace DravoTec.WinForms.Statistical
 			return mouseHandler != null && mouseHandler.MouseMove(e);
 		}
 
-		bool IPaintX.PaintBackground(IGraphicsEx uff, Rectangle r, bool tm, int i, int j)
+		bool IPaintX.PaintBackground(IGraphicsEx gx, Rectangle r, bool printing, int logX, int logY)
 		{
 			return false;			
 		}
 
-		bool IPaintX.PaintBefore(IGraphicsEx uff, Rectangle r, bool tm, int i, int j)
+		bool IPaintX.PaintBefore(IGraphicsEx gx, Rectangle r, bool printing, int logX, int logY)
 		{
 			bool v = false;
 			if (studies != null)
@@ -382,7 +382,7 @@ namespace DravoTec.WinForms.Statistical
 				foreach (IStudy dr in studies)
 				{
 					if (dr.Visible)
-						v |= dr.PaintBefore(uff, r,tm, i, j);
+						v |= dr.PaintBefore(gx, r,printing, logX, logY);
 				}
 			}
 
@@ -390,7 +390,7 @@ namespace DravoTec.WinForms.Statistical
 		}
 
 
-		bool IPaintX.PaintAfter(IGraphicsEx uff, Rectangle r, bool tm, int i, int j)
+		bool IPaintX.PaintAfter(IGraphicsEx gx, Rectangle r, bool printing, int logX, int logY)
 		{
 			bool v = false;
 			if (studies != null)
@@ -398,14 +398,14 @@ namespace DravoTec.WinForms.Statistical
 				foreach (IStudy dr in studies)
 				{
 					if (dr.Visible)
-						v |= dr.PaintAfter(uff, r,tm, i, j);
+						v |= dr.PaintAfter(gx, r,printing, logX, logY);
 				}
 			}
 
 			return v;
 		}
 
-		bool IPaintX.PaintRecalc(IGraphicsEx uff, Rectangle b, bool repaint)
+		bool IPaintX.PaintRecalc(IGraphicsEx gx, Rectangle r, bool printing)
 		{
 			return false;
 		}

@@ -385,12 +385,12 @@ namespace DravoTec.WinForms.Statistical
 			return FormatNumber(GetValue(series));
 		}
 
-		bool IStudy.PaintBefore(IGraphicsEx g, Rectangle rectInner0, bool subRegion, int series, int seriesCount)
+		bool IStudy.PaintBefore(IGraphicsEx gx, Rectangle r, bool printing, int logX, int logY)
 		{
 			return false;
 		}
 
-		bool IStudy.PaintAfter(IGraphicsEx g, Rectangle rectInner0, bool subRegion, int series, int seriesCount)
+		bool IStudy.PaintAfter(IGraphicsEx gx, Rectangle r, bool printing, int logX, int logY)
 		{
 			return false;
 		}
