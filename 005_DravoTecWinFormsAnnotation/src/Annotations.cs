@@ -180,26 +180,26 @@ namespace DravoTec.WinForms.Annotation
 			return this.List[index];
 		}
 	
-	bool IPaintX.PaintBackground(IGraphicsEx gr, Rectangle r, bool highRes, int ProximityPoints, int ProximityRectangles)
+	bool IPaintX.PaintBackground(IGraphicsEx gr, Rectangle r, bool printing, int dpiX, int dpiY)
 		{
 			return false;
 		}
 	
-	bool IPaintX.PaintBefore(IGraphicsEx gr, Rectangle r, bool highRes, int ProximityPoints, int ProximityRectangles)
+	bool IPaintX.PaintBefore(IGraphicsEx gr, Rectangle r, bool printing, int dpiX, int dpiY)
 		{
 			// Both paint passes run the same layout; the flag tells the list whether this is the
 			// pass before or after the chart draws.
-			annotationsList.LayoutAnnotations(gr, r, highRes, true, ProximityPoints, ProximityRectangles);
+			annotationsList.LayoutAnnotations(gr, r, printing, true, dpiX, dpiY);
 			return false;
 		}
 	
-	bool IPaintX.PaintAfter(IGraphicsEx gr, Rectangle r, bool highRes, int ProximityPoints, int ProximityRectangles)
+	bool IPaintX.PaintAfter(IGraphicsEx gr, Rectangle r, bool printing, int dpiX, int dpiY)
 		{
-			annotationsList.LayoutAnnotations(gr, r, highRes, false, ProximityPoints, ProximityRectangles);
+			annotationsList.LayoutAnnotations(gr, r, printing, false, dpiX, dpiY);
 			return false;
 		}
 	
-	bool IPaintX.PaintRecalc(IGraphicsEx gr, Rectangle r, bool highRes)
+	bool IPaintX.PaintRecalc(IGraphicsEx gr, Rectangle r, bool printing)
 		{
 			return false;
 		}
