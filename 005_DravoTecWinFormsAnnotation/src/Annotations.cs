@@ -59,7 +59,7 @@ namespace DravoTec.WinForms.Annotation
 		/// colors, UI flag and toolbar state are handled, and the caller's version is put back at
 		/// the end, so later serializers see the version they set.
 		/// </summary>
-		void IPersistable.Serialize(bool onlyData, IPersistBase p)
+		void IPersistable.Serialize(bool saving, IPersistBase p)
 		{
 			int _build = 0;
 			int version = p.FileVersion;
@@ -83,13 +83,13 @@ namespace DravoTec.WinForms.Annotation
 			// value exposed by EnableUI.
 			p.Serialize("Enabled", ref annotationsList.IsDirty, false);
 
-			toolbar.SerializeState(onlyData, p);
+			toolbar.SerializeState(saving, p);
 
 			p.FileVersion = version;
 
 			// After a full load the list may be a newly created instance, so it is pointed back at
 			// this component.
-			if (!onlyData)
+			if (!saving)
 			{
 				annotationsList.Annotations = this;
 			}
