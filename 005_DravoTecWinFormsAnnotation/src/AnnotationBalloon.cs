@@ -323,12 +323,12 @@ namespace DravoTec.WinForms.Annotation
 			base.RestoreBounds();
 		}
 		
-		internal override void MoveBy(int newWidth, int newHeight, bool doAttach, bool applyToSiblings)
+		internal override void MoveBy(int dx, int dy, bool commit, bool reAttach)
 		{
-			base.MoveBy(newWidth, newHeight, doAttach, applyToSiblings);
-			// When moved as an attachment, the arrow span is left as it is; otherwise it is
+			base.MoveBy(dx, dy, commit, reAttach);
+			// When the move is committed, the arrow span is left as it is; otherwise it is
 			// rebuilt to match the new box.
-			if(!doAttach)
+			if(!commit)
 			{
 				BuildAttachmentInfo();
 			}
@@ -341,17 +341,17 @@ namespace DravoTec.WinForms.Annotation
 			this.arrowRect.Offset(xIncrement, yIncrement);
 		}
 
-		internal override void ResizeBy(int newx, int newy, bool maintainAspectRatio, HitFlag hitFlag, bool constrainToPlot)
+		internal override void ResizeBy(int dx, int dy, bool commit, HitFlag hit, bool reAttach)
 		{
-			base.ResizeBy(newx, newy, maintainAspectRatio, hitFlag, constrainToPlot);
+			base.ResizeBy(dx, dy, commit, hit, reAttach);
 
-			if(!maintainAspectRatio)
+			if(!commit)
 			{
 				BuildAttachmentInfo();
 				return;
 			}
 
-			// When the aspect ratio is kept, the tail follows the drag direction. A negative width
+			// When the resize is committed, the tail follows the drag direction. A negative width
 			// or height means the box was dragged past its opposite edge.
 			if(!useArrow)
 			{
@@ -424,11 +424,11 @@ namespace DravoTec.WinForms.Annotation
 			BuildAttachmentInfo();
 		}
 
-		internal override void SetBounds(Rectangle bounds, bool fromAttach)
+		internal override void SetBounds(Rectangle bounds, bool commit)
 		{
-			base.SetBounds (bounds, fromAttach);
-			// Bounds that come from an attachment keep the current arrow span.
-			if(!fromAttach)
+			base.SetBounds (bounds, commit);
+			// Committed bounds keep the current arrow span.
+			if(!commit)
 			{
 				// re-build the attachment info
 				BuildAttachmentInfo();

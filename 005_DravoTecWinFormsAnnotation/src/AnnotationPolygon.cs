@@ -92,7 +92,7 @@ namespace DravoTec.WinForms.Annotation
                 }
         }
 
-        internal override void MoveBy(int dx, int dy, bool final, bool clear)
+        internal override void MoveBy(int dx, int dy, bool commit, bool reAttach)
         {
             Rectangle bounds = BaseBounds;
             Rectangle reference = ReferenceBounds;
@@ -112,7 +112,7 @@ namespace DravoTec.WinForms.Annotation
                     vertices[i].Y += dy - last_y;
                 }
             }
-            base.MoveBy(dx, dy, final, clear);
+            base.MoveBy(dx, dy, commit, reAttach);
 
         }
 
@@ -133,9 +133,9 @@ namespace DravoTec.WinForms.Annotation
         }
 
         // we hit in some direction, lets resize the selected vertex
-        internal override void ResizeBy(int dx, int dy, bool shift, HitFlag hitcode, bool final)
+        internal override void ResizeBy(int dx, int dy, bool commit, HitFlag hit, bool reAttach)
         {
-            // An empty polygon means the user is drawing it point by point. Until a shift-resize
+            // An empty polygon means the user is drawing it point by point. Until a committed resize
             // ends the drawing, handles, hit testing and the closing edge are suppressed.
             if (numVertex == 0) // we are just starting
                 first = true;
@@ -145,16 +145,16 @@ namespace DravoTec.WinForms.Annotation
             // dx and dy count from where the drag started, so each call restarts from the saved
             // point instead of adding to the last result.
             vertices[switch_on_vertex] = last_point;
-            if ((hitcode&HitFlag.SizeUp) == HitFlag.SizeUp)
+            if ((hit&HitFlag.SizeUp) == HitFlag.SizeUp)
                 vertices[switch_on_vertex].Y += dy;
-            if ((hitcode&HitFlag.SizeDown) == HitFlag.SizeDown)
+            if ((hit&HitFlag.SizeDown) == HitFlag.SizeDown)
                 vertices[switch_on_vertex].Y += dy;
-            if ((hitcode&HitFlag.SizeLeft) == HitFlag.SizeLeft)
+            if ((hit&HitFlag.SizeLeft) == HitFlag.SizeLeft)
                 vertices[switch_on_vertex].X += dx;
-            if ((hitcode&HitFlag.SizeRight) == HitFlag.SizeRight)
+            if ((hit&HitFlag.SizeRight) == HitFlag.SizeRight)
                 vertices[switch_on_vertex].X += dx;
 
-            if (shift)
+            if (commit)
             {
                 // Ending the drawing drops the trailing rubber-band vertex and trims the array to
                 // the exact count. The vertex array has no spare slots after this.
@@ -171,7 +171,7 @@ namespace DravoTec.WinForms.Annotation
                 }
 
                 calcBounds();
-                CommitBounds(final);
+                CommitBounds(reAttach);
             }
         }
 

@@ -121,9 +121,9 @@ namespace DravoTec.WinForms.Annotation
             text.Dispose();
         }
 
-        internal override void ResizeBy(int deltaX, int deltaY, bool constrain, HitFlag hit, bool update)
+        internal override void ResizeBy(int deltaX, int deltaY, bool commit, HitFlag hit, bool reAttach)
         {
-            base.ResizeBy(deltaX, deltaY, constrain, hit, update);
+            base.ResizeBy(deltaX, deltaY, commit, hit, reAttach);
             // A manual resize overrides any sizing still waiting for an owner.
             this.SizePending = false;
         }
