@@ -234,7 +234,7 @@ namespace DravoTec.WinForms.Annotation
             this.Members.FlipAround(horiz, v);
         }
 
-        internal override void RotateAround(bool start, Point position)
+        internal override void RotateAround(bool clockWise, Point position)
         {
             // An empty point means rotate about the centre of the base bounds: Left 10 and Right
             // 30 give X 20.
@@ -245,8 +245,8 @@ namespace DravoTec.WinForms.Annotation
                 position.Y = (rectangle1.Top + rectangle1.Bottom) / 2;
             }
 
-            base.RotateAround(start, position);
-            this.Members.RotateAround(start, position);
+            base.RotateAround(clockWise, position);
+            this.Members.RotateAround(clockWise, position);
         }
 
         internal override void SetBounds(Rectangle offsets, bool commit)

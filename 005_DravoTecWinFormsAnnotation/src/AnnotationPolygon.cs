@@ -175,7 +175,7 @@ namespace DravoTec.WinForms.Annotation
             }
         }
 
-        internal override void RotateAround(bool reverse, Point center)
+        internal override void RotateAround(bool clockWise, Point center)
         {
             if (center.IsEmpty)
             {
@@ -188,9 +188,9 @@ namespace DravoTec.WinForms.Annotation
             {
                 Point p = vertices[i];
                 // This is a quarter turn about center. For example, with center (10,10), the point
-                // (12,10) becomes (10,8), and it returns to (12,10) when reverse is set.
-                vertices[i].X = center.X +(reverse ? -(p.Y - center.Y) : p.Y-center.Y);
-                vertices[i].Y = center.Y -(reverse ? -(p.X - center.X) : p.X-center.X);
+                // (12,10) becomes (10,8), and it returns to (12,10) when clockWise is set.
+                vertices[i].X = center.X +(clockWise ? -(p.Y - center.Y) : p.Y-center.Y);
+                vertices[i].Y = center.Y -(clockWise ? -(p.X - center.X) : p.X-center.X);
             }
             RefreshBounds();
         }

@@ -310,11 +310,11 @@ namespace DravoTec.WinForms.Annotation
             this.InvalidateView();
         }
 
-        internal override void RotateAround(bool reverse, Point center)
+        internal override void RotateAround(bool clockWise, Point center)
         {
-            // Adding 3 mod 4 is one step back: from 0 reverse gives 3, forward from 3 gives 0.
-            this.OrientationStep = (this.OrientationStep + (reverse ? 3 : 1)) % 4;
-            base.RotateAround(reverse, center);
+            // Adding 3 mod 4 is one step back: from 0 clockWise gives 3, otherwise from 3 gives 0.
+            this.OrientationStep = (this.OrientationStep + (clockWise ? 3 : 1)) % 4;
+            base.RotateAround(clockWise, center);
         }
 
         internal override bool ResizeTo(Point current, Point original)
