@@ -286,25 +286,25 @@ namespace DravoTec.WinForms.Annotation
 		/// The current values are kept first so RestoreBounds can undo a resize that is later
 		/// rejected.
 		/// </summary>
-		internal override bool ResizeTo(Point scale, Point offset)
+		internal override bool ResizeTo(Point multiplier, Point divisor)
 		{
 			referenceDepth = balloonCornerRadius;
 			referenceShadow = balloonShadow;
 			referenceRect = arrowRect;
-			if(base.ResizeTo(scale, offset))
+			if(base.ResizeTo(multiplier, divisor))
 			{
 				// Radius and shadow scale by the vertical ratio only, so the corners stay round.
-				balloonCornerRadius = balloonCornerRadius * scale.Y / offset.Y;
-				balloonShadow = balloonShadow * scale.Y / offset.Y;
+				balloonCornerRadius = balloonCornerRadius * multiplier.Y / divisor.Y;
+				balloonShadow = balloonShadow * multiplier.Y / divisor.Y;
 
-				int newWidth = arrowRect.X * scale.X / offset.X;
+				int newWidth = arrowRect.X * multiplier.X / divisor.X;
 				int dx = newWidth - arrowRect.X;
 				arrowRect.X = newWidth;
 				// The near end is scaled. The width absorbs the shift so the far end keeps its old
 				// position until BuildAttachmentInfo runs again.
 				arrowRect.Width -= dx;
 
-				int newHeight = arrowRect.Y * scale.Y / offset.Y;
+				int newHeight = arrowRect.Y * multiplier.Y / divisor.Y;
 				int dy = newHeight - arrowRect.Y;
 				arrowRect.Y = newHeight;
 				arrowRect.Height	-= dy;

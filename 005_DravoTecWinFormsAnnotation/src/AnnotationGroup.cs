@@ -40,13 +40,13 @@ namespace DravoTec.WinForms.Annotation
         {
         }
 
-        internal override bool ResizeTo(Point p1, Point p2)
+        internal override bool ResizeTo(Point multiplier, Point divisor)
         {
             // Every member is resized as well, even when the group's own resize reports no change;
             // the result is true if any of them changed.
-            bool flag1 = base.ResizeTo(p1, p2);
+            bool flag1 = base.ResizeTo(multiplier, divisor);
             foreach (AnnotationObject item in this.Members)
-                flag1 |= item.ResizeTo(p1, p2);
+                flag1 |= item.ResizeTo(multiplier, divisor);
             return flag1;
         }
 

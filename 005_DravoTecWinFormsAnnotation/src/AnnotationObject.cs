@@ -1298,17 +1298,17 @@ namespace DravoTec.WinForms.Annotation
 		}
 
 		/// <summary>
-		/// Performs the intermediate states while moving or sizing the object under mouse control.
+		/// Scales the object by multiplier / divisor, as when painting at another resolution.
 		/// </summary>
-		/// <param name="original">the original point</param>
-		/// <param name="current">the new point</param>
+		/// <param name="multiplier">the scale numerator, such as the target resolution</param>
+		/// <param name="divisor">the scale denominator, such as the screen resolution</param>
 		/// <returns>True if the points differ, otherwise false</returns>
-		internal virtual bool ResizeTo(Point original, Point current)
+		internal virtual bool ResizeTo(Point multiplier, Point divisor)
 		{
 			// SavedBounds lets RestoreBounds undo this resize.
 			this.SavedBounds = this.BaseBounds;
 
-			bool flag = original.X != current.X || original.Y != current.Y;
+			bool flag = multiplier.X != divisor.X || multiplier.Y != divisor.Y;
 			// During a drag the bounds are left alone and only the change flag is reported.
 			if (!this.BaseBounds.Equals(this.ReferenceBounds))
 			{
@@ -1318,7 +1318,7 @@ namespace DravoTec.WinForms.Annotation
 			{
 				if (flag)
 				{
-					GeometryHelper.ScaleRectangle(ref this.BaseBounds, original, current);
+					GeometryHelper.ScaleRectangle(ref this.BaseBounds, multiplier, divisor);
 					this.CommitBounds(false);
 				}
 				return flag;
@@ -1327,10 +1327,10 @@ namespace DravoTec.WinForms.Annotation
 			if (flag && this.AttachState != AttachMode.Elastic)
 			{
 				// Point-attached objects scale both sides by the same X ratio to keep their
-				// proportions; for example width 40 with 200 to 100 gives 80. current.X must not
+				// proportions; for example width 40 with 200 to 100 gives 80. divisor.X must not
 				// be zero.
-				int width = this.BaseBounds.Width * original.X / current.X;
-				int height = this.BaseBounds.Height * original.X / current.X;
+				int width = this.BaseBounds.Width * multiplier.X / divisor.X;
+				int height = this.BaseBounds.Height * multiplier.X / divisor.X;
 				int num3 = (this.BaseBounds.Right + this.BaseBounds.Left) / 2;
 				int num4 = (this.BaseBounds.Bottom + this.BaseBounds.Top) / 2;
 				this.BaseBounds.X=(num3 - width / 2);

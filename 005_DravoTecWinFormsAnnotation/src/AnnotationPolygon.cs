@@ -340,10 +340,10 @@ namespace DravoTec.WinForms.Annotation
             }
         }
 
-        internal override bool ResizeTo(Point newSize, Point oldSize)
+        internal override bool ResizeTo(Point multiplier, Point divisor)
         {
             Rectangle oldBounds = BaseBounds;
-            bool oldrev = base.ResizeTo(newSize, oldSize);
+            bool oldrev = base.ResizeTo(multiplier, divisor);
 
             if (vertices != null)
             {
@@ -356,10 +356,10 @@ namespace DravoTec.WinForms.Annotation
 
                     for (int vertex = 0; vertex < numVertex; ++vertex)
                     {
-                        // Multiplying before dividing keeps integer precision. oldSize must have
-                        // nonzero X and Y. For example, X 30 scaled from 200 to 100 gives 15.
-                        vertices[vertex].X = vertices[vertex].X * newSize.X / oldSize.X;
-                        vertices[vertex].Y = vertices[vertex].Y * newSize.Y / oldSize.Y;
+                        // Multiplying before dividing keeps integer precision. divisor must have
+                        // nonzero X and Y. For example, X 30 with multiplier 100 and divisor 200 gives 15.
+                        vertices[vertex].X = vertices[vertex].X * multiplier.X / divisor.X;
+                        vertices[vertex].Y = vertices[vertex].Y * multiplier.Y / divisor.Y;
                     }
                 }
                 else if (AttachState != 0)

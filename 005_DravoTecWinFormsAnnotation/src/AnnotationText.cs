@@ -317,20 +317,20 @@ namespace DravoTec.WinForms.Annotation
             base.RotateAround(clockWise, center);
         }
 
-        internal override bool ResizeTo(Point current, Point original)
+        internal override bool ResizeTo(Point multiplier, Point divisor)
         {
-            bool resized = base.ResizeTo(current, original);
-            // Only a drag that ends above its start shrinks the font; growing keeps the current
+            bool resized = base.ResizeTo(multiplier, divisor);
+            // Only a scale below one (multiplier.Y under divisor.Y) shrinks the font; growing keeps the current
             // font.
-            if (resized && (current.Y < original.Y))
+            if (resized && (multiplier.Y < divisor.Y))
             {
                 Font myFont = this.MyFont;
                 if (myFont.Unit != GraphicsUnit.Pixel)
                 {
-                    // Rebuilds the font in pixels, scaled by the drag ratio: a 12pt font is 16px
-                    // at 96 dpi, and dragging from Y 100 to Y 75 gives 12px. Fonts already in
+                    // Rebuilds the font in pixels, scaled by multiplier / divisor: a 12pt font is 16px
+                    // at 96 dpi, and a scale of 75 / 100 gives 12px. Fonts already in
                     // pixels are left as they are.
-                    Font newFont = new Font(myFont.FontFamily, myFont.SizeInPoints * 96f / 72f * current.Y / original.Y, myFont.Style, GraphicsUnit.Pixel, myFont.GdiCharSet, myFont.GdiVerticalFont);
+                    Font newFont = new Font(myFont.FontFamily, myFont.SizeInPoints * 96f / 72f * multiplier.Y / divisor.Y, myFont.Style, GraphicsUnit.Pixel, myFont.GdiCharSet, myFont.GdiVerticalFont);
                     // Keeps the prior font so RestoreBounds can put it back if the resize is
                     // undone.
                     this.PreviousFont = this.ActiveFont;
