@@ -18,7 +18,7 @@ namespace DravoTec.WinForms.Statistical
   [TypeConverter(typeof(ExpandableObjectConverter))]
   public sealed class BoxPlot : IGalleryTypeEx, IPersistable {
 
-    internal Statistics	m_sx;
+    internal Statistics	m_statistics;
     IDualData		m_dualData;							// data container while active
     AxisY		m_axisY;
     double		m_oldMin, m_oldMax;						// Y scale before activation
@@ -43,7 +43,7 @@ namespace DravoTec.WinForms.Statistical
 
     internal void Attach( Statistics statistics )
     {
-      m_sx = statistics;
+      m_statistics = statistics;
     }
 
     /* begin IPersistable */
@@ -80,7 +80,7 @@ namespace DravoTec.WinForms.Statistical
       // values (and their point labels).
       if ( paintMark.m_currentSeries != (int)BoxPlotSeries.LowWhisker || paintMark.m_hidden || !paintMark.m_bPaint )
 	return;
-      if ( m_sx == null || paintMark.m_scaleInfo.m_bHorizontal )
+      if ( m_statistics == null || paintMark.m_scaleInfo.m_bHorizontal )
 	return;
 
       IDataArray y = paintMark.m_scaleInfo.m_data.Y;
@@ -105,11 +105,11 @@ namespace DravoTec.WinForms.Statistical
       // Monochrome boxes all take the series colour; otherwise each box takes its own palette
       // colour.
       Color color = paintMark.m_attributesThis.color;
-      if ( !m_bMonochrome && m_sx.Ambient != null )
-	color = m_sx.Ambient.GetDefaultSeriesColor( point );
+      if ( !m_bMonochrome && m_statistics.Ambient != null )
+	color = m_statistics.Ambient.GetDefaultSeriesColor( point );
       Pen pen = (paintMark.m_penBorder != null) ? (Pen)paintMark.m_penBorder.Clone() : new Pen( Color.Black );
 
-      Calculator calc = (m_sx.CalculatorsRaw.Count > point) ? m_sx.CalculatorsRaw[point] : null;
+      Calculator calc = (m_statistics.CalculatorsRaw.Count > point) ? m_statistics.CalculatorsRaw[point] : null;
 
       paintMark.m_gx.Clip = paintMark.m_regionClip;
 
@@ -173,7 +173,7 @@ namespace DravoTec.WinForms.Statistical
       m_axisY = ch.AxisY;
       if ( active == false )						// Deactivate, reset defaults
       {
-	m_sx.Gallery.CurrentGallery = Galleries.Gallery.None;
+	m_statistics.Gallery.CurrentGallery = Galleries.Gallery.None;
 	m_dualData = null;
 	dualData.DualData = false;
 	// The Y scale is put back only while it scales automatically.
@@ -185,7 +185,7 @@ namespace DravoTec.WinForms.Statistical
 	}
 	return;
       }
-      m_sx.Gallery.CurrentGallery = Galleries.Gallery.BoxPlot;
+      m_statistics.Gallery.CurrentGallery = Galleries.Gallery.BoxPlot;
       m_oldMin = m_axisY.Min;
       m_oldMax = m_axisY.Max;
       dualData.DualData = true;
@@ -224,7 +224,7 @@ namespace DravoTec.WinForms.Statistical
       if ( d.Y.HasData == false )
 	return;
 
-      CalculatorMulti calcs = m_sx.CalculatorsRaw;
+      CalculatorMulti calcs = m_statistics.CalculatorsRaw;
       int nSeries = calcs.Count;
       IDataEx dx = dd.Data;
       dx.Clear();
@@ -329,8 +329,8 @@ namespace DravoTec.WinForms.Statistical
 
     void Repaint()
     {
-      if ( m_sx != null && m_sx.Ambient != null )
-	m_sx.Ambient.Repaint();
+      if ( m_statistics != null && m_statistics.Ambient != null )
+	m_statistics.Ambient.Repaint();
     }
 
     /// <summary>

@@ -42,7 +42,7 @@ public sealed class FrequencyPolygon : IntervalChartWithNormal, IGalleryType
             }
             case GalleryAttribute.ToolbarCmd:
             {
-				return new []{ this.m_sx.GetResourceString("frequencypolygon") };
+				return new []{ this.m_statistics.GetResourceString("frequencypolygon") };
             }
 
             case GalleryAttribute.PrepareObjects:

@@ -45,7 +45,7 @@ public sealed class Histogram : IntervalChartWithNormal, IGalleryType
             }
             case GalleryAttribute.ToolbarCmd:
             {
-				return new []{ this.m_sx.GetResourceString("histogram") };
+				return new []{ this.m_statistics.GetResourceString("histogram") };
             }
 
             case GalleryAttribute.PrepareObjects:

@@ -12,7 +12,7 @@ namespace DravoTec.WinForms.Statistical
   [ TypeConverter( typeof(ExpandableObjectConverter) )]
   public abstract class IntervalChart : IGalleryTypeEx {
     
-    internal Statistics m_sx;
+    internal Statistics m_statistics;
     #region Serialized Fields
     int			m_nInterval;
     AxisX		m_axisX;													// axis for data scale
@@ -60,7 +60,7 @@ namespace DravoTec.WinForms.Statistical
     /// </summary>
     internal protected virtual void Attach(Statistics statistics)
     {
-      m_sx = statistics;
+      m_statistics = statistics;
     }
     #region Serialization
     /// <summary>
@@ -104,7 +104,7 @@ namespace DravoTec.WinForms.Statistical
       m_axisYtmp = ch.AxisY;
       if ( active == false )						// Deactivate, reset defaults
       {
-	m_sx.Gallery.CurrentGallery = Galleries.Gallery.None;
+	m_statistics.Gallery.CurrentGallery = Galleries.Gallery.None;
 	m_dualData = null;
 	dualData.DualData = false;
 	// ResetAxisYScale returns early when AutoScale is off, so the restored limits only take effect
@@ -118,11 +118,11 @@ namespace DravoTec.WinForms.Statistical
 	m_oldDecimalsX = m_axisX.LabelsFormat.Decimals;
 	ch.AxesX.Remove( m_axisX );
 	m_axisXtmp.Visible = true;
-	m_sx.MouseHandler = null;
-	m_sx.Axis = null;
+	m_statistics.MouseHandler = null;
+	m_statistics.Axis = null;
 	return;
       }
-      m_sx.Gallery.CurrentGallery = m_cgallery;
+      m_statistics.Gallery.CurrentGallery = m_cgallery;
       ch.RecalculateScale();
       m_axisXtmp = ch.AxisX;
       m_axisXtmp.Visible = false;
@@ -139,8 +139,8 @@ namespace DravoTec.WinForms.Statistical
       // Counts are integers, so the Y labels show no decimals while this gallery is active.
       m_axisYtmp.LabelsFormat.Decimals = 0;
 
-      m_sx.MouseHandler = this as IMouseX;
-      m_sx.Axis = m_axisX;
+      m_statistics.MouseHandler = this as IMouseX;
+      m_statistics.Axis = m_axisX;
       // ConvertData clears the data, which would lose the series labels, so they are saved here
       // and restored afterwards.
       string[] aOld = StudyHelpers.CreateLegend( (ILabelCollection)ch.Series );				// Save old labels
@@ -217,12 +217,12 @@ namespace DravoTec.WinForms.Statistical
       int		pi;
       // If DataMin or DataMax is NaN, the overall minimum or maximum of all series is used
       // instead.
-      m_minData = double.IsNaN( m_dataMin ) ? m_sx.Calculators.Get( AnalysisMulti.OverallMin ) : m_dataMin;
-      m_maxData = double.IsNaN(m_dataMax) ? m_sx.Calculators.Get(AnalysisMulti.OverallMax) : m_dataMax;
+      m_minData = double.IsNaN( m_dataMin ) ? m_statistics.Calculators.Get( AnalysisMulti.OverallMin ) : m_dataMin;
+      m_maxData = double.IsNaN(m_dataMax) ? m_statistics.Calculators.Get(AnalysisMulti.OverallMax) : m_dataMax;
       // Width of one interval. With MinData 0, MaxData 100 and 20 intervals, each interval is 5
       // wide. If MaxData equals MinData, the width is zero.
       m_step = (m_maxData-m_minData)/m_nInterval;
-      nSeries = m_sx.Calculators.Count;
+      nSeries = m_statistics.Calculators.Count;
       dx.Clear();
       dx.Series = nSeries;
       dx.Points = m_nInterval;
@@ -240,7 +240,7 @@ namespace DravoTec.WinForms.Statistical
       UpdateLimits();
       for ( i = 0; i < nSeries; i++ )
       {
-	Calculator s = (Calculator)m_sx.Calculators[i];
+	Calculator s = (Calculator)m_statistics.Calculators[i];
 	ns = s.N;
 	pDataS = s.Data;
 
@@ -321,7 +321,7 @@ namespace DravoTec.WinForms.Statistical
     /// Ambient
     /// </summary>
     protected IAmbient Ambient {
-      get {return m_sx==null ? null : m_sx.Ambient; } }
+      get {return m_statistics==null ? null : m_statistics.Ambient; } }
 
     /// <summary>
     /// Interval size

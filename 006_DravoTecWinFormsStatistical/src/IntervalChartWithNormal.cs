@@ -50,8 +50,8 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
     /// </summary>
     void UpdateLeftLimit()
     {
-        if (m_sx.Calculators.Count > 0)
-            m_percentageLeft = Distributions.CumulativeNormal(m_sx.Calculators[0].CalculateZScore(MinData + m_limitLeft * IntervalSize));
+        if (m_statistics.Calculators.Count > 0)
+            m_percentageLeft = Distributions.CumulativeNormal(m_statistics.Calculators[0].CalculateZScore(MinData + m_limitLeft * IntervalSize));
     }
 
     /// <summary>
@@ -59,8 +59,8 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
     /// </summary>
     void UpdateRightLimit()
     {
-        if (m_sx.Calculators.Count > 0)
-            m_percentageRight = 1.0 - Distributions.CumulativeNormal(m_sx.Calculators[0].CalculateZScore(MinData + m_limitRight * IntervalSize));
+        if (m_statistics.Calculators.Count > 0)
+            m_percentageRight = 1.0 - Distributions.CumulativeNormal(m_statistics.Calculators[0].CalculateZScore(MinData + m_limitRight * IntervalSize));
     }
 
     void IGalleryType.Paint(int dummy, PaintMarkBase paintX, out int iStart, out int iEnd)
@@ -68,7 +68,7 @@ public abstract partial class IntervalChartWithNormal : IntervalChart, IMouseX, 
         // The curve is painted once per series, at its first point, before the bars or lines. This
         // puts it underneath them. Detecting passes skip it because it is not hit-testable.
         if (!paintX.m_bDetecting && m_showNormal && paintX.m_currentPoint == paintX.m_firstPoint)
-            Paint(paintX, m_sx.Calculators[paintX.m_currentSeries]);
+            Paint(paintX, m_statistics.Calculators[paintX.m_currentSeries]);
 
         m_gallery.Paint(2, paintX, out iStart, out iEnd);
 
@@ -293,7 +293,7 @@ background.Dispose();
         if (m_draggedLimit == LimitHit.None)
         {
 			LimitHit overlapping = Overlapping(X);
-            Control control = (Control)m_sx.ContainerX.Window;
+            Control control = (Control)m_statistics.ContainerX.Window;
             control.Cursor = overlapping == LimitHit.None ? Cursors.Arrow : Cursors.VSplit;
             return false;
         }

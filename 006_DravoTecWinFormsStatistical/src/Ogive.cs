@@ -58,7 +58,7 @@ public sealed class Ogive : IntervalChart, IGalleryType, IPersistable
             }
             case GalleryAttribute.ToolbarCmd:
             {
-                return new []{ m_sx.GetResourceString("ogive") };
+                return new []{ m_statistics.GetResourceString("ogive") };
             }
 			
             case GalleryAttribute.PrepareObjects:

@@ -12,7 +12,7 @@ namespace DravoTec.WinForms.Statistical
   [TypeConverter(typeof(ExpandableObjectConverter))]
   public sealed class Regression: IGalleryTypeEx, IPersistable {
 
-    internal Statistics	m_sx;
+    internal Statistics	m_statistics;
     IGalleryType	m_gallery;
 
     /// <summary>
@@ -29,7 +29,7 @@ namespace DravoTec.WinForms.Statistical
 
     internal void Attach( Statistics statistics)
     {
-      m_sx = statistics;
+      m_statistics = statistics;
       m_gallery = statistics.ContainerX.GetGalleryObj( Gallery.Scatter );
     }
     
@@ -76,7 +76,7 @@ namespace DravoTec.WinForms.Statistical
 	return 1;
       case GalleryAttribute.Labels:
 	string[] as2 = new string[1];
-	as2[0] = m_sx.GetResourceString("regression");
+	as2[0] = m_statistics.GetResourceString("regression");
 	return as2;
       }
       return null;
@@ -94,11 +94,11 @@ namespace DravoTec.WinForms.Statistical
       // during hit detection.
       if ( paintMark.m_bDetecting || (paintMark.m_currentPoint != paintMark.m_lastPoint) )
 	return;
-      currentSeries = m_sx.ViewToOriginal( paintMark.m_currentSeries );
+      currentSeries = m_statistics.ViewToOriginal( paintMark.m_currentSeries );
       // A negative value means this series has no calculator, so no line is drawn.
       if ( currentSeries < 0 )
 	return;
-      calc = m_sx.Calculators[currentSeries];
+      calc = m_statistics.Calculators[currentSeries];
       // A NaN slope means no regression could be computed for the series.
       if ( double.IsNaN( calc.Get( Analysis.LinearRegressionM )) )
 	return;
@@ -129,7 +129,7 @@ namespace DravoTec.WinForms.Statistical
       if ( active == false )
 	return;
       // Only activation changes the current gallery. Deactivation leaves it as it is.
-      m_sx.Gallery.CurrentGallery = Galleries.Gallery.Regression;
+      m_statistics.Gallery.CurrentGallery = Galleries.Gallery.Regression;
     }
     bool IGalleryTypeEx.CanActivate(int index, int series)
     {
