@@ -1064,10 +1064,10 @@ namespace DravoTec.WinForms.Annotation
         /// Only the last client and plot rectangles are persisted, so anchor adjustments after
         /// loading are measured from the saved layout.
         /// </summary>
-        void IPersistable.Serialize(bool reading, IPersistBase persist)
+        void IPersistable.Serialize(bool saving, IPersistBase persist)
         {
-            GeometryHelper.SerializeRectangle(reading, persist, "Paint", ref lastClientRect);
-            GeometryHelper.SerializeRectangle(reading, persist, "Draw", ref lastPlotArea);
+            GeometryHelper.SerializeRectangle(saving, persist, "Paint", ref lastClientRect);
+            GeometryHelper.SerializeRectangle(saving, persist, "Draw", ref lastPlotArea);
         }
 
         #endregion
