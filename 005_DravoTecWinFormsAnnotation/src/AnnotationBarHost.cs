@@ -758,7 +758,7 @@ namespace DravoTec.WinForms.Annotation
             if (!selected)
                 return;
 
-            bool group = annotations.List.CanMoveSelection();
+            bool group = annotations.List.CanUngroupSelection();
             commands[(int)AnnCommandID.Group].Enabled = multiple;
             commands[(int)AnnCommandID.Ungroup].Enabled = group;
             commands[(int)AnnCommandID.Group].Checked = group;

@@ -194,7 +194,7 @@ namespace DravoTec.WinForms.Annotation
             }
         }
 
-        internal override bool CanDrop() => true;
+        internal override bool CanUngroup() => true;
 
         internal override void MoveBy(int x, int y, bool commit, bool reAttach)
         {

@@ -437,7 +437,7 @@ namespace DravoTec.WinForms.Annotation
             }
         }
 
-        internal bool CanMoveSelection()
+        internal bool CanUngroupSelection()
         {
             if (!HasSelectedObjects())
             {
@@ -449,8 +449,8 @@ namespace DravoTec.WinForms.Annotation
                 return false;
             }
 
-            // Only a single selected object can be moved or ungrouped, and only if it allows it.
-            return Selection[0].CanDrop();
+            // Only a single selected object can be ungrouped, and only if it allows it.
+            return Selection[0].CanUngroup();
         }
 
         internal void ClearSelection(bool refresh)
@@ -560,7 +560,7 @@ namespace DravoTec.WinForms.Annotation
 
         internal void UngroupSelected()
         {
-            if (!this.CanMoveSelection())
+            if (!this.CanUngroupSelection())
             {
                 return;
             }
@@ -569,7 +569,7 @@ namespace DravoTec.WinForms.Annotation
 
             this.ClearSelection(true);
 
-            // CanMoveSelection has already checked that exactly one object is selected. The cast
+            // CanUngroupSelection has already checked that exactly one object is selected. The cast
             // assumes it is a group.
             AnnotationGroup annotationGroup = (AnnotationGroup)Selection[0];
             this.ClearActiveObject();

@@ -1129,7 +1129,7 @@ namespace DravoTec.WinForms.Annotation
 		/// <summary>
 		/// Virtual. Returns false unless overridden by a derived class.
 		/// </summary>
-		internal virtual bool CanDrop()
+		internal virtual bool CanUngroup()
 		{
 			return false;
 		}
