@@ -324,7 +324,7 @@ namespace DravoTec.WinForms.Annotation
 		/// <summary>
 		/// A path never reports a hit, so it cannot be picked by clicking.
 		/// </summary>
-		internal override HitFlag HitTest(Point z)
+		internal override HitFlag HitTest(Point point)
 		{
 			return HitFlag.NoHit;
 		}
