@@ -643,23 +643,23 @@ namespace DravoTec.WinForms.Annotation
 		/// <returns>The normalised rectangle</returns>
 		internal Rectangle NormalizeRectangle(Rectangle rect)
 		{
-			int object1;
-			int num2;
+			int width;
+			int height;
 			// Moves the origin to the smaller edge; for example X=50, Width=-20 becomes X=30,
 			// Width=20.
 			if (rect.Width < 0)
 			{
-				object1 = rect.Width;
-				rect.Width = -object1;
-				rect.X=(rect.X + object1);
+				width = rect.Width;
+				rect.Width = -width;
+				rect.X=(rect.X + width);
 			}
 			if (rect.Height >= 0)
 			{
 				return rect;
 			}
-			num2 = rect.Height;
-			rect.Height = -num2;
-			rect.Y=(rect.Y + num2);
+			height = rect.Height;
+			rect.Height = -height;
+			rect.Y=(rect.Y + height);
 			return rect;
 		}
 		
@@ -710,7 +710,7 @@ namespace DravoTec.WinForms.Annotation
 		/// <param name="info">Attach information</param>
 		internal void SetAttach(AttachMode mode, double[] info)
 		{
-			bool flag1 = false;
+			bool reAttach = false;
 			
 			// Detaching always discards attach values, even if some were passed.
 			if (mode == AttachMode.None)
@@ -729,11 +729,11 @@ namespace DravoTec.WinForms.Annotation
 				}
 				// Only freshly created arrays need solving from the current bounds; given values
 				// are kept as they are and bounds are recomputed from them without re-solving.
-				flag1 = true;
+				reAttach = true;
 			}
 			AttachValues = info;
 			AttachState = mode;
-			CommitBounds(flag1);
+			CommitBounds(reAttach);
 		}
 		
 		#endregion
@@ -779,14 +779,14 @@ namespace DravoTec.WinForms.Annotation
 		/// <param name="index">Attribute index</param>
 		internal virtual object GetStandardAttribute(StdAttr sa, int index)
 		{
-			object r0=null;
+			object result=null;
 			switch(sa)
 			{
 				case StdAttr.Color:
-					r0=FillColor;
+					result=FillColor;
 					break;
 				case StdAttr.Border:
-					r0=BorderLine;
+					result=BorderLine;
 					break;
 				case StdAttr.BorderColor:
 				case StdAttr.BorderWidth:
@@ -794,19 +794,19 @@ namespace DravoTec.WinForms.Annotation
 				case StdAttr.Attach:
 					break;
 				case StdAttr.Enable:
-					r0=Permissions;
+					result=Permissions;
 					break;
 				case StdAttr.Link:
-					r0=LinkInstance;
+					result=LinkInstance;
 					break;
 				case StdAttr.Visible:
-					r0=IsVisible;
+					result=IsVisible;
 					break;
 				case StdAttr.Pattern:
-					r0=HatchPattern;
+					result=HatchPattern;
 					break;
 			}
-			return r0;
+			return result;
 		}
 
 		/// <summary>
@@ -1002,7 +1002,7 @@ namespace DravoTec.WinForms.Annotation
 				return;
 			}
 			object currentObject = null;
-			bool flag1 = false;
+			bool restoreCurrentObject = false;
 		
 			// The smart text and current-object swap are set up only when something can consume
 			// them: a link, an external UI object or an owner event.
@@ -1011,7 +1011,7 @@ namespace DravoTec.WinForms.Annotation
 				smartText = OwnerCollection.CurrentIndexText(); // request for new SmartText
 				currentObject = gx.CurrentObject;
 				gx.CurrentObject = externalUIObject ?? this;
-				flag1 = true;
+				restoreCurrentObject = true;
 			}
 			FillBrush = CreateFillBrush();
 			OutlinePen = CreateBorderPen();
@@ -1026,7 +1026,7 @@ namespace DravoTec.WinForms.Annotation
 			{
 				DrawReversibleOutline(gx);
 			}
-			if (flag1)
+			if (restoreCurrentObject)
 			{
 				gx.CurrentObject = currentObject;
 			}
@@ -1331,11 +1331,11 @@ namespace DravoTec.WinForms.Annotation
 				// be zero.
 				int width = this.BaseBounds.Width * multiplier.X / divisor.X;
 				int height = this.BaseBounds.Height * multiplier.X / divisor.X;
-				int num3 = (this.BaseBounds.Right + this.BaseBounds.Left) / 2;
-				int num4 = (this.BaseBounds.Bottom + this.BaseBounds.Top) / 2;
-				this.BaseBounds.X=(num3 - width / 2);
+				int centerX = (this.BaseBounds.Right + this.BaseBounds.Left) / 2;
+				int centerY = (this.BaseBounds.Bottom + this.BaseBounds.Top) / 2;
+				this.BaseBounds.X=(centerX - width / 2);
 				this.BaseBounds.Width=width;
-				this.BaseBounds.Y=(num4 - height / 2);
+				this.BaseBounds.Y=(centerY - height / 2);
 				this.BaseBounds.Height=(height);
 			}
 			this.CommitBounds(false);
