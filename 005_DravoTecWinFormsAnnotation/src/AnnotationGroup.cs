@@ -25,10 +25,10 @@ namespace DravoTec.WinForms.Annotation
         {
             // Members are added directly, so bounds are computed once after the loop rather than
             // grown per member.
-            for (int num1 = 0; num1 < annotationObjects.Length; num1++)
+            for (int i = 0; i < annotationObjects.Length; i++)
             {
-                AnnotationObject obj1 = annotationObjects[num1];
-                this.Members.Add(obj1);
+                AnnotationObject member = annotationObjects[i];
+                this.Members.Add(member);
             }
             this.RecalcBounds();
         }
@@ -44,10 +44,10 @@ namespace DravoTec.WinForms.Annotation
         {
             // Every member is resized as well, even when the group's own resize reports no change;
             // the result is true if any of them changed.
-            bool flag1 = base.ResizeTo(multiplier, divisor);
+            bool resized = base.ResizeTo(multiplier, divisor);
             foreach (AnnotationObject item in this.Members)
-                flag1 |= item.ResizeTo(multiplier, divisor);
-            return flag1;
+                resized |= item.ResizeTo(multiplier, divisor);
+            return resized;
         }
 
         internal override void RestoreBounds()
@@ -64,31 +64,31 @@ namespace DravoTec.WinForms.Annotation
         internal void AddAnnotation(AnnotationObject obj)
         {
             this.Members.Add(obj);
-            Rectangle rectangle1 = obj.Bounds;
-            Rectangle rectangle2 = this.BaseBounds;
-            if (rectangle1.Left < rectangle2.Left)
+            Rectangle memberBounds = obj.Bounds;
+            Rectangle bounds = this.BaseBounds;
+            if (memberBounds.Left < bounds.Left)
             {
                 // Moving the left edge out keeps the right edge fixed: bounds (10,10,20,20) and a
                 // member at Left 4 give X 4, Width 26.
-                rectangle2.Width += rectangle2.Left - rectangle1.Left;
-                rectangle2.X = rectangle1.Left;
+                bounds.Width += bounds.Left - memberBounds.Left;
+                bounds.X = memberBounds.Left;
             }
-            if (rectangle1.Right > rectangle2.Right)
+            if (memberBounds.Right > bounds.Right)
             {
                 // Width is measured from the possibly already moved left edge, so the right edge
                 // lands exactly on the member's right.
-                rectangle2.Width = rectangle1.Right - rectangle2.Left;
+                bounds.Width = memberBounds.Right - bounds.Left;
             }
-            if (rectangle1.Top < rectangle2.Top)
+            if (memberBounds.Top < bounds.Top)
             {
-                rectangle2.Height += rectangle2.Top - rectangle1.Top;
-                rectangle2.Y = rectangle1.Top;
+                bounds.Height += bounds.Top - memberBounds.Top;
+                bounds.Y = memberBounds.Top;
             }
-            if (rectangle1.Bottom > rectangle2.Bottom)
+            if (memberBounds.Bottom > bounds.Bottom)
             {
-                rectangle2.Height = rectangle1.Bottom - rectangle2.Top;
+                bounds.Height = memberBounds.Bottom - bounds.Top;
             }
-            this.DisplayBounds = this.ReferenceBounds = this.BaseBounds = rectangle2;
+            this.DisplayBounds = this.ReferenceBounds = this.BaseBounds = bounds;
         }
 
         /// <summary>
@@ -146,19 +146,19 @@ namespace DravoTec.WinForms.Annotation
 
         internal override HitFlag HitTestPixels(Point cursor)
         {
-            HitFlag flag1;
+            HitFlag hit;
             if (!this.IsVisible)
             {
                 return HitFlag.NoHit;
             }
             foreach (AnnotationObject annotationObject in this.Members)
             {
-                flag1 = annotationObject.HitTestPixels(cursor);
+                hit = annotationObject.HitTestPixels(cursor);
                 // The first member in list order that reports a hit wins; later members are not
                 // tested.
-                if (flag1 > HitFlag.NoHit)
+                if (hit > HitFlag.NoHit)
                 {
-                    return flag1;
+                    return hit;
                 }
             }
             return HitFlag.NoHit;
@@ -166,23 +166,23 @@ namespace DravoTec.WinForms.Annotation
 
         internal override void PaintObject(IGraphicsEx gx)
         {
-            object obj1 = null;
-            bool flag2 = false;
+            object currentObject = null;
+            bool restoreCurrentObject = false;
             // The group is made the current object only while a link or event needs it, and the
             // previous one is put back afterwards.
             if (this.LinkInstance != null || this.OwnerCollection.HasEvent)
             {
-                obj1 = gx.CurrentObject;
+                currentObject = gx.CurrentObject;
                 gx.CurrentObject = this;
-                flag2 = true;
+                restoreCurrentObject = true;
             }
             if (this.IsVisible)
             {
                 this.Members.Draw(gx);
             }
-            if (flag2)
+            if (restoreCurrentObject)
             {
-                gx.CurrentObject = obj1;
+                gx.CurrentObject = currentObject;
             }
         }
 
@@ -215,20 +215,20 @@ namespace DravoTec.WinForms.Annotation
 
         internal override void FlipAround(bool horiz, int v)
         {
-            Rectangle rectangle1;
+            Rectangle bounds;
             base.FlipAround(horiz, v);
             // A value of -1 means flip about the group's own centre, passed as twice the centre
             // coordinate: Top 10 and Bottom 30 give 40.
             if (v == -1)
             {
-                rectangle1 = this.BaseBounds;
+                bounds = this.BaseBounds;
                 if (horiz)
                 {
-                    v = rectangle1.Top + rectangle1.Bottom;
+                    v = bounds.Top + bounds.Bottom;
                 }
                 else
                 {
-                    v = rectangle1.Left + rectangle1.Right;
+                    v = bounds.Left + bounds.Right;
                 }
             }
             this.Members.FlipAround(horiz, v);
@@ -240,41 +240,41 @@ namespace DravoTec.WinForms.Annotation
             // 30 give X 20.
             if (position.IsEmpty)
             {
-                Rectangle rectangle1 = this.BaseBounds;
-                position.X = (rectangle1.Left + rectangle1.Right) / 2;
-                position.Y = (rectangle1.Top + rectangle1.Bottom) / 2;
+                Rectangle bounds = this.BaseBounds;
+                position.X = (bounds.Left + bounds.Right) / 2;
+                position.Y = (bounds.Top + bounds.Bottom) / 2;
             }
 
             base.RotateAround(clockWise, position);
             this.Members.RotateAround(clockWise, position);
         }
 
-        internal override void SetBounds(Rectangle offsets, bool commit)
+        internal override void SetBounds(Rectangle bounds, bool commit)
         {
-            Size size1 = Size.Empty;
-            Point point1 = Point.Empty;
-            Rectangle rectangle3 = Rectangle.Empty;
+            Size newSize = Size.Empty;
+            Point newOrigin = Point.Empty;
+            Rectangle memberBounds = Rectangle.Empty;
             // The old position and size are captured before base.SetBounds replaces them, because
             // members are scaled from the old frame into the new one.
-            Point point2 = this.Position;
-            Size size2 = this.Size;
-            base.SetBounds(offsets, commit);
-            size1.Width = offsets.Right - offsets.Left;
-            size1.Height = offsets.Bottom - offsets.Top;
-            point1.X = offsets.Left;
-            point1.Y = offsets.Top;
+            Point oldOrigin = this.Position;
+            Size oldSize = this.Size;
+            base.SetBounds(bounds, commit);
+            newSize.Width = bounds.Right - bounds.Left;
+            newSize.Height = bounds.Bottom - bounds.Top;
+            newOrigin.X = bounds.Left;
+            newOrigin.Y = bounds.Top;
             foreach (AnnotationObject item in this.Members)
             {
-                rectangle3 = item.Rectangle;
+                memberBounds = item.Rectangle;
                 // Each edge is mapped proportionally: old X 0, width 100, new X 50, width 200,
                 // member Left 10 becomes 70. All four edges are mapped from the member's original
                 // rectangle. An old width or height of zero makes these divisions throw.
-                rectangle3 = Rectangle.FromLTRB(
-                    ((size1.Width * (rectangle3.Left - point2.X)) / size2.Width) + point1.X,
-                    ((size1.Height * (rectangle3.Top - point2.Y)) / size2.Height) + point1.Y,
-                    ((size1.Width * (rectangle3.Right - point2.X)) / size2.Width) + point1.X,
-                    ((size1.Height * (rectangle3.Bottom - point2.Y)) / size2.Height) + point1.Y);
-                item.SetBounds(rectangle3, commit);
+                memberBounds = Rectangle.FromLTRB(
+                    ((newSize.Width * (memberBounds.Left - oldOrigin.X)) / oldSize.Width) + newOrigin.X,
+                    ((newSize.Height * (memberBounds.Top - oldOrigin.Y)) / oldSize.Height) + newOrigin.Y,
+                    ((newSize.Width * (memberBounds.Right - oldOrigin.X)) / oldSize.Width) + newOrigin.X,
+                    ((newSize.Height * (memberBounds.Bottom - oldOrigin.Y)) / oldSize.Height) + newOrigin.Y);
+                item.SetBounds(memberBounds, commit);
             }
         }
 
@@ -282,9 +282,9 @@ namespace DravoTec.WinForms.Annotation
         {
             base.SetOwner(parent);
             ((AnnotationListBase) this.Members).Annotations = parent;
-            foreach (AnnotationObject obj1 in this.Members)
+            foreach (AnnotationObject member in this.Members)
             {
-                obj1.SetOwner(parent);
+                member.SetOwner(parent);
             }
         }
 
