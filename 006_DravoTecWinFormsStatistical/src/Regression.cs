@@ -75,9 +75,9 @@ namespace DravoTec.WinForms.Statistical
       case GalleryAttribute.LabelCount:
 	return 1;
       case GalleryAttribute.Labels:
-	string[] as2 = new string[1];
-	as2[0] = m_statistics.GetResourceString("regression");
-	return as2;
+	string[] labels = new string[1];
+	labels[0] = m_statistics.GetResourceString("regression");
+	return labels;
       }
       return null;
     }
