@@ -672,23 +672,23 @@ namespace DravoTec.WinForms.Annotation
         {
             for (int i = Selection.Count - 1; i >= 0; i--)
             {
-                AnnotationObject obj1 = Selection[i];
-                HitFlag hitFlag = obj1.HitTest(point);
+                AnnotationObject candidate = Selection[i];
+                HitFlag hitFlag = candidate.HitTest(point);
                 hitState = hitFlag;
                 if (hitFlag > HitFlag.NoHit)
                 {
-                    return obj1;
+                    return candidate;
                 }
             }
 
             for (int i = Count - 1; i >= 0; i--)
             {
-                AnnotationObject obj1 = this[i];
-                HitFlag hitFlag = obj1.HitTestPixels(point);
+                AnnotationObject candidate = this[i];
+                HitFlag hitFlag = candidate.HitTestPixels(point);
                 hitState = hitFlag;
                 if (hitFlag > HitFlag.NoHit)
                 {
-                    return obj1;
+                    return candidate;
                 }
             }
 
@@ -701,8 +701,8 @@ namespace DravoTec.WinForms.Annotation
             // failures are ignored, so a copy can silently do nothing.
             Stream stream = new MemoryStream();
 
-            IPersistBase ibLclipboard = this.Container.CreateBinaryWriter(stream);
-            ibLclipboard.Serialize("Selection", Selection, null, ObjFlags.IndirectRef);
+            IPersistBase clipboardPersist = this.Container.CreateBinaryWriter(stream);
+            clipboardPersist.Serialize("Selection", Selection, null, ObjFlags.IndirectRef);
 
             try { Clipboard.SetDataObject(new StreamRewinder(stream), false); }
             catch { }
@@ -710,27 +710,27 @@ namespace DravoTec.WinForms.Annotation
 
         internal void PasteSelection()
         {
-            object iObj = null;
-            StreamRewinder cbl = null;
-            IPersistBase ibLclipboard;
+            object clipboardData = null;
+            StreamRewinder rewinder = null;
+            IPersistBase clipboardPersist;
 
             // A missing or foreign clipboard entry ends the paste without changing anything.
-            try { iObj = Clipboard.GetDataObject().GetData(typeof(StreamRewinder)); }
+            try { clipboardData = Clipboard.GetDataObject().GetData(typeof(StreamRewinder)); }
             catch { return; }
 
-            cbl = iObj as StreamRewinder;
-            if (cbl == null)
+            rewinder = clipboardData as StreamRewinder;
+            if (rewinder == null)
             {
                 return;
             }
 
-            ibLclipboard = this.Container.CreateBinaryReader(cbl.Rewind());
+            clipboardPersist = this.Container.CreateBinaryReader(rewinder.Rewind());
 
             this.ClearActiveObject();
 
             // The pasted objects replace the selection and are added to the list, offset by 10 in
             // x and y so they do not cover the originals exactly.
-            Selection = (SelectionList)ibLclipboard.Serialize("Selection", Selection, null, ObjFlags.IndirectRef);
+            Selection = (SelectionList)clipboardPersist.Serialize("Selection", Selection, null, ObjFlags.IndirectRef);
             Selection.Annotations = Annotations;
 
             foreach (AnnotationObject aobj in Selection)

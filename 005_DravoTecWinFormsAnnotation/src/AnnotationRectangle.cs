@@ -14,9 +14,9 @@ namespace DravoTec.WinForms.Annotation
         /// </summary>
         protected override void IntPaint(IGraphicsEx gx, bool hitTest, Rectangle r)
         {
-            Rectangle rectangle1 = this.NormalizeRectangle(r);
-            gx.FillRectangle(this.FillBrush, rectangle1.X, rectangle1.Y, rectangle1.Width, rectangle1.Height);
-            gx.DrawRectangle(this.OutlinePen, rectangle1.X, rectangle1.Y, rectangle1.Width, rectangle1.Height);
+            Rectangle bounds = this.NormalizeRectangle(r);
+            gx.FillRectangle(this.FillBrush, bounds.X, bounds.Y, bounds.Width, bounds.Height);
+            gx.DrawRectangle(this.OutlinePen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
         }
     }
 }
