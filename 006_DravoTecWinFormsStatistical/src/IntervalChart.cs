@@ -187,7 +187,7 @@ namespace DravoTec.WinForms.Statistical
 	m_axisX.Step = -Math.Ceiling( Math.Abs( dValue ) / m_step ) * m_step;
       return false;
     }
-    void IGalleryTypeEx.OverrideWizardValidation(ValidationInfo A_0)
+    void IGalleryTypeEx.OverrideWizardValidation(ValidationInfo validationInfo)
     {
     }
 

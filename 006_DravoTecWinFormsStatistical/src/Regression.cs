@@ -147,7 +147,7 @@ namespace DravoTec.WinForms.Statistical
     {
       return	false;
     }
-    void IGalleryTypeEx.OverrideWizardValidation(ValidationInfo A_0)
+    void IGalleryTypeEx.OverrideWizardValidation(ValidationInfo validationInfo)
     {
     }
     /* end IGalleryTypeEx */
