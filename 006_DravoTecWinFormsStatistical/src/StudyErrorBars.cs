@@ -13,9 +13,9 @@ namespace DravoTec.WinForms.Statistical
 	[TypeConverter (typeof (InstanceDescriptorConverter))]
 	public sealed class StudyErrorBars : StudyLine, IStudy
 	{
-		const int mConstMarkerSize = 4;
-		Analysis 	misAnalysis = DravoTec.WinForms.Statistical.Analysis.StandardError;
-		int			miMarkerSize = mConstMarkerSize;
+		const int DefaultMarkerSize = 4;
+		Analysis 	analysisType = DravoTec.WinForms.Statistical.Analysis.StandardError;
+		int			markerSize = DefaultMarkerSize;
 
 		[EditorBrowsable (EditorBrowsableState.Never)]
 		public StudyErrorBars () : base (StudyType.Analysis, (int)DravoTec.WinForms.Statistical.Analysis.ErrorBars)
@@ -33,7 +33,7 @@ namespace DravoTec.WinForms.Statistical
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void ResetAnalysis()
 		{
-			misAnalysis = DravoTec.WinForms.Statistical.Analysis.StandardError;
+			analysisType = DravoTec.WinForms.Statistical.Analysis.StandardError;
 		}
 
 		/// <summary>
@@ -42,15 +42,15 @@ namespace DravoTec.WinForms.Statistical
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void ResetMarkerSize()
 		{
-			miMarkerSize = mConstMarkerSize;
+			markerSize = DefaultMarkerSize;
 		}
 
 		protected override void Serialize (bool bSaving, DravoTec.WinForms.Internal.IPersistBase pers)
 		{
 			base.Serialize (bSaving, pers);
 
-			pers.Serialize ("MarkerSize", ref miMarkerSize, mConstMarkerSize);
-			misAnalysis = (DravoTec.WinForms.Statistical.Analysis)pers.Serialize ("Analysis", (Enum)misAnalysis, (Enum) Analysis.StandardError);
+			pers.Serialize ("MarkerSize", ref markerSize, DefaultMarkerSize);
+			analysisType = (DravoTec.WinForms.Statistical.Analysis)pers.Serialize ("Analysis", (Enum)analysisType, (Enum) Analysis.StandardError);
 		}
 
 		protected override bool Paint (IGraphicsEx gx, Rectangle r, bool printing, int logX, int logY)
@@ -75,7 +75,7 @@ namespace DravoTec.WinForms.Statistical
 			Pen pen = CreatePen ();
 			// Half-width of each cap in physical pixels, so the default of 4 logical units scales
 			// with the output device.
-			int half = Statistics.Ambient.ScaleInfo.LogicalToPhysical (miMarkerSize);
+			int half = Statistics.Ambient.ScaleInfo.LogicalToPhysical (markerSize);
 			for (int series = series1; series <= series2; ++series)
 			{
 				double dev = GetValue (series);
@@ -112,7 +112,7 @@ namespace DravoTec.WinForms.Statistical
 			// A NaN Value means no fixed deviation was set, so each series uses its own statistic
 			// (standard error by default).
 			if (double.IsNaN (Value))
-				return Calculators [series].Get (misAnalysis);
+				return Calculators [series].Get (analysisType);
 			else
 				return Value;
 		}
@@ -121,14 +121,14 @@ namespace DravoTec.WinForms.Statistical
 		[NotifyParentProperty (true), DefaultValue (Analysis.StandardError)]
 		public DravoTec.WinForms.Statistical.Analysis Analysis
 		{
-			get {return misAnalysis;}
-			set {misAnalysis = value; Calculate ();}
+			get {return analysisType;}
+			set {analysisType = value; Calculate ();}
 		}
-		[NotifyParentProperty (true), DefaultValue (mConstMarkerSize)]
+		[NotifyParentProperty (true), DefaultValue (DefaultMarkerSize)]
 		public int MarkerSize
 		{
-			get {return miMarkerSize;}
-			set {miMarkerSize = value; Calculate ();}
+			get {return markerSize;}
+			set {markerSize = value; Calculate ();}
 		}
 		#endregion
 	}
