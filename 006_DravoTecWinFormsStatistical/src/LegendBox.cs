@@ -24,7 +24,7 @@ namespace DravoTec.WinForms.Statistical
 		/// A true value means the layout must be measured again. Initialize sets it to false once
 		/// width and height are current, and settings or value changes set it back to true.
 		/// </summary>
-		private bool			sizeValid = true;
+		private bool			sizeDirty = true;
 		private AmbientFont		font;
 		private Rectangle		rClient;
 		private Bitmap			bitmapCheck;
@@ -200,8 +200,8 @@ namespace DravoTec.WinForms.Statistical
 			height		= h_total;
 
 			// Measurements are now current, so later size requests and paints skip measuring until
-			// something sets sizeValid again.
-			sizeValid = false;
+			// something sets sizeDirty again.
+			sizeDirty = false;
 		}
 		private int PopupScroller(ref Rectangle r)
 		{	
@@ -263,7 +263,7 @@ namespace DravoTec.WinForms.Statistical
 						display,
 						sizes.sizeAvail.Height);
 					
-					if (sizeValid)
+					if (sizeDirty)
 						this.Initialize(null, ref r, sizes.printing);
 					
 					// Width includes the scroll bar allowance when the content is taller than the
@@ -276,11 +276,11 @@ namespace DravoTec.WinForms.Statistical
 				case BarEvent.SettingsChanged:
 					if ((bool)param)
 					{
-						sizeValid = true;
+						sizeDirty = true;
 					}
 					break;
 				case BarEvent.ValuesChanged:
-					sizeValid = true;
+					sizeDirty = true;
 					if ((int)param != 0)
 						this.Repaint();
 					break;
@@ -306,7 +306,7 @@ namespace DravoTec.WinForms.Statistical
 
 			bool	bPrinting	= (PaintBar.PrintPreview & paint) != 0;
 
-			if (sizeValid)
+			if (sizeDirty)
 			{
 				Initialize(paintInfo.gx, ref paintInfo.rClient, bPrinting);
 			}
@@ -603,7 +603,7 @@ namespace DravoTec.WinForms.Statistical
 
 		internal void SetValuesChanged(bool repaint)
 		{
-			this.sizeValid = true;
+			this.sizeDirty = true;
 			if (repaint)
 				Repaint();
 		}
