@@ -82,9 +82,9 @@ namespace DravoTec.WinForms.Statistical
 
 		#endregion
 
-		void IRequiresAmbient.SetAmbient(IAmbient a)
+		void IRequiresAmbient.SetAmbient(IAmbient ambient)
 		{
-			ambient = a;
+			this.ambient = ambient;
 		}
 
 		ExtensionInfo IExtensionX.ExtensionInfo
