@@ -251,7 +251,7 @@ background.Dispose();
             PaintLimit(paintX, horRight, m_chartRect.right, m_percentageRight);
     }
 
-    LimitHit Overlapping(System.Windows.Forms.MouseEventArgs X)
+    LimitHit Overlapping(System.Windows.Forms.MouseEventArgs e)
     {
         int horLeft, horRight;
         horLeft = ((Axis)AxisX).ValueToPixel(MinData + m_limitLeft * IntervalSize);
@@ -259,17 +259,17 @@ background.Dispose();
 
         // The hit area is 4 px wide, centred on the limit's pixel position.
         var rc = new System.Drawing.Rectangle(horLeft - 2, m_chartRect.top, 4, m_chartRect.Height);
-        if (rc.Contains(X.X, X.Y))
+        if (rc.Contains(e.X, e.Y))
             return LimitHit.Left;
 
         rc = new System.Drawing.Rectangle(horRight - 2, m_chartRect.top, 4, m_chartRect.Height);
-        if (rc.Contains(X.X, X.Y))
+        if (rc.Contains(e.X, e.Y))
             return LimitHit.Right;
 
         return LimitHit.None;
     }
 
-    bool IMouseX.MouseDown(MouseEventArgs X)
+    bool IMouseX.MouseDown(MouseEventArgs e)
     {
         // Dragging is disabled when limits are hidden or the view is cumulative.
         if (!m_showLimits)
@@ -277,29 +277,29 @@ background.Dispose();
         else if (Cumulative)
             return false;
 
-        m_draggedLimit = Overlapping(X);
+        m_draggedLimit = Overlapping(e);
         return m_draggedLimit != LimitHit.None;
     }
 
-    bool IMouseX.MouseUp(MouseEventArgs X)
+    bool IMouseX.MouseUp(MouseEventArgs e)
     {
         m_draggedLimit = LimitHit.None;
 		return false;
     }
 
-    bool IMouseX.MouseMove(MouseEventArgs X)
+    bool IMouseX.MouseMove(MouseEventArgs e)
     {
         // When nothing is being dragged, only the cursor is updated, a split cursor over a limit.
         if (m_draggedLimit == LimitHit.None)
         {
-			LimitHit overlapping = Overlapping(X);
+			LimitHit overlapping = Overlapping(e);
             Control control = (Control)m_statistics.ContainerX.Window;
             control.Cursor = overlapping == LimitHit.None ? Cursors.Arrow : Cursors.VSplit;
             return false;
         }
 
         // The mouse X is snapped to the nearest interval edge index.
-        int valueX = (int)Math.Round((((Axis)AxisX).PixelToValue(X.X) - MinData) / IntervalSize);
+        int valueX = (int)Math.Round((((Axis)AxisX).PixelToValue(e.X) - MinData) / IntervalSize);
         // index is the edge count up to the axis max. Shift mirrors the other limit to index minus
         // valueX, which keeps them symmetric.
         int index = (int)Math.Round((((Axis)AxisX).Max - MinData) / IntervalSize);
@@ -311,7 +311,7 @@ background.Dispose();
             if (valueX > m_limitRight)
             {
                 m_draggedLimit = LimitHit.Right;
-                return ((IMouseX)this).MouseMove(X);
+                return ((IMouseX)this).MouseMove(e);
             }
 
             if (valueX >= 0)
@@ -338,7 +338,7 @@ background.Dispose();
                 if (valueX < m_limitLeft)
                 {
                     m_draggedLimit = LimitHit.Left;
-                    return ((IMouseX)this).MouseMove(X);
+                    return ((IMouseX)this).MouseMove(e);
                 }
 
                 if (valueX == m_limitRight)
