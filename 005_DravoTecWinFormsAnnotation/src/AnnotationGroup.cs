@@ -213,25 +213,25 @@ namespace DravoTec.WinForms.Annotation
             this.SetBounds(this.BaseBounds, commit);
         }
 
-        internal override void FlipAround(bool horiz, int v)
+        internal override void FlipAround(bool horizontal, int axis)
         {
             Rectangle bounds;
-            base.FlipAround(horiz, v);
+            base.FlipAround(horizontal, axis);
             // A value of -1 means flip about the group's own centre, passed as twice the centre
             // coordinate: Top 10 and Bottom 30 give 40.
-            if (v == -1)
+            if (axis == -1)
             {
                 bounds = this.BaseBounds;
-                if (horiz)
+                if (horizontal)
                 {
-                    v = bounds.Top + bounds.Bottom;
+                    axis = bounds.Top + bounds.Bottom;
                 }
                 else
                 {
-                    v = bounds.Left + bounds.Right;
+                    axis = bounds.Left + bounds.Right;
                 }
             }
-            this.Members.FlipAround(horiz, v);
+            this.Members.FlipAround(horizontal, axis);
         }
 
         internal override void RotateAround(bool clockWise, Point position)

@@ -195,9 +195,9 @@ namespace DravoTec.WinForms.Annotation
             RefreshBounds();
         }
 
-        internal override void FlipAround(bool vertical, int axis)
+        internal override void FlipAround(bool horizontal, int axis)
         {
-            base.FlipAround(vertical, axis);
+            base.FlipAround(horizontal, axis);
             Point zero = Point.Empty;
             if (axis < 0)
             {
@@ -212,7 +212,7 @@ namespace DravoTec.WinForms.Annotation
                 zero.X = zero.Y = axis;
             for (int i = 0; i < numVertex; ++i)
             {
-                if (vertical)
+                if (horizontal)
                     vertices[i].Y = zero.Y - vertices[i].Y;
                 else
                     vertices[i].X = zero.X - vertices[i].X;
