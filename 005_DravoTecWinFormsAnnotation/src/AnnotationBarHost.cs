@@ -16,13 +16,13 @@ namespace DravoTec.WinForms.Annotation
         private const int AnnotationMenu = 29478;   // "Annotation" submenu of the main menu
 
         private ToolBar m_tb;   // main toolbar
-        private CommandCollection cc;    // toolbar commands
-        private Annotations a;    // our business logic
-        private DravoTec.WinForms.Internal.IContainerX con;
+        private CommandCollection commands;    // toolbar commands
+        private Annotations annotations;    // our business logic
+        private DravoTec.WinForms.Internal.IContainerX container;
         private int toolbarid;
         private Type[] annottypes;  // kept in synch with list of commands
 
-        public AnnotationBarHost(Annotations a)
+        public AnnotationBarHost(Annotations annotations)
         {
             // Index i here pairs with command FirstCommand + i, which UpdateCommandStates relies
             // on to check the button for the current default type.
@@ -37,7 +37,7 @@ namespace DravoTec.WinForms.Annotation
                 typeof(AnnotationBalloon),
                 typeof(AnnotationPolygon)
             };
-            this.a = a;
+            this.annotations = annotations;
             Create();
             toolbarid = 0;
         }
@@ -49,7 +49,7 @@ namespace DravoTec.WinForms.Annotation
 
         internal CommandCollection GetCommands()
         {
-            return cc;
+            return commands;
         }
 
         internal void SerializeState(bool write, IPersistBase bag)
@@ -62,13 +62,13 @@ namespace DravoTec.WinForms.Annotation
                 return;
 
             // A toolbar read back without items gets its commands rebuilt; handlers are
-            // re-attached only when flag 1 is clear or the collection object changed, so they are
+            // re-attached only when the Reading flag is clear or the collection object changed, so they are
             // not added twice.
             if (!((IToolBar)m_tb).HasItems)
             {
-                prev = cc;
-                cc = m_tb.Commands;
-                if (cc != null && (((int)bag.Flags & 1) == 0 || prev != cc))
+                prev = commands;
+                commands = m_tb.Commands;
+                if (commands != null && ((bag.Flags & PersFlags.Reading) == 0 || prev != commands))
                     CreateCommands();
                 InitToolBar();
             }
@@ -79,8 +79,8 @@ namespace DravoTec.WinForms.Annotation
         internal void Release()
         {
             DetachFromContainer();
-            if (cc != null)
-                cc.Dispose();
+            if (commands != null)
+                commands.Dispose();
         }
 
         /// <summary>
@@ -89,12 +89,12 @@ namespace DravoTec.WinForms.Annotation
         private void Create()
         {
             // create container for the tools and the main toolbar
-            cc = new CommandCollection();
+            commands = new CommandCollection();
             CreateCommands();
 
             // create the toolbar
             m_tb = new ToolBar();
-            ((IToolBar)m_tb).Commands = cc;
+            ((IToolBar)m_tb).Commands = commands;
             InitToolBar();
             m_tb.Visible = false;
             m_tb.VisibleChanged += new EventHandler(VisibleChanged);
@@ -104,7 +104,7 @@ namespace DravoTec.WinForms.Annotation
         {
             // Turning the toolbar on sets EnableUI, which refreshes the UI for the current object.
             if (m_tb.Visible)
-                a.EnableUI = true;      // determine the ui of the current object
+                annotations.EnableUI = true;      // determine the ui of the current object
         }
 
         /// <summary>
@@ -113,15 +113,15 @@ namespace DravoTec.WinForms.Annotation
         /// </summary>
         private void CreateCommands()
         {
-            ((ICommandCollection)cc).CommandEvent += new CommandEventHandler(OnInternalCommand);
-            ResourceSet rs = a.LoadResourceSet("Commands", null);
+            ((ICommandCollection)commands).CommandEvent += new CommandEventHandler(OnInternalCommand);
+            ResourceSet rs = annotations.LoadResourceSet("Commands", null);
 
             // init command container
-            ICommandCollection y = cc;
+            ICommandCollection y = commands;
             // The command container reads CommandEvent, DrawItem and MeasureItem, so these
             // handlers must be in place before the toolbar uses them.
             y.Init(rs, 16, (int)AnnCommandID.FirstCommand,
-                26112, 26111, (object)con as ILinkHost);
+                (int)AnnCommandID.LastCommand, (int)AnnCommandID.Reserved, (object)container as ILinkHost);
             y.DrawItem += new DrawItemCmdEventHandler(OnDrawItem);
             y.MeasureItem += new MeasureItemCmdEventHandler (OnMeasureItem);
             y.Interactive = false;
@@ -164,9 +164,9 @@ namespace DravoTec.WinForms.Annotation
         /// <summary>
         /// inserts a Toolbar command into the command collection
         /// </summary>
-        internal void AddToggleCommand(CommandCollection cc)
+        internal void AddToggleCommand(CommandCollection commands)
         {
-            ICommandCollection y = cc;
+            ICommandCollection y = commands;
 
             // insert launch toolbar command
             int size = 1;
@@ -174,15 +174,15 @@ namespace DravoTec.WinForms.Annotation
             toolbarid = y.ReserveCommands(size);
             Command c;
             c = new Command(toolbarid);
-            cc.Add(c);
-            c.Text = a.GetString("Toolbar");
+            commands.Add(c);
+            c.Text = annotations.GetString("Toolbar");
             // Image index -1 leaves the toggle as text only in the menu.
             c.Style = (CommandStyles)1;
             c.ImageIndex = -1;
             c.Checked = m_tb.Visible;
 
             // insert into 'main menu', "Annotation" submenu
-            Command sub1 = cc[AnnotationMenu];
+            Command sub1 = commands[AnnotationMenu];
             sub1.SubCommands.Add(toolbarid);
 
             y.CommandEvent += new CommandEventHandler(OnToggleCommandEvent);
@@ -195,14 +195,14 @@ namespace DravoTec.WinForms.Annotation
         {
             // If the UI read the commands before initialisation finished, the toolbar is told to
             // rebuild.
-            if (((ICommandCollection)cc).DelayedInit(true))
+            if (((ICommandCollection)commands).DelayedInit(true))
             {
                 // in the case of a UI querying commands collection before we have time to do the init
                 ((DravoTec.WinForms.Internal.IDockableBar)m_tb).BarEvent((DravoTec.WinForms.Internal.BarEvent)2, null);
             }
 
-            con = par;
-            con.AddBar(m_tb, false);
+            container = par;
+            container.AddBar(m_tb, false);
 
             // toolbarid is 0 until AddToggleCommand runs, so the menu check is only synchronised
             // after that.
@@ -217,10 +217,10 @@ namespace DravoTec.WinForms.Annotation
         /// </summary>
         internal void DetachFromContainer()
         {
-            if (con == null)
+            if (container == null)
                 return;
 
-            CommandCollection c = con.Commands;
+            CommandCollection c = container.Commands;
             ICommandCollection y = c;
             // Marks the collection as not dirty while the toggle and bar are removed, then
             // restores the previous setting.
@@ -234,11 +234,11 @@ namespace DravoTec.WinForms.Annotation
             if (i >= 0)
                 submenu.SubCommands.RemoveAt(i);
 
-            con.RemoveBar(m_tb);
+            container.RemoveBar(m_tb);
 
             y.IgnoreDirty = ignoreDirty;
 
-            con = null;
+            container = null;
 
             y.CommandEvent -= new CommandEventHandler(OnToggleCommandEvent);
 
@@ -280,11 +280,11 @@ namespace DravoTec.WinForms.Annotation
             // never processed here.
             if (e.nID < (int)AnnCommandID.FirstCommand)
             {
-                a.OnUserCommand(args);
+                annotations.OnUserCommand(args);
                 return false;
             }
 
-            a.OnInternalCommand(args);
+            annotations.OnInternalCommand(args);
             // Built-in commands run here unless the owner marked them handled.
             return !args.Handled;
         }
@@ -305,7 +305,7 @@ namespace DravoTec.WinForms.Annotation
                     // nID2 is the index of the chosen sub-item and selects from annottypes, so the
                     // order of annottypes must match the order of the shape buttons; index 0
                     // (null) is the selection tool.
-                    a.List.AnnotationType = annottypes[e.nID2];
+                    annotations.List.AnnotationType = annottypes[e.nID2];
                     break;
                 case AnnCommandID.NewRectangle:
                 case AnnCommandID.NewCircle:
@@ -384,7 +384,7 @@ namespace DravoTec.WinForms.Annotation
         private void OnColor(CommandsEventArgs e, AnnCommandID id)
         {
             if (e.nNotify == 0)
-                a.List.SetPaletteColor(e.nID2, id == AnnCommandID.FillColor);
+                annotations.List.SetPaletteColor(e.nID2, id == AnnCommandID.FillColor);
         }
 
         private void OnBorderStyle(CommandsEventArgs e, AnnCommandID id)
@@ -392,10 +392,10 @@ namespace DravoTec.WinForms.Annotation
             if (e.nNotify == 0)
             {
                 if (id == AnnCommandID.BorderWidth)
-                    a.List.Selection.SetAttribute(StdAttr.BorderWidth, 0, e.nID2 + 1);
+                    annotations.List.Selection.SetAttribute(StdAttr.BorderWidth, 0, e.nID2 + 1);
                 else
-                    a.List.Selection.SetAttribute(StdAttr.BorderStyle, 0, (DashStyle)e.nID2);
-                a.List.ClearSelection(true);
+                    annotations.List.Selection.SetAttribute(StdAttr.BorderStyle, 0, (DashStyle)e.nID2);
+                annotations.List.ClearSelection(true);
             }
             else if (e.nNotify == (CommandEventNotify)1)
             {
@@ -405,12 +405,12 @@ namespace DravoTec.WinForms.Annotation
 
         private void OnDetach(CommandsEventArgs e)
         {
-            a.List.Selection.Attach((AttachMode)e.nID2);
+            annotations.List.Selection.Attach((AttachMode)e.nID2);
         }
 
         private void OnCopy(CommandsEventArgs e)
         {
-            a.List.CopySelection();
+            annotations.List.CopySelection();
             UpdateCommandStates();
             // Copy fills the clipboard, so Paste is enabled again.
             CanPaste();
@@ -418,24 +418,24 @@ namespace DravoTec.WinForms.Annotation
 
         private void OnLock(CommandsEventArgs e)
         {
-            // Checked reflects the state before the click, so a checked Lock means unlocking; Kind
-            // 2 and 3 are the two Enable values written to the selection.
-            Kind enable = cc[(int)AnnCommandID.Lock].Checked ? (Kind)3 : (Kind)2;
-            a.List.Selection.SetAttribute(StdAttr.Enable, 0, enable);
+            // Checked reflects the state before the click, so a checked Lock means unlocking;
+            // Kind.Kind2 alone (locked) and Kind.Kind1 | Kind.Kind2 are the two Enable values written to the selection.
+            Kind enable = commands[(int)AnnCommandID.Lock].Checked ? Kind.Kind1 | Kind.Kind2 : Kind.Kind2;
+            annotations.List.Selection.SetAttribute(StdAttr.Enable, 0, enable);
             UpdateCommandStates();
         }
 
         private void OnGroup(CommandsEventArgs e)
         {
-            a.List.GroupSelected();
-            a.OnSelectionChanged();
+            annotations.List.GroupSelected();
+            annotations.OnSelectionChanged();
             UpdateCommandStates();
         }
 
         private void OnUngroup(CommandsEventArgs e)
         {
-            a.List.UngroupSelected();
-            a.OnSelectionChanged();
+            annotations.List.UngroupSelected();
+            annotations.OnSelectionChanged();
             UpdateCommandStates();
         }
 
@@ -445,41 +445,41 @@ namespace DravoTec.WinForms.Annotation
         /// </summary>
         private void OnFlipVertical(CommandsEventArgs e)
         {
-            a.List.ClearSelection(true);
-            a.List.Selection.SetFlag(false, -1);
-            a.List.ClearSelection(false);
+            annotations.List.ClearSelection(true);
+            annotations.List.Selection.FlipAround(false, -1);
+            annotations.List.ClearSelection(false);
         }
 
         private void OnFlipHorizontal(CommandsEventArgs e)
         {
-            a.List.ClearSelection(true);
-            a.List.Selection.SetFlag(true, -1);
-            a.List.ClearSelection(false);
+            annotations.List.ClearSelection(true);
+            annotations.List.Selection.FlipAround(true, -1);
+            annotations.List.ClearSelection(false);
         }
 
         private void OnRotateRight(CommandsEventArgs e)
         {
-            a.List.ClearSelection(true);
-            a.List.Selection.SetFlagAt(true, Point.Empty);
-            a.List.ClearSelection(false);
+            annotations.List.ClearSelection(true);
+            annotations.List.Selection.RotateAround(true, Point.Empty);
+            annotations.List.ClearSelection(false);
         }
 
         private void OnRotateLeft(CommandsEventArgs e)
         {
-            a.List.ClearSelection(true);
-            a.List.Selection.SetFlagAt(false, Point.Empty);
-            a.List.ClearSelection(false);
+            annotations.List.ClearSelection(true);
+            annotations.List.Selection.RotateAround(false, Point.Empty);
+            annotations.List.ClearSelection(false);
         }
 
         private void OnBringToFront(CommandsEventArgs e)
         {
-            a.List.BringToFront();
+            annotations.List.BringToFront();
         }
 
         private void OnDelete(CommandsEventArgs e)
         {
-            a.List.DeleteSelected();
-            a.OnSelectionDeleted();
+            annotations.List.DeleteSelected();
+            annotations.OnSelectionDeleted();
             UpdateCommandStates();
         }
 
@@ -489,7 +489,7 @@ namespace DravoTec.WinForms.Annotation
             {
                 // Only the first selected object is used; any failure, including a selection that
                 // is not text, is ignored.
-                AnnotationText text = (AnnotationText)a.List.Selection[0];
+                AnnotationText text = (AnnotationText)annotations.List.Selection[0];
                 System.Windows.Forms.FontDialog fd = new System.Windows.Forms.FontDialog();
                 fd.ShowColor = true;
                 fd.Color = text.TextColor;
@@ -512,22 +512,22 @@ namespace DravoTec.WinForms.Annotation
             // updates.
             if (CanPaste())
             {
-                a.List.PasteSelection();
-                a.OnSelectionChanged();
+                annotations.List.PasteSelection();
+                annotations.OnSelectionChanged();
                 UpdateCommandStates();
             }
         }
 
         private void OnSendToBack(CommandsEventArgs e)
         {
-            a.List.SendToBack();
+            annotations.List.SendToBack();
         }
 
         private void OnCut(CommandsEventArgs e)
         {
-            a.List.CopySelection();
-            a.List.DeleteSelected();
-            a.OnSelectionDeleted();
+            annotations.List.CopySelection();
+            annotations.List.DeleteSelected();
+            annotations.OnSelectionDeleted();
             UpdateCommandStates();
         }
 
@@ -537,9 +537,9 @@ namespace DravoTec.WinForms.Annotation
             {
                 // Only the first selected object is used; a selection that is not a picture, or an
                 // unreadable file, is ignored.
-                AnnotationPicture picture = (AnnotationPicture)a.List.Selection[0];
+                AnnotationPicture picture = (AnnotationPicture)annotations.List.Selection[0];
                 System.Windows.Forms.OpenFileDialog fd = new System.Windows.Forms.OpenFileDialog();
-                fd.Filter = a.GetString("PictureFilter");
+                fd.Filter = annotations.GetString("PictureFilter");
                 if (fd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     // The first Refresh repaints the old area before the picture and possibly its
@@ -598,7 +598,7 @@ namespace DravoTec.WinForms.Annotation
             Color[] colors;
             Color c;
 
-            colors = con.GetPaletteColors();
+            colors = container.GetPaletteColors();
             // A negative sub-index is drawn with the first palette colour.
             c = colors[si < 0 ? 0 : si];
             r.Width = r.Height;
@@ -665,14 +665,14 @@ namespace DravoTec.WinForms.Annotation
             {   // crashes for some reason on startup
                 // Clipboard access can throw, so any failure leaves Paste disabled; it is only
                 // read while the UI is enabled.
-                if (a.EnableUI)
+                if (annotations.EnableUI)
                     present = System.Windows.Forms.Clipboard.GetDataObject().GetDataPresent(typeof(StreamRewinder));
             }
             catch
             {
             }
 
-            cc[(int)AnnCommandID.Paste].Enabled = present;
+            commands[(int)AnnCommandID.Paste].Enabled = present;
 
             return present;
         }
@@ -686,17 +686,17 @@ namespace DravoTec.WinForms.Annotation
             // Reverse of the lookup in OnInternalCommand: the position of the default type in
             // annottypes is the offset from FirstCommand of the button to check; a type not in the
             // array leaves every button unchanged.
-            int typeIndex = Array.IndexOf(annottypes, a.List.AnnotationType);
+            int typeIndex = Array.IndexOf(annottypes, annotations.List.AnnotationType);
             if (typeIndex >= 0)
-                cc[(int)AnnCommandID.FirstCommand + typeIndex].Checked = true;
+                commands[(int)AnnCommandID.FirstCommand + typeIndex].Checked = true;
 
             // Starts with both Kind bits set so the AND over the selection keeps only the bits
             // common to every object.
-            Kind enable = (Kind)3;
-            bool selected = a.List.HasSelectedObjects();
+            Kind enable = Kind.Kind1 | Kind.Kind2;
+            bool selected = annotations.List.HasSelectedObjects();
             if (selected)
             {
-                foreach (AnnotationObject obj in a.List.Selection)
+                foreach (AnnotationObject obj in annotations.List.Selection)
                 {
                     Kind objEnable = (Kind)obj.GetStandardAttribute(StdAttr.Enable, 0);
                     enable &= objEnable;
@@ -710,17 +710,17 @@ namespace DravoTec.WinForms.Annotation
             // These two ranges depend on the numeric order of AnnCommandID; reordering the enum
             // changes which commands follow the selection.
             for (int id = (int)AnnCommandID.BringToFront; id <= (int)AnnCommandID.AttachElastic; id++)
-                cc[id].Enabled = selected;
+                commands[id].Enabled = selected;
             for (int id = (int)AnnCommandID.Delete; id <= (int)AnnCommandID.LoadPicture; id++)
-                cc[id].Enabled = selected;
+                commands[id].Enabled = selected;
 
-            cc[(int)AnnCommandID.Delete].Enabled = selected;
-            cc[(int)AnnCommandID.Cut].Enabled = selected;
-            cc[(int)AnnCommandID.Copy].Enabled = selected;
+            commands[(int)AnnCommandID.Delete].Enabled = selected;
+            commands[(int)AnnCommandID.Cut].Enabled = selected;
+            commands[(int)AnnCommandID.Copy].Enabled = selected;
             bool colorsEnabled = (enable & Kind.Kind2) != 0;
-            cc[(int)AnnCommandID.FillColor].Enabled = colorsEnabled;
-            cc[(int)AnnCommandID.BorderColor].Enabled = colorsEnabled;
-            bool multiple = a.List.HasMultipleSelected();
+            commands[(int)AnnCommandID.FillColor].Enabled = colorsEnabled;
+            commands[(int)AnnCommandID.BorderColor].Enabled = colorsEnabled;
+            bool multiple = annotations.List.HasMultipleSelected();
 
             // Colour pickers show one object's colours or the list defaults; with several objects
             // selected they keep their last index.
@@ -730,27 +730,27 @@ namespace DravoTec.WinForms.Annotation
                 Color borderColor;
                 if (selected)
                 {
-                    AnnotationObject first = a.List.Selection[0];
+                    AnnotationObject first = annotations.List.Selection[0];
                     fillColor = first.Color;
                     borderColor = first.Border.Color;
                 }
                 else
                 {
-                    fillColor = a.List.FillColor;
-                    borderColor = a.List.BorderColor;
+                    fillColor = annotations.List.FillColor;
+                    borderColor = annotations.List.BorderColor;
                 }
 
                 // The palette comes from the container, so before AttachToContainer the pickers
                 // are not synchronised.
-                if (con != null)
+                if (container != null)
                 {
-                    Color[] palette = con.GetPaletteColors();
+                    Color[] palette = container.GetPaletteColors();
                     int index = Array.IndexOf(palette, fillColor);
                     if (index >= 0)
-                        cc[(int)AnnCommandID.FillColor].SubCommands.SelectedIndex = index;
+                        commands[(int)AnnCommandID.FillColor].SubCommands.SelectedIndex = index;
                     index = Array.IndexOf(palette, borderColor);
                     if (index >= 0)
-                        cc[(int)AnnCommandID.BorderColor].SubCommands.SelectedIndex = index;
+                        commands[(int)AnnCommandID.BorderColor].SubCommands.SelectedIndex = index;
                 }
             }
 
@@ -758,37 +758,37 @@ namespace DravoTec.WinForms.Annotation
             if (!selected)
                 return;
 
-            bool group = a.List.CanMoveSelection();
-            cc[(int)AnnCommandID.Group].Enabled = multiple;
-            cc[(int)AnnCommandID.Ungroup].Enabled = group;
-            cc[(int)AnnCommandID.Group].Checked = group;
+            bool group = annotations.List.CanUngroupSelection();
+            commands[(int)AnnCommandID.Group].Enabled = multiple;
+            commands[(int)AnnCommandID.Ungroup].Enabled = group;
+            commands[(int)AnnCommandID.Group].Checked = group;
             // Lock shows as checked when any selected object lacks Kind1, because the loop ANDs
             // every object's Enable value into enable.
-            cc[(int)AnnCommandID.Lock].Checked = (enable & Kind.Kind1) == 0;
+            commands[(int)AnnCommandID.Lock].Checked = (enable & Kind.Kind1) == 0;
 
             if (!multiple)
             {
-                AnnotationObject current = a.List.Selection[0];
+                AnnotationObject current = annotations.List.Selection[0];
                 int position = (int)current.AttachedPosition;
                 // The attach commands start at Detach and run in AttachedPosition order, so the
                 // position is an offset from Detach.
-                cc[(int)AnnCommandID.Detach + position].Checked = true;
+                commands[(int)AnnCommandID.Detach + position].Checked = true;
                 // Width sub-items are zero-based while widths start at 1, so width 3 selects item
                 // 2; OnBorderStyle and DrawLineSample add the 1 back.
-                cc[(int)AnnCommandID.BorderWidth].SubCommands.SelectedIndex = current.Border.Width - 1;
-                cc[(int)AnnCommandID.BorderStyle].SubCommands.SelectedIndex = (int)current.Border.Style;
-                cc[(int)AnnCommandID.ChangeFont].Enabled = current is AnnotationText;
-                cc[(int)AnnCommandID.LoadPicture].Enabled = current is AnnotationPicture;
+                commands[(int)AnnCommandID.BorderWidth].SubCommands.SelectedIndex = current.Border.Width - 1;
+                commands[(int)AnnCommandID.BorderStyle].SubCommands.SelectedIndex = (int)current.Border.Style;
+                commands[(int)AnnCommandID.ChangeFont].Enabled = current is AnnotationText;
+                commands[(int)AnnCommandID.LoadPicture].Enabled = current is AnnotationPicture;
             }
 
-            ((ICommandCollection)cc).OnCommandChange(null, -1, -1, -1, -1, true);
+            ((ICommandCollection)commands).OnCommandChange(null, -1, -1, -1, -1, true);
         }
 
         internal void ShowContextMenu(Point pt, Mode mode)
         {
             // States are refreshed first so the menu matches the current selection.
             UpdateCommandStates();
-            ((ICommandCollection)cc).ShowCommandMenu(null, 28, con.Window, pt, null, 0, null);
+            ((ICommandCollection)commands).ShowCommandMenu(null, 28, container.Window, pt, null, 0, null);
         }
     }
 }

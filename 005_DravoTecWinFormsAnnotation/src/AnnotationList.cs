@@ -437,7 +437,7 @@ namespace DravoTec.WinForms.Annotation
             }
         }
 
-        internal bool CanMoveSelection()
+        internal bool CanUngroupSelection()
         {
             if (!HasSelectedObjects())
             {
@@ -449,8 +449,8 @@ namespace DravoTec.WinForms.Annotation
                 return false;
             }
 
-            // Only a single selected object can be moved or ungrouped, and only if it allows it.
-            return Selection[0].CanDrop();
+            // Only a single selected object can be ungrouped, and only if it allows it.
+            return Selection[0].CanUngroup();
         }
 
         internal void ClearSelection(bool refresh)
@@ -488,10 +488,10 @@ namespace DravoTec.WinForms.Annotation
             }
         }
 
-        internal void ResizeSelection(int dx, int dy, bool commit)
+        internal void MoveSelection(int dx, int dy, bool commit)
         {
             base.isDirty = true;
-            Selection.SetPosition(dx, dy, commit, true);
+            Selection.MoveBy(dx, dy, commit, true);
         }
 
         internal bool DeleteSelected()
@@ -526,7 +526,7 @@ namespace DravoTec.WinForms.Annotation
         internal void ResizeSelectionWithFlags(int dx, int dy, bool commit, HitFlag flags)
         {
             base.isDirty = true;
-            Selection.ApplyHit(dx, dy, commit, flags);
+            Selection.ResizeBy(dx, dy, commit, flags);
         }
 
         /// <summary>
@@ -560,7 +560,7 @@ namespace DravoTec.WinForms.Annotation
 
         internal void UngroupSelected()
         {
-            if (!this.CanMoveSelection())
+            if (!this.CanUngroupSelection())
             {
                 return;
             }
@@ -569,7 +569,7 @@ namespace DravoTec.WinForms.Annotation
 
             this.ClearSelection(true);
 
-            // CanMoveSelection has already checked that exactly one object is selected. The cast
+            // CanUngroupSelection has already checked that exactly one object is selected. The cast
             // assumes it is a group.
             AnnotationGroup annotationGroup = (AnnotationGroup)Selection[0];
             this.ClearActiveObject();
@@ -668,27 +668,27 @@ namespace DravoTec.WinForms.Annotation
         /// Both passes run from the last index down, so the topmost object is hit first. The hit
         /// state is left at the last tested value when nothing is hit.
         /// </summary>
-        internal AnnotationObject HitTest2(Point point, ref HitFlag hitState)
+        internal AnnotationObject HitTestSelectedFirst(Point point, ref HitFlag hitState)
         {
             for (int i = Selection.Count - 1; i >= 0; i--)
             {
-                AnnotationObject obj1 = Selection[i];
-                HitFlag hitFlag = obj1.HitTest(point);
+                AnnotationObject candidate = Selection[i];
+                HitFlag hitFlag = candidate.HitTest(point);
                 hitState = hitFlag;
                 if (hitFlag > HitFlag.NoHit)
                 {
-                    return obj1;
+                    return candidate;
                 }
             }
 
             for (int i = Count - 1; i >= 0; i--)
             {
-                AnnotationObject obj1 = this[i];
-                HitFlag hitFlag = obj1.HitTestPixels(point);
+                AnnotationObject candidate = this[i];
+                HitFlag hitFlag = candidate.HitTestPixels(point);
                 hitState = hitFlag;
                 if (hitFlag > HitFlag.NoHit)
                 {
-                    return obj1;
+                    return candidate;
                 }
             }
 
@@ -701,8 +701,8 @@ namespace DravoTec.WinForms.Annotation
             // failures are ignored, so a copy can silently do nothing.
             Stream stream = new MemoryStream();
 
-            IPersistBase ibLclipboard = this.Container.CreateBinaryWriter(stream);
-            ibLclipboard.Serialize("Selection", Selection, null, ObjFlags.IndirectRef);
+            IPersistBase clipboardPersist = this.Container.CreateBinaryWriter(stream);
+            clipboardPersist.Serialize("Selection", Selection, null, ObjFlags.IndirectRef);
 
             try { Clipboard.SetDataObject(new StreamRewinder(stream), false); }
             catch { }
@@ -710,27 +710,27 @@ namespace DravoTec.WinForms.Annotation
 
         internal void PasteSelection()
         {
-            object iObj = null;
-            StreamRewinder cbl = null;
-            IPersistBase ibLclipboard;
+            object clipboardData = null;
+            StreamRewinder rewinder = null;
+            IPersistBase clipboardPersist;
 
             // A missing or foreign clipboard entry ends the paste without changing anything.
-            try { iObj = Clipboard.GetDataObject().GetData(typeof(StreamRewinder)); }
+            try { clipboardData = Clipboard.GetDataObject().GetData(typeof(StreamRewinder)); }
             catch { return; }
 
-            cbl = iObj as StreamRewinder;
-            if (cbl == null)
+            rewinder = clipboardData as StreamRewinder;
+            if (rewinder == null)
             {
                 return;
             }
 
-            ibLclipboard = this.Container.CreateBinaryReader(cbl.Rewind());
+            clipboardPersist = this.Container.CreateBinaryReader(rewinder.Rewind());
 
             this.ClearActiveObject();
 
             // The pasted objects replace the selection and are added to the list, offset by 10 in
             // x and y so they do not cover the originals exactly.
-            Selection = (SelectionList)ibLclipboard.Serialize("Selection", Selection, null, ObjFlags.IndirectRef);
+            Selection = (SelectionList)clipboardPersist.Serialize("Selection", Selection, null, ObjFlags.IndirectRef);
             Selection.Annotations = Annotations;
 
             foreach (AnnotationObject aobj in Selection)
@@ -891,7 +891,7 @@ namespace DravoTec.WinForms.Annotation
                     return true;
                 }
 
-                AnnotationObject hovered = this.HitTest2(point, ref HitState);
+                AnnotationObject hovered = this.HitTestSelectedFirst(point, ref HitState);
                 HoveredObject = hovered;
                 if (hovered == null)
                 {
@@ -931,7 +931,7 @@ namespace DravoTec.WinForms.Annotation
             ComputeResizeSize(ref delta, point, HitState, keepAspect);
             if ((HitState & HitFlag.Move) == HitFlag.Move)
             {
-                ResizeSelection(delta.Width, delta.Height, false);
+                MoveSelection(delta.Width, delta.Height, false);
             }
             else
             {
@@ -984,7 +984,7 @@ namespace DravoTec.WinForms.Annotation
 
                 if (AnnotationType == null)
                 {
-                    ResizeSelection(0, 0, true);
+                    MoveSelection(0, 0, true);
                 }
                 else
                 {
@@ -999,7 +999,7 @@ namespace DravoTec.WinForms.Annotation
 
             if ((HitState & HitFlag.Move) == HitFlag.Move)
             {
-                ResizeSelection(delta.Width, delta.Height, true);
+                MoveSelection(delta.Width, delta.Height, true);
             }
             else
             {
@@ -1064,10 +1064,10 @@ namespace DravoTec.WinForms.Annotation
         /// Only the last client and plot rectangles are persisted, so anchor adjustments after
         /// loading are measured from the saved layout.
         /// </summary>
-        void IPersistable.Serialize(bool reading, IPersistBase persist)
+        void IPersistable.Serialize(bool saving, IPersistBase persist)
         {
-            GeometryHelper.SerializeRectangle(reading, persist, "Paint", ref lastClientRect);
-            GeometryHelper.SerializeRectangle(reading, persist, "Draw", ref lastPlotArea);
+            GeometryHelper.SerializeRectangle(saving, persist, "Paint", ref lastClientRect);
+            GeometryHelper.SerializeRectangle(saving, persist, "Draw", ref lastPlotArea);
         }
 
         #endregion

@@ -19,7 +19,7 @@ namespace DravoTec.WinForms.Annotation
         /// is routed to ResizeBy for that vertex.
         /// </summary>
         const HitFlag VERTEX_HIT = (HitFlag)2630;
-        const ObjFlags VERTICES_FLAGS = (ObjFlags)32;
+        const ObjFlags VERTICES_FLAGS = ObjFlags.RequestUI;
 
         int		numVertex;
         int		switch_on_vertex;
@@ -92,7 +92,7 @@ namespace DravoTec.WinForms.Annotation
                 }
         }
 
-        internal override void MoveBy(int dx, int dy, bool final, bool clear)
+        internal override void MoveBy(int dx, int dy, bool commit, bool reAttach)
         {
             Rectangle bounds = BaseBounds;
             Rectangle reference = ReferenceBounds;
@@ -112,7 +112,7 @@ namespace DravoTec.WinForms.Annotation
                     vertices[i].Y += dy - last_y;
                 }
             }
-            base.MoveBy(dx, dy, final, clear);
+            base.MoveBy(dx, dy, commit, reAttach);
 
         }
 
@@ -133,9 +133,9 @@ namespace DravoTec.WinForms.Annotation
         }
 
         // we hit in some direction, lets resize the selected vertex
-        internal override void ResizeBy(int dx, int dy, bool shift, HitFlag hitcode, bool final)
+        internal override void ResizeBy(int dx, int dy, bool commit, HitFlag hit, bool reAttach)
         {
-            // An empty polygon means the user is drawing it point by point. Until a shift-resize
+            // An empty polygon means the user is drawing it point by point. Until a committed resize
             // ends the drawing, handles, hit testing and the closing edge are suppressed.
             if (numVertex == 0) // we are just starting
                 first = true;
@@ -145,16 +145,16 @@ namespace DravoTec.WinForms.Annotation
             // dx and dy count from where the drag started, so each call restarts from the saved
             // point instead of adding to the last result.
             vertices[switch_on_vertex] = last_point;
-            if ((hitcode&HitFlag.SizeUp) == HitFlag.SizeUp)
+            if ((hit&HitFlag.SizeUp) == HitFlag.SizeUp)
                 vertices[switch_on_vertex].Y += dy;
-            if ((hitcode&HitFlag.SizeDown) == HitFlag.SizeDown)
+            if ((hit&HitFlag.SizeDown) == HitFlag.SizeDown)
                 vertices[switch_on_vertex].Y += dy;
-            if ((hitcode&HitFlag.SizeLeft) == HitFlag.SizeLeft)
+            if ((hit&HitFlag.SizeLeft) == HitFlag.SizeLeft)
                 vertices[switch_on_vertex].X += dx;
-            if ((hitcode&HitFlag.SizeRight) == HitFlag.SizeRight)
+            if ((hit&HitFlag.SizeRight) == HitFlag.SizeRight)
                 vertices[switch_on_vertex].X += dx;
 
-            if (shift)
+            if (commit)
             {
                 // Ending the drawing drops the trailing rubber-band vertex and trims the array to
                 // the exact count. The vertex array has no spare slots after this.
@@ -171,11 +171,11 @@ namespace DravoTec.WinForms.Annotation
                 }
 
                 calcBounds();
-                CommitBounds(final);
+                CommitBounds(reAttach);
             }
         }
 
-        internal override void RotateAround(bool reverse, Point center)
+        internal override void RotateAround(bool clockWise, Point center)
         {
             if (center.IsEmpty)
             {
@@ -188,16 +188,16 @@ namespace DravoTec.WinForms.Annotation
             {
                 Point p = vertices[i];
                 // This is a quarter turn about center. For example, with center (10,10), the point
-                // (12,10) becomes (10,8), and it returns to (12,10) when reverse is set.
-                vertices[i].X = center.X +(reverse ? -(p.Y - center.Y) : p.Y-center.Y);
-                vertices[i].Y = center.Y -(reverse ? -(p.X - center.X) : p.X-center.X);
+                // (12,10) becomes (10,8), and it returns to (12,10) when clockWise is set.
+                vertices[i].X = center.X +(clockWise ? -(p.Y - center.Y) : p.Y-center.Y);
+                vertices[i].Y = center.Y -(clockWise ? -(p.X - center.X) : p.X-center.X);
             }
             RefreshBounds();
         }
 
-        internal override void FlipAround(bool vertical, int axis)
+        internal override void FlipAround(bool horizontal, int axis)
         {
-            base.FlipAround(vertical, axis);
+            base.FlipAround(horizontal, axis);
             Point zero = Point.Empty;
             if (axis < 0)
             {
@@ -212,7 +212,7 @@ namespace DravoTec.WinForms.Annotation
                 zero.X = zero.Y = axis;
             for (int i = 0; i < numVertex; ++i)
             {
-                if (vertical)
+                if (horizontal)
                     vertices[i].Y = zero.Y - vertices[i].Y;
                 else
                     vertices[i].X = zero.X - vertices[i].X;
@@ -340,10 +340,10 @@ namespace DravoTec.WinForms.Annotation
             }
         }
 
-        internal override bool ResizeTo(Point newSize, Point oldSize)
+        internal override bool ResizeTo(Point multiplier, Point divisor)
         {
             Rectangle oldBounds = BaseBounds;
-            bool oldrev = base.ResizeTo(newSize, oldSize);
+            bool oldrev = base.ResizeTo(multiplier, divisor);
 
             if (vertices != null)
             {
@@ -356,10 +356,10 @@ namespace DravoTec.WinForms.Annotation
 
                     for (int vertex = 0; vertex < numVertex; ++vertex)
                     {
-                        // Multiplying before dividing keeps integer precision. oldSize must have
-                        // nonzero X and Y. For example, X 30 scaled from 200 to 100 gives 15.
-                        vertices[vertex].X = vertices[vertex].X * newSize.X / oldSize.X;
-                        vertices[vertex].Y = vertices[vertex].Y * newSize.Y / oldSize.Y;
+                        // Multiplying before dividing keeps integer precision. divisor must have
+                        // nonzero X and Y. For example, X 30 with multiplier 100 and divisor 200 gives 15.
+                        vertices[vertex].X = vertices[vertex].X * multiplier.X / divisor.X;
+                        vertices[vertex].Y = vertices[vertex].Y * multiplier.Y / divisor.Y;
                     }
                 }
                 else if (AttachState != 0)

@@ -121,9 +121,9 @@ namespace DravoTec.WinForms.Annotation
             text.Dispose();
         }
 
-        internal override void ResizeBy(int deltaX, int deltaY, bool constrain, HitFlag hit, bool update)
+        internal override void ResizeBy(int deltaX, int deltaY, bool commit, HitFlag hit, bool reAttach)
         {
-            base.ResizeBy(deltaX, deltaY, constrain, hit, update);
+            base.ResizeBy(deltaX, deltaY, commit, hit, reAttach);
             // A manual resize overrides any sizing still waiting for an owner.
             this.SizePending = false;
         }
@@ -310,27 +310,27 @@ namespace DravoTec.WinForms.Annotation
             this.InvalidateView();
         }
 
-        internal override void RotateAround(bool reverse, Point center)
+        internal override void RotateAround(bool clockWise, Point center)
         {
-            // Adding 3 mod 4 is one step back: from 0 reverse gives 3, forward from 3 gives 0.
-            this.OrientationStep = (this.OrientationStep + (reverse ? 3 : 1)) % 4;
-            base.RotateAround(reverse, center);
+            // Adding 3 mod 4 is one step back: from 0 clockWise gives 3, otherwise from 3 gives 0.
+            this.OrientationStep = (this.OrientationStep + (clockWise ? 3 : 1)) % 4;
+            base.RotateAround(clockWise, center);
         }
 
-        internal override bool ResizeTo(Point current, Point original)
+        internal override bool ResizeTo(Point multiplier, Point divisor)
         {
-            bool resized = base.ResizeTo(current, original);
-            // Only a drag that ends above its start shrinks the font; growing keeps the current
+            bool resized = base.ResizeTo(multiplier, divisor);
+            // Only a scale below one (multiplier.Y under divisor.Y) shrinks the font; growing keeps the current
             // font.
-            if (resized && (current.Y < original.Y))
+            if (resized && (multiplier.Y < divisor.Y))
             {
                 Font myFont = this.MyFont;
                 if (myFont.Unit != GraphicsUnit.Pixel)
                 {
-                    // Rebuilds the font in pixels, scaled by the drag ratio: a 12pt font is 16px
-                    // at 96 dpi, and dragging from Y 100 to Y 75 gives 12px. Fonts already in
+                    // Rebuilds the font in pixels, scaled by multiplier / divisor: a 12pt font is 16px
+                    // at 96 dpi, and a scale of 75 / 100 gives 12px. Fonts already in
                     // pixels are left as they are.
-                    Font newFont = new Font(myFont.FontFamily, myFont.SizeInPoints * 96f / 72f * current.Y / original.Y, myFont.Style, GraphicsUnit.Pixel, myFont.GdiCharSet, myFont.GdiVerticalFont);
+                    Font newFont = new Font(myFont.FontFamily, myFont.SizeInPoints * 96f / 72f * multiplier.Y / divisor.Y, myFont.Style, GraphicsUnit.Pixel, myFont.GdiCharSet, myFont.GdiVerticalFont);
                     // Keeps the prior font so RestoreBounds can put it back if the resize is
                     // undone.
                     this.PreviousFont = this.ActiveFont;

@@ -59,7 +59,7 @@ namespace DravoTec.WinForms.Annotation
 		/// colors, UI flag and toolbar state are handled, and the caller's version is put back at
 		/// the end, so later serializers see the version they set.
 		/// </summary>
-		void IPersistable.Serialize(bool onlyData, IPersistBase p)
+		void IPersistable.Serialize(bool saving, IPersistBase p)
 		{
 			int _build = 0;
 			int version = p.FileVersion;
@@ -83,13 +83,13 @@ namespace DravoTec.WinForms.Annotation
 			// value exposed by EnableUI.
 			p.Serialize("Enabled", ref annotationsList.IsDirty, false);
 
-			toolbar.SerializeState(onlyData, p);
+			toolbar.SerializeState(saving, p);
 
 			p.FileVersion = version;
 
 			// After a full load the list may be a newly created instance, so it is pointed back at
 			// this component.
-			if (!onlyData)
+			if (!saving)
 			{
 				annotationsList.Annotations = this;
 			}
@@ -180,26 +180,26 @@ namespace DravoTec.WinForms.Annotation
 			return this.List[index];
 		}
 	
-	bool IPaintX.PaintBackground(IGraphicsEx gr, Rectangle r, bool highRes, int ProximityPoints, int ProximityRectangles)
+	bool IPaintX.PaintBackground(IGraphicsEx gr, Rectangle r, bool printing, int dpiX, int dpiY)
 		{
 			return false;
 		}
 	
-	bool IPaintX.PaintBefore(IGraphicsEx gr, Rectangle r, bool highRes, int ProximityPoints, int ProximityRectangles)
+	bool IPaintX.PaintBefore(IGraphicsEx gr, Rectangle r, bool printing, int dpiX, int dpiY)
 		{
 			// Both paint passes run the same layout; the flag tells the list whether this is the
 			// pass before or after the chart draws.
-			annotationsList.LayoutAnnotations(gr, r, highRes, true, ProximityPoints, ProximityRectangles);
+			annotationsList.LayoutAnnotations(gr, r, printing, true, dpiX, dpiY);
 			return false;
 		}
 	
-	bool IPaintX.PaintAfter(IGraphicsEx gr, Rectangle r, bool highRes, int ProximityPoints, int ProximityRectangles)
+	bool IPaintX.PaintAfter(IGraphicsEx gr, Rectangle r, bool printing, int dpiX, int dpiY)
 		{
-			annotationsList.LayoutAnnotations(gr, r, highRes, false, ProximityPoints, ProximityRectangles);
+			annotationsList.LayoutAnnotations(gr, r, printing, false, dpiX, dpiY);
 			return false;
 		}
 	
-	bool IPaintX.PaintRecalc(IGraphicsEx gr, Rectangle r, bool highRes)
+	bool IPaintX.PaintRecalc(IGraphicsEx gr, Rectangle r, bool printing)
 		{
 			return false;
 		}
@@ -735,7 +735,7 @@ namespace DravoTec.WinForms.Annotation
 			// The hit flag result is discarded; only the object matters here.
 			HitFlag hit = HitFlag.NoHit;
 
-			return List.HitTest2(new Point(x, y), ref hit);
+			return List.HitTestSelectedFirst(new Point(x, y), ref hit);
 		}
 
 #region Events

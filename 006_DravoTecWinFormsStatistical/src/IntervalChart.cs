@@ -12,7 +12,7 @@ namespace DravoTec.WinForms.Statistical
   [ TypeConverter( typeof(ExpandableObjectConverter) )]
   public abstract class IntervalChart : IGalleryTypeEx {
     
-    internal Statistics m_sx;
+    internal Statistics m_statistics;
     #region Serialized Fields
     int			m_nInterval;
     AxisX		m_axisX;													// axis for data scale
@@ -60,15 +60,15 @@ namespace DravoTec.WinForms.Statistical
     /// </summary>
     internal protected virtual void Attach(Statistics statistics)
     {
-      m_sx = statistics;
+      m_statistics = statistics;
     }
     #region Serialization
     /// <summary>
     /// serialization
     /// </summary>
-    /// <param name="bRead">true if deserialization</param>
+    /// <param name="saving">true when saving, false when loading</param>
     /// <param name="pb">Interface to serialize</param>
-    internal void Serialize(bool bRead, IPersistBase pb)
+    internal void Serialize(bool saving, IPersistBase pb)
     {
       // The defaults here must match the values set in Init and the DefaultValue attributes,
       // because values equal to the default are treated as unset.
@@ -82,31 +82,31 @@ namespace DravoTec.WinForms.Statistical
     void IGalleryType.Reset()
     {
     }
-    int IGalleryType.GetNumSeries(int A_0)
+    int IGalleryType.GetNumSeries(int index)
     {
       return 1;
     }
-    GalleryProp IGalleryType.GetProperties(int A_0)
+    GalleryProp IGalleryType.GetProperties(int index)
     {
       return (GalleryProp)0x401144C;
     }
-    object IGalleryType.GetAttr(int A_0, GalleryAttribute A_1, object A_2, PaintMarkBase A_3)
+    object IGalleryType.GetAttr(int index, GalleryAttribute attribute, object value, PaintMarkBase paintMark)
     {
       return null;
     }
-    void IGalleryType.Paint(int A_0, PaintMarkBase A_1, out int A_2, out int A_3)
+    void IGalleryType.Paint(int index, PaintMarkBase paintMark, out int seriesStep, out int pointStep)
     {
-      A_2 = A_3 = 0;
+      seriesStep = pointStep = 0;
     }
-    void IGalleryTypeEx.Activate(int A_0, bool A_1, int A_2, IDualData A_3)
+    void IGalleryTypeEx.Activate(int index, bool active, int series, IDualData dualData)
     {
-      Chart ch = (Chart)A_3;					// It's OK to use this now
+      Chart ch = (Chart)dualData;					// It's OK to use this now
       m_axisYtmp = ch.AxisY;
-      if ( A_1 == false )						// Deactivate, reset defaults
+      if ( active == false )						// Deactivate, reset defaults
       {
-	m_sx.Gallery.CurrentGallery = Galleries.Gallery.None;
+	m_statistics.Gallery.CurrentGallery = Galleries.Gallery.None;
 	m_dualData = null;
-	A_3.DualData = false;
+	dualData.DualData = false;
 	// ResetAxisYScale returns early when AutoScale is off, so the restored limits only take effect
 	// while AutoScale is on. It must run before Step and the other values are put back.
 	ResetAxisYScale();
@@ -118,11 +118,11 @@ namespace DravoTec.WinForms.Statistical
 	m_oldDecimalsX = m_axisX.LabelsFormat.Decimals;
 	ch.AxesX.Remove( m_axisX );
 	m_axisXtmp.Visible = true;
-	m_sx.MouseHandler = null;
-	m_sx.Axis = null;
+	m_statistics.MouseHandler = null;
+	m_statistics.Axis = null;
 	return;
       }
-      m_sx.Gallery.CurrentGallery = m_cgallery;
+      m_statistics.Gallery.CurrentGallery = m_cgallery;
       ch.RecalculateScale();
       m_axisXtmp = ch.AxisX;
       m_axisXtmp.Visible = false;
@@ -139,14 +139,14 @@ namespace DravoTec.WinForms.Statistical
       // Counts are integers, so the Y labels show no decimals while this gallery is active.
       m_axisYtmp.LabelsFormat.Decimals = 0;
 
-      m_sx.MouseHandler = this as IMouseX;
-      m_sx.Axis = m_axisX;
+      m_statistics.MouseHandler = this as IMouseX;
+      m_statistics.Axis = m_axisX;
       // ConvertData clears the data, which would lose the series labels, so they are saved here
       // and restored afterwards.
       string[] aOld = StudyHelpers.CreateLegend( (ILabelCollection)ch.Series );				// Save old labels
-      A_3.DualData = true;
-      m_dualData = A_3;
-      ConvertData(A_3);
+      dualData.DualData = true;
+      m_dualData = dualData;
+      ConvertData(dualData);
       StudyHelpers.ApplyLegend( (ILabelCollection)ch.Series, aOld);		// Restore old labels
     }
     private void UpdateAxisYScale()
@@ -163,13 +163,13 @@ namespace DravoTec.WinForms.Statistical
       m_axisYtmp.Max = m_oldMax;
       m_axisYtmp.AutoScale = true;
     }
-    bool IGalleryTypeEx.CanActivate(int A_0, int A_1)
+    bool IGalleryTypeEx.CanActivate(int index, int series)
     {
-      // This gallery can be activated only when the second argument is -1.
-      return A_1 == -1;
+      // This gallery can be activated only for all series (series -1).
+      return series == -1;
     }
 
-    bool IGalleryTypeEx.ConvertData( int A_0)
+    bool IGalleryTypeEx.ConvertData( int index)
     {
       // Returns false when the gallery is not active, because there is no data container to
       // convert.
@@ -180,14 +180,14 @@ namespace DravoTec.WinForms.Statistical
       ConvertData( m_dualData );
       return true;
     }
-    bool IGalleryTypeEx.ScaleResize( int A_0, IGraphicsEx A_1, ref Rectangle A_2, bool A_3) {
+    bool IGalleryTypeEx.ScaleResize( int index, IGraphicsEx graphics, ref Rectangle bounds, bool printing) {
       double	dValue;
       dValue = m_axisX.Step;
       if ( dValue < 0 )
 	m_axisX.Step = -Math.Ceiling( Math.Abs( dValue ) / m_step ) * m_step;
       return false;
     }
-    void IGalleryTypeEx.OverrideWizardValidation(ValidationInfo A_0)
+    void IGalleryTypeEx.OverrideWizardValidation(ValidationInfo validationInfo)
     {
     }
 
@@ -217,12 +217,12 @@ namespace DravoTec.WinForms.Statistical
       int		pi;
       // If DataMin or DataMax is NaN, the overall minimum or maximum of all series is used
       // instead.
-      m_minData = double.IsNaN( m_dataMin ) ? m_sx.Calculators.Get( AnalysisMulti.OverallMin ) : m_dataMin;
-      m_maxData = double.IsNaN(m_dataMax) ? m_sx.Calculators.Get(AnalysisMulti.OverallMax) : m_dataMax;
+      m_minData = double.IsNaN( m_dataMin ) ? m_statistics.Calculators.Get( AnalysisMulti.OverallMin ) : m_dataMin;
+      m_maxData = double.IsNaN(m_dataMax) ? m_statistics.Calculators.Get(AnalysisMulti.OverallMax) : m_dataMax;
       // Width of one interval. With MinData 0, MaxData 100 and 20 intervals, each interval is 5
       // wide. If MaxData equals MinData, the width is zero.
       m_step = (m_maxData-m_minData)/m_nInterval;
-      nSeries = m_sx.Calculators.Count;
+      nSeries = m_statistics.Calculators.Count;
       dx.Clear();
       dx.Series = nSeries;
       dx.Points = m_nInterval;
@@ -240,7 +240,7 @@ namespace DravoTec.WinForms.Statistical
       UpdateLimits();
       for ( i = 0; i < nSeries; i++ )
       {
-	Calculator s = (Calculator)m_sx.Calculators[i];
+	Calculator s = (Calculator)m_statistics.Calculators[i];
 	ns = s.N;
 	pDataS = s.Data;
 
@@ -321,7 +321,7 @@ namespace DravoTec.WinForms.Statistical
     /// Ambient
     /// </summary>
     protected IAmbient Ambient {
-      get {return m_sx==null ? null : m_sx.Ambient; } }
+      get {return m_statistics==null ? null : m_statistics.Ambient; } }
 
     /// <summary>
     /// Interval size
