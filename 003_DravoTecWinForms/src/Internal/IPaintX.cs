@@ -5,9 +5,9 @@ namespace DravoTec.WinForms.Internal
 {
     public interface IPaintX
     {
-        bool PaintBackground(IGraphicsEx gr, Rectangle r, bool highRes, int ProximityPoints, int ProximityRectangles);
-        bool PaintBefore(IGraphicsEx gr, Rectangle r, bool highRes, int ProximityPoints, int ProximityRectangles);
-        bool PaintAfter(IGraphicsEx gr, Rectangle r, bool highRes, int ProximityPoints, int ProximityRectangles);
-        bool PaintRecalc(IGraphicsEx gr, Rectangle r, bool highRes);
+        bool PaintBackground(IGraphicsEx gr, Rectangle r, bool printing, int logX, int logY);
+        bool PaintBefore(IGraphicsEx gr, Rectangle r, bool printing, int logX, int logY);
+        bool PaintAfter(IGraphicsEx gr, Rectangle r, bool printing, int logX, int logY);
+        bool PaintRecalc(IGraphicsEx gr, Rectangle r, bool printing);
     }
 }
