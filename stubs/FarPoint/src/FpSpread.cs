@@ -1,7 +1,7 @@
 // Stand-in for the outside spreadsheet control: the grid control. It draws only the visible
 // cells of its active sheet, so sheet size costs nothing; it handles selection, typing into an
 // in-place editor, keystroke maps, the clipboard, scrolling and column resizing. Written from
-// the callers in 010_LorriRa.
+// the callers in LorriRa.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,6 +1,6 @@
 // Stand-in for the outside spreadsheet control: one sheet, a sparse cell model. Only cells
 // that hold a value or a style are stored, so a 600,000 x 512 sheet costs nothing until it is
-// filled. Written from the callers in 010_LorriRa.
+// filled. Written from the callers in LorriRa.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

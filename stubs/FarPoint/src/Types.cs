@@ -1,5 +1,5 @@
 // Stand-in for the outside spreadsheet control: the small types (enums, delegates, event
-// arguments) and the namespaces the program imports. Written from the callers in 010_LorriRa.
+// arguments) and the namespaces the program imports. Written from the callers in LorriRa.
 using System;
 
 namespace FarPoint.Win
