@@ -99,7 +99,7 @@ namespace LorriRa
             FontStyle[] _boldStyle = { FontStyle.Bold, FontStyle.Bold };
             FontStyle[] _normalStyle = { FontStyle.Regular, FontStyle.Regular };
             Color[] _black = { Color.Black, Color.Black };
-            Color[] _bodyColors = { Color.Black, Color.Black };
+            Color[] _optionColors = { Color.Black, Color.Black };
             char[] _align = { 'r', 'l' };
 
             data[0] = "";
@@ -107,30 +107,30 @@ namespace LorriRa
             outputF.PrintLine(data, _space, _boldStyle, _black, _align);
             data[0] = "User Selected Options";
             data[1] = "";
-            outputF.PrintLine(data, _space, _boldStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _boldStyle, _optionColors, _align);
 
             outputF.PrintHeaderLine(3, 9, "Date/Time of Computation", ("LorriRa 5.2 " + SForm.Date_Time_String));
             data[0] = "From File   ";
             data[1] = pathName;
-            outputF.PrintLine(data, _space, _normalStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _normalStyle, _optionColors, _align);
             data[0] = "Full Precision   ";
             data[1] = ((bool)varValTable[VAR.b_FULL_PRECISION]) ? "ON" : "OFF";
-            outputF.PrintLine(data, _space, _normalStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _normalStyle, _optionColors, _align);
             // The confidence string may carry leading padding, which is trimmed so the value
             // aligns with the label column.
             String strConfCoef = SForm.get_Confidence_Coefficient_String((double)varValTable[VAR.d_BS_WND_NP_CC]) + "%";
             data[0] = "Confidence Coefficient   ";
             data[1] = strConfCoef.TrimStart(' ');
-            outputF.PrintLine(data, _space, _normalStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _normalStyle, _optionColors, _align);
             String strCoverage = SForm.get_Confidence_Coefficient_String((double)varValTable[VAR.d_BS_WND_NP_COVERAGE]) + "%";
             data[0] = "Coverage   ";
             data[1] = strCoverage.TrimStart(' ');
-            outputF.PrintLine(data, _space, _normalStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _normalStyle, _optionColors, _align);
 
             int next_k = (int)varValTable[VAR.i_BS_WND_NP_K];
             data[0] = "Different or Future K Observations   ";
             data[1] = next_k.ToString();
-            outputF.PrintLine(data, _space, _normalStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _normalStyle, _optionColors, _align);
 
             outputF.PrintHeading("", 12);
         }
@@ -593,7 +593,7 @@ namespace LorriRa
             FontStyle[] _boldStyle = { FontStyle.Bold, FontStyle.Bold };
             FontStyle[] _normalStyle = { FontStyle.Regular, FontStyle.Regular };
             Color[] _black = { Color.Black, Color.Black };
-            Color[] _bodyColors = { Color.Black, Color.Black };
+            Color[] _optionColors = { Color.Black, Color.Black };
             char[] _align = { 'r', 'l' };
 
             data[0] = "";
@@ -601,34 +601,34 @@ namespace LorriRa
             outputF.PrintLine(data, _space, _boldStyle, _black, _align);
             data[0] = "User Selected Options";
             data[1] = "";
-            outputF.PrintLine(data, _space, _boldStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _boldStyle, _optionColors, _align);
 
             outputF.PrintHeaderLine(3, 9, "Date/Time of Computation", ("LorriRa 5.2 " + SForm.Date_Time_String));
             data[0] = "From File   ";
             data[1] = pathName;
-            outputF.PrintLine(data, _space, _normalStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _normalStyle, _optionColors, _align);
             data[0] = "Full Precision   ";
             data[1] = ((bool)varValTable[VAR.b_FULL_PRECISION]) ? "ON" : "OFF";
-            outputF.PrintLine(data, _space, _normalStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _normalStyle, _optionColors, _align);
             String strConfCoef = SForm.get_Confidence_Coefficient_String((double)varValTable[VAR.d_BS_WND_ALL_CC]) + "%";
             data[0] = "Confidence Coefficient   ";
             data[1] = strConfCoef.TrimStart(' ');
-            outputF.PrintLine(data, _space, _normalStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _normalStyle, _optionColors, _align);
             String strCoverage = SForm.get_Confidence_Coefficient_String((double)varValTable[VAR.d_BS_WND_ALL_COVERAGE]) + "%";
             data[0] = "Coverage   ";
             data[1] = strCoverage.TrimStart(' ');
-            outputF.PrintLine(data, _space, _normalStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _normalStyle, _optionColors, _align);
 
             int next_k = (int)varValTable[VAR.i_BS_WND_ALL_K];
             data[0] = "Different or Future K Observations   ";
             data[1] = next_k.ToString();
-            outputF.PrintLine(data, _space, _normalStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _normalStyle, _optionColors, _align);
             // This header also reports the bootstrap count, which the nonparametric header leaves
             // out.
             int nboot = (int)varValTable[VAR.i_BS_WND_ALL_NBOOT];
             data[0] = "Number of Bootstrap Operations   ";
             data[1] = nboot.ToString();
-            outputF.PrintLine(data, _space, _normalStyle, _bodyColors, _align);
+            outputF.PrintLine(data, _space, _normalStyle, _optionColors, _align);
 
             outputF.PrintHeading("", 12);
         }

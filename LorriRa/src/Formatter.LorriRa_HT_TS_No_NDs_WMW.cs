@@ -282,7 +282,7 @@ namespace LorriRa
 
             #region Pooled
 
-            // Forms 0 and 1 print the same table layout with a single one-sided critical value.
+            // FORM_1 and FORM_2 print the same table layout with a single one-sided critical value.
             if (formCode == (int)FORM.FORM_1)   // Form 1
             {
                 align[0] = 'l';

@@ -115,7 +115,7 @@ namespace LorriRa
             // with "P-Value Not Available!".
             if (formCode == (int)FORM.FORM_1)
             {
-                // Form 0 takes the upper-tail critical value at lowAlpha. For cc = 0.95 the
+                // FORM_1 takes the upper-tail critical value at lowAlpha. For cc = 0.95 the
                 // quantile at 0.05 is about +1.645.
                 zAlpha = Calc.Normal_Quantile(lowAlpha);
                 z = HT.calc_Gehan_Statistic((int)n1, sample1_data, sample1_detects, (int)n2, sample2_data, sample2_detects);
@@ -130,7 +130,7 @@ namespace LorriRa
             }
             if (formCode == (int)FORM.FORM_2)
             {
-                // Forms 1 and 2 take the upper-tail quantile at cc itself. For cc = 0.95 this is
+                // FORM_2 and FORM_2_WITH_SUBDIFF take the upper-tail quantile at cc itself. For cc = 0.95 this is
                 // about -1.645.
                 zAlpha = Calc.Normal_Quantile(cc);
                 z = HT.calc_Gehan_Statistic((int)n1, sample1_data, sample1_detects, (int)n2, sample2_data, sample2_detects);
@@ -138,7 +138,7 @@ namespace LorriRa
                 if (Double.IsNaN(z))
                     conclusion = "Conclusion Not Available!";
                 else conclusion = HT.get_Form_2_String(pass);
-                // Lower-tail p-value, Phi(z), the opposite tail to form 0.
+                // Lower-tail p-value, Phi(z), the opposite tail to FORM_1.
                 pValue = Calc.Normal_CDF(z);
             }
             if (formCode == (int)FORM.FORM_2_WITH_SUBDIFF)

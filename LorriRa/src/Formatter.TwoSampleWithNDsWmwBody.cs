@@ -350,7 +350,7 @@ namespace LorriRa
 
             if (FormCode == (int)FORM.FORM_2)
             {
-                // Form 1 reverses the inequality of form 0, and its values come from the Form_2
+                // FORM_2 reverses the inequality of FORM_1, and its values come from the Form_2
                 // library calls set above.
                 outputF.PrintLine(new object[] { "H0: Mean/Median of Sample 1 >= Mean/Median of Sample 2" }, new int[] { (int)Formatter.HP.L }, new FontStyle[] { FontStyle.Bold }, new Color[] { Color.Black }, new char[] { 'l' });
 
