@@ -73,9 +73,9 @@ namespace DravoTec.WinForms.Adornments
 
 			for (int index1 = 0; index1 < length; ++index1)
 			{
-				// Flag a anchors the part at the left with offset a; with flag c it stretches to c
-				// from the right, otherwise its width is c. Without a, it sits c from the right
-				// with width a.
+				// Flag a anchors the part at the left with offset x; with flag c it stretches to width
+				// from the right, otherwise its width is width. Without a, it sits width from the right
+				// with width x.
 				if ((frames[index1].edge & BorderEdge.a) != 0)
 				{
 					numArr[index1].X = frames[index1].x + ar.X;
@@ -90,7 +90,7 @@ namespace DravoTec.WinForms.Adornments
 					numArr[index1].Width = frames[index1].x;
 				}
 
-				// Same rule vertically, using b, d and flags b and d.
+				// Same rule vertically, using y, height and flags b and d.
 				if ((frames[index1].edge & BorderEdge.b) != 0)
 				{
 					numArr[index1].Y = frames[index1].y + ar.Y;

@@ -221,7 +221,7 @@ namespace DravoTec.WinForms
 
     /// <summary>
     /// The owner is reattached after loading so that later edits to the loaded condition reach this
-    /// object. For internal-use serialization this step is skipped.
+    /// object. When saving, this step is skipped.
     /// </summary>
     void IPersistable.Serialize(bool saving, Internal.IPersistBase serializer)
     {
