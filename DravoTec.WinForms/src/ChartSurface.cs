@@ -386,7 +386,7 @@ namespace DravoTec.WinForms
 			}
 			IUIObject iUIObject = this.ObjectAt(e.X, e.Y);
 			HitTestEventArgs hitTestEventArgs = new HitTestEventArgs(e, this, iUIObject);
-			int modKey = ChartHelpers.ClickCount(e);
+			int clicks = ChartHelpers.ClickCount(e);
 			this.chart.OnMouseDown(hitTestEventArgs);
 			if (hitTestEventArgs.Handled)
 			{
@@ -399,9 +399,9 @@ namespace DravoTec.WinForms
 			}
 			this.pressedObject = iUIObject;
 			this.trackObject = null;
-			// Tracking starts only for a plain left press; ChartHelpers.ClickCount returns 1 in that case,
-			// and any other button or modifier keeps just the pressed object for mouse-up.
-			if (e.Button != MouseButtons.Left || modKey != 1)
+			// Tracking starts only for a single left click (ClickCount 1); another button or a double
+			// click keeps just the pressed object for mouse-up.
+			if (e.Button != MouseButtons.Left || clicks != 1)
 			{
 				return;
 			}
