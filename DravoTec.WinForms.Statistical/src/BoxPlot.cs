@@ -192,7 +192,7 @@ namespace DravoTec.WinForms.Statistical
       m_dualData = dualData;
       ConvertData( dualData );
     }
-    bool IGalleryTypeEx.CanActivate(int index, int series)
+    bool IGalleryTypeEx.CanActivate(int currentGallery, int series)
     {
       return series == -1;
     }

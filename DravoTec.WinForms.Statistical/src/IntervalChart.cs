@@ -163,7 +163,7 @@ namespace DravoTec.WinForms.Statistical
       m_axisYtmp.Max = m_oldMax;
       m_axisYtmp.AutoScale = true;
     }
-    bool IGalleryTypeEx.CanActivate(int index, int series)
+    bool IGalleryTypeEx.CanActivate(int currentGallery, int series)
     {
       // This gallery can be activated only for all series (series -1).
       return series == -1;

@@ -32,7 +32,7 @@ namespace DravoTec.WinForms.Statistical
 			return 1;
 		}
 
-		bool IGalleryTypeEx.CanActivate(int index, int series) 
+		bool IGalleryTypeEx.CanActivate(int currentGallery, int series) 
 		{
 			// Two raw calculators are required, one for the counts and one for the sample sizes.
 			return Statistics.CalculatorsRaw.Count==2;

@@ -131,7 +131,7 @@ namespace DravoTec.WinForms.Statistical
       // Only activation changes the current gallery. Deactivation leaves it as it is.
       m_statistics.Gallery.CurrentGallery = Galleries.Gallery.Regression;
     }
-    bool IGalleryTypeEx.CanActivate(int index, int series)
+    bool IGalleryTypeEx.CanActivate(int currentGallery, int series)
     {
       return true;
     }

@@ -456,7 +456,7 @@ namespace DravoTec.WinForms.Statistical
 			}
 		}
 
-		bool IGalleryTypeEx.CanActivate(int index, int series) 
+		bool IGalleryTypeEx.CanActivate(int currentGallery, int series) 
 		{
 			// Only all series, -1, can host this gallery.
 			return series==-1;

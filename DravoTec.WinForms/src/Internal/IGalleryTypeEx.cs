@@ -9,6 +9,6 @@ namespace DravoTec.WinForms.Internal
         bool CanActivate(int currentGallery, int series);
         bool ConvertData(int index);
         bool ScaleResize(int index, IGraphicsEx g, ref Rectangle bounds, bool printing);
-        void OverrideWizardValidation(ValidationInfo A_0);
+        void OverrideWizardValidation(ValidationInfo validationInfo);
     }
 }
