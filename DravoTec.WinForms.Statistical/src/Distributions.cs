@@ -24,17 +24,17 @@ namespace DravoTec.WinForms.Statistical
 		/// </summary>
 		private static double LogGamma(double x)
 		{
-			double num = x;
-			double num2 = num + 5.5;
-			num2 -= (num + 0.5) * Math.Log(num2);
-			double num3 = 1.000000000190015;
+			double y = x;
+			double tmp = y + 5.5;
+			tmp -= (y + 0.5) * Math.Log(tmp);
+			double series = 1.000000000190015;
 			int i = 0;
 			while (i <= 5)
 			{
-				num3 += Distributions.LanczosCoefficients[i] / (num += 1.0);
+				series += Distributions.LanczosCoefficients[i] / (y += 1.0);
 				i++;
 			}
-			return -num2 + Math.Log(2.5066282746310007 * num3 / x);
+			return -tmp + Math.Log(2.5066282746310007 * series / x);
 		}
 
 		private static double IncompleteGamma(double a, double x, double logGammaA)
