@@ -82,30 +82,30 @@ namespace DravoTec.WinForms.Statistical
 		/// </summary>
 		private static double GammaContinuedFraction(double a, double x, double logGammaA)
 		{
-			double num = 9.9999999999999992E+29;
-			double num2 = x + 1.0 - a;
-			double num3 = 1.0 / num2;
-			double num4 = num3;
+			double c = 9.9999999999999992E+29;
+			double b = x + 1.0 - a;
+			double d = 1.0 / b;
+			double h = d;
 			for (int n = 1; n <= Distributions.MaxIterations; n++)
 			{
-				double num6 = (double)(-n) * ((double)n - a);
-				num2 += 2.0;
-				num3 = num6 * num3 + num2;
-				if (Math.Abs(num3) < Distributions.Tiny)
+				double an = (double)(-n) * ((double)n - a);
+				b += 2.0;
+				d = an * d + b;
+				if (Math.Abs(d) < Distributions.Tiny)
 				{
-					num3 = Distributions.Tiny;
+					d = Distributions.Tiny;
 				}
-				num = num2 + num6 / num;
-				if (Math.Abs(num) < Distributions.Tiny)
+				c = b + an / c;
+				if (Math.Abs(c) < Distributions.Tiny)
 				{
-					num = Distributions.Tiny;
+					c = Distributions.Tiny;
 				}
-				num3 = 1.0 / num3;
-				double num7 = num3 * num;
-				num4 *= num7;
-				if (Math.Abs(num7 - 1.0) < Distributions.Epsilon)
+				d = 1.0 / d;
+				double del = d * c;
+				h *= del;
+				if (Math.Abs(del - 1.0) < Distributions.Epsilon)
 				{
-					return Math.Exp(-x + a * Math.Log(x) - logGammaA) * num4;
+					return Math.Exp(-x + a * Math.Log(x) - logGammaA) * h;
 				}
 			}
 			return double.NaN;
