@@ -174,50 +174,50 @@ namespace DravoTec.WinForms.Statistical
 		/// </summary>
 		private static double BetaContinuedFraction(double a, double b, double x)
 		{
-			double num = 1.0;
-			double num2 = a + b;
-			double num3 = a + 1.0;
-			double num4 = a - 1.0;
-			double num5 = 1.0 - num2 * x / num3;
-			if (Math.Abs(num5) < Distributions.Tiny)
+			double c = 1.0;
+			double qab = a + b;
+			double qap = a + 1.0;
+			double qam = a - 1.0;
+			double d = 1.0 - qab * x / qap;
+			if (Math.Abs(d) < Distributions.Tiny)
 			{
-				num5 = Distributions.Tiny;
+				d = Distributions.Tiny;
 			}
-			num5 = 1.0 / num5;
-			double num6 = num5;
+			d = 1.0 / d;
+			double h = d;
 			for (int m = 1; m <= Distributions.MaxIterations; m++)
 			{
-				int num8 = 2 * m;
-				double num9 = (double)m * (b - (double)m) * x / ((num4 + (double)num8) * (a + (double)num8));
-				num5 = 1.0 + num9 * num5;
-				if (Math.Abs(num5) < Distributions.Tiny)
+				int m2 = 2 * m;
+				double aa = (double)m * (b - (double)m) * x / ((qam + (double)m2) * (a + (double)m2));
+				d = 1.0 + aa * d;
+				if (Math.Abs(d) < Distributions.Tiny)
 				{
-					num5 = Distributions.Tiny;
+					d = Distributions.Tiny;
 				}
-				num = 1.0 + num9 / num;
-				if (Math.Abs(num) < Distributions.Tiny)
+				c = 1.0 + aa / c;
+				if (Math.Abs(c) < Distributions.Tiny)
 				{
-					num = Distributions.Tiny;
+					c = Distributions.Tiny;
 				}
-				num5 = 1.0 / num5;
-				num6 *= num5 * num;
-				num9 = -(a + (double)m) * (num2 + (double)m) * x / ((a + (double)num8) * (num3 + (double)num8));
-				num5 = 1.0 + num9 * num5;
-				if (Math.Abs(num5) < Distributions.Tiny)
+				d = 1.0 / d;
+				h *= d * c;
+				aa = -(a + (double)m) * (qab + (double)m) * x / ((a + (double)m2) * (qap + (double)m2));
+				d = 1.0 + aa * d;
+				if (Math.Abs(d) < Distributions.Tiny)
 				{
-					num5 = Distributions.Tiny;
+					d = Distributions.Tiny;
 				}
-				num = 1.0 + num9 / num;
-				if (Math.Abs(num) < Distributions.Tiny)
+				c = 1.0 + aa / c;
+				if (Math.Abs(c) < Distributions.Tiny)
 				{
-					num = Distributions.Tiny;
+					c = Distributions.Tiny;
 				}
-				num5 = 1.0 / num5;
-				double num10 = num5 * num;
-				num6 *= num10;
-				if (Math.Abs(num10 - 1.0) < Distributions.Epsilon)
+				d = 1.0 / d;
+				double del = d * c;
+				h *= del;
+				if (Math.Abs(del - 1.0) < Distributions.Epsilon)
 				{
-					return num6;
+					return h;
 				}
 			}
 			return double.NaN;
