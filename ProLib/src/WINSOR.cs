@@ -30,37 +30,37 @@ public class WINSOR
     public static double[] get_Winsorized_Data_Array(int n, double[] data, double[] detects, out int v)
     {
         int i;
-        int num2 = 0;
-        num2 = NDStat.get_Rightmost_Uncensored_Count(n, data, detects);
-        double num;
-        double num4;
+        int uncensoredCount = 0;
+        uncensoredCount = NDStat.get_Rightmost_Uncensored_Count(n, data, detects);
+        double lowValue;
+        double highValue;
         var array = Transform.get_Ordered_Array(n, data);
         if (array == null)
         {
-            int num3 = (v = 0);
+            v = 0;
             return null;
         }
-        // Trims num5 = n minus the rightmost uncensored count from each end. Example: n=10, count
-        // 8 gives num5=2, v=6 retained values.
-        var num5 = (v = n - num2);
-        v = n - 2 * num5;
+        // Trims trimCount = n minus the rightmost uncensored count from each end. Example: n=10, count
+        // 8 gives trimCount=2, v=6 retained values.
+        var trimCount = (v = n - uncensoredCount);
+        v = n - 2 * trimCount;
         // At least two values must remain untouched, or the result is NaN.
-        if (2 * num5 + 1 >= n)
+        if (2 * trimCount + 1 >= n)
         {
             return null;
         }
-        num = array[num5];
+        lowValue = array[trimCount];
         i = 0;
-        while (i < num5)
+        while (i < trimCount)
         {
-            array[i] = num;
+            array[i] = lowValue;
             i++;
         }
-        num4 = array[n - num5 - 1];
-        i = n - num5 - 1;
+        highValue = array[n - trimCount - 1];
+        i = n - trimCount - 1;
         while (i < n)
         {
-            array[i] = num4;
+            array[i] = highValue;
             i++;
         }
         return array;
