@@ -2830,22 +2830,22 @@ namespace ProLib
             }
 			else
             {
-				double num1 = R - (n * (n + m + 1.0) / 2.0) - (Math.Sign(correction) * .5);
-				double num4 = 0.0;
+				double numerator = R - (n * (n + m + 1.0) / 2.0) - (Math.Sign(correction) * .5);
+				double sum_tjcubedminust = 0.0;
 				int i;
 				// Here every tie group is summed from index 0, as in
 				// calc_Wilcoxon_Mann_Whitney_SD_of_U.
 				for (i = 0; i < g; i++)
                 {
-					num4 = num4 + tiesVec[i] * (Math.Pow(tiesVec[i], 2.0) - 1);
+					sum_tjcubedminust = sum_tjcubedminust + tiesVec[i] * (Math.Pow(tiesVec[i], 2.0) - 1);
                 }
 				double den1 = (n * m) / 12.0;
 				double den2 = n + m + 1;
 				double den3 = (n + m) * (n + m - 1.0);
 				// This is the tie-corrected standard deviation sqrt(nm/12 * ((N+1) - sum(t^3 -
 				// t)/(N(N-1)))).
-				double den4 = Math.Sqrt(den1 * (den2 - (num4 / den3)));
-				ZedNaught = num1 / den4;
+				double den4 = Math.Sqrt(den1 * (den2 - (sum_tjcubedminust / den3)));
+				ZedNaught = numerator / den4;
 			}
 			return ZedNaught;
 		}
@@ -2870,18 +2870,18 @@ namespace ProLib
             {
 				// With ties the numerator keeps its sign and has no continuity correction, unlike
 				// the no-ties branch above.
-				double num1 = R - (n * (n + m + 1.0) / 2.0);
-				double num4 = 0.0;
+				double numerator = R - (n * (n + m + 1.0) / 2.0);
+				double sum_tjcubedminust = 0.0;
 				int i;
 				for (i = 0; i < g; i++)
                 {
-					num4 = num4 + tiesVec[i] * (Math.Pow(tiesVec[i], 2.0) - 1);
+					sum_tjcubedminust = sum_tjcubedminust + tiesVec[i] * (Math.Pow(tiesVec[i], 2.0) - 1);
                 }
 				double den1 = (n * m) / 12.0;
 				double den2 = n + m + 1;
 				double den3 = (n + m) * (n + m - 1.0);
-				double den4 = Math.Sqrt(den1 * (den2 - (num4 / den3)));
-				ZedNaught = num1 / den4;
+				double den4 = Math.Sqrt(den1 * (den2 - (sum_tjcubedminust / den3)));
+				ZedNaught = numerator / den4;
 			}
 			return ZedNaught;
 		}
