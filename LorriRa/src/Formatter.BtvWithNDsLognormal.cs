@@ -14,55 +14,55 @@ namespace LorriRa
         /// </summary>
         public void BTVS_wNDs_Lognormal(ISelectedData selectedData)
         {
-            bool flag = false;
-            bool flag2 = (bool)this.varValTable[VAR.b_FULL_PRECISION];
-            int num = (int)this.varValTable[VAR.i_BS_WND_LOG_K];
-            int num2 = (int)this.varValTable[VAR.i_BS_WND_LOG_NBOOT];
-            double num3 = (double)this.varValTable[VAR.d_BS_WND_LOG_CC];
+            bool ism = false;
+            bool fullPrecision = (bool)this.varValTable[VAR.b_FULL_PRECISION];
+            int nextK = (int)this.varValTable[VAR.i_BS_WND_LOG_K];
+            int nBoot = (int)this.varValTable[VAR.i_BS_WND_LOG_NBOOT];
+            double confCoef = (double)this.varValTable[VAR.d_BS_WND_LOG_CC];
             double prop = (double)this.varValTable[VAR.d_BS_WND_LOG_COVERAGE];
             int groupColVar = selectedData.GetGroupColVar();
             int[] xselectedColIndices = selectedData.GetXSelectedColIndices();
             int[] destekColIndices = selectedData.GetDetectColIndices();
-            string text = "";
+            string columnName = "";
             object[] data;
             object[] dataDetects;
-            string[] array;
-            string[] xheading2;
+            string[] varNames;
+            string[] groupNames;
             // The data and detect arrays come back parallel: entry i of dataDetects holds the
             // detect flags for entry i of data.
-            this.dal.GetData(xselectedColIndices, destekColIndices, groupColVar, out data, out dataDetects, out array, out xheading2, true);
+            this.dal.GetData(xselectedColIndices, destekColIndices, groupColVar, out data, out dataDetects, out varNames, out groupNames, true);
             Output output = (Output)WindowGenerator.GetInstance().CreateWindow(WINDOW_TYPE.OUTPUT, "BTVsWNDsLog");
             // A first selected column index of -1 means the built-in ISM data set is used for the
             // first report block instead of a selected column.
             if (xselectedColIndices[0] == -1)
             {
-                flag = true;
+                ism = true;
             }
             this.BTVS_wNDs_Lognormal_Header(output);
             for (int i = 0; i < data.Length; i++)
             {
-                double[] array2;
-                double[] array3;
+                double[] dataArray;
+                double[] detectArray;
                 // Only the first iteration substitutes the ISM arrays; any later entries still
                 // come from the loaded data and detect arrays.
-                if (flag && i == 0)
+                if (ism && i == 0)
                 {
-                    array2 = ProLib.BIS.BIS_WNDS_Data;
-                    array3 = ProLib.BIS.BIS_WNDS_Detects;
-                    text = "ISM Data";
+                    dataArray = ProLib.BIS.BIS_WNDS_Data;
+                    detectArray = ProLib.BIS.BIS_WNDS_Detects;
+                    columnName = "ISM Data";
                 }
                 else
                 {
-                    array2 = (double[])data[i];
-                    array3 = (double[])dataDetects[i];
+                    dataArray = (double[])data[i];
+                    detectArray = (double[])dataDetects[i];
                     // With no group column the label is the variable name followed by the heading
                     // with no parentheses; with grouping, the heading is wrapped in parentheses
                     // after the name.
-                    text = array[i] + ((groupColVar == -1) ? "" : " (") + xheading2[i] + ((groupColVar == -1) ? "" : ")");
+                    columnName = varNames[i] + ((groupColVar == -1) ? "" : " (") + groupNames[i] + ((groupColVar == -1) ? "" : ")");
                 }
                 // Each data set gets its own body block in the same output window, after the
                 // single shared header.
-                this.BTVS_wNDs_Lognormal_Body(output, flag2, num, num2, text, num3, prop, array2, array3);
+                this.BTVS_wNDs_Lognormal_Body(output, fullPrecision, nextK, nBoot, columnName, confCoef, prop, dataArray, detectArray);
             }
             output.Show();
             LogMessage.LogInformation("Generated Lognormal Background BTV results for uncensored data!");
@@ -87,13 +87,13 @@ namespace LorriRa
             };
             // Default-initialized, so every option line after the title prints in the regular
             // style.
-            System.Drawing.FontStyle[] styles2 = new System.Drawing.FontStyle[2];
+            System.Drawing.FontStyle[] optionStyles = new System.Drawing.FontStyle[2];
             System.Drawing.Color[] colors = new System.Drawing.Color[2]
             {
 		System.Drawing.Color.Black,
 		System.Drawing.Color.Black
             };
-            System.Drawing.Color[] colors2 = new System.Drawing.Color[2]
+            System.Drawing.Color[] optionColors = new System.Drawing.Color[2]
             {
 		System.Drawing.Color.Black,
 		System.Drawing.Color.Black
@@ -108,31 +108,31 @@ namespace LorriRa
             outputF.PrintLine(args, spans, styles, colors, alignments);
             args[0] = "User Selected Options";
             args[1] = "";
-            outputF.PrintLine(args, spans, styles, colors2, alignments);
+            outputF.PrintLine(args, spans, styles, optionColors, alignments);
             outputF.PrintHeaderLine(3, 9, "Date/Time of Computation", "LorriRa 5.2 " + SForm.Date_Time_String);
             args[0] = "From File   ";
             args[1] = this.pathName;
-            outputF.PrintLine(args, spans, styles2, colors2, alignments);
+            outputF.PrintLine(args, spans, optionStyles, optionColors, alignments);
             args[0] = "Full Precision   ";
             args[1] = ((bool)this.varValTable[VAR.b_FULL_PRECISION]) ? "ON" : "OFF";
-            outputF.PrintLine(args, spans, styles2, colors2, alignments);
+            outputF.PrintLine(args, spans, optionStyles, optionColors, alignments);
             string confidence_Coefficient_String = SForm.get_Confidence_Coefficient_String((double)this.varValTable[VAR.d_BS_WND_LOG_CC]);
             args[0] = "Confidence Coefficient   ";
             // Leading spaces are trimmed so the value lines up with the left-aligned column.
             args[1] = confidence_Coefficient_String.TrimStart(' ');
-            outputF.PrintLine(args, spans, styles2, colors2, alignments);
-            string confidence_Coefficient_String2 = SForm.get_Confidence_Coefficient_String((double)this.varValTable[VAR.d_BS_WND_LOG_COVERAGE]);
+            outputF.PrintLine(args, spans, optionStyles, optionColors, alignments);
+            string coverage_String = SForm.get_Confidence_Coefficient_String((double)this.varValTable[VAR.d_BS_WND_LOG_COVERAGE]);
             args[0] = "Coverage   ";
-            args[1] = confidence_Coefficient_String2.TrimStart(' ');
-            outputF.PrintLine(args, spans, styles2, colors2, alignments);
-            int num = (int)this.varValTable[VAR.i_BS_WND_LOG_K];
+            args[1] = coverage_String.TrimStart(' ');
+            outputF.PrintLine(args, spans, optionStyles, optionColors, alignments);
+            int nextK = (int)this.varValTable[VAR.i_BS_WND_LOG_K];
             args[0] = "Different or Future K Observations   ";
-            args[1] = num.ToString();
-            outputF.PrintLine(args, spans, styles2, colors2, alignments);
-            int num2 = (int)this.varValTable[VAR.i_BS_WND_LOG_NBOOT];
+            args[1] = nextK.ToString();
+            outputF.PrintLine(args, spans, optionStyles, optionColors, alignments);
+            int nBoot = (int)this.varValTable[VAR.i_BS_WND_LOG_NBOOT];
             args[0] = "Number of Bootstrap Operations   ";
-            args[1] = num2.ToString();
-            outputF.PrintLine(args, spans, styles2, colors2, alignments);
+            args[1] = nBoot.ToString();
+            outputF.PrintLine(args, spans, optionStyles, optionColors, alignments);
             // An empty 12-column heading separates the header from the first body block.
             outputF.PrintHeading("", 12, System.Drawing.Color.Black);
         }
