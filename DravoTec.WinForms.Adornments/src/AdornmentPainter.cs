@@ -42,16 +42,16 @@ namespace DravoTec.WinForms.Adornments
 			{
 				Size size = this.MeasurePart(BorderPart.TopLeft);
 				Size s2 = this.MeasurePart(BorderPart.TopRight);
-				int num9 = r.Width - size.Width - s2.Width;
-				r.Width -= num9 % adornment.ContentBounds.Top;
+				int innerWidth = r.Width - size.Width - s2.Width;
+				r.Width -= innerWidth % adornment.ContentBounds.Top;
 			}
 
 			if (adornment.ContentBounds.Left > 0)
 			{
 				Size size1 = this.MeasurePart(BorderPart.TopLeft);
 				Size size3 = this.MeasurePart(BorderPart.BottomLeft);
-				int height2 = r.Height - size1.Height - size3.Height;
-				r.Height -= height2 % adornment.ContentBounds.Left;
+				int innerHeight = r.Height - size1.Height - size3.Height;
+				r.Height -= innerHeight % adornment.ContentBounds.Left;
 			}
 		}
 

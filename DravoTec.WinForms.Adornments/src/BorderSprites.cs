@@ -168,11 +168,11 @@ namespace DravoTec.WinForms.Adornments
 			{
 				// Strips are rounded up past 200 to a whole number of tiles: with a tile
 				// height of 30, 200 + 30 - 20 = 210, seven tiles.
-				int num1 = 200;
+				int minStripLength = 200;
 				if ((ft & BorderPart.h) != 0)
-					sImg.Width = num1 + iTile.Width - num1 % iTile.Width;
+					sImg.Width = minStripLength + iTile.Width - minStripLength % iTile.Width;
 				else if ((ft & BorderPart.d) != 0)
-					sImg.Height = num1 + iTile.Height - num1 % iTile.Height;
+					sImg.Height = minStripLength + iTile.Height - minStripLength % iTile.Height;
 				else
 					return false;
 			}
