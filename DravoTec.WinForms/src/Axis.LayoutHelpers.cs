@@ -93,19 +93,19 @@ namespace DravoTec.WinForms
 			{
 				return;
 			}
-			double num=GeometryHelper.ToRadians(angle);
-			double num2=Math.Abs(Math.Sin(num));
-			double num3=Math.Abs(Math.Cos(num));
+			double radians=GeometryHelper.ToRadians(angle);
+			double sin=Math.Abs(Math.Sin(radians));
+			double cos=Math.Abs(Math.Cos(radians));
 			if (horizontal)
 			{
-				int width=(int)(size.Width*num3+size.Height*num2);
-				if (num2>1e-13)
+				int width=(int)(size.Width*cos+size.Height*sin);
+				if (sin>1e-13)
 				{
 					// A label tilted by the angle cannot take more horizontal room than height/sin
 					// before its top edge leaves the slot, so the width is capped there. For
 					// 100x20 at 30°, sin=0.5 and cos≈0.866: the width is 86+10=96, capped to
 					// 20/0.5=40.
-					int limit=(int)(size.Height/num2);
+					int limit=(int)(size.Height/sin);
 					if (limit<width)
 					{
 						width=limit;
@@ -113,24 +113,24 @@ namespace DravoTec.WinForms
 				}
 				// Only half of the cos-scaled height is added to the vertical extent. In the
 				// 100x20 example at 30° this gives 50+8=58.
-				size.Height=(int)(size.Width*num2+size.Height*num3/2.0);
+				size.Height=(int)(size.Width*sin+size.Height*cos/2.0);
 				size.Width=width;
 				return;
 			}
 			else
 			{
-				int height=(int)(size.Width*num2+size.Height*num3);
-				if (num3>1e-13)
+				int height=(int)(size.Width*sin+size.Height*cos);
+				if (cos>1e-13)
 				{
 					// This is the vertical-axis counterpart of the cap: the height is limited to
 					// height/cos.
-					int limit=(int)(size.Height/num3);
+					int limit=(int)(size.Height/cos);
 					if (limit<height)
 					{
 						height=limit;
 					}
 				}
-				size.Width=(int)(size.Width*num3+size.Height*num2);
+				size.Width=(int)(size.Width*cos+size.Height*sin);
 				size.Height=height;
 				return;
 			}
@@ -269,11 +269,11 @@ namespace DravoTec.WinForms
 				return;
 			}
 			Rectangle rectangle = rects[4];
-			int num = info.bHorz ? rectangle.Height : rectangle.Width;
-			int num2 = num*this.gridCount/100;
-			if (info.szLabel.Width>num2)
+			int plotExtent = info.bHorz ? rectangle.Height : rectangle.Width;
+			int maxLabelWidth = plotExtent*this.gridCount/100;
+			if (info.szLabel.Width>maxLabelWidth)
 			{
-				info.szLabel.Width=num2;
+				info.szLabel.Width=maxLabelWidth;
 				info.clipped=((this.axisStyles & AxisStyles.NotClipped) == 0);
 			}
 			// An empty plot rectangle means layout is not ready yet, so a repaint is requested to
@@ -384,14 +384,14 @@ namespace DravoTec.WinForms
 
 		internal bool IsZeroBreakPositive()
 		{
-			double num = 0.0;
-			double num2 = 0.0;
+			double min = 0.0;
+			double max = 0.0;
 			if ((this.axisStyles & AxisStyles.BreakZero) != 0)
 			{
-				this.GetScaleRange(out num, out num2, true);
+				this.GetScaleRange(out min, out max, true);
 				// This is true only when the break-zero style is set and the scale range runs
 				// across zero.
-				return num<0.0 && num2>0.0;
+				return min<0.0 && max>0.0;
 			}
 			return false;
 		}
