@@ -116,14 +116,14 @@ namespace DravoTec.WinForms
 			// its own pixel.
 			if (offset != info.gridOffset)
 			{
-				int num = this.ValueToPixel(value + offset);
+				int labelPixel = this.ValueToPixel(value + offset);
 				if (info.bHorz)
 				{
-					x = num;
+					x = labelPixel;
 				}
 				else
 				{
-					y = num;
+					y = labelPixel;
 				}
 			}
 			x -= info.xGap;
@@ -151,8 +151,8 @@ namespace DravoTec.WinForms
 			// With two levels, every other label, chosen by the parity of the label offset, moves
 			// one label height or width outward. Each level tracks its own last pixel for overlap
 			// checks.
-			bool flag = info.useTwoLevels && (index & 1) == (info.labelOffset & 1);
-			if (flag)
+			bool secondLevel = info.useTwoLevels && (index & 1) == (info.labelOffset & 1);
+			if (secondLevel)
 			{
 				if (info.bHorz)
 				{
@@ -170,15 +170,15 @@ namespace DravoTec.WinForms
 			string text = string.Empty;
 			// The +0.1 bias absorbs floating-point error, so a value that lands just under a label
 			// step still maps to that step's index.
-			int num2 = (int)GeometryHelper.FloorTolerant((value - info.paintMin + info.dataOffset) / this.labelValue + 0.1);
+			int labelIndex = (int)GeometryHelper.FloorTolerant((value - info.paintMin + info.dataOffset) / this.labelValue + 0.1);
 			if (info.hasLabels)
 			{
 				// A repeated index gives an empty text, so the same custom label is never drawn
 				// twice in a row.
-				if (num2 != info.lastLabelIndex)
+				if (labelIndex != info.lastLabelIndex)
 				{
-					text = info.pLabel[num2];
-					info.lastLabelIndex = num2;
+					text = info.pLabel[labelIndex];
+					info.lastLabelIndex = labelIndex;
 				}
 			}
 			else
@@ -186,7 +186,7 @@ namespace DravoTec.WinForms
 				text = this.axisData.FormatLabel(number, this.valueFormat);
 				if ((!info.clipped && forceCheck) || checkOverlap)
 				{
-					int num5 = Math.Abs(pixel - (flag ? lastPixelSecondLevel : lastPixel));
+					int distance = Math.Abs(pixel - (secondLevel ? lastPixelSecondLevel : lastPixel));
 					Size size = info.gx.MeasureString(text, attributes.font).ToSize();
 					if (this.labelAngle != 0)
 					{
@@ -195,11 +195,11 @@ namespace DravoTec.WinForms
 					// The label is blanked when its size along the axis, after rotation, is larger
 					// than the distance to the last kept label. Only kept labels move the last
 					// pixel.
-					if (info.bHorz ? size.Width > num5 : size.Height > num5)
+					if (info.bHorz ? size.Width > distance : size.Height > distance)
 					{
 						text = string.Empty;
 					}
-					else if (flag)
+					else if (secondLevel)
 					{
 						lastPixelSecondLevel = pixel;
 					}
@@ -284,8 +284,8 @@ namespace DravoTec.WinForms
 			{
 				return HighlightState.Never;
 			}
-			bool flag = false;
-			bool flag2 = false;
+			bool dimForeColor = false;
+			bool dimBackColor = false;
 			AxisValue axisValue = new AxisValue(this);
 			IHighlightResolver iHighlightResolver = paint.m_highlightManager.Resolver;
 			HighlightState result;
@@ -299,15 +299,15 @@ namespace DravoTec.WinForms
 				result = iHighlightResolver.GetState(HighlightType.Axis, axisValue);
 				if (result == HighlightState.Dimmed)
 				{
-					flag = true;
-					flag2 = true;
+					dimForeColor = true;
+					dimBackColor = true;
 				}
 			}
-			if (flag2)
+			if (dimBackColor)
 			{
 				backColor = paint.DimmedColor(backColor);
 			}
-			if (flag)
+			if (dimForeColor)
 			{
 				foreColor = paint.DimmedColor(foreColor);
 			}
@@ -321,31 +321,31 @@ namespace DravoTec.WinForms
 		/// </summary>
 		private int ApplyLabelLayout(GalleryPaintMark paint, Rectangle[] rects, ref AxisPaintInfo info, out DrawTextStyles styles)
 		{
-			int num = this.labelAngle * 10;
+			int textAngle = this.labelAngle * 10;
 			bool centered = info.bHorz;
 			if (paint.m_rotatedView && info.bHorz && (this.axisStyles & AxisStyles.RotateText) != AxisStyles.None)
 			{
-				Point3D point3D = default(Point3D);
-				int num2 = (rects[5].Right + rects[5].Left) / 2;
-				int num3 = (rects[5].Bottom + rects[5].Top) / 2;
-				point3D.x = num2;
-				point3D.y = num3;
-				point3D.z = 0;
-				paint.m_engine3D.Transform(ref point3D);
-				Point3D point3D2 = default(Point3D);
-				point3D2.x = rects[5].Right;
-				point3D2.y = num3;
-				point3D2.z = 0;
-				paint.m_engine3D.Transform(ref point3D2);
+				Point3D midpoint = default(Point3D);
+				int centerX = (rects[5].Right + rects[5].Left) / 2;
+				int centerY = (rects[5].Bottom + rects[5].Top) / 2;
+				midpoint.x = centerX;
+				midpoint.y = centerY;
+				midpoint.z = 0;
+				paint.m_engine3D.Transform(ref midpoint);
+				Point3D rightMidpoint = default(Point3D);
+				rightMidpoint.x = rects[5].Right;
+				rightMidpoint.y = centerY;
+				rightMidpoint.z = 0;
+				paint.m_engine3D.Transform(ref rightMidpoint);
 				// When the view is turned past 90 degrees toward the back, the vector is reversed
 				// so the text doesn't end up upside down.
 				if (paint.m_engine3D.AngleY <= 90 || paint.m_engine3D.AngleY >= 270)
 				{
-					num += (int)(GeometryHelper.ToDegrees(Math.Atan2(point3D.y - point3D2.y, point3D2.x - point3D.x)) * 10.0);
+					textAngle += (int)(GeometryHelper.ToDegrees(Math.Atan2(midpoint.y - rightMidpoint.y, rightMidpoint.x - midpoint.x)) * 10.0);
 				}
 				else
 				{
-					num += (int)(GeometryHelper.ToDegrees(Math.Atan2(point3D2.y - point3D.y, point3D.x - point3D2.x)) * 10.0);
+					textAngle += (int)(GeometryHelper.ToDegrees(Math.Atan2(rightMidpoint.y - midpoint.y, midpoint.x - rightMidpoint.x)) * 10.0);
 				}
 			}
 			else if (paint.m_rotatedView)
@@ -391,24 +391,24 @@ namespace DravoTec.WinForms
 				{
 					info.alignment = info.bAxis2 ? alignment : alignment2;
 				}
-				return num;
+				return textAngle;
 			}
 			info.lineAlignment = info.bAxis2 ? stringAlignment2 : stringAlignment;
 			if (centered)
 			{
 				info.alignment = StringAlignment.Center;
-				return num;
+				return textAngle;
 			}
 			// On horizontal labels that aren't centred, the side they align to depends on whether
 			// the z and x 3D signs agree. Without a floor this is inverted.
-			bool flag3 = paint.m_scaleInfo.m_zSig == paint.m_scaleInfo.m_x3DSig;
+			bool signsAgree = paint.m_scaleInfo.m_zSig == paint.m_scaleInfo.m_x3DSig;
 			if (!paint.m_scaleInfo.HasFloor)
 			{
-				flag3 = !flag3;
+				signsAgree = !signsAgree;
 			}
-			info.alignment = (info.bAxis2 == flag3) ? alignment2 : alignment;
+			info.alignment = (info.bAxis2 == signsAgree) ? alignment2 : alignment;
 			styles |= DrawTextStyles.SingleLine;
-			return num;
+			return textAngle;
 		}
 
 		private void PaintAxisLine(GalleryPaintMark paint, Rectangle[] rects, ref AxisPaintInfo info)
