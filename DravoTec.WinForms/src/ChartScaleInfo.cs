@@ -792,13 +792,13 @@ namespace DravoTec.WinForms
 				paint = new GalleryPaintMark(m_chart, false, false);
 			}
 			IGraphicsEx iGraphicsEx = paint.m_gx;
-			bool flag = false;
+			bool createdGraphics = false;
 			// Printing or a missing graphics object requires a screen graphics object. It is
 			// disposed at the end only if it was created here.
 			if (iGraphicsEx == null || (m_flags & DravoTec.WinForms.Internal.ScaleFlags.Print) != (DravoTec.WinForms.Internal.ScaleFlags)0)
 			{
 				iGraphicsEx = ChartHelpers.CreateGraphics(m_chart);
-				flag = true;
+				createdGraphics = true;
 			}
 			// The pending flags are copied before being cleared, so each side is recalculated only
 			// if it was requested, even though the flags are cleared at once.
@@ -813,30 +813,30 @@ namespace DravoTec.WinForms
 				if (paint.IsFlag(DravoTec.WinForms.Internal.AttributesFlags.Show3D))
 				{
 					int wallWidth = LogicalToPhysical(m_wallWidth);
-					int num = wallWidth;
+					int scrollWallWidth = wallWidth;
 					if (IsStyle(ChartStyles.ScrollBars))
 					{
 						// With scroll bars on, the wall is at least 8 pixels, so there is room for
 						// the scroll bar when the matching axis auto-scrolls.
-						num = Math.Max(wallWidth, 8);
+						scrollWallWidth = Math.Max(wallWidth, 8);
 					}
 					if (m_x3DSig >= 0)
 					{
-						b.Width += m_chart.AxisY.AutoScroll ? num : wallWidth;
+						b.Width += m_chart.AxisY.AutoScroll ? scrollWallWidth : wallWidth;
 					}
 					else
 					{
-						b.X += m_chart.AxisY.AutoScroll ? num : wallWidth;
+						b.X += m_chart.AxisY.AutoScroll ? scrollWallWidth : wallWidth;
 					}
 					if (HasFloor)
 					{
-						b.Height += m_chart.AxisX.AutoScroll ? num : wallWidth;
+						b.Height += m_chart.AxisX.AutoScroll ? scrollWallWidth : wallWidth;
 					}
 					if (!paint.m_rotatedView)
 					{
-						int num2 = (int)(wallWidth * 0.35355);
-						b.Y += num2;
-						b.Width += num2;
+						int depthOffset = (int)(wallWidth * 0.35355);
+						b.Y += depthOffset;
+						b.Width += depthOffset;
 					}
 					DravoTec.WinForms.Internal.ILabelCollection depthLabels = paint.GetDepthLabels();
 					if (depthLabels != null)
@@ -924,22 +924,22 @@ namespace DravoTec.WinForms
 				// The message height is added to the bottom space needed before the margin is
 				// chosen.
 				b.Height += m_chart.NagMessageHeight;
-				int num3 = m_chart.PlotAreaMargin.Bottom;
-				if (num3 == 0)
+				int bottom = m_chart.PlotAreaMargin.Bottom;
+				if (bottom == 0)
 				{
-					num3 = gaps.bottom;
-					if (num3 != 0)
+					bottom = gaps.bottom;
+					if (bottom != 0)
 					{
-						num3 += b.Height;
+						bottom += b.Height;
 					}
 					else
 					{
-						num3 = defaults.bottom;
+						bottom = defaults.bottom;
 					}
 				}
-				m_plotMargins.bottom = Math.Max(num3, b.Height);
+				m_plotMargins.bottom = Math.Max(bottom, b.Height);
 			}
-			if (flag)
+			if (createdGraphics)
 			{
 				((IDisposable)iGraphicsEx).Dispose();
 			}
