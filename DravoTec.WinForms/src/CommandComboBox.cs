@@ -28,7 +28,7 @@ namespace DravoTec.WinForms
 					subCommands = selector.SubCommands;
 				}
 			}
-			int num = 0;
+			int walked = 0;
 			// With count -1, the walk runs over the group: it stops at a command that isn't in a
 			// group, or at the next group head after the first item.
 			while (true)
@@ -40,7 +40,7 @@ namespace DravoTec.WinForms
 					{
 						break;
 					}
-					if ((command.Style & CommandStyles.GroupHead) == CommandStyles.GroupHead && num != 0)
+					if ((command.Style & CommandStyles.GroupHead) == CommandStyles.GroupHead && walked != 0)
 					{
 						break;
 					}
@@ -51,9 +51,9 @@ namespace DravoTec.WinForms
 				{
 					matchCmd = false;
 					int iD = command.ID;
-					foreach (object obj2 in subCommands)
+					foreach (object subCommand in subCommands)
 					{
-						int commandID = (int)obj2;
+						int commandID = (int)subCommand;
 						if (commandID == iD)
 						{
 							matchCmd = true;
@@ -65,15 +65,15 @@ namespace DravoTec.WinForms
 				{
 					// Items store command indices, not IDs; the checked command becomes the
 					// selection.
-					int num3 = items.Add(index);
+					int itemIndex = items.Add(index);
 					if (command.Checked)
 					{
-						this.SelectedIndex = num3;
+						this.SelectedIndex = itemIndex;
 					}
 				}
 				index++;
-				num++;
-				if (count != -1 && num >= count)
+				walked++;
+				if (count != -1 && walked >= count)
 				{
 					break;
 				}
@@ -84,19 +84,19 @@ namespace DravoTec.WinForms
 			}
 			// Adds the selector's sub-commands that the walk did not reach, skipping indices
 			// already listed.
-			foreach (object obj2 in subCommands)
+			foreach (object subCommand in subCommands)
 			{
-				int commandID = (int)obj2;
+				int commandID = (int)subCommand;
 				int cmd = this.commands.GetCommandIndexFromID(commandID);
 				if (items.Contains(cmd))
 				{
 					continue;
 				}
 				Command command = (Command)this.commands.GetCommandFromIndex(cmd);
-				int num3 = items.Add(cmd);
+				int itemIndex = items.Add(cmd);
 				if (command.Checked)
 				{
-					this.SelectedIndex = num3;
+					this.SelectedIndex = itemIndex;
 				}
 			}
 		}
