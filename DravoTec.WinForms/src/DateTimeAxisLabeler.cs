@@ -192,13 +192,13 @@ namespace DravoTec.WinForms {
             if (this.isMonthStep) {
                 if (this.isQuarterStep) {
                     // Rounds the month up to the quarter's last month: May gives (5+2)/3*3 = 6.
-                    int num4 = (time.Month + 2) / 3 * 3;
-                    time = new DateTime(time.Year, num4,
-                                        DateTime.DaysInMonth(time.Year, num4));
+                    int quarterEndMonth = (time.Month + 2) / 3 * 3;
+                    time = new DateTime(time.Year, quarterEndMonth,
+                                        DateTime.DaysInMonth(time.Year, quarterEndMonth));
                 } else {
-                    int num2 = DateTime.DaysInMonth(time.Year, time.Month);
-                    if (time.Day != num2) {
-                        time = new DateTime(time.Year, time.Month, num2);
+                    int lastDay = DateTime.DaysInMonth(time.Year, time.Month);
+                    if (time.Day != lastDay) {
+                        time = new DateTime(time.Year, time.Month, lastDay);
                     }
                 }
             } else if (this.isHalfMonthStep) {
@@ -221,8 +221,8 @@ namespace DravoTec.WinForms {
                 time = ChartHelpers.a(System.Math.Ceiling(value / this.stepSize) * this.stepSize);
             }
 
-            double num5 = ChartHelpers.ToDateValue(time);
-            return this.FindNextValue(true, num5 - value, ref num5);
+            double firstTick = ChartHelpers.ToDateValue(time);
+            return this.FindNextValue(true, firstTick - value, ref firstTick);
         }
 
         public double ProcessTicks(double value, double max, out bool hasData, out bool isMajor, ref double next) {
@@ -288,8 +288,8 @@ namespace DravoTec.WinForms {
             string text;
             if (isQuarterStep) {
                 // Quarter number from the month: months 1–3 give 1, 10–12 give 4.
-                int num2 = ((time.Month - 1) / 3) + 1;
-                text = this.labelFormat.Replace("{q}", num2.ToString(formatProvider));
+                int quarter = ((time.Month - 1) / 3) + 1;
+                text = this.labelFormat.Replace("{q}", quarter.ToString(formatProvider));
             } else {
                 text = this.labelFormat;
             }
