@@ -643,24 +643,24 @@ namespace DravoTec.WinForms
 			// update to draw the new one; the two calls must stay paired.
 			this.HideTip();
 			this.DrawTrackerSafe();
-			int num = Math.Abs(this.trackStart.X - x);
-			int num2 = Math.Abs(this.trackStart.Y - y);
+			int halfWidth = Math.Abs(this.trackStart.X - x);
+			int halfHeight = Math.Abs(this.trackStart.Y - y);
 			// With Shift held both half-sizes become the smaller one, giving a square box: a drag
 			// 40 right and 10 down yields a 20x20 box centered on the start.
 			if ((Control.ModifierKeys & Keys.Shift) != 0)
 			{
-				if (num >= num2)
+				if (halfWidth >= halfHeight)
 				{
-					num = num2;
+					halfWidth = halfHeight;
 				}
 				else
 				{
-					num2 = num;
+					halfHeight = halfWidth;
 				}
 			}
 			// The box is centered on the start point and clipped to the plot area, so dragging
 			// past the edge never zooms outside the chart.
-			this.zoomRect = new Rectangle(this.trackStart.X - num, this.trackStart.Y - num2, num * 2, num2 * 2);
+			this.zoomRect = new Rectangle(this.trackStart.X - halfWidth, this.trackStart.Y - halfHeight, halfWidth * 2, halfHeight * 2);
 			this.zoomRect.Intersect((Rectangle)this.scaleInfo.m_rcChart);
 			this.trackLast = new Point(x, y);
 			this.DrawTrackerSafe();
