@@ -451,12 +451,12 @@ namespace DravoTec.WinForms
 					ICommandCollection commands = chart.Commands;
 					commands.ResetReserved();
 				}
-				foreach (object obj in MainList)
+				foreach (object item in MainList)
 				{
-					IExtensionX extensionX = obj as IExtensionX;
+					IExtensionX extensionX = item as IExtensionX;
 					if (extensionX != null)
 					{
-						AmbientUtils.SetAmbient(obj, newChart);
+						AmbientUtils.SetAmbient(item, newChart);
 						extensionX.Attach(newChart);
 						MarkExtension(extensionX);
 					}
@@ -467,9 +467,9 @@ namespace DravoTec.WinForms
 				}
 				// Gallery types are registered after all extensions are attached and their
 				// commands exist.
-				foreach (object obj2 in MainList)
+				foreach (object item in MainList)
 				{
-					IGalleryType galleryType = obj2 as IGalleryType;
+					IGalleryType galleryType = item as IGalleryType;
 					if (galleryType != null)
 					{
 						CommandBinder.AddGalleryCommand(newChart, galleryType);
