@@ -285,7 +285,7 @@ namespace DravoTec.WinForms
 			// original values are restored.
 			if (clippedCount > 1)
 			{
-				double num3 = m_dValue;
+				double dValue = m_dValue;
 				// double.MaxValue keeps the value itself out of range while the pseudo-point is
 				// painted at the clipped pixel position.
 				m_dValue = double.MaxValue;
@@ -318,7 +318,7 @@ namespace DravoTec.WinForms
 					GetPointPos();
 					PaintGallery(out _, out _2);
 				}
-				m_dValue = num3;
+				m_dValue = dValue;
 				m_lastPoint = lastPoint;
 			}
 			// The current point is drawn at its last clipped position, not its true pixel
