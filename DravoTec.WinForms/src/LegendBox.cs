@@ -742,11 +742,11 @@ namespace DravoTec.WinForms {
 			Size size;
 			bool bPhysical;
 			Size
-				size2;
+				textSize;
 			int
 				n,
 				nKeyWidth,
-				num2;
+				nMarkerWidth;
 			int
 				nLabelCount;
 
@@ -756,9 +756,9 @@ namespace DravoTec.WinForms {
 				return;
 
 			Font font = this.Font;
-			size2 = lics.GetTextExtent (gx, font, out bPhysical, out size);
+			textSize = lics.GetTextExtent (gx, font, out bPhysical, out size);
 
-			n = size2.Width;
+			n = textSize.Width;
 			nKeyWidth = 0;
 			if (lics.HasKeyLegends)
 				nKeyWidth = size.Width + m_nCharWidth;
@@ -774,19 +774,19 @@ namespace DravoTec.WinForms {
 				n += m_nCharWidth;
 
 			if (lics.HasKeyLegends)
-				num2 = nKeyWidth;
+				nMarkerWidth = nKeyWidth;
 			else
-				num2 = m_nMarkSize * 3;
+				nMarkerWidth = m_nMarkSize * 3;
 			// Padding of half a character between the marker or key and the text. Without key
 			// legends the marker slot is three marker sizes wide.
-			num2 += m_nCharWidth / 2;
+			nMarkerWidth += m_nCharWidth / 2;
 
 			m_nItemCount += nLabelCount;
 			// Widths keep the maximum across all collections, so every cell in the grid has the
 			// widest item's size.
 			m_nMaxWidth = Math.Max(m_nMaxWidth, n);
-			m_nMarkerWidth = Math.Max(m_nMarkerWidth, num2);
-			m_nFontHeight = Math.Max (m_nFontHeight, size2.Height);
+			m_nMarkerWidth = Math.Max(m_nMarkerWidth, nMarkerWidth);
+			m_nFontHeight = Math.Max (m_nFontHeight, textSize.Height);
 		}
 		private void DockLogicalHints (DockArea da, ref Size sizeAvail, out int lines, out int cols, bool actual) {
 			int
