@@ -40,17 +40,17 @@ namespace DravoTec.WinForms.Adornments
 		{
 			if (adornment.ContentBounds.Top > 0)
 			{
-				Size size = this.MeasurePart(BorderPart.TopLeft);
-				Size s2 = this.MeasurePart(BorderPart.TopRight);
-				int innerWidth = r.Width - size.Width - s2.Width;
+				Size topLeft = this.MeasurePart(BorderPart.TopLeft);
+				Size topRight = this.MeasurePart(BorderPart.TopRight);
+				int innerWidth = r.Width - topLeft.Width - topRight.Width;
 				r.Width -= innerWidth % adornment.ContentBounds.Top;
 			}
 
 			if (adornment.ContentBounds.Left > 0)
 			{
-				Size size1 = this.MeasurePart(BorderPart.TopLeft);
-				Size size3 = this.MeasurePart(BorderPart.BottomLeft);
-				int innerHeight = r.Height - size1.Height - size3.Height;
+				Size topLeft = this.MeasurePart(BorderPart.TopLeft);
+				Size bottomLeft = this.MeasurePart(BorderPart.BottomLeft);
+				int innerHeight = r.Height - topLeft.Height - bottomLeft.Height;
 				r.Height -= innerHeight % adornment.ContentBounds.Left;
 			}
 		}
@@ -69,44 +69,44 @@ namespace DravoTec.WinForms.Adornments
 			int length = frames.Length;
 			if (length == 0)
 				return null;
-			Rectangle[] numArr = new Rectangle[length];
+			Rectangle[] rects = new Rectangle[length];
 
-			for (int index1 = 0; index1 < length; ++index1)
+			for (int i = 0; i < length; ++i)
 			{
 				// Flag a anchors the part at the left with offset x; with flag c it stretches to width
 				// from the right, otherwise its width is width. Without a, it sits width from the right
 				// with width x.
-				if ((frames[index1].edge & BorderEdge.a) != 0)
+				if ((frames[i].edge & BorderEdge.a) != 0)
 				{
-					numArr[index1].X = frames[index1].x + ar.X;
-					if ((frames[index1].edge & BorderEdge.c) != 0)
-						numArr[index1].Width = ar.Right - frames[index1].width - numArr[index1].X;
+					rects[i].X = frames[i].x + ar.X;
+					if ((frames[i].edge & BorderEdge.c) != 0)
+						rects[i].Width = ar.Right - frames[i].width - rects[i].X;
 					else
-						numArr[index1].Width = frames[index1].width;
+						rects[i].Width = frames[i].width;
 				}
 				else
 				{
-					numArr[index1].X = ar.Right - frames[index1].width - frames[index1].x;
-					numArr[index1].Width = frames[index1].x;
+					rects[i].X = ar.Right - frames[i].width - frames[i].x;
+					rects[i].Width = frames[i].x;
 				}
 
 				// Same rule vertically, using y, height and flags b and d.
-				if ((frames[index1].edge & BorderEdge.b) != 0)
+				if ((frames[i].edge & BorderEdge.b) != 0)
 				{
-					numArr[index1].Y = frames[index1].y + ar.Y;
-					if ((frames[index1].edge & BorderEdge.d) != 0)
-						numArr[index1].Height = ar.Bottom - frames[index1].height - numArr[index1].Y;
+					rects[i].Y = frames[i].y + ar.Y;
+					if ((frames[i].edge & BorderEdge.d) != 0)
+						rects[i].Height = ar.Bottom - frames[i].height - rects[i].Y;
 					else
-						numArr[index1].Height = frames[index1].height;
+						rects[i].Height = frames[i].height;
 				}
 				else
 				{
-					numArr[index1].Y = ar.Bottom - frames[index1].height - frames[index1].y;
-					numArr[index1].Height = frames[index1].y;
+					rects[i].Y = ar.Bottom - frames[i].height - frames[i].y;
+					rects[i].Height = frames[i].y;
 				}
 			}
 
-			return numArr;
+			return rects;
 		}
 
 		internal static ImageAttributes CreateColorAttributes(Color cl)

@@ -107,22 +107,22 @@ namespace DravoTec.WinForms.Adornments
 		public PartImage GetPart(BorderPart fragments)
 		{
 			// The low five bits hold the slot index; higher bits are flags such as BorderPart.i.
-			int index1 = (int) fragments & 0x1f;
+			int slot = (int) fragments & 0x1f;
 
-			if (this.rectangles == null || index1 >= this.rectangles.Length)
+			if (this.rectangles == null || slot >= this.rectangles.Length)
 				return new PartImage(Rectangle.Empty, null);
 
 			Bitmap bitmap;
 			// Once parts are stored, each slot has its own bitmap and the flag bits no longer
 			// choose the source.
 			if (this.partImages != null)
-				bitmap = this.partImages[index1];
+				bitmap = this.partImages[slot];
 			else if ((fragments & BorderPart.i) != 0)
 				bitmap = this.stockImage;
 			else
 				bitmap = this.image;
 
-			return new PartImage(this.rectangles[index1], bitmap);
+			return new PartImage(this.rectangles[slot], bitmap);
 		}
 
 		private void CopyTiled(Bitmap isrc, Rectangle rsrc, Bitmap idst, bool horizontal)
@@ -157,11 +157,11 @@ namespace DravoTec.WinForms.Adornments
 
 		public bool TryStorePart(BorderPart ft, bool tileboxes)
 		{
-			PartImage j = this.GetPart(ft);
-			if (j.Image == null)
+			PartImage part = this.GetPart(ft);
+			if (part.Image == null)
 				return true;
 
-			Size sImg = j.Bounds.Size;
+			Size sImg = part.Bounds.Size;
 			Size iTile = sImg;
 
 			if (tileboxes)
@@ -178,26 +178,26 @@ namespace DravoTec.WinForms.Adornments
 			}
 
 			Bitmap bitmap = new Bitmap(sImg.Width, sImg.Height);
-			this.CopyTiled(j.Image, j.Bounds, bitmap, (ft & BorderPart.h) != 0);
+			this.CopyTiled(part.Image, part.Bounds, bitmap, (ft & BorderPart.h) != 0);
 
 			if (this.partImages == null)
 			{
 				this.partImages = new Bitmap[this.rectangles.Length];
-				for (int index1 = 0; index1 < this.rectangles.Length; ++index1)
+				for (int i = 0; i < this.rectangles.Length; ++i)
 				{
 					// Slots 15 to 22 are the stock parts added by Compose, so they default to the
 					// stock bitmap.
-					if (index1 >= 15 && index1 <= 22)
-						this.partImages[index1] = this.stockImage;
+					if (i >= 15 && i <= 22)
+						this.partImages[i] = this.stockImage;
 					else
-						this.partImages[index1] = this.image;
+						this.partImages[i] = this.image;
 				}
 			}
 
-			int index3 = (int) ft & 0x1f;
+			int slot = (int) ft & 0x1f;
 			// The stored bitmap holds the part at its origin, so the rectangle is rebased to 0,0.
-			this.rectangles[index3] = new Rectangle(0, 0, sImg.Width, sImg.Height);
-			this.partImages[index3] = bitmap;
+			this.rectangles[slot] = new Rectangle(0, 0, sImg.Width, sImg.Height);
+			this.partImages[slot] = bitmap;
 			return true;
 		}
 
