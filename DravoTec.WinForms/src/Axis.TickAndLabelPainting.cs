@@ -31,8 +31,8 @@ namespace DravoTec.WinForms
 				return;
 			}
 			attributes.ReadLineInfo(paint, this.Grids.Major, this.Grids.Major.TickMark, true, HighlightState.Always);
-			double axisValue2 = axisValue.Value;
-			int point = this.ValueToPixel(axisValue2 + info.gridOffset);
+			double tickValue = axisValue.Value;
+			int point = this.ValueToPixel(tickValue + info.gridOffset);
 			SmoothFlags smooth = iGraphicsEx.Smooth;
 			// Smoothing is switched off while a dashed tick is drawn and restored right after, so
 			// the caller's smoothing setting is left unchanged.
@@ -65,8 +65,8 @@ namespace DravoTec.WinForms
 			}
 			// The label shows the value moved by the label and data offsets, while the tick stays
 			// at the grid-offset position.
-			double num = axisValue2 + info.labelOffset + info.dataOffset;
-			string text = this.axisData.FormatLabel(num, this.GetActiveValueFormat());
+			double number = tickValue + info.labelOffset + info.dataOffset;
+			string text = this.axisData.FormatLabel(number, this.GetActiveValueFormat());
 			Size size = info.gx.MeasureString(text, this.Font).ToSize();
 			// The box is placed 6 pixels from the tick, on the side away from the plot's
 			// second-axis edge. For example, a 40x12 label on a horizontal primary axis moves 6
