@@ -24,7 +24,7 @@ namespace DravoTec.WinForms.Statistical
 		private int series;
 		private double[] data;
 		private double[] dataX;
-		private double[] values;
+		internal double[] values;
 		private double[] results;
 		private double sigma;
 		private double usl;

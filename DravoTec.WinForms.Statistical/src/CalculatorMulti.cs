@@ -224,16 +224,17 @@ namespace DravoTec.WinForms.Statistical
 			// truncates it to an integer.
 			results[(int) AnalysisMulti.DifferentVariancesDF] = dividend2 * dividend2 / (left2 * left2 / (N1 - 1) + right2 * right2 / (N2 - 1));
 
-			// The matched test only applies when both series have the same count. Otherwise
-			// MatchedSamplesT and MatchedSamplesDF keep their previous values.
+			// The matched test only applies when both series have the same count, and pairs the
+			// values of the two series in series order. Otherwise MatchedSamplesT and
+			// MatchedSamplesDF keep their previous values.
 			if (N1 == N2)
 			{
 				double meanDifference = (calculators[0].Get(Analysis.Sum) - calculators[1].Get(Analysis.Sum)) / N1;
 				double differenceSquares = 0.0;
 				for (int index = 0; index < N1; index++)
-					differenceSquares += meanDifference * meanDifference;
+					differenceSquares += Math.Pow(calculators[0].values[index] - calculators[1].values[index] - meanDifference, 2);
 				differenceSquares /= N1 - 1.0;
-				results[(int) AnalysisMulti.MatchedSamplesT] = meanDifference / (differenceSquares / Math.Sqrt(N1));
+				results[(int) AnalysisMulti.MatchedSamplesT] = meanDifference / (Math.Sqrt(differenceSquares) / Math.Sqrt(N1));
 				results[(int) AnalysisMulti.MatchedSamplesDF] = N1 - 1.0;
 			}
 

@@ -182,6 +182,25 @@ namespace Statistical.Tests
             Assert.Equal(0.441215229, multi.PerformTest(TestMulti.TTestMeans), 6);
         }
 
+        // By hand, pairs in series order, 2 4 4 4 5 5 7 9 less 1 3 2 5 4 6 8 7: differences
+        // 1 1 2 -1 1 -1 -1 2, mean 0.5 and variance 12 / 7, so t = 0.5 / (sqrt(12 / 7) / sqrt(8))
+        // = 1.080123450 on 7 degrees of freedom.
+        [Fact]
+        public void TTestMatched_UsesThePairDifferences()
+        {
+            double[] s0 = { 2, 4, 4, 4, 5, 5, 7, 9 };
+            double[] s1 = { 1, 3, 2, 5, 4, 6, 8, 7 };
+            DataValues data = new DataValues();
+            for (int i = 0; i < s0.Length; i++)
+            {
+                data.Y[1, i] = s1[i];
+                data.Y[0, i] = s0[i];
+            }
+            CalculatorMulti multi = Analyse(data, true);
+            Assert.Equal(1.080123450, multi.Get(AnalysisMulti.MatchedSamplesT), 8);
+            Assert.Equal(7, multi.Get(AnalysisMulti.MatchedSamplesDF));
+        }
+
         // scipy.stats.f.pdf(1, 2, 2) = 0.25, f.pdf(2, 3, 5) = 0.142896391.
         [Fact]
         public void FDensity_MatchesTheFDistribution()
