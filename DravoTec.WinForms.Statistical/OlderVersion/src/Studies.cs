@@ -167,10 +167,10 @@ namespace DravoTec.WinForms.Statistical
         /// <exclude/>
         protected override void ClearItems()
         {
-            // ResetAll runs after base.ClearItems, and Items is empty by then, so it does nothing
-            // for the removed studies.
-            base.ClearItems();
+            // ResetAll runs before base.ClearItems, while Items still holds the studies, so each
+            // removed study is refreshed as in RemoveItem.
             this.ResetAll();
+            base.ClearItems();
             if (this.statistics != null)
             {
                 // The legend layout flag is set only when the legend box is in use, before
