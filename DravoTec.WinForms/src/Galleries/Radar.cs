@@ -383,9 +383,6 @@ namespace DravoTec.WinForms.Galleries
             if (Clockwise)
                ChartHelpers.Swap (ref pts[1], ref pts[2]);
 
-            x = nextX;
-            y = nextY;
-
             if (!paint.m_bDetecting)
             {
                if (shadows)
@@ -407,6 +404,9 @@ namespace DravoTec.WinForms.Galleries
                if ((i == 0 || gridVisible) && showLabels)
                   paint.m_gx.DrawLine (i == 0 ? penAxisY : penGrid, eX, eY, x, y);
             }
+
+            x = nextX;
+            y = nextY;
 
             if (shadows)
             {
