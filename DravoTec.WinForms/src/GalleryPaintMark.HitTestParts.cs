@@ -39,8 +39,8 @@ namespace DravoTec.WinForms {
                 int seriesRequired = nselect2 * nh + nselect1;
                 if (!IsMulti (DravoTec.WinForms.Internal.MultiFlag.Gallery) && (m_scaleInfo.m_visibleSeriesCount == seriesCount)) {
                     // When every series is visible, the series index follows from the cell index
-                    // alone, divided by the number of series each gallery needs.
-                    m_currentSeries = seriesRequired / m_attributesOriginal.GetReqSeries ();
+                    // alone, multiplied by the number of series each gallery needs.
+                    m_currentSeries = seriesRequired * m_attributesOriginal.GetReqSeries ();
                 }
                 else {
                     // Otherwise, walk the series in groups of their required size, counting only
