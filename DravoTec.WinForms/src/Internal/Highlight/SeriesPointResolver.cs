@@ -40,9 +40,8 @@ namespace DravoTec.WinForms.Internal.Highlight
                 this.seriesCount = pseries + seriesCount;
             }
             // Point -1 means a whole-series selection, so the series axes are kept for GetState to
-            // leave them unchanged. This indexes Series with the raw series argument, so series
-            // must be valid here even when it is -1.
-            if (chart != null && point == -1) {
+            // leave them unchanged. Series -1 selects nothing and has no axes to keep.
+            if (chart != null && point == -1 && series != -1) {
                 SeriesAttributes sa = chart.Series[series];
                 axisY = sa.AxisY;
                 axisX = sa.AxisX;
