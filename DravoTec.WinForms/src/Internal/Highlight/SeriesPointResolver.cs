@@ -166,12 +166,12 @@ namespace DravoTec.WinForms.Internal.Highlight
                         return CheckPoint(spi) ? HighlightState.Highlighted : HighlightState.Dimmed;
                     }
                 // A series resolver filters by series range. A point-only resolver with a pane
-                // leaves series in other panes unchanged.
+                // leaves series in other panes unchanged; the wildcard series -2 is in every pane.
                 case HighlightType.SeriesPoint: {
                         matches = true;
                         if (startSeries != -1)
                             matches &= CheckSeries(spi);
-                        else if (this.pane != null && !Object.ReferenceEquals(this.chart.Series[spi.Series].Pane, this.pane))
+                        else if (this.pane != null && spi.Series != -2 && !Object.ReferenceEquals(this.chart.Series[spi.Series].Pane, this.pane))
                             return HighlightState.Normal;
                         if (pn != -1)
                             matches &= CheckPoint(spi);
