@@ -40,9 +40,8 @@ namespace DravoTec.WinForms.Internal.Highlight
                 this.seriesCount = pseries + seriesCount;
             }
             // Point -1 means a whole-series selection, so the series axes are kept for GetState to
-            // leave them unchanged. This indexes Series with the raw series argument, so series
-            // must be valid here even when it is -1.
-            if (chart != null && point == -1) {
+            // leave them unchanged. Series -1 selects nothing and has no axes to keep.
+            if (chart != null && point == -1 && series != -1) {
                 SeriesAttributes sa = chart.Series[series];
                 axisY = sa.AxisY;
                 axisX = sa.AxisX;
@@ -167,12 +166,12 @@ namespace DravoTec.WinForms.Internal.Highlight
                         return CheckPoint(spi) ? HighlightState.Highlighted : HighlightState.Dimmed;
                     }
                 // A series resolver filters by series range. A point-only resolver with a pane
-                // leaves series in other panes unchanged.
+                // leaves series in other panes unchanged; the wildcard series -2 is in every pane.
                 case HighlightType.SeriesPoint: {
                         matches = true;
                         if (startSeries != -1)
                             matches &= CheckSeries(spi);
-                        else if (this.pane != null && !Object.ReferenceEquals(this.chart.Series[spi.Series].Pane, this.pane))
+                        else if (this.pane != null && spi.Series != -2 && !Object.ReferenceEquals(this.chart.Series[spi.Series].Pane, this.pane))
                             return HighlightState.Normal;
                         if (pn != -1)
                             matches &= CheckPoint(spi);
