@@ -1517,16 +1517,14 @@ namespace ProLib
 		/// <returns>a <code>double</code></returns>
         public static double calc_WSR_Max_ND(double Back_Max_ND, double Site_Max_ND)
         {
-			// Starts as NaN. A comparison with NaN is always false, so if Back_Max_ND is NaN only
-			// a valid Site_Max_ND can fail to replace it.
+			// Starts as NaN, so the result is NaN only when both maxima are NaN.
 			double max_both = double.NaN;
 			if (!double.IsNaN(Back_Max_ND))
             {
 				max_both = Back_Max_ND;
             }
-			// When Back_Max_ND is NaN, max_both is still NaN and Site_Max_ND > NaN is false. The
-			// site value is then never taken, and the result stays NaN.
-			if (!double.IsNaN(Site_Max_ND) && Site_Max_ND > max_both)
+			// When Back_Max_ND is NaN, max_both is still NaN and a valid Site_Max_ND is taken.
+			if (!double.IsNaN(Site_Max_ND) && (double.IsNaN(max_both) || Site_Max_ND > max_both))
             {
 				max_both = Site_Max_ND;
             }

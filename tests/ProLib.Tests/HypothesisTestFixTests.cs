@@ -13,5 +13,13 @@ namespace ProLib.Tests
         {
             Assert.Equal(0.03368293975973202, HT.calc_Quantile_P_Value(24, 16, 30, 30), 6);
         }
+
+        // WMW with NDs: a background without non-detects (max ND NaN) leaves the site's max ND
+        // as the single detection limit.
+        [Fact]
+        public void WSR_max_ND_takes_the_site_value_when_the_background_has_none()
+        {
+            Assert.Equal(2.7, HT.calc_WSR_Max_ND(double.NaN, 2.7));
+        }
     }
 }
