@@ -588,7 +588,9 @@ namespace SysaVo.WebForms.Internal
 					stringArray = (string[])array;
 					for (stringOffset = 0; stringOffset < length; stringOffset++)
 					{
-						writer.Write(stringArray[stringOffset]);
+						// The items are stored bare, with no flag byte, so a null item is stored
+						// as an empty string.
+						writer.Write(stringArray[stringOffset] ?? string.Empty);
 					}
 					return;
 			}

@@ -245,5 +245,23 @@ namespace Base.Tests
             Assert.True(restored.IsSet(2));
             Assert.False(restored.IsSet(1));
         }
+
+        // The binary stream stores the items of a typed string array bare, with no room for null:
+        // a null item is saved as an empty string rather than stopping the save.
+        [Fact]
+        public void Binary_persist_saves_a_string_array_holding_null()
+        {
+            var stream = new MemoryStream();
+            var writer = new PersistBinaryWrite(stream);
+            writer.Start(stream, "TEST");
+            writer.WriteArray("Labels", new[] { "a", null, "b" }, typeof(string[]), typeof(string));
+            writer.Dispose();
+            stream.Position = 0;
+
+            var reader = new PersistBinaryRead(stream);
+            Assert.True(reader.Start(stream, "TEST"));
+            bool wasRead;
+            Assert.Equal(new[] { "a", "", "b" }, reader.ReadArray("Labels", null, typeof(string[]), typeof(string), out wasRead));
+        }
     }
 }
