@@ -241,15 +241,16 @@ namespace SysaVo.WebForms.Internal
 				return false;
 			value = new CultureInfo(name);
 
-			Read(propertyName, ref groupSeparator);
-			Read(propertyName, ref numberNegativePattern);
-			Read(propertyName, ref currencySymbol);
-			Read(propertyName, ref currencyNegativePattern);
-
-			value.NumberFormat.NumberGroupSeparator = groupSeparator;
-			value.NumberFormat.NumberNegativePattern = numberNegativePattern;
-			value.NumberFormat.CurrencySymbol = currencySymbol;
-			value.NumberFormat.CurrencyNegativePattern = currencyNegativePattern;
+			// The element holds only the culture name. A number format setting is taken from an
+			// element of its own name, and one that is missing keeps the culture's own value.
+			if (Read("NumberGroupSeparator", ref groupSeparator))
+				value.NumberFormat.NumberGroupSeparator = groupSeparator;
+			if (Read("NumberNegativePattern", ref numberNegativePattern))
+				value.NumberFormat.NumberNegativePattern = numberNegativePattern;
+			if (Read("CurrencySymbol", ref currencySymbol))
+				value.NumberFormat.CurrencySymbol = currencySymbol;
+			if (Read("CurrencyNegativePattern", ref currencyNegativePattern))
+				value.NumberFormat.CurrencyNegativePattern = currencyNegativePattern;
 
 			return true;
 		}

@@ -263,5 +263,32 @@ namespace Base.Tests
             bool wasRead;
             Assert.Equal(new[] { "a", "", "b" }, reader.ReadArray("Labels", null, typeof(string[]), typeof(string), out wasRead));
         }
+
+        // A culture in a text file is its name; the number format settings are those of the
+        // named culture unless an element of their own gives them.
+        [Fact]
+        public void Text_persist_reads_a_culture_by_its_name()
+        {
+            const string xml = "<Settings><Culture>de-DE</Culture><Size>3</Size></Settings>";
+            var readers = new IPersistReader[]
+            {
+                new PersistXmlRead(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)), CultureInfo.InvariantCulture),
+                (IPersistReader)Activator.CreateInstance(typeof(PersistXmlRead).Assembly.GetType("SysaVo.WebForms.Internal.XmlDocumentTextReader"),
+                    new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)), CultureInfo.InvariantCulture),
+            };
+            foreach (IPersistReader reader in readers)
+            {
+                reader.Start(null, null);
+                CultureInfo culture = null;
+                int size = 0;
+                Assert.True(reader.Read("Culture", ref culture));
+                Assert.True(reader.Read("Size", ref size));
+                Assert.Equal("de-DE", culture.Name);
+                Assert.Equal(".", culture.NumberFormat.NumberGroupSeparator);
+                Assert.Equal("\u20ac", culture.NumberFormat.CurrencySymbol);
+                Assert.Equal(new CultureInfo("de-DE").NumberFormat.NumberNegativePattern, culture.NumberFormat.NumberNegativePattern);
+                Assert.Equal(3, size);
+            }
+        }
     }
 }
