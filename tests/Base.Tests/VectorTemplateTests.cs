@@ -1,6 +1,9 @@
+using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using SysaVo.WebForms.Internal;
 using SysaVo.WebForms.Internal.Vector;
 using Xunit;
@@ -64,6 +67,25 @@ namespace Base.Tests
             using (var path = VectorUtils.ParsePath("M0.5,0.5 l2.25,1.5"))
                 Assert.Equal(new[] { new PointF(0.5f, 0.5f), new PointF(2.75f, 2f) }, path.PathPoints);
             Assert.Equal(new[] { new PointF(1.5f, 2.25f) }, VectorUtils.ParsePointsF("1.5,2.25"));
+        }
+
+        // A swapped gradient mirrors its stops: red 0, lime 0.2, blue 0.6, white 1 becomes white 0,
+        // blue 0.4, lime 0.8, red 1, plus the closing stop at 1, so the positions keep rising.
+        [Fact]
+        public void Swapped_gradient_blend_mirrors_the_inner_stops_in_rising_order()
+        {
+            Type brushType = typeof(VectorBrush).Assembly.GetType("SysaVo.WebForms.Internal.Vector.LinearGradient");
+            object state = Activator.CreateInstance(brushType.BaseType.GetNestedType("GradientState", System.Reflection.BindingFlags.NonPublic),
+                Activator.CreateInstance(brushType), PointF.Empty, new PointF(10, 0));
+            state.GetType().GetField("Swapped").SetValue(state, true);
+            state.GetType().GetField("Span").SetValue(state, 1f);
+            state.GetType().GetField("Extent").SetValue(state, 1f);
+            var source = new ColorBlend { Positions = new[] { 0f, 0.2f, 0.6f, 1f }, Colors = new[] { Color.Red, Color.Lime, Color.Blue, Color.White } };
+
+            var blend = (ColorBlend)state.GetType().GetMethod("ComputeBlend").Invoke(state, new object[] { source, 1f, null });
+
+            Assert.Equal(new[] { 0f, 0.4f, 0.8f, 1f, 1f }, blend.Positions.Select(p => (float)Math.Round(p, 4)));
+            Assert.Equal(new[] { Color.White, Color.Blue, Color.Lime, Color.Red, Color.Red }, blend.Colors);
         }
     }
 }

@@ -75,11 +75,12 @@ namespace SysaVo.WebForms.Internal.Vector
 				for (int n = 0; n < count; n++)
 				{
 					position = source.Positions[n] * this.Span;
-					// Only the inner stops are mirrored; the first and last positions stay where
-					// they are, so the output array remains in ascending order.
+					// Only the inner stops are mirrored, taken from the far end so they match the
+					// reversed colours; the first and last positions stay where they are, so the
+					// output array remains in ascending order.
 					if (this.Swapped && n != 0 && n != count - 1)
 					{
-						position = this.Span - position;
+						position = this.Span - source.Positions[count - n - 1] * this.Span;
 					}
 					// Stop offsets are scaled by Span, divided by Extent and moved by
 					// Offset/Extent. Example: Span 50, Extent 100, Offset 25 maps a stop at 0.5 to
