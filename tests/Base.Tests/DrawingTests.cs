@@ -245,5 +245,50 @@ namespace Base.Tests
             Assert.True(restored.IsSet(2));
             Assert.False(restored.IsSet(1));
         }
+
+        // The binary stream stores the items of a typed string array bare, with no room for null:
+        // a null item is saved as an empty string rather than stopping the save.
+        [Fact]
+        public void Binary_persist_saves_a_string_array_holding_null()
+        {
+            var stream = new MemoryStream();
+            var writer = new PersistBinaryWrite(stream);
+            writer.Start(stream, "TEST");
+            writer.WriteArray("Labels", new[] { "a", null, "b" }, typeof(string[]), typeof(string));
+            writer.Dispose();
+            stream.Position = 0;
+
+            var reader = new PersistBinaryRead(stream);
+            Assert.True(reader.Start(stream, "TEST"));
+            bool wasRead;
+            Assert.Equal(new[] { "a", "", "b" }, reader.ReadArray("Labels", null, typeof(string[]), typeof(string), out wasRead));
+        }
+
+        // A culture in a text file is its name; the number format settings are those of the
+        // named culture unless an element of their own gives them.
+        [Fact]
+        public void Text_persist_reads_a_culture_by_its_name()
+        {
+            const string xml = "<Settings><Culture>de-DE</Culture><Size>3</Size></Settings>";
+            var readers = new IPersistReader[]
+            {
+                new PersistXmlRead(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)), CultureInfo.InvariantCulture),
+                (IPersistReader)Activator.CreateInstance(typeof(PersistXmlRead).Assembly.GetType("SysaVo.WebForms.Internal.XmlDocumentTextReader"),
+                    new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)), CultureInfo.InvariantCulture),
+            };
+            foreach (IPersistReader reader in readers)
+            {
+                reader.Start(null, null);
+                CultureInfo culture = null;
+                int size = 0;
+                Assert.True(reader.Read("Culture", ref culture));
+                Assert.True(reader.Read("Size", ref size));
+                Assert.Equal("de-DE", culture.Name);
+                Assert.Equal(".", culture.NumberFormat.NumberGroupSeparator);
+                Assert.Equal("\u20ac", culture.NumberFormat.CurrencySymbol);
+                Assert.Equal(new CultureInfo("de-DE").NumberFormat.NumberNegativePattern, culture.NumberFormat.NumberNegativePattern);
+                Assert.Equal(3, size);
+            }
+        }
     }
 }
