@@ -1,5 +1,9 @@
+using System;
 using System.Drawing;
 using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
 using DravoTec.WinForms;
 using DravoTec.WinForms.Internal;
 using SysaVo.WebForms.Internal;
@@ -107,6 +111,23 @@ namespace Chart.Tests
             valueFormat.Format = AxisFormat.Percentage;
 
             Assert.Equal(0.25, valueFormat.Parse("25 %"), 9);
+        }
+
+        // The grid's and the axis editor's numbers use the preset even under a custom pattern: a
+        // date pattern "yyyy-MM-dd;x" has its ';' at 10, past the end of the preset "d".
+        [Fact]
+        public void InternalNumbersUseThePresetUnderALongDatePattern()
+        {
+            ValueFormat valueFormat = new ValueFormat();
+            valueFormat.Culture = new CultureInfo("en-US");
+            valueFormat.Format = AxisFormat.Date;
+            valueFormat.CustomFormat = "yyyy-MM-dd;x";
+            double day = new DateTime(2024, 3, 5).ToOADate();
+
+            object text = typeof(ValueFormat).GetMethod("FormatNumberInternal", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(valueFormat, new object[] { day });
+
+            Assert.Equal("3/5/2024", text);
+            Assert.Equal("2024-03-05", valueFormat.FormatNumber(day));
         }
 
         [Fact]
