@@ -113,6 +113,22 @@ namespace Chart.Tests
             Assert.Equal(0.25, valueFormat.Parse("25 %"), 9);
         }
 
+        // Settings loaded without a custom pattern drop the one set before: a file holding only
+        // Format Number and Decimals 2 formats 1234.5 with N2, "1,234.50" (en-US), not with "0.0".
+        [Fact]
+        public void LoadingWithoutCustomFormat_FormatsWithThePreset()
+        {
+            ValueFormat valueFormat = new ValueFormat();
+            valueFormat.Culture = new CultureInfo("en-US");
+            valueFormat.CustomFormat = "0.0";
+            MemoryStream xml = new MemoryStream(Encoding.UTF8.GetBytes("<ValueFormat><Format>Number</Format><Decimals>2</Decimals></ValueFormat>"));
+            object persist = Activator.CreateInstance(typeof(DravoTec.WinForms.Chart).Assembly.GetType("DravoTec.WinForms.XmlNodePersist"), xml, valueFormat, CultureInfo.InvariantCulture);
+
+            ((DravoTec.WinForms.Internal.IPersistable)valueFormat).Serialize(false, (DravoTec.WinForms.Internal.IPersistBase)persist);
+
+            Assert.Equal("1,234.50", valueFormat.FormatNumber(1234.5));
+        }
+
         // The grid's and the axis editor's numbers use the preset even under a custom pattern: a
         // date pattern "yyyy-MM-dd;x" has its ';' at 10, past the end of the preset "d".
         [Fact]
