@@ -366,6 +366,14 @@ namespace DravoTec.WinForms
             // Removal is treated as setting the text to empty while the item still exists. This
             // keeps the count and extent consistent before the base removes it.
             UpdateText(index, String.Empty);
+            // The labels after it move up by one, and the remembered widest and tallest indexes
+            // with them; when one of those labels is the one removed, the extent is measured again.
+            if (index == indexMaxWidth || index == indexMaxHeight)
+                validMaxExtent = false;
+            if (index < indexMaxWidth)
+                indexMaxWidth--;
+            if (index < indexMaxHeight)
+                indexMaxHeight--;
             base.RemoveAt(index);
         }
 

@@ -177,6 +177,36 @@ namespace Chart.Tests
             Assert.Equal(string.Empty, axis.Labels[7]);
         }
 
+        // The widest label is remembered by index, so a font change remeasures it alone. After
+        // the second label is removed, the new font still measures the widest, whether it stood
+        // in the middle or last.
+        [Theory]
+        [InlineData(2)]
+        [InlineData(3)]
+        public void WidestLabelIsFoundAfterARemoval(int widestAt)
+        {
+            const string widest = "Upper control limit";
+            CustomGridLineCollection lines = new CustomGridLineCollection();
+            lines.Add(new CustomGridLine(1, "A"));
+            lines.Add(new CustomGridLine(2, "B"));
+            lines.Add(new CustomGridLine(3, "C"));
+            lines.Insert(widestAt, new CustomGridLine(4, widest));
+            using (Bitmap bitmap = new Bitmap(10, 10))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            using (Font font = new Font(FontFamily.GenericSansSerif, 10))
+            using (Font larger = new Font(FontFamily.GenericSansSerif, 20))
+            {
+                IGraphicsEx gx = new GraphicsEx(g, false);
+                bool validatedAll;
+                ((ILabelCollection)lines).GetTextExtent(gx, font, true, out validatedAll);
+
+                lines.RemoveAt(1);
+                Size extent = ((ILabelCollection)lines).GetTextExtent(gx, larger, true, out validatedAll);
+
+                Assert.Equal((int)gx.MeasureString(widest, larger, 0, false).Width, extent.Width);
+            }
+        }
+
         // A rich-text label is measured for placement (GetTextBounds) before it is drawn; a colour
         // set in between draws the label in that colour, not with the measured layout's brush,
         // which the colour change disposed.
