@@ -358,6 +358,19 @@ namespace DravoTec.WinForms
         }
 
         /// <summary>
+        /// Inserts the given item at the given index.
+        /// </summary>
+        /// <param name="index">The index where the item is inserted.</param>
+        /// <param name="item">The item to insert.</param>
+        public override void Insert(int index, object item)
+        {
+            // The new label replaces no text, and the labels from index on move down by one, so
+            // the count and the extent are rebuilt on the next read instead of adjusted.
+            InvalidateCache();
+            base.Insert(index, item);
+        }
+
+        /// <summary>
         /// The indicated item is about to be removed from this collection.
         /// </summary>
         /// <param name="index">The index of the item being removed.</param>

@@ -177,6 +177,21 @@ namespace Chart.Tests
             Assert.Equal(string.Empty, axis.Labels[7]);
         }
 
+        // Inserting a label in the middle counts it as one more non-empty label, whatever label
+        // stood at its place: "A", "B" and "C" inserted between them are 3.
+        [Fact]
+        public void InsertedLabelIsCountedAsNew()
+        {
+            CustomGridLineCollection lines = new CustomGridLineCollection();
+            lines.Add(new CustomGridLine(1, "A"));
+            lines.Add(new CustomGridLine(2, "B"));
+            Assert.Equal(2, ((ILabelCollection)lines).CountNotEmpty);
+
+            lines.Insert(1, new CustomGridLine(3, "C"));
+
+            Assert.Equal(3, ((ILabelCollection)lines).CountNotEmpty);
+        }
+
         // The widest label is remembered by index, so a font change remeasures it alone. After
         // the second label is removed, the new font still measures the widest, whether it stood
         // in the middle or last.

@@ -105,7 +105,7 @@ namespace DravoTec.WinForms.Internal
                 Add(item);
         }
 
-        public void Insert(int index, object item)
+        public virtual void Insert(int index, object item)
         {
             PrepareItemBeforeAdding(item, index);
             items.Insert(index, item);
