@@ -662,7 +662,7 @@ namespace DravoTec.WinForms
 			SeriesAttributes seriesAttr = globalAttributes;
 			if (seriesAttributes != null)
 			{
-				seriesAttr = seriesAttributes.GetAttributesAt(index);
+				seriesAttr = seriesAttributes.GetAttributesAt(index) ?? globalAttributes;
 			}
 			// Otherwise groups have a fixed size, so first is rounded down to a multiple of count.
 			// For example, index 7 with count 3 gives first 6.
