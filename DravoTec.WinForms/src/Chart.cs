@@ -494,8 +494,8 @@ namespace DravoTec.WinForms
 			GalleryPaintMark mark = new GalleryPaintMark(this, false, true);
 			// A full render stretches the chart rectangle to the whole length of the X axis, max
 			// minus min times pixels per unit. It stretches the height for a vertical axis and the
-			// width otherwise. The rectangle is restored after painting, so this change must not
-			// outlive the call.
+			// width otherwise. The rectangle and its pixel mapping are restored after painting, so
+			// this change must not outlive the call.
 			if ((paintBar & PaintBar.RenderMask) == PaintBar.RenderFull)
 			{
 				mark.m_fullPaint = true;
@@ -524,6 +524,7 @@ namespace DravoTec.WinForms
 			if (mark.m_fullPaint)
 			{
 				scaleInfo.m_rcChart = saved;
+				scaleInfo.UpdatePixelMapping();
 			}
 			return mark;
 		}
