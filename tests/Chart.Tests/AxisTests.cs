@@ -1,5 +1,9 @@
+using System;
 using System.Drawing;
 using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
 using DravoTec.WinForms;
 using DravoTec.WinForms.Internal;
 using SysaVo.WebForms.Internal;
@@ -109,6 +113,39 @@ namespace Chart.Tests
             Assert.Equal(0.25, valueFormat.Parse("25 %"), 9);
         }
 
+        // Settings loaded without a custom pattern drop the one set before: a file holding only
+        // Format Number and Decimals 2 formats 1234.5 with N2, "1,234.50" (en-US), not with "0.0".
+        [Fact]
+        public void LoadingWithoutCustomFormat_FormatsWithThePreset()
+        {
+            ValueFormat valueFormat = new ValueFormat();
+            valueFormat.Culture = new CultureInfo("en-US");
+            valueFormat.CustomFormat = "0.0";
+            MemoryStream xml = new MemoryStream(Encoding.UTF8.GetBytes("<ValueFormat><Format>Number</Format><Decimals>2</Decimals></ValueFormat>"));
+            object persist = Activator.CreateInstance(typeof(DravoTec.WinForms.Chart).Assembly.GetType("DravoTec.WinForms.XmlNodePersist"), xml, valueFormat, CultureInfo.InvariantCulture);
+
+            ((DravoTec.WinForms.Internal.IPersistable)valueFormat).Serialize(false, (DravoTec.WinForms.Internal.IPersistBase)persist);
+
+            Assert.Equal("1,234.50", valueFormat.FormatNumber(1234.5));
+        }
+
+        // The grid's and the axis editor's numbers use the preset even under a custom pattern: a
+        // date pattern "yyyy-MM-dd;x" has its ';' at 10, past the end of the preset "d".
+        [Fact]
+        public void InternalNumbersUseThePresetUnderALongDatePattern()
+        {
+            ValueFormat valueFormat = new ValueFormat();
+            valueFormat.Culture = new CultureInfo("en-US");
+            valueFormat.Format = AxisFormat.Date;
+            valueFormat.CustomFormat = "yyyy-MM-dd;x";
+            double day = new DateTime(2024, 3, 5).ToOADate();
+
+            object text = typeof(ValueFormat).GetMethod("FormatNumberInternal", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(valueFormat, new object[] { day });
+
+            Assert.Equal("3/5/2024", text);
+            Assert.Equal("2024-03-05", valueFormat.FormatNumber(day));
+        }
+
         [Fact]
         public void ResetMinAndMaxTurnAutomaticScaleBackOn()
         {
@@ -138,6 +175,51 @@ namespace Chart.Tests
             Assert.Equal(1, axis.Labels.CountNotEmpty);
             Assert.Equal(string.Empty, axis.Labels[0]);
             Assert.Equal(string.Empty, axis.Labels[7]);
+        }
+
+        // Inserting a label in the middle counts it as one more non-empty label, whatever label
+        // stood at its place: "A", "B" and "C" inserted between them are 3.
+        [Fact]
+        public void InsertedLabelIsCountedAsNew()
+        {
+            CustomGridLineCollection lines = new CustomGridLineCollection();
+            lines.Add(new CustomGridLine(1, "A"));
+            lines.Add(new CustomGridLine(2, "B"));
+            Assert.Equal(2, ((ILabelCollection)lines).CountNotEmpty);
+
+            lines.Insert(1, new CustomGridLine(3, "C"));
+
+            Assert.Equal(3, ((ILabelCollection)lines).CountNotEmpty);
+        }
+
+        // The widest label is remembered by index, so a font change remeasures it alone. After
+        // the second label is removed, the new font still measures the widest, whether it stood
+        // in the middle or last.
+        [Theory]
+        [InlineData(2)]
+        [InlineData(3)]
+        public void WidestLabelIsFoundAfterARemoval(int widestAt)
+        {
+            const string widest = "Upper control limit";
+            CustomGridLineCollection lines = new CustomGridLineCollection();
+            lines.Add(new CustomGridLine(1, "A"));
+            lines.Add(new CustomGridLine(2, "B"));
+            lines.Add(new CustomGridLine(3, "C"));
+            lines.Insert(widestAt, new CustomGridLine(4, widest));
+            using (Bitmap bitmap = new Bitmap(10, 10))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            using (Font font = new Font(FontFamily.GenericSansSerif, 10))
+            using (Font larger = new Font(FontFamily.GenericSansSerif, 20))
+            {
+                IGraphicsEx gx = new GraphicsEx(g, false);
+                bool validatedAll;
+                ((ILabelCollection)lines).GetTextExtent(gx, font, true, out validatedAll);
+
+                lines.RemoveAt(1);
+                Size extent = ((ILabelCollection)lines).GetTextExtent(gx, larger, true, out validatedAll);
+
+                Assert.Equal((int)gx.MeasureString(widest, larger, 0, false).Width, extent.Width);
+            }
         }
 
         // A rich-text label is measured for placement (GetTextBounds) before it is drawn; a colour
