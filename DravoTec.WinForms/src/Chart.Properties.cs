@@ -79,8 +79,8 @@ namespace DravoTec.WinForms {
 				return this.ambientBackColor.Get(this);
 			}
 			set {
-				// base.BackColor is set first and the value is then stored in nm. The getter reads
-				// nm.Get(this), so the value returned can differ from base.BackColor.
+				// base.BackColor is set first and the value is then stored in ambientBackColor. The getter
+				// reads ambientBackColor.Get(this), so the value returned can differ from base.BackColor.
 				base.BackColor = value;
 				this.ambientBackColor.Set(value);
 				RepaintFor(RepaintFlags.Invalidate | RepaintFlags.Colors | RepaintFlags.Text | RepaintFlags.Background | RepaintFlags.PlotArea);
@@ -97,7 +97,7 @@ namespace DravoTec.WinForms {
 			}
 			set {
 				// Follows the same order as BackColor. The remarks say an Empty color is worked
-				// out from BackColor, and nm.Get/no.Get return that resolved color.
+				// out from BackColor, and ambientBorderColor.Get returns that resolved color.
 				base.ForeColor = value;
 				this.ambientBorderColor.Set(value);
 				RepaintFor(RepaintFlags.Invalidate | RepaintFlags.Colors | RepaintFlags.Text | RepaintFlags.Background | RepaintFlags.PlotArea);
