@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Text;
 using DravoTec.WinForms;
 using DravoTec.WinForms.Internal;
@@ -144,6 +146,32 @@ namespace Chart.Tests
 
             Assert.Equal("3/5/2024", text);
             Assert.Equal("2024-03-05", valueFormat.FormatNumber(day));
+        }
+
+        // Counts the Repaint calls made on a stand-in chart.
+        class RepaintCounter : RealProxy
+        {
+            public int Repaints;
+            public RepaintCounter() : base(typeof(IAmbient)) { }
+            public override IMessage Invoke(IMessage msg)
+            {
+                IMethodCallMessage call = (IMethodCallMessage)msg;
+                if (call.MethodName == "Repaint") Repaints++;
+                return new ReturnMessage(null, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        // Setting a custom pattern at run time asks the chart to repaint, so its labels show it.
+        [Fact]
+        public void SettingACustomFormatRepaintsTheChart()
+        {
+            RepaintCounter chart = new RepaintCounter();
+            ValueFormat valueFormat = new ValueFormat();
+            ((IRequiresAmbient)valueFormat).SetAmbient((IAmbient)chart.GetTransparentProxy());
+
+            valueFormat.CustomFormat = "0.0";
+
+            Assert.Equal(1, chart.Repaints);
         }
 
         [Fact]
