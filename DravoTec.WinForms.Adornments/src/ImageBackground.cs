@@ -80,11 +80,11 @@ namespace DravoTec.WinForms.Adornments
         {
             // The source rectangle runs from currentPoint to the image's far corner, then is cut
             // so it ends at the area's right and bottom edges. For example, a 200x100 image with
-            // currentPoint (50,20) gives 150x80 before the cut. When nothing is left horizontally,
-            // Rectangle.Empty is returned.
+            // currentPoint (50,20) gives 150x80 before the cut. When nothing is left horizontally
+            // or vertically, Rectangle.Empty is returned.
             Rectangle curRec = new Rectangle(currentPoint.X, currentPoint.Y, image.Width - currentPoint.X, image.Height - currentPoint.Y);
 
-            if(curRec.Width <= 0) {
+            if(curRec.Width <= 0 || curRec.Height <= 0) {
                 return Rectangle.Empty;
             }
 
@@ -226,7 +226,7 @@ namespace DravoTec.WinForms.Adornments
                     matrix.Matrix33 = 0.40f;
                     am.SetColorMatrix(matrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 
-                    gx.DrawImage(Bitmap, new Rectangle(screenX, screenY, targetRect.Width, targetRect.Height), 0, 0, targetRect.Width, targetRect.Height, GraphicsUnit.Pixel, am);
+                    gx.DrawImage(Bitmap, new Rectangle(screenX, screenY, targetRect.Width, targetRect.Height), targetRect.X, targetRect.Y, targetRect.Width, targetRect.Height, GraphicsUnit.Pixel, am);
                 }
                 break;
             case ImageMode.Tile:

@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using DravoTec.WinForms;
 using DravoTec.WinForms.Adornments;
+using DravoTec.WinForms.Internal;
+using SysaVo.WebForms.Internal;
 using Xunit;
 
 namespace Chart.Tests
@@ -159,6 +161,40 @@ namespace Chart.Tests
             Assert.Equal((int)color1, bitmap.GetPixel(x1, y1).ToArgb());
             Assert.Equal((int)color2, bitmap.GetPixel(x2, y2).ToArgb());
             Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(0, 0).ToArgb());
+        }
+
+        // A 4x4 image, red at (0,0), lime elsewhere, as a watermark in (1,1,2,2): centred at
+        // 1 + (2 - 4) / 2 = 0, so one column and one row are cropped and the area shows image
+        // (1,1)..(2,2), lime at 40 % over black, not the red corner.
+        [Fact]
+        public void WatermarkLargerThanItsAreaIsCroppedAtTheCentre()
+        {
+            Bitmap image = new Bitmap(4, 4);
+            using (Graphics g = Graphics.FromImage(image)) g.Clear(Color.Lime);
+            image.SetPixel(0, 0, Color.Red);
+            ImageBackground background = new ImageBackground(image) { Mode = ImageMode.Watermark, BackColor = Color.Black };
+
+            Bitmap bitmap = Paint(g => background.Draw(g, new Rectangle(1, 1, 2, 2), Color.Gray), 4);
+
+            Assert.Equal(unchecked((int)0xFF006600), bitmap.GetPixel(1, 1).ToArgb());
+        }
+
+        // Clipped plot area, scrolled down past the image (offset 5 into a 2x4 image): nothing of
+        // the image is left, so only the back colour is drawn, and nothing above the area.
+        [Fact]
+        public void ClippedScrolledPastTheImageDrawsNoImage()
+        {
+            Bitmap image = new Bitmap(2, 4);
+            using (Graphics g = Graphics.FromImage(image)) g.Clear(Color.Red);
+            IAdornment background = new ImageBackground(image) { Mode = ImageMode.Clipped };
+            AdornmentInfo ainfo = new AdornmentInfo { clrBack = Color.Black, ptOffset = new Point(0, 5) };
+            PaintInfo paintInfo = new PaintInfo { paintBar = PaintBar.Client };
+            Rectangle r = new Rectangle(1, 1, 4, 4);
+
+            Bitmap bitmap = Paint(g => background.Draw(AdornmentItem.Frame, new GraphicsEx(g), ref r, ref ainfo, ref paintInfo), 6);
+
+            Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(1, 0).ToArgb());
+            Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(1, 1).ToArgb());
         }
     }
 }
