@@ -472,7 +472,7 @@ namespace DravoTec.WinForms.Statistical
 
 		void Calculate(CalculatorMulti multi, IData data)
 		{
-			IData cd = chart.Data;
+			IData cd = chart?.Data;
 			multi.Analyse(data, sampleData, freeze);
 
 			if (studies != null)

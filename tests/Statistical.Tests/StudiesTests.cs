@@ -41,5 +41,16 @@ namespace Statistical.Tests
             Assert.IsAssignableFrom<StudyLine>(statistics.Studies.Add(Analysis.Line));
             Assert.IsAssignableFrom<StudyLine>(statistics.Studies.Add(Analysis.Regression));
         }
+
+        // Freeze and IgnoredSeries recalculate at once; before attaching there is no data to use.
+        [Fact]
+        public void FreezeAndIgnoredSeries_BeforeAttaching()
+        {
+            Statistics statistics = new Statistics();
+            statistics.Freeze = true;
+            statistics.IgnoredSeries = new[] { 1 };
+
+            Assert.Equal(new[] { 1 }, statistics.IgnoredSeries);
+        }
     }
 }
