@@ -1102,10 +1102,10 @@ namespace ProLib
 
                 if (double.IsNaN(data[i])) return double.NaN;
                 if (double.IsNaN(detects[i])) return double.NaN;
+                sum_log_data += System.Math.Log(data[i]);
             }
 
             km_mean = KM.calc_Kaplan_Meier_Mean(n, data, detects);
-            // sum_log_data is never accumulated in this method.
             m = System.Math.Log(km_mean) - sum_log_data / n;
             if (m == 0) return double.NaN;
 

@@ -66,6 +66,14 @@ namespace ProLib.Tests
             Assert.Equal(6.96464613723528, UCL.calc_Adjusted_Gamma_UCL(n, 0.95, Data), 3);
         }
 
+        // All detected: the KM mean is the sample mean, so the KM k hat is the MLE 3.6077453596778.
+        [Fact]
+        public void KM_K_hat_of_detects_only_is_the_MLE()
+        {
+            double[] det = { 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 };
+            Assert.Equal(3.6077453596778, GAM.calc_KM_K_Hat(Data.Length, Data, det), 6);
+        }
+
         // Adjusted significance level at 99%: each piece runs into the next table anchor, so it
         // rises with n through 5..11 (0.0015 at n = 10).
         [Fact]
