@@ -922,8 +922,8 @@ public class UBS
 
 
     /// <summary>
-    /// Same resampling as the fixed-2000 overload, but the final scale is stdv / sqrt(n), not stdv
-    /// * sqrt(1 + 1/n), so the two overloads give different limits for the same data.
+    /// Same resampling and final scale stdv * sqrt(1 + 1/n) as the fixed-2000 overload, with nboot
+    /// resamples.
     /// </summary>
     public static double calc_Bootstrap_T_UPL(int n, int nboot, double ConfCoef, double[] data)
     {
@@ -979,7 +979,7 @@ public class UBS
 
         critical_value = percentile_data[percentile_index];
 
-        return mean - critical_value * stdv / Math.Sqrt(n);
+        return mean - critical_value * stdv * Math.Sqrt(1.0 + 1.0 / n);
 
     }//end of calc_Bootstrap_T_UPL
 

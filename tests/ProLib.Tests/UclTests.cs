@@ -173,6 +173,14 @@ namespace ProLib.Tests
             Assert.InRange(Boot("standard", 0.95), 6.21 - 0.15, 6.21 + 0.15);
         }
 
+        // At nboot = 2000 the nboot overload draws as the fixed-2000 one, so both give the same UPL.
+        [Fact]
+        public void Bootstrap_t_UPL_with_2000_resamples_equals_the_fixed_overload()
+        {
+            Seed(3); double upl = UBS.calc_Bootstrap_T_UPL(Data.Length, 0.95, Data);
+            Seed(3); Assert.Equal(upl, UBS.calc_Bootstrap_T_UPL(Data.Length, 2000, 0.95, Data), 9);
+        }
+
         [Fact]
         public void Bootstrap_needs_100_resamples()
         {
