@@ -4850,12 +4850,13 @@ namespace ProLib
 			double aVal = 1.0;
 			double bVal = 1.0;
 			double cVal = 1.0;
+			// A b below 0 or above a has no combinations.
+			if (b < 0 || b > a)
+				return 0.0;
 			// The full factorials are computed as doubles. They overflow to infinity past 170!,
 			// giving infinity/infinity = NaN for large sizes.
 			for (i = 1; i <= a; i++)
 				aVal *= i;
-			// A b greater than a makes c negative. That loop then runs zero times, and the result
-			// stays finite.
 			for (i = 1; i <= b; i++)
 				bVal *= i;
 			for (i = 1; i <= c; i++)
