@@ -101,6 +101,7 @@ namespace LorriRa
         public GraphicsClassBase(Chart chart1, string title,
                                  Object[] newobjYarray)
         {
+            this.chart1 = chart1;                       // the chart object passed in
             setTitle(chart1, title);                    // the chart title
 
             setObjYdata(chart1, newobjYarray);           // Object[] containing data to be charted 
@@ -116,6 +117,7 @@ namespace LorriRa
         public GraphicsClassBase(Chart chart1, string title,
                                  string[] Names, Object[] newobjYarray)
         {
+            this.chart1 = chart1;                       // the chart object passed in
             setTitle(chart1, title);                    // the chart title
 
             setVarNames(chart1, Names);					 // the name of the series to be charted           
@@ -134,6 +136,7 @@ namespace LorriRa
         public GraphicsClassBase(Chart chart1, string title, string yLabel,
                                  string[] Names, Object[] newobjYarray)
         {
+            this.chart1 = chart1;                       // the chart object passed in
             setTitle(chart1, title);                    // the chart title
 
             setYLabel(chart1, yLabel);                  // Y-axis label
@@ -154,6 +157,7 @@ namespace LorriRa
         public GraphicsClassBase(Chart chart1, string title,
                                  string[] Names, Object[] newobjYarray, Object[] newobjDXYarray)
         {
+            this.chart1 = chart1;                       // the chart object passed in
             setTitle(chart1, title);                    // the chart title            
 
             setVarNames(chart1, Names);					 // the name of the series to be charted           
@@ -174,6 +178,7 @@ namespace LorriRa
         public GraphicsClassBase(Chart chart1, string title, string yLabel,
                                  string[] Names, Object[] newobjYarray, Object[] newobjDXYarray)
         {
+            this.chart1 = chart1;                       // the chart object passed in
             setTitle(chart1, title);                    // the chart title
 
             setYLabel(chart1, yLabel);                  // Y-axis label
@@ -195,6 +200,7 @@ namespace LorriRa
         public GraphicsClassBase(Chart chart1, string title, string xLabel, string yLabel,
                                  string[] Names, Object[] objData, bool bw_flag, bool curve_flag, int nBins)
         {
+            this.chart1 = chart1;                       // the chart object passed in
 
             setVarNames(chart1, Names);                   // the names of the series
             setBW_flag(bw_flag);                          // black/white appearance
@@ -221,6 +227,7 @@ namespace LorriRa
         public GraphicsClassBase(Chart chart1, string title, string xLabel, string yLabel,
                                   Object[] newobjXarray, Object[] newobjYarray)
         {
+            this.chart1 = chart1;                       // the chart object passed in
             setTitle(chart1, title);                    // the chart title
 
             setXLabel(chart1, xLabel);                  // the xLabel;
@@ -245,6 +252,7 @@ namespace LorriRa
         public GraphicsClassBase(Chart chart1, string title, string xLabel, string yLabel,
                                  string[] Names, Object[] newobjXarray, Object[] newobjYarray)
         {
+            this.chart1 = chart1;                       // the chart object passed in
             setTitle(chart1, title);                    // the chart title
 
             setXLabel(chart1, xLabel);                  // the xLabel;
@@ -274,6 +282,7 @@ namespace LorriRa
                                   string newVarName, string[] newObservations,
                                   Object[] newobjXarray, Object[] newobjYarray)
         {
+            this.chart1 = chart1;                       // the chart object passed in
             setTitle(chart1, title);                    // the chart title
 
             setXLabel(chart1, xLabel);                  // the xLabel;
@@ -304,6 +313,7 @@ namespace LorriRa
                                   string[] newVarNames, string[][] newObsStrings,
                                   Object[] newobjXarray, Object[] newobjYarray, bool bw_flag)
         {
+            this.chart1 = chart1;                       // the chart object passed in
             setTitle(chart1, title);                    // the chart title
 
             setXLabel(chart1, xLabel);                  // the xLabel;
@@ -331,6 +341,7 @@ namespace LorriRa
         public GraphicsClassBase(Chart chart1, string title, string xLabel, string yLabel,
                                   Object[] newobjXarray, Object[] newobjYarray, Object[] newobjDXYarray)
         {
+            this.chart1 = chart1;                       // the chart object passed in
             setTitle(chart1, title);                    // the chart title
 
             setXLabel(chart1, xLabel);                  // the xLabel;
@@ -358,6 +369,7 @@ namespace LorriRa
         public GraphicsClassBase(Chart chart1, string title, string xLabel, string yLabel,
                                   string[] Names, Object[] newobjXarray, Object[] newobjYarray, Object[] newobjDXYarray)
         {
+            this.chart1 = chart1;                       // the chart object passed in
             setTitle(chart1, title);                    // the chart title
 
             setXLabel(chart1, xLabel);                  // the xLabel;
