@@ -313,8 +313,7 @@ namespace LorriRa
             dal.GetData(dataColIndices, -1, out data, out uArray, out vnArray, true);
             dal.GetGroupColumn(grpColVar, out groupArray, out grpv);
             int n = data.Length;
-            // With no group items the series are whole columns. A single selected group also takes
-            // this path and plots the whole column.
+            // With no group items the series are whole columns; otherwise one series per group.
             int ngs = 1;
             if (sgi != null)
                 ngs = sgi.Length;
@@ -327,7 +326,7 @@ namespace LorriRa
             for (int i = 0; i < n; i++)
             {
                 double[] vd = (double[])data[i];
-                if (ngs == 1)
+                if (sgi == null)
                 {
                     double[] fixedData = ProLib.PStat.get_Data_Fix_Data_Array(vd.Length, vd);
                     ogItemVector[ni] = uArray[i];
@@ -438,7 +437,7 @@ namespace LorriRa
                 double[] currentData = (double[])dataArray[i];
                 double[] currentDetect = (double[])detectArray[i];
                 string knAll = uArray[i] + (grpColVar == -1 ? "" : " (") + vnArray[i] + (grpColVar == -1 ? "" : ")");
-                if (ngs == 1)
+                if (sgi == null)
                 {
                     double[] data = ProLib.PStat.get_Data_Fix_Data_Array(currentData.Length, currentData, currentDetect);
                     double[] detect = ProLib.PStat.get_Data_Fix_Detect_Array(currentData.Length, currentData, currentDetect);
